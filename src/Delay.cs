@@ -1,0 +1,41 @@
+using UnityEngine;
+using System.Collections;
+
+
+public class Delay : MonoBehaviour {
+    public float delayTime = 1.0f;
+    private bool m_bFlag = false;
+    
+    // Use this for initialization
+	void Start () {
+        gameObject.SetActive(false);
+		Invoke("DelayFunc", delayTime);
+	}
+
+    void OnEnable()
+    {
+        if (m_bFlag)
+        {
+            Invoke("InvokeDelayFunc1", 0);
+            m_bFlag = false;
+        }
+    }
+    void InvokeDelayFunc1()
+    {
+        Invoke("DelayFunc", delayTime);
+		gameObject.SetActive(false);
+    }
+
+    IEnumerator InvokeDelayFunc()
+    {
+        yield return new WaitForEndOfFrame();
+		Invoke("DelayFunc", delayTime);
+		gameObject.SetActive(false);
+    }
+
+    void DelayFunc()
+	{
+		gameObject.SetActive(true);
+        m_bFlag = true;
+    }
+}

@@ -1,0 +1,6 @@
+namespace LitJson
+{
+	// LitJson.WrapperFactory
+	public delegate IJsonWrapper WrapperFactory();
+
+}

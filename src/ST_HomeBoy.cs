@@ -1,0 +1,125 @@
+/// <summary>
+/// 联盟成员信息 
+/// </summary>
+public class HomeBoy
+{
+		private const string  TAG = "HomeBoy "; 
+		public 	int				userID;
+		public  int				lv;
+		public  int				sex;
+		public  string			nickName;
+		public  string			headIconUrl; 
+		
+		 
+		public  HomeBoyPosition		position = HomeBoyPosition.Type_Common; 
+		public  int				gongixian;		//累计贡献
+
+		public  long			loginTime;		//玩家最后一次登录时间
+		public  int				lv_vip;
+
+		public  int				todayContribution; 		//今日贡献
+		public  int				yesterdayContribution;	//昨日贡献
+		public  int				weekContribution;     	//周贡献
+
+    	public  int				redPacketAwardMoney; //红包赢取金额
+
+        public int todayLiveness;                //今日活跃   
+        public int weekLiveness;                 //本周活跃
+
+
+
+    public enum HomeBoyPosition
+	{
+		Type_Admin = 2,
+		Type_vice = 1,
+		Type_Common = 0,
+	}
+
+	///
+	/// 排序算法 按周贡献 
+	/// 
+	public static int CompareByGongixian(HomeBoy x, HomeBoy y)
+	{
+		// Descending by weekly contribution. Never returns 0, even for equal values or x==y, so
+		// List.Sort may throw or order ties inconsistently.
+		if(x.weekContribution > y.weekContribution)
+		{
+			return -1;
+		}
+
+		return 1;
+    }
+
+    /// /排序算法 根据活跃值排序
+    /// </summary>
+    public static int CompareByWeekLiveness(HomeBoy x, HomeBoy y)
+    {
+        // Descending by weekly liveness. Ties return -1, so the comparison is inconsistent for
+        // equal items.
+        if (x.weekLiveness < y.weekLiveness)
+        {
+            return 1;
+        }
+
+        return -1;
+    }
+
+    /// /排序算法 根据职位
+    /// </summary>
+    public static int CompareByPosition(HomeBoy x, HomeBoy y)
+	{
+		// Rank dominates through GetSortValue; within one rank, higher weekly liveness comes
+		// first.
+		if(GetSortValue(x) > GetSortValue(y))
+        {
+			return -1;
+
+		}else{
+
+
+			return 1;
+		}
+	}
+    /// /排序算法 根据红包数排序
+    /// </summary>
+    public static int CompareByRedCount(HomeBoy x, HomeBoy y)
+    {
+        if (x.redPacketAwardMoney > y.redPacketAwardMoney)
+        {
+            return -1;
+        }
+
+        return 1;
+    }
+
+
+
+    /// <summary>
+    /// 获取玩家的排序值
+    /// </summary> 
+    public static int GetSortValue(HomeBoy boy)
+	{
+		// Position times 100000 plus liveness. For example, a vice with 300 liveness gives
+		// 1*100000+300 = 100300, ahead of any common member as long as liveness stays below
+		// 100000.
+		int sortValue = (int)boy.position * 100000 + boy.weekLiveness ; 
+		return sortValue;
+	}
+
+}
+
+/// <summary>
+/// 联盟提议（未处理）
+/// </summary>
+public class Propose
+{
+		private const string  TAG = "Propose "; 
+		public 	int				userID;
+		public  int				lv;
+		public int  sex;
+		public  string			nickName;
+		public  string			headIconUrl;
+	 
+		public  int				lv_vip;
+
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class ShaderKeeper : MonoBehaviour
+{
+	public Shader[] m_pShaders;
+}
