@@ -3,7 +3,6 @@ using Sdk;
 using System.Collections.Generic;
 using Happy_BuYu.Game;
 using Happy_BuYu.Data;
-using AO_Custom;
 
 public class AO_Fish
 {
@@ -320,7 +319,7 @@ public class AO_Fish
     {
 		Vector3 toSceenVec = AO_GameMain.self.CameraFish.WorldToScreenPoint(go_FishBody.transform.position);
 		// The drop position is given relative to the screen centre, e.g. on a 1280x720 screen the
-		// point (640,obdelor) becomes (0,0).
+		// point (640,360) becomes (0,0).
 		toSceenVec.x = toSceenVec.x - Happy_BuYu.GlobalVO.BY_GlobalData.w_Screen / 2;
 	    	toSceenVec.y = toSceenVec.y - Happy_BuYu.GlobalVO.BY_GlobalData.h_Screen / 2;
     		

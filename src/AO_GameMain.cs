@@ -6,7 +6,6 @@ using Happy_BuYu.Game;
 using Happy_BuYu.GlobalVO;
 using Happy_BuYu.Lobby;
 using DG.Tweening;
-using PokerCommon.SoundManage;
 
 using PokerCommon.Music;
 using Sdk;

@@ -1,5 +1,4 @@
 using UnityEngine;
-using PokerGame;
 using Sdk;
 
 public class AO_TiLi : MonoBehaviour {

@@ -90,7 +90,7 @@ public class AQ_FishTrack : AQ_FishTrackBase
     /// Runs in two phases. While isRotation is set, the fish turns in place with a small forward
     /// drift until its yaw is within 5 degrees of the target. After that it lerps from startPos to
     /// targetPos by mFactor. Returns true when the lerp finishes, or when turning has added up to
-    /// obdelor degrees, so a fish that cannot line up does not spin forever.
+    /// 360 degrees, so a fish that cannot line up does not spin forever.
     /// </summary>
     public bool UpdateSlerpTargetPosMove(Vector3 targetPos)
     {
@@ -109,14 +109,14 @@ public class AQ_FishTrack : AQ_FishTrackBase
                 go.localEulerAngles = new Vector3(go.localEulerAngles.x, go.localEulerAngles.y, 0);
 
                 float curY = Mathf.Abs(go.localEulerAngles.y - startY);
-                // A yaw change across the 0/obdelor wrap, such as 350 to 10, counts as 20 degrees and
+                // A yaw change across the 0/360 wrap, such as 350 to 10, counts as 20 degrees and
                 // not 340.
                 if (curY > 180)
-                    curY = Mathf.Abs(curY - obdelor);
+                    curY = Mathf.Abs(curY - 360);
                 totalRotation += curY;
                 float distance = Vector3.Distance(go.position, targetPos);
 
-                if (totalRotation >= obdelor)
+                if (totalRotation >= 360)
                 {
                     return true;
                 }

@@ -1,5 +1,4 @@
 using PokerCommon.Net;
-using PokerCommon.Set;
 using Sdk;
 using System;
 using System.Collections;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using BY_GameData;
 using Happy_BuYu.Data;
 using Happy_BuYu.GlobalVO;
 using Happy_BuYu.Lobby;

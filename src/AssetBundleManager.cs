@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using System.Collections;
 using System.IO;
-using Fort.RefDll;
 
 public class AssetBundleManager
 {

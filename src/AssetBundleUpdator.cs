@@ -3,9 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using System.Collections;
 using System.IO;
-using Fort.RefDll;
 using Happy_BuYu;
-using Zalrivo;
 
 public class AssetBundleUpdator
 {

@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using CMD;
 using Sdk;
 using Happy_BuYu.GlobalVO;
 using Happy_BuYu.UITool;

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using CommonDefine;
 using Happy_BuYu.UITool;
 using UnityEngine;
 using Sdk;

@@ -5,7 +5,6 @@ using PokerUtil;
 
 using Happy_BuYu.GlobalVO;
 using Happy_BuYu.Lobby;
-using Happy_BuYu.Task;
 using PokerCommon.Music;
 using Happy_BuYu.Daily;
 

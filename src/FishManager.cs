@@ -4,7 +4,6 @@ using Happy_BuYu.Data;
 using Sdk;
 using UnityEngine;
 using Happy_BuYu.Game;
-using AO_Custom;
 
 public class FishManager
 {

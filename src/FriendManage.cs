@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using Happy_BuYu.GlobalVO;
 using PokerCommon.Util;
-using PokerCommon.Modul;
 using Happy_BuYu.UITool;
 using LitJson;
 using System.IO;

@@ -1,5 +1,4 @@
 using System.IO;
-using BY_GameData;
 using Happy_BuYu.Data;
 using Happy_BuYu.GlobalVO;
 using UnityEngine;

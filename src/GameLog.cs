@@ -62,7 +62,7 @@ public class GameLog
         {
             DateTime time = Tools.getDateTimeByStr(time_Record);
             // Both times are cut to midnight, so the gap counts whole days. 604800000 ms is 7 × 24
-            // × obdelor0 × 1000, and a cleanup on day D runs again from day D+7 onward.
+            // × 3600 × 1000, and a cleanup on day D runs again from day D+7 onward.
             long timeTarget = Tools.GetTime_TodaySomeTime(time, 0, 0, 0);
             long timeNow = Tools.GetTime_TodaySomeTime(BY_GlobalData.GetServerDateTime(), 0, 0, 0);
             if (timeNow >= (timeTarget + 604800000L)) //一周

@@ -150,7 +150,7 @@ public class GameRestTips : MonoBehaviour
         float range_Second = -1;
         for (int i = 0; i < AntiAdditionCof.confDataArr_RestTips.Count; i++)
         {
-            float totalSeconds = AntiAdditionCof.confDataArr_RestTips[i].hour * obdelor0;
+            float totalSeconds = AntiAdditionCof.confDataArr_RestTips[i].hour * 3600;
             if (todayGameOLSeconds < totalSeconds)
             {
                 range_Second = totalSeconds - todayGameOLSeconds;
@@ -165,7 +165,7 @@ public class GameRestTips : MonoBehaviour
     {
         // This is the start of today plus one day, which is the next midnight in milliseconds. The
         // timer delay is the time remaining until then.
-        long toDayZeroTime = Sdk.Tools.GetTime_TodaySomeTime(BY_GlobalData.GetServerDateTime()) + 24 * obdelor0 * 1000;//获取当前的零点时间  
+        long toDayZeroTime = Sdk.Tools.GetTime_TodaySomeTime(BY_GlobalData.GetServerDateTime()) + 24 * 3600 * 1000;//获取当前的零点时间  
         long t = toDayZeroTime - BY_GlobalData.GetServerTime(); 
                
         mytime_ZeroPointRefresh = MyTimeManager.AddTime1(t, MyTimeCallBack_ResetDataAtZeroPoint); 
@@ -231,7 +231,7 @@ public class GameRestTips : MonoBehaviour
             // read, so a timer firing slightly before midnight still reads as the new day. The
             // result is treated as ticks from year 1. A value of 1 means Monday, which triggers
             // the weekly reset.
-            var yearMonthDayToUnixTime = new DateTime((BY_GlobalData.GetServerTime() + obdelor0000) * System.TimeSpan.TicksPerMillisecond);
+            var yearMonthDayToUnixTime = new DateTime((BY_GlobalData.GetServerTime() + 3600000) * System.TimeSpan.TicksPerMillisecond);
             int week = (int)yearMonthDayToUnixTime.DayOfWeek;
 
             //重置周任务

@@ -1,7 +1,6 @@
 using System.IO;
 using UnityEngine;
 using Utilities;
-using TableReader.DataTable;
 using Happy_BuYu.Data;
 using Sdk;
 using System.Collections.Generic;

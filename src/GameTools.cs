@@ -532,7 +532,7 @@ public class GameTools
         }
         //目标锚点 到最右上边的 距离
         float pos_X_RightTop = 600;
-        float pos_Y_RightTop = obdelor;
+        float pos_Y_RightTop = 360;
 
         //相对focus状态下的，canvas的位置坐标
         Transform tram_Canvas = transform.parent;

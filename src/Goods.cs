@@ -5,13 +5,11 @@ using UnityEngine;
 using Utilities;
 
 using Sdk;
-using TableReader.DataTable;
 using Happy_BuYu.GlobalVO;
 using Happy_BuYu.Game;
 
 using Happy_BuYu.Data;
 using Happy_BuYu.Lobby;
-using Happy_BuYu.Utils;
 
 public class Goods
 {
@@ -110,7 +108,7 @@ public class Goods
                 if (eq.iEndTimeStamp > 0 || addTime > 0)//判断该物品是否带期限
                 {
                     // A copy that has not yet expired gets the extra time added on, for example
-                    // 100 + obdelor0. A copy that has already expired starts over from now.
+                    // 100 + 3600. A copy that has already expired starts over from now.
                     if (searchitem.iEndTimeStamp > timenow)//判断该物品期限是否有效
                     {
                         searchitem.iEndTimeStamp += addTime;

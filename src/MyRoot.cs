@@ -10,9 +10,7 @@ using Happy_BuYu.Lobby;
 using Happy_BuYu.Game;
 
 
-using QSDK;
 
-using Happy_BuYu.Lobby.Single;
 
 
 /// <summary>

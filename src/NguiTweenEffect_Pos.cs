@@ -1,4 +1,3 @@
-using OwnGame;
 using UnityEngine;
 
 public class NguiTweenEffect_Pos : NguiTweenEffect_Base

@@ -1,7 +1,5 @@
 using NetComm;
 using NetComm.CHttpBaseMsg;
-using NetConnect;
-using CFramework;
 
 public class ScriptHolder
 {  

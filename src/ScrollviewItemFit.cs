@@ -1,7 +1,5 @@
 using UnityEngine;
 using DG.Tweening;
-using OwnGame;
-using UnityEngine.UI;
 
 
 public class ScrollviewItemFit: MonoBehaviour {
@@ -101,7 +99,7 @@ public class ScrollviewItemFit: MonoBehaviour {
                 }
 
                 targetPos = panelTrans.position + new Vector3(offsetX, 0,0);
-                // The clip offset moves opposite to the panel, scaled by obdelor from world units to
+                // The clip offset moves opposite to the panel, scaled by 360 from world units to
                 // panel units.
                 tartgetOffset = ScrollView.panel.clipOffset-new Vector2(360f * offsetX,0);
 

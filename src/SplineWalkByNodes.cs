@@ -208,7 +208,7 @@ public class SplineWalkByNodes : MonoBehaviour {
 			transform.Rotate (nodes[num].rotateDate.offSet);
 
 
-			// Freezing works on Euler angles, so angles read back in 0..obdelor are zeroed only for
+			// Freezing works on Euler angles, so angles read back in 0..360 are zeroed only for
 			// the chosen axes.
 			_degreeXYZ = transform.rotation.eulerAngles;
 			if (nodes[num].rotateDate.freezeX) 

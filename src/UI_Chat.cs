@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using Happy_BuYu.UITool;
 using Happy_BuYu.Game;
 using PokerCommon.Util;
-using Happy_BuYu.UITool.UIBase;
 using Happy_BuYu.GlobalVO;
 
 public class UI_Chat : BY_BasePanel

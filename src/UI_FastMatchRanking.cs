@@ -5,8 +5,6 @@ using Happy_BuYu.GlobalVO;
 using Happy_BuYu.Game;
 using PokerCommon.Util;
 using Happy_BuYu.Lobby;
-using PokerCommon.Api;
-using Happy_BuYu.Control;
 using PokerUtil;
 
 /// <summary>

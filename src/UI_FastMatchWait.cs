@@ -1,11 +1,9 @@
 using System.Collections.Generic;
 using DG.Tweening;
-using Game.Lobby;
 using Happy_BuYu.Game;
 using Happy_BuYu.GlobalVO;
 using Happy_BuYu.UITool;
 
-using PokerCommon.NetWork;
 using PokerCommon.Util;
 using PokerCommon.Music;
 using Sdk;

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using BY_GameData;
 using Happy_BuYu.Lobby;
 using Happy_BuYu.UITool;
 using Sdk;

@@ -4,12 +4,9 @@ using System.Linq;
 using Happy_BuYu;
 using UnityEngine;
 using PokerCommon.Util;
-using PokerCommon.Res;
 using Sdk;
 using DG.Tweening;
 using Happy_BuYu.GlobalVO;
-using PokerCommon.Widget;
-using PokerCommon.UIEnterAction;
 using Happy_BuYu.UITool;
 using Happy_BuYu.Game;
 using Happy_BuYu.Lobby;
@@ -375,7 +372,7 @@ public class UI_GrandPrix_ConChallenge : BY_BasePanel
 	/// </summary>
 	public static long getNextTime()
 	{
-		long TodayBeijing2PM = Tools.GetTime_TodaySomeTime(BY_GlobalData.GetServerDateTime(), 0, 0, 0) + (7 * obdelor0 * 1000) + (10 * 1000 * 60);//当天0点  +  7小时   +  10分钟的毫秒数
+		long TodayBeijing2PM = Tools.GetTime_TodaySomeTime(BY_GlobalData.GetServerDateTime(), 0, 0, 0) + (7 * 3600 * 1000) + (10 * 1000 * 60);//当天0点  +  7小时   +  10分钟的毫秒数
 		long timeVal = 30 * 60 * 1000; //毫秒数
 		while (true)
 		{

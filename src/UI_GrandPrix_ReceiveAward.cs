@@ -1,10 +1,8 @@
 using Happy_BuYu;
 using UnityEngine;
 using PokerCommon.Util;
-using PokerCommon.Res;
 using Sdk;
 using DG.Tweening;
-using PokerCommon.UIEnterAction;
 using Happy_BuYu.UITool;
 
 //领取大奖赛奖励

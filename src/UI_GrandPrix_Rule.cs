@@ -1,7 +1,6 @@
 using Happy_BuYu;
 using UnityEngine;
 using PokerCommon.Util;
-using PokerCommon.Res;
 using Sdk;
 using DG.Tweening;
 using Happy_BuYu.UITool;

@@ -7,7 +7,6 @@ using Happy_BuYu.Miner;
 using Utilities;
 using Happy_BuYu.UITool;
 using Happy_BuYu.Lobby;
-using SimpleWebSocket;
 
 public partial class UI_Lb_Top : BY_BasePanel
 {

@@ -1,11 +1,8 @@
 using UnityEngine;
 
-using GALRIRA;
-using GALRIRA.JalberoBase;
 using Happy_BuYu;
 using Happy_BuYu.NewComerTeach;
 using Happy_BuYu.GlobalVO;
-using SprotoType;
 using Happy_BuYu.Login;
 
 using Happy_BuYu.UITool;

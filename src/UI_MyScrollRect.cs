@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using OwnGame;
 using UnityEngine;
 
 public class UI_MyScrollRect : MonoBehaviour

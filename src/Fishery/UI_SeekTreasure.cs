@@ -1,4 +1,3 @@
-using Happy_BuYu.GlobalSdk;
 using PokerCommon.Music;
 using System;
 using System.Collections.Generic;
@@ -6,7 +5,6 @@ using System.IO;
 using System.Runtime.InteropServices;
 using Sdk;
 using Happy_BuYu.Game;
-using Happy_BuYu.EditorSdk;
 using Happy_BuYu.UITool;
 using Happy_BuYu.Data;
 using PokerCommon.Util;

@@ -15,8 +15,8 @@ namespace Utilities
       else
       {
         float TARGET_ASPECT = (float)TARGET_WIDTH / (float)TARGET_HEIGHT;
-        double HALF_HORIZONTAL = Math.Atan(Math.Tan(TARGET_FOV * Math.PI / obdelor) * TARGET_ASPECT);
-        float FIX_FOV = (float)(Math.Atan(Math.Tan(HALF_HORIZONTAL) * Screen.height / Screen.width) * obdelor / Math.PI);
+        double HALF_HORIZONTAL = Math.Atan(Math.Tan(TARGET_FOV * Math.PI / 360) * TARGET_ASPECT);
+        float FIX_FOV = (float)(Math.Atan(Math.Tan(HALF_HORIZONTAL) * Screen.height / Screen.width) * 360 / Math.PI);
         return FIX_FOV;
       }
     }

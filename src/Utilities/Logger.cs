@@ -1,7 +1,6 @@
 using UnityEngine;
 using Utilities;
 using NetComm.GameLogic;
-using Platform.GameLogic;
 namespace Utilities
 {
 	public class Logger

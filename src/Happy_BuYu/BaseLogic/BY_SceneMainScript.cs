@@ -4,7 +4,6 @@ using Happy_BuYu.GlobalVO;
 using Happy_BuYu.UITool;
 using PokerCommon;
 using PokerCommon.BaseBusiness;
-using PokerCommon.MsgIntercept.BaseIntercept;
 using PokerCommon.MsgIntercept.Interface;
 using PokerCommon.Music;
 using PokerCommon.Resource;

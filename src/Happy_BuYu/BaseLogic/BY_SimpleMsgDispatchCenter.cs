@@ -7,13 +7,8 @@ using PokerCommon.Util;
 using Happy_BuYu.Login;
 using PokerCommon.MsgIntercept.Interface;
 using PokerCommon.MsgIntercept;
-using Happy_BuYu.Notice;
 using Happy_BuYu;
 using DG.Tweening;
-using AppDriver;
-using Happy_BuYu.Dialog;
-using Happy_BuYu.PuGu;
-using PokerLobby;
 using Happy_BuYu.Lobby;
 
 

@@ -1,5 +1,4 @@
 using PokerCommon.Net;
-using PokerCommon.Net.Defaultimpl;
 using PokerCommon.Net.HttpImpl;
 using PokerCommon.Net.Interface;
 using System.Collections.Generic;

@@ -1,6 +1,5 @@
 using UnityEngine;
 using Happy_BuYu.UITool;
-using BY.VO;
 namespace Happy_BuYu.Common
 {
     public class PayItemInfo

@@ -1,10 +1,6 @@
 using UnityEngine;
 using Sdk;
-using PokerCommon.POKER_GlobalDataStruct;
-using PokerCommon.Net.MessageBuild;
-using PokerCommon.GlobalVO;
 using Happy_BuYu.GlobalVO;
-using PokerCommon.UI;
 
 namespace Happy_BuYu.CustomActivity
 {

@@ -1,10 +1,8 @@
 using System;
 using System.Collections.Generic;
 using Happy_BuYu.GlobalVO;
-using PokerCommon.POKER_GlobalDataStruct;
 using Sdk;
 using Happy_BuYu.Game;
-using PokerCommon.GlobalVO;
 using UnityEngine;
 
 namespace Happy_BuYu.CustomActivity

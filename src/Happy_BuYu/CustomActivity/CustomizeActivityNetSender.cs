@@ -7,7 +7,6 @@ using PokerCommon.Util;
 using Sdk;
 using Utilities;
 using Happy_BuYu.Lobby;
-using Happy_BuYu.Lobby.Vo;
 using PokerCommon.Model.Msg;
 using UnityEngine;
 

@@ -3,10 +3,8 @@ using UnityEngine;
 using Happy_BuYu;
 using Happy_BuYu.UITool;
 using Happy_BuYu.Lobby;
-using Happy_BuYu.UI;
 using Sdk;
 using Happy_BuYu.GlobalVO;
-using Happy_BuYu.Localization;
 
 namespace Happy_BuYu.CustomActivity
 {

@@ -2,10 +2,8 @@ using UnityEngine;
 using System.Collections.Generic;
 using Happy_BuYu;
 using PokerCommon.Music;
-using Happy_BuYu.UI;
 using Sdk;
 using Happy_BuYu.GlobalVO;
-using Happy_BuYu.Localization;
 
 namespace Happy_BuYu.CustomActivity
 {

@@ -2,12 +2,10 @@ using UnityEngine;
 using Happy_BuYu;
 using Happy_BuYu.UITool;
 using Happy_BuYu.Lobby;
-using Happy_BuYu.UI;
 using Sdk;
 using PokerCommon.Model.Msg;
 using System.Runtime.InteropServices;
 using Happy_BuYu.GlobalVO;
-using Happy_BuYu.Localization;
 
 
 namespace Happy_BuYu.CustomActivity

@@ -7,7 +7,6 @@ using Happy_BuYu.GlobalVO;
 using PokerCommon.Model.Msg;
 using PokerCommon.Util;
 using Happy_BuYu.Lobby;
-using Happy_BuYu.Lb_Type;
 using Happy_BuYu.Daily;
 
 namespace Happy_BuYu.Daily

@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using Happy_BuYu.UITool;
 using Happy_BuYu;
-using TNetSdk;
 using Happy_BuYu.Daily;
 
 namespace Happy_BuYu.Daily

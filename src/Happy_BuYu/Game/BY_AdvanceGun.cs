@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using PokerClient;
 using Happy_BuYu.GlobalVO;
-using Happy_BuYus.Gun;
 
 namespace Happy_BuYu.Game
 {
@@ -470,12 +468,12 @@ namespace Happy_BuYu.Game
                     double dAngle = Math.Atan2(hit.point.x - m_gunPos.x, hit.point.z - m_gunPos.z) * 180.0f / Math.PI;
                     Vector3 angle = Vector3.zero;
                     angle.y = (float)dAngle;
-                    // Passing through Euler and back wraps a negative result into 0..obdelor, so -45
+                    // Passing through Euler and back wraps a negative result into 0..360, so -45
                     // becomes 315 and the clamps below can compare plain ranges.
                     m_aimAngleValue = Quaternion.Euler(angle).eulerAngles.y;
 
                     // Seats with display position above 1 may only aim within 100..260 degrees and
-                    // the others within 280..obdelor or 0..80; anything outside is pushed to the
+                    // the others within 280..360 or 0..80; anything outside is pushed to the
                     // nearest edge.
                     if (player.m_iDisplayPos > 1)
                     {

@@ -3,7 +3,6 @@ using Happy_BuYu.GlobalVO;
 using Happy_BuYu;
 using UnityEngine;
 using Sdk;
-using PokerCommon.UIManage;
 using PokerCommon.Music;
 using PokerCommon.Util;
 
@@ -198,7 +197,7 @@ namespace Happy_BuYu.Game
             Vector3 render_pos = UnityEngine.Camera.main.WorldToScreenPoint(m_pFishBodyInfo.transform.position);
             // Maps the screen position to a 1200x720 canvas centred on the origin. For example,
             // the centre of the screen maps to (0, 0).
-            render_pos = new Vector3(render_pos.x * 1200 / BY_GlobalData.w_Screen - 600, render_pos.y * 720 / BY_GlobalData.h_Screen - obdelor, 0);
+            render_pos = new Vector3(render_pos.x * 1200 / BY_GlobalData.w_Screen - 600, render_pos.y * 720 / BY_GlobalData.h_Screen - 360, 0);
 
             List<LogicFishDeadInfo> lisDeadInfo = gameTableItem.m_lisLastDeadFishInfo;
             for (int i = 0; i < lisDeadInfo.Count; i++)

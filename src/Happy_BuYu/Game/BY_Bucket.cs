@@ -2,10 +2,7 @@ using Happy_BuYu.GlobalVO;
 using PokerCommon.Util;
 using PokerCommon.Music;
 using UnityEngine;
-using PokerCommon.UIManage;
-using Happy_BuYu.BuYuOpera;
 using Happy_BuYu;
-using NLGameMessage.BuYuMsg;
 
 /// <summary>
 /// 描述：宝箱 水桶 鼓 锅

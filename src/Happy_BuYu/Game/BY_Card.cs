@@ -2,10 +2,6 @@ using UnityEngine;
 using System.Collections;
 using PokerCommon.Util;
 using Happy_BuYu.GlobalVO;
-using Happy_BuYu.Util.Tween;
-using Happy_BuYu.Util.Easing;
-using Happy_BuYu.Util.Timer;
-using Happy_BuYu.ExternalConfig.PropConfig;
 using Happy_BuYu.Game;
 
 namespace Happy_BuYu.Game

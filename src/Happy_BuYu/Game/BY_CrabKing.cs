@@ -1,7 +1,6 @@
 using UnityEngine;
 using Happy_BuYu.GlobalVO;
 using PokerCommon.Util;
-using NLGameMessage.BuYuMsg;
 
 namespace Happy_BuYu.Game
 {

@@ -586,7 +586,7 @@ namespace Happy_BuYu.Game
                         }
                         // Maps screen pixels onto the 1200x720 UI space centered on 0. Example: on
                         // a 1920-wide screen, x = 960 gives 960*1200/1920 - 600 = 0.
-                        pos = new Vector3((pos.x) * 1200.0f / BY_GlobalData.w_Screen - 600.0f, (pos.y) * 720.0f / BY_GlobalData.h_Screen - obdelor.0f, 0.0f);
+                        pos = new Vector3((pos.x) * 1200.0f / BY_GlobalData.w_Screen - 600.0f, (pos.y) * 720.0f / BY_GlobalData.h_Screen - 360.0f, 0.0f);
                         m_aimFishs[j].transform.localPosition = pos;
 
                     }

@@ -1,10 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using PokerCommon.Util;
-using PokerCommon.Network;
-using PokerCommon.UIManage;
-using PokerCommon.SingleTon.AssetBundles;
-using PokerCommon.UIManage.Alert;
 using Happy_BuYu.GlobalVO;
 
 namespace Happy_BuYu.Game

@@ -1600,9 +1600,9 @@ namespace Happy_BuYu.Game
                             vec.z = tmL.localPosition.z;
 
                             Vector3 RotVec;
-                             // Yaw between 190 and obdelor puts the portal on the other side of the
+                             // Yaw between 190 and 360 puts the portal on the other side of the
                              // fish, with its own offset sign and rotation.
-                             if(tmL.localEulerAngles.y >= 190 && tmL.localEulerAngles.y <= obdelor)
+                             if(tmL.localEulerAngles.y >= 190 && tmL.localEulerAngles.y <= 360)
                              {
                                 vec.x = tmL.localPosition.x - BY_FishProfiles.GetFishChuansong_OffX(m_iFishType);
 

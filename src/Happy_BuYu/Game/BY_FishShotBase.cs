@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using PokerCommon.Util;
-using PokerCommon.VO;
 using UnityEngine;
 
 namespace Happy_BuYu.Game
@@ -264,9 +263,9 @@ namespace Happy_BuYu.Game
 		public override void SetShotInfo(FishShotGeneralInfo fishShotGeneral, GameObject parent)
         {
             base.SetShotInfo(fishShotGeneral, parent);
-            // obdelor / 9 is integer division, giving a 40-degree spacing; the nine shots form a ring
+            // 360 / 9 is integer division, giving a 40-degree spacing; the nine shots form a ring
             // rotated by a random start offset between 0 and 39.
-            m_fAngleInteral = obdelor / m_iShotsNum;
+            m_fAngleInteral = 360 / m_iShotsNum;
             int iStartAngle = UnityEngine.Random.Range(0, (int)m_fAngleInteral);
             // The base body becomes shot 0. The lists grow on each SetShotInfo, so Destroy must
             // clear them before the object is reused from the pool.

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using PokerCommon.Util;
-using PokerCommon.VO;
 using UnityEngine;
 
 namespace Happy_BuYu.Game

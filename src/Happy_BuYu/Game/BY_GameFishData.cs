@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using Happy_BuYu.GlobalVO;
 using Happy_BuYus.Util;
-using com.evralin.csp.dss.model.vo;
 
 namespace Happy_BuYu.Game
 {

@@ -3,11 +3,7 @@ using System.Collections.Generic;
 using PokerCommon.Model.GlobalData;
 using Happy_BuYu.GlobalVO;
 using Happy_BuYu.Infull;
-using Happy_BuYus.Game;
 using UnityEngine;
-using UnityEngine.UI;
-using UnityEngine.EventSystems;
-using Happy_BuYu.Client.GDataVO;
 
 namespace Happy_BuYu.Game
 {

@@ -16,7 +16,6 @@ using PokerCommon.Music;
 using PokerCommon.Util;
 using Sdk;
 using UnityEngine;
-using TssSdt;
 using PokerUtil;
 
 //棋牌游戏逻辑模块

@@ -1,4 +1,3 @@
-using GDBase;
 using Happy_BuYu;
 using Happy_BuYu.Daily;
 using Happy_BuYu.GlobalVO;

@@ -1,18 +1,12 @@
 using System;
-using PokerCommon.Net.Inc;
 using PokerCommon.MsgIntercept.Interface;
 using PokerCommon.Net.Interface;
 using PokerCommon.Util;
 using PokerUtil;
 using PokerCommon;
-using PokerLogic.Inc;
 using Happy_BuYus.Util;
 using Happy_BuYu.GlobalVO;
-using Happy_BuYu.View.Panel;
 using UnityEngine;
-using Happy_BuYu.Sound;
-using Happy_BuYu.Bullet;
-using Happy_BuYu.Fish;
 
 namespace Happy_BuYu.Game
 {

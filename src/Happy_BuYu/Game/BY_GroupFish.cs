@@ -220,7 +220,7 @@ namespace Happy_BuYu.Game
                 Vector3 fromPos = Camera.main.WorldToScreenPoint(m_lisFish[i].m_pFishBodyInfo.transform.position);
                 // The screen position is mapped onto a 1200x720 layout centred on zero; on a
                 // 2400x1440 screen, x 1200 becomes 0.
-                fromPos = new Vector3(fromPos.x * 1200 / BY_GlobalData.w_Screen - 600, fromPos.y * 720 / BY_GlobalData.h_Screen - obdelor, 0);
+                fromPos = new Vector3(fromPos.x * 1200 / BY_GlobalData.w_Screen - 600, fromPos.y * 720 / BY_GlobalData.h_Screen - 360, 0);
 
                 PropGeneralInfo propGeneralInfo = null;
                 propGeneralInfo = (BY_GameContain.Instance()).GetIdlePropGeneral();
@@ -265,7 +265,7 @@ namespace Happy_BuYu.Game
             PropGeneralInfo propGeneralInfo = null;
 
             Vector3 fromPos = Camera.main.WorldToScreenPoint(m_pFishBodyInfo.transform.position);
-            fromPos = new Vector3(fromPos.x * 1200 / BY_GlobalData.w_Screen - 600, fromPos.y * 720 / BY_GlobalData.h_Screen - obdelor, 0);
+            fromPos = new Vector3(fromPos.x * 1200 / BY_GlobalData.w_Screen - 600, fromPos.y * 720 / BY_GlobalData.h_Screen - 360, 0);
 
             if (fq.iPropOneId != 0)
             {

@@ -1065,9 +1065,9 @@ namespace Happy_BuYu.Game
                 // Maps screen pixels to a fixed 1200x720 UI space centred on zero. On a 1920-wide
                 // screen, x = 960 becomes 960*1200/1920 - 600 = 0, the centre.
                 position.x = m_inputControl.GetMousePosition(m_iVirtualPos).x * 1200 / BY_GlobalData.w_Screen - 600;
-                // Same mapping on the vertical axis: y = 0 gives -obdelor (bottom edge) and y =
-                // h_Screen gives +obdelor (top edge).
-                position.y = m_inputControl.GetMousePosition(m_iVirtualPos).y * 720 / BY_GlobalData.h_Screen - obdelor;
+                // Same mapping on the vertical axis: y = 0 gives -360 (bottom edge) and y =
+                // h_Screen gives +360 (top edge).
+                position.y = m_inputControl.GetMousePosition(m_iVirtualPos).y * 720 / BY_GlobalData.h_Screen - 360;
                 position.z = 0;
                 m_pressBtn.transform.localPosition = position;
                 BY_MouseChange.HideMouseIcon();
@@ -1135,8 +1135,8 @@ namespace Happy_BuYu.Game
                 Destroy(myTweens[i]);
             }
             Hashtable args = new Hashtable();
-            // Endless spin: obdelor degrees every 2 s, looped.
-            args.Add("amount", new Vector3(0, 0, obdelor));
+            // Endless spin: 360 degrees every 2 s, looped.
+            args.Add("amount", new Vector3(0, 0, 360));
             args.Add("time", 2f);
             args.Add("looptype", iTween.LoopType.loop);
             args.Add("easetype", iTween.EaseType.linear);

@@ -1,11 +1,7 @@
 using System;
 using UnityEngine;
-using PokerCommon.Base;
 using PokerCommon.Util;
 using Happy_BuYu.GlobalVO;
-using Happy_BuYu.GlobalManage;
-using PokerCommon.Manage.Game;
-using PokerCommon.Audio;
 
 namespace Happy_BuYu.Game
 {

@@ -1,14 +1,11 @@
 using PokerCommon.MsgIntercept.Interface;
 using Happy_BuYu.GlobalVO;
-using Happy_BuYu.GlobalLogic;
 
 using PokerCommon.Util;
 using PokerUtil;
 using UnityEngine;
-using FishUtil;
 using System;
 using System.Collections.Generic;
-using FishGlobalFun;
 
 namespace Happy_BuYu.Game
 {

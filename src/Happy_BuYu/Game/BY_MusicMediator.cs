@@ -1,8 +1,6 @@
 using PokerCommon.MsgIntercept.Interface;
 using Happy_BuYu.GlobalVO;
-using Happy_BuYu.GlobalLogic;
 
-using PokerCommon.Media;
 using PokerCommon.Music;
 using PokerCommon.Util;
 using PokerUtil;
@@ -11,7 +9,6 @@ using UnityEngine;
 
 using System;
 using System.Collections.Generic;
-using FishGlobalFun;
 
 namespace Happy_BuYu.Game
 {

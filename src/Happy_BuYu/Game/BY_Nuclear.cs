@@ -1,5 +1,4 @@
 using UnityEngine;
-using PokerClient;
 using System.Collections;
 using Happy_BuYus.Util;
 

@@ -1,7 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using PokerCommon.Msg.Mbg;
-using PokerCommon.Define;
 using PokerCommon.Util;
 using PokerCommon.Music;
 using Happy_BuYu.GlobalVO;
@@ -267,7 +265,7 @@ public class BY_NumbFish : BY_FishBase {
 		
 		Vector3 position = Camera.main.WorldToScreenPoint(m_pFishBodyInfo.transform.position);
 		// Converts screen pixels to the 1200 by 720 centred layout used by drops.
-		position = new Vector3(position.x * 1200f / BY_GlobalData.w_Screen - 600, position.y * 720f / BY_GlobalData.h_Screen - obdelor, 0);
+		position = new Vector3(position.x * 1200f / BY_GlobalData.w_Screen - 600, position.y * 720f / BY_GlobalData.h_Screen - 360, 0);
 		
 		//道具1
 		if (m_deadInfo.iPropOneId != 0 && m_deadInfo.iPropOneId != 323) {

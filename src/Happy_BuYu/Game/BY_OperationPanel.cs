@@ -1678,7 +1678,7 @@ namespace Happy_BuYu.Game
             }
             if (propNum == BY_PropId.PROP_ID_SUOD)
             {
-                // The offset of (600, obdelor) maps the button's local position into the space where
+                // The offset of (600, 360) maps the button's local position into the space where
                 // the flying item is drawn. Only the local seat gets a target.
                 toPos = btnArr_Prop[0].transform.localPosition + new Vector3(600f, 360f, 0f);
                 return true;

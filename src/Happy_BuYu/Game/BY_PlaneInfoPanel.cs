@@ -1,13 +1,10 @@
 using UnityEngine;
-using PokerCommon.Asset;
 using PokerUtil;
 using PokerCommon.Music;
 using PokerCommon.Util;
 using Happy_BuYu.GlobalVO;
-using Happy_BuYu.HelpDialogVO;
 using Happy_BuYu.UITool;
 using Happy_BuYu.Lobby;
-using Happy_BuYu.NewMessages;
 using System.Collections.Generic;
 using Happy_BuYu.GrandPrix;
 

@@ -6,13 +6,8 @@ using PokerCommon.Util;
 using Sdk;
 using PokerCommon.Net;
 using Happy_BuYu.UITool;
-using Happy_BuYu.ResourceManage;
-using PokerCommon.Manager;
 using Happy_BuYu.GlobalVO;
 
-using PokerCommon.Res.Core;
-using PokerCommon.Face;
-using PokerCommon.Config;
 namespace Happy_BuYu.Game
 {
     public class BY_PlayMainPanel : BY_BasePanel

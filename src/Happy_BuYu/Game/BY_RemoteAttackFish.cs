@@ -4,9 +4,6 @@ using PokerCommon.Util;
 using PokerCommon.Music;
 
 using Happy_BuYu.GlobalVO;
-using PokerCommon.UIManage;
-using PokerCommon.SingleTon.AssetBundles;
-using Happy_BuYu.BuYuOpera;
 
 namespace Happy_BuYu.Game
 {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using PokerCommon.Msg.Mbg;
 using PokerCommon.Util;
 
 namespace Happy_BuYu.Game

@@ -1,13 +1,8 @@
 using System.Collections.Generic;
-using PokerCommon.Base;
 using UnityEngine;
 using DG.Tweening;
-using PokerCommon.Data; 
 using PokerCommon.Util;
 using Happy_BuYu.GlobalVO;
-using Happy_BuYu.GlobalManage;
-using PokerCommon.Manage.Game;
-using PokerCommon.Audio;
 
 namespace Happy_BuYu.Game
 {

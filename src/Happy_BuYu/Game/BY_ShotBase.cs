@@ -1,5 +1,4 @@
 using Happy_BuYu.GlobalVO;
-using MeltaRa.Effects.Trails;
 using PokerCommon.Music;
 using PokerCommon.Util;
 using System;
@@ -425,7 +424,7 @@ namespace Happy_BuYu.Game
                     angle += 180.0;
                 }
                 this.m_shotObj.transform.localRotation = Quaternion.Euler(new Vector3(0f, (float)angle, 0f));
-                // The angle is read back from the quaternion, which keeps it in 0 to obdelor for the
+                // The angle is read back from the quaternion, which keeps it in 0 to 360 for the
                 // bounce and range checks in Antimissile.
                 this.m_fSelfAngle = this.m_shotObj.transform.localRotation.eulerAngles.y;
             }
@@ -590,7 +589,7 @@ namespace Happy_BuYu.Game
             }
             else if ((this.m_lisCollisionPoint[0].y < 0 && !this.m_bIsUpDir) || (this.m_lisCollisionPoint[0].y > BY_GlobalData.h_Screen && this.m_bIsUpDir) || this.m_lisCollisionPoint[0].y < -100 || this.m_lisCollisionPoint[0].y > BY_GlobalData.h_Screen + 100)
             {
-                // Mirrors across the horizontal axis while keeping the result in 0 to obdelor. For
+                // Mirrors across the horizontal axis while keeping the result in 0 to 360. For
                 // example, 30° becomes 150°, and 200° becomes 340°.
                 if (this.m_fSelfAngle <= 180f)
                 {

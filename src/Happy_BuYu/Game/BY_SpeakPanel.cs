@@ -2,10 +2,8 @@ using UnityEngine;
 using PokerUtil;
 using Happy_BuYu.Common;
 using PokerCommon.Util;
-using PokerCommon.Play;
 using Happy_BuYu.GlobalVO;
 using Happy_BuYu.UITool;
-using Happy_BuYu.Bullet;
 using System.Collections.Generic;
 using System;
 

@@ -1,6 +1,5 @@
 using UnityEngine;
 using PokerUtil;
-using Happy_BuYu.Net;
 using PokerCommon.Util;
 using PokerCommon.Net;
 

@@ -3,7 +3,6 @@ using System.Collections;
 using PokerUtil;
 using System.Collections.Generic;
 using Happy_BuYu.GlobalVO;
-using Happy_BuYu.Net;
 using PokerCommon.Net;
 using PokerCommon.Util;
 using System;

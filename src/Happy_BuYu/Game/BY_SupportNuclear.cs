@@ -1,14 +1,8 @@
 using UnityEngine;
 using System.Collections;
-using PokerCommon.Event;
-using PokerCommon.Localization;
 using Happy_BuYu.GlobalVO;
-using Happy_BuYu_State.ST_Game;
-using PokerCommon.Action;
 using System.Collections.Generic;
-using Happy_BuYu.Bullet;
 using PokerCommon.Util;
-using PokerCommon.Base;
 using Happy_BuYus.Util;
 using PokerCommon.Music;
 

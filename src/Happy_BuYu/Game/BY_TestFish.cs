@@ -1,12 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using PokerCommon.Util;
-using PokerCommon.Network;
-using PokerCommon.UIManage;
-using PokerCommon.SingleTon.AssetBundles;
-using PokerCommon.UIManage.Alert;
 using Happy_BuYu.GlobalVO;
-using PokerCommon.Util.Helper;
 
 namespace Happy_BuYu.Game
 {

@@ -1,7 +1,5 @@
 using PokerCommon.MsgIntercept.Interface;
-using Happy_BuYu.GlobalLogic;
 
-using FishUtil;
 using PokerCommon.Util;
 using PokerUtil;
 using UnityEngine;

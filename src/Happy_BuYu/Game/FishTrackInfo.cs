@@ -4,7 +4,6 @@ using System.IO;
 using System.Text;
 using UnityEngine;
 using PokerCommon.Util;
-using PokerCommon.VO;
 using Happy_BuYu.GlobalVO;
 using Happy_BuYu.Data;
 

@@ -1,10 +1,6 @@
 using UnityEngine;
 using PokerUtil;
 using PokerCommon.Util;
-using PokerCommon.GDefine;
-using Happy_BuYu.Fish;
-using Happy_BuYu.Bullet;
-using Happy_BuYu.Gun;
 using Happy_BuYu.GlobalVO;
 using Happy_BuYu.UITool;
 using Happy_BuYu.Common;

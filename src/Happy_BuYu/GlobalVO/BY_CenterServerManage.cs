@@ -1,9 +1,7 @@
 using System.Collections.Generic;
 using PokerCommon.Net.Interface;
 using PokerCommon.Net;
-using PokerCommon.Json;
 
-using Torratia.Net;
 
 using Happy_BuYu.Lobby;
 using Happy_BuYu.BaseLogic;
@@ -17,7 +15,6 @@ using Happy_BuYu.GrandPrix;
 using Happy_BuYu.Data;
 using Happy_BuYu.CustomActivity;
 using Happy_BuYu.NewComerTeach;
-using Happy_BuYu.Fishery;
 
 namespace Happy_BuYu.GlobalVO
 {

@@ -78,7 +78,7 @@ namespace Happy_BuYu.GlobalVO
         public const int m_sc_iCrystalEssence = 354;
         public const int m_sc_niudanjiActiveCoin = 355;
 
-        public const int m_sc_iSolutionBoxID = obdelor;
+        public const int m_sc_iSolutionBoxID = 360;
         public const int m_sc_iMedicalBubblesID = 361;
         public const int m_sc_iMedicalBoxID = 362;
         public const int m_sc_iGourdID = 364;

@@ -1,6 +1,5 @@
 using Happy_BuYu.Data;
 using Happy_BuYu.Lobby;
-using Happy_BuYu.PokerCommon.Util;
 using Sdk;
 using System.Collections.Generic;
 using Utilities;

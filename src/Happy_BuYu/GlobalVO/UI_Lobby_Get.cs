@@ -5,7 +5,6 @@ using Happy_BuYu.GlobalVO;
 using Happy_BuYu;
 using Happy_BuYu.Data;
 using Happy_BuYu.Lobby;
-using PokerClient.SDK;
 using PokerCommon.Util;
 
 namespace Happy_BuYu.GlobalVO

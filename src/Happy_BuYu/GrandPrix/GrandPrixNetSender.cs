@@ -1,6 +1,5 @@
 using Happy_BuYu.GlobalVO;
 using Happy_BuYu.Lobby;
-using PokerCommon.Common;
 using PokerCommon.Model.Msg;
 using Sdk;
 using System.Runtime.InteropServices;

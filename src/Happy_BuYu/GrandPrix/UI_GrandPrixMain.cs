@@ -2,7 +2,6 @@ using DG.Tweening;
 using Happy_BuYu.Data;
 using Happy_BuYu.Game;
 using Happy_BuYu.UITool;
-using PokerCommon.Enum;
 using PokerCommon.Util;
 using Sdk;
 using UnityEngine;

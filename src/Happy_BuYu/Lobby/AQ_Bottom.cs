@@ -2,7 +2,6 @@ using System;
 using System.Runtime.InteropServices;
 using System.Text;
 using Happy_BuYu.GlobalVO;
-using PokerCommon.Enum.PlayerProp;
 using PokerCommon.Model;
 using PokerCommon.Model.Msg;
 using PokerCommon.Music;

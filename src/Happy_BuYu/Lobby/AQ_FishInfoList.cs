@@ -4,7 +4,6 @@ using Happy_BuYu.GlobalVO;
 using Sdk;
 using UnityEngine;
 using Object = UnityEngine.Object;
-using Happy_BuYu.Proto;
 
 namespace Happy_BuYu.Lobby
 {

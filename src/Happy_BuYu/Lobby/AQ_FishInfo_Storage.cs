@@ -1,9 +1,7 @@
 using System;
 using Happy_BuYu.UITool;
 using Happy_BuYu.GlobalVO;
-using Happy_BuYu.Proto;
 using PokerCommon.Model.Msg;
-using PokerCommon.Proto;
 using PokerCommon.Util;
 using Sdk;
 using UnityEngine;

@@ -1,6 +1,5 @@
 using Happy_BuYu.UITool;
 using Happy_BuYu.GlobalVO;
-using Happy_BuYu.Proto;
 using PokerCommon.Util;
 using System.Text;
 using UnityEngine;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using DG.Tweening;
 using Happy_BuYu.GlobalVO;
-using Happy_BuYu.http;
 using PokerCommon.Model.Msg;
 using Sdk;
 using Happy_BuYu.UITool;

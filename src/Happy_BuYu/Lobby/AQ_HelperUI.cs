@@ -120,8 +120,8 @@ public class AQ_HelperUI : BY_BasePanel
 		isClose = false;
 		// Reopening restarts the auto close countdown.
 		openUITime = BY_GlobalData.GetServerTime ();
-		// Slides in from x obdelor to x 25; closeUI plays the reverse.
-		m_tweenPos.from.x = obdelor;
+		// Slides in from x 360 to x 25; closeUI plays the reverse.
+		m_tweenPos.from.x = 360;
 		m_tweenPos.to.x = 25;
 		m_tweenPos.ResetToBeginning();
 		m_tweenPos.enabled = true;
@@ -239,7 +239,7 @@ public class AQ_HelperUI : BY_BasePanel
 		isClose = true;
 		TweenPosition myTween = m_tweenPos;
 		myTween.from.x = 25; 
-		myTween.to.x = obdelor;
+		myTween.to.x = 360;
 		myTween.ResetToBeginning(); 
 		myTween.enabled = true;
 		EventDelegate.Add(myTween.onFinished,TweenFinished,true);

@@ -105,7 +105,7 @@ namespace Happy_BuYu.Lobby
                 // Integer division by 86,400,000 ms gives a day number, e.g. 172,800,000 and
                 // 259,199,999 both give day 2, so records count only when both times fall on the
                 // same UTC day.
-                if (iServerTime/(24*obdelor0*1000L) == lastDataTime/(24*obdelor0*1000L))
+                if (iServerTime/(24*3600*1000L) == lastDataTime/(24*3600*1000L))
                 {
                     // All three keys are suffixed with the user id so several accounts on one
                     // device keep separate totals.

@@ -1,4 +1,3 @@
-using Communicate;
 using Happy_BuYu.GlobalVO;
 using Happy_BuYu.UITool;
 using Sdk;

@@ -3,8 +3,6 @@ using PokerCommon.Model.Msg;
 using Happy_BuYu.GlobalVO;
 using System.Runtime.InteropServices;
 using UnityEngine;
-using CommonLogic.Msg;
-using CommonLogic;
 using Happy_BuYu.UITool;
 
 namespace Happy_BuYu.Lobby

@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
-using GameLogic;
 using PokerCommon.Model;
-using PokerCommon.Model.BetBean;
 
 namespace Happy_BuYu.Lobby
 {

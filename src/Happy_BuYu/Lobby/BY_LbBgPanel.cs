@@ -1,15 +1,9 @@
 using Happy_BuYu.Lobby;
 using Happy_BuYu.UITool;
 using PokerCommon;
-using PokerCommon.UI;
-using PokerCommon.UI.commonEffects;
 using UnityEngine;
 
 using DG.Tweening;
-using PokerCommon.MyAnimation;
-using UniRx;
-using PokerCommon.Game.Hall;
-using PokerCommon.Hall;
 
 namespace Happy_BuYu.Lobby {
     public class BY_LbBgPanel : BY_BasePanel {

@@ -6,8 +6,6 @@ using UnityEngine;
 using Happy_BuYu;
 using Happy_BuYu.Game;
 using System;
-using PokerCommon.Invoke;
-using GDConstant;
 using Happy_BuYu.UITool;
 using PokerCommon.Util;
 using PokerCommon.Model;

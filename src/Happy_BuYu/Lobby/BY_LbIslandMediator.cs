@@ -3,8 +3,6 @@ using PokerCommon.Music;
 using UnityEngine;
 using Happy_BuYu.Lobby;
 using Happy_BuYu.GlobalVO;
-using Happy_BuYus.BuYuNet.MsgHandler;
-using Happy_BuYu.Universal;
 using PokerCommon.Util;
 using Happy_BuYus.Util;
 

@@ -3,7 +3,6 @@ using global::Happy_BuYu.Miner;
 using global::Happy_BuYus.Util;
 using global::PokerCommon.MsgIntercept.Interface;
 using global::PokerCommon.Net.Interface;
-using global::PokerCommon.Net.Model;
 using global::PokerCommon.Util;
 using global::PokerUtil;
 using global::Sdk;

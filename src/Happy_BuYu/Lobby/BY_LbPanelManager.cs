@@ -1,6 +1,4 @@
 using PokerCommon.MsgIntercept.Interface;
-using PokerCommon.UI;
-using PokerCommon.VIP;
 
 using System.Collections.Generic;
 

@@ -1,15 +1,11 @@
 using System;
-using GameLogic;
 using UnityEngine;
 using Happy_BuYu.GlobalVO;
-using Happy_BuYu.Logic;
-using Happy_BuYu.UI.Panel;
 using PokerCommon.Model;
 using PokerCommon.MsgIntercept.Interface;
 using PokerCommon.Util;
 using PokerUtil;
 using PokerCommon.Net;
-using PokerCommon.Constant;
 using PokerCommon.Net.Interface;
 using PokerCommon.BaseBusiness;
 using System.Collections.Generic;

@@ -4,7 +4,6 @@ using PokerCommon.Util;
 using Happy_BuYu.UITool;
 using Happy_BuYu.GlobalVO;
 using Happy_BuYu.Lobby;
-using Happy_BuYu.Fish;
 
 namespace Happy_BuYu.Lobby
 {

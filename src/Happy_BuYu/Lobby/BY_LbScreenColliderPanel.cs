@@ -2,7 +2,6 @@ using UnityEngine;
 using Happy_BuYu.UITool;
 using Happy_BuYu.GlobalVO;
 using PokerCommon.Music;
-using PokerLbCommon.Music;
 
 
 namespace Happy_BuYu.Lobby

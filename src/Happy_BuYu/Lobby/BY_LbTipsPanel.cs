@@ -4,9 +4,7 @@ using UnityEngine;
 using ProtoBuf;
 using PokerCommon.Util;
 using Happy_BuYu.GlobalVO;
-using Happy_BuYu.Fish;
 using System.Collections;
-using PokerLbCommon.Respack;
 using Happy_BuYu.UITool;
 
 namespace Happy_BuYu.Lobby

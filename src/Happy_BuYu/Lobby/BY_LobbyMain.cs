@@ -2,26 +2,20 @@ using System.Collections.Generic;
 using Happy_BuYu.BaseLogic;
 using Happy_BuYu.GlobalVO;
 using Happy_BuYus.Util;
-using Happy_BuYu.Message.Login;
 using PokerCommon.MsgIntercept.Interface;
 using PokerCommon.Net;
 using PokerCommon.Net.HttpImpl;
 using PokerCommon.Resource;
-using PokerCommon.TaskProcess;
 using PokerCommon.Util;
 using PokerUtil;
 using UnityEngine;
 using UserFobidden;
 using Happy_BuYu.Daily;
-using Happy_BuYus.JsonData;
-using Happy_BuYu.Message.Task;
 using Happy_BuYu.Game;
-using NetImpl;
 using PokerCommon.Music;
 using System;
 using Lobby;
 using Lobby.Net;
-using UserControl;
 using Happy_BuYu.UITool;
 
 namespace Happy_BuYu.Lobby

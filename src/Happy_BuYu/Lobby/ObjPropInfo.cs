@@ -293,13 +293,13 @@ namespace Happy_BuYu.Lobby
 			{
 				this.lab_limit_time.text = "已过期";
 			}
-			else if (num <= obdelor0000L)
+			else if (num <= 3600000L)
 			{
 				this.lab_limit_time.text = "1小时";
 			}
 			else if (num < 86400000L)
 			{
-				this.lab_limit_time.text = num / obdelor0000L + "小时";
+				this.lab_limit_time.text = num / 3600000L + "小时";
 			}
 			else
 			{

@@ -1,12 +1,10 @@
 using System;
 using UnityEngine;
 using ProtoBuf;
-using PokerLbCommon.Data;
 using PokerCommon.Util;
 using Happy_BuYu.GlobalVO;
 using Happy_BuYu.UITool;
 using Happy_BuYu.Lobby;
-using Happy_BuYu.Fish;
 
 namespace Happy_BuYu.Lobby
 {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.UI;
 using ProtoBuf;
 using PokerCommon.Util;
 using PokerCommon.Music;

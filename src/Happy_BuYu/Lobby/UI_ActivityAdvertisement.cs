@@ -1,6 +1,5 @@
 using System;
 using System.Runtime.InteropServices;
-using PokerProtoBuf;
 using PokerCommon.Model.Msg;
 using PokerCommon.Music;
 using PokerCommon.Util;

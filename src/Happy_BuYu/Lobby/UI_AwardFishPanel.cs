@@ -3,10 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Happy_BuYu.GlobalVO;
 using PokerCommon.Util;
-using PokerCommon.Config;
 using Happy_BuYu.Game;
-using Happy_BuYu.VO;
-using Happy_BuYu.Lib;
 using Happy_BuYu.UITool;
 
 namespace Happy_BuYu.Lobby

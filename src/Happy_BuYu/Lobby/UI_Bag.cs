@@ -8,8 +8,6 @@ using Happy_BuYu.Lobbyo;
 using Happy_BuYu.UITool;
 using PokerCommon.Model.Msg;
 using PokerCommon.Util;
-using PokerCommon.Util.NetDataDef;
-using PokerCommon.Vo;
 using Sdk;
 using UnityEngine;
 

@@ -2,15 +2,11 @@ using System.Runtime.InteropServices;
 using PokerCommon;
 using PokerCommon.Model.Msg;
 using PokerCommon.Music;
-using PokerCommon.UI;
 using Happy_BuYu.GlobalVO;
 using Happy_BuYu.UITool;
 using DG.Tweening;
 using PokerCommon.Util;
 using UnityEngine;
-using PokeBaseAlgorithm;
-using PokeBaseAlgorithm.GData;
-using PokeBaseAlgorithm.View;
 
 namespace Happy_BuYu.Lobby
 {
@@ -240,7 +236,7 @@ namespace Happy_BuYu.Lobby
 				}
 				goods_name_lab.text = name_str;//名字
 				// A timestamp of 0 means permanent. The branches below show expired, "1" plus the
-				// unit text when obdelor0000 ms (1 hour) or less remains, or a formatted countdown.
+				// unit text when 3600000 ms (1 hour) or less remains, or a formatted countdown.
 				if(timeStamp==0)//永久有效
 				{
 					goods_des_lab.text = info_str;
@@ -251,11 +247,11 @@ namespace Happy_BuYu.Lobby
 					{
 						goods_des_lab.text = info_str+"\n"+TextLib.GetText("alert_012");//时效已过，无法装备
 					}
-					else if(n_time<=obdelor0000)//1小时内
+					else if(n_time<=3600000)//1小时内
 					{
 						goods_des_lab.text = info_str+"\n"+ TextLib.GetText("alert_553")+1+TextLib.GetText("alert_579");
 					}
-					else if(n_time<obdelor0000*24)//1天内
+					else if(n_time<3600000*24)//1天内
 					{
 						if(isReadFromLib)
 						{

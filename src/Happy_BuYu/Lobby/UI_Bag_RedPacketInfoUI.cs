@@ -1,14 +1,10 @@
 using PokerCommon;
 using PokerCommon.Music;
-using PokerCommon.UI;
 using Happy_BuYu.GlobalVO;
 using Happy_BuYu.UITool;
 using DG.Tweening;
 using PokerCommon.Util;
 using UnityEngine;
-using PokeBaseAlgorithm;
-using PokeBaseAlgorithm.GData;
-using PokeBaseAlgorithm.View;
 
 namespace Happy_BuYu.Lobby
 {

@@ -251,7 +251,7 @@ namespace Happy_BuYu.Lobby
                     }
                 }
                 this.goods_name_lab.text = text4;
-                // The thresholds obdelor0000 and 86400000 match one hour and one day in milliseconds.
+                // The thresholds 3600000 and 86400000 match one hour and one day in milliseconds.
                 // Nothing left, or less, shows the expired text. Up to one hour always shows "1"
                 // plus the unit text. Under a day uses format 1, and anything longer uses format
                 // 0.
@@ -263,7 +263,7 @@ namespace Happy_BuYu.Lobby
                 {
                     this.goods_des_lab.text = text5 + "\n" + TextLib.GetText("alert_012");
                 }
-                else if (num3 <= obdelor0000)
+                else if (num3 <= 3600000)
                 {
                     this.goods_des_lab.text = text5 + "\n" + TextLib.GetText("alert_553")+"1"+TextLib.GetText("alert_579");
                 }

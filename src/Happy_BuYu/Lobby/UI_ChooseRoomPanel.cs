@@ -2,12 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;  
 using Happy_BuYu.UITool;  
 using PokerCommon.Resource;  
-using GameCommon.Tools;  
 using Happy_BuYu.GlobalVO;  
-using PokerCommon.Data;  
-using GameCommon.PokerData;  
-using Happy_BuYu.ClassExtension;  
-using GameCommon;
 using PokerCommon.Util;
   
 namespace Happy_BuYu.Lobby  

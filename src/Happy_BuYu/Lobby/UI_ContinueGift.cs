@@ -1,5 +1,4 @@
 using UnityEngine;
-using Happy_BuYu.ClassExtension;
 using Happy_BuYu.UITool;
 using Happy_BuYu.GlobalVO;
 using Happy_BuYus.Util;

@@ -6,7 +6,6 @@ using PokerUtil;
 using PokerCommon.Model.Msg;
 using System.Runtime.InteropServices;
 using PokerCommon.Util;
-using PokerCommon.Model.Data;
 
 namespace Happy_BuYu.Lobby
 {

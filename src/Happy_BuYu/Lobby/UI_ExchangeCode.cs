@@ -1,6 +1,5 @@
 using System;
 
-using PokerCommon.Controller.MsgHandle;
 using PokerCommon.Model.Msg;
 using PokerCommon.Util;
 using UnityEngine;

@@ -3,7 +3,6 @@ namespace Happy_BuYu.Lobby
 	using Happy_BuYu;
 	using Happy_BuYu.Game;
 	using Happy_BuYu.GlobalVO;
-	using Happy_BuYu.Http;
 	using Happy_BuYu.UITool;
 	using Happy_BuYus.Util;
 	using PokerCommon.Model.Msg;

@@ -1,16 +1,12 @@
 using System;
 using UnityEngine;
 using Happy_BuYu;
-using PokerCore;
 using System.Runtime.InteropServices;
-using GDK;
 using System.Collections.Generic;
 using Happy_BuYu.GlobalVO;
-using Happy_BuYu.GAME;
 using Happy_BuYu.UITool;
 using Sdk;
 using DG.Tweening;
-using ProtocolParse;
 using PokerCommon.Model;
 using PokerCommon.Model.Msg;
 using PokerCommon.Util;

@@ -9,7 +9,6 @@ using PokerCommon.Model;
 using Sdk;
 using PokerCommon.Util;
 using Happy_BuYu.GlobalVO;
-using Faction;
 
 namespace Happy_BuYu.Lobby
 {

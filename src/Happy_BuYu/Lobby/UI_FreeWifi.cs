@@ -2,7 +2,6 @@ using System;
 using UnityEngine;
 using Happy_BuYu.GlobalVO;
 using PokerCommon.Util;
-using PokerCommon.Modul;
 using Happy_BuYu.UITool;
 using DG.Tweening;
 

@@ -2,17 +2,14 @@ using UnityEngine;
 using System.Collections.Generic;
 using System.Runtime.InteropServices;
 using Happy_BuYu.GlobalVO;
-using Happy_BuYu.Lobby.FishExtension;
 using PokerCommon.Util;
 using Happy_BuYu;
 using PokerCommon.Model.Msg;
 using Sdk;
-using PokerCommon.Model.GoodsVO;
 using Happy_BuYu.Game;
 using Happy_BuYu.Miner;
 using Happy_BuYu.CustomActivity;
 using Happy_BuYu.Daily;
-using Happy_BuYu.ClubExtension;
 using Happy_BuYu.UITool;
 
 namespace Happy_BuYu.Lobby

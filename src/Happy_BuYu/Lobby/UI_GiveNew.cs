@@ -1,9 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Happy_BuYu.HbMsgType;
 using Happy_BuYu.GlobalVO;
 using Sdk;
-using GameDataBase.GameInfo;
 
 
 

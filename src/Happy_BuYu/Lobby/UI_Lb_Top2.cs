@@ -1,5 +1,4 @@
 using UnityEngine;
-using Happy_BuYus.UI;
 using Happy_BuYu.UITool;
 using Happy_BuYu.GlobalVO;
 using PokerCommon.Util;

@@ -3,13 +3,7 @@ using PokerCommon.Model;
 using UnityEngine;
 using DG.Tweening;
 using System.Runtime.InteropServices;
-using Happy_BuYu.Net;
-using PokerCommon.Constant;
-using PokerCommon.Net.BigPackage;
-using PokerCommon.Net.CPlusSocket;
-using PokerCommon.Ui;
 using PokerCommon.Util;
-using Happy_BuYu.Model;
 using Happy_BuYu.UITool;
 using PokerCommon.Model.Msg;
 using Happy_BuYu.GlobalVO;
@@ -997,9 +991,9 @@ namespace Happy_BuYu.Lobby
                 }
                 else if (string.IsNullOrEmpty(awardId) || string.IsNullOrEmpty(awardNum) || awardId.Equals(string.Empty) || awardNum.Equals(string.Empty))
                 {
-                    // Mails without a reward expire seven days after sending: 7 * 24 * obdelor0 * 1000
+                    // Mails without a reward expire seven days after sending: 7 * 24 * 3600 * 1000
                     // = 604,800,000 ms added to the send time.
-                    destroyTimeInfo = Tools.JaveTimeToFormat(sendTime + 7 * 24 * obdelor0 * 1000, "yyyy/MM/dd HH:mm");
+                    destroyTimeInfo = Tools.JaveTimeToFormat(sendTime + 7 * 24 * 3600 * 1000, "yyyy/MM/dd HH:mm");
                     btn_gain.gameObject.SetActive(false);
 
                     if (!haveReadSysMailIdList.Contains(data.id))

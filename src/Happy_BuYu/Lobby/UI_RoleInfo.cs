@@ -1,5 +1,4 @@
 using Happy_BuYu.GlobalVO;
-using Happy_BuYu.Model;
 using PokerCommon.Model.Msg;
 using PokerCommon.Util;
 using Happy_BuYu.Game;

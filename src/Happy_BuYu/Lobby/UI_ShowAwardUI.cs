@@ -3,7 +3,6 @@ namespace Happy_BuYu.Lobby
     using Happy_BuYu.GlobalVO;
     using Happy_BuYu.UITool;
     using PokerCommon.Model.Msg;
-    using PokerCommon.Sdk;
     using System;
     using UnityEngine;
 

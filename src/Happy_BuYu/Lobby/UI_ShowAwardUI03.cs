@@ -1,5 +1,4 @@
 using UnityEngine;
-using PokerCommon.Time;
 using Happy_BuYu.GlobalVO;
 
 namespace Happy_BuYu.Lobby

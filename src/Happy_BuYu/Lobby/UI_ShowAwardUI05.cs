@@ -1,6 +1,5 @@
 namespace Happy_BuYu.Lobby
 {
-    using cambrian.remain;
     using Happy_BuYu.UITool;
     using PokerCommon.Music;
     using Sdk;

@@ -1,7 +1,6 @@
 using UnityEngine;
 using Happy_BuYu;
 using Happy_BuYu.UITool;
-using cambrian.remain;
 
 namespace Happy_BuYu.Lobby
 {

@@ -1,4 +1,3 @@
-using cambrian.remain;
 using Happy_BuYu;
 using Happy_BuYu.UITool;
 using PokerCommon.Music;

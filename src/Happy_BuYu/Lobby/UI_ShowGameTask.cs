@@ -64,7 +64,7 @@ namespace Happy_BuYu.Lobby
             //对齐新新房间右上角
             if (BY_GlobalData.isIPad)
             {
-                const int OFFSET = obdelor;//横屏手机0(鱼池外0) 竖屏手机150 iPad obdelor
+                const int OFFSET = 360;//横屏手机0(鱼池外0) 竖屏手机150 iPad 360
                 this.transform.localPosition = new Vector3(this.transform.localPosition.x, this.transform.localPosition.y + OFFSET / this.transform.parent.localScale.y - OFFSET, this.transform.localPosition.z);
             }
 

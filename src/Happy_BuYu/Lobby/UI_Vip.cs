@@ -9,7 +9,6 @@ using Happy_BuYu.UITool;
 using PokerCommon.Music;
 using PokerUtil;
 using Sdk;
-using PokerNet.Net;
 
 namespace Happy_BuYu.Lobby
 {

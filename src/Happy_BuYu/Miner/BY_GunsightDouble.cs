@@ -626,7 +626,7 @@ namespace Happy_BuYu.Miner
             for (byte i = 0; i < cenLengthY.Length; i++)
             {
                 // Offsets are relative to screen centre; on a 720 px high screen the first layer
-                // sits at 86 + obdelor = 446.
+                // sits at 86 + 360 = 446.
                 cenLengthY[i] += BY_GlobalData.h_Screen / 2;//实际长度的二分之一的位置
                 List<CollisionPoint> v2_EveryBase3DPoint = new List<CollisionPoint>();//每层钩子的所有碰撞点
                 List<CollisionPoint> v2_BaseMove3DPoint = new List<CollisionPoint>();

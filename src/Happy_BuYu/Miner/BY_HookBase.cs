@@ -420,12 +420,12 @@ namespace Happy_BuYu.Miner
                             // Maps screen pixels to a 1200x720 logical space centred on zero, the
                             // same space as the sight positions in hookPosArr. For example, on a
                             // 1920-wide screen, x = 960 maps to 0.
-                            grasp2DPos = Tools.GetVector3(grasp2DPos.x * 1200 / BY_GlobalData.w_Screen - 600, grasp2DPos.y * 720 / BY_GlobalData.h_Screen - obdelor, 0);
+                            grasp2DPos = Tools.GetVector3(grasp2DPos.x * 1200 / BY_GlobalData.w_Screen - 600, grasp2DPos.y * 720 / BY_GlobalData.h_Screen - 360, 0);
                         }
                         else
                         {
                             grasp2DPos = BY_MinerGame.GetInstance().Camera3D.WorldToScreenPoint(grab_fishBase.m_pFishBodyInfo.transform.position);//逻辑坐标处理
-                            grasp2DPos = Tools.GetVector3(grasp2DPos.x * 1200 / BY_GlobalData.w_Screen - 600, grasp2DPos.y * 720 / BY_GlobalData.h_Screen - obdelor, 0);
+                            grasp2DPos = Tools.GetVector3(grasp2DPos.x * 1200 / BY_GlobalData.w_Screen - 600, grasp2DPos.y * 720 / BY_GlobalData.h_Screen - 360, 0);
                             // The 6 unit X offset aligns the pivot with the rope origin. It only
                             // matters when a collision re-aims the rope at the fish.
                             Vector3 startPos = Tools.GetVector3(hookPosArr[posIndex][0] - 6, hookPosArr[posIndex][1], 0);

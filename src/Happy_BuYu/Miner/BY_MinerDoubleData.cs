@@ -6,7 +6,6 @@ using UnityEngine;
 using Utilities;
 using Sdk;
 using System.IO;
-using UnityEngine.UI;
 using System.Text;
 
 namespace Happy_BuYu.Miner

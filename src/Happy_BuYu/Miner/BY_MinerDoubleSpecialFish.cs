@@ -1,11 +1,9 @@
 using System;
 using Sdk;
 using PokerCommon.Util;
-using PokerCommon.Data;   
 
 using UnityEngine;
 using Happy_BuYu.Game;
-using PokerCommon.GlobalBean;
 namespace Happy_BuYu.Miner 
 {
     /// <summary>

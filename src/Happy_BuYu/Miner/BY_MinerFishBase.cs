@@ -1,9 +1,7 @@
 using System;
 using Sdk;
 using PokerCommon.Util;
-using PokerCommon.Data;
 using PokerUtil;
-using PokerCommon.GlobalBean;
 using UnityEngine;
 using Happy_BuYu.GlobalVO;
 using Happy_BuYu.Game;
@@ -417,7 +415,7 @@ namespace  Happy_BuYu.Miner
 					return;
 				}
 				// Spin speeds up by 8 degrees each frame and the z angle is held at 240 or more.
-				// After 15 frames, obdelor - 128 = 232 is held at 240.
+				// After 15 frames, 360 - 128 = 232 is held at 240.
 				float num3 = 360f - rotateion;
 				if (num3 <= 240f)
 				{

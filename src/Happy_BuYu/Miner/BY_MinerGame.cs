@@ -446,7 +446,7 @@ namespace Happy_BuYu.Miner
             Vector3 vector = Vector3.zero;
             vector = MyRoot.self.camera_UI_Info.WorldToScreenPoint(raycastHit.point);
             // Converts the hit to design coordinates centered on the screen (1200x720, origin at
-            // the middle); a tap at the screen's top edge gives y obdelor.
+            // the middle); a tap at the screen's top edge gives y 360.
             vector = Tools.GetVector3(vector.x * 1200f / (float)BY_GlobalData.w_Screen - 600f, vector.y * 720f / (float)BY_GlobalData.h_Screen - 360f, 0f);
             // Taps above y 200 in design space, the top band, never launch.
             if (vector.y > 200f)

@@ -2,11 +2,7 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using Sdk;
-using DataManager;
-using PokerCommon.VO;
 using PokerCommon.Util;
-using TcpClientImplementation;
-using XMLActive;
 using PokerUtil;
 
 namespace Happy_BuYu.Miner

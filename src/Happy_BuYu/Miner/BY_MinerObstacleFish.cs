@@ -2,9 +2,6 @@ using System;
 using UnityEngine;
 using PokerCommon.Util;
 using Sdk;
-using TcpClientImplementation;
-using PokerCommon.VO;
-using XMLActive;
 using PokerUtil;
 
 namespace Happy_BuYu.Miner
@@ -54,15 +51,15 @@ namespace Happy_BuYu.Miner
 			}
 
 			// Model 982 gets a random start angle so several copies do not spin in step. The range
-			// is from+obdelor, so one tween cycle is still a full turn, e.g. 37 to 397.
+			// is from+360, so one tween cycle is still a full turn, e.g. 37 to 397.
 			if (obstacleData.modelNum == 982)
 			{
 				TweenRotation tween = m_pFishBodyInfo.GetComponent<TweenRotation>();
 				if (tween != null)
 				{
-					int startAngle = UnityEngine.Random.Range(1, obdelor);
+					int startAngle = UnityEngine.Random.Range(1, 360);
 					tween.from = Sdk.Tools.GetVector3(0, startAngle, 0);
-					tween.to = Sdk.Tools.GetVector3(0, obdelor + startAngle, 0);
+					tween.to = Sdk.Tools.GetVector3(0, 360 + startAngle, 0);
 				}
 			}
 
@@ -115,9 +112,9 @@ namespace Happy_BuYu.Miner
 				TweenRotation tween = m_pFishBodyInfo.GetComponent<TweenRotation>();
 				if (tween != null)
 				{
-					int startAngle = UnityEngine.Random.Range(1, obdelor);
+					int startAngle = UnityEngine.Random.Range(1, 360);
 					tween.from = Sdk.Tools.GetVector3(0, startAngle, 0);
-					tween.to = Sdk.Tools.GetVector3(0, obdelor + startAngle, 0);
+					tween.to = Sdk.Tools.GetVector3(0, 360 + startAngle, 0);
 				}
 			}
 

@@ -1,9 +1,6 @@
 using UnityEngine;
 using Sdk;
 using PokerCommon.Util;
-using TcpClientImplementation;
-using PokerCommon.VO;
-using XMLActive;
 
 namespace Happy_BuYu.Miner
 {

@@ -1,8 +1,5 @@
 using UnityEngine;
 using Sdk;
-using PokerCommon.VO;
-using TcpClientImplementation;
-using XMLActive;
 
 namespace Happy_BuYu.Miner
 {

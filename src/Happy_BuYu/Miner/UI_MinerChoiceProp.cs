@@ -3,14 +3,10 @@ using System.Collections.Generic;
 using System;
 using System.Linq;
 using Happy_BuYu.GlobalVO;
-using PokerCommon.UI;
 using PokerCommon.Util;
 using Sdk;
 using Happy_BuYu.UITool;
-using TcpClientImplementation.Socket;
-using TcpClientImplementation.Remote;
 using Happy_BuYu.Lobby;
-using libx;
 namespace Happy_BuYu.Miner
 {
     public class UI_MinerChoiceProp : BY_BasePanel

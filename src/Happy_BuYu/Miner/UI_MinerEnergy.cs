@@ -1,7 +1,5 @@
 using UnityEngine;
-using MinerEnum;
 using Sdk;
-using GameEnum;
 namespace Happy_BuYu.Miner
 {
     /// <summary>

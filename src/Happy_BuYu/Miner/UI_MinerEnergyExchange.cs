@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using Happy_BuYu.GlobalVO;
 using Happy_BuYu.UITool;
-using GameEnum;
 using Happy_BuYu.Lobby;
 using PokerCommon.Music;
 using Sdk;

@@ -2,9 +2,6 @@ using System;
 using UnityEngine;
 using Happy_BuYu.GlobalVO;
 using Happy_BuYu.UITool;
-using GameEnum;
-using GameData.PropCore;
-using MinerEnum;
 using PokerCommon.Util;
 using PokerCommon.Music;
 

@@ -1,6 +1,4 @@
 using UnityEngine;
-using MinerEnum;
-using GameEnum;
 using Happy_BuYu.GlobalVO;
 namespace Happy_BuYu.Miner
 {

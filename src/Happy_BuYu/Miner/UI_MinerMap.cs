@@ -1,13 +1,9 @@
 using System;
 using System.Collections.Generic;
-using PokerCommon.Proto;
 using UnityEngine;
-using PokerCommon.Common;
 using PokerCommon.Util;
 using Sdk;
-using PokerCommon.Util.DataConvert;
 using PokerCommon.Music;
-using GZip;
 using Happy_BuYu.Lobby;
 using Happy_BuYu.GlobalVO;
 using Happy_BuYu.UITool;

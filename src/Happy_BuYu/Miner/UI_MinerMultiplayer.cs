@@ -1,7 +1,6 @@
 using Happy_BuYu.GlobalVO;
 using Happy_BuYu.Lobby;
 using PokerCommon;
-using PokerCommon.GameData;
 using PokerCommon.Music;
 using PokerCommon.Util;
 using Sdk;

@@ -1,5 +1,4 @@
 using PokerCommon;
-using PokerCommon.GameData;
 using PokerCommon.Music;
 using Happy_BuYu.GlobalVO;
 using Happy_BuYu.Lobby;

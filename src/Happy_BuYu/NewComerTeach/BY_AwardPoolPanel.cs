@@ -1,6 +1,4 @@
-using GameCommonCode.Game;
 using Happy_BuYu.Game;
-using Happy_BuYu.Game.UI;
 using Happy_BuYu.GlobalVO;
 using Happy_BuYu.Lobby;
 using Happy_BuYu.Miner;

@@ -2,8 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using DG.Tweening;
-using Happy_BuYu.DeviceTool;
-using Happy_BuYu.RotatoryTool;
 using Happy_BuYu.GlobalVO;
 using Happy_BuYu.UITool;
 
@@ -495,7 +493,7 @@ namespace Happy_BuYu.NewComerTeach
                         }
                         // Converts a screen pixel into a local position on a 1200x720 panel
                         // centred on the origin. Example: on a 1920x1080 screen, pixel (960,540)
-                        // maps to (0,0) and pixel (1920,1080) maps to (600,obdelor).
+                        // maps to (0,0) and pixel (1920,1080) maps to (600,360).
                         vTempPos = new Vector3(vTempPos.x * 1200 / BY_GlobalData.w_Screen - 1200 / 2, vTempPos.y * 720 / BY_GlobalData.h_Screen - 720 / 2, 0);
                         m_aimFishs[j].transform.localPosition = vTempPos;
                     }

@@ -1,12 +1,10 @@
 using PokerCommon.Util;
 using System;
 using System.Collections.Generic;
-using PokerCommon.app.constant;
 
 using Happy_BuYu.Game;
 using Happy_BuYu.Login;
 using Happy_BuYu.Data;
-using Happy_BuYu.Asset;
 
 namespace Happy_BuYu.NewComerTeach
 {

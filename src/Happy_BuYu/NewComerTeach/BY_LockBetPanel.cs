@@ -2,7 +2,6 @@ using UnityEngine;
 using Happy_BuYu.Game;
 using Happy_BuYu.GlobalVO;
 using Happy_BuYu.UITool;
-using PokerClient365;
 using PokerCommon.Util;
 using PokerUtil;
 using PokerCommon.Music;

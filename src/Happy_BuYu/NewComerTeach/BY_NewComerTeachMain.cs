@@ -1,5 +1,4 @@
 using UnityEngine;
-using PokerCommon.GlobalVO;
 using Happy_BuYu.GlobalVO;
 using Happy_BuYu.Game;
 using PokerCommon;

@@ -1403,7 +1403,7 @@ namespace Happy_BuYu.NewComerTeach
             if (propNum == 310)
             {
                 // Moves from the button's local position into the space the fly effect uses, by
-                // adding (600, obdelor).
+                // adding (600, 360).
                 toPos = btnArr_Prop[0].transform.localPosition + new Vector3(600, 360f, 0);
                 return true;
             }

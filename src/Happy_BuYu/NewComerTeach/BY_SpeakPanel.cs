@@ -1,12 +1,9 @@
 using System.Collections.Generic;
 using UnityEngine;
-using PokerCommon.Game;
 using PokerCommon.Util;
-using PokerCommon.Global;
 using Happy_BuYu.UITool;
 using Happy_BuYu.GlobalVO;
 using Happy_BuYu.Game;
-using DTcpClient;
 
 namespace Happy_BuYu.NewComerTeach
 {

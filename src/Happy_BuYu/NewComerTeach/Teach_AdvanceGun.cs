@@ -443,7 +443,7 @@ namespace Happy_BuYu.NewComerTeach
 
     	/// <summary>
     	/// Turns the gun by whole degrees, then clamps it to its seat's arc. Seats past SK_RIGHT_UP
-    	/// stay in 100..260; the others stay in 0..80 or 280..obdelor.
+    	/// stay in 100..260; the others stay in 0..80 or 280..360.
     	/// </summary>
     	public virtual void GunRotation(bool bIsLeft, int iAddRotation)
     	{
@@ -528,7 +528,7 @@ namespace Happy_BuYu.NewComerTeach
     			if (bAttack)
     			{
                     // atan2(dx, dz) gives the heading from +z. Running it through Quaternion.Euler
-                    // brings it into 0..obdelor, so -30 becomes 330 before the clamp.
+                    // brings it into 0..360, so -30 becomes 330 before the clamp.
                     double aimAngleValue = System.Math.Atan2(hit.point.x - m_gunPos.x, hit.point.z - m_gunPos.z) * 180f / System.Math.PI;
                     Vector3 v3 = Vector3.zero;
                     v3.y = (float)aimAngleValue;

@@ -176,7 +176,7 @@ namespace Happy_BuYu.NewComerTeach
             // The screen position is mapped to 1200 x 720 UI units centred on zero. For example,
             // the middle of the screen becomes (0, 0).
             Vector3 pos = Camera.main.WorldToScreenPoint(m_pFishBodyInfo.transform.position);
-            pos = new Vector3(pos.x * 1200 / GlobalVO.BY_GlobalData.w_Screen - 600, pos.y * 720 / GlobalVO.BY_GlobalData.h_Screen - obdelor, 0);
+            pos = new Vector3(pos.x * 1200 / GlobalVO.BY_GlobalData.w_Screen - 600, pos.y * 720 / GlobalVO.BY_GlobalData.h_Screen - 360, 0);
 
             List<LogicFishDeadInfo> lisDeadInfo = gameTableItem.m_lisLastDeadFishInfo;
             for (int i = 0; i < lisDeadInfo.Count; i++)

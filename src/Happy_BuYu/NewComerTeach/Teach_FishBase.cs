@@ -731,7 +731,7 @@ namespace Happy_BuYu.NewComerTeach
             // Example: on a 1920-wide screen, x = 960 gives 960 * 1200 / 1920 - 600 = 0. Y is
             // raised a further 20 units so the bubble sits above the fish.
             pos.x = pos.x * 1200 / BY_GlobalData.w_Screen - 600;
-            pos.y = pos.y * 720 / BY_GlobalData.h_Screen - obdelor + 20;
+            pos.y = pos.y * 720 / BY_GlobalData.h_Screen - 360 + 20;
             pos.z = 0f;
 
 			return pos;
@@ -821,7 +821,7 @@ namespace Happy_BuYu.NewComerTeach
 			}
             // Same 1200 x 720 centred mapping as GetSpeakPos, but without the 20-unit lift.
             float tempX = position.x * 1200 / BY_GlobalData.w_Screen - 600;
-            float tempY = position.y * 720 / BY_GlobalData.h_Screen - obdelor;
+            float tempY = position.y * 720 / BY_GlobalData.h_Screen - 360;
 
             return new Vector3(tempX,tempY,0);
 		}
@@ -858,7 +858,7 @@ namespace Happy_BuYu.NewComerTeach
             // Drop positions use the centred 1200 x 720 UI space. The item offsets below are in
             // those units, not in pixels.
             pos.x = pos.x * 1200 / BY_GlobalData.w_Screen - 600;
-            pos.y = pos.y * 720 / BY_GlobalData.h_Screen - obdelor;
+            pos.y = pos.y * 720 / BY_GlobalData.h_Screen - 360;
             pos.z = 0;
 
             var tablItem = Teach_PlayerNode.m_instance;
@@ -1378,7 +1378,7 @@ namespace Happy_BuYu.NewComerTeach
 						Vector3 eff_chuansong_Rotation ;
 						// The yaw range decides which side of the fish the portal opens on and how
 						// it is turned.
-						if(t_fish.localEulerAngles.y >= 190 && t_fish.localEulerAngles.y <=obdelor)
+						if(t_fish.localEulerAngles.y >= 190 && t_fish.localEulerAngles.y <=360)
 						{
 							eff_chuansong_localPosition.x = t_fish.localPosition.x - BY_FishProfiles.GetFishChuansong_OffX(m_iFishType);
 							eff_chuansong_Rotation.x = 90;

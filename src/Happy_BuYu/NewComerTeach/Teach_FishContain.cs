@@ -1,6 +1,5 @@
 using Happy_BuYu.GlobalVO;
 using Happy_BuYu.Game;
-using PokerCommon.Network;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

@@ -1,19 +1,13 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using gaF;
 using PokerUtil;
-using PokerCommon.Define;
-using PokerCommon.Storage;
 using Happy_BuYu.Game;
 using Happy_BuYus.Util;
 using Happy_BuYu.GlobalVO;
 using UnityEngine;
-using Happy_BuYu.UI;
 using PokerCommon.Util;
-using PokerCommon.UI;
 using DG.Tweening;
-using TcpClientMsg;
 
 namespace Happy_BuYu.NewComerTeach
 {
@@ -887,9 +881,9 @@ namespace Happy_BuYu.NewComerTeach
                 // Maps the mouse from screen pixels onto a 1200x720 panel centred on the origin,
                 // e.g. x = 960 on a 1920-wide screen gives 960*1200/1920 - 600 = 0.
                 pos.x = m_inputControl.GetMousePosition(m_iVirtualPos).x * 1200 / BY_GlobalData.w_Screen - 600;
-                // Same mapping vertically: y = 540 on a 1080-high screen gives 540*720/1080 - obdelor
+                // Same mapping vertically: y = 540 on a 1080-high screen gives 540*720/1080 - 360
                 // = 0, the panel centre.
-                pos.y = m_inputControl.GetMousePosition(m_iVirtualPos).y * 720 / BY_GlobalData.h_Screen - obdelor;
+                pos.y = m_inputControl.GetMousePosition(m_iVirtualPos).y * 720 / BY_GlobalData.h_Screen - 360;
                 pos.z = 0;
                 m_pressBtn.transform.localPosition = pos;
                 BY_MouseChange.HideMouseIcon();
@@ -945,7 +939,7 @@ namespace Happy_BuYu.NewComerTeach
 
             Hashtable hash = new Hashtable();
             hash = new Hashtable();
-            hash.Add("amount", new Vector3(0, 0, obdelor));
+            hash.Add("amount", new Vector3(0, 0, 360));
             hash.Add("time", 2f);
             hash.Add("looptype", iTween.LoopType.loop);
             hash.Add("easetype", iTween.EaseType.linear);

@@ -1,7 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using PokerCommon.GlobalVO;
-using PokerCommon.Interface;
 using Happy_BuYu.GlobalVO;
 using PokerCommon.MsgIntercept.Interface;
 using Happy_BuYu.Data;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using PokerCommon.GlobalVO;
 using Happy_BuYu.GlobalVO;
 using PokerCommon.MsgIntercept.Interface;
 using Happy_BuYu.Data;

@@ -2,8 +2,6 @@ using UnityEngine;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using ZHGame;
-using ZHPublic;
 using PokerCommon.Model;
 using PokerCommon.Util;
 using Happy_BuYu.Game;

@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 
 using Happy_BuYu.Game;
-using Happy_BuYu.CompatibleCpk;
 using ThinksquirrelSoftware.Utilities;
 using System;
 namespace Happy_BuYu.NewComerTeach

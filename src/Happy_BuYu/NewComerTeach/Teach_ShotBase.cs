@@ -332,7 +332,7 @@ namespace Happy_BuYu.NewComerTeach
                     angle += 180;
                 }
                 m_shotObj.transform.localRotation = Quaternion.Euler(new Vector3(0f, (float)angle, 0f)); ;
-                // Reading the angle back from the rotation normalises it to 0..obdelor (for example
+                // Reading the angle back from the rotation normalises it to 0..360 (for example
                 // -30 becomes 330). The direction flags and the wall reflections depend on that
                 // range.
                 m_fSelfAngle = m_shotObj.transform.localRotation.eulerAngles.y;
@@ -503,7 +503,7 @@ namespace Happy_BuYu.NewComerTeach
                 || m_lisCollisionPoint[0].x < -100 || m_lisCollisionPoint[0].x > BY_GlobalData.w_Screen + 100)
             {
                 // Mirror off a side wall. For example, 60 becomes 300.
-                m_fSelfAngle = obdelor - m_fSelfAngle;
+                m_fSelfAngle = 360 - m_fSelfAngle;
                 isHitWall = true;
 
                 m_shotObj.transform.localRotation = Quaternion.Euler(new Vector3(0f, m_fSelfAngle, 0f));
@@ -522,7 +522,7 @@ namespace Happy_BuYu.NewComerTeach
                 || (m_lisCollisionPoint[0].y > BY_GlobalData.h_Screen && m_bIsUpDir)
                 || m_lisCollisionPoint[0].y < -100 || m_lisCollisionPoint[0].y > BY_GlobalData.h_Screen + 100)
             {
-                // Mirror off the top or bottom while keeping the angle in 0..obdelor. For example, 30
+                // Mirror off the top or bottom while keeping the angle in 0..360. For example, 30
                 // becomes 150 and 200 becomes 340.
                 if (m_fSelfAngle <= 180)
                 {

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using Happy_BuYu.GlobalVO;
 using Happy_BuYu.Game;
 using PokerCommon.Util;
-using PokerCommon.EventListenerInterface;
 using PokerCommon.MsgIntercept.Interface;
 using PokerUtil;
 

@@ -1,9 +1,4 @@
 using UnityEngine;
-using SimpleDesign;
-using TMPro;
-using ZH.LibEvent;
-using ZHPublic;
-using ZHClient.DevelopTools.DeviceStat;
 using Happy_BuYu.Game;
 
 namespace Happy_BuYu.NewComerTeach

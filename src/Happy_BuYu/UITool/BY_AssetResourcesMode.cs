@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Happy_BuYu.CommonTools;
 using Happy_BuYu.GlobalVO;
 using PokerCommon.Resource;
 

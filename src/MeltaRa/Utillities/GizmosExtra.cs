@@ -12,7 +12,7 @@ namespace MeltaRa.Utillities
 			for (int i = 0; i < divisions; i++)
 			{
 
-				// Each step turns by obdelor/divisions about up, so 12 divisions give 30° segments; 0
+				// Each step turns by 360/divisions about up, so 12 divisions give 30° segments; 0
 				// divisions draws nothing.
 				Vector3 newAxis = Quaternion.AngleAxis(360f / divisions, up) * axis;
 

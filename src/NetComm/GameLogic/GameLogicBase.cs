@@ -4,8 +4,6 @@ using System.Security;
 using System.Threading;
 using System.Diagnostics;
 using System.Collections.Generic;
-using NetComm.LobbyLogic;
-using GameFacility.GameLogic;
 using UIComm;
 using Utilities;
 

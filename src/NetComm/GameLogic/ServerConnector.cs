@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 
 using NetComm;
-using NetComm.CProtocolConsts;
 using NetComm.CTcpBaseMsg;
 using Utilities;
 using UIComm;

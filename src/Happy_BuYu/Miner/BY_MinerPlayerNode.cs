@@ -1,4 +1,4 @@
-namespace RalroNor.Miner
+namespace Happy_BuYu.Miner
 {
 	/// <summary>
 	/// Score, id, name, head-image address and loaded texture of one player.

@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-namespace RalroNor.Miner
+namespace Happy_BuYu.Miner
 {
 	/// <summary>
 	/// Per-round statistics collector; the payload builders read and then clear dic_GameParam, so

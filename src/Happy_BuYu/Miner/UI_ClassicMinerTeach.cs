@@ -1,10 +1,10 @@
 using System;
-using RalroNor.UITool;
+using Happy_BuYu.UITool;
 using PokerCommon.Music;
-using RalroNor.GlobalVO;
+using Happy_BuYu.GlobalVO;
 using UnityEngine;
 
-namespace RalroNor.Miner
+namespace Happy_BuYu.Miner
 {
     /// <summary>
     /// Tutorial overlay that shows one Teach_Step at a time; NextStep reopens panel "248" with the

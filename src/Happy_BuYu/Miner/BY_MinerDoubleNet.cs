@@ -1,13 +1,13 @@
 using UnityEngine;
 using System;
 using System.Text;
-using RalroNor.Lobby;
+using Happy_BuYu.Lobby;
 using System.Security.Cryptography;
-using RalroNor.GlobalVO;
+using Happy_BuYu.GlobalVO;
 using PokerCommon.Util;
 using Utilities;
 
-namespace RalroNor.Miner
+namespace Happy_BuYu.Miner
 {
     /// <summary>
     /// 一个小小的挖矿双网络逻辑层
@@ -115,7 +115,7 @@ namespace RalroNor.Miner
                 {
                     SendJoinRequest();
                     CPrint.printString(TAG + "注册成功!");
-                    RalroNor.Miner.UI_MinerModeSelect.CloseInvoke();
+                    Happy_BuYu.Miner.UI_MinerModeSelect.CloseInvoke();
                 }
                 else
                 {

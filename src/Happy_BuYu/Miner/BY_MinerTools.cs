@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Timers;
 
-namespace RalroNor.Miner
+namespace Happy_BuYu.Miner
 {
 	public class BY_MinerTools
 	{
