@@ -45,7 +45,7 @@ public class AgentConf : StreamingAssetConf {
         // Missing ids fall back to agent 0 and platform 11.
         m_iAgentID = GetInt("agent_info", "agent_id", 0);
 		m_iPlatformID =  GetInt("agent_info", "platform_id", 11);
-        UnityEngine.Utilities.Logger.LogWarning("m_iPlatformID= "+ m_iPlatformID);
+        Utilities.Logger.LogWarning("m_iPlatformID= "+ m_iPlatformID);
         m_strAgentFirstName = GetString("agent_info", "agent_first_name", string.Empty);
 
     }

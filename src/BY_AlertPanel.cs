@@ -136,8 +136,8 @@ public class BY_AlertPanel : BY_BasePanel
         cancelFun();
         CancelInvoke();
     }
-    public void Display(string content, string strConfirmLabel, MessageCallBack confirm, bool isCancelBtn, 
-                        MessageCallBack cancel, int time, MessageCallBack timeFinal, int iEnForce = 0, ShowType type = ShowType.type_Common)
+    public void Display(string content, string strConfirmLabel = null, MessageCallBack confirm = null, bool isCancelBtn = false, 
+                        MessageCallBack cancel = null, int time = 0, MessageCallBack timeFinal = null, int iEnForce = 0, ShowType type = ShowType.type_Common)
     {
         if (CPrint.isPrint)
         {
@@ -326,7 +326,7 @@ public class BY_AlertPanel : BY_BasePanel
     /// </summary>
     /// <param name="content"></param>
     /// <param name="strConfirmLabel"></param>
-    public void DisplayExitGame(string content, string strConfirmLabel, bool bEnforce)
+    public void DisplayExitGame(string content, string strConfirmLabel = null, bool bEnforce = false)
     {
         // Entering from scene index 2 hides loading and records event 170 before the exit dialog
         // appears.

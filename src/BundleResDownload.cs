@@ -17,7 +17,8 @@ using UnityEngine;
             Code_ServerBdListFileNotFound,
             Code_DownloadBdFileFail,
             Code_NotEnoughSpace,
-            Code_InitBundleFail
+            Code_InitBundleFail,
+            Code_OK = Code_NoError
         }
 
         private const string TAG = "BundleResDownload ";

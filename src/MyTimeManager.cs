@@ -236,7 +236,7 @@ public class MyTimeManager : MonoBehaviour
     {
         // The value is read as milliseconds since 0001-01-01, DateTime's tick origin: 1 ms =
         // 10,000 ticks.
-        return new DateTime(GetServerTime() * DateTime.TicksPerMillisecond);
+        return new DateTime(GetServerTime() * TimeSpan.TicksPerMillisecond);
     }
 
     

@@ -234,7 +234,7 @@ public class UI_PayWait : BY_BasePanel
 			}
 			Tools.writeLog(GameSet.resFullPath, GameLog.GetLogFileName("pay_"), "UI_PayWait 执行到InvokeCountdown方法------3", true);
 			string text = TextLib.GetText("alert_074");
-			if (UI_PayWait.confInfo_CurBuy.typeBuy != ConfInfo_Money.TYPE_BUY.TBUY_Money)
+			if (UI_PayWait.confInfo_CurBuy.typeBuy != ConfInfo_Money.Type_Buy.Type_0)
 			{
 				text = TextLib.GetText("alert_075");
 			}
@@ -435,7 +435,7 @@ public class UI_PayWait : BY_BasePanel
 		PayWay_TencentAndroid.infoArr_NoToAccountOrder = null;
 		PayWay_TencentAndroid.SavePrefsData_NoToAccountOrder();
 		this.OnInfullQuit(string.Empty);
-		if (UI_PayWait.confInfo_CurBuy.typeBuy == ConfInfo_Money.TYPE_BUY.TBUY_Money)
+		if (UI_PayWait.confInfo_CurBuy.typeBuy == ConfInfo_Money.Type_Buy.Type_0)
 		{
 			BY_GlobalData.g_iInfullCount++;
 		}
@@ -468,7 +468,7 @@ public class UI_PayWait : BY_BasePanel
 		int vipLevel = BY_VipProfiles.GetVipLevel(this.m_iBeforeTotalInfull);
 		int vipLevel2 = BY_VipProfiles.GetVipLevel(this.m_iAfterTotalInfull);
 		// A level-up opens the VIP panel from every alert button, and only for coin purchases.
-		if (vipLevel2 > vipLevel && UI_PayWait.confInfo_CurBuy.typeBuy == ConfInfo_Money.TYPE_BUY.TBUY_Money)
+		if (vipLevel2 > vipLevel && UI_PayWait.confInfo_CurBuy.typeBuy == ConfInfo_Money.Type_Buy.Type_0)
 		{
 			Task.AddTaskTimes(16, 1, null);
 			BY_AlertPanel.m_instance.Display(paySuccessTips, null, new MessageCallBack(this.OnVipLevUp), false, new MessageCallBack(this.OnVipLevUp), 0, new MessageCallBack(this.OnVipLevUp), 0, BY_AlertPanel.ShowType.type_Common);
@@ -500,7 +500,7 @@ public class UI_PayWait : BY_BasePanel
 	public static string GetPaySuccessTips(int addGold, int addDiamond, int addCoupon, ConfInfo_Money confInfo)
 	{
 		string text = TextLib.GetText("alert_144");
-		if (confInfo.typeBuy == ConfInfo_Money.TYPE_BUY.TBUY_Money)
+		if (confInfo.typeBuy == ConfInfo_Money.Type_Buy.Type_0)
 		{
 			text = TextLib.GetText("alert_145");
 		}
@@ -538,7 +538,7 @@ public class UI_PayWait : BY_BasePanel
 		// Any coin purchase, month card or coupon forces the count to 2, which means the full text
 		// alert. A single coin or gem reward uses the icon alert.
 		int num = 0;
-		if (confInfo.typeBuy == ConfInfo_Money.TYPE_BUY.TBUY_Money)
+		if (confInfo.typeBuy == ConfInfo_Money.Type_Buy.Type_0)
 		{
 			num = 2;
 		}

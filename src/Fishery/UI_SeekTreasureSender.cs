@@ -9,9 +9,6 @@ using Happy_BuYu.GlobalVO;
 using Happy_BuYu.Lobby;
 using PokerCommon.Music;
 using DG.Tweening;
-using StoreBriefInfo = Happy_BuYu.Game.StoreBriefInfo;
-using UsePorp = Happy_BuYu.Game.UsePorp;
-using StoreSell = Happy_BuYu.Game.StoreSell;
 
 /* 寻宝小游戏 */
 namespace Fishery

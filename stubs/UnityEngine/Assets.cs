@@ -11,10 +11,16 @@
 //
 // View format, one line an object: its path from the prefab root (`.` or nothing before the first blank for
 // the root; parts joined by `/`), then the class names of its components (short or namespace-qualified),
-// separated by blanks. Lines starting with # are comments. Example:
+// separated by blanks. Lines starting with # are comments. Two more kinds of token place the object and set its
+// components as the prefab would: `@x,y,z` is its localPosition, `Class.member=value` sets a public field or
+// property of its component of that class (int, float, bool, string, enum, Vector2/3 as `x,y,z`; a GameObject or
+// component as its path from the view's root). Example:
 //   .               UIPanel UI_Bag
-//   Anchor/btn_close UIButton UISprite
+//   Anchor/btn_close UIButton UISprite @0,-300,0 UISprite.spriteName=btn_close
 // The objects stay blank: lookups of children and components the view does not name fill them in.
+//
+// PATH.asset is a ScriptableObject asset: its first line the class name, then a line a public field,
+// `name: value`, a List or array giving its values separated by blanks. Loading it gives one instance.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -36,8 +42,10 @@ namespace UnityEngine
             string name = Path.GetFileName(path);
             string dir = Path.GetDirectoryName(path);
             string text = Directory.Exists(dir)
-                ? Directory.GetFiles(dir, name + ".*").FirstOrDefault(f => Path.GetFileNameWithoutExtension(f) == name && !f.EndsWith(".view") && !f.EndsWith(".meta"))
+                ? Directory.GetFiles(dir, name + ".*").FirstOrDefault(f => Path.GetFileNameWithoutExtension(f) == name && !f.EndsWith(".view") && !f.EndsWith(".asset") && !f.EndsWith(".meta"))
                 : null;
+            if (File.Exists(path + ".asset"))
+                return Cached(path + ".asset", () => ReadAsset(path + ".asset", name));
             if (text != null && type.IsAssignableFrom(typeof(TextAsset)))
                 return Cached(text, () => new TextAsset(File.ReadAllBytes(text)) { name = name });
             if (type == typeof(TextAsset))
@@ -98,6 +106,72 @@ namespace UnityEngine
                 EngineHost.Refresh(t.go);
         }
 
+        static Object ReadAsset(string file, string name)
+        {
+            string[] lines = File.ReadAllLines(file);
+            Type type = EngineHost.FindType(lines[0].Trim());
+            Object asset = (Object)Activator.CreateInstance(type, true);
+            asset.name = name;
+            foreach (string line in lines.Skip(1))
+            {
+                int colon = line.IndexOf(':');
+                if (colon > 0)
+                    Set(asset, line.Substring(0, colon).Trim(), line.Substring(colon + 1).Trim(), null);
+            }
+            return asset;
+        }
+
+        /// <summary>Sets a public field or property of the object from its text form; a GameObject or component
+        /// is named by its path from the view's root.</summary>
+        static void Set(object target, string member, string value, Transform root)
+        {
+            var f = target.GetType().GetField(member);
+            var p = f == null ? target.GetType().GetProperty(member) : null;
+            Type t = f != null ? f.FieldType : p?.PropertyType;
+            if (t == null)
+            {
+                Debug.LogWarning("View: no member " + member + " in " + target.GetType().Name);
+                return;
+            }
+            object v = root != null && typeof(Object).IsAssignableFrom(t) ? Reference(root, value, t) : Parse(value, t);
+            if (f != null)
+                f.SetValue(target, v);
+            else
+                p.SetValue(target, v);
+        }
+
+        static object Reference(Transform root, string path, Type t)
+        {
+            Transform at = path == "." ? root : root.Find(path);
+            return t == typeof(GameObject) ? at.gameObject : t == typeof(Transform) ? at : (object)at.gameObject.GetComponent(t);
+        }
+
+        static object Parse(string s, Type t)
+        {
+            Type item = t.IsArray ? t.GetElementType() : t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>) ? t.GetGenericArguments()[0] : null;
+            if (item != null)
+            {
+                var list = (System.Collections.IList)Activator.CreateInstance(typeof(List<>).MakeGenericType(item));
+                foreach (string part in s.Split((char[])null, StringSplitOptions.RemoveEmptyEntries))
+                    list.Add(Parse(part, item));
+                if (!t.IsArray)
+                    return list;
+                Array a = Array.CreateInstance(item, list.Count);
+                list.CopyTo(a, 0);
+                return a;
+            }
+            if (t == typeof(string))
+                return s;
+            if (t.IsEnum)
+                return Enum.Parse(t, s);
+            if (t == typeof(Vector2) || t == typeof(Vector3))
+            {
+                float[] n = s.Split(',').Select(x => float.Parse(x, System.Globalization.CultureInfo.InvariantCulture)).ToArray();
+                return t == typeof(Vector2) ? (object)new Vector2(n[0], n[1]) : new Vector3(n[0], n[1], n.Length > 2 ? n[2] : 0);
+            }
+            return Convert.ChangeType(s, t, System.Globalization.CultureInfo.InvariantCulture);
+        }
+
         static void Build(GameObject root, string[] lines)
         {
             foreach (string line in lines)
@@ -111,6 +185,21 @@ namespace UnityEngine
                 Transform t = path == "." || path.Length == 0 ? root.transform : root.transform.Find(path);
                 foreach (string cls in line.Substring(i).Split((char[])null, StringSplitOptions.RemoveEmptyEntries))
                 {
+                    if (cls.StartsWith("@"))
+                    {
+                        t.localPosition = (Vector3)Parse(cls.Substring(1), typeof(Vector3));
+                        continue;
+                    }
+                    int eq = cls.IndexOf('='), dot = cls.IndexOf('.');
+                    if (eq > 0 && dot > 0 && dot < eq)
+                    {
+                        Component c = t.gameObject.GetComponent(cls.Substring(0, dot));
+                        if (c == null)
+                            Debug.LogWarning("View: no component " + cls.Substring(0, dot) + " on " + path);
+                        else
+                            Set(c, cls.Substring(dot + 1, eq - dot - 1), cls.Substring(eq + 1), root.transform);
+                        continue;
+                    }
                     Type type = EngineHost.FindType(cls);
                     if (type == null)
                         Debug.LogWarning("View: no component class " + cls);

@@ -670,6 +670,7 @@ namespace UnityEngine
         public float speed = 1;
 
         public void Play(string stateName) { state = stateName; }
+        public void Play(string stateName, int layer, float normalizedTime) { state = stateName; }
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) { return new AnimatorStateInfo(); }
     }
 
@@ -742,16 +743,25 @@ namespace UnityEngine
         public static T CreateInstance<T>() where T : ScriptableObject { return (T)Activator.CreateInstance(typeof(T), true); }
     }
 
-    /// <summary>There is no Java on this platform: calls are logged and do nothing.</summary>
+    /// <summary>There is no Java on this platform: a call goes to the handler a stand-in registered for that Java
+    /// class name (as the platform's Java side would answer it); other calls are logged and do nothing.</summary>
     public class AndroidJavaClass
     {
+        static readonly Dictionary<string, Func<string, object[], object>> handlers = new Dictionary<string, Func<string, object[], object>>();
         readonly string className;
 
         public AndroidJavaClass(string className) { this.className = className; }
 
-        public void CallStatic(string methodName, params object[] args)
+        public static void Register(string className, Func<string, object[], object> handler) { handlers[className] = handler; }
+
+        public void CallStatic(string methodName, params object[] args) { CallStatic<object>(methodName, args); }
+
+        public T CallStatic<T>(string methodName, params object[] args)
         {
+            if (handlers.TryGetValue(className, out var handler))
+                return (T)handler(methodName, args);
             Debug.LogWarning("AndroidJavaClass " + className + "." + methodName + ": no Java on this platform");
+            return default(T);
         }
     }
 

@@ -48,6 +48,8 @@ namespace UnityEngine
                 EngineHost.DestroyNow(obj);
         }
 
+        public static void DestroyImmediate(Object obj, bool allowDestroyingAssets) { DestroyImmediate(obj); }
+
         public static void DontDestroyOnLoad(Object obj)
         {
             GameObject go = obj as GameObject ?? (obj as Component)?.gameObject;

@@ -55,6 +55,40 @@ namespace UnityEngine
         public static void LogError(object message, Object context) { LogError(message); }
         public static void LogException(Exception exception) { EngineHost.Output.WriteLine("Exception: " + exception); }
         public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
+        public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration) { }
+    }
+
+    /// <summary>The project's layers: Unity's built-in ones, then each new name takes the next free user layer
+    /// (8-31) the first time it is asked for, so a name always maps to the same number.</summary>
+    public struct LayerMask
+    {
+        static readonly List<string> names = new List<string> { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI", "", "" };
+
+        public static int NameToLayer(string layerName)
+        {
+            lock (names)
+            {
+                int i = names.IndexOf(layerName);
+                if (i < 0 && !string.IsNullOrEmpty(layerName) && names.Count < 32)
+                {
+                    names.Add(layerName);
+                    i = names.Count - 1;
+                }
+                return i;
+            }
+        }
+
+        public static string LayerToName(int layer) { lock (names) return layer >= 0 && layer < names.Count ? names[layer] : ""; }
+    }
+
+    public static class Cursor
+    {
+        public static bool visible = true;
+    }
+
+    public static class Security
+    {
+        public static bool PrefetchSocketPolicy(string ip, int atPort) { return true; }
     }
 
     public enum KeyCode

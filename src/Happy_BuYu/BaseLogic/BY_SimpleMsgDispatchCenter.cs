@@ -2,6 +2,7 @@ using Happy_BuYu.GlobalVO;
 using System.Collections.Generic;
 using PokerCommon.Net;
 using PokerCommon.Net.Interface;
+using PokerCommon.Net.HttpImpl;
 using System;
 using PokerCommon.Util;
 using Happy_BuYu.Login;

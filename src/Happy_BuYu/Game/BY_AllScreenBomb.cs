@@ -33,6 +33,14 @@ namespace Happy_BuYu.Game
         private Camera threeCamera;
 
         /// <summary>
+        /// The shot whose net killed the bomb: the table's last net result.
+        /// </summary>
+        private int m_iBombShotId
+        {
+            get { return (PokerCommon.Util.GDUtil.tableItem as BY_GameTableItem).m_iLastShotId; }
+        }
+
+        /// <summary>
         /// The rotation is forced every frame after the base movement, so the bomb always shows the
         /// same fixed angle. m_bExpolorId is cleared while the fish is alive, so only HandleDrop on
         /// death can arm the explosion.

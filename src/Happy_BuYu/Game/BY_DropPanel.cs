@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
+using Happy_BuYu.GlobalVO;
 
 namespace Happy_BuYu.Game
 {

@@ -50,6 +50,29 @@ namespace Happy_BuYu.Game
 			Index_swim1,
 		}
 		/// <summary>
+		/// Actions by role, as indexes into actNameArr_FishAniAct.
+		/// </summary>
+		public enum FishAniAct
+		{
+			BaseAnim = FishAniActNameIndex.Index_swim0,
+			CommonShot = FishAniActNameIndex.Index_attack0,
+			CommonIdle = FishAniActNameIndex.Index_standby0,
+			FishAppear = FishAniActNameIndex.Index_appear0,
+			FishDisAppear = FishAniActNameIndex.Index_disappear0,
+			TopAnim = FishAniActNameIndex.Index_show0,
+		}
+
+		/// <summary>
+		/// The actions a fish cuts to in special states, as indexes into actNameArr_FishAniAct.
+		/// </summary>
+		public enum m_CutFishAniActIndex
+		{
+			ZhenFaIdle1 = FishAniActNameIndex.Index_standby0,
+			Idle1 = FishAniActNameIndex.Index_standby1,
+			Dizzy = FishAniActNameIndex.Index_jitter,
+		}
+
+		/// <summary>
 		/// Fish type whose baked data Init loads as the fallback set.
 		/// </summary>
 		public const int			DEFAULT_FISH_NUM		=	200;

@@ -110,6 +110,18 @@ namespace Happy_BuYu.Game
         public int motherMainID;
 
         protected FishSpeakType m_curSpeakType;
+        protected int m_iCurSpeakIndex;
+
+        /// <summary>
+        /// Actions of fish with their own moves, as indexes into BY_FishAnimManage.actNameArr_FishAniAct.
+        /// </summary>
+        public enum FishAniActID
+        {
+            SPAT = BY_FishAnimManage.FishAniActNameIndex.Index_open0,
+            UNCHANGE = BY_FishAnimManage.FishAniActNameIndex.Index_close0,
+            ATTACK = BY_FishAnimManage.FishAniActNameIndex.Index_attack0,
+            CHANGE = BY_FishAnimManage.FishAniActNameIndex.Index_change0,
+        }
         protected int fo = 60; //跨越多少帧后说话
 
         //特殊状态
@@ -604,6 +616,29 @@ namespace Happy_BuYu.Game
             if (!AttackTargetCheck(iTarget)) { return; }
             if (!ChangeFishStatus(FishStatus.ATTACK_FISH_STATUS)) { return; }
             HandleAttack(iTarget, iShotId, iShotType);
+        }
+
+        /// <summary>
+        /// A fish attack notice for this fish (BY_FishContain.FishAttack): the attack on seat iTarget.
+        /// </summary>
+        public void HandleAttack(int iTarget, int iShotId)
+        {
+            Attack(iTarget, iShotId, 0);
+        }
+
+        public bool CheckSpeStatus(BY_GameGlobalParam.FishSpeStatus speStatus)
+        {
+            return (GDUtil.tableItem as BY_GameTableItem).m_fishSpeStatusData.FishIsHaveSpeState(this, speStatus);
+        }
+
+        protected static void Destroy(UnityEngine.Object obj)
+        {
+            UnityEngine.Object.Destroy(obj);
+        }
+
+        protected static UnityEngine.Object Instantiate(UnityEngine.Object original)
+        {
+            return UnityEngine.Object.Instantiate(original);
         }
 
         public virtual bool AttackTargetCheck(int iTarget)

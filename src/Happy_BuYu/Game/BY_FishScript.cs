@@ -99,7 +99,7 @@ namespace Happy_BuYu.Game
             for (int i = 0; i < m_lisScriptFrame.Count; i++)
             {
                 if (FishTrackUtil.GetTrackInfoByID
-                    (m_lisScriptFrame[i].iTrackID, m_lisScriptFrame[i].bBigFish, ref info) == ErrorCode.Success)
+                    (m_lisScriptFrame[i].iTrackID, m_lisScriptFrame[i].bBigFish, ref info) != BY_FishTrack.TrackType.TRACK_UNKNOW)
                 {
                     if (r < info.vTrackPoint.Count + m_lisScriptFrame[i].iActFrameIndex)
                     {

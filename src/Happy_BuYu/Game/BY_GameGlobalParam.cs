@@ -102,6 +102,11 @@ namespace Happy_BuYu.Game
         public const int g_iDrumF = 1001;
         public const int g_iMejillon = 1002;
 
+        public const int FISH_POSION = g_iBigOctopus;           //毒感鱼
+        public const int FISH_ALL_BOMB = g_iBigScreenBomb;      //全屏炸弹鱼
+        public const int FISH_HELMET = g_iSmallHelmet;          //铠甲
+        public const int FISH_YIN = 90;                         //小金币
+
         /// <summary>
         /// Despite its name, this is degrees per radian (180/π), used to convert radians to
         /// degrees.
@@ -237,7 +242,17 @@ namespace Happy_BuYu.Game
             /// <summary>
             /// 展示
             /// </summary>
-            Show_Fish_STATUS = 6
+            Show_Fish_STATUS = 6,
+
+            /// <summary>
+            /// 空间(传送中)
+            /// </summary>
+            SPATIAL_STATUS = 7,
+
+            /// <summary>
+            /// 空间破碎
+            /// </summary>
+            SPATIAL_BROKEN_STATUS = 8
         }
 
         /// <summary>
@@ -563,6 +578,24 @@ namespace Happy_BuYu.Game
 		}
 
 		/// <summary>
+		/// 出子弹失败的原因(UdpShotFailNoticeDef.cFailType)
+		/// </summary>
+		public enum ShotFailType
+		{
+			SHOT_FAIL_NOMONEY = 1,			//钱不够
+			SHOT_FAIL_REALIGN = 2,			//重新调整倍数和金额
+		}
+
+		/// <summary>
+		/// 死鱼附带的额外信息(UdpShotDeadFishInfoDef.cExtraInfo)
+		/// </summary>
+		public enum ReturnPlayExtraDataType
+		{
+			EXTRA_PROP_GOLD = 1,			//掉道具、额外金币
+			EXTRA_PROP_GOLD_EQUIP = 2,		//再加装备
+		}
+
+		/// <summary>
 		/// 炮弹类型
 		/// </summary>
 		public enum ShotClassType
@@ -581,6 +614,7 @@ namespace Happy_BuYu.Game
 		public enum NetClassType
 		{
 			NET_NORMAL = 0,
+			NET = NET_NORMAL,
 			NET_ICE = 1,				//冰霜蛛网
 			NET_ELECTRIC = 2,			//电磁蛛网
 			NET_VAMPIRE = 3,			//血光蛛网

@@ -28,6 +28,13 @@ namespace Happy_BuYu.Game
         public const string HAPPY_MONEY_INFULL_CHANGE = "happyMoneyInfullSuccess";//计费改变,反射loginMsg中的info
         public const string FAST_MATCH_INIT = "fastMatchInit";
 
+        // 主端口消息号
+        private const int SERVER_UDP_INFO_RES = 0x04;   //子端口信息
+        private const int SERVER_EXTRA_INFO_RES = 0x05; //服务端额外信息
+        private const int USER_PROP_INFO_RES = 0x25;    //玩家道具
+        private const int MSG_TYPE_BULL = 0x4f;         //捕鱼主消息(子消息见BuYuMsgTypeDef)
+        private const int LOGIN_KEEP_ALIVE = 0xE0;      //保持连接
+
         private bool m_bAuthenSucess = false;//权限验证是否通过
         private long m_lastKeepTime = 0;
 

@@ -1407,9 +1407,9 @@ namespace Happy_BuYu.Game
                         myPlay.m_iMatchHighestPoint = (int)msgReq.uiMaxMatchPoint;
 
                         //钱不足为您切换至最小倍率,因为m_iCurMaxBetValue一定是大于m_iCurBetValue
-                        if (myPlay.m_iCurMaxBetValue < BY_RoomProfiles.GetMinGunBet(param.m_iRoomType))
+                        if (myPlay.m_iCurMaxBetValue < BY_RoomProfiles.GetMinGunBet((int)param.m_iRoomType))
                         {
-                            BY_AlertPanel.m_instance.DisplayExitGame(TextLib.GetText("alert_023", BY_RoomProfiles.GetMinGunBet(param.m_iRoomType)));
+                            BY_AlertPanel.m_instance.DisplayExitGame(TextLib.GetText("alert_023", BY_RoomProfiles.GetMinGunBet((int)param.m_iRoomType)));
 
                             return;
                         }

@@ -352,7 +352,7 @@ namespace Happy_BuYu.Game
 												player.AddGem(level.sPresentPropNum [tt]);
 												Debug.LogWarning("BY_GameUdpTollGateCommand level.sPresentPropNum[tt]:" + level.sPresentPropNum[tt]);
 										} else {
-												player.AddProp(level.sPresentPropID[tt], level.sPresentPropNum[tt], 0,0);
+												player.AddProp((int)level.sPresentPropID[tt], level.sPresentPropNum[tt], 0,0);
 										}
 								}
 						}

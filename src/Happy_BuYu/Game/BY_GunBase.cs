@@ -501,7 +501,7 @@ namespace Happy_BuYu.Game
             float fAngle = info.fAngleValue;
 
             //客户端冰冻炮弹需要取客户端炮塔的角度
-            if (info.iShotType == (int)BY_GameGlobalParam.ShotClassType.SHOT_FREEZE)
+            if (info.iShotType == BY_GameGlobalParam.ShotClassType.SHOT_FREEZE)
             {
                 // For freeze shots the barrel keeps its current client-side rotation, so the angle
                 // from the server shot info is replaced by the local y angle.

@@ -779,17 +779,17 @@ namespace Happy_BuYu.Game
                     if (tempNum > 6)
                     {
                         //低血量
-                        PokerCommon.Util.GameTools.SetPicUISprite(sprArr_BulletProgress[i], "by_kss_fight_yxb_1");
+                        GameTools.SetPicUISprite(sprArr_BulletProgress[i], "by_kss_fight_yxb_1");
                     }
                     else if (tempNum > 3)
                     {
                         //中血量
-                        PokerCommon.Util.GameTools.SetPicUISprite(sprArr_BulletProgress[i], "by_kss_fight_yxb_2");
+                        GameTools.SetPicUISprite(sprArr_BulletProgress[i], "by_kss_fight_yxb_2");
                     }
                     else
                     {
                         //高血量
-                        PokerCommon.Util.GameTools.SetPicUISprite(sprArr_BulletProgress[i], "by_kss_fight_yxb_3");
+                        GameTools.SetPicUISprite(sprArr_BulletProgress[i], "by_kss_fight_yxb_3");
                     }
                 }
             }
@@ -882,17 +882,17 @@ namespace Happy_BuYu.Game
                     if (tempNum > 6)
                     {
                         //低血量
-                        PokerCommon.Util.GameTools.SetPicUISprite(sprArr_BulletProgress[i], "by_kss_fight_yxb_1");
+                        GameTools.SetPicUISprite(sprArr_BulletProgress[i], "by_kss_fight_yxb_1");
                     }
                     else if (tempNum > 3)
                     {
                         //中血量
-                        PokerCommon.Util.GameTools.SetPicUISprite(sprArr_BulletProgress[i], "by_kss_fight_yxb_2");
+                        GameTools.SetPicUISprite(sprArr_BulletProgress[i], "by_kss_fight_yxb_2");
                     }
                     else
                     {
                         //高血量
-                        PokerCommon.Util.GameTools.SetPicUISprite(sprArr_BulletProgress[i], "by_kss_fight_yxb_3");
+                        GameTools.SetPicUISprite(sprArr_BulletProgress[i], "by_kss_fight_yxb_3");
                     }
                 }
             }

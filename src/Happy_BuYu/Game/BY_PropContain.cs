@@ -420,6 +420,8 @@ namespace Happy_BuYu.Game
             DELAY_ADD,                      //等待添加
             PROP_OTHER_WAIT,                //抛出物品，反弹玩家未自己点击的时候
             SOON_DESTROY,                   //道具快消失的时候闪黄色
+            PROP_BEFORE_NORMAL,             //出现前
+            PROP_GET_READY,                 //多个道具一起出现
         }
         //--------------------------该类接口方法
         public BY_PropBase()

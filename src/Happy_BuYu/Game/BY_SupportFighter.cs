@@ -72,7 +72,7 @@ namespace Happy_BuYu.Game
 				new Vector2(m_aimPos.x,m_aimPos.z),
 				new Vector2(1,m_iBoardZ),
 				new Vector2(0,m_iBoardZ),
-				out isCross);
+				ref isCross);
 			Vector3 runPos = new Vector3(5.3f,-93,6);
 			if (isCross){
 				runPos = new Vector3(crossPos.x,-93,crossPos.y);

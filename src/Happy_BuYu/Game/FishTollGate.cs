@@ -90,7 +90,7 @@ namespace Happy_BuYu.Game
                 }
             }
 
-            if ((GDUtil.tableItem as BY_GameTableItem).m_screenStatus != ScreenStatus.Game)
+            if ((GDUtil.tableItem as BY_GameTableItem).m_screenStatus != BY_GameTableItem.ScreenStatus.NORMAL)
                 return;
             bool bNeedCreate = false;
             m_vcCreateLineupFish.Clear();
@@ -259,7 +259,7 @@ namespace Happy_BuYu.Game
         {
             int _iNowFrameIndex = 0;
             //不处于入场状态的鱼，需要即时更新数据
-            if ((GDUtil.tableItem as BY_GameTableItem).m_screenStatus == ScreenStatus.Game)
+            if ((GDUtil.tableItem as BY_GameTableItem).m_screenStatus == BY_GameTableItem.ScreenStatus.NORMAL)
             {
                 // Catch-up is only applied during play. A fish created before play, or with a
                 // future frame, starts at frame 0.

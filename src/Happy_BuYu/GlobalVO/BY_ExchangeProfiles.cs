@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using Happy_BuYu.Data;
+using Utilities;
 
 namespace Happy_BuYu.GlobalVO
 {
@@ -32,6 +33,21 @@ namespace Happy_BuYu.GlobalVO
             }
 
             return null;
+        }
+
+        /// <summary>
+        /// exchangeCof.xml: goods id, coupon price, award group of one exchange.
+        /// </summary>
+        public static void LoadConfig(ConfFileReader m_pConfReader, BY_ConfGameData m_ConfGameData)
+        {
+            foreach (List<string> list in ConfRows.Read(m_pConfReader, "exchangeCof.xml"))
+            {
+                SysExchangeAttribute ex = new SysExchangeAttribute();
+                ex.m_iGoodsID = int.Parse(list[0]);
+                ex.m_iExPrice = int.Parse(list[1]);
+                ex.m_iExGroupNum = int.Parse(list[2]);
+                m_ConfGameData.m_listSysExchangeAttri.Add(ex);
+            }
         }
     }
 

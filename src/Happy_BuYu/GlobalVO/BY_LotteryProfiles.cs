@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using Happy_BuYu.Data;
+using Sdk;
+using Utilities;
 
 namespace Happy_BuYu.GlobalVO
 {
@@ -92,6 +94,29 @@ namespace Happy_BuYu.GlobalVO
             }
 
             return 0;
+        }
+
+        /// <summary>
+        /// lotteryCof.xml: [info] rows of level, kill gold needed, then the prize names, ids and
+        /// counts as comma lists; [level] the fish counts a draw needs.
+        /// </summary>
+        public static void LoadConfig(ConfFileReader m_pConfReader, BY_ConfGameData m_ConfGameData)
+        {
+            foreach (List<string> list in ConfRows.Read(m_pConfReader, "lotteryCof.xml"))
+            {
+                LotteryAttribute lot = new LotteryAttribute();
+                lot.m_iLevl = int.Parse(list[0]);
+                lot.m_iNeedGoldNum = int.Parse(list[1]);
+                lot.m_listPropsName.AddRange(Tools.splitStr(list[2], ",", false));
+                lot.m_listPropsID.AddRange(Tools.splitStrToIntArr(list[3], ",", false));
+                lot.m_listPropsNum.AddRange(Tools.splitStrToIntArr(list[4], ",", false));
+                m_ConfGameData.m_lisLotteryAttri.Add(lot);
+            }
+            LotteryLevelAttribute lev = m_ConfGameData.m_tLotteryLevelAttri;
+            lev.m_iFishNumNeedFirst = m_pConfReader.GetInt("level", "fishNumNeedFirst", 0);
+            lev.m_iFishNumNeedMin = m_pConfReader.GetInt("level", "fishNumNeedMin", 0);
+            lev.m_iFishNumNeedMax = m_pConfReader.GetInt("level", "fishNumNeedMax", 0);
+            lev.m_iFishNumNeedAdd = m_pConfReader.GetInt("level", "fishNumNeedAdd", 0);
         }
     }
 

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Happy_BuYu.Data;
+using Utilities;
 namespace Happy_BuYu.GlobalVO
 {
     public class BY_VipProfiles
@@ -85,6 +86,24 @@ namespace Happy_BuYu.GlobalVO
             return false;
         }
 
+        /// <summary>
+        /// vipCof.xml: level, charge needed, VIP gun, skill, privilege text key, match text key; rows
+        /// in rising charge.
+        /// </summary>
+        public static void LoadConfig(ConfFileReader m_pConfReader, BY_ConfGameData m_ConfGameData)
+        {
+            foreach (List<string> list in ConfRows.Read(m_pConfReader, "vipCof.xml"))
+            {
+                VipAttribute vip = new VipAttribute();
+                vip.iVipLevel = int.Parse(list[0]);
+                vip.iChargeNum = int.Parse(list[1]);
+                vip.iGunID = int.Parse(list[2]);
+                vip.iSkillId = int.Parse(list[3]);
+                vip.szPrivilegeDes = list[4];
+                vip.szMatchScoreDes = list[5];
+                m_ConfGameData.m_listVipAttri.Add(vip);
+            }
+        }
     }
 
     [Serializable]

@@ -1,5 +1,6 @@
 using Happy_BuYu.Data;
 using Happy_BuYu.Lobby;
+using PokerCommon.Util;
 using Sdk;
 using System.Collections.Generic;
 using Utilities;

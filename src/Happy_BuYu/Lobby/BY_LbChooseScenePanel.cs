@@ -380,7 +380,7 @@ namespace Happy_BuYu.Lobby
 
         //--新方法-进入场景
 
-        public void GotoRoom_GoPlay(bool isChangeCommon)
+        public void GotoRoom_GoPlay(bool isChangeCommon = false)
         {
             if(!FunctionControl.GetFunctionIsOpen("203", true))
             {

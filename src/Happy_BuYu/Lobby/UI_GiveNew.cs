@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using Happy_BuYu.GlobalVO;
+using Happy_BuYu.UITool;
 using Sdk;
 
 

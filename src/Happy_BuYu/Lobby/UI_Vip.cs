@@ -226,8 +226,8 @@ namespace Happy_BuYu.Lobby
             if (BY_BasePanel.CheckIsUIShowState(UI_FastMatchSignUp.self)) {
                 hide_BasePanel = UI_FastMatchSignUp.self;
             }
-            else if (BY_BasePanel.CheckIsUIShowState(Daily.UI_MatchModel.GetInstance())) {
-                hide_BasePanel = Daily.UI_MatchModel.GetInstance();
+            else if (BY_BasePanel.CheckIsUIShowState(UI_MatchModel.GetInstance())) {
+                hide_BasePanel = UI_MatchModel.GetInstance();
             }
             else if (BY_BasePanel.CheckIsUIShowState(Daily.UI_DailyChoiceRoom.GetInstance())) {
                 hide_BasePanel = Daily.UI_DailyChoiceRoom.GetInstance();

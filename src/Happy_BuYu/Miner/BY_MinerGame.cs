@@ -883,7 +883,16 @@ namespace Happy_BuYu.Miner
         
         MODEL_Double_TYPE,
         
-        MODEL_Multiplayer_TYPE
+        MODEL_Multiplayer_TYPE,
+
+        // Other names of the single-player classic mode used by the hook, fish and gun code.
+        MODEL_Common_TYPE = MODEL_Classic_TYPE,
+
+        MODEL_One_Piont_TYPE = MODEL_Classic_TYPE,
+
+        MODEL_STANDALONE_TYPE = MODEL_Classic_TYPE,
+
+        MODEL_Multi = MODEL_Classic_TYPE
     }
 }
 }

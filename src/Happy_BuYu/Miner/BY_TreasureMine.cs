@@ -366,7 +366,7 @@ namespace Happy_BuYu.Miner
 
             return propData;
         }
-        public static MinerPropData GetPropDataByNum(Happy_BuYu.BY_MinerPropGoods.PropEffectType effectType)
+        public static MinerPropData GetPropDataByNum(BY_MinerPropGoods.PropEffectType effectType)
         {
             MinerPropData propData = null;
             for (int index = 0; index < list_MinerPropData.Count; index++)
@@ -508,7 +508,7 @@ namespace Happy_BuYu.Miner
         #region ---------- 商城 ----------
 
         public static List<MinerStoreData> GetAllPropStoreData() { return list_MinerPropStoreData; }
-        public static List<MinerStoreData> GetStoreDataByType(Happy_BuYu.BY_MinerStoreItem.StoreType storeType)
+        public static List<MinerStoreData> GetStoreDataByType(BY_MinerStoreItem.StoreType storeType)
         {
             // A new list is built on every call, so callers may change it without touching the
             // stored data; an unknown type gives an empty list.
@@ -528,7 +528,7 @@ namespace Happy_BuYu.Miner
             for (int index = 0; index < list_MinerPropStoreData.Count; index++)
             {
                 // When several energy offers exist, only the first in load order is used.
-                if (list_MinerPropStoreData[index].type == Happy_BuYu.BY_MinerStoreItem.StoreType.Type_Energy)
+                if (list_MinerPropStoreData[index].type == BY_MinerStoreItem.StoreType.Type_Energy)
                 {
                     storeData = list_MinerPropStoreData[index];
                     break;
@@ -780,12 +780,12 @@ namespace Happy_BuYu.Miner
         public int num;                         //物品序号
         public string name;                     //物品名称
         public string icon;                     //物品图标
-        public Happy_BuYu.BY_MinerPropGoods.PropEffectType effectType; //物品效果类型
+        public BY_MinerPropGoods.PropEffectType effectType; //物品效果类型
         public float[][] effectParam;           //物品作用的参数(几率|持续时间)
         public byte LimitCycle;                 //周期限制
         public byte goldHandPierce;             //能不能穿过金手指
         public string str_effect;               //物品作用的参数
-        public Happy_BuYu.BY_MinerPropGoods.PropUseType useType;  //物品使用类型
+        public BY_MinerPropGoods.PropUseType useType;  //物品使用类型
         public string note;                     //说明
         public string multinationalName;        //文本名称
 
@@ -806,11 +806,11 @@ namespace Happy_BuYu.Miner
             icon = list_Info[2].Equals("0") ? string.Empty : list_Info[2];
             // The effect type is cast from the int without a range check, so values not defined in
             // the enum pass through.
-            effectType = (Happy_BuYu.BY_MinerPropGoods.PropEffectType)int.Parse(list_Info[3]);
+            effectType = (BY_MinerPropGoods.PropEffectType)int.Parse(list_Info[3]);
             str_effect = list_Info[4];   
             LimitCycle = byte.Parse(list_Info[5]);
             goldHandPierce = byte.Parse(list_Info[6]);
-            useType = (Happy_BuYu.BY_MinerPropGoods.PropUseType)int.Parse(list_Info[7]);
+            useType = (BY_MinerPropGoods.PropUseType)int.Parse(list_Info[7]);
             note = list_Info[8].Equals("0") ? string.Empty : list_Info[8];
             multinationalName = list_Info[9].Equals("0") ? string.Empty : list_Info[9];
         }
@@ -893,7 +893,7 @@ namespace Happy_BuYu.Miner
     {
         public int num;                                 //编号
         public string icon;                             //图标
-        public Happy_BuYu.BY_MinerStoreItem.StoreType type;   //类型
+        public BY_MinerStoreItem.StoreType type;   //类型
         public int[] includeItemsArr;                    //包含项目与个数
         public int[] price;                             //价格
         public int[] showType;                          //限定商品类型
@@ -908,7 +908,7 @@ namespace Happy_BuYu.Miner
             num = int.Parse(list_Info[0]);
             icon = list_Info[1].Equals("0") ? string.Empty : list_Info[1];
             // The store type is cast from the int without checking that the enum defines it.
-            type = (Happy_BuYu.BY_MinerStoreItem.StoreType)int.Parse(list_Info[2]);
+            type = (BY_MinerStoreItem.StoreType)int.Parse(list_Info[2]);
             // Included items and price are kept as flat comma lists; how their entries pair up is
             // left to the users of this data.
             includeItemsArr = Sdk.Tools.splitStrToIntArr(list_Info[3], ",");

@@ -708,12 +708,12 @@ namespace Happy_BuYu.Miner
                             // head.
                             if (BY_GoldenMinerData.list_friendData[j][4] != index && BY_GoldenMinerData.list_friendData[j][4] != 5)
                             {
-                                Sdk.Common.Friend ef = Sdk.Common.FriendManage.GetRankFriendById(BY_GoldenMinerData.list_friendData[j][0]);
+                                global::Friend ef = global::FriendManage.GetRankFriendById(BY_GoldenMinerData.list_friendData[j][0]);
                                 if (ef != null)
                                 {
                                         if(role_tex.mainTexture.name.Equals("by_mail_head") && !ef.headIconUrl.Equals(string.Empty))
                                         {
-                                            Sdk.Common.FriendManage.DownloadFriendHead(ef.headIconUrl, null, role_tex, null, false);
+                                            global::FriendManage.DownloadFriendHead(ef.headIconUrl, null, role_tex, null, false);
                                         }
                                     BY_GoldenMinerData.list_friendData[j][4] = index;
                                 }
@@ -1140,10 +1140,10 @@ namespace Happy_BuYu.Miner
                     if (BY_GoldenMinerData.list_friendData[i][0] != global::Happy_BuYu.GlobalVO.BY_GlobalData.m_iUserId && BY_GoldenMinerData.list_friendData[i][2] == BY_GoldenMinerData.m_MinerPassMaxLevelNum)
                     {
                         isHas = true;
-                        Sdk.Common.Friend ef = Sdk.Common.FriendManage.GetRankFriendById(BY_GoldenMinerData.list_friendData[i][0]);
+                        global::Friend ef = global::FriendManage.GetRankFriendById(BY_GoldenMinerData.list_friendData[i][0]);
                         if (ef != null)
                         {
-                                Sdk.Common.FriendManage.DownloadFriendHead(ef.headIconUrl, "MinerFriends" + ef.userID, role_tex2, null, false);
+                                global::FriendManage.DownloadFriendHead(ef.headIconUrl, "MinerFriends" + ef.userID, role_tex2, null, false);
                         }
                         break;
                     }
@@ -1573,7 +1573,7 @@ namespace Happy_BuYu.Miner
                 {
                     if (BY_GoldenMinerData.list_friendData[i][0] != global::Happy_BuYu.GlobalVO.BY_GlobalData.m_iUserId)
                     {
-                        Sdk.Common.Friend ef = Sdk.Common.FriendManage.GetRankFriendById(BY_GoldenMinerData.list_friendData[i][0]);
+                        global::Friend ef = global::FriendManage.GetRankFriendById(BY_GoldenMinerData.list_friendData[i][0]);
                         if (ef == null)
                         {
                             // The first id is written without a comma only when it is also the

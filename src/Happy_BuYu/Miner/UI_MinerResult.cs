@@ -218,7 +218,7 @@ namespace Happy_BuYu.Miner
         /// <summary>
         /// 显示结算提示
         /// </summary>
-        public void ShowUI(ResultType resultType, BY_MinerFishBase[] arrPosition)
+        public void ShowUI(ResultType resultType, BY_MinerFishBase[] arrPosition = null)
         {
             // The type is written through the static handle, which is set to this instance in
             // Awake.

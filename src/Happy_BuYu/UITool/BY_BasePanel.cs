@@ -817,7 +817,7 @@ namespace Happy_BuYu.UITool
         /// 显示UI
         /// </summary>
         /// <param name="objEx">额外参数</param>
-        public virtual void ShowUI(object objEx)
+        public virtual void ShowUI(object objEx = null)
         {
             this.gameObject.SetActive(true);
         }

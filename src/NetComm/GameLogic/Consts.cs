@@ -13,6 +13,8 @@ namespace NetComm.GameLogic
 		WAIT_DESK,       //指定随机进入可用桌子
 		WAIT_AUTO_DESK,  //自动进入可用桌子
 		WAIT_START,      //进入游戏桌子等待开局
+		GS_SITDOWN_REQ,  //已发入座请求
+		GS_SITDOWN_OK,   //入座成功
 	};
 
 	//关闭连接的原因

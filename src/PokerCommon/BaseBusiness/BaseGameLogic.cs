@@ -440,7 +440,7 @@ namespace PokerCommon.BaseBusiness
             {
                 case 0: //验证通过
                     isLogicGameSussess=true;
-                    InsideMsgUtil.SendInsideMsg(LOGIN_AUTHENTICATION_SUCCESS);
+                    InsideMsgUtil.SendInsideMsg(LOGIN_AUTHENTICATION_SUCCESS, null);
                     break;
                 case 1:
                     // Error payload is always {text, cResult}. Listeners rely on index 0 being the
@@ -760,7 +760,7 @@ namespace PokerCommon.BaseBusiness
                 {
                     // On a real connection, marks this lobby address as unable to connect before
                     // moving on. The 3 is passed through as given.
-                    Happy_BuYu.Lobby.BY_LbChooseScenePanel.SetFishLobbyInfo_IsUnableToConnect(Happy_BuYu.GlobalVO.BY_GlobalData.m_szIp, Happy_BuYu.GlobalVO.BY_GlobalData.m_iPort, 3);
+                    Happy_BuYu.Lobby.BY_LbChooseScenePanel.SetFishLobbyInfo_IsUnableToConnect(Happy_BuYu.GlobalVO.BY_GlobalData.m_szIp, (int)Happy_BuYu.GlobalVO.BY_GlobalData.m_iPort, 3);
                 }
                 isTest_EnterNextFishLobby_CanConnect = false; //此时是内部试探连接，永不处理消息
                 if (CPrint.isPrint)
@@ -847,7 +847,7 @@ namespace PokerCommon.BaseBusiness
                 }
                 // The announcement dispatcher may not exist. When it does, it is moved to the same
                 // host on the bull port, following the same free-flow rule.
-                SocketDispatcher bullDis = DispatcherUtil.GetDispatcher(globalParams.m_strBullKey);
+                PokerCommon.Net.SocketDispatcher bullDis = DispatcherUtil.GetDispatcher(globalParams.m_strBullKey) as PokerCommon.Net.SocketDispatcher;
                 if (bullDis != null)
                 {
                     if (!Happy_BuYu.GlobalVO.BY_CenterServerManage.isUseFreeFlow)

@@ -10,6 +10,14 @@ namespace PokerCommon.Resource
     /// </summary>
     public class AssetResourceLoad : MonoBehaviour, IAssetLoad
     {
+        /// <summary>
+        /// 资源保存类型: scenes load their assets as type 0 (ResourceDataInfo.iType).
+        /// </summary>
+        public class AssetType
+        {
+            public const int AssetCommon = 0;
+        }
+
         #region [增加加载步骤]
 
         /// <summary>

@@ -1,0 +1,90 @@
+using System;
+using UnityEngine;
+using Happy_BuYu.Game;
+using Happy_BuYu.GlobalVO;
+using PokerCommon.BaseBusiness;
+using PokerCommon.Util;
+
+/// <summary>
+/// 平台SDK的挂接对象: kept across scenes, it receives the SDKs' answers (CallBack_Sdk, named to the
+/// platform through PlatformAPI.SetCallBack) and runs the delayed jobs of static code through Invoke.
+/// </summary>
+public class SdkHelper : MonoBehaviour
+{
+    private const string TAG = "SdkHelper ";
+
+    public static SdkHelper self = null;
+
+    /// <summary>
+    /// 网络类型 1:WIFI 2:流量 (0:还未测速)
+    /// </summary>
+    public static int netType_NetStrength = 0;
+
+    /// <summary>
+    /// 网络强度 3:好 2:一般 1:差 (0:还未测速)
+    /// </summary>
+    public static int showType_NetStrength = 0;
+
+    public static SdkHelper GetInstance()
+    {
+        if (self == null)
+        {
+            GameObject go = new GameObject("SdkHelper");
+            DontDestroyOnLoad(go);
+            self = go.AddComponent<SdkHelper>();
+        }
+        return self;
+    }
+
+    void Awake()
+    {
+        PlatformAPI.SetCallBack(gameObject.name, "CallBack_Sdk");
+    }
+
+    /// <summary>
+    /// SDK回调 "infoType|result|info0|info1..."; with no info the array passed on is null.
+    /// </summary>
+    void CallBack_Sdk(string msg)
+    {
+        if (CPrint.isPrint)
+        {
+            Debug.LogWarning(TAG + "CallBack_Sdk() msg=" + msg);
+        }
+        string[] arr = msg.Split('|');
+        string[] infoArr = null;
+        if (arr.Length > 2)
+        {
+            infoArr = new string[arr.Length - 2];
+            Array.Copy(arr, 2, infoArr, 0, infoArr.Length);
+        }
+        TencentSdkHelper.CallBack_Sdk(arr[0], int.Parse(arr[1]), infoArr);
+    }
+
+    /// <summary>
+    /// 回到登录: leaves the platform account and loads the login scene.
+    /// </summary>
+    void InvokeBackLogin()
+    {
+        MsdkBaseModule.Logout();
+        Application.LoadLevel(BY_GlobalData.unitySceneNameArr[0]);
+    }
+
+    /// <summary>
+    /// 再次发起登陆E1请求
+    /// </summary>
+    void Invoke_SendAuthenReq()
+    {
+        BaseSendMsg.SendAuthenReq(GDUtil.globalParams.m_strKey);
+    }
+
+    /// <summary>
+    /// 冰冻背景倒放完后隐藏
+    /// </summary>
+    void Invoke_HideBingDongBg()
+    {
+        if (null != BY_GameFishData.go_BingDongBg)
+        {
+            BY_GameFishData.go_BingDongBg.SetActive(false);
+        }
+    }
+}

@@ -1,0 +1,189 @@
+// Stand-in for the game's servers (login/lobby http, room tcp ports), on 127.0.0.1 only. It reads the
+// addresses from the client's own settings file (Assets/Resources/BY/Common/Profiles/centerManager.txt:
+// the http url of [web_url_N], the room ports of [room_server]), reuses the client's message classes and
+// packer, and keeps its players in memory. Start(settings)/Stop() for tests; Program.Main for the console.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading;
+using Lobby.Net;
+using PokerCommon.Net.HttpImpl;
+using Utilities;
+
+namespace BuYu.Server
+{
+    public class ServerSettings
+    {
+        public string Ip = "127.0.0.1";
+        public int HttpPort;
+        /// <summary>Room main port; bulletin = +1 (also the fish child port when GameSet.isReducePort), fish child port = +2.</summary>
+        public int RoomPort;
+        /// <summary>The client's Assets folder (tables and settings).</summary>
+        public string DataPath;
+
+        /// <summary>The settings the client reads: its centerManager file under dataPath (default: the engine's Application.dataPath).</summary>
+        public static ServerSettings Load(string dataPath = null)
+        {
+            dataPath = dataPath ?? UnityEngine.Application.dataPath;
+            ConfFileReader conf = new ConfFileReader();
+            conf.Load(File.ReadAllBytes(Path.Combine(dataPath, "Resources", "BY", "Common", "Profiles", "centerManager.txt")));
+            int runType = conf.GetInt("run_type", "run_type", 1);
+            Uri url = new Uri(conf.GetString("web_url_" + runType, "url_1", string.Empty));
+            return new ServerSettings
+            {
+                Ip = conf.GetString("room_server", "ip", url.Host),
+                HttpPort = url.Port,
+                RoomPort = conf.GetInt("room_server", "port", 0),
+                DataPath = dataPath,
+            };
+        }
+    }
+
+    public class GameServer
+    {
+        /// <summary>Handlers and room timers run one at a time under this lock.</summary>
+        public readonly object Sync = new object();
+        public readonly HandlerRegistry Handlers = new HandlerRegistry();
+        public readonly PlayerStore Players = new PlayerStore();
+        public ServerSettings Settings { get; private set; }
+        public RoomTable Rooms { get; private set; }
+
+        HttpListener http;
+        readonly List<TcpListener> listeners = new List<TcpListener>();
+        readonly List<Session> sessions = new List<Session>();
+
+        public static TextWriter Log = Console.Out;
+
+        public void Start(ServerSettings settings)
+        {
+            Settings = settings;
+            Rooms = new RoomTable(settings.DataPath);
+            Handlers.RegisterParts();
+
+            http = new HttpListener();
+            http.Prefixes.Add("http://" + settings.Ip + ":" + settings.HttpPort + "/");
+            http.Start();
+            new Thread(HttpLoop) { IsBackground = true, Name = "stand-in http" }.Start();
+
+            foreach (RoomPort port in Enum.GetValues(typeof(RoomPort)))
+            {
+                TcpListener listener = new TcpListener(IPAddress.Parse(settings.Ip), settings.RoomPort + (int)port);
+                listener.Start();
+                listeners.Add(listener);
+                new Thread(() => AcceptLoop(listener, port)) { IsBackground = true, Name = "stand-in " + port }.Start();
+            }
+            Log.WriteLine("server: http " + settings.Ip + ":" + settings.HttpPort + ", room " + settings.RoomPort + "-" + (settings.RoomPort + 2)
+                          + ", " + Rooms.Rows.Count + " rooms");
+        }
+
+        public void Stop()
+        {
+            http?.Close();
+            foreach (TcpListener listener in listeners)
+                listener.Stop();
+            foreach (Session session in AllSessions())
+                session.Close();
+            Rooms?.StopAll();
+        }
+
+        public List<Session> AllSessions()
+        {
+            lock (sessions)
+                return sessions.ToList();
+        }
+
+        public IEnumerable<Session> SessionsOf(Player player, RoomPort port)
+        {
+            return AllSessions().Where(s => s.Player == player && s.Port == port);
+        }
+
+        void AcceptLoop(TcpListener listener, RoomPort port)
+        {
+            try
+            {
+                while (true)
+                {
+                    Session session = new Session(this, port, listener.AcceptSocket());
+                    lock (sessions)
+                        sessions.Add(session);
+                    new Thread(session.ReadLoop) { IsBackground = true }.Start();
+                }
+            }
+            catch (Exception e) when (e is SocketException || e is ObjectDisposedException)
+            {
+                // Stopped.
+            }
+        }
+
+        internal void Dispatch(SocketRequest req)
+        {
+            lock (Sync)
+            {
+                if (!Handlers.Run(req))
+                    Log.WriteLine("server: no handler for " + req.Session.Port + " message 0x" + req.MsgType.ToString("X2"));
+            }
+        }
+
+        internal void EndSession(Session session)
+        {
+            lock (sessions)
+                sessions.Remove(session);
+            lock (Sync)
+            {
+                Handlers.OnSessionClosed(session);
+                session.Room?.Leave(session);
+            }
+        }
+
+        void HttpLoop()
+        {
+            try
+            {
+                while (http.IsListening)
+                {
+                    HttpListenerContext context = http.GetContext();
+                    ThreadPool.QueueUserWorkItem(_ => Answer(context));
+                }
+            }
+            catch (Exception e) when (e is HttpListenerException || e is ObjectDisposedException || e is InvalidOperationException)
+            {
+                // Stopped.
+            }
+        }
+
+        /// <summary>
+        /// One lobby request: the hex the client sends (query "hex" or the POST body), signed by
+        /// BY_HttpAesDecMd5, its LBMsgHeadDef naming the type; the answer is the reply's hex.
+        /// </summary>
+        void Answer(HttpListenerContext context)
+        {
+            string hex = context.Request.QueryString["hex"];
+            if (context.Request.HttpMethod == "POST")
+                using (StreamReader reader = new StreamReader(context.Request.InputStream))
+                    hex = reader.ReadToEnd();
+            HttpDataPackDefault hexPack = new HttpDataPackDefault();
+            byte[] body = BY_HttpAesDecMd5.CheckSign(hexPack.unPack(hex ?? string.Empty));
+            byte[] reply;
+            lock (Sync)
+                reply = body == null ? null : Handle(new HttpRequest(this, body));
+            context.Response.StatusCode = reply == null ? 400 : 200;
+            byte[] text = Encoding.UTF8.GetBytes(reply == null ? "bad request" : hexPack.Pack(reply));
+            context.Response.OutputStream.Write(text, 0, text.Length);
+            context.Response.Close();
+        }
+
+        byte[] Handle(HttpRequest req)
+        {
+            if (!Handlers.Run(req))
+            {
+                Log.WriteLine("server: no handler for http message 0x" + req.MsgType.ToString("X2"));
+                req.Error(98, "unknown request " + req.MsgType);
+            }
+            return req.ReplyBytes ?? new byte[0];
+        }
+    }
+}

@@ -1,0 +1,120 @@
+// Stand-in for the game's servers: the capsule machine (扭蛋) through the handler registry (see
+// HandlerRegistry.cs). Lucky-coin draws: ten a day, each drawing one prize of the coin prize table in turn
+// (the stand-in's table below); event draws spend one event coin (prop 355) for the platform's first event
+// prize (niudanActiveCof.xml). The winners list keeps the last draws. Replies are read from offset 4.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Runtime.InteropServices;
+using Happy_BuYu.GlobalVO;
+using PokerCommon.Model.Msg;
+
+namespace BuYu.Server
+{
+    class GoodsNiudanServerPart : IServerPart
+    {
+        const int AWARD_INFO = 240, DRAW = 241, CHECK_AWARD = 242, WINNERS = 243, ACTIVE_DRAW = 244;
+        const int DrawsPerDay = 10, MaxDrawsAtOnce = 10, EventCoin = 355, WinnersKept = 20;
+
+        [StructLayout(LayoutKind.Sequential)]
+        class Prize
+        {
+            public int type;                    // 1 top prizes (number 1..3), 2 the others
+            public int num;
+            [MyAttribute(ConstLen.LEN_64)]
+            public string award = string.Empty; // "id,count"
+        }
+
+        [StructLayout(LayoutKind.Sequential)]
+        class DrawRes
+        {
+            public int result;
+            public int isCheck;
+            [MyAttribute(ConstLen.LEN_256)]
+            public string award = string.Empty; // "id,count|id,count", event draws "number-id,count"
+        }
+
+        [StructLayout(LayoutKind.Sequential)]
+        class Winner
+        {
+            public long time;
+            [MyAttribute(32)]
+            public string name = string.Empty;
+            public int prize;                   // 1-based row of the prize table
+        }
+
+        static readonly Prize[] Prizes =
+        {
+            new Prize { type = 1, num = 1, award = "0,500000" }, new Prize { type = 1, num = 2, award = "0,100000" },
+            new Prize { type = 1, num = 3, award = "0,50000" }, new Prize { type = 2, num = 1, award = "0,2000" },
+            new Prize { type = 2, num = 2, award = "0,1000" }, new Prize { type = 2, num = 3, award = "0,500" },
+        };
+
+        /// <summary>Draw order through the table: mostly the small prizes.</summary>
+        static readonly int[] Wheel = { 5, 4, 5, 3, 5, 4, 5, 2, 5, 4, 5, 3, 5, 4, 5, 1, 5, 4, 5, 0 };
+
+        readonly Dictionary<int, (DateTime day, int used)> draws = new Dictionary<int, (DateTime, int)>();
+        readonly List<Winner> winners = new List<Winner>();
+        int turn;
+
+        public void Register(HandlerRegistry r)
+        {
+            r.Http(AWARD_INFO, GoodsStore.Handler((req, g) =>
+            {
+                List<object> parts = new List<object> { 0, Prizes.Length };
+                parts.AddRange(Prizes);
+                parts.AddRange(new object[] { DrawsPerDay, Left(g), 1, Prizes.Sum(p => (long)int.Parse(p.award.Split(',')[1])), 1, 1, 1 });
+                req.Reply(parts.ToArray());
+            }));
+            r.Http(DRAW, GoodsStore.Handler(Draw));
+            r.Http(ACTIVE_DRAW, GoodsStore.Handler(ActiveDraw));
+            r.Http(CHECK_AWARD, GoodsStore.Handler((req, g) => req.Reply(0, 0, new byte[128])));
+            r.Http(WINNERS, GoodsStore.Handler((req, g) => req.Reply(new object[] { 0, winners.Count }.Concat(winners).ToArray())));
+        }
+
+        int Left(GoodsStore g)
+        {
+            return draws.TryGetValue(g.Player.UserId, out var d) && d.day == DateTime.UtcNow.Date ? DrawsPerDay - d.used : DrawsPerDay;
+        }
+
+        /// <summary>241: one lucky-coin draw (DrawType.Type_CoinOne) or all that are left, at most ten.</summary>
+        void Draw(HttpRequest req, GoodsStore g)
+        {
+            int left = Left(g);
+            int count = req.ReadInts<LBMsgHeadDef>(1)[0] == (int)DrawType.Type_CoinOne ? Math.Min(1, left) : Math.Min(MaxDrawsAtOnce, left);
+            List<string> got = new List<string>();
+            for (int i = 0; i < count; i++)
+            {
+                int index = Wheel[turn++ % Wheel.Length];
+                got.Add(Prizes[index].award);
+                g.Add(new[] { Prizes[index].award.Split(',').Select(int.Parse).ToArray() });
+                AddWinner(g, index + 1);
+            }
+            draws[g.Player.UserId] = (DateTime.UtcNow.Date, DrawsPerDay - left + count);
+            req.Reply(new DrawRes { result = count > 0 ? 0 : 1, award = string.Join("|", got) });
+        }
+
+        /// <summary>244: one event coin for the first event prize of the player's platform.</summary>
+        void ActiveDraw(HttpRequest req, GoodsStore g)
+        {
+            List<string> row = GoodsStore.Rows(req.Server, "niudanActiveCof.xml").FirstOrDefault();
+            if (row == null || g.Count(EventCoin) < 1)
+            {
+                req.Reply(new DrawRes { result = 1 });
+                return;
+            }
+            g.Add(EventCoin, -1);
+            string award = row[6];
+            g.Add(new[] { award.Substring(award.IndexOf('-') + 1).Split(',').Select(int.Parse).ToArray() });
+            AddWinner(g, 1000 + int.Parse(award.Substring(0, award.IndexOf('-'))));
+            req.Reply(new DrawRes { award = award });
+        }
+
+        void AddWinner(GoodsStore g, int prize)
+        {
+            winners.Insert(0, new Winner { time = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds(), name = g.Player.NickName, prize = prize });
+            if (winners.Count > WinnersKept)
+                winners.RemoveAt(WinnersKept);
+        }
+    }
+}

@@ -1,0 +1,118 @@
+// Stand-in for the game's servers: the goods part's pay answers through the handler registry (see
+// HandlerRegistry.cs): orders for coupons (payment itself never completes: the billing stand-in answers
+// unpaid, so the to-account check finds nothing new), coupons exchanged for gold, diamonds and the packs of
+// the money table, and the coupon exchange shop with its records. All answered from the player's balance.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Happy_BuYu.Lobby;
+
+namespace BuYu.Server
+{
+    class GoodsPayServerPart : IServerPart
+    {
+        const int GET_ORDER_NO = PayWay_TencentAndroid.MSG_GET_ORDER_NO, CHECK_TO_ACCOUNT = PayWay_TencentAndroid.MSG_CHECK_TO_ACCOUNT,
+            COUPON_EXCHANGE = UI_Pay.MSG_COUPON_EXCHANGE, COUPON_INFO = UI_Pay.MSG_COUPON_INFO,
+            EXCHANGE = UI_ExchangeShop.MSG_EXCHANGE, EXCHANGE_RECORD = UI_ExchangeShopInfo.MSG_EXCHANGE_RECORD;
+
+        const int FirstPayId = 49, MonthCardId = 50, MonthCardDays = 30;
+
+        readonly Dictionary<int, List<UI_ExchangeShopInfo.ExchangeRecordDef>> records = new Dictionary<int, List<UI_ExchangeShopInfo.ExchangeRecordDef>>();
+        int orders;
+
+        public void Register(HandlerRegistry r)
+        {
+            r.Http(GET_ORDER_NO, GoodsStore.Handler((req, g) =>
+            {
+                ConfInfo_Money item = Item(req.Server, req.Read<GetOrderNoReqDef>().iPropId);
+                bool ok = item != null && item.typeBuy == ConfInfo_Money.Type_Buy.Type_0;
+                req.Reply(new GetOrderNoResDef { iResult = ok ? 0 : 1, iPropId = ok ? item.id : 0, szOrderNo = ok ? "BY" + g.Player.UserId + "_" + ++orders : string.Empty });
+            }));
+            r.Http(CHECK_TO_ACCOUNT, GoodsStore.Handler((req, g) => req.Reply(new CheckInfullResDef
+            {
+                iTotalInfullNum = g.TotalInfull, iMoneyNum = g.Player.Money, iRedGemNum = g.Player.Diamond, coupon = g.Player.Coupon,
+            })));
+            r.Http(COUPON_EXCHANGE, GoodsStore.Handler(CouponExchange));
+            r.Http(COUPON_INFO, GoodsStore.Handler((req, g) =>
+            {
+                List<object> parts = new List<object> { Account(g, 0, 0) };
+                parts.AddRange(g.BuyTimes.Select(t => (object)new CouponBuyTimesDef { iPropId = t.Key, iTimes = t.Value }));
+                req.Reply(parts.ToArray());
+            }));
+            r.Http(EXCHANGE, GoodsStore.Handler(Exchange));
+            r.Http(EXCHANGE_RECORD, GoodsStore.Handler((req, g) =>
+            {
+                List<UI_ExchangeShopInfo.ExchangeRecordDef> list = Records(g);
+                req.Reply(new object[] { list.Count }.Concat(list).ToArray());
+            }));
+        }
+
+        static ConfInfo_Money Item(GameServer server, int id)
+        {
+            List<string> row = GoodsStore.Rows(server, "moneyCof.xml").FirstOrDefault(r => r[0] == id.ToString());
+            if (row == null)
+                return null;
+            ConfInfo_Money item = new ConfInfo_Money();
+            item.Init(row);
+            return item;
+        }
+
+        static CouponExchangeResDef Account(GoodsStore g, int result, int propId)
+        {
+            return new CouponExchangeResDef
+            {
+                iResult = result, iPropId = propId, iMoney = g.Player.Money, iIntegral = g.Player.Diamond, iCoupon = g.Player.Coupon,
+                iMonthCardRemainDays = g.MonthCardDays, iBuyNum = g.BuyTimes.Count,
+            };
+        }
+
+        /// <summary>
+        /// 76: coupons for an item of the money table: gold (its bonus on the first buy only), diamonds (always
+        /// with their bonus), the first-pay pack once, or 30 days of month card. Result 1: not enough coupons or
+        /// not sold for coupons.
+        /// </summary>
+        static void CouponExchange(HttpRequest req, GoodsStore g)
+        {
+            ConfInfo_Money item = Item(req.Server, req.Read<CouponExchangeReqDef>().iPropId);
+            g.BuyTimes.TryGetValue(item == null ? -1 : item.id, out int times);
+            if (item == null || item.typeBuy == ConfInfo_Money.Type_Buy.Type_0 || g.Player.Coupon < item.price || item.id == FirstPayId && times > 0)
+            {
+                req.Reply(Account(g, 1, item == null ? 0 : item.id));
+                return;
+            }
+            g.Player.Coupon -= item.price;
+            if (item.typeBuy == ConfInfo_Money.Type_Buy.Type_2)
+                g.Player.Diamond += item.count_Get + item.count_Ex;
+            else if (item.id == MonthCardId)
+                g.MonthCardDays += MonthCardDays;
+            else
+                g.Player.Money += item.count_Get + (times == 0 ? item.count_Ex : 0);
+            g.BuyTimes[item.id] = times + 1;
+            req.Reply(Account(g, 0, item.id));
+        }
+
+        List<UI_ExchangeShopInfo.ExchangeRecordDef> Records(GoodsStore g)
+        {
+            if (!records.TryGetValue(g.Player.UserId, out List<UI_ExchangeShopInfo.ExchangeRecordDef> list))
+                records[g.Player.UserId] = list = new List<UI_ExchangeShopInfo.ExchangeRecordDef>();
+            return list;
+        }
+
+        /// <summary>80: the exchange shop row of that goods id (exchangeCof.xml): its coupons for its count.</summary>
+        void Exchange(HttpRequest req, GoodsStore g)
+        {
+            int goodsId = req.Read<UI_ExchangeShop.ExchangeReqDef>().iGoodsID;
+            List<string> row = GoodsStore.Rows(req.Server, "exchangeCof.xml").FirstOrDefault(r => r[0] == goodsId.ToString());
+            int price = row == null ? 0 : int.Parse(row[1]), count = row == null ? 0 : int.Parse(row[2]);
+            if (row == null || g.Player.Coupon < price)
+            {
+                req.Reply(new UI_ExchangeShop.ExchangeResDef { iResult = 1, iGoodsID = goodsId });
+                return;
+            }
+            g.Add(2, -price);
+            g.Add(goodsId, count);
+            Records(g).Add(new UI_ExchangeShopInfo.ExchangeRecordDef { lTime = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds(), iGoodsID = goodsId, iNum = count });
+            req.Reply(new UI_ExchangeShop.ExchangeResDef { iGoodsID = goodsId });
+        }
+    }
+}

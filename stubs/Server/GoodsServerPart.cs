@@ -1,0 +1,296 @@
+// Stand-in for the game's servers: the goods part's answers (the bag's goods, selling, presents, gun seats and
+// scene backgrounds, gift packs, exchange codes, forging, the QQ membership) through the handler registry
+// (see HandlerRegistry.cs). Each player's goods live in memory (GoodsStore.Of); a new player starts with the
+// stand-in's starter goods. Prices, sell values and gift packs come from the client's own tables.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using Happy_BuYu.Lobby;
+using Utilities;
+
+namespace BuYu.Server
+{
+    /// <summary>One player's goods besides the props and currencies the net part keeps on Player.</summary>
+    public class GoodsStore
+    {
+        static readonly Dictionary<int, GoodsStore> all = new Dictionary<int, GoodsStore>();
+
+        public readonly Player Player;
+        public readonly List<EquipmentInfoDef> Guns = new List<EquipmentInfoDef>();
+        public readonly List<EquipmentInfoDef> FishBgs = new List<EquipmentInfoDef>();
+        public readonly List<BagGiftInfoDef> Gifts = new List<BagGiftInfoDef>();
+        public readonly Dictionary<int, int> BuyTimes = new Dictionary<int, int>();
+        public readonly HashSet<string> UsedCodes = new HashSet<string>();
+        /// <summary>Paid total in cents (billing never pays, so it only grows when a test sets it).</summary>
+        public int TotalInfull;
+        public int MonthCardDays;
+        public int GunSeat;
+        public int FishBg;
+        int nextGiftId = 1;
+
+        /// <summary>The starter goods: crystals and essence to forge with, cards to give, a gun seat, two gift packs.</summary>
+        static readonly int[][] StarterProps =
+        {
+            new[] { 300, 30 }, new[] { 309, 5 }, new[] { 310, 5 }, new[] { 350, 20 }, new[] { 351, 20 }, new[] { 352, 20 },
+            new[] { 353, 20 }, new[] { 354, 100 }, new[] { 355, 3 }, new[] { 606, 1 },
+        };
+
+        GoodsStore(Player player)
+        {
+            Player = player;
+            foreach (int[] p in StarterProps)
+                Add(p[0], p[1]);
+            Guns.Add(new EquipmentInfoDef { iPropID = 1000, iPropNum = 1, iIsEquiped = 1 });
+            Guns.Add(new EquipmentInfoDef { iPropID = 1001, iPropNum = 1 });
+            FishBgs.Add(new EquipmentInfoDef { iPropID = 2001, iPropNum = 1 });
+            AddGift(3001);
+            AddGift(3002);
+        }
+
+        public static GoodsStore Of(Player player)
+        {
+            if (!all.TryGetValue(player.UserId, out GoodsStore goods))
+                all[player.UserId] = goods = new GoodsStore(player);
+            return goods;
+        }
+
+        public void AddGift(int num)
+        {
+            Gifts.Add(new BagGiftInfoDef { id = nextGiftId++, num = num });
+        }
+
+        public int Count(int id)
+        {
+            switch (id)
+            {
+                case 0: return Player.Money;
+                case 1: return Player.Diamond;
+                case 2: return Player.Coupon;
+                default: return Player.Props.TryGetValue(id, out int n) ? n : 0;
+            }
+        }
+
+        /// <summary>Adds (or with a negative count takes) gold 0, diamonds 1, coupons 2 or a prop.</summary>
+        public void Add(int id, int count)
+        {
+            switch (id)
+            {
+                case 0: Player.Money += count; break;
+                case 1: Player.Diamond += count; break;
+                case 2: Player.Coupon += count; break;
+                default: Player.Props[id] = Count(id) + count; break;
+            }
+        }
+
+        public void Add(int[][] awards)
+        {
+            foreach (int[] a in awards)
+                Add(a[0], a[1]);
+        }
+
+        /// <summary>The rows of one of the client's tables (Games_Resource/BY/Common/config/FILE under the data path).</summary>
+        public static IEnumerable<List<string>> Rows(GameServer server, string file, string section = "info")
+        {
+            ConfFileReader conf = new ConfFileReader();
+            conf.LoadStr(File.ReadAllText(Path.Combine(server.Settings.DataPath, "Games_Resource", "BY", "Common", "config", file)));
+            for (int i = 1; i <= 500; i++)
+            {
+                string row = conf.GetString(section, "index_" + i, string.Empty);
+                if (!string.IsNullOrEmpty(row))
+                    yield return row.Split('\t').ToList();
+            }
+        }
+
+        /// <summary>A lobby request of a logged-in player, with that player's goods; others get the token error.</summary>
+        public static Action<HttpRequest> Handler(Action<HttpRequest, GoodsStore> handler)
+        {
+            return req =>
+            {
+                if (req.Player == null)
+                    req.Error((int)BY_LBGlobalParam.BaseErrorCode.TOKEN_EXPIRY, "token expired");
+                else
+                    handler(req, Of(req.Player));
+            };
+        }
+    }
+
+    class GoodsServerPart : IServerPart
+    {
+        const int PROP_OPEN = 24, PRESENT_GIFT = 32, EQUIP_GUN_SEAT = 45, EXCHANGE_CODE = 51, FORGE_INFO = 53, FORGE = 54,
+            DECOMPOSE = 55, EQUIP_FISH_BG = 86, OPEN_GIFT = 337, OPEN_QQ_VIP = 338, GET_GOODS = 339;
+
+        /// <summary>Exchange codes: each gives its goods once per player.</summary>
+        static readonly Dictionary<string, int[][]> Codes = new Dictionary<string, int[][]>
+        {
+            { "HAPPYBUYU", new[] { new[] { 2, 200 }, new[] { 0, 5000 } } },
+            { "VIPGIFT", new[] { new[] { 1, 20 }, new[] { 310, 5 } } },
+        };
+
+        /// <summary>Forging: each step raises the gun multiple by 500 up to 5000, for 5 of each crystal; with the essence it always works, without it fails and leaves 10 essence.</summary>
+        const int ForgeStep = 500, ForgeMax = 5000, ForgeCrystals = 5, ForgeEssence = 50, FailEssence = 10, DecomposeEssence = 5;
+
+        public void Register(HandlerRegistry r)
+        {
+            r.Http(GET_GOODS, GoodsStore.Handler(GetGoods));
+            r.Http(PROP_OPEN, GoodsStore.Handler(Sell));
+            r.Http(PRESENT_GIFT, GoodsStore.Handler(Present));
+            r.Http(EQUIP_GUN_SEAT, GoodsStore.Handler((req, g) =>
+            {
+                int id = req.Read<EquipGunSeatReqDef>().iPropId;
+                bool ok = id == 0 || g.Count(id) > 0;
+                if (ok)
+                    g.GunSeat = id;
+                req.Reply(new EquipGunSeatResDef { iResult = ok ? 0 : 1 });
+            }));
+            r.Http(EQUIP_FISH_BG, GoodsStore.Handler((req, g) =>
+            {
+                int id = req.Read<UI_Bag_InfoUI.sendMsg>().num;
+                bool ok = id == 0 || g.FishBgs.Any(b => b.iPropID == id);
+                if (ok)
+                    g.FishBg = id;
+                req.Reply(ok ? 0 : 1);
+            }));
+            r.Http(OPEN_GIFT, GoodsStore.Handler(OpenGift));
+            r.Http(EXCHANGE_CODE, GoodsStore.Handler(ExchangeCode));
+            r.Http(FORGE_INFO, GoodsStore.Handler((req, g) => req.Reply(new ForgeGunInfoResDef())));
+            r.Http(FORGE, GoodsStore.Handler(Forge));
+            r.Http(DECOMPOSE, GoodsStore.Handler((req, g) =>
+            {
+                DecomposeMaterialReqDef msg = req.Read<DecomposeMaterialReqDef>();
+                bool ok = msg.iPropId >= 350 && msg.iPropId <= 353 && msg.iPropNum > 0 && g.Count(msg.iPropId) >= msg.iPropNum;
+                int essence = ok ? msg.iPropNum / 10 * DecomposeEssence : 0;
+                if (ok)
+                {
+                    g.Add(msg.iPropId, -msg.iPropNum);
+                    g.Add(354, essence);
+                }
+                req.Reply(new DecomposeMaterialResDef { iResult = ok ? 0 : 1, iAddEssenceNum = essence });
+            }));
+            r.Http(OPEN_QQ_VIP, GoodsStore.Handler((req, g) => req.Reply(0)));
+        }
+
+        /// <summary>
+        /// 339: the goods of the types asked ("-1" all): ids 0..2 the currencies, 10 the other props, 11 the
+        /// forge materials 350..355; all also brings the guns, scene backgrounds and gift packs.
+        /// </summary>
+        static void GetGoods(HttpRequest req, GoodsStore g)
+        {
+            int[] types = req.Read<GetGoodsDataReqDef>().szTypes.Split(',').Select(s => int.TryParse(s, out int t) ? t : -2).ToArray();
+            bool all = types.Contains(-1);
+            List<int> ids = new List<int>();
+            foreach (int id in new[] { 0, 1, 2 }.Concat(g.Player.Props.Keys))
+            {
+                int type = id <= 2 ? id : id >= 350 && id <= 355 ? (int)GoodTabType.task : (int)GoodTabType.consume;
+                if (all || types.Contains(type))
+                    ids.Add(id);
+            }
+            List<object> parts = new List<object>
+            {
+                new GetGoodsDataResDef
+                {
+                    iPropNum = ids.Count, iEquipmentNum = all ? g.Guns.Count : 0,
+                    iFishBgNum = all ? g.FishBgs.Count : 0, iBagGiftNum = all ? g.Gifts.Count : 0,
+                },
+            };
+            parts.AddRange(ids.Select(id => (object)new[] { id, g.Count(id), 0 }.SelectMany(BitConverter.GetBytes).ToArray()));
+            if (all)
+                parts.AddRange(g.Guns.Concat(g.FishBgs).Cast<object>().Concat(g.Gifts));
+            req.Reply(parts.ToArray());
+        }
+
+        /// <summary>24: sells sellNum of a prop for its sell value in gold (propCof.xml).</summary>
+        static void Sell(HttpRequest req, GoodsStore g)
+        {
+            PropOpenReqDef msg = req.Read<PropOpenReqDef>();
+            List<string> row = GoodsStore.Rows(req.Server, "propCof.xml").FirstOrDefault(r => r[0] == msg.iBoxID.ToString());
+            int price = row != null && row.Count > 20 ? int.Parse(row[20]) : 0;
+            if (price <= 0 || msg.sellNum <= 0 || g.Count(msg.iBoxID) < msg.sellNum)
+            {
+                req.Reply(new PropOpenResDef { iResult = 1 });
+                return;
+            }
+            g.Add(msg.iBoxID, -msg.sellNum);
+            g.Add(0, price * msg.sellNum);
+            req.Reply(new PropOpenResDef { iAwardValue = price * msg.sellNum, iLeftBoxNum = g.Count(msg.iBoxID) });
+        }
+
+        /// <summary>32: moves props to another player, who must exist and not be the giver.</summary>
+        static void Present(HttpRequest req, GoodsStore g)
+        {
+            PresentGiftReqDef msg = req.Read<PresentGiftReqDef>();
+            Player friend = req.Server.Players.ById(msg.iFriendID);
+            bool ok = friend != null && friend != g.Player && msg.iPropId > 2 && msg.iPropNum > 0 && g.Count(msg.iPropId) >= msg.iPropNum;
+            if (ok)
+            {
+                g.Add(msg.iPropId, -msg.iPropNum);
+                GoodsStore.Of(friend).Add(msg.iPropId, msg.iPropNum);
+            }
+            req.Reply(new PresentGiftResDef { iResult = ok ? 0 : 1 });
+        }
+
+        /// <summary>337: opens a gift pack of the bag: its awards for this opening (giftBagCof.xml) are given.</summary>
+        static void OpenGift(HttpRequest req, GoodsStore g)
+        {
+            BagGiftInfoDef gift = g.Gifts.FirstOrDefault(x => x.id == req.Read<UI_Bag_InfoUI.sendGetGift>().id);
+            List<string> row = gift == null ? null : GoodsStore.Rows(req.Server, "giftBagCof.xml", "gift_BagInfo").FirstOrDefault(r => r[0] == gift.num.ToString());
+            if (row == null)
+            {
+                req.Error(1, "礼包不存在");
+                return;
+            }
+            Bag_BagGiftData.Bag_BagGift conf = new Bag_BagGiftData.Bag_BagGift();
+            conf.Init(row);
+            gift.haveOpenTimes++;
+            gift.lastOpenTime = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
+            g.Add(conf.GetAward(gift.haveOpenTimes));
+            if (conf.use_Limit[0] != (int)BagGiftType.day_gift || conf.use_Limit.Length > 1 && gift.haveOpenTimes >= conf.use_Limit[1])
+                g.Gifts.Remove(gift);
+            req.Reply(0);
+        }
+
+        /// <summary>51: a known code not used before by this player gives its goods; others get an error.</summary>
+        static void ExchangeCode(HttpRequest req, GoodsStore g)
+        {
+            string code = req.Read<ExchangeCodeReqDef>().szExchangeCode.Trim().ToUpperInvariant();
+            if (!Codes.TryGetValue(code, out int[][] awards))
+            {
+                req.Error(1, "兑换码无效");
+                return;
+            }
+            if (!g.UsedCodes.Add(code))
+            {
+                req.Error(2, "兑换码已使用");
+                return;
+            }
+            g.Add(awards);
+            List<object> parts = new List<object> { new ExchangeCodeResDef { iAwardNum = 4 } };
+            for (int i = 0; i < 4; i++)
+                parts.Add(i < awards.Length ? new ExchangeCodeAward { iAwardId = awards[i][0], iAwardNum = awards[i][1] } : new ExchangeCodeAward());
+            req.Reply(parts.ToArray());
+        }
+
+        /// <summary>54: raises the gun multiple one step when the crystals are there (result 3 when not).</summary>
+        static void Forge(HttpRequest req, GoodsStore g)
+        {
+            ForgeGunReqDef msg = req.Read<ForgeGunReqDef>();
+            Player p = g.Player;
+            if (p.Bet >= ForgeMax || Enumerable.Range(350, 4).Any(id => g.Count(id) < ForgeCrystals) || g.Count(354) < msg.iSucNeedEssence)
+            {
+                req.Reply(new ForgeGunResDef { iResult = 3 });
+                return;
+            }
+            foreach (int id in Enumerable.Range(350, 4))
+                g.Add(id, -ForgeCrystals);
+            if (msg.iSucNeedEssence < ForgeEssence)
+            {
+                g.Add(354, FailEssence);
+                req.Reply(new ForgeGunResDef { iResult = 2, iSucNeedEssence = FailEssence });
+                return;
+            }
+            g.Add(354, -msg.iSucNeedEssence);
+            p.Bet = Math.Min(ForgeMax, Math.Max(p.Bet, 1000) + ForgeStep);
+            req.Reply(new ForgeGunResDef());
+        }
+    }
+}

@@ -1,0 +1,269 @@
+// Stand-in for the game's servers: the players (in memory) and the rooms, from the client's own tables
+// under Assets/ (Games_Resource/BY/Common/config/roomCof.xml for the rooms and their fish,
+// fishCof.xml for each fish's multiple), read with the client's ConfFileReader.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using Utilities;
+
+namespace BuYu.Server
+{
+    public class Player
+    {
+        public int UserId;
+        public string Token;
+        public int GuestId;
+        public string OpenId = string.Empty;
+        public string NickName;
+        public int Money = 10000;
+        public int Diamond = 100;
+        public int Coupon;
+        public int Level = 1;
+        public int Exp;
+        public int Vip;
+        public byte Sex = 1;
+        public bool IsNew = true;
+        public int Bet = 1;
+        /// <summary>Prop id -> count.</summary>
+        public readonly Dictionary<int, int> Props = new Dictionary<int, int>();
+    }
+
+    public class PlayerStore
+    {
+        readonly List<Player> players = new List<Player>();
+        readonly Random random = new Random();
+        int nextId = 100001;
+
+        /// <summary>The player an open id or a guest id names; a new one when none (guest id 0 = new guest).</summary>
+        public Player Login(string openId, int guestId)
+        {
+            lock (players)
+            {
+                Player player = !string.IsNullOrEmpty(openId)
+                    ? players.FirstOrDefault(p => p.OpenId == openId)
+                    : players.FirstOrDefault(p => guestId != 0 && p.GuestId == guestId);
+                if (player == null)
+                {
+                    player = new Player { UserId = nextId++, OpenId = openId ?? string.Empty };
+                    player.GuestId = string.IsNullOrEmpty(openId) ? player.UserId : 0;
+                    player.NickName = (string.IsNullOrEmpty(openId) ? "Guest" : "Player") + player.UserId;
+                    players.Add(player);
+                }
+                else
+                {
+                    player.IsNew = false;
+                }
+                player.Token = random.Next(0x10000000, int.MaxValue).ToString("x8") + random.Next(0x10000000, int.MaxValue).ToString("x7");
+                return player;
+            }
+        }
+
+        public Player ById(int userId)
+        {
+            lock (players)
+                return players.FirstOrDefault(p => p.UserId == userId);
+        }
+
+        /// <summary>The player whose id and current token these are, or null.</summary>
+        public Player ByToken(int userId, string token)
+        {
+            Player player = ById(userId);
+            return player != null && player.Token == token ? player : null;
+        }
+    }
+
+    /// <summary>One row of the room table.</summary>
+    public class RoomRow
+    {
+        public int RoomId;
+        public string Name;
+        public int MinBet;
+        public int GoldMin;
+        public int GoldMax;
+        public bool Open;
+        public List<int> FishTypes = new List<int>();
+    }
+
+    public class LiveFish
+    {
+        public int Uid;
+        public int FishType;
+        public int Multiple;
+        public DateTime Born;
+    }
+
+    /// <summary>
+    /// A room in use: up to four seats, and fish that the room's timer brings in from the room's fish
+    /// list (one every FishInterval, each gone after FishLife). A shot that hits a live fish kills it and
+    /// pays the fish's multiple times the bet; the shot itself costs the bet.
+    /// </summary>
+    public class Room
+    {
+        public const int MaxSeats = 4;
+        public static TimeSpan FishInterval = TimeSpan.FromSeconds(2);
+        public static TimeSpan FishLife = TimeSpan.FromSeconds(30);
+
+        public readonly RoomRow Row;
+        public readonly Session[] Seats = new Session[MaxSeats];
+        public readonly Dictionary<int, LiveFish> Fish = new Dictionary<int, LiveFish>();
+        readonly GameServer server;
+        readonly Dictionary<int, int> multiples;
+        Timer timer;
+        int nextFishUid = 1;
+        int nextFishIndex;
+
+        /// <summary>Raised (under GameServer.Sync) when the timer brings a fish in, and when one leaves the room alive.</summary>
+        public event Action<LiveFish> FishBorn;
+        public event Action<LiveFish> FishGone;
+
+        internal Room(GameServer server, RoomRow row, Dictionary<int, int> multiples)
+        {
+            this.server = server;
+            Row = row;
+            this.multiples = multiples;
+        }
+
+        internal void StartTimer()
+        {
+            timer = new Timer(_ => { lock (server.Sync) Tick(DateTime.UtcNow); }, null, FishInterval, FishInterval);
+        }
+
+        internal void StopTimer()
+        {
+            timer?.Dispose();
+        }
+
+        /// <summary>One timer step: fish past their life leave, and the next fish of the room's list comes in.</summary>
+        public void Tick(DateTime now)
+        {
+            foreach (LiveFish gone in Fish.Values.Where(f => now - f.Born > FishLife).ToList())
+            {
+                Fish.Remove(gone.Uid);
+                FishGone?.Invoke(gone);
+            }
+            if (Row.FishTypes.Count == 0 || Seats.All(s => s == null))
+                return;
+            int type = Row.FishTypes[nextFishIndex++ % Row.FishTypes.Count];
+            LiveFish fish = new LiveFish { Uid = nextFishUid++, FishType = type, Multiple = multiples.TryGetValue(type, out int m) ? m : 1, Born = now };
+            Fish[fish.Uid] = fish;
+            FishBorn?.Invoke(fish);
+        }
+
+        /// <summary>Seats a session (its wished seat if free, else the first free one); -1 when full.</summary>
+        public int Seat(Session session, int wished)
+        {
+            int seat = Array.IndexOf(Seats, session);
+            if (seat >= 0)
+                return seat;
+            seat = wished >= 0 && wished < MaxSeats && Seats[wished] == null ? wished : Array.IndexOf(Seats, null);
+            if (seat < 0)
+                return -1;
+            Seats[seat] = session;
+            session.Room = this;
+            return seat;
+        }
+
+        public int SeatOf(Session session)
+        {
+            return Array.IndexOf(Seats, session);
+        }
+
+        public void Leave(Session session)
+        {
+            int seat = SeatOf(session);
+            if (seat >= 0)
+                Seats[seat] = null;
+            session.Room = null;
+        }
+
+        /// <summary>
+        /// A shot at a fish with the player's bet: the bet is paid, and when the fish is alive it dies and
+        /// pays multiple x bet. Returns the pay (0 for a miss), or -1 when the player cannot pay the bet.
+        /// </summary>
+        public int Shoot(Player player, int fishUid, int bet)
+        {
+            if (bet <= 0 || player.Money < bet)
+                return -1;
+            player.Money -= bet;
+            if (!Fish.TryGetValue(fishUid, out LiveFish fish))
+                return 0;
+            Fish.Remove(fishUid);
+            int pay = fish.Multiple * bet;
+            player.Money += pay;
+            return pay;
+        }
+
+        /// <summary>To every seated session of this room's player on the given port.</summary>
+        public void Broadcast(RoomPort port, int msgType, object[] parts)
+        {
+            foreach (Session seated in Seats.Where(s => s != null))
+                foreach (Session session in server.SessionsOf(seated.Player, port))
+                    session.Send(msgType, parts);
+        }
+    }
+
+    /// <summary>The room table and the fish multiples, and the rooms in use.</summary>
+    public class RoomTable
+    {
+        public readonly List<RoomRow> Rows = new List<RoomRow>();
+        public readonly Dictionary<int, int> Multiples = new Dictionary<int, int>();
+        readonly Dictionary<int, Room> rooms = new Dictionary<int, Room>();
+
+        public RoomTable(string dataPath)
+        {
+            string config = Path.Combine(dataPath, "Games_Resource", "BY", "Common", "config");
+            foreach (List<string> f in Rows_(Path.Combine(config, "roomCof.xml"), 11))
+                Rows.Add(new RoomRow
+                {
+                    RoomId = int.Parse(f[0]),
+                    MinBet = int.Parse(f[2]),
+                    GoldMin = int.Parse(f[4]),
+                    GoldMax = int.Parse(f[5]),
+                    FishTypes = f[6].Split('|', StringSplitOptions.RemoveEmptyEntries).Select(int.Parse).ToList(),
+                    Open = f[8] == "1",
+                    Name = f[10],
+                });
+            foreach (List<string> f in Rows_(Path.Combine(config, "fishCof.xml"), 2))
+                Multiples[int.Parse(f[0])] = int.Parse(f[1]);
+        }
+
+        /// <summary>The table's [info] index_N rows (tab separated), as BY_RoomProfiles/BY_FishProfiles read them.</summary>
+        static IEnumerable<List<string>> Rows_(string file, int minFields)
+        {
+            if (!File.Exists(file))
+                yield break;
+            ConfFileReader reader = new ConfFileReader();
+            reader.LoadStr(File.ReadAllText(file));
+            for (int i = 1; i <= 2000; i++)
+            {
+                string row = reader.GetString("info", "index_" + i, string.Empty);
+                List<string> fields = row.Split('\t').ToList();
+                if (fields.Count >= minFields)
+                    yield return fields;
+            }
+        }
+
+        /// <summary>The room of that id, created (and its timer started) on first use; null when the table has no such room.</summary>
+        internal Room Get(GameServer server, int roomId)
+        {
+            if (!rooms.TryGetValue(roomId, out Room room))
+            {
+                RoomRow row = Rows.FirstOrDefault(r => r.RoomId == roomId);
+                if (row == null)
+                    return null;
+                rooms[roomId] = room = new Room(server, row, Multiples);
+                server.Handlers.OnRoomCreated(room);
+                room.StartTimer();
+            }
+            return room;
+        }
+
+        internal void StopAll()
+        {
+            foreach (Room room in rooms.Values)
+                room.StopTimer();
+        }
+    }
+}
