@@ -94,7 +94,7 @@ public class GameLog
 
 
     //记录网络日志
-    public static void Log_Net(string logStr, string ipStr, int port)
+    public static void Log_Net(string logStr, string ipStr, int port = 0)
     {
         // The ping result comes back later through WGReportEvent_Ping with from=Log_Net, which
         // then writes it to the net log.

@@ -298,7 +298,7 @@ public class GameTools
     /// <summary>
     /// 设置Li列表，显示最多项
     /// </summary>
-    public static void SetUIScrollViewScroll(UIScrollView listView, Transform tm_table, int maxCount)
+    public static void SetUIScrollViewScroll(UIScrollView listView, Transform tm_table, int maxCount = 4)
     {
         int hasActiveCount = 0;
         for (int i = 0; i < tm_table.childCount; i++)

@@ -2,7 +2,6 @@ using System;
 using NetComm;
 using Utilities;
 
-using CHttpBaseMsg = NetComm.CHttpBaseMsg;
 using UnityEngine;
 
 public class CNewHttpLowerPacker : INetPacker

@@ -66,7 +66,7 @@ public class MyTimeManager : MonoBehaviour
     /// 添加各种列型的计时器
     /// </summary>
     // 普通计时器
-    public static MyTime AddTime1(float interval, Callback<MyTime, object> onTimerCallback, object objEx)
+    public static MyTime AddTime1(float interval, Callback<MyTime, object> onTimerCallback, object objEx = null)
     {
         CreateMyTimeManagerGo();
 

@@ -33,7 +33,8 @@ public class PayWay_TencentAndroid : PayWayBase
 		ConfInfo_Money confInfo = UI_PayWait.confInfo_CurBuy;
 		GetOrderNoReqDef req = new GetOrderNoReqDef();
 		req.iPropId = confInfo.id;
-		req.iChargeAmount = confInfo.price;
+		// Coupon items keep their price at ten times the yuan (PayItemInfo shows price / 10).
+		req.iChargeAmount = confInfo.price / 10;
 		req.szProductId = confInfo.productId;
 		req.openId = BY_GlobalData.g_openId;
 		req.pf = Constant_Tencent.pf;
@@ -52,7 +53,7 @@ public class PayWay_TencentAndroid : PayWayBase
 		}
 		PayWayBase.centerOrderNum = res.szOrderNo;
 		this.isSdkPaying = true;
-		TencentSdkHelper.SdkPay(res.szOrderNo, UI_PayWait.confInfo_CurBuy.price, 2);
+		TencentSdkHelper.SdkPay(res.szOrderNo, UI_PayWait.confInfo_CurBuy.price / 10, 2);
 	}
 
 	/// <summary>

@@ -84,7 +84,7 @@ public class UI_Lb_Right : BY_BasePanel
     {
         CancelInvoke("StartShowAlmsBtn");
     }
-    public override void ShowUI(object objEx)
+    public override void ShowUI(object objEx = null)
     {
         base.ShowUI(objEx);
 

@@ -16,6 +16,15 @@ public partial class UI_Lb_Top : BY_BasePanel
 
     public static UI_Lb_Top self;
 
+    /// <summary>
+    /// 资产种类: the prop ids SetMoneyEtc takes
+    /// </summary>
+    public class MoneyType
+    {
+        public const int Type_Diamond = 1;
+        public const int Type_Fish = 6;
+    }
+
     public UILabel lab_Ver;
     public UISprite spr_HeadBg;
     public UITexture tex_RoleHead;

@@ -1,3 +1,5 @@
+// The legacy http messages are named CHttpBaseMsg.X from the Utilities files too.
+global using CHttpBaseMsg = NetComm.CHttpBaseMsg;
 using System.Runtime.InteropServices;
 using PokerCommon.Model.Msg;
 
@@ -143,7 +145,7 @@ namespace NetComm.CHttpBaseMsg
     }
 
     /// <summary>
-    /// The start-up login data a PC/android launcher hands over (user id and token).
+    /// The start-up login data a PC/android launcher hands over (user, token, names, password).
     /// </summary>
     [StructLayout(LayoutKind.Sequential)]
     public class UserLoginDataDef
@@ -151,6 +153,12 @@ namespace NetComm.CHttpBaseMsg
         public int iUserID;
         [MyAttribute(MsgLen.szUserToken)]
         public string szUserToken = string.Empty;
+        [MyAttribute(32)]
+        public string szUserName = string.Empty;
+        [MyAttribute(ConstLen.LEN_64)]
+        public string szNickName = string.Empty;
+        [MyAttribute(32)]
+        public string szPasswd = string.Empty;
     }
 
     [StructLayout(LayoutKind.Sequential)]

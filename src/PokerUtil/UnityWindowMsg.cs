@@ -207,7 +207,7 @@ namespace PokerUtil
         {
             IntPtr hWnd = System.IntPtr.Zero;
             UInt32 pId = (UInt32)System.Diagnostics.Process.GetCurrentProcess().Id;
-            Object obj = processWnd[pId];
+            object obj = processWnd[pId];
             if (obj != null)
             {
                 hWnd = (IntPtr)obj;

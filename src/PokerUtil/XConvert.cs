@@ -19,6 +19,8 @@ namespace PokerUtil
     public class XConvert
     {
         private static readonly Dictionary<Type, FieldInfo[]> s_dicFields = new Dictionary<Type, FieldInfo[]>();
+        private static readonly Dictionary<Type, int> s_dicSize = new Dictionary<Type, int>();
+        private static readonly Dictionary<FieldInfo, int> s_dicLen = new Dictionary<FieldInfo, int>();
 
         public static byte[] ToByte(object obj)
         {
@@ -75,12 +77,21 @@ namespace PokerUtil
 
         private static int GetLen(FieldInfo field)
         {
-            MyAttributeAttribute attr = field == null ? null : field.GetCustomAttribute<MyAttributeAttribute>();
-            if (attr == null)
+            lock (s_dicLen)
             {
-                throw new ArgumentException("XConvert: field " + field + " needs [MyAttribute(len)]");
+                int len;
+                if (field != null && s_dicLen.TryGetValue(field, out len))
+                {
+                    return len;
+                }
+                MyAttributeAttribute attr = field == null ? null : field.GetCustomAttribute<MyAttributeAttribute>();
+                if (attr == null)
+                {
+                    throw new ArgumentException("XConvert: field " + field + " needs [MyAttribute(len)]");
+                }
+                s_dicLen[field] = attr.m_iLen;
+                return attr.m_iLen;
             }
-            return attr.m_iLen;
         }
 
         private static int PrimitiveSize(Type type)
@@ -126,9 +137,20 @@ namespace PokerUtil
             {
                 return size;
             }
+            lock (s_dicSize)
+            {
+                if (s_dicSize.TryGetValue(type, out size))
+                {
+                    return size;
+                }
+            }
             foreach (FieldInfo f in GetFields(type))
             {
                 size += SizeOf(f.FieldType, f);
+            }
+            lock (s_dicSize)
+            {
+                s_dicSize[type] = size;
             }
             return size;
         }

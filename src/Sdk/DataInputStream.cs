@@ -10,6 +10,10 @@ namespace Sdk
     {
         private System.IO.MemoryStream ms;
 
+        public DataInputStream(byte[] bytes) : this(bytes, 0)
+        {
+        }
+
         public DataInputStream(byte[] bytes, int offset)
         {
             ms = new System.IO.MemoryStream(bytes);

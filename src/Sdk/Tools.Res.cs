@@ -60,6 +60,17 @@ namespace Sdk
         /// <summary>At localPos, with the prefab's own rotation and scale.</summary>
         public static GameObject makeInstance(string path, Transform parent, Vector3 localPos)
         {
+            GameObject go = makeInstance(path, parent);
+            if (go != null)
+            {
+                go.transform.localPosition = localPos;
+            }
+            return go;
+        }
+
+        /// <summary>Under parent with the prefab's own position, rotation and scale, named as the prefab.</summary>
+        public static GameObject makeInstance(string path, Transform parent)
+        {
             GameObject prefab = Load(path) as GameObject;
             if (prefab == null)
             {
@@ -68,18 +79,13 @@ namespace Sdk
             }
             GameObject go = (GameObject)Object.Instantiate(prefab);
             go.name = prefab.name;
-            Vector3 scale = go.transform.localScale;
-            Quaternion rot = go.transform.localRotation;
             go.transform.SetParent(parent, false);
-            go.transform.localPosition = localPos;
-            go.transform.localRotation = rot;
-            go.transform.localScale = scale;
             return go;
         }
 
-        public static GameObject makeInstance(string path, Transform parent)
+        public static GameObject makeInstance(string path)
         {
-            return makeInstance(path, parent, Vector3.zero);
+            return makeInstance(path, null);
         }
     }
 }

@@ -7,6 +7,8 @@ namespace Sdk
     /// <summary>Object, hierarchy and UI helpers (Tools.Res.cs loads prefabs).</summary>
     public static partial class Tools
     {
+        const float CLOSE_BTN_SIZE = 100f;
+
         public static Vector3 GetVector3(float x, float y, float z = 0f)
         {
             return new Vector3(x, y, z);
@@ -143,13 +145,13 @@ namespace Sdk
             return widget.root.InverseTransformPoint(widget.position);
         }
 
-        /// <summary>Makes a close button easier to hit: its box collider grows to 1.5 times its size.</summary>
+        /// <summary>Makes a close button easy to hit: its box collider covers at least CLOSE_BTN_SIZE square (a panel may call this on every show).</summary>
         public static void SetUICloseBtnBoxCollider(this UIButton btn)
         {
             BoxCollider box = btn.GetComponent<BoxCollider>();
             if (box != null)
             {
-                box.size = new Vector3(box.size.x * 1.5f, box.size.y * 1.5f, box.size.z);
+                box.size = new Vector3(Mathf.Max(box.size.x, CLOSE_BTN_SIZE), Mathf.Max(box.size.y, CLOSE_BTN_SIZE), box.size.z);
             }
         }
 

@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Security.Cryptography;
-using System.Text;
 using UnityEngine;
 
 namespace Sdk
@@ -61,12 +59,7 @@ namespace Sdk
         /// <summary>Cuts a fixed-width network string at its first '\0'.</summary>
         public static string getStringWithoutZero(string str)
         {
-            if (str == null)
-            {
-                return string.Empty;
-            }
-            int end = str.IndexOf('\0');
-            return end < 0 ? str : str.Substring(0, end);
+            return Utilities.StringUtils.EraseZeroTail(str);
         }
 
         public static bool isNull(string str)
@@ -125,8 +118,7 @@ namespace Sdk
 
         public static string StrToMD5(string str)
         {
-            byte[] hash = MD5.HashData(Encoding.UTF8.GetBytes(str ?? string.Empty));
-            return Convert.ToHexString(hash).ToLowerInvariant();
+            return Utilities.StringUtils.StrToMD5(str);
         }
 
         /// <summary>Counts with 万 (ten thousand) and 亿 (hundred million), up to two decimals: 12345 gives "1.23万".</summary>

@@ -7,7 +7,6 @@ using Utilities;
 using Platform;
 
 using NetComm;
-using CHttpBaseMsg = NetComm.CHttpBaseMsg;
 
 //支付失败的错误类型
 public enum ChinaUnicomChargeError

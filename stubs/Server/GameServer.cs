@@ -20,7 +20,7 @@ namespace BuYu.Server
     {
         public string Ip = "127.0.0.1";
         public int HttpPort;
-        /// <summary>Room main port; bulletin = +1 (also the fish child port when GameSet.isReducePort), fish child port = +2.</summary>
+        /// <summary>Room main port; the others at the RoomPort offsets.</summary>
         public int RoomPort;
         /// <summary>The client's Assets folder (tables and settings).</summary>
         public string DataPath;

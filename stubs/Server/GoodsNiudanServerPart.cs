@@ -6,7 +6,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.InteropServices;
-using Happy_BuYu.GlobalVO;
 using PokerCommon.Model.Msg;
 
 namespace BuYu.Server
@@ -14,7 +13,8 @@ namespace BuYu.Server
     class GoodsNiudanServerPart : IServerPart
     {
         const int AWARD_INFO = 240, DRAW = 241, CHECK_AWARD = 242, WINNERS = 243, ACTIVE_DRAW = 244;
-        const int DrawsPerDay = 10, MaxDrawsAtOnce = 10, EventCoin = 355, WinnersKept = 20;
+        // DrawType.Type_CoinOne: one draw; any other type draws all that are left.
+        const int CoinOne = 2, DrawsPerDay = 10, MaxDrawsAtOnce = 10, EventCoin = 355, WinnersKept = 20;
 
         [StructLayout(LayoutKind.Sequential)]
         class Prize
@@ -81,7 +81,7 @@ namespace BuYu.Server
         void Draw(HttpRequest req, GoodsStore g)
         {
             int left = Left(g);
-            int count = req.ReadInts<LBMsgHeadDef>(1)[0] == (int)DrawType.Type_CoinOne ? Math.Min(1, left) : Math.Min(MaxDrawsAtOnce, left);
+            int count = req.ReadInts<LBMsgHeadDef>(1)[0] == CoinOne ? Math.Min(1, left) : Math.Min(MaxDrawsAtOnce, left);
             List<string> got = new List<string>();
             for (int i = 0; i < count; i++)
             {

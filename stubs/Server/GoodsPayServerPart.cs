@@ -5,32 +5,36 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Happy_BuYu.Lobby;
 
 namespace BuYu.Server
 {
     class GoodsPayServerPart : IServerPart
     {
-        const int GET_ORDER_NO = PayWay_TencentAndroid.MSG_GET_ORDER_NO, CHECK_TO_ACCOUNT = PayWay_TencentAndroid.MSG_CHECK_TO_ACCOUNT,
-            COUPON_EXCHANGE = UI_Pay.MSG_COUPON_EXCHANGE, COUPON_INFO = UI_Pay.MSG_COUPON_INFO,
-            EXCHANGE = UI_ExchangeShop.MSG_EXCHANGE, EXCHANGE_RECORD = UI_ExchangeShopInfo.MSG_EXCHANGE_RECORD;
+        // Lobby http request types: PayWay_TencentAndroid.MSG_*, UI_Pay.MSG_*, UI_ExchangeShop(Info).MSG_*.
+        const int GET_ORDER_NO = 56, CHECK_TO_ACCOUNT = 60, COUPON_EXCHANGE = 76, COUPON_INFO = 77, EXCHANGE = 80, EXCHANGE_RECORD = 84;
 
-        const int FirstPayId = 49, MonthCardId = 50, MonthCardDays = 30;
+        const int FirstPayId = 49, MonthCardId = 50, MonthCardAdd = 30;
 
-        readonly Dictionary<int, List<UI_ExchangeShopInfo.ExchangeRecordDef>> records = new Dictionary<int, List<UI_ExchangeShopInfo.ExchangeRecordDef>>();
+        /// <summary>A row of the money table (moneyCof.xml, read as ConfInfo_Money reads it).</summary>
+        class Item
+        {
+            public int id, type, price, count, bonus;
+        }
+
+        readonly Dictionary<int, List<ExchangeRecordDef>> records = new Dictionary<int, List<ExchangeRecordDef>>();
         int orders;
 
         public void Register(HandlerRegistry r)
         {
             r.Http(GET_ORDER_NO, GoodsStore.Handler((req, g) =>
             {
-                ConfInfo_Money item = Item(req.Server, req.Read<GetOrderNoReqDef>().iPropId);
-                bool ok = item != null && item.typeBuy == ConfInfo_Money.Type_Buy.Type_0;
+                Item item = Find(req.Server, req.Read<GetOrderNoReqDef>().iPropId);
+                bool ok = item != null && item.type == 0;
                 req.Reply(new GetOrderNoResDef { iResult = ok ? 0 : 1, iPropId = ok ? item.id : 0, szOrderNo = ok ? "BY" + g.Player.UserId + "_" + ++orders : string.Empty });
             }));
             r.Http(CHECK_TO_ACCOUNT, GoodsStore.Handler((req, g) => req.Reply(new CheckInfullResDef
             {
-                iTotalInfullNum = g.TotalInfull, iMoneyNum = g.Player.Money, iRedGemNum = g.Player.Diamond, coupon = g.Player.Coupon,
+                iTotalInfullNum = g.Player.TotalInfull, iMoneyNum = g.Player.Money, iRedGemNum = g.Player.Diamond, coupon = g.Player.Coupon,
             })));
             r.Http(COUPON_EXCHANGE, GoodsStore.Handler(CouponExchange));
             r.Http(COUPON_INFO, GoodsStore.Handler((req, g) =>
@@ -42,19 +46,15 @@ namespace BuYu.Server
             r.Http(EXCHANGE, GoodsStore.Handler(Exchange));
             r.Http(EXCHANGE_RECORD, GoodsStore.Handler((req, g) =>
             {
-                List<UI_ExchangeShopInfo.ExchangeRecordDef> list = Records(g);
+                List<ExchangeRecordDef> list = Records(g);
                 req.Reply(new object[] { list.Count }.Concat(list).ToArray());
             }));
         }
 
-        static ConfInfo_Money Item(GameServer server, int id)
+        static Item Find(GameServer server, int id)
         {
-            List<string> row = GoodsStore.Rows(server, "moneyCof.xml").FirstOrDefault(r => r[0] == id.ToString());
-            if (row == null)
-                return null;
-            ConfInfo_Money item = new ConfInfo_Money();
-            item.Init(row);
-            return item;
+            List<string> r = GoodsStore.Rows(server, "moneyCof.xml").FirstOrDefault(x => x[0] == id.ToString());
+            return r == null ? null : new Item { id = id, type = int.Parse(r[3]), price = int.Parse(r[4]), count = int.Parse(r[5]), bonus = int.Parse(r[6]) };
         }
 
         static CouponExchangeResDef Account(GoodsStore g, int result, int propId)
@@ -62,7 +62,7 @@ namespace BuYu.Server
             return new CouponExchangeResDef
             {
                 iResult = result, iPropId = propId, iMoney = g.Player.Money, iIntegral = g.Player.Diamond, iCoupon = g.Player.Coupon,
-                iMonthCardRemainDays = g.MonthCardDays, iBuyNum = g.BuyTimes.Count,
+                iMonthCardRemainDays = g.Player.MonthCardDays, iBuyNum = g.BuyTimes.Count,
             };
         }
 
@@ -73,46 +73,46 @@ namespace BuYu.Server
         /// </summary>
         static void CouponExchange(HttpRequest req, GoodsStore g)
         {
-            ConfInfo_Money item = Item(req.Server, req.Read<CouponExchangeReqDef>().iPropId);
+            Item item = Find(req.Server, req.Read<CouponExchangeReqDef>().iPropId);
             g.BuyTimes.TryGetValue(item == null ? -1 : item.id, out int times);
-            if (item == null || item.typeBuy == ConfInfo_Money.Type_Buy.Type_0 || g.Player.Coupon < item.price || item.id == FirstPayId && times > 0)
+            if (item == null || item.type == 0 || g.Player.Coupon < item.price || item.id == FirstPayId && times > 0)
             {
                 req.Reply(Account(g, 1, item == null ? 0 : item.id));
                 return;
             }
             g.Player.Coupon -= item.price;
-            if (item.typeBuy == ConfInfo_Money.Type_Buy.Type_2)
-                g.Player.Diamond += item.count_Get + item.count_Ex;
+            if (item.type == 2)
+                g.Player.Diamond += item.count + item.bonus;
             else if (item.id == MonthCardId)
-                g.MonthCardDays += MonthCardDays;
+                g.Player.MonthCardDays += MonthCardAdd;
             else
-                g.Player.Money += item.count_Get + (times == 0 ? item.count_Ex : 0);
+                g.Player.Money += item.count + (times == 0 ? item.bonus : 0);
             g.BuyTimes[item.id] = times + 1;
             req.Reply(Account(g, 0, item.id));
         }
 
-        List<UI_ExchangeShopInfo.ExchangeRecordDef> Records(GoodsStore g)
+        List<ExchangeRecordDef> Records(GoodsStore g)
         {
-            if (!records.TryGetValue(g.Player.UserId, out List<UI_ExchangeShopInfo.ExchangeRecordDef> list))
-                records[g.Player.UserId] = list = new List<UI_ExchangeShopInfo.ExchangeRecordDef>();
+            if (!records.TryGetValue(g.Player.UserId, out List<ExchangeRecordDef> list))
+                records[g.Player.UserId] = list = new List<ExchangeRecordDef>();
             return list;
         }
 
         /// <summary>80: the exchange shop row of that goods id (exchangeCof.xml): its coupons for its count.</summary>
         void Exchange(HttpRequest req, GoodsStore g)
         {
-            int goodsId = req.Read<UI_ExchangeShop.ExchangeReqDef>().iGoodsID;
+            int goodsId = req.Read<ExchangeShopReqDef>().iGoodsID;
             List<string> row = GoodsStore.Rows(req.Server, "exchangeCof.xml").FirstOrDefault(r => r[0] == goodsId.ToString());
             int price = row == null ? 0 : int.Parse(row[1]), count = row == null ? 0 : int.Parse(row[2]);
             if (row == null || g.Player.Coupon < price)
             {
-                req.Reply(new UI_ExchangeShop.ExchangeResDef { iResult = 1, iGoodsID = goodsId });
+                req.Reply(new ExchangeShopResDef { iResult = 1, iGoodsID = goodsId });
                 return;
             }
             g.Add(2, -price);
             g.Add(goodsId, count);
-            Records(g).Add(new UI_ExchangeShopInfo.ExchangeRecordDef { lTime = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds(), iGoodsID = goodsId, iNum = count });
-            req.Reply(new UI_ExchangeShop.ExchangeResDef { iGoodsID = goodsId });
+            Records(g).Add(new ExchangeRecordDef { lTime = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds(), iGoodsID = goodsId, iNum = count });
+            req.Reply(new ExchangeShopResDef { iGoodsID = goodsId });
         }
     }
 }

@@ -7,6 +7,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Happy_BuYu.Lobby;
+using PokerCommon.Model.Msg;
 using Utilities;
 
 namespace BuYu.Server
@@ -22,9 +23,6 @@ namespace BuYu.Server
         public readonly List<BagGiftInfoDef> Gifts = new List<BagGiftInfoDef>();
         public readonly Dictionary<int, int> BuyTimes = new Dictionary<int, int>();
         public readonly HashSet<string> UsedCodes = new HashSet<string>();
-        /// <summary>Paid total in cents (billing never pays, so it only grows when a test sets it).</summary>
-        public int TotalInfull;
-        public int MonthCardDays;
         public int GunSeat;
         public int FishBg;
         int nextGiftId = 1;
@@ -102,13 +100,16 @@ namespace BuYu.Server
             }
         }
 
+        /// <summary>BY_LBGlobalParam.BaseErrorCode.TOKEN_EXPIRY, as the net part answers.</summary>
+        const int TokenExpiry = 97;
+
         /// <summary>A lobby request of a logged-in player, with that player's goods; others get the token error.</summary>
         public static Action<HttpRequest> Handler(Action<HttpRequest, GoodsStore> handler)
         {
             return req =>
             {
                 if (req.Player == null)
-                    req.Error((int)BY_LBGlobalParam.BaseErrorCode.TOKEN_EXPIRY, "token expired");
+                    req.Error(TokenExpiry, "token expired");
                 else
                     handler(req, Of(req.Player));
             };
@@ -145,7 +146,7 @@ namespace BuYu.Server
             }));
             r.Http(EQUIP_FISH_BG, GoodsStore.Handler((req, g) =>
             {
-                int id = req.Read<UI_Bag_InfoUI.sendMsg>().num;
+                int id = req.ReadInts<LBMsgHeadDef>(1)[0];
                 bool ok = id == 0 || g.FishBgs.Any(b => b.iPropID == id);
                 if (ok)
                     g.FishBg = id;
@@ -153,7 +154,13 @@ namespace BuYu.Server
             }));
             r.Http(OPEN_GIFT, GoodsStore.Handler(OpenGift));
             r.Http(EXCHANGE_CODE, GoodsStore.Handler(ExchangeCode));
-            r.Http(FORGE_INFO, GoodsStore.Handler((req, g) => req.Reply(new ForgeGunInfoResDef())));
+            r.Http(FORGE_INFO, GoodsStore.Handler((req, g) =>
+            {
+                ForgeGunInfoResDef res = new ForgeGunInfoResDef { iGunBetValue = g.Player.Bet, iSucNeedEssence = ForgeEssence };
+                res.iNextWeaponLevel = NextBet(g.Player.Bet);
+                res.iNeedMaterial0 = res.iNeedMaterial1 = res.iNeedMaterial2 = res.iNeedMaterial3 = ForgeCrystals;
+                req.Reply(res);
+            }));
             r.Http(FORGE, GoodsStore.Handler(Forge));
             r.Http(DECOMPOSE, GoodsStore.Handler((req, g) =>
             {
@@ -193,7 +200,7 @@ namespace BuYu.Server
                     iFishBgNum = all ? g.FishBgs.Count : 0, iBagGiftNum = all ? g.Gifts.Count : 0,
                 },
             };
-            parts.AddRange(ids.Select(id => (object)new[] { id, g.Count(id), 0 }.SelectMany(BitConverter.GetBytes).ToArray()));
+            parts.AddRange(ids.Select(id => (object)new PropInfoDef { iPropID = id, iPropNum = g.Count(id) }));
             if (all)
                 parts.AddRange(g.Guns.Concat(g.FishBgs).Cast<object>().Concat(g.Gifts));
             req.Reply(parts.ToArray());
@@ -232,19 +239,22 @@ namespace BuYu.Server
         /// <summary>337: opens a gift pack of the bag: its awards for this opening (giftBagCof.xml) are given.</summary>
         static void OpenGift(HttpRequest req, GoodsStore g)
         {
-            BagGiftInfoDef gift = g.Gifts.FirstOrDefault(x => x.id == req.Read<UI_Bag_InfoUI.sendGetGift>().id);
+            int giftId = req.ReadInts<LBMsgHeadDef>(1)[0];
+            BagGiftInfoDef gift = g.Gifts.FirstOrDefault(x => x.id == giftId);
             List<string> row = gift == null ? null : GoodsStore.Rows(req.Server, "giftBagCof.xml", "gift_BagInfo").FirstOrDefault(r => r[0] == gift.num.ToString());
             if (row == null)
             {
                 req.Error(1, "礼包不存在");
                 return;
             }
-            Bag_BagGiftData.Bag_BagGift conf = new Bag_BagGiftData.Bag_BagGift();
-            conf.Init(row);
+            // As Bag_BagGift reads the row: limit "type,value"; awards "id,count|..." ("-" between a daily pack's claims).
+            int[] limit = row[3].Split(',').Select(int.Parse).ToArray();
+            string[] claims = row[4].Split('-');
+            bool daily = limit[0] == (int)BagGiftType.day_gift;
             gift.haveOpenTimes++;
             gift.lastOpenTime = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
-            g.Add(conf.GetAward(gift.haveOpenTimes));
-            if (conf.use_Limit[0] != (int)BagGiftType.day_gift || conf.use_Limit.Length > 1 && gift.haveOpenTimes >= conf.use_Limit[1])
+            g.Add(claims[daily ? gift.haveOpenTimes - 1 : 0].Split('|').Select(a => a.Split(',').Select(int.Parse).ToArray()).ToArray());
+            if (!daily || limit.Length > 1 && gift.haveOpenTimes >= limit[1])
                 g.Gifts.Remove(gift);
             req.Reply(0);
         }
@@ -264,10 +274,17 @@ namespace BuYu.Server
                 return;
             }
             g.Add(awards);
+            // Four award slots (ExchangeCodeAward: id, count) follow; unused ones are zero.
             List<object> parts = new List<object> { new ExchangeCodeResDef { iAwardNum = 4 } };
             for (int i = 0; i < 4; i++)
-                parts.Add(i < awards.Length ? new ExchangeCodeAward { iAwardId = awards[i][0], iAwardNum = awards[i][1] } : new ExchangeCodeAward());
+                parts.AddRange(i < awards.Length ? new object[] { awards[i][0], awards[i][1] } : new object[] { 0, 0 });
             req.Reply(parts.ToArray());
+        }
+
+        /// <summary>The multiple forging leads to next: 1000 from below, then a step at a time; 0 at the top.</summary>
+        static int NextBet(int bet)
+        {
+            return bet >= ForgeMax ? 0 : Math.Max(bet + ForgeStep, 1000);
         }
 
         /// <summary>54: raises the gun multiple one step when the crystals are there (result 3 when not).</summary>
@@ -275,22 +292,27 @@ namespace BuYu.Server
         {
             ForgeGunReqDef msg = req.Read<ForgeGunReqDef>();
             Player p = g.Player;
-            if (p.Bet >= ForgeMax || Enumerable.Range(350, 4).Any(id => g.Count(id) < ForgeCrystals) || g.Count(354) < msg.iSucNeedEssence)
+            ForgeGunResDef res = new ForgeGunResDef { iResult = 3 };
+            if (NextBet(p.Bet) > 0 && Enumerable.Range(350, 4).All(id => g.Count(id) >= ForgeCrystals) && g.Count(354) >= msg.iSucNeedEssence)
             {
-                req.Reply(new ForgeGunResDef { iResult = 3 });
-                return;
+                foreach (int id in Enumerable.Range(350, 4))
+                    g.Add(id, -ForgeCrystals);
+                res.iResult = msg.iSucNeedEssence < ForgeEssence ? 2 : 0;
+                if (res.iResult == 2)
+                {
+                    g.Add(354, FailEssence);
+                    res.iSucNeedEssence = FailEssence;
+                }
+                else
+                {
+                    g.Add(354, -msg.iSucNeedEssence);
+                    p.Bet = NextBet(p.Bet);
+                }
             }
-            foreach (int id in Enumerable.Range(350, 4))
-                g.Add(id, -ForgeCrystals);
-            if (msg.iSucNeedEssence < ForgeEssence)
-            {
-                g.Add(354, FailEssence);
-                req.Reply(new ForgeGunResDef { iResult = 2, iSucNeedEssence = FailEssence });
-                return;
-            }
-            g.Add(354, -msg.iSucNeedEssence);
-            p.Bet = Math.Min(ForgeMax, Math.Max(p.Bet, 1000) + ForgeStep);
-            req.Reply(new ForgeGunResDef());
+            res.iGunBetValue = p.Bet;
+            res.iNextWeaponLevel = NextBet(p.Bet);
+            res.iNeedMaterial0 = res.iNeedMaterial1 = res.iNeedMaterial2 = res.iNeedMaterial3 = ForgeCrystals;
+            req.Reply(res);
         }
     }
 }

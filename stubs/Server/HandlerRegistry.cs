@@ -19,8 +19,8 @@
 // message with the client's own XConvert, req.Player is the logged-in player the head names (null when
 // the head's id/token match nobody), and req.Reply(parts...) packs the reply objects (or raw byte[]) one
 // after another; req.Error(code, text) answers the 0xFF CommonRes the client shows as "baseErrorInfo".
-// Socket messages (room main port, bulletin port main+1, fish child port main+2 or, with
-// GameSet.isReducePort, main+1: the stand-in tells them apart by the first packet) start with their type
+// Socket messages (room main port, fish child port main+1 as GameSet.isReducePort puts it, bulletin
+// port main+2) start with their type
 // byte; req.Reply / req.Broadcast send messages to this session or to its room (Session.Send to any).
 // Several handlers may share a type: they run in registration order. Handlers run one at a time
 // (under GameServer.Sync), as do the room timers.
@@ -36,11 +36,12 @@ namespace BuYu.Server
         void Register(HandlerRegistry registry);
     }
 
+    /// <summary>The room's ports, as offsets from the main port: GameSet.isReducePort (true) puts the fish child port at main + 1.</summary>
     public enum RoomPort
     {
         Main = 0,
-        Bull = 1,
-        Child = 2,
+        Child = 1,
+        Bull = 2,
     }
 
     public class HandlerRegistry

@@ -81,7 +81,8 @@ namespace BuYu.Server
         }
 
         /// <summary>
-        /// 0x03: a guest (no open id; guest id 0 = a new one) is always let in; an account log in (an
+        /// 0x03: a guest (no open id) comes in as a new one with guest id 0, or as the guest its id
+        /// names (an id never given out is refused with result 1, 账号不存在); an account log in (an
         /// open id) needs its open key, else it is refused with result 2.
         /// </summary>
         static void Login(HttpRequest req)
@@ -93,6 +94,11 @@ namespace BuYu.Server
                 return;
             }
             Player player = req.Server.Players.Login(msg.szQQOpenId, msg.guestUserId);
+            if (player == null)
+            {
+                req.Reply(new UserLoginResDef { iResult = 1, lServerTime = Now() });
+                return;
+            }
             req.Reply(new UserLoginResDef
             {
                 iUserID = player.UserId,
@@ -119,7 +125,9 @@ namespace BuYu.Server
                 new UserAuthenInsideResDef
                 {
                     iUserID = p.UserId, szNickName = p.NickName, iMoney = p.Money, iIntegral = p.Diamond, iCoupon = p.Coupon,
-                    iLevel = p.Level, iExp = p.Exp, iVipLevel = p.Vip, cSex = p.Sex, lServerTime = Now(), iPropNum = p.Props.Count,
+                    iLevel = p.Level, iExp = p.Exp, iVipLevel = p.Vip, cSex = p.Sex, lServerTime = Now(), iGunBetValue = p.Bet,
+                    iTotalInfullNum = p.TotalInfull, iMonthCardRemainDays = p.MonthCardDays, cTodayFirstLogin = (byte)(p.TodayFirstLogin ? 1 : 0),
+                    iPropNum = p.Props.Count,
                 },
             };
             parts.AddRange(PropRecords(p));

@@ -74,13 +74,11 @@ namespace BuYu.Server
     public class Session
     {
         public readonly GameServer Server;
-        /// <summary>Bull on main+1 until the first packet shows an encrypted child-port message (see ReadLoop).</summary>
-        public RoomPort Port { get; private set; }
+        public readonly RoomPort Port;
         public Player Player;
         public Room Room;
         readonly Socket socket;
-        IAesDec aes;
-        bool detect;
+        readonly IAesDec aes;
         readonly object sendLock = new object();
 
         internal Session(GameServer server, RoomPort port, Socket socket)
@@ -89,33 +87,6 @@ namespace BuYu.Server
             Port = port;
             this.socket = socket;
             aes = port == RoomPort.Child ? new BY_FishAesDec() : new AesDecDefault();
-            detect = port == RoomPort.Bull;
-        }
-
-        /// <summary>
-        /// With GameSet.isReducePort the client's fish child port is main+1, the bulletin's port: a
-        /// session there is the child's when its first packet is an AES block run that decrypts.
-        /// </summary>
-        byte[] Decrypt(byte[] data)
-        {
-            if (detect)
-            {
-                detect = false;
-                if (data.Length > 0 && data.Length % 16 == 0)
-                {
-                    try
-                    {
-                        byte[] plain = new BY_FishAesDec().Decrypt(data);
-                        aes = new BY_FishAesDec();
-                        Port = RoomPort.Child;
-                        return plain;
-                    }
-                    catch (System.Security.Cryptography.CryptographicException)
-                    {
-                    }
-                }
-            }
-            return aes.Decrypt(data);
         }
 
         /// <summary>Sends one message: its parts packed, the type in the first byte, encrypted as the port is, framed.</summary>
@@ -162,7 +133,7 @@ namespace BuYu.Server
                     int count = framing.PushData(buf, len);
                     for (int i = 0; i < count; i++)
                     {
-                        byte[] data = Decrypt(framing.GetData());
+                        byte[] data = aes.Decrypt(framing.GetData());
                         Server.Dispatch(new SocketRequest(this, new LogicDataPackDefault().UnPack(data), data));
                     }
                 }

@@ -26,6 +26,12 @@ namespace BuYu.Server
         public byte Sex = 1;
         public bool IsNew = true;
         public int Bet = 1;
+        /// <summary>Paid in total (cents) and month card days left: kept by the goods part's handlers.</summary>
+        public int TotalInfull;
+        public int MonthCardDays;
+        /// <summary>True when the last log in was the first of its day.</summary>
+        public bool TodayFirstLogin;
+        public DateTime LastLogin;
         /// <summary>Prop id -> count.</summary>
         public readonly Dictionary<int, int> Props = new Dictionary<int, int>();
     }
@@ -36,7 +42,10 @@ namespace BuYu.Server
         readonly Random random = new Random();
         int nextId = 100001;
 
-        /// <summary>The player an open id or a guest id names; a new one when none (guest id 0 = new guest).</summary>
+        /// <summary>
+        /// The player an open id or a guest id names; a new one for a new open id or guest id 0; null for
+        /// a guest id this server never gave out.
+        /// </summary>
         public Player Login(string openId, int guestId)
         {
             lock (players)
@@ -44,6 +53,8 @@ namespace BuYu.Server
                 Player player = !string.IsNullOrEmpty(openId)
                     ? players.FirstOrDefault(p => p.OpenId == openId)
                     : players.FirstOrDefault(p => guestId != 0 && p.GuestId == guestId);
+                if (player == null && string.IsNullOrEmpty(openId) && guestId != 0)
+                    return null;
                 if (player == null)
                 {
                     player = new Player { UserId = nextId++, OpenId = openId ?? string.Empty };
@@ -55,6 +66,8 @@ namespace BuYu.Server
                 {
                     player.IsNew = false;
                 }
+                player.TodayFirstLogin = player.LastLogin.Date != DateTime.Now.Date;
+                player.LastLogin = DateTime.Now;
                 player.Token = random.Next(0x10000000, int.MaxValue).ToString("x8") + random.Next(0x10000000, int.MaxValue).ToString("x7");
                 return player;
             }

@@ -492,3 +492,14 @@ public List<GlobalVO.ChannelInfo> m_listChannelID = new List<GlobalVO.ChannelInf
     }
 }
 }
+
+namespace Happy_BuYu.Data
+{
+    /// <summary>
+    /// 定位通知配置: one reminder text of the config table (NotifyLocal keeps the list).
+    /// </summary>
+    [System.Serializable]
+    public class ConfInfo_NotifyLocal
+    {
+    }
+}

@@ -135,9 +135,9 @@ namespace Happy_BuYu.Game
         FastMatchingQueueQueryRanking = 0x70,
         FastMatchingMatchCompleteNotice = 0x71,
         FastMatchingFinalResultNotice = 0x72,
-        FactionMatchPractice_rank = 0x73,
-        FactionMatchPractice_result = 0x74,
-        FactionMatchPractice_lotteryResult = 0x75,
+        FactionMatchPractice_rank = 129,                // 猜拳(Fishery.UI_MourreSender)
+        FactionMatchPractice_lotteryResult = 130,       // 寻宝(UI_SeekTreasureSender)
+        FactionMatchPractice_result = 131,
 
         // lobby http replies
         EQUIP_GUN = 86,

@@ -54,7 +54,6 @@ namespace Happy_BuYu.Game
         public byte cMsgType;
         public byte cShowEffect;                    // 低2位效果 高6位关卡ID
         public ushort cTGSwatchAndLineup;
-        public int iPropNum;
     }
 
     [StructLayout(LayoutKind.Sequential)]

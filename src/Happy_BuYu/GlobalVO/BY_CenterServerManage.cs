@@ -15,6 +15,7 @@ using Happy_BuYu.GrandPrix;
 using Happy_BuYu.Data;
 using Happy_BuYu.CustomActivity;
 using Happy_BuYu.NewComerTeach;
+using Fishery;
 
 namespace Happy_BuYu.GlobalVO
 {

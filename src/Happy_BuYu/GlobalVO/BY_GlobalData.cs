@@ -55,7 +55,7 @@ namespace Happy_BuYu.GlobalVO
         /// <summary>
         /// Scenes the game loads: login, lobby, fishing room.
         /// </summary>
-        public static string[] unitySceneNameArr = new string[] { "BY_Login", "BY_Lobby", "BY_Game" };
+        public static string[] unitySceneNameArr = new string[] { "login", "lobby", "game" };
 
         //==============================玩家数值(大厅与渔场之间传递)=============================
         public static int g_iMoney;
@@ -234,7 +234,7 @@ namespace Happy_BuYu.GlobalVO
             {
                 return State_Game.State_Game;
             }
-            if (scene == unitySceneNameArr[1] || scene == "BY_AOSGame")
+            if (scene == unitySceneNameArr[1])
             {
                 return State_Game.State_Lobby;
             }

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using Happy_BuYu.Data;
+using Utilities;
 
 namespace Happy_BuYu.GlobalVO
 {

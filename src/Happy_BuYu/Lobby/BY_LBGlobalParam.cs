@@ -8,7 +8,7 @@ namespace Happy_BuYu.Lobby
 	/// Lobby-wide settings and codes. Most fields are static and shared; only the IOS key and the
 	/// per-table arrays belong to each instance.
 	/// </summary>
-	public class BY_LBGlobalParam : GlobalData.FactoryGlobalParams
+	public class BY_LBGlobalParam : PokerCommon.Model.GlobalData.FactoryGlobalParams
 	{
 		//==============================保存游戏变量=============================
 		/// <summary>

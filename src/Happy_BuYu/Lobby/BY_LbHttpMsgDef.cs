@@ -62,6 +62,10 @@ namespace Happy_BuYu.Lobby
         public int iVipLevel;
         public byte cSex;
         public long lServerTime;                            // 服务器时间(毫秒)
+        public int iGunBetValue;                            // 炮台倍率
+        public int iTotalInfullNum;                         // 累计充值(分)
+        public int iMonthCardRemainDays;                    // 月卡剩余天数
+        public byte cTodayFirstLogin;                       // 1 今日首次登录
         public int iPropNum;                                // 后面的道具个数
     }
 
@@ -328,6 +332,13 @@ namespace Happy_BuYu.Lobby
     public class ForgeGunInfoResDef
     {
         public int iResult;
+        public int iGunBetValue;
+        public int iNextWeaponLevel;
+        public int iNeedMaterial0;
+        public int iNeedMaterial1;
+        public int iNeedMaterial2;
+        public int iNeedMaterial3;
+        public int iSucNeedEssence;
     }
 
     //0x36 铸造
@@ -348,6 +359,12 @@ namespace Happy_BuYu.Lobby
     {
         public int iResult;                                 // 0 成功 2 失败 3 材料不足
         public int iSucNeedEssence;
+        public int iGunBetValue;
+        public int iNextWeaponLevel;
+        public int iNeedMaterial0;
+        public int iNeedMaterial1;
+        public int iNeedMaterial2;
+        public int iNeedMaterial3;
     }
 
     //0x37 分解材料

@@ -764,6 +764,36 @@ namespace Happy_BuYu.Lobby
 					UI_OpenQQVip.MsgResultDo(iMsgType, pMsg);
 					break;
 				}
+				case 337:
+				{
+					UI_Bag_InfoUI.HandleInfoRes_GetGift(pMsg);
+					break;
+				}
+				case GoodsNetSender.MSG_GET_GOODS_DATA:
+				{
+					GoodsNetSender.HandleInfoRes(pMsg);
+					break;
+				}
+				case PayWay_TencentAndroid.MSG_CHECK_TO_ACCOUNT:
+				{
+					UI_PayWait.Self.NetResultDo_CheckToAccount(pMsg);
+					break;
+				}
+				case UI_Pay.MSG_COUPON_EXCHANGE:
+				{
+					UI_Pay.NetResultDo_CouponExchange(pMsg);
+					break;
+				}
+				case UI_Pay.MSG_COUPON_INFO:
+				{
+					UI_Pay.HandleInfoRes_GetCouponsInfo(pMsg);
+					break;
+				}
+				case CHeart.MSG_HEART:
+				{
+					CHeart.NetResultDo_Heart(pMsg);
+					break;
+				}
 				case 352:
 				case 353:
 				case 354:
@@ -1196,6 +1226,14 @@ namespace Happy_BuYu.Lobby
 			ForgeGunInfoResDef res = XConvert.ToObject<ForgeGunInfoResDef>(pMsg);
 			if (res.iResult == 0)
 			{
+				BY_LbPlayerNode node = GDUtil.myPlay as BY_LbPlayerNode;
+				node.m_iGunBetValue = res.iGunBetValue;
+				node.m_iNextWeaponLevel = res.iNextWeaponLevel;
+				node.m_iNeedMaterial0 = res.iNeedMaterial0;
+				node.m_iNeedMaterial1 = res.iNeedMaterial1;
+				node.m_iNeedMaterial2 = res.iNeedMaterial2;
+				node.m_iNeedMaterial3 = res.iNeedMaterial3;
+				node.m_iSucNeedEssence = res.iSucNeedEssence;
 				UI_Forge.SendMessageAfterShow();
 			}
 		}
@@ -1205,6 +1243,13 @@ namespace Happy_BuYu.Lobby
 			ForgeGunResDef res = XConvert.ToObject<ForgeGunResDef>(pMsg);
 			if (res.iResult == 0)
 			{
+				BY_LbPlayerNode node = GDUtil.myPlay as BY_LbPlayerNode;
+				node.m_iGunBetValue = res.iGunBetValue;
+				node.m_iNextWeaponLevel = res.iNextWeaponLevel;
+				node.m_iNeedMaterial0 = res.iNeedMaterial0;
+				node.m_iNeedMaterial1 = res.iNeedMaterial1;
+				node.m_iNeedMaterial2 = res.iNeedMaterial2;
+				node.m_iNeedMaterial3 = res.iNeedMaterial3;
 				// Results 0 and 2 both count toward task 11 and leave isSending to the forge UI.
 				// Result 3 and every other result clear isSending here.
 				UI_Forge.self.PlaySuccessAni();

@@ -62,7 +62,7 @@ namespace Happy_BuYu.Lobby
         public long gamecenterTime;                         //游戏中心启动时间(java毫秒)
 
         //==============================锻造=============================
-        public int m_iNextWeaponLevel;                      //-1已满级
+        public int m_iNextWeaponLevel = -1;                 //-1未取得锻造信息, 0已满级
         public int m_iNeedMaterial0;
         public int m_iNeedMaterial1;
         public int m_iNeedMaterial2;

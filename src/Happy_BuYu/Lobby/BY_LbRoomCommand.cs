@@ -67,7 +67,7 @@ namespace Happy_BuYu.Lobby
                     if (BY_GlobalData.isConnecting_CenterServer)
                     {
                         BY_LbChooseScenePanel.SetFishLobbyInfo_IsUnableToConnect(
-                            socketContent.m_strIp, socketContent.m_iPort, 2);
+                            socketContent.m_strIp, (int)socketContent.m_iPort, 2);
                         SocketDispatcher.isTest_EnterNextFishLobby_CanConnect = false;
                         if (CPrint.isPrint) UnityEngine.Debug.LogWarning(TAG + "连接中心服务器失败,将试试连接其它中心服务器");
                         // 如果成功
@@ -95,7 +95,7 @@ namespace Happy_BuYu.Lobby
                             UnityEngine.Debug.LogError(showMessage);
                         }
 
-                        GameLog.Log_Net(showMessage, socketContent.m_strIp, socketContent.m_iPort);
+                        GameLog.Log_Net(showMessage, socketContent.m_strIp, (int)socketContent.m_iPort);
 
                         // The address and error code are appended to the alert only when
                         // GameSet.isShowErrorMsg is set.

@@ -403,7 +403,7 @@ namespace Happy_BuYu.Lobby
                 // Id 606 cannot be sold while the gun bet value is below 300.
                 if (this.pLBPlayerNode.m_iGunBetValue < 300 && m_iSelectPropID == 606)
                 {
-                    BY_AlertPanel.m_instance.Display(TextLib.GetText("alert_010"), string.Empty, null, false, null, 10u);
+                    BY_AlertPanel.m_instance.Display(TextLib.GetText("alert_010"), string.Empty, null, false, null, 10);
                     return;
                 }
                 // The confirmation only opens when no request of message type 24 is pending.
@@ -412,7 +412,7 @@ namespace Happy_BuYu.Lobby
                     BY_AlertPanel.m_instance.Display(TextLib.GetText("alert_011", new object[]
                     {
                         BY_PropManage.GetPropDes(this.m_iSelectPropID).GetPropName()
-                    }), string.Empty, new MessageCallBack(this.ConfirmSell), true, null, 0u);
+                    }), string.Empty, new MessageCallBack(this.ConfirmSell), true, null, 0);
                 }
             }
             // 装备
@@ -422,7 +422,7 @@ namespace Happy_BuYu.Lobby
                 // alert_012 text appended in SelectProp ends with "过期".
                 if (this.goods_des_lab.text.EndsWith("过期"))
                 {
-                    BY_AlertPanel.m_instance.Display(TextLib.GetText("alert_012"), string.Empty, null, false, null, 10u);
+                    BY_AlertPanel.m_instance.Display(TextLib.GetText("alert_012"), string.Empty, null, false, null, 10);
                     return;
                 }
                 else
@@ -463,7 +463,7 @@ namespace Happy_BuYu.Lobby
                 Happy_BuYu.GlobalVO.PropDescription propDes = Happy_BuYu.GlobalVO.BY_PropManage.GetPropDes(this.pLBPlayerNode.m_iPresentPropID);
                 if (this.pLBPlayerNode.m_iGunBetValue < 300 && m_iSelectPropID == 606)
                 {
-                    BY_AlertPanel.m_instance.Display(TextLib.GetText("alert_013"), string.Empty, null, false, null, 10u);
+                    BY_AlertPanel.m_instance.Display(TextLib.GetText("alert_013"), string.Empty, null, false, null, 10);
                 }
                 else
                 {
@@ -472,7 +472,7 @@ namespace Happy_BuYu.Lobby
                         BY_AlertPanel.m_instance.Display(TextLib.GetText("alert_330", new object[]
                         {
                             Happy_BuYu.GlobalVO.BY_GlobalData.presentLimitVipLv
-                        }), string.Empty, null, false, null, 10u);
+                        }), string.Empty, null, false, null, 10);
                     }
                     else if (this.pLBPlayerNode.GetPropNum(this.m_iSelectPropID) < 10 && propDes.iPropType != Happy_BuYu.GlobalVO.PropDescription.PropType.Type_Gun)
                     {
@@ -480,7 +480,7 @@ namespace Happy_BuYu.Lobby
                         {
                             propDes.GetPropName(),
                             20
-                        }), string.Empty, null, false, null, 10u);
+                        }), string.Empty, null, false, null, 10);
                     }
                     else
                     {
@@ -576,7 +576,7 @@ namespace Happy_BuYu.Lobby
                 // Use requires a gun bet value of at least 1000 and then opens screen "131".
                 if (this.pLBPlayerNode.m_iGunBetValue < 1000)
                 {
-                    BY_AlertPanel.m_instance.Display(TextLib.GetText("alert_015"), string.Empty, null, false, null, 10u);
+                    BY_AlertPanel.m_instance.Display(TextLib.GetText("alert_015"), string.Empty, null, false, null, 10);
                 }
                 else
                 {
@@ -591,7 +591,7 @@ namespace Happy_BuYu.Lobby
                     BY_AlertPanel.m_instance.Display(TextLib.GetText("alert_016", new object[]
                     {
                         BY_PropManage.GetPropDes(this.m_iSelectPropID).GetPropName()
-                    }), string.Empty, null, false, null, 10u);
+                    }), string.Empty, null, false, null, 10);
                     return;
                 }
                 // The material id is stored before confirmation. The popup hides while the confirm
@@ -601,7 +601,7 @@ namespace Happy_BuYu.Lobby
                 BY_AlertPanel.m_instance.Display(TextLib.GetText("alert_017", new object[]
                 {
                     BY_PropManage.GetPropDes(this.m_iSelectPropID).GetPropName()
-                }), string.Empty, new MessageCallBack(this.ComfirmDecompose), true, null, 0u);
+                }), string.Empty, new MessageCallBack(this.ComfirmDecompose), true, null, 0);
                 HideUI();
             }
             if (go == this.close_btn.gameObject)

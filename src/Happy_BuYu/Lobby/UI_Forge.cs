@@ -716,7 +716,7 @@ namespace Happy_BuYu.Lobby
             UIManager.HideUI("-104");
             PokerCommon.Music.MusicManage.PlayMusicByNum("labby_forge_down", -1);
 
-            BY_AlertPanel.m_instance.Display(TextLib.GetText("alert_090", new object[] { this.pLBPlayerNode.m_iGunBetValue }), string.Empty, null, false, null, needTip: false, showType: BY_AlertPanel.ShowType.type_Common);
+            BY_AlertPanel.m_instance.Display(TextLib.GetText("alert_090", new object[] { this.pLBPlayerNode.m_iGunBetValue }), string.Empty, null, false, null, type: BY_AlertPanel.ShowType.type_Common);
             UI_Forge.isSending = false;
         }
 
@@ -776,7 +776,7 @@ namespace Happy_BuYu.Lobby
             UIManager.HideUI("-104");
             PokerCommon.Music.MusicManage.PlayMusicByNum("labby_forge_fail", -1);
 
-            BY_AlertPanel.m_instance.Display(TextLib.GetText("alert_091", new object[] { this.m_iFailGetEssence }), string.Empty, null, false, null, needTip: false, showType: BY_AlertPanel.ShowType.type_Common);
+            BY_AlertPanel.m_instance.Display(TextLib.GetText("alert_091", new object[] { this.m_iFailGetEssence }), string.Empty, null, false, null, type: BY_AlertPanel.ShowType.type_Common);
             UI_Forge.isSending = false;
         }
 

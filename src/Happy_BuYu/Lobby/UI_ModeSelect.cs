@@ -13,6 +13,9 @@ namespace Happy_BuYu.Lobby
         public enum ModeIndex
         {
             Index_No = 0,
+            Index_None = 0,
+            Index_NoSelected = 0,
+            None = 0,
             Index_Common = 1,
             Index_Match = 2,
             Index_CopyMap = 3,

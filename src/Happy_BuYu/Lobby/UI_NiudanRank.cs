@@ -185,13 +185,13 @@ namespace Happy_BuYu.Lobby
                     {
                         // Outside the daily window, the panel closes after the alert instead of
                         // staying open.
-                        BY_AlertPanel.m_instance.Display(TextLib.GetText("alert_649"), null, null, false, null,confirmType:BY_AlertPanel.ShowType.type_Common);
+                        BY_AlertPanel.m_instance.Display(TextLib.GetText("alert_649"), null, null, false, null,type:BY_AlertPanel.ShowType.type_Common);
                         Close();
                         return;
                     }
                     if (todayCount <= 0)
                     {
-                        BY_AlertPanel.m_instance.Display(TextLib.GetText("alert_646"), null, null, false, null,confirmType:BY_AlertPanel.ShowType.type_Common);
+                        BY_AlertPanel.m_instance.Display(TextLib.GetText("alert_646"), null, null, false, null,type:BY_AlertPanel.ShowType.type_Common);
                         return;
                     }
                     coin_time = 0;
@@ -211,7 +211,7 @@ namespace Happy_BuYu.Lobby
                     // Event mode needs at least one prop 355. The count comes from RefreshCount.
                     if (activeCount == 0)
                     {
-                        BY_AlertPanel.m_instance.Display(TextLib.GetText("alert_834", new string[] { "道具" }), null, null, false, null,confirmType:BY_AlertPanel.ShowType.type_Common);
+                        BY_AlertPanel.m_instance.Display(TextLib.GetText("alert_834", new string[] { "道具" }), null, null, false, null,type:BY_AlertPanel.ShowType.type_Common);
                         return;
                     }
                     SendMsg_GetActiveADraw((int)DrawType.Type_CoinAll);

@@ -149,7 +149,7 @@ namespace Happy_BuYu.Lobby
                 }
                 else if (BY_GlobalData.g_pid != "1" && BY_GlobalData.g_pid != "2") //其他登录方式无法分享
                 {
-                    BY_AlertPanel.m_instance.Display( TextLib.GetText("游客无法进行分享"), string.Empty, null, false,null, 5f);
+                    BY_AlertPanel.m_instance.Display( TextLib.GetText("游客无法进行分享"), string.Empty, null, false,null, 5);
                     return;
                 }
                 else

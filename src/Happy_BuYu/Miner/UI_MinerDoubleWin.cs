@@ -62,7 +62,7 @@ namespace Happy_BuYu.Miner{
 			btn_Ok = transform.FindChild("btn_Ok").gameObject;
 			BY_MinerTools.AddClick(btn_Ok, OnClick);
 			btn_Ok.transform.FindChild("tf_btn_anim/get_spr/lab_ok_lib").GetComponent<UILabel>().text =
-				PokerUtil.TextLib.GetText("alert_667");
+				TextLib.GetText("alert_667");
 
 			share_btn = transform.FindChild("share_btn").gameObject;
 			BY_MinerTools.AddClick(share_btn, OnClick);

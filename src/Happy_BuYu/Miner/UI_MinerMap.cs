@@ -165,7 +165,7 @@ namespace Happy_BuYu.Miner
             this.gameObject.SetActive(false);
             isPlayRoleHeadAni = false;
             isPlayStarAni = false;
-            uiTopDepth = global::Happy_BuYu.Lobby.UI_Lb_Top.self.Panel.depth;
+            uiTopDepth = global::UI_Lb_Top.self.Panel.depth;
             curMapState = MapState.MAPSTATE_MAP;
             // Depth order this screen relies on: map panel, then the point parents (+6), then this
             // panel (+7), then the lobby top bar (+8), which SetOtherInterface sets.
@@ -851,7 +851,7 @@ namespace Happy_BuYu.Miner
         public void SetOtherInterface()
         {
             // Raises the lobby top bar above the map. LeaveMap restores the depth saved in ShowUI.
-            global::Happy_BuYu.Lobby.UI_Lb_Top.self.Panel.depth = gameObject.GetComponent<UIPanel>().depth + 8;
+            global::UI_Lb_Top.self.Panel.depth = gameObject.GetComponent<UIPanel>().depth + 8;
             global::Happy_BuYu.GlobalVO.UIManager.OpenUI(global::Happy_BuYu.GlobalVO.BY_UIName.UI_MinerBg, null, 0f, 0f);
             if(BY_LbIslandPanel.instance != null)
             {
@@ -876,7 +876,7 @@ namespace Happy_BuYu.Miner
         /// </summary>
         public void LeaveMap()
         {
-            global::Happy_BuYu.Lobby.UI_Lb_Top.self.Panel.depth = uiTopDepth;
+            global::UI_Lb_Top.self.Panel.depth = uiTopDepth;
             if(BY_LbIslandPanel.instance != null)
             {  
                 BY_LbIslandPanel.instance.m_goIsland.SetActive(rememberIslandState);
@@ -1399,9 +1399,9 @@ namespace Happy_BuYu.Miner
             }
             if(isShow)
             {
-                for(int i = 0; i < global::Happy_BuYu.Lobby.UI_Lb_Top.self.transform.childCount; i++)
+                for(int i = 0; i < global::UI_Lb_Top.self.transform.childCount; i++)
                 {
-                    Transform tempTransform = global::Happy_BuYu.Lobby.UI_Lb_Top.self.transform.GetChild(i);
+                    Transform tempTransform = global::UI_Lb_Top.self.transform.GetChild(i);
                     if(tempTransform.name.Equals("tm_Diamond"))
                     {
                         rememberGoldVPos = tempTransform.localPosition;

@@ -1,6 +1,7 @@
 using System;
 using UnityEngine;
 using PokerUtil;
+using PokerCommon.Util;
 using Happy_BuYu.Lobby;
 using Happy_BuYu.GlobalVO;
 using Happy_BuYu.UITool;

@@ -1,4 +1,5 @@
 using PokerCommon;
+using PokerCommon.Util;
 using PokerCommon.Music;
 using Happy_BuYu.GlobalVO;
 using Happy_BuYu.Lobby;

@@ -120,6 +120,15 @@ namespace PokerCommon.Util
         }
 
         /// <summary>
+        /// An asset of the common bucket (type 0), loaded from resRelativeDir + strKey on first use.
+        /// </summary>
+        public static UnityEngine.Object GetAsset(string strKey)
+        {
+            SetAsset(0, null, null);
+            return GetAsset(0, strKey);
+        }
+
+        /// <summary>
         /// isAddPrefix false uses strKey as the full path; otherwise resRelativeDir is prepended,
         /// e.g. "ui/" + "Card" gives "ui/Card".
         /// </summary>

@@ -63,7 +63,7 @@ namespace PokerCommon.Util
                 //牛牛大厅的场景名与公用的场景名不一致,设置下
                 if (strSceneName.Equals("BY_AOSGame"))
                 {
-                    strSceneName = "BY_Lobby";
+                    strSceneName = Happy_BuYu.GlobalVO.BY_GlobalData.unitySceneNameArr[1];
                 }
                 // Unlike tableItem, this indexer throws KeyNotFoundException when the scene has no
                 // player data.
@@ -74,7 +74,7 @@ namespace PokerCommon.Util
                 string strSceneName = Application.loadedLevelName;
                 if (strSceneName.Equals("BY_AOSGame"))
                 {
-                    strSceneName = "BY_Lobby";
+                    strSceneName = Happy_BuYu.GlobalVO.BY_GlobalData.unitySceneNameArr[1];
                 }
                 _dicPlayerNode[strSceneName] = value;
             }
@@ -118,7 +118,7 @@ namespace PokerCommon.Util
         /// <param name="tableItemClass"></param>
         /// <param name="globalParamsClass"></param>
         /// <param name="bSaveOtherScreen">是否在其他场景中保留此type与旧的type不一致</param>
-        public static void init(Type playerClass, Type tableItemClass, Type globalParamsClass, bool bSaveOtherScreen)
+        public static void init(Type playerClass, Type tableItemClass, Type globalParamsClass, bool bSaveOtherScreen = false)
         {
             //[key:场景名称,value:type]            
             string strSceneName = Application.loadedLevelName;

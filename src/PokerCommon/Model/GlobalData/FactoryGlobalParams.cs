@@ -7,8 +7,11 @@ namespace PokerCommon.Model.GlobalData
     /// </summary>
     public class FactoryGlobalParams
     {
-        public int m_iUserId;
-        public string m_strUserToken = string.Empty;
+        /// <summary>
+        /// The logged-in player, as the login left it when the scene starts.
+        /// </summary>
+        public int m_iUserId = Happy_BuYu.GlobalVO.BY_GlobalData.m_iUserId;
+        public string m_strUserToken = Happy_BuYu.GlobalVO.BY_GlobalData.m_szUserToken;
         public string m_strVersionNum = string.Empty;
         public int m_iGameId;
         public int m_iServerId;

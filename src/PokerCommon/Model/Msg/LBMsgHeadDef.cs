@@ -11,7 +11,7 @@ namespace PokerCommon.Model.Msg
     {
         public int iMsgType;                        // 消息类型
         public int iUserID;                         // 用户ID
-        [MyAttribute(ConstLen.LEN_64)]
+        [MyAttribute(MsgLen.szUserToken)]
         public string szUserToken = string.Empty;   // 用户Token
     }
 }

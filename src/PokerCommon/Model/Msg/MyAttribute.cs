@@ -1,21 +1,22 @@
 using System;
 
+/// <summary>
+/// [MyAttribute(n)] on a message field: a string takes n bytes on the wire, an array n elements.
+/// In the global namespace, as some message files name it without any using line.
+/// </summary>
+[AttributeUsage(AttributeTargets.Field)]
+public class MyAttributeAttribute : Attribute
+{
+    public int m_iLen;
+
+    public MyAttributeAttribute(int iLen)
+    {
+        m_iLen = iLen;
+    }
+}
+
 namespace PokerCommon.Model.Msg
 {
-    /// <summary>
-    /// [MyAttribute(n)] on a message field: a string takes n bytes on the wire, an array n elements.
-    /// </summary>
-    [AttributeUsage(AttributeTargets.Field)]
-    public class MyAttributeAttribute : Attribute
-    {
-        public int m_iLen;
-
-        public MyAttributeAttribute(int iLen)
-        {
-            m_iLen = iLen;
-        }
-    }
-
     /// <summary>
     /// 消息中定长字段的长度
     /// </summary>

@@ -1,0 +1,340 @@
+// Stand-in for the game's servers: the fishing room's answers (the room's sub-messages on the main port, and
+// the whole fish child port) through the handler registry (see HandlerRegistry.cs). The room model is
+// World.cs's: its timer brings the fish, each sent to the room as a special-fish notice on one of the room's
+// tracks; a shot costs its level x the bet, a net that hits live fish kills them and pays each fish's
+// multiple x the bet of the shot.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Happy_BuYu.Game;
+using Happy_BuYu.GlobalVO;
+using PokerUtil;
+
+namespace BuYu.Server
+{
+    class GameServerPart : IServerPart
+    {
+        // Room main port.
+        const int AUTHEN_REQ = 0xE1, FISH_MAIN = 0x4f;
+
+        // Fish child port, client to server.
+        const int LOGIN = BY_UDPConst.UDP_LOGIN_REQUEST_MSG, SHOOT = (int)MessageIdTable.eID_FISH_CLIENT_SHOOT, NET = 0x06,
+            SHOUT = 0x09, BROKE = 0x11, CHAT = 0x12, USE_PROP = 0x18, PLAYER_LEVEL = BY_UDPConst.CURRENT_PLAYER_LEVEL_MSG,
+            RELIEF = 0x45, CHANGE_BET = 0x60, SELECT_SEAT = 0x62, FREEZE_SHOT = (int)BY_GameUdpMsgType.UDP_FREEZE_REQUEST_REDIRECT, FREEZE_NET = 0x55;
+
+        // Fish child port, server to client (the others are BY_GameUdpMsgType's).
+        const int FISH_STATUS_APPEAR = 0x37;
+
+        // Props (BY_PropId) and the states they start.
+        const int LOCK_SECONDS = 10, FREEZE_SECONDS = 5;
+        const int GUN_LOCK = (int)BY_GameGlobalParam.GunStatus.GUNBASE_LOCKFISH_STATUS;
+
+        /// <summary>The tracks of the room's tables (Assets/Resources/BY/Game/speUse/track.asset) the fish swim.</summary>
+        static readonly int[] Tracks = { 1, 2, 3 };
+
+        public const int MaxBet = 1000;
+        public const int ShotInterval = 200;        // ms
+        public const int ReliefGold = 1000;
+        public const int ReliefTimes = 3;
+        public const int FrameMs = 50;              // one toll-gate frame
+
+        /// <summary>When each room's toll gate began: its frames count from there.</summary>
+        readonly Dictionary<Room, DateTime> tollGateStart = new Dictionary<Room, DateTime>();
+        /// <summary>The bet of each shot in flight, by player and shot id, for its net's pay.</summary>
+        readonly Dictionary<(Player, int), int> shotBets = new Dictionary<(Player, int), int>();
+        readonly Dictionary<Player, int> reliefTaken = new Dictionary<Player, int>();
+
+        public void Register(HandlerRegistry r)
+        {
+            r.RoomCreated += room =>
+            {
+                tollGateStart[room] = DateTime.UtcNow;
+                room.FishBorn += fish => room.Broadcast(RoomPort.Child, BY_UDPConst.SPE_FISH_CREATE_NOTICE_MSG, new object[] { FishNotice(room, fish) });
+            };
+            r.Socket(RoomPort.Main, AUTHEN_REQ, AfterAuthen);
+            r.Socket(RoomPort.Child, LOGIN, Login);
+            r.Socket(RoomPort.Child, SELECT_SEAT, InRoom(SelectSeat));
+            r.Socket(RoomPort.Child, CHANGE_BET, InRoom(ChangeBet));
+            r.Socket(RoomPort.Child, SHOOT, InRoom(Shoot));
+            r.Socket(RoomPort.Child, NET, InRoom(NetHit));
+            r.Socket(RoomPort.Child, USE_PROP, InRoom(UseProp));
+            r.Socket(RoomPort.Child, FREEZE_SHOT, InRoom(req =>
+                req.Broadcast(FREEZE_SHOT, new UdpFreezeReqDef { cPos = Seat(req), cShotID = req.Read<UdpFreezeReqDef>().cShotID })));
+            r.Socket(RoomPort.Child, FREEZE_NET, InRoom(FreezeNet));
+            r.Socket(RoomPort.Child, BROKE, InRoom(req => req.Broadcast(BROKE, new BrokeReq { cPos = Seat(req) })));
+            r.Socket(RoomPort.Child, RELIEF, InRoom(Relief));
+            r.Socket(RoomPort.Child, SHOUT, InRoom(req => req.Broadcast(SHOUT, new ShoutReq { cPos = Seat(req) })));
+            r.Socket(RoomPort.Child, CHAT, InRoom(req =>
+                req.Broadcast(CHAT, new ChatReq { cPos = Seat(req), szChatContent = req.Read<ChatReq>().szChatContent })));
+            r.Socket(RoomPort.Child, PLAYER_LEVEL, InRoom(req => req.Reply(PLAYER_LEVEL, new CurrentPlayerLevel
+            {
+                cPlayerPos = Seat(req), iPlayerLevel = req.Player.Level, iPlayerExp = req.Player.Exp,
+            })));
+        }
+
+        /// <summary>A child-port request of a seated player: dropped before the player's log in (0x01).</summary>
+        static Action<SocketRequest> InRoom(Action<SocketRequest> handler)
+        {
+            return req =>
+            {
+                if (req.Player != null && req.Room != null && SeatOf(req.Room, req.Player) >= 0)
+                    handler(req);
+            };
+        }
+
+        static int SeatOf(Room room, Player player)
+        {
+            return Array.FindIndex(room.Seats, s => s != null && s.Player == player);
+        }
+
+        static byte Seat(SocketRequest req)
+        {
+            return (byte)SeatOf(req.Room, req.Player);
+        }
+
+        int Frame(Room room)
+        {
+            return (int)((DateTime.UtcNow - tollGateStart[room]).TotalMilliseconds / FrameMs);
+        }
+
+        static int Track(LiveFish fish)
+        {
+            return Tracks[fish.Uid % Tracks.Length];
+        }
+
+        SpeFishCreateNoticeDef FishNotice(Room room, LiveFish fish)
+        {
+            return new SpeFishCreateNoticeDef
+            {
+                sFishType = (ushort)fish.FishType, iMainID = (uint)fish.Uid, iTrackOrScript = (uint)Track(fish),
+                iCreateFrame = (uint)(Frame(room) - (int)((DateTime.UtcNow - fish.Born).TotalMilliseconds / FrameMs)),
+            };
+        }
+
+        /// <summary>After the net part's 0xE8: the player's gun (0x4f/0x0c), then the go-ahead to sit down (0x4f/0x0f).</summary>
+        static void AfterAuthen(SocketRequest req)
+        {
+            if (req.Player == null || req.Room == null)
+                return;
+            req.Reply(FISH_MAIN, new FishMainInfoResDef { cChildTypeMsg = BuYuMsgTypeDef.USER_RECEIVE_WEAPON_RESP_CLI },
+                new UserWeaponRes { iAllWeaponNum = 1 }, Gun());
+            req.Reply(FISH_MAIN, new FishMainInfoResDef { cChildTypeMsg = BuYuMsgTypeDef.USER_OPTION_RES_CLI });
+        }
+
+        static UserWeapon Gun()
+        {
+            return new UserWeapon { sPropID = 1000, cPropUsed = 1 };
+        }
+
+        /// <summary>
+        /// 0x01: the child port's log in (the user and token of the main port's player in that room): the
+        /// toll gate and the fish now in the room (0x02), the player's gun parameters (0x14), and each
+        /// seated player's record and gun to everyone (0x13, 0x6a).
+        /// </summary>
+        void Login(SocketRequest req)
+        {
+            UdpLoginReqDef msg = req.Read<UdpLoginReqDef>();
+            GameServer server = req.Session.Server;
+            Player player = server.Players.ByToken(msg.iUserID, msg.szUserToken);
+            Session main = player == null ? null : server.SessionsOf(player, RoomPort.Main).FirstOrDefault(s => s.Room != null);
+            if (main == null || SeatOf(main.Room, player) < 0)
+            {
+                req.Reply(LOGIN + 1, new UdpLoginResDef { cResutAndTGID = 0 });
+                return;
+            }
+            Room room = main.Room;
+            req.Session.Player = player;
+            req.Session.Room = room;
+
+            List<LiveFish> fish = room.Fish.Values.Take(0x3F).ToList();
+            List<object> parts = new List<object>();
+            foreach (LiveFish f in fish)
+            {
+                SpeFishCreateNoticeDef notice = FishNotice(room, f);
+                parts.Add(new UdpFishInTollGateDef
+                {
+                    iMainIDAndFishType = (uint)(f.Uid << 12 | f.FishType),
+                    iTrackAndExtra = (notice.iTrackOrScript << 15) | (notice.iCreateFrame & 0x7FFF),
+                });
+            }
+            int len = XConvert.GetObjectSize<UdpLoginResDef>() + fish.Count * XConvert.GetObjectSize<UdpFishInTollGateDef>();
+            parts.Insert(0, new UdpLoginResDef
+            {
+                cResutAndTGID = 1 << 2 | 1,
+                cFishNumDataLen = (ushort)(fish.Count | len << 6),
+                iTGNowFrameIndex = Frame(room),
+            });
+            req.Reply(LOGIN + 1, parts.ToArray());
+            req.Reply((int)BY_GameUdpMsgType.UDP_SHOT_EXTRA_PARAM, new MyselfExtraRes
+            {
+                usFireSpeed = ShotInterval, cMoveSpeed = 15, cShotMaxNum = 20, cShotMoveMaxSpeed = 30, uiPowerMax = 100,
+                usCurMaxBetValue = MaxBet, usNextBetValue = MaxBet, cCanReliefCount = (byte)(ReliefTimes - Relieved(player)),
+                cBuyShoutSecondMoney = 1,
+            });
+            for (int i = 0; i < Room.MaxSeats; i++)
+            {
+                Player p = room.Seats[i]?.Player;
+                if (p == null)
+                    continue;
+                room.Broadcast(RoomPort.Child, (int)BY_GameUdpMsgType.UDP_PEOPLE_EXTRA_INFO_NOTICE, new object[]
+                {
+                    new PlayerExtraInfoNoticeDef
+                    {
+                        cPos = (byte)i, cDisplayPos = (byte)i, cCurExpLevel = (byte)p.Level, cVipType = (byte)p.Vip, sexType = p.Sex,
+                        iUserID = p.UserId, iGoldNum = (uint)p.Money, iCurExpValue = (uint)p.Exp, cBetValue = (uint)p.Bet,
+                        m_iCurMaxBetValue = MaxBet,
+                    },
+                });
+                room.Broadcast(RoomPort.Child, (int)BY_GameUdpMsgType.UDP_USE_EQUIPMENT_NOTICE, new object[]
+                {
+                    new UseEquipmentNotice { cPos = (byte)i, iUserID = p.UserId, usEquipmentNum = 1 }, Gun(),
+                });
+            }
+        }
+
+        /// <summary>0x62: the player sits at the seat the main port gave (the display position is the seat).</summary>
+        static void SelectSeat(SocketRequest req)
+        {
+            byte seat = Seat(req);
+            req.Broadcast(SELECT_SEAT, new SelectSeatReq { cPos = seat, cSelectSeat = (sbyte)seat });
+        }
+
+        /// <summary>0x60: a bet of the client's bet list up to MaxBet; any other answers 0 (unchanged).</summary>
+        static void ChangeBet(SocketRequest req)
+        {
+            uint bet = req.Read<ChangeBetReq>().cBetValue;
+            bool ok = bet > 0 && bet <= MaxBet && BY_GlobalData.m_allBet.Contains((int)bet) && bet >= req.Room.Row.MinBet;
+            if (ok)
+                req.Player.Bet = (int)bet;
+            req.Broadcast(CHANGE_BET, new ChangeBetReq { cPos = Seat(req), cBetValue = ok ? bet : 0 });
+        }
+
+        /// <summary>
+        /// 0x05: a shot costs its level x the bet; the room sees it fired (0x05), or the shooter alone hears
+        /// that the gold is short (0x04, with the gold the server holds).
+        /// </summary>
+        void Shoot(SocketRequest req)
+        {
+            UdpShotReqSmall msg = req.Read<UdpShotReqSmall>();
+            Player player = req.Player;
+            int level = Math.Max(1, (msg.extraData >> 2) & 0x03);
+            int cost = level * player.Bet;
+            if (player.Money < cost)
+            {
+                req.Reply((int)BY_GameUdpMsgType.UDP_SHOT_FAIL, new UdpShotFailNoticeDef
+                {
+                    cPos = Seat(req), cShotID = msg.cShotID, cFailType = (byte)BY_GameGlobalParam.ShotFailType.SHOT_FAIL_NOMONEY,
+                    iRealMoney = (uint)player.Money,
+                });
+                return;
+            }
+            player.Money -= cost;
+            shotBets[(player, msg.cShotID)] = player.Bet;
+            req.Broadcast(SHOOT, new UdpShotResSmall
+            {
+                cShotID = msg.cShotID, sAngleValue = msg.sAngleValue, usShotBodyType = msg.usShotBodyType,
+                extraData = (byte)(Seat(req) << 6 | (msg.extraData & 0x3F)),
+                usBetValue = (byte)Array.IndexOf(BY_GlobalData.m_allBet, player.Bet),
+            });
+        }
+
+        /// <summary>
+        /// 0x06: a net of the shot cShotID touched these fish; the live ones die and pay multiple x the
+        /// shot's bet, and the room sees who died and the shooter's gold (0x06).
+        /// </summary>
+        void NetHit(SocketRequest req)
+        {
+            UdpShotNetReqSmall msg = req.Read<UdpShotNetReqSmall>();
+            Player player = req.Player;
+            int bet = shotBets.TryGetValue((player, msg.cShotID), out int b) ? b : player.Bet;
+            shotBets.Remove((player, msg.cShotID));
+            int index = XConvert.GetObjectSize<UdpShotNetReqSmall>();
+            List<object> dead = new List<object>();
+            for (int i = 0; i < msg.cFishNum && index < req.Body.Length; i++)
+            {
+                UdpShotDeadFishInfoDef hit = XConvert.ToObject<UdpShotDeadFishInfoDef>(req.Body, ref index);
+                if (!req.Room.Fish.TryGetValue((int)hit.iFishMainID, out LiveFish fish))
+                    continue;
+                req.Room.Fish.Remove(fish.Uid);
+                player.Money += fish.Multiple * bet;
+                dead.Add(new UdpShotDeadFishInfoDef { iFishMainID = (uint)fish.Uid, sFishType = (ushort)fish.FishType });
+            }
+            dead.Insert(0, new UdpShotNetResSmall
+            {
+                cShotID = msg.cShotID, usBetIndex = (byte)Math.Max(0, Array.IndexOf(BY_GlobalData.m_allBet, bet)),
+                cFishNum = (byte)dead.Count, extraData = (byte)(Seat(req) << 6), iGoldNum = (uint)player.Money,
+            });
+            req.Broadcast(NET, dead.ToArray());
+        }
+
+        /// <summary>
+        /// 0x18: a prop the player holds is used (result 0) and one is taken; without one, result 3. The
+        /// lock prop locks the gun LOCK_SECONDS (0x0e); the freeze prop's shot comes next (0x35, 0x55).
+        /// </summary>
+        static void UseProp(SocketRequest req)
+        {
+            UsePropReq msg = req.Read<UsePropReq>();
+            Dictionary<int, int> props = req.Player.Props;
+            bool ok = props.TryGetValue(msg.iPropID, out int count) && count > 0;
+            if (ok)
+                props[msg.iPropID] = count - 1;
+            req.Broadcast(USE_PROP, new UsePropReq
+            {
+                cPosResult = (byte)(Seat(req) << 4 | (ok ? 0 : 3)), iPropID = msg.iPropID,
+                sExtraDataA = msg.sExtraDataA, sExtraDataB = msg.sExtraDataB, iExtraDataC = msg.iExtraDataC,
+            });
+            if (ok && msg.iPropID == BY_PropId.PROP_ID_SUOD)
+                req.Broadcast((int)BY_GameUdpMsgType.UDP_APPEAR_GUNSTATUS_NOTICE, GunStatusNotice(Seat(req), GUN_LOCK, LOCK_SECONDS));
+        }
+
+        /// <summary>
+        /// A gun state for seconds, packed as BY_GameUdpGunCommand reads it: seat, state, a level
+        /// multiple of 1.0, and the gun still able to use skills and cards, shoot and change.
+        /// </summary>
+        public static GunStatusAppearNoticeDef GunStatusNotice(int seat, int status, int seconds)
+        {
+            return new GunStatusAppearNoticeDef
+            {
+                cContinuedTime = (byte)seconds,
+                iExtraData = (uint)seat << 30 | (uint)status << 23 | 1u << 16 | 0xFu << 6 | 10,
+            };
+        }
+
+        /// <summary>0x55: the freeze shot's net stops each fish it touched for FREEZE_SECONDS (0x37).</summary>
+        static void FreezeNet(SocketRequest req)
+        {
+            UdpFreezeNetReqDef msg = req.Read<UdpFreezeNetReqDef>();
+            int index = XConvert.GetObjectSize<UdpFreezeNetReqDef>();
+            for (int i = 0; i < msg.cFishNum && index < req.Body.Length; i++)
+            {
+                UdpShotDeadFishInfoDef hit = XConvert.ToObject<UdpShotDeadFishInfoDef>(req.Body, ref index);
+                if (req.Room.Fish.ContainsKey((int)hit.iFishMainID))
+                    req.Broadcast(FISH_STATUS_APPEAR, new FishStatusAppearNoticeDef
+                    {
+                        iMainID = hit.iFishMainID, cSubID = hit.cFishSubID, cContinuedTime = FREEZE_SECONDS,
+                        iExtraData = (uint)BY_GameGlobalParam.FishSpeStatus.FREEZE_FISH_STATUS << 25 | 1u << 24,
+                    });
+            }
+        }
+
+        int Relieved(Player player)
+        {
+            return reliefTaken.TryGetValue(player, out int n) ? n : 0;
+        }
+
+        /// <summary>0x45: a player who cannot pay the room's smallest shot gets ReliefGold, ReliefTimes times.</summary>
+        void Relief(SocketRequest req)
+        {
+            Player player = req.Player;
+            int taken = Relieved(player);
+            if (taken >= ReliefTimes || player.Money >= req.Room.Row.MinBet)
+                return;
+            reliefTaken[player] = ++taken;
+            player.Money += ReliefGold;
+            req.Broadcast(RELIEF, new ReliefRes
+            {
+                cPos = Seat(req), cReliefType = (byte)ReliefType.NormalRelief, uiAddMoney = ReliefGold, leftTimes = (byte)(ReliefTimes - taken),
+            });
+        }
+    }
+}

@@ -1,0 +1,159 @@
+// Stand-in for the game's servers: the fishing room's two mini-games on the fish child port, the
+// guessing game (129, Fishery.UI_MourreSender) and seek-treasure (130, UI_SeekTreasureSender). A round
+// costs BaseMoney of the player's gold (act 2 -> act 1, then act 3 opens it after StartDelay); each
+// pick is answered with act 5 and the round ends with act 7 and its award. The stand-in's hands and
+// chests are fixed, not random: the guessing game shows rock, scissors, paper in turn (round 1, 2, 3
+// ...), and in seek-treasure the first chest (the client's choice 1) is the bomb while every other
+// chest adds ChestRate% of the base per chest opened so far.
+using System;
+using System.Collections.Generic;
+using System.Threading;
+
+namespace BuYu.Server
+{
+    class MinerFisheryServerPart : IServerPart
+    {
+        const int MOURRE = 129, SEEK = 130;
+        const byte FEE_TAKEN = 1, APPLY = 2, START = 3, PICK = 4, RESULT = 5, GIVE_UP = 6, END = 7;
+        public const int BaseMoney = 1000, RoundSeconds = 30, StartDelay = 3, Picks = 3, ChestRate = 10;
+
+        class Round
+        {
+            public int Game, Pool, Left, Picked;
+            public bool Over;
+            public Session Session;
+            public Timer Timer;
+        }
+
+        readonly Dictionary<Player, Round> rounds = new Dictionary<Player, Round>();
+
+        public void Register(HandlerRegistry r)
+        {
+            foreach (int game in new[] { MOURRE, SEEK })
+                r.Socket(RoomPort.Child, game, req => Handle(req, game));
+            r.SessionClosed += session =>
+            {
+                if (session.Player != null && rounds.TryGetValue(session.Player, out Round round) && round.Session == session)
+                    Finish(session.Player, round, 0);
+            };
+        }
+
+        void Handle(SocketRequest req, int game)
+        {
+            if (req.Player == null || req.Body.Length < 4)
+                return;
+            byte act = req.Body[1], choice = req.Body[3];
+            rounds.TryGetValue(req.Player, out Round round);
+            if (act == APPLY && (round == null || round.Over))
+                Apply(req, game);
+            else if (round == null || round.Over || round.Game != game)
+                return;
+            else if (act == PICK && round.Left > 0)
+                Pick(req.Player, round, choice);
+            else if (act == GIVE_UP)
+            {
+                Send(round, GIVE_UP);
+                Finish(req.Player, round, BaseMoney + round.Pool);
+            }
+        }
+
+        /// <summary>Takes the base stake; the round opens StartDelay seconds later (on the server's lock).</summary>
+        void Apply(SocketRequest req, int game)
+        {
+            Player player = req.Player;
+            Round round = new Round { Game = game, Left = Picks, Session = req.Session };
+            if (player.Money < BaseMoney)
+            {
+                Send(round, START, startResult: 1);
+                return;
+            }
+            player.Money -= BaseMoney;
+            rounds[player] = round;
+            Send(round, FEE_TAKEN, leftSecond: StartDelay);
+            GameServer server = req.Session.Server;
+            round.Timer = new Timer(_ =>
+            {
+                lock (server.Sync)
+                {
+                    if (round.Over)
+                        return;
+                    Send(round, START, leftSecond: RoundSeconds, leftTimes: Picks);
+                    round.Timer.Dispose();
+                    round.Timer = new Timer(__ => { lock (server.Sync) Finish(player, round, BaseMoney + round.Pool); }, null, (RoundSeconds + 2) * 1000, Timeout.Infinite);
+                }
+            }, null, StartDelay * 1000, Timeout.Infinite);
+        }
+
+        void Pick(Player player, Round round, byte choice)
+        {
+            round.Left--;
+            round.Picked++;
+            int add = 0;
+            if (round.Game == MOURRE)
+            {
+                // 1 rock, 2 scissors, 3 paper; rock beats scissors, scissors paper, paper rock.
+                int hand = (round.Picked - 1) % 3 + 1;
+                int result = choice == hand ? 0 : (choice % 3 + 1 == hand ? 2 : 1);
+                if (result == 2)
+                    round.Pool += add = BaseMoney;
+                Send(round, RESULT, choice: choice, add: add, serverChoose: (byte)hand, last: (byte)result);
+                if (result == 1)
+                    Finish(player, round, 0);
+            }
+            else
+            {
+                bool bomb = choice == 1;
+                if (!bomb)
+                    round.Pool += add = BaseMoney * ChestRate * round.Picked / 100;
+                Send(round, RESULT, choice: choice, add: add, rate: bomb ? 0 : ChestRate * round.Picked, last: (byte)(bomb ? 2 : 1));
+                if (bomb)
+                    Finish(player, round, 0);
+            }
+        }
+
+        /// <summary>Ends the round once: act 7 with the award, which the player's gold gets.</summary>
+        void Finish(Player player, Round round, int award)
+        {
+            if (round.Over)
+                return;
+            round.Over = true;
+            round.Timer?.Dispose();
+            player.Money += award;
+            Send(round, END, award: award);
+        }
+
+        /// <summary>
+        /// The reply both games read by hand: type, act, startResult, choice (bytes), then leftSecond,
+        /// baseMoney, poolMoney, leftTimes, addPoolMoney, and the guessing game's award with its hands
+        /// (bytes), or seek-treasure's rate and award with the chest result (a byte).
+        /// </summary>
+        static void Send(Round round, byte act, byte startResult = 0, byte choice = 0, int leftSecond = 0, int leftTimes = -1,
+            int add = 0, int award = 0, int rate = 0, byte serverChoose = 0, byte last = 0)
+        {
+            byte[] data = MinerServerPart.Le(w =>
+            {
+                w.Write((byte)round.Game);
+                w.Write(act);
+                w.Write(startResult);
+                w.Write(choice);
+                w.Write(leftSecond);
+                w.Write(BaseMoney);
+                w.Write(round.Pool);
+                w.Write(leftTimes < 0 ? round.Left : leftTimes);
+                w.Write(add);
+                if (round.Game == MOURRE)
+                {
+                    w.Write(award);
+                    w.Write(serverChoose);
+                }
+                else
+                {
+                    w.Write(rate);
+                    w.Write(award);
+                }
+                w.Write(last);
+            });
+            round.Session.Send(round.Game, data);
+        }
+    }
+}
