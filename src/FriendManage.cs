@@ -203,6 +203,21 @@ public class FriendManage
 	}
 
 
+	/// 获取渠道好友: the channel (QQ/WeChat) game friends saved on this device for this account
+	public static void GetChannelFriend()
+	{
+		if (BY_GlobalData.IsGuest ())
+		{
+			return;
+		}
+		LoadChannelFriendInfo ();
+		if (!string.IsNullOrEmpty (info_SaveChannelFriendInfo))
+		{
+			isGetInfoFromChannel = true;
+			CallBack_Sdk (0, info_SaveChannelFriendInfo.Split ('|'), false, 1);
+		}
+	}
+
 	/// 下载玩家头像
 	public static void DownloadFriendHead_Alpha(string url, string fileName, UITexture uiTex)
 	{

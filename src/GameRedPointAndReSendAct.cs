@@ -209,3 +209,9 @@ public class GameRedPointAndReSendAct
     }
 
 }
+
+//RefreshUIPoint_Alert的类型: 0 第一次进入大厅 其它 从渔场退回大厅
+public enum RedPoint_Alert_Kind
+{
+    ON_LOGIN = 0,
+}

@@ -72,6 +72,13 @@ public class Task
     public const int T_NA_KillPrizeFish_Count = 45;           //击杀点亮扭蛋机的鱼
     public const int T_NA_KillRedPacketFish_Count = 46;       //击杀槽口红包鱼
 
+    //锻造后按炮倍更新的任务类型
+    public enum Type
+    {
+        task_forge_celling = T_ReachGun_Bei,
+        task_forge_special = T_NA_ReachGun_Bei,
+    }
+
     //每日任务
     public int num;                     //序列号
     public int[] conditionArr;          //完成条件

@@ -110,10 +110,10 @@ namespace BuYu.Server
             });
         }
 
-        /// <summary>The prop records that follow a prop count: id, count, used (PropInfoDef).</summary>
+        /// <summary>The prop records that follow a prop count.</summary>
         static object[] PropRecords(Player player)
         {
-            return player.Props.Select(p => (object)new[] { p.Key, p.Value, 0 }.SelectMany(BitConverter.GetBytes).ToArray()).ToArray();
+            return player.Props.Select(p => (object)new PropInfoDef { iPropID = p.Key, iPropNum = p.Value }).ToArray();
         }
 
         /// <summary>0x1b: the player's record and props.</summary>

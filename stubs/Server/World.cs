@@ -73,6 +73,13 @@ namespace BuYu.Server
             }
         }
 
+        /// <summary>Every player the server knows (a copy).</summary>
+        public List<Player> All()
+        {
+            lock (players)
+                return players.ToList();
+        }
+
         public Player ById(int userId)
         {
             lock (players)

@@ -3,6 +3,7 @@
 // An asset at PATH (Assets/Resources/<path> for Resources; for a bundle file, in the folder beside it named
 // after it, see AssetBundle) is read from:
 //   PATH.view        a view: the prefab's object tree (format below), built as a blank GameObject;
+//   PATH.png, .jpg   a texture (Texture2D of the image's size);
 //   PATH.<any other> a text asset (TextAsset.text / bytes), e.g. .txt .xml .json .bytes;
 //   nothing          art that is not written: a blank GameObject named after PATH's last part (or, when a
 //                    texture, sound, material... is asked for, a blank one of that type).
@@ -46,6 +47,13 @@ namespace UnityEngine
                 : null;
             if (File.Exists(path + ".asset"))
                 return Cached(path + ".asset", () => ReadAsset(path + ".asset", name));
+            if (text != null && (text.EndsWith(".png") || text.EndsWith(".jpg")) && type.IsAssignableFrom(typeof(Texture2D)))
+                return Cached(text, () =>
+                {
+                    Texture2D image = new Texture2D(2, 2) { name = name };
+                    image.LoadImage(File.ReadAllBytes(text));
+                    return image;
+                });
             if (text != null && type.IsAssignableFrom(typeof(TextAsset)))
                 return Cached(text, () => new TextAsset(File.ReadAllBytes(text)) { name = name });
             if (type == typeof(TextAsset))

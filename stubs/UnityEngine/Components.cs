@@ -595,6 +595,12 @@ namespace UnityEngine
     }
 
     /// <summary>Keeps its clips and which are playing; a clip plays for its length unless it loops.</summary>
+    public enum PlayMode
+    {
+        StopSameLayer = 0,
+        StopAll = 4
+    }
+
     public class Animation : Behaviour
     {
         readonly List<AnimationState> states = new List<AnimationState>();
@@ -628,6 +634,8 @@ namespace UnityEngine
         {
             return clip != null && Play(clip.name);
         }
+
+        public bool Play(string name, PlayMode mode) { return Play(name); }
 
         public bool Play(string name)
         {

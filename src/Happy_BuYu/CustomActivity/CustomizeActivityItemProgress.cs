@@ -1,4 +1,5 @@
 using Happy_BuYu.CustomActivity;
+using Happy_BuYu.GlobalVO;
 using Sdk;
 using UnityEngine;
 

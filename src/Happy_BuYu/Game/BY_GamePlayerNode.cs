@@ -510,7 +510,7 @@ namespace Happy_BuYu.Game
 				useSkillReqDef.cIfExtraShotInfo = 0;
 				// The flag is set after sending and is never cleared here. A second request is
 				// dropped until something else resets m_bAlreadyUseSkillReq.
-				DispatcherUtil.SendMsg(37u, useSkillReqDef, (GDUtil.globalParams as BY_GameGlobalParam).m_strFishChildKey);
+				DispatcherUtil.SendMsg(37, useSkillReqDef, (GDUtil.globalParams as BY_GameGlobalParam).m_strFishChildKey);
 				m_bAlreadyUseSkillReq = true;
 			}
 		}
@@ -568,7 +568,7 @@ namespace Happy_BuYu.Game
 				buyPropReq.usBuyPropID = (ushort)iPropId;
 				buyPropReq.usBuyPropNum = (byte)BY_ShopProfiles.GetSysBuyAttri(iPropId).m_iBuyGroupNum;
 				buyPropReq.cPos = (byte)m_iTableNumExtra;
-				DispatcherUtil.SendMsg(100u, buyPropReq, (GDUtil.globalParams as BY_GameGlobalParam).m_strFishChildKey);
+				DispatcherUtil.SendMsg(100, buyPropReq, (GDUtil.globalParams as BY_GameGlobalParam).m_strFishChildKey);
 				m_bSpendingRedGem = true;
 			}
 		}
@@ -583,7 +583,7 @@ namespace Happy_BuYu.Game
 			{
 				ShoutReq shoutReq = new ShoutReq();
 				shoutReq.cPos = (byte)m_iTableNumExtra;
-				DispatcherUtil.SendMsg(9u, shoutReq, (GDUtil.globalParams as BY_GameGlobalParam).m_strFishChildKey);
+				DispatcherUtil.SendMsg(9, shoutReq, (GDUtil.globalParams as BY_GameGlobalParam).m_strFishChildKey);
 				m_bSpendingRedGem = true;
 			}
 		}
@@ -623,7 +623,7 @@ namespace Happy_BuYu.Game
 					}
 					NextUnlockBetReq nextUnlockBetReq = new NextUnlockBetReq();
 					nextUnlockBetReq.cMsgType = 44;
-					DispatcherUtil.SendMsg(44u, nextUnlockBetReq, (GDUtil.globalParams as BY_GameGlobalParam).m_strFishChildKey);
+					DispatcherUtil.SendMsg(44, nextUnlockBetReq, (GDUtil.globalParams as BY_GameGlobalParam).m_strFishChildKey);
 					m_bSpendingRedGem = true;
 				}
 			}
@@ -790,7 +790,7 @@ namespace Happy_BuYu.Game
 				realseFishReq.cPos = (byte)GDUtil.myPlay.m_iTableNumExtra;
 				realseFishReq.cUseType = 0;
 				realseFishReq.usUseID = (ushort)iPropId;
-				DispatcherUtil.SendMsg(99u, realseFishReq, (GDUtil.globalParams as BY_GameGlobalParam).m_strFishChildKey);
+				DispatcherUtil.SendMsg(99, realseFishReq, (GDUtil.globalParams as BY_GameGlobalParam).m_strFishChildKey);
 				break;
 			}
 			case 368:
@@ -802,7 +802,7 @@ namespace Happy_BuYu.Game
 				usePropReq.iPropID = (ushort)iPropId;
 				// The seat is carried in the high four bits of cPosResult, so seat 2 becomes 0x20.
 				usePropReq.cPosResult = (byte)(GDUtil.myPlay.m_iTableNumExtra << 4);
-				DispatcherUtil.SendMsg(24u, usePropReq, (GDUtil.globalParams as BY_GameGlobalParam).m_strFishChildKey);
+				DispatcherUtil.SendMsg(24, usePropReq, (GDUtil.globalParams as BY_GameGlobalParam).m_strFishChildKey);
 				break;
 			}
 			}
@@ -818,7 +818,7 @@ namespace Happy_BuYu.Game
 				ChangeBetReq changeBetReq = new ChangeBetReq();
 				changeBetReq.cPos = (byte)m_iTableNumExtra;
 				changeBetReq.cBetValue = iBetValue;
-				DispatcherUtil.SendMsg(96u, changeBetReq, (GDUtil.globalParams as BY_GameGlobalParam).m_strFishChildKey);
+				DispatcherUtil.SendMsg(96, changeBetReq, (GDUtil.globalParams as BY_GameGlobalParam).m_strFishChildKey);
 				m_bAlreadyChangeBetReq = true;
 			}
 		}
@@ -1377,7 +1377,7 @@ namespace Happy_BuYu.Game
 			useEquipmentReq.iUnUseEquipmentID = 0u;
 			useEquipmentReq.iUnUseEquipUWID = 0u;
 			useEquipmentReq.iWillUseEquipmentID = (uint)gunNum;
-			DispatcherUtil.SendMsg(97u, useEquipmentReq, (GDUtil.globalParams as BY_GameGlobalParam).m_strFishChildKey);
+			DispatcherUtil.SendMsg(97, useEquipmentReq, (GDUtil.globalParams as BY_GameGlobalParam).m_strFishChildKey);
 			// This always returns false after sending. Callers cannot learn the result from the
 			// return value.
 			return false;
@@ -1445,7 +1445,7 @@ namespace Happy_BuYu.Game
 		{
 			LotteryReq lotteryReq = new LotteryReq();
 			lotteryReq.cAwardLvl = (byte)iLotteryLevl;
-			DispatcherUtil.SendMsg(48u, lotteryReq, (GDUtil.globalParams as BY_GameGlobalParam).m_strFishChildKey);
+			DispatcherUtil.SendMsg(48, lotteryReq, (GDUtil.globalParams as BY_GameGlobalParam).m_strFishChildKey);
 			Debug.Log("SendMsg UDP_LOTTERY_REQ");
 		}
 
@@ -1453,7 +1453,7 @@ namespace Happy_BuYu.Game
 		{
 			LotteryChooseReq lotteryChooseReq = new LotteryChooseReq();
 			lotteryChooseReq.cPosResult = (byte)iChooice;
-			DispatcherUtil.SendMsg(51u, lotteryChooseReq, (GDUtil.globalParams as BY_GameGlobalParam).m_strFishChildKey);
+			DispatcherUtil.SendMsg(51, lotteryChooseReq, (GDUtil.globalParams as BY_GameGlobalParam).m_strFishChildKey);
 			Debug.Log("UDP_LOTTERY_CHOOSE_REQ");
 		}
 
@@ -1467,14 +1467,14 @@ namespace Happy_BuYu.Game
 			{
 				Debug.LogWarning(logContent);
 			}
-			DispatcherUtil.SendMsg(65u, forceAccountReq, (GDUtil.globalParams as BY_GameGlobalParam).m_strFishChildKey);
+			DispatcherUtil.SendMsg(65, forceAccountReq, (GDUtil.globalParams as BY_GameGlobalParam).m_strFishChildKey);
 		}
 
 		public void InfullCancelNotice()
 		{
 			InfullCancelNotice infullCancelNotice = new InfullCancelNotice();
 			infullCancelNotice.cPos = (byte)m_iTableNumExtra;
-			DispatcherUtil.SendMsg(66u, infullCancelNotice, (GDUtil.globalParams as BY_GameGlobalParam).m_strFishChildKey);
+			DispatcherUtil.SendMsg(66, infullCancelNotice, (GDUtil.globalParams as BY_GameGlobalParam).m_strFishChildKey);
 			Debug.Log("BY_GamePlayerNode InfullCancelNotice() UDP_INFULL_CANCEL_NOTICE");
 		}
 
@@ -1504,7 +1504,7 @@ namespace Happy_BuYu.Game
 			{
 				BrokeReq brokeReq = new BrokeReq();
 				brokeReq.cPos = (byte)m_iTableNumExtra;
-				DispatcherUtil.SendMsg(17u, brokeReq, (GDUtil.globalParams as BY_GameGlobalParam).m_strFishChildKey);
+				DispatcherUtil.SendMsg(17, brokeReq, (GDUtil.globalParams as BY_GameGlobalParam).m_strFishChildKey);
 			}
 		}
 
@@ -1514,7 +1514,7 @@ namespace Happy_BuYu.Game
 			chatReq.cPos = (byte)m_iTableNumExtra;
 			chatReq.szChatContent = szChatContent;
 			chatReq.cResult = 0;
-			DispatcherUtil.SendMsg(18u, chatReq, (GDUtil.globalParams as BY_GameGlobalParam).m_strFishChildKey);
+			DispatcherUtil.SendMsg(18, chatReq, (GDUtil.globalParams as BY_GameGlobalParam).m_strFishChildKey);
 		}
 
 		public void SetPauseFire(bool bIsPause)

@@ -801,7 +801,7 @@ namespace Happy_BuYu.Game
                                 m_operationPanel.UpdatePropCdTime(364);
                                 m_operationPanel.UpdatePropNum();
                                 m_planeInfoPanel.ShowSkillLab(364, realse.cPos);
-                                Happy_BuYu.Game.Task.AddTaskTimes(7, 1);
+                                Task.AddTaskTimes(7, 1);
                             }
                         } break;
 

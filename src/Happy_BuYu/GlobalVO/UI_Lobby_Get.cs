@@ -25,6 +25,66 @@ namespace Happy_BuYu.GlobalVO
         }
 
         /// <summary>
+        /// 登陆礼包配置 loginGiftCof.xml: [daily] the gift of each login day (7 a page), [continue] the
+        /// gifts of the continuous-login bar (3 a phase).
+        /// </summary>
+        public static void LoadConfig(Utilities.ConfFileReader m_pConfReader, Happy_BuYu.Data.BY_ConfGameData m_ConfGameData)
+        {
+            foreach (System.Collections.Generic.List<string> row in ConfRows.Read(m_pConfReader, "loginGiftCof.xml", "daily"))
+            {
+                EDLoginData attr = new EDLoginData();
+                attr.Init(row);
+                m_ConfGameData.m_listEDLoginDataAttri.Add(attr);
+            }
+            foreach (System.Collections.Generic.List<string> row in ConfRows.Read(m_pConfReader, "loginGiftCof.xml", "continue"))
+            {
+                EDLoginTData attr = new EDLoginTData();
+                attr.Init(row);
+                m_ConfGameData.m_listEDLoginTDataAttri.Add(attr);
+            }
+        }
+
+        /// <summary>
+        /// 登录时的礼包与任务状态, sent after the props of the 0x1b reply: the login days and the gifts
+        /// taken, the registered days and the newcomer task reached, and what can be collected (the
+        /// lobby's red points).
+        /// </summary>
+        [System.Runtime.InteropServices.StructLayout(System.Runtime.InteropServices.LayoutKind.Sequential)]
+        public class LoginTaskInfoDef
+        {
+            public int iLoginDay;                       // 累计登录天数
+            public int iRegisterDays;                   // 注册天数(注册当天为1)
+            public int iContinousLoginDays;             // 连续登录天数
+            public int iReceiveContinousLogin;          // 今天的每日礼包编号
+            public byte cDNumCount;
+            [MyAttribute(7)]
+            public byte[] arrDNum = new byte[7];        // 本页已领的每日礼包编号
+            public byte cCNumCount;
+            [MyAttribute(12)]
+            public byte[] arrCNum = new byte[12];       // 已领的连续登录礼包编号
+            public int iNewTaskFinishMaxNum;            // 已完成的新手任务编号
+            public int iTaskFinishCount;                // 可领奖的任务数
+            public byte cCustomActi;                    // 可领奖的活动数
+        }
+
+        public static void ReadLoginInfo(byte[] pMsg, ref int offset, BY_LbPlayerNode player)
+        {
+            LoginTaskInfoDef info = PokerUtil.XConvert.ToObject<LoginTaskInfoDef>(pMsg, ref offset);
+            player.loginDay = info.iLoginDay;
+            player.m_iContinousLoginDays = info.iContinousLoginDays;
+            player.m_iReceiveContinousLogin = info.iReceiveContinousLogin;
+            player.everydayLoginDNumArr = new byte[info.cDNumCount];
+            System.Array.Copy(info.arrDNum, player.everydayLoginDNumArr, info.cDNumCount);
+            player.everydayLoginCNumArr = new byte[info.cCNumCount];
+            System.Array.Copy(info.arrCNum, player.everydayLoginCNumArr, info.cCNumCount);
+            BY_GlobalData.g_iRegisterDays = info.iRegisterDays;
+            BY_GlobalData.newTaskFinishMaxNum = info.iNewTaskFinishMaxNum;
+            BY_GlobalData.lotteryTicketNum = player.coupon;
+            GameRedPointAndReSendAct.taskFinishCount = info.iTaskFinishCount;
+            GameRedPointAndReSendAct.customActi = info.cCustomActi;
+        }
+
+        /// <summary>
         /// 优先减奖励
         /// </summary>
         public static void PriorityReduceAward_TodayFirstLogin()

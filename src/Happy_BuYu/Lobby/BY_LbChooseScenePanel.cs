@@ -1035,7 +1035,7 @@ namespace Happy_BuYu.Lobby
         /// 寻找下一个中心服务器
         /// </summary>
         /// <returns>是否找到可连接的中心服务器</returns>
-        public static bool EnterNextFishLobby_CanConnect(int from, string setNetKey = null)
+        public static bool EnterNextFishLobby_CanConnect(int from = 0, string setNetKey = null)
         {
             string result = "BY_LbChooseScenePanel from=" + from + ",准备连接其它中心服务器,房间id=" + BY_GlobalData.m_serverRoomType
                 + "(=" + BY_GlobalData.m_serverRoomType + "),m_mapFishLobbyInfo.Count=" + BY_CenterServerManage.m_mapFishLobbyInfo.Count;

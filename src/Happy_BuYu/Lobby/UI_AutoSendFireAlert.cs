@@ -116,7 +116,7 @@ namespace Happy_BuYu.Lobby
 
                 // The share icon is read from FriendHead/2.png under the resource path.
                 string iconPath = GameSet.resFullPath + "FriendHead/" + 2 + ".png";
-                GameShare.Share_StructuredMessage(1, "http://pp.myapp.com/ma_icon/0/icon_APP_ID_PLACEHOLDER/96", iconPath);
+                GameShare.Share_StructuredMessage(1, "http://pp.myapp.com/ma_icon/0/icon_APP_ID_PLACEHOLDER/96", iconPath, false, null, null);
             }
             if (go == btn_BuyMonth.gameObject)
             {

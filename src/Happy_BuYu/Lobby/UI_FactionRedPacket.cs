@@ -348,7 +348,7 @@ namespace Happy_BuYu.Lobby
             // The coins are credited on the client as soon as the reply is handled, before any
             // later sync with the server.
             player.AddMoneyOrPropEtc(0, money, true);
-            readPacketRecord tempReaddata = new readPacketRecord();
+            Faction.readPacketRecord tempReaddata = new Faction.readPacketRecord();
             tempReaddata.userID = BY_GlobalData.m_iUserId;
             tempReaddata.money = money;
             // Records the draw locally with this user's id and amount, so the total of left plus

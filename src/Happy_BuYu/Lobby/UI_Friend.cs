@@ -192,17 +192,17 @@ namespace Happy_BuYu.Lobby
 		/// The friend the last row action or request was about. Reply handlers for 107, 108, 109,
 		/// 110 and 123 act on this object, so it must be set before the matching request is sent.
 		/// </summary>
-		public static Happy_BuYu.Lobby.BYGameFriend friendHandle;
+		public static BYGameFriend friendHandle;
 
 		private static GameObject labObj;
 
 		private static string userIDArr;
 
-		public static List<Happy_BuYu.Lobby.BYGameFriend> friendlist = new List<Happy_BuYu.Lobby.BYGameFriend>();
+		public static List<BYGameFriend> friendlist = new List<BYGameFriend>();
 
-		public static List<Happy_BuYu.Lobby.BYGameFriend> nearlyList = new List<Happy_BuYu.Lobby.BYGameFriend>();
+		public static List<BYGameFriend> nearlyList = new List<BYGameFriend>();
 
-		public static List<Happy_BuYu.Lobby.BYGameFriend> suiyuanList = new List<Happy_BuYu.Lobby.BYGameFriend>();
+		public static List<BYGameFriend> suiyuanList = new List<BYGameFriend>();
 
 		/// <summary>
 		/// Number of extra pages already shown in the main list. Rows from loadCount * loadTime up
@@ -1792,7 +1792,7 @@ namespace Happy_BuYu.Lobby
 					return;
 				}
 				
-				List<Happy_BuYu.Lobby.BYGameFriend> list = new List<BYGameFriend>();
+				List<BYGameFriend> list = new List<BYGameFriend>();
 				for (int i = 0; i < friendlist.Count; i++)
 				{
 					if (!tog_woman.value && !tog_man.value)
@@ -1855,7 +1855,7 @@ namespace Happy_BuYu.Lobby
 					//加好友头像
 					GameObject obj = table.transform.GetChild(i).gameObject;
 					Transform tranObj = obj.transform;
-					Happy_BuYu.Lobby.BYGameFriend friend = friendlist[i];
+					BYGameFriend friend = friendlist[i];
 					SetList_Friend(friend, obj, true);
 				}
 
@@ -2382,7 +2382,7 @@ namespace Happy_BuYu.Lobby
 				tranObj.parent = new_table.transform;
 				tranObj.localPosition = new Vector3(start_x_1, -start_y_1 - i * dis_y_1, 0);
 				tranObj.localScale = Vector3.one;
-				Happy_BuYu.Lobby.BYGameFriend friend = friendlist[i];
+				BYGameFriend friend = friendlist[i];
 				
 				SetList_Friend(friend, obj);
 			}
@@ -2768,7 +2768,7 @@ namespace Happy_BuYu.Lobby
 			BY_LbHttpMsgReq.HttpSendMsg((short)118, send, true);
 		}
 
-		public static void SendMsg_AddFriend(Happy_BuYu.Lobby.BYGameFriend friend)
+		public static void SendMsg_AddFriend(BYGameFriend friend)
 		{
 			CPrint.printString("SendMsg_AddFriend userID = " + friend.userID);
 			sendMsg send = new sendMsg();
@@ -2859,7 +2859,7 @@ namespace Happy_BuYu.Lobby
 				CPrint.printString("mCount=" + num);
 				for (int i = 0; i < num; i++)
 				{
-					Happy_BuYu.Lobby.BYGameFriend friend = new Happy_BuYu.Lobby.BYGameFriend();
+					BYGameFriend friend = new BYGameFriend();
 					friend.userID = resp.ReadInt();
 					friend.openId = resp.ReadString(52);
 					friend.nickName = resp.ReadString(32);
@@ -2902,7 +2902,7 @@ namespace Happy_BuYu.Lobby
 				UI_Friend.nearlyList.Clear();
 				for (int i = 0; i < num; i++)
 				{
-					Happy_BuYu.Lobby.BYGameFriend friend = new Happy_BuYu.Lobby.BYGameFriend();
+					BYGameFriend friend = new BYGameFriend();
 					friend.userID = resp.ReadInt();
 					friend.openId = resp.ReadString(52);
 					friend.nickName = resp.ReadString(32);
@@ -2967,7 +2967,7 @@ namespace Happy_BuYu.Lobby
 				}
 				for (int i = 0; i < num; i++)
 				{
-					Happy_BuYu.Lobby.BYGameFriend friend = new Happy_BuYu.Lobby.BYGameFriend();
+					BYGameFriend friend = new BYGameFriend();
 					friend.userID = resp.ReadInt();
 					friend.nickName = resp.ReadString(32);
 					friend.nickName = MaskWordNew.MaskWork(friend.nickName);
@@ -3411,7 +3411,7 @@ namespace Happy_BuYu.Lobby
 				}
 				for (int i = 0; i < num; i++)
 				{
-					Happy_BuYu.Lobby.BYGameFriend friend = new Happy_BuYu.Lobby.BYGameFriend();
+					BYGameFriend friend = new BYGameFriend();
 					friend.userID = resp.ReadInt();
 					friend.nickName = resp.ReadString(32);
 					friend.nickName = MaskWordNew.MaskWork(friend.nickName);
@@ -3448,7 +3448,7 @@ namespace Happy_BuYu.Lobby
 			}
 		}
 
-		public static void SendMsg_RemoveFriend(byte msgType, Happy_BuYu.Lobby.BYGameFriend friend)
+		public static void SendMsg_RemoveFriend(byte msgType, BYGameFriend friend)
 		{
 			CPrint.printString("SendMsg_RemoveFriend");
 			sendMsg send = new sendMsg();
@@ -3457,7 +3457,7 @@ namespace Happy_BuYu.Lobby
 			BY_LbHttpMsgReq.HttpSendMsg(msgType, send, true);
 		}
 
-		public static void SendMsg_BlackList(Happy_BuYu.Lobby.BYGameFriend friend)
+		public static void SendMsg_BlackList(BYGameFriend friend)
 		{
 			CPrint.printString("SendMsg_OperatorFriend");
 			sendMsg send = new sendMsg();

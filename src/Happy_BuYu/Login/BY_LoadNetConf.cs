@@ -76,6 +76,7 @@ namespace Happy_BuYu.Login
                 Conf_Money.LoadConfig,
                 NiudanData.LoadConfig,
                 Bag_BagGiftData.LoadConfig,
+                GameDataCof.LoadConfig,
                 BY_GoldenMinerData.LoadConfig,
                 BY_GoldenMinerData.LoadConfig2,
                 BY_GoldenMinerData.LoadConfig3,

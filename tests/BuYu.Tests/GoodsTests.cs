@@ -1,0 +1,286 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using BuYu.Server;
+using Xunit;
+using StandInPlayer = BuYu.Server.Player;
+
+namespace BuYu.Tests
+{
+    /// <summary>
+    /// The lobby's goods (issue 7) played as a person plays them: the StandInPlayer from its first scene, the
+    /// lobby's buttons, the panels answered by the server stand-in (a new player's starter goods: 30
+    /// medical cards, 20 of each crystal, 100 essence, a daily gift pack...) and by the billing
+    /// stand-in, which leaves every payment unpaid.
+    /// </summary>
+    [Collection("stand-in")]
+    public class GoodsTests : IDisposable
+    {
+        const string Waiting = "waiting on the lobby path (it does not build without the aq, match, social, task and teach parts)";
+        const string Center = "MyRoot/UI_Root/Camera_UI_Info/CenterAnchor";
+        const string BottomBar = "MyRoot/UI_Root/Camera_UI_Bg/BottomAnchor/UI_Lb_Bottom";
+        const string Bottom2 = "MyRoot/UI_Root/Camera_UI_Bg/BottomAnchor/UI_Lb_Bottom2";
+        const string Message = PlayerRun.Alert + "/messageContent";
+        const string Bag = Center + "/UI_Bag";
+        const string Info = Bag + "/spr_rightBg";
+
+        readonly GameServer server;
+        readonly string home = PlayerRun.NewHome();
+
+        public GoodsTests(StandInFixture fixture)
+        {
+            server = fixture.Server;
+        }
+
+        public void Dispose()
+        {
+            try
+            {
+                Directory.Delete(home, true);
+            }
+            catch (IOException)
+            {
+            }
+        }
+
+        /// <summary>Writes the Player's PlayerPrefs before it starts (the tutorial already seen).</summary>
+        void Prefs(string more)
+        {
+            File.WriteAllText(Path.Combine(home, "BuYu", "PlayerPrefs.json"), "{\"NewPlayerTeach\":1" + more + "}");
+        }
+
+        /// <summary>A guest the stand-in already knows, arranged by the test, whom the StandInPlayer logs in as.</summary>
+        StandInPlayer Guest(Action<StandInPlayer> arrange = null, string morePrefs = "")
+        {
+            StandInPlayer player = server.Players.Login(null, 0);
+            arrange?.Invoke(player);
+            Prefs(",\"GuestId\":" + player.GuestId + morePrefs.Replace("ID", player.UserId.ToString()));
+            return player;
+        }
+
+        /// <summary>The QQ account of the sign-in stand-in (its open id in the Player's msdk folder), known to
+        /// the stand-in and arranged by the test.</summary>
+        StandInPlayer Account(Action<StandInPlayer> arrange = null)
+        {
+            string openId = Guid.NewGuid().ToString("N");
+            Directory.CreateDirectory(Path.Combine(home, "BuYu", "msdk"));
+            File.WriteAllText(Path.Combine(home, "BuYu", "msdk", "account_2.txt"), openId);
+            StandInPlayer player = server.Players.Login(openId, 0);
+            arrange?.Invoke(player);
+            Prefs(string.Empty);
+            return player;
+        }
+
+        /// <summary>The full path of the first child of PARENT whose name starts with the prefix, or null.</summary>
+        static string Child(PlayerRun p, string parent, string prefix)
+        {
+            string line = (p.Tree(parent) ?? new List<string>()).Select(l => l.Trim()).FirstOrDefault(l => l.StartsWith(prefix));
+            return line == null ? null : parent + "/" + line.Split(new[] { "  " }, StringSplitOptions.None)[0];
+        }
+
+        /// <summary>Whether the panel at PATH shows a label with that text.</summary>
+        static bool Shows(PlayerRun p, string path, string label, string text)
+        {
+            List<string> tree = p.Tree(path);
+            return tree != null && tree.Any(l => l.Trim() == label + "  \"" + text + "\"");
+        }
+
+        /// <summary>Opens the bag from the lobby's bottom bar and selects the item of that name.</summary>
+        static bool SelectInBag(PlayerRun p, string name)
+        {
+            p.Click(BottomBar + "/btn_Bag");
+            if (!p.Until(() => p.Tree(Bag + "/goodsShowPanel/tm_sw_child/1") != null))
+                return false;
+            for (int i = 0; i < 20; i++)
+            {
+                p.Click(Bag + "/goodsShowPanel/tm_sw_child/" + i);
+                if (p.Label(Info + "/goods_name_lab") == name)
+                    return true;
+            }
+            return false;
+        }
+
+        [Fact(Skip = Waiting)]
+        public void BagShowsTheStandInsItemsAndAnItemsInfo()
+        {
+            Guest();
+            using (PlayerRun p = new PlayerRun(home))
+            {
+                Assert.True(p.GuestLogIn(), p.Log);
+                p.Click(BottomBar + "/btn_Bag");
+                Assert.True(p.Until(() => Shows(p, Bag + "/goodsShowPanel/tm_sw_child", "goods_num_lab", "30")), p.Log);
+                Assert.True(Shows(p, Bag + "/goodsShowPanel/tm_sw_child", "goods_num_lab", "100"), p.Log);
+                Assert.True(SelectInBag(p, "医疗卡"), p.Log);
+                Assert.Equal("可赠送给好友", p.Label(Info + "/goods_des_lab"));
+                Assert.Equal("30", p.Label(Info + "/lab_amountNumber_r"));
+                Assert.NotNull(p.Tree(Info + "/BtnPresent"));
+            }
+        }
+
+        [Fact(Skip = Waiting)]
+        public void OpeningAGiftPackGivesItsGoodsAndTheAwardPanelShowsThem()
+        {
+            StandInPlayer player = Guest();
+            int gold = player.Money;
+            using (PlayerRun p = new PlayerRun(home))
+            {
+                Assert.True(p.GuestLogIn(), p.Log);
+                Assert.True(SelectInBag(p, "每日礼包"), p.Log);
+                p.Click(Info + "/BtnUse");
+                // The pack's first opening: 1000 gold and 5 diamonds, shown by the award panel.
+                Assert.True(p.Until(() => Shows(p, Center + "/UI_ShowAwardUI_More", "goods_num_lab", "1000")), p.Log);
+                Assert.True(Shows(p, Center + "/UI_ShowAwardUI_More", "goods_num_lab", "5"), p.Log);
+                lock (server.Sync)
+                    Assert.Equal(gold + 1000, player.Money);
+            }
+        }
+
+        [Fact(Skip = Waiting)]
+        public void GivingAnItemToAPlayerFoundByIdMovesIt()
+        {
+            // VIP 2 (30 yuan paid): the first level that may give items.
+            StandInPlayer me = Account(pl => pl.TotalInfull = 3000);
+            StandInPlayer friend = server.Players.Login(Guid.NewGuid().ToString("N"), 0);
+            const string give = Center + "/UI_GiveNew";
+            using (PlayerRun p = new PlayerRun(home))
+            {
+                Assert.True(p.QQLogIn(), p.Log);
+                Assert.True(SelectInBag(p, "医疗卡"), p.Log);
+                p.Click(Info + "/BtnPresent");
+                Assert.True(p.Until(() => p.Tree(give + "/tm_main/btn_id") != null), p.Log);
+                p.Click(give + "/tm_main/btn_id");
+                // An id is shown and searched with the platform's prefix: QQ ("1") on Android ("1").
+                p.Type(give + "/Obj_Search/Obj_Find/Input_ID", "11" + friend.UserId);
+                p.Click(give + "/Obj_Search/Obj_Find/btn_Search");
+                Assert.True(p.Until(() => p.Tree(give + "/Obj_Search/Obj_ResultRecord") != null), p.Log);
+                p.Click(give + "/Obj_Presented/btn_Presented");
+                Assert.True(p.Until(() => p.Tree(PlayerRun.Alert + "/alert_confirm_btn") != null), p.Log);
+                p.Click(PlayerRun.Alert + "/alert_confirm_btn");
+                Assert.True(p.Until(() => { lock (server.Sync) return friend.Props.TryGetValue(300, out int n) && n == 10; }), p.Log);
+                lock (server.Sync)
+                    Assert.Equal(20, me.Props[300]);
+            }
+        }
+
+        [Fact(Skip = Waiting)]
+        public void BuyingCouponsIsLeftUnpaidAndThePanelShowsTheFailure()
+        {
+            StandInPlayer me = Account();
+            const string pay = Center + "/UI_Pay";
+            using (PlayerRun p = new PlayerRun(home))
+            {
+                Assert.True(p.QQLogIn(), p.Log);
+                p.Click(PlayerRun.TopBar + "/btn_PayCoupon");
+                string item = null;
+                Assert.True(p.Until(() => (item = Child(p, pay + "/tm_grid", "CloneItem_5_0_")) != null), p.Log);
+                p.Click(item + "/btn_Price");
+                Assert.True(p.Until(() => p.Label(Message) == "支付未完成"), p.Log);
+                Assert.True(p.Logged("Billing: sdkPay"), p.Log);
+                lock (server.Sync)
+                {
+                    Assert.Equal(0, me.Coupon);
+                    Assert.Equal(0, me.TotalInfull);
+                }
+            }
+        }
+
+        [Fact(Skip = Waiting)]
+        public void VipPanelShowsThePlayersLevel()
+        {
+            // 30 yuan paid: VIP 2 of the VIP table (0, 6, 30, 100 yuan).
+            Account(pl => pl.TotalInfull = 3000);
+            using (PlayerRun p = new PlayerRun(home))
+            {
+                Assert.True(p.QQLogIn(), p.Log);
+                p.Click(PlayerRun.TopBar + "/btn_FirstPay");
+                Assert.True(p.Until(() => p.Label(Center + "/UI_Vip/6/lab_b_viplv_L") == "2"), p.Log);
+            }
+        }
+
+        [Fact(Skip = Waiting)]
+        public void FirstRechargeAndMonthCardAreExchangedForCoupons()
+        {
+            StandInPlayer me = Account(pl => pl.Coupon = 360);
+            int gold = me.Money;
+            using (PlayerRun p = new PlayerRun(home))
+            {
+                Assert.True(p.QQLogIn(), p.Log);
+                // Nothing paid yet: the first-pay pack (60 coupons for 60000 gold) comes first.
+                p.Click(PlayerRun.TopBar + "/btn_FirstPay");
+                Assert.True(p.Until(() => p.Tree(Center + "/UI_FirstRecharge/btn_gain") != null), p.Log);
+                p.Click(Center + "/UI_FirstRecharge/btn_gain");
+                Assert.True(p.Until(() => { lock (server.Sync) return me.Money == gold + 60000; }), p.Log);
+                // The noble pack: 300 coupons for 30 days of month card.
+                p.Click(PlayerRun.TopBar + "/btn_GiftBag");
+                Assert.True(p.Until(() => p.Tree(Center + "/UI_MonthCard/btn_buy") != null), p.Log);
+                p.Click(Center + "/UI_MonthCard/btn_buy");
+                Assert.True(p.Until(() => { lock (server.Sync) return me.MonthCardDays == 30; }), p.Log);
+                lock (server.Sync)
+                    Assert.Equal(0, me.Coupon);
+            }
+        }
+
+        [Fact(Skip = Waiting)]
+        public void ForgingRaisesTheGunMultiple()
+        {
+            // At multiple 1000 the forge tutorial shows once; this player has seen it.
+            StandInPlayer player = Guest(pl => pl.Bet = 1000, ",\"teach_forge_tagetID\":\"1\"");
+            const string forge = Center + "/UI_Forge";
+            using (PlayerRun p = new PlayerRun(home))
+            {
+                Assert.True(p.GuestLogIn(), p.Log);
+                p.Click(BottomBar + "/btn_Forge");
+                // The next multiple arrives from the stand-in; the essence (100 of 50) is ticked.
+                Assert.True(p.Until(() => p.Label(forge + "/top/tf_top/next_level_lab/lab/2") == "1500"), p.Log);
+                p.Click(forge + "/6/forge_btn");
+                Assert.True(p.Until(() => { lock (server.Sync) return player.Bet == 1500; }), p.Log);
+                Assert.True(p.Until(() => (p.Label(Message) ?? "").Contains("1500")), p.Log);
+            }
+        }
+
+        [Fact(Skip = Waiting)]
+        public void CapsuleDrawGivesAPrizeAndShowsIt()
+        {
+            StandInPlayer player = Guest();
+            int gold = player.Money;
+            const string niudan = Center + "/UI_NiudanRank";
+            using (PlayerRun p = new PlayerRun(home))
+            {
+                Assert.True(p.GuestLogIn(), p.Log);
+                p.Click(BottomBar + "/btn_Niudan");
+                Assert.True(p.Until(() => p.Label(niudan + "/temp_right/spr_todaybg/lab_todayCount") == "10"), p.Log);
+                p.Click(niudan + "/btn_startOne");
+                Assert.True(p.Until(() => p.Tree(Center + "/UI_ShowAwardUI07/itemShow") != null), p.Log);
+                lock (server.Sync)
+                    Assert.True(player.Money > gold);
+                Assert.Equal("9", p.Label(niudan + "/temp_right/spr_todaybg/lab_todayCount"));
+            }
+        }
+
+        [Fact(Skip = Waiting)]
+        public void ExchangeCodeIsRefusedWhenEmptyAndRedeemedWhenKnown()
+        {
+            StandInPlayer player = Guest();
+            int coupons = player.Coupon;
+            const string code = Center + "/UI_ExchangeCode";
+            using (PlayerRun p = new PlayerRun(home))
+            {
+                Assert.True(p.GuestLogIn(), p.Log);
+                p.Click(Bottom2 + "/btn_Exchange");
+                Assert.True(p.Until(() => p.Tree(Center + "/UI_ExchangeShop/btn_code") != null), p.Log);
+                p.Click(Center + "/UI_ExchangeShop/btn_code");
+                Assert.True(p.Until(() => p.Tree(code + "/confirm_btn") != null), p.Log);
+                // The input still holds its hint: the panel's own check refuses it.
+                p.Click(code + "/confirm_btn");
+                Assert.True(p.Until(() => p.Label(Message) == "请输入兑换码"), p.Log);
+                p.Click(PlayerRun.Alert + "/alert_confirm_btn");
+                p.Type(code + "/exchange_code_input", "HAPPYBUYU");
+                p.Click(code + "/confirm_btn");
+                Assert.True(p.Until(() => Shows(p, Center + "/UI_ShowAwardUI02", "goods_num0_lab", "200")), p.Log);
+                lock (server.Sync)
+                    Assert.Equal(coupons + 200, player.Coupon);
+            }
+        }
+    }
+}

@@ -1,0 +1,450 @@
+using System;
+using System.IO;
+using System.Linq;
+using BuYu.Server;
+using Xunit;
+using ServerPlayer = BuYu.Server.Player;
+
+namespace BuYu.Tests
+{
+    /// <summary>
+    /// The lobby's social panels (issue 8): friends, club, ranks, mail, share, profile, feedback and the
+    /// level-up panel, each played through the ServerPlayer (PlayerRun) against the server stand-in, whose
+    /// social memory (SocialWorld) the tests read and, for the other players of a job, arrange.
+    /// </summary>
+    [Collection("stand-in")]
+    public class SocialTests : IDisposable
+    {
+        const string Waiting = "waiting on the aq, match, social, task and teach parts (the login path does not build without them)";
+
+        const string Center = "MyRoot/UI_Root/Camera_UI_Info/CenterAnchor";
+        const string BottomBar = "MyRoot/UI_Root/Camera_UI_Bg/BottomAnchor/UI_Lb_Bottom";
+        const string FriendBg = "MyRoot/UI_Root/Camera_Lb_Bg/Anchor/UI_Friend_Bg";
+        const string Friend = Center + "/UI_Friend";
+        const string ClubPanel = Center + "/UI_Faction";
+
+        readonly GameServer server;
+        readonly SocialWorld world;
+        readonly string home = PlayerRun.NewHome();
+
+        public SocialTests(StandInFixture fixture)
+        {
+            server = fixture.Server;
+            world = SocialWorld.Of(server);
+        }
+
+        public void Dispose()
+        {
+            try
+            {
+                Directory.Delete(home, true);
+            }
+            catch (IOException)
+            {
+            }
+        }
+
+        /// <summary>Another player of the server (a QQ account), with a short name that fits any label.</summary>
+        ServerPlayer Other(string name)
+        {
+            ServerPlayer other = server.Players.Login("social-" + Guid.NewGuid().ToString("N"), 0);
+            other.NickName = name;
+            return other;
+        }
+
+        ServerPlayer Me(PlayerRun p)
+        {
+            return server.Players.ById(p.UserId());
+        }
+
+        void Befriend(ServerPlayer a, ServerPlayer b)
+        {
+            lock (server.Sync)
+            {
+                world.Of(a).Friends.Add(b.UserId);
+                world.Of(b).Friends.Add(a.UserId);
+            }
+        }
+
+        /// <summary>A club led by admin, the others members who joined yesterday.</summary>
+        Club NewClub(ServerPlayer admin, string name, params ServerPlayer[] members)
+        {
+            lock (server.Sync)
+            {
+                Club club = world.NewClub(admin, name);
+                club.JoinType = 3;
+                foreach (ServerPlayer m in members)
+                    club.Members.Add(new ClubMember { ServerPlayer = m, Joined = DateTime.Now.AddDays(-1) });
+                return club;
+            }
+        }
+
+        bool OpenClub(PlayerRun p)
+        {
+            p.Click(BottomBar + "/btn_Faction");
+            return p.Until(() => p.Tree(ClubPanel) != null);
+        }
+
+        bool OpenFriends(PlayerRun p)
+        {
+            p.Click(BottomBar + "/btn_Friend");
+            return p.Until(() => p.Tree(Friend) != null);
+        }
+
+        [Fact(Skip = Waiting)]
+        public void FriendListShowsAFriendAndTheFriendsInfo()
+        {
+            using (PlayerRun p = new PlayerRun(home))
+            {
+                Assert.True(p.QQLogIn(), p.Log);
+                ServerPlayer friend = Other("阿鱼");
+                Befriend(Me(p), friend);
+                Assert.True(OpenFriends(p), p.Log);
+                p.Click(Friend + "/btn_2_game");
+                string row = Friend + "/table/spr_Game(Clone)";
+                Assert.True(p.Until(() => p.Label(row + "/name_lab") == "阿鱼"), p.Log);
+                p.Click(row + "/head_sprBg");
+                Assert.True(p.Until(() => p.Label(Center + "/UI_RoleInfo/lab_up_name") == "阿鱼"), p.Log);
+                Assert.Equal(friend.Level.ToString(), p.Label(Center + "/UI_RoleInfo/lab_up_lv"));
+            }
+        }
+
+        [Fact(Skip = Waiting)]
+        public void SearchingAPlayerByIdSendsThemAFriendApplication()
+        {
+            using (PlayerRun p = new PlayerRun(home))
+            {
+                Assert.True(p.QQLogIn(), p.Log);
+                ServerPlayer me = Me(p);
+                ServerPlayer other = Other("阿贝");
+                Assert.True(OpenFriends(p), p.Log);
+                p.Click(FriendBg + "/btn_addfriend");
+                Assert.True(p.Until(() => p.Tree(Center + "/UI_Friend_SceondInfoUI") != null), p.Log);
+                // A QQ player's ids are shown and typed with the zone prefix "11".
+                p.Type(Center + "/UI_Friend_SceondInfoUI/searchname", "11" + other.UserId);
+                p.Click(Center + "/UI_Friend_SceondInfoUI/btn_search");
+                Assert.True(p.Until(() => p.Tree(Center + "/UI_AQ_AddFriend") != null), p.Log);
+                p.Click(Center + "/UI_AQ_AddFriend/btn_add");
+                Assert.True(p.Until(() => world.Of(other).Applies.ContainsKey(me.UserId)), p.Log);
+                Assert.False(world.Of(other).Friends.Contains(me.UserId));
+            }
+        }
+
+        [Fact(Skip = Waiting)]
+        public void AgreeingToAnApplicationMakesBothFriends()
+        {
+            using (PlayerRun p = new PlayerRun(home))
+            {
+                Assert.True(p.QQLogIn(), p.Log);
+                ServerPlayer me = Me(p);
+                ServerPlayer other = Other("阿丙");
+                lock (server.Sync)
+                    world.Of(me).Applies[other.UserId] = "加我";
+                Assert.True(OpenFriends(p), p.Log);
+                p.Click(Friend + "/btn_3_apply");
+                string row = Friend + "/table/spr_Apply(Clone)";
+                Assert.True(p.Until(() => p.Label(row + "/name_lab") == "阿丙"), p.Log);
+                p.Click(row + "/btn_Agree");
+                Assert.True(p.Until(() => world.Of(me).Friends.Contains(other.UserId)), p.Log);
+                Assert.Contains(me.UserId, world.Of(other).Friends);
+            }
+        }
+
+        [Fact(Skip = Waiting)]
+        public void GivingAFriendGoldSendsThemAMessage()
+        {
+            using (PlayerRun p = new PlayerRun(home))
+            {
+                Assert.True(p.QQLogIn(), p.Log);
+                ServerPlayer friend = Other("阿丁");
+                int gold = friend.Money;
+                Befriend(Me(p), friend);
+                Assert.True(OpenFriends(p), p.Log);
+                p.Click(Friend + "/btn_2_game");
+                string row = Friend + "/table/spr_Game(Clone)";
+                Assert.True(p.Until(() => p.Label(row + "/name_lab") == "阿丁"), p.Log);
+                p.Click(row + "/btn_Tili");
+                // The friend has a QQ open id, so the blessing message can follow the gold.
+                Assert.True(p.Until(() => p.Tree(Center + "/UI_SendFriendMsg") != null), p.Log);
+                Assert.True(friend.Money > gold);
+                p.Click(Center + "/UI_SendFriendMsg/btn_send");
+                p.Click(PlayerRun.Alert + "/alert_confirm_btn");
+                Assert.True(p.Until(() => p.Logged("QQShare: WGSendToQQGameFriend sent")), p.Log);
+            }
+        }
+
+        [Fact(Skip = Waiting)]
+        public void ChattingOnTheClubBoardReachesTheClub()
+        {
+            using (PlayerRun p = new PlayerRun(home))
+            {
+                Assert.True(p.QQLogIn(), p.Log);
+                ServerPlayer me = Me(p);
+                ServerPlayer other = Other("阿戊");
+                Club club = NewClub(other, "鱼塘", me);
+                lock (server.Sync)
+                    world.Say(club, other, "大家好");
+                Assert.True(OpenClub(p), p.Log);
+                p.Click(ClubPanel + "/btn_chat");
+                string board = Center + "/UI_FactionChat";
+                Assert.True(p.Until(() => p.Tree(board + "/chat_grid/chat_0_L") != null), p.Log);
+                p.Type(board + "/chat_Input", "你好");
+                p.Click(board + "/send_btn");
+                Assert.True(p.Until(() => club.Chat.Any(l => l.From == me && l.Content == "你好")), p.Log);
+                Assert.True(p.Until(() => p.Tree(board + "/chat_grid/chat_1_R") != null), p.Log);
+            }
+        }
+
+        [Fact(Skip = Waiting)]
+        public void CreatingAClubRefusesAnEmptyNameAndMakesANamedOne()
+        {
+            using (PlayerRun p = new PlayerRun(home))
+            {
+                Assert.True(p.QQLogIn(), p.Log);
+                ServerPlayer me = Me(p);
+                int diamonds = me.Diamond;
+                p.Click(BottomBar + "/btn_Faction");
+                string list = Center + "/UI_FactionList";
+                Assert.True(p.Until(() => p.Tree(list) != null), p.Log);
+                p.Click(list + "/btn_creat");
+                string create = Center + "/UI_CreatFaction";
+                Assert.True(p.Until(() => p.Tree(create) != null), p.Log);
+                p.Click(create + "/btn_creat");
+                Assert.True(p.Until(() => p.Label(PlayerRun.Alert + "/messageContent") == "请输入俱乐部名字"), p.Log);
+                Assert.Null(world.ClubOf(me));
+                p.Click(PlayerRun.Alert + "/alert_confirm_btn");
+                p.Type(create + "/nameinput", "捕鱼会");
+                p.Click(create + "/btn_creat");
+                Assert.True(p.Until(() => p.Label(ClubPanel + "/lab_ClubName") == "捕鱼会"), p.Log);
+                Club club = world.ClubOf(me);
+                Assert.Equal("捕鱼会", club.Name);
+                Assert.Equal(2, club.Member(me.UserId).Position);
+                Assert.True(me.Diamond < diamonds);
+            }
+        }
+
+        [Fact(Skip = Waiting)]
+        public void SearchingTheClubListByNameAndApplyingJoinsTheClub()
+        {
+            using (PlayerRun p = new PlayerRun(home))
+            {
+                Assert.True(p.QQLogIn(), p.Log);
+                ServerPlayer me = Me(p);
+                string name = "钓鱼台" + Guid.NewGuid().ToString("N").Substring(0, 4);
+                Club club = NewClub(Other("阿己"), name);
+                p.Click(BottomBar + "/btn_Faction");
+                string list = Center + "/UI_FactionList";
+                Assert.True(p.Until(() => p.Tree(list) != null), p.Log);
+                p.Type(list + "/searchInput", name);
+                p.Click(list + "/btn_search");
+                // The first club found is selected and its chairman shown.
+                Assert.True(p.Until(() => p.Tree(list + "/table/ClubItem_0000") != null && p.Label(list + "/lab_AdminName") == "阿己"), p.Log);
+                p.Click(list + "/btn_apply");
+                Assert.True(p.Until(() => club.Member(me.UserId) != null), p.Log);
+                Assert.True(p.Until(() => p.Tree(ClubPanel) != null), p.Log);
+            }
+        }
+
+        [Fact(Skip = Waiting)]
+        public void TheMembersPanelListsTheClubsMembers()
+        {
+            using (PlayerRun p = new PlayerRun(home))
+            {
+                Assert.True(p.QQLogIn(), p.Log);
+                NewClub(Other("阿庚"), "鱼乐会", Me(p));
+                Assert.True(OpenClub(p), p.Log);
+                p.Click(ClubPanel + "/btn_member");
+                string rows = Center + "/UI_FactionMember/table_Member";
+                Assert.True(p.Until(() => p.Label(rows + "/MemberItem_0000/lab_name") == "阿庚"), p.Log);
+                Assert.NotNull(p.Tree(rows + "/MemberItem_0001"));
+            }
+        }
+
+        [Fact(Skip = Waiting)]
+        public void RollingTheClubDiceAndClaimingGivesFishCoins()
+        {
+            using (PlayerRun p = new PlayerRun(home))
+            {
+                Assert.True(p.QQLogIn(), p.Log);
+                ServerPlayer me = Me(p);
+                NewClub(Other("阿辛"), "骰子会", me);
+                Assert.True(OpenClub(p), p.Log);
+                p.Click(ClubPanel + "/btn_Task");
+                string dice = Center + "/UI_FactionDice";
+                Assert.True(p.Until(() => p.Tree(dice) != null), p.Log);
+                p.Click(dice + "/btn_Roll");
+                Assert.True(p.Until(() => world.Of(me).Rolls == 1 && world.Of(me).Dice != null), p.Log);
+                int sixes = world.Of(me).Dice.Count(d => d == 6);
+                p.Wait(6);
+                p.Click(dice + "/btn_Get");
+                Assert.True(p.Until(() => world.Of(me).Dice == null), p.Log);
+                int coins = world.Tables.m_listClubDiceInfo.First(a => a.actCount == sixes).awardArr[1];
+                Assert.Equal(coins, me.Props.TryGetValue(6, out int n) ? n : 0);
+            }
+        }
+
+        /// <summary>A club whose yesterday (the player among those who contributed) left red packets; the player draws one.</summary>
+        int DrawRedPacket(PlayerRun p, ServerPlayer me)
+        {
+            Club club = NewClub(Other("阿壬"), "红包会", me);
+            lock (server.Sync)
+            {
+                club.Member(me.UserId).Today = 10;
+                club.Members[0].Today = 10;
+                world.EndDay(club);
+            }
+            Assert.NotEmpty(club.Packets);
+            int gold = me.Money;
+            Assert.True(OpenClub(p), p.Log);
+            p.Click(ClubPanel + "/btn_getwelfare");
+            string panel = Center + "/UI_FactionRedPacket";
+            Assert.True(p.Until(() => p.Tree(panel) != null), p.Log);
+            p.Click(panel + "/btn_award");
+            Assert.True(p.Until(() => club.Drawn.Any(d => d[0] == me.UserId)), p.Log);
+            int money = club.Drawn.First(d => d[0] == me.UserId)[1];
+            Assert.Equal(gold + money, me.Money);
+            return money;
+        }
+
+        [Fact(Skip = Waiting)]
+        public void OpeningAClubRedPacketGivesItsGold()
+        {
+            using (PlayerRun p = new PlayerRun(home))
+            {
+                Assert.True(p.QQLogIn(), p.Log);
+                ServerPlayer me = Me(p);
+                int money = DrawRedPacket(p, me);
+                Assert.True(p.Until(() => p.Label(PlayerRun.TopBar + "/lab_Gold") == me.Money.ToString()), p.Log);
+                Assert.True(money > 0);
+            }
+        }
+
+        [Fact(Skip = Waiting)]
+        public void TheClubRanksListTheClubsByContribution()
+        {
+            using (PlayerRun p = new PlayerRun(home))
+            {
+                Assert.True(p.QQLogIn(), p.Log);
+                Club club = NewClub(Other("阿癸"), "第一会", Me(p));
+                lock (server.Sync)
+                    club.Members[0].Week = int.MaxValue / 2;
+                Assert.True(OpenClub(p), p.Log);
+                Assert.True(p.Until(() => p.Label(ClubPanel + "/lab_Rank3") == "1"), p.Log);
+                p.Click(ClubPanel + "/btn_rank");
+                string rank = Center + "/UI_FactionRank";
+                Assert.True(p.Until(() => p.Label(rank + "/table/ClubItem_0010/tm/lab_name") == "第一会"), p.Log);
+            }
+        }
+
+        [Fact(Skip = Waiting)]
+        public void TheRankListsShowTheRichestPlayerFirst()
+        {
+            using (PlayerRun p = new PlayerRun(home))
+            {
+                Assert.True(p.GuestLogIn(), p.Log);
+                ServerPlayer me = Me(p);
+                lock (server.Sync)
+                {
+                    me.NickName = "首富";
+                    me.Money = int.MaxValue / 2;
+                }
+                p.Click(BottomBar + "/btn_Rank");
+                string row = Center + "/UI_Rank/table/spr_Clone(Clone)/tm";
+                Assert.True(p.Until(() => p.Label(row + "/lab_Name") == "首富"), p.Log);
+                Assert.Equal("1", p.Label(row + "/spr_tag/lab_rank"));
+            }
+        }
+
+        [Fact(Skip = Waiting)]
+        public void ReadingTheWelcomeMailAndCollectingItsGold()
+        {
+            using (PlayerRun p = new PlayerRun(home))
+            {
+                Assert.True(p.GuestLogIn(), p.Log);
+                ServerPlayer me = Me(p);
+                int gold = me.Money;
+                p.Click(BottomBar + "/btn_Mail");
+                string mail = Center + "/UI_MGMessage";
+                Assert.True(p.Until(() => p.Label(mail + "/lab_content_right") == "欢迎来到捕鱼!"), p.Log);
+                p.Click(mail + "/btn_gain");
+                Assert.True(p.Until(() => me.Money == gold + 1000), p.Log);
+            }
+        }
+
+        [Fact(Skip = Waiting)]
+        public void SharingTheRedPacketGivesTheShareAward()
+        {
+            using (PlayerRun p = new PlayerRun(home))
+            {
+                Assert.True(p.QQLogIn(), p.Log);
+                ServerPlayer me = Me(p);
+                DrawRedPacket(p, me);
+                string award = Center + "/UI_ShowAwardUI03";
+                Assert.True(p.Until(() => p.Tree(award) != null), p.Log);
+                int gold = me.Money;
+                p.Click(award + "/btn_Share");
+                string share = Center + "/UI_GameShare";
+                Assert.True(p.Until(() => p.Tree(share) != null), p.Log);
+                p.Click(share + "/btn_Share_Conversation");
+                // The screenshot goes to QQ, which answers sent; the award is asked for four seconds later.
+                Assert.True(p.Until(() => world.Of(me).ShareTimes == 1), p.Log);
+                Assert.True(p.Until(() => me.Money == gold + 500), p.Log);
+            }
+        }
+
+        [Fact(Skip = Waiting)]
+        public void TheProfileShowsAndSavesTheSignature()
+        {
+            using (PlayerRun p = new PlayerRun(home))
+            {
+                Assert.True(p.GuestLogIn(), p.Log);
+                ServerPlayer me = Me(p);
+                p.Click(PlayerRun.ModeSelect + "/btn_Mode1");
+                p.Click(PlayerRun.TopBar + "/spr_HeadBg");
+                string info = Center + "/UI_RoleInfo";
+                Assert.True(p.Until(() => p.Label(info + "/lab_up_name") == me.NickName), p.Log);
+                p.Click(info + "/btn_Edit");
+                p.Type(info + "/autoInput", "爱钓鱼");
+                p.Click(info + "/confirm_btn");
+                Assert.True(p.Until(() => p.Label(info + "/lab_AutoShow") == "爱钓鱼"), p.Log);
+                Assert.Equal("爱钓鱼", world.Of(me).Sign);
+            }
+        }
+
+        [Fact(Skip = "waiting on the task part: the feedback panel (UI 126) opens only from an activity or advert jump")]
+        public void SendingFeedbackIsAnswered()
+        {
+            using (PlayerRun p = new PlayerRun(home))
+            {
+                Assert.True(p.QQLogIn(), p.Log);
+                string feedback = Center + "/UI_Feedback";
+                Assert.True(p.Until(() => p.Tree(feedback) != null), p.Log);
+                p.Type(feedback + "/input_Con", "鱼太少了");
+                p.Click(feedback + "/btn_Ok");
+                Assert.True(p.Until(() => p.Label(PlayerRun.Alert + "/messageContent") == "反馈已提交"), p.Log);
+            }
+        }
+
+        [Fact(Skip = Waiting)]
+        public void ALevelRisenInTheRoomShowsTheLevelUpPanel()
+        {
+            using (PlayerRun p = new PlayerRun(home))
+            {
+                Assert.True(p.GuestLogIn(), p.Log);
+                ServerPlayer me = Me(p);
+                p.Click(PlayerRun.ModeSelect + "/btn_Mode1");
+                Assert.True(p.Until(() => p.Tree("God/LbIsland/island_1") != null), p.Log);
+                p.Click("God/LbIsland/island_1");
+                Assert.True(p.Until(() => server.SessionsOf(me, RoomPort.Child).Any()), p.Log);
+                p.Wait(3);
+                lock (server.Sync)
+                    me.Level++;
+                // The room's heartbeat notice (each minute on the server) makes the client ask its level.
+                foreach (Session s in server.SessionsOf(me, RoomPort.Child))
+                    s.Send(Happy_BuYu.Game.BY_UDPConst.UDP_HEART_BEAT_NOTICE_MSG, new Happy_BuYu.Game.UdpHeartBeatNoticeDef());
+                Assert.True(p.Until(() => p.Tree(Center + "/UI_LvUp") != null), p.Log);
+                Assert.NotNull(p.Tree(Center + "/UI_LvUp/level_lab_1"));
+            }
+        }
+    }
+}
