@@ -161,7 +161,7 @@ namespace Fishery
                 isGiveUp = false;
                 leftSecond = _msg.leftSecond;
                 status = WAIT_GAME_START_STATE;
-                UI_GameTypeChoose.CloneGameTypeAdd(UI_GameTypeChoose.AddType.Add_SeekTreasure, _msg.leftSecond);
+                UI_GameTypeChoose.CloneGameTypeAdd(2, _msg.leftSecond);     // 2: the seek-treasure entry
             }
             else if (_msg.act == 3)  //加入游戏
             {

@@ -256,6 +256,9 @@ namespace UnityEngine
             }
         }
 
+        /// <summary>Whether the object stands for a prefab whose art is not written (see the top of Object.cs).</summary>
+        public static bool IsBlank(GameObject go) { return go != null && go.blank; }
+
         /// <summary>The class a blank object adds when asked for a component of that type.</summary>
         internal static Type Concrete(Type t)
         {

@@ -3,6 +3,8 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using BuYu.Server;
+using Player;
+using UnityEngine;
 using Xunit;
 using StandInPlayer = BuYu.Server.Player;
 
@@ -20,7 +22,6 @@ namespace BuYu.Tests
         const string Waiting = "waiting on the lobby path (it does not build without the aq, match, social, task and teach parts)";
         const string Center = "MyRoot/UI_Root/Camera_UI_Info/CenterAnchor";
         const string BottomBar = "MyRoot/UI_Root/Camera_UI_Bg/BottomAnchor/UI_Lb_Bottom";
-        const string Bottom2 = "MyRoot/UI_Root/Camera_UI_Bg/BottomAnchor/UI_Lb_Bottom2";
         const string Message = PlayerRun.Alert + "/messageContent";
         const string Bag = Center + "/UI_Bag";
         const string Info = Bag + "/spr_rightBg";
@@ -258,28 +259,73 @@ namespace BuYu.Tests
             }
         }
 
+        /// <summary>The game run in this process, for the panel no lobby button opens.</summary>
+        static Transform Shown(string path)
+        {
+            Transform t = EngineHost.Find(path);
+            return t != null && t.gameObject.activeInHierarchy ? t : null;
+        }
+
+        static string Text(string path)
+        {
+            return Shown(path)?.GetComponent<UILabel>()?.text;
+        }
+
+        static bool RunUntil(Func<bool> done)
+        {
+            for (int i = 0; i < 80 && !done(); i++)
+                EngineHost.Run(0.5f);
+            return done();
+        }
+
+        static void Press(string path)
+        {
+            Commands.Run("click " + path, TextWriter.Null);
+            EngineHost.Run(0.2f);
+        }
+
+        /// <summary>
+        /// Nothing in the lobby opens the exchange code panel (UI 149; the exchange shop's bar, UI_Lb_Bottom2, is
+        /// opened by nothing either), so this test runs the game in its own process and opens the panel by its
+        /// number, as the code opens its panels.
+        /// </summary>
         [Fact(Skip = Waiting)]
         public void ExchangeCodeIsRefusedWhenEmptyAndRedeemedWhenKnown()
         {
             StandInPlayer player = Guest();
             int coupons = player.Coupon;
             const string code = Center + "/UI_ExchangeCode";
-            using (PlayerRun p = new PlayerRun(home))
+            EngineHost.Reset();
+            EngineHost.PersistentDataPath = Path.Combine(home, "BuYu");
+            EngineHost.Start("login");
+            try
             {
-                Assert.True(p.GuestLogIn(), p.Log);
-                p.Click(Bottom2 + "/btn_Exchange");
-                Assert.True(p.Until(() => p.Tree(Center + "/UI_ExchangeShop/btn_code") != null), p.Log);
-                p.Click(Center + "/UI_ExchangeShop/btn_code");
-                Assert.True(p.Until(() => p.Tree(code + "/confirm_btn") != null), p.Log);
+                Assert.True(RunUntil(() =>
+                {
+                    if (Shown(PlayerRun.Alert + "/alert_confirm_btn") != null)
+                        Press(PlayerRun.Alert + "/alert_confirm_btn");
+                    return Shown(PlayerRun.LoginPanel + "/youkeBtn") != null;
+                }));
+                Press(PlayerRun.LoginPanel + "/youkeBtn");
+                Press(PlayerRun.Alert + "/alert_confirm_btn");
+                Assert.True(RunUntil(() => (Text(PlayerRun.TopBar + "/lab_Name") ?? "").StartsWith("Guest")));
+                Type.GetType("Happy_BuYu.GlobalVO.UIManager, BuYu").GetMethod("OpenUI", new[] { typeof(string), typeof(object), typeof(float), typeof(float) })
+                    .Invoke(null, new object[] { "149", null, 0f, 0f });
+                Assert.True(RunUntil(() => Shown(code + "/confirm_btn") != null));
                 // The input still holds its hint: the panel's own check refuses it.
-                p.Click(code + "/confirm_btn");
-                Assert.True(p.Until(() => p.Label(Message) == "请输入兑换码"), p.Log);
-                p.Click(PlayerRun.Alert + "/alert_confirm_btn");
-                p.Type(code + "/exchange_code_input", "HAPPYBUYU");
-                p.Click(code + "/confirm_btn");
-                Assert.True(p.Until(() => Shows(p, Center + "/UI_ShowAwardUI02", "goods_num0_lab", "200")), p.Log);
+                Press(code + "/confirm_btn");
+                Assert.True(RunUntil(() => Text(Message) == "请输入兑换码"));
+                Press(PlayerRun.Alert + "/alert_confirm_btn");
+                Commands.Run("type " + code + "/exchange_code_input HAPPYBUYU", TextWriter.Null);
+                Press(code + "/confirm_btn");
+                Assert.True(RunUntil(() => Text(Center + "/UI_ShowAwardUI02/LbFirstPackage/singleGoods0/goods_num0_lab") == "200"));
                 lock (server.Sync)
                     Assert.Equal(coupons + 200, player.Coupon);
+            }
+            finally
+            {
+                EngineHost.Quit();
+                EngineHost.Reset();
             }
         }
     }

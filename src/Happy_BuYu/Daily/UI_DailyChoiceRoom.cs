@@ -195,8 +195,7 @@ namespace Happy_BuYu.Daily
                     if (myPlay.m_iGunBetValue < data.joinMinBet)
                     {
                         BY_AlertPanel.m_instance.Display(TextLib.GetText("alert_860", data.joinMinBet), null, CallBack_Ok, true,
-                            btn1CallBackE: null, timer: 0, cancelCB: null, isTimerClose: true,
-                            showtype: BY_AlertPanel.ShowType.type_Common);
+                            null, 0, null, true, BY_AlertPanel.ShowType.type_Common);
                         return;
                     }
                     long endTime = Sdk.Tools.GetTime_TodaySomeTime(GlobalVO.BY_GlobalData.GetServerDateTime());

@@ -109,7 +109,7 @@ namespace Happy_BuYu.Daily
             // exchange.
             if (pLBPlayerNode.coupon < DailyData.buyNeedTicketNum)
             {
-                BY_AlertPanel.m_instance.Display(TextLib.GetText("alert_071"), null, new MessageCallBack(this.CallBack_AlertBuyCoupon), false, null, 0, null, 0, BY_AlertPanel.ShowType.type_Common);
+                BY_AlertPanel.m_instance.Display(TextLib.GetText("alert_071"), null, new MessageCallBack(CallBack_AlertBuyCoupon), false, null, 0, null, 0, BY_AlertPanel.ShowType.type_Common);
                 return;
             }
             DailyNetSender.SendExchangeVigor();

@@ -175,10 +175,10 @@ namespace Happy_BuYu.Game
             gameInfoRes = 0x19,                         // 中心服务器列表
             CouponExchange = 76,
             CouponInfoRes = 77,
-            matchRankinfoRes = 0x80,
-            matchstatus_noticeRes = 0x81,
-            matchcheckRes = 0x82,
-            matchresultRes = 0x83,
+            matchRankinfoRes = 0x90,                    // 大奖赛(渔场子端口)
+            matchstatus_noticeRes = 0x91,
+            matchcheckRes = 0x92,
+            matchresultRes = 0x93,
         }
     }
 

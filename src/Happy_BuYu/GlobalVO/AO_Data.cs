@@ -38,6 +38,45 @@ namespace Happy_BuYu.GlobalVO
         {
             AO_StrengthenDataConf.LoadConfig(m_pConfReader, m_ConfGameData);
             AO_SkillData.LoadConfig(m_pConfReader, m_ConfGameData);
+            LoadGameConfig(m_pConfReader, m_ConfGameData);
+        }
+
+        /// <summary>
+        /// The level mode's own table (AO_GameCof.xml): the gun and stamina settings ([set]), the
+        /// fish ([fish], AdvanceOnSGameData rows) and the levels ([custom], AdvanceOnCustoms rows).
+        /// </summary>
+        private static void LoadGameConfig(Utilities.ConfFileReader reader, BY_ConfGameData data)
+        {
+            reader.LoadStr(System.IO.File.ReadAllText(UnityEngine.Application.dataPath + "/Games_Resource/BY/Common/config/AO_GameCof.xml"));
+            data.AO_gunInitAtk = reader.GetInt("set", "gunInitAtk", 10);
+            data.AO_gunHp = reader.GetInt("set", "gunHp", 100);
+            data.AO_passCustomStar = reader.GetString("set", "passCustomStar", "80,50");
+            data.AO_gunSendTime = reader.GetFloat("set", "gunSendTime", 0.3f);
+            data.AO_exchangerate = reader.GetString("set", "exchangerate", "1,1");
+            data.AO_violentAddGunAtkPer = reader.GetFloat("set", "violentAddGunAtkPer", 0.5f);
+            data.AO_angerValueMax = reader.GetInt("set", "angerValueMax", 100);
+            data.AO_energyLimitMax = reader.GetInt("set", "energyLimitMax", 30);
+            data.AO_energyRestoreTime = reader.GetInt("set", "energyRestoreTime", 300000);
+            data.AO_energyResstorePoint = reader.GetInt("set", "energyResstorePoint", 1);
+            data.AO_pointXArrStr = reader.GetString("set", "pointXArr", "0");
+            data.AO_pointYArrStr = reader.GetString("set", "pointYArr", "0");
+            for (int i = 1; i <= 500; i++)
+            {
+                List<string> fish = Tools.SplitToStrArr(reader.GetString("fish", "index_" + i, string.Empty), '\t');
+                if (fish != null && fish.Count > 1)
+                {
+                    AdvanceOnSGameData row = new AdvanceOnSGameData();
+                    row.Init(fish);
+                    data.m_listAdvanceOnSGameAttri.Add(row);
+                }
+                List<string> custom = Tools.SplitToStrArr(reader.GetString("custom", "index_" + i, string.Empty), '\t');
+                if (custom != null && custom.Count > 1)
+                {
+                    AdvanceOnCustoms row = new AdvanceOnCustoms();
+                    row.Init(custom);
+                    data.m_listAdvanceOnCustomsAttri.Add(row);
+                }
+            }
         }
 
         /// <summary>

@@ -75,7 +75,7 @@ namespace Happy_BuYu.GrandPrix
             gameObject.SetActive(false);
         }
 
-        public override void ShowUI(object objEx)
+        public override void ShowUI(object objEx = null)
         {
             base.ShowUI(objEx);
         }

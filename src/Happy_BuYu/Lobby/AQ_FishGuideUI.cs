@@ -20,6 +20,15 @@ namespace Happy_BuYu.Lobby
         public const int GUIDE_FRIEND = 3;
         public const int GUIDE_FUNITURE = 4;
         public const int GUIDE_EXCHANGE = 5;
+        /// <summary>The guides by name, the same numbers as the GUIDE_ constants.</summary>
+        public enum EGuideType
+        {
+            buy_fish = GUIDE_BUY_FISH,
+            tank_fish = GUIDE_TANK_FISH,
+            friend = GUIDE_FRIEND,
+            buy_funiture = GUIDE_FUNITURE,
+            exchange = GUIDE_EXCHANGE,
+        }
         public const float NIHGT_MIN_RADIUS = 0f;
 
         private Vector2 viewSize;

@@ -601,7 +601,7 @@ namespace Happy_BuYu.Lobby
 
 			GameObject obj1 = effect.effectObj;
 			
-			PoolManager.DestroyAddPool(obj1);
+			PoolManager.DestroyAddPool(obj1, 10);
 
 			if(effect.type == TYPE_FISH_COIN)
 			{
@@ -706,7 +706,7 @@ namespace Happy_BuYu.Lobby
 		
 		public void FlyTweenFinished(GameObject obj, System.Object param)
 		{
-			PoolManager.DestroyAddPool(obj);
+			PoolManager.DestroyAddPool(obj, 10);
 		}
 		
 		public Transform creatAqTalk(AQ_Fish fish)
@@ -760,7 +760,7 @@ namespace Happy_BuYu.Lobby
 			{
 				FishEffectObj fe = fishEffects[i];
 
-				PoolManager.DestroyAddPool(fe.effectObj);
+				PoolManager.DestroyAddPool(fe.effectObj, 10);
 			}
 			fishEffects.Clear();
 			fishEffectHash.Clear();

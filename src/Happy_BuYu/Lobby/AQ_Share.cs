@@ -78,7 +78,7 @@ namespace Happy_BuYu.Lobby
                 // The capture covers the full screen size; the callback starts the fade in Update.
                 StartCoroutine (ScreenCapture.CaptureByRect (gameText, 
                                                              new Rect (0, 0, BY_GlobalData.w_Screen, BY_GlobalData.h_Screen), 
-                                                             CallBack_ScreenCapture));
+                                                             CallBack_ScreenCapture, 0));
             }
             else if (go == close_btn.gameObject)
             {

@@ -620,7 +620,7 @@ namespace Happy_BuYu.Lobby
             //刷新模型.
             if (curModelObj != null)
             {
-                PoolManager.DestroyAddPool(curModelObj);
+                PoolManager.DestroyAddPool(curModelObj, 10);
                 curModelObj = null;
             }
 
@@ -771,7 +771,7 @@ namespace Happy_BuYu.Lobby
                 }
                 if (curModelObj != null)
                 {
-                    PoolManager.DestroyAddPool(curModelObj);
+                    PoolManager.DestroyAddPool(curModelObj, 10);
                     curModelObj = null;
                 }
                 curModelObj = Tools.Instantiate(cacheObj, modelPosTrans, Vector3.zero, Vector3.one);
@@ -801,7 +801,7 @@ namespace Happy_BuYu.Lobby
 
                 if (curModelObj != null)
                 {
-                    PoolManager.DestroyAddPool(curModelObj);
+                    PoolManager.DestroyAddPool(curModelObj, 10);
                     curModelObj = null;
                 }
                 curModelObj = Tools.Instantiate(cacheObj, modelPosTrans, Vector3.zero, Vector3.one);

@@ -334,7 +334,7 @@ namespace Happy_BuYu.Lobby
             ActiveGridAnimation(scrollView.transform, 3, 0.1f);
 		}
 
-        public void UpdatePage(int type,bool isResetView) {
+        public void UpdatePage(int type,bool isResetView = false) {
             // Refreshes only the tab currently shown, so a reply for another tab does not redraw
             // this one.
             if (tabType != type) {

@@ -123,6 +123,15 @@ namespace Happy_BuYu.Lobby
         public int iOnlineNum;
     }
 
+    /// <summary>
+    /// 公告头: followed by iNoticeNum NoticeContent records (BY_LbNoticePanel).
+    /// </summary>
+    [StructLayout(LayoutKind.Sequential)]
+    public class NoticeInfo
+    {
+        public int iNoticeNum;
+    }
+
     //0xc4 装备炮台
     [StructLayout(LayoutKind.Sequential)]
     public class EquipGunReqDef

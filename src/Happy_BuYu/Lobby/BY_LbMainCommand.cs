@@ -160,6 +160,7 @@ namespace Happy_BuYu.Lobby
                     PropInfoDef prop = XConvert.ToObject<PropInfoDef>(pMsg, ref offset);
                     player.m_dicUserProp[prop.iPropID] = prop;
                 }
+                EverydayLoginGiftData.ReadLoginInfo(pMsg, ref offset, player);
                 BY_GlobalData.SetServerTime(res.lServerTime);
                 BY_GlobalData.g_iGender = res.cSex;
                 BY_GlobalData.LBSetGlobalDate(player);

@@ -9,8 +9,8 @@ namespace Happy_BuYu.Lobby
 {
     /// <summary>
     /// Coupon exchange shop ("153"): the left offer gives diamonds, the right one gold, each for
-    /// the coupons its exchange row asks; it also leads to the exchange records and the exchange
-    /// code entry. Activities fill the offers with their own exchange too.
+    /// the coupons its exchange row asks; it also leads to the exchange records. Activities fill
+    /// the offers with their own exchange too.
     /// </summary>
     public class UI_ExchangeShop : BY_BasePanel
     {
@@ -37,7 +37,6 @@ namespace Happy_BuYu.Lobby
         public UIButton btn_left;
         public UIButton btn_right;
         public UIButton btn_record;
-        public UIButton btn_code;
         public UILabel lab_leftPrice;
         public UILabel lab_leftCount;
         public UILabel lab_rightPrice;
@@ -87,10 +86,6 @@ namespace Happy_BuYu.Lobby
             else if (go == btn_record.gameObject)
             {
                 UIManager.OpenUI(UI_Id.UIId_Lb_ExchangeShopInfo, null, 0f, 0f);
-            }
-            else if (go == btn_code.gameObject)
-            {
-                UIManager.OpenUI(UI_Id.UIId_ExchangeCode, null, 0f, 0f);
             }
             else if (go == btn_left.gameObject || go == btn_right.gameObject)
             {

@@ -108,7 +108,7 @@ namespace Happy_BuYu.Lobby
                 }
                 HideUI();
                 UIManager.OpenUI(UIPanelExBLLayer.panelStr_254);
-                UI_LbBg.self.ShowUI();
+                UI_LbBg.self.ShowUI(null);
             }
             else if (go == btn_QuickMatch.gameObject || go == btn_quickGo.gameObject)
             {
@@ -118,7 +118,7 @@ namespace Happy_BuYu.Lobby
                 }
                 HideUI();
                 UIManager.OpenUI(UIPanelExBLLayer.panelStr_158);
-                UI_LbBg.self.ShowUI();
+                UI_LbBg.self.ShowUI(null);
                 UI_FastMatchSignUp.HideEnterFastMatchSign();
             }
             else if (go == btn_BigPrizeMatch.gameObject || go == btn_GrandPrixgo.gameObject)

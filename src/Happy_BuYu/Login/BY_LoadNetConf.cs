@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using Fishery;
+using Happy_BuYu.CustomActivity;
 using Happy_BuYu.Data;
 using Happy_BuYu.GlobalVO;
 using Happy_BuYu.Miner;
@@ -77,6 +78,15 @@ namespace Happy_BuYu.Login
                 NiudanData.LoadConfig,
                 Bag_BagGiftData.LoadConfig,
                 GameDataCof.LoadConfig,
+                GameSet.LoadConfig,
+                FactionData.LoadConfig,
+                FactionData.LoadConfig2,
+                ShareData.LoadConfig,
+                ShareDataCof.LoadConfig,
+                MaskWordNew.LoadConfig,
+                Task.LoadTaskData,
+                EverydayLoginGiftData.LoadConfig,
+                BY_CustomizeActivityData.LoadConfig,
                 BY_GoldenMinerData.LoadConfig,
                 BY_GoldenMinerData.LoadConfig2,
                 BY_GoldenMinerData.LoadConfig3,

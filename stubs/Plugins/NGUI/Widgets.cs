@@ -178,7 +178,19 @@ public class UISprite : UIWidget
 public class UITexture : UIWidget
 {
     public Texture mainTexture;
-    public Material material;
+    [SerializeField] Material mat;
+
+    /// <summary>The material; one of a prefab whose art is not written is blank, as a renderer's is.</summary>
+    public Material material
+    {
+        get
+        {
+            if (mat == null && EngineHost.IsBlank(gameObject))
+                mat = new Material((Shader)null);
+            return mat;
+        }
+        set { mat = value; }
+    }
     public Rect uvRect = new Rect(0, 0, 1, 1);
 
     /// <summary>Sizes the widget to its texture.</summary>

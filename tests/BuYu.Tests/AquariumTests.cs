@@ -1,0 +1,226 @@
+using System;
+using System.IO;
+using System.Linq;
+using BuYu.Server;
+using Xunit;
+using ServerPlayer = BuYu.Server.Player;
+
+namespace BuYu.Tests
+{
+    /// <summary>
+    /// The aquarium (issue 12): entering from the lobby's mode select, feeding and curing, the shop and a
+    /// furniture placed, expanding the tank, renaming a fish, helping a friend's tank, leaving with the
+    /// reminders set; each played through the Player against the server stand-in, whose aquarium memory
+    /// (AquariumStore) the tests read and, for a job's fish and friends, arrange.
+    /// </summary>
+    [Collection("stand-in")]
+    public class AquariumTests : IDisposable
+    {
+        const string Waiting = "waiting on the aq, match, social, task and teach parts (the login path does not build without them)";
+
+        const string Center = "MyRoot/UI_Root/Camera_UI_Info/CenterAnchor";
+        const string Top = Center + "/AQ_Top";
+        const string Bottom = Center + "/AQ_Bottom";
+        const string Tank = "AQ_MainUI/fishContain";
+
+        readonly GameServer server;
+        readonly AquariumStore store;
+        readonly string home = PlayerRun.NewHome();
+
+        public AquariumTests(StandInFixture fixture)
+        {
+            server = fixture.Server;
+            store = AquariumStore.Of(server);
+        }
+
+        public void Dispose()
+        {
+            try
+            {
+                Directory.Delete(home, true);
+            }
+            catch (IOException)
+            {
+            }
+        }
+
+        static long Now()
+        {
+            return DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+        }
+
+        Aquarium AquariumOf(ServerPlayer player)
+        {
+            lock (server.Sync)
+                return store.Of(player);
+        }
+
+        /// <summary>A fish of that stage in the player's tank, hungry and sick at those times (seconds from now).</summary>
+        AquaFish GiveFish(ServerPlayer player, int num, long hungryIn, long sickIn)
+        {
+            lock (server.Sync)
+            {
+                AquaFish fish = store.NewFish(store.Of(player), num, true, Now());
+                fish.Produce = Now() + hungryIn;
+                fish.Sick = Now() + sickIn;
+                return fish;
+            }
+        }
+
+        /// <summary>Logs in (a player who already has a fish, so no first-time guide runs) and enters the aquarium.</summary>
+        ServerPlayer Enter(PlayerRun p, long hungryIn = 600, long sickIn = 600)
+        {
+            Assert.True(p.GuestLogIn(), p.Log);
+            ServerPlayer me = server.Players.ById(p.UserId());
+            GiveFish(me, 1001, hungryIn, sickIn);
+            p.Click(PlayerRun.ModeSelect + "/btn_Mode4");
+            Assert.True(p.Until(() => p.Label(Top + "/lab_FishCoin") == "200"), p.Log);
+            return me;
+        }
+
+        bool FishShown(PlayerRun p, string fishNum)
+        {
+            return (p.Tree(Tank) ?? new System.Collections.Generic.List<string>()).Any(l => l.Trim() == fishNum);
+        }
+
+        [Fact(Skip = Waiting)]
+        public void EnterShowsTheTankAndItsFish()
+        {
+            using (PlayerRun p = new PlayerRun(home))
+            {
+                Enter(p);
+                Assert.True(p.Until(() => FishShown(p, "31")), p.Log);
+                Assert.Null(p.Tree(PlayerRun.ModeSelect));
+                Assert.Equal("10", p.Label(Bottom + "/food_num_lab"));
+            }
+        }
+
+        [Fact(Skip = Waiting)]
+        public void FeedAHungryFishThenCureItWhenSick()
+        {
+            using (PlayerRun p = new PlayerRun(home))
+            {
+                ServerPlayer me = Enter(p, hungryIn: -1, sickIn: 15);
+                AquaFish fish = AquariumOf(me).Fish[0];
+                p.Click(Bottom + "/btn_feed");
+                Assert.True(p.Until(() => fish.FeedCount == 1), p.Log);
+                Assert.Equal(9, AquariumOf(me).Item(2201));
+                Assert.True(p.Until(() => AquariumOf(me).FishCoin > 200 && p.Label(Top + "/lab_FishCoin") == AquariumOf(me).FishCoin.ToString()), p.Log);
+
+                Assert.True(p.Until(() => fish.Sick < Now() && Now() - fish.Sick > 1), p.Log);
+                p.Wait(1);
+                p.Click(Bottom + "/btn_cure");
+                Assert.True(p.Until(() => fish.Sick > Now()), p.Log);
+                Assert.Equal(4, AquariumOf(me).Item(2211));
+                Assert.Equal("4", p.Label(Bottom + "/drug_num_lab"));
+            }
+        }
+
+        [Fact(Skip = Waiting)]
+        public void BuyFurnitureFromTheShopAndItStandsInTheTank()
+        {
+            using (PlayerRun p = new PlayerRun(home))
+            {
+                ServerPlayer me = Enter(p);
+                p.Click(Bottom + "/btn_Shop");
+                Assert.True(p.Until(() => p.Tree(Center + "/AQ_Shop") != null), p.Log);
+                p.Click(Center + "/AQ_Shop/tab_btn_item");
+                p.Click(Center + "/AQ_Shop/buy_btn");
+                Assert.True(p.Until(() => p.Tree(PlayerRun.Alert + "/alert_confirm_btn") != null), p.Log);
+                p.Click(PlayerRun.Alert + "/alert_confirm_btn");
+                Assert.True(p.Until(() => AquariumOf(me).Funitures.Any(f => f.Num == 3001 && f.InTank)), p.Log);
+                Assert.Equal(170, AquariumOf(me).FishCoin);
+                Assert.True(p.Until(() => FishShown(p, "3001")), p.Log);
+            }
+        }
+
+        [Fact(Skip = Waiting)]
+        public void ExpandTheTank()
+        {
+            using (PlayerRun p = new PlayerRun(home))
+            {
+                ServerPlayer me = Enter(p);
+                p.Click(Center + "/AQ_HelperUI/LeftTab");
+                Assert.Equal("5", p.Label(Center + "/AQ_HelperUI/fish_capacity_max_lab"));
+                p.Click(Center + "/AQ_HelperUI/expand_btn");
+                Assert.True(p.Until(() => p.Tree(Center + "/AQ_ExpandTank") != null), p.Log);
+                p.Click(Center + "/AQ_ExpandTank/confirm_btn");
+                Assert.True(p.Until(() => p.Label(Center + "/AQ_TankUp/cur_capacity_num") == "8"), p.Log);
+                Assert.Equal(1, AquariumOf(me).Dilatation);
+                Assert.Equal(80, me.Diamond);
+            }
+        }
+
+        [Fact(Skip = Waiting)]
+        public void RenameAFishAndARefusedNameShowsItsAlert()
+        {
+            using (PlayerRun p = new PlayerRun(home))
+            {
+                ServerPlayer me = Enter(p);
+                string rename = Center + "/AQ_FishRename";
+                p.Click(Bottom + "/btn_Storage");
+                Assert.True(p.Until(() => p.Tree(Center + "/AQ_Storage/btn_rename") != null), p.Log);
+                p.Click(Center + "/AQ_Storage/btn_rename");
+                Assert.True(p.Until(() => p.Tree(rename) != null), p.Log);
+                p.Type(rename + "/input_btn", "a#b");
+                p.Click(rename + "/btn_confirm");
+                Assert.True(p.Until(() => p.Label(PlayerRun.Alert + "/messageContent") == "名字不能含有#或|"), p.Log);
+                Assert.Equal(string.Empty, AquariumOf(me).Fish[0].Name);
+
+                p.Click(PlayerRun.Alert + "/alert_confirm_btn");
+                p.Type(rename + "/input_btn", "Nemo");
+                p.Click(rename + "/btn_confirm");
+                Assert.True(p.Until(() => AquariumOf(me).Fish[0].Name == "Nemo"), p.Log);
+                Assert.True(p.Until(() => p.Label(PlayerRun.Alert + "/messageContent") == "新的名字修改成功!"), p.Log);
+            }
+        }
+
+        [Fact(Skip = Waiting)]
+        public void VisitAFriendsTankAndCureItsSickFish()
+        {
+            using (PlayerRun p = new PlayerRun(home))
+            {
+                Assert.True(p.QQLogIn(), p.Log);
+                ServerPlayer me = server.Players.ById(p.UserId());
+                ServerPlayer friend = server.Players.Login("aq-" + Guid.NewGuid().ToString("N"), 0);
+                friend.NickName = "阿鱼";
+                lock (server.Sync)
+                {
+                    SocialWorld world = SocialWorld.Of(server);
+                    world.Of(me).Friends.Add(friend.UserId);
+                    world.Of(friend).Friends.Add(me.UserId);
+                }
+                GiveFish(me, 1001, 600, 600);
+                AquaFish sick = GiveFish(friend, 2001, 600, -5);
+
+                p.Click(PlayerRun.ModeSelect + "/btn_Mode4");
+                Assert.True(p.Until(() => p.Label(Top + "/lab_FishCoin") == "200"), p.Log);
+                p.Click(Center + "/AQ_Friend/rank_anim_btn_small");
+                string row = Center + "/AQ_Friend/rankUI/rankPanel/rankTable/friend_0";
+                Assert.True(p.Until(() => p.Tree(row) != null), p.Log);
+                p.Click(row);
+                Assert.True(p.Until(() => p.Label(Top + "/fri_lab_Name") == "阿鱼" && FishShown(p, "32")), p.Log);
+
+                p.Click(Bottom + "/btn_cure");
+                Assert.True(p.Until(() => sick.Sick > Now()), p.Log);
+                Assert.Equal(1, AquariumOf(me).HelpCount);
+                Assert.True(AquariumOf(friend).Notice);
+            }
+        }
+
+        [Fact(Skip = Waiting)]
+        public void LeaveAndTheLobbyShowsTheReminder()
+        {
+            using (PlayerRun p = new PlayerRun(home))
+            {
+                Enter(p, hungryIn: -1);
+                Assert.True(p.Until(() => FishShown(p, "31")), p.Log);
+                p.Click(Top + "/btn_Pause");
+                Assert.True(p.Until(() => p.Tree(PlayerRun.ModeSelect) != null), p.Log);
+                Assert.Null(p.Tree("AQ_MainUI"));
+                Assert.NotNull(p.Tree(PlayerRun.ModeSelect + "/spr_fishchat"));
+                Assert.Equal("你的鱼饿了", p.Label(PlayerRun.ModeSelect + "/lab_fishchat"));
+            }
+        }
+    }
+}
