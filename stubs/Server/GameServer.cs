@@ -31,7 +31,7 @@ namespace BuYu.Server
             dataPath = dataPath ?? UnityEngine.Application.dataPath;
             ConfFileReader conf = new ConfFileReader();
             conf.Load(File.ReadAllBytes(Path.Combine(dataPath, "Resources", "BY", "Common", "Profiles", "centerManager.txt")));
-            int runType = conf.GetInt("run_type", "run_type", 1);
+            int runType = conf.GetInt("run_type", "mb_run_type", 1);
             Uri url = new Uri(conf.GetString("web_url_" + runType, "url_1", string.Empty));
             return new ServerSettings
             {

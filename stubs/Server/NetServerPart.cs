@@ -26,6 +26,9 @@ namespace BuYu.Server
 
         public const int DailyGold = 1000;
 
+        /// <summary>Other parts fill their fields of a successful 0xE8 here, just before it goes out (match: the daily/grand prix fields).</summary>
+        public static Action<Player, Room, AuthenResBaseDef> Authenticating;
+
         readonly Dictionary<Player, DateTime> dailyTaken = new Dictionary<Player, DateTime>();
 
         public void Register(HandlerRegistry r)
@@ -201,6 +204,7 @@ namespace BuYu.Server
                 res.iMaxPoint = IPAddress.HostToNetworkOrder(room.Row.GoldMax);
                 res.iServerID = res.iCenterServerID = res.iGameType = room.Row.RoomId;
                 res.iServerTime = IPAddress.HostToNetworkOrder((int)(Now() / 1000));
+                Authenticating?.Invoke(player, room, res);
             }
             req.Reply(AUTHEN_RES, res);
             if (res.cResult == 0)

@@ -19,7 +19,7 @@ namespace BuYu.Tests
     [Collection("stand-in")]
     public class GoodsTests : IDisposable
     {
-        const string Waiting = "waiting on the lobby path (it does not build without the aq, match, social, task and teach parts)";
+        const string Waiting = "waiting on the lobby path (the log in does not reach the lobby yet)";
         const string Center = "MyRoot/UI_Root/Camera_UI_Info/CenterAnchor";
         const string BottomBar = "MyRoot/UI_Root/Camera_UI_Bg/BottomAnchor/UI_Lb_Bottom";
         const string Message = PlayerRun.Alert + "/messageContent";

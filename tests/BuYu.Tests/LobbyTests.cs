@@ -65,7 +65,7 @@ namespace BuYu.Tests
                 BuYu.Server.Player player = server.Players.ById(p.UserId());
                 Assert.NotNull(player);
                 Assert.Equal(player.Money.ToString(), p.Label(PlayerRun.TopBar + "/lab_Gold"));
-                Assert.Equal(player.Diamond.ToString(), p.Label(PlayerRun.TopBar + "/lab_Diamond"));
+                Assert.Equal(player.Diamond.ToString(), p.Label(PlayerRun.TopBar + "/tm_Diamond/lab_Diamond"));
             }
         }
 

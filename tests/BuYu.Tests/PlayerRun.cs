@@ -134,15 +134,16 @@ namespace BuYu.Tests
             return condition();
         }
 
-        /// <summary>From the start to the login panel's guest button, answering the first-run question
-        /// (played fishing games before: yes) if the game asks it.</summary>
+        /// <summary>From the start to the login panel ready to log in (its account buttons show once the
+        /// version check is through), answering the first-run question (played fishing games before:
+        /// yes) if the game asks it.</summary>
         internal bool ReachLoginPanel()
         {
             return Until(() =>
             {
                 if (Tree(Alert + "/alert_confirm_btn") != null)
                     Click(Alert + "/alert_confirm_btn");
-                return Tree(LoginPanel + "/youkeBtn") != null;
+                return Tree(LoginPanel + "/btn_QQ") != null;
             });
         }
 

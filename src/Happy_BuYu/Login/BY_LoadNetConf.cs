@@ -2,8 +2,10 @@ using System;
 using System.IO;
 using Fishery;
 using Happy_BuYu.CustomActivity;
+using Happy_BuYu.Daily;
 using Happy_BuYu.Data;
 using Happy_BuYu.GlobalVO;
+using Happy_BuYu.GrandPrix;
 using Happy_BuYu.Miner;
 using Happy_BuYu.NewComerTeach;
 using UnityEngine;
@@ -87,6 +89,11 @@ namespace Happy_BuYu.Login
                 Task.LoadTaskData,
                 EverydayLoginGiftData.LoadConfig,
                 BY_CustomizeActivityData.LoadConfig,
+                AO_Data.LoadConfig,
+                AQ_Data.LoadConfig,
+                DailyData.LoadConfig,
+                DailyMatchTimeData.LoadConfig,
+                GrandPrixData.LoadConfig,
                 BY_GoldenMinerData.LoadConfig,
                 BY_GoldenMinerData.LoadConfig2,
                 BY_GoldenMinerData.LoadConfig3,

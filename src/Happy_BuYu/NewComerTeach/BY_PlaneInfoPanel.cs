@@ -1056,7 +1056,7 @@ namespace Happy_BuYu.NewComerTeach
             info.iClickId = -1;
             info.m_bDisplayGoldNum = false;// 炮身周围的700金币不显示，在炮身上显示
             info.m_bFountain = false;
-            info.iBetValue = (uint)1;
+            info.iBetValue = 1;
             info.m_iExtraData = 3; // 显示在角落处
             Teach_GameContain.Instance().AddPropGeneralInfo(info);
             Teach_PlayerNode.m_instance.ChangeMinBet();

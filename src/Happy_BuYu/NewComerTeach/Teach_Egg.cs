@@ -1,4 +1,5 @@
 using UnityEngine;
+using Happy_BuYu.Game;
 using System.Collections.Generic;
 namespace Happy_BuYu.NewComerTeach
 {

@@ -38,6 +38,18 @@ namespace Happy_BuYu.NewComerTeach
             Index_caught
         }
 
+        /// <summary>
+        /// The actions the tutorial's special fish name, as indexes into actNameArr_FishAniAct
+        /// (SWIM2 is the show action, as BY_FishAnimManage.FishAniAct.TopAnim).
+        /// </summary>
+        public enum EN_ACINAME
+        {
+            SWIM1 = FishAniActNameIndex.Index_swim0,
+            DEAD = FishAniActNameIndex.Index_dead0,
+            ATTACK = FishAniActNameIndex.Index_attack0,
+            SWIM2 = FishAniActNameIndex.Index_show0,
+        }
+
         public delegate void OnPlayed_Delegate_FishAni(string actName);
 
         /// <summary>

@@ -527,6 +527,16 @@ namespace Happy_BuYu.NewComerTeach
             }
             HandleAttack(iTarget, iShotId, iShotType);
         }
+
+        protected static void Destroy(UnityEngine.Object obj)
+        {
+            UnityEngine.Object.Destroy(obj);
+        }
+
+        protected static UnityEngine.Object Instantiate(UnityEngine.Object original)
+        {
+            return UnityEngine.Object.Instantiate(original);
+        }
         /// <summary>
         /// 可配置
         /// </summary>

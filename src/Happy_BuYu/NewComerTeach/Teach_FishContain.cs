@@ -413,7 +413,7 @@ namespace Happy_BuYu.NewComerTeach
         /// it is not found, a payout of (gold + extra) × last bet is calculated but not used. For
         /// example, gold 10 and extra 2 at a bet of 5 gives 60.
         /// </summary>
-        public void FishDead(int iMainID, int iSubID, int iFishType, int iExtraMoney, bool bDoubleMatchScore, int iDeadDelay = 0)
+        public void FishDead(int iMainID, int iSubID, int iFishType, int iExtraMoney, bool bDoubleMatchScore = false, int iDeadDelay = 0)
         {
             // Despite its name, bFind is true while the fish is still unfound.
             bool bFind = true;

@@ -210,7 +210,7 @@ namespace Happy_BuYu.NewComerTeach
                 propInfo.iPropId = 0;
                 propInfo.iPropNum = 0;
                 propInfo.iBetValue = m_iLastBetValue;
-                propInfo.iShotId = ki;
+                propInfo.iShotId = m_iShotId;
                 propInfo.m_bDisplayGoldNum = false;
                 propInfo.m_iExtraData = 0;
                 propInfo.iFishType = m_iFishType;
@@ -241,48 +241,48 @@ namespace Happy_BuYu.NewComerTeach
             PropGeneralInfo propInfo = null;
             Vector3 pos = Camera.main.WorldToScreenPoint(m_pFishBodyInfo.transform.position);
             pos = new Vector3(pos.x * 1200f / BY_GlobalData.w_Screen - 600f, pos.y * 720f / BY_GlobalData.h_Screen - 360f, 0f);
-            if (kj.iPropOneId != 0)
+            if (m_lastDeadInfo.iPropOneId != 0)
             {
                 propInfo = BY_GameContain.Instance().GetIdlePropGeneral();
                 propInfo.iPos = m_iLastPos;
                 propInfo.position = pos;
-                propInfo.iPropId = kj.iPropOneId;
-                propInfo.iPropNum = kj.iPropOneNum;
-                propInfo.iShotId = ki;
-                propInfo.iClickId = kj.iPropOneClickId;
+                propInfo.iPropId = m_lastDeadInfo.iPropOneId;
+                propInfo.iPropNum = m_lastDeadInfo.iPropOneNum;
+                propInfo.iShotId = m_iShotId;
+                propInfo.iClickId = m_lastDeadInfo.iPropOneClickId;
                 propInfo.m_bDisplayGoldNum = false;
-                propInfo.m_iExtraData = kj.sPropID1Extra;
-                propInfo.iFishType = kj.iFishType;
+                propInfo.m_iExtraData = m_lastDeadInfo.sPropID1Extra;
+                propInfo.iFishType = m_lastDeadInfo.iFishType;
                 BY_GameContain.Instance().AddPropGeneralInfo(propInfo);
             }
-            if (kj.iPropTwoId != 0)
+            if (m_lastDeadInfo.iPropTwoId != 0)
             {
                 propInfo = BY_GameContain.Instance().GetIdlePropGeneral();
                 propInfo.iPos = m_iLastPos;
                 // The second prop and the equipment are offset by (100, 0) and (50, 100) so the
                 // three drops do not overlap.
                 propInfo.position = pos + new Vector3(100f, 0f, 0f);
-                propInfo.iPropId = kj.iPropTwoId;
-                propInfo.iPropNum = kj.iPropTwoNum;
-                propInfo.iShotId = ki;
-                propInfo.iClickId = kj.iPropTwoClickId;
+                propInfo.iPropId = m_lastDeadInfo.iPropTwoId;
+                propInfo.iPropNum = m_lastDeadInfo.iPropTwoNum;
+                propInfo.iShotId = m_iShotId;
+                propInfo.iClickId = m_lastDeadInfo.iPropTwoClickId;
                 propInfo.m_bDisplayGoldNum = false;
-                propInfo.m_iExtraData = kj.sPropID2Extra;
+                propInfo.m_iExtraData = m_lastDeadInfo.sPropID2Extra;
                 propInfo.m_bIsDelayShow = false;
-                propInfo.iFishType = kj.iFishType;
+                propInfo.iFishType = m_lastDeadInfo.iFishType;
                 BY_GameContain.Instance().AddPropGeneralInfo(propInfo);
             }
-            if (kj.iEquipmentID != 0)
+            if (m_lastDeadInfo.iEquipmentID != 0)
             {
                 propInfo = BY_GameContain.Instance().GetIdlePropGeneral();
                 propInfo.iPos = m_iLastPos;
                 propInfo.position = pos + new Vector3(50f, 100f, 0f);
-                propInfo.iPropId = kj.iEquipmentID;
+                propInfo.iPropId = m_lastDeadInfo.iEquipmentID;
                 propInfo.iPropNum = 1;
-                propInfo.iShotId = ki;
-                propInfo.iClickId = kj.iEquipClickID;
+                propInfo.iShotId = m_iShotId;
+                propInfo.iClickId = m_lastDeadInfo.iEquipClickID;
                 propInfo.m_bDisplayGoldNum = false;
-                propInfo.iFishType = kj.iFishType;
+                propInfo.iFishType = m_lastDeadInfo.iFishType;
                 BY_GameContain.Instance().AddPropGeneralInfo(propInfo);
             }
         }

@@ -1,5 +1,6 @@
 using System;
 using UnityEngine;
+using Happy_BuYu.GlobalVO;
 
 
 namespace Happy_BuYu.NewComerTeach

@@ -124,7 +124,7 @@ namespace Happy_BuYu.NewComerTeach
                 }
             }
 
-            int shotLevel = Teach_ShotContain.m_instance.GetShotLevlByID(ki);
+            int shotLevel = Teach_ShotContain.m_instance.GetShotLevlByID(m_iShotId);
             BombFishReq req = new BombFishReq();
             req.cMsgType = 41;
             req.cShotId = (byte)player.GetShotMainID();

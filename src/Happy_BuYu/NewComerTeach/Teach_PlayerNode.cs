@@ -109,6 +109,16 @@ namespace Happy_BuYu.NewComerTeach
 
         public int m_iDisplayPos = -1;
 
+        /// <summary>
+        /// 显示座位 (m_iDisplayPos): 0 and 1 are the lower seats, 2 and 3 the upper ones; the
+        /// tutorial player sits at SK_SELF.
+        /// </summary>
+        public enum seatKind
+        {
+            SK_SELF = 0,
+            SK_RIGHT_UP = 1,
+        }
+
 
         public int m_playerShotNumArr = 0;
 

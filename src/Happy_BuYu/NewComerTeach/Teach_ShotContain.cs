@@ -20,6 +20,10 @@ namespace Happy_BuYu.NewComerTeach
 		public List<Teach_ShotBase> m_lisShots = new List<Teach_ShotBase>();
 		public Dictionary<BY_GameGlobalParam.ShotClassType, List<Teach_ShotBase>> m_dicIdleShots = new Dictionary<BY_GameGlobalParam.ShotClassType, List<Teach_ShotBase>>();
 		public static Teach_ShotContain m_instance;
+		/// <summary>
+		/// The ID of the last shot fired (Teach_AllScreenBomb looks its level up by it).
+		/// </summary>
+		public int m_ShotId;
 
 		private Dictionary<string, bool> m_dicShoutNotGeneralShot = new Dictionary<string, bool>();
 		private Dictionary<int, List<GameObject>> m_dicElectric = new Dictionary<int, List<GameObject>>();
@@ -232,6 +236,7 @@ namespace Happy_BuYu.NewComerTeach
 
 				ShotInfo shotInfo = new ShotInfo();
 				shotInfo.m_iShotID = shotGeneral.iShotID;
+				m_ShotId = shotGeneral.iShotID;
 				shotInfo.m_iShotLevl = shotGeneral.iShotLevel;
 				// Keeps a small history of ID-to-level pairs so GetShotLevlByID still works after
 				// the shot is gone.

@@ -1,0 +1,267 @@
+// Stand-in for the game's servers: the matches in the fishing room (issue 10) through the handler registry
+// (see HandlerRegistry.cs). Entering a match room (5 daily, 8 grand prix, 9-12 quick match) starts a
+// challenge: its cost is paid (vigor or diamonds by the tables), it gets its shots (0x17; the grand prix
+// also its sign-up 0x16 and point tiers 0xFE/5). Each shot uses one; each net's pay (the gold the room's
+// net answer paid) adds to its points (0x17 to the room; the quick match's ranking 0x70). The last shot ends
+// it (after a moment for its net): the daily result (0xFE/3), the grand prix's (0xFE/4, and 0xFE/6 the first
+// time the points reach first_award_require), the quick match's final result (0x72) with its rank award paid.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using Happy_BuYu.Daily;
+using Happy_BuYu.Game;
+using Happy_BuYu.GrandPrix;
+using PokerCommon.Model.Msg;
+
+namespace BuYu.Server
+{
+    class MatchRoomServerPart : IServerPart
+    {
+        const int AUTHEN_REQ = 0xE1, LOGIN = BY_UDPConst.UDP_LOGIN_REQUEST_MSG, SHOOT = (int)MessageIdTable.eID_FISH_CLIENT_SHOOT, NET = 0x06,
+            SIGN_UP = (int)BY_GameUdpMsgType.UDP_MATCH_SIGNUP_RESPONSE, MATCH_INFO = (int)BY_GameUdpMsgType.UDP_QUICK_MATCH_INFO_NOTICE,
+            FAST_RANKING = (int)LbMsgType.FastMatchingQueueQueryRanking, FAST_FINAL = (int)LbMsgType.FastMatchingFinalResultNotice,
+            GAME_NOTICE = 0xFE, DAILY_RESULT = 3, GRAND_RESULT = 4, GRAND_PHASES = 5, GRAND_DIAMOND = 6;
+        const int COST_VIGOR = 1, COST_ITEM = 2, COST_DIAMOND = 3, PHASES = 14, PHASE_STEP = 500;
+        public const int FastShots = 10;
+        static readonly TimeSpan EndDelay = TimeSpan.FromSeconds(1.5);
+
+        public void Register(HandlerRegistry r)
+        {
+            r.Socket(RoomPort.Main, AUTHEN_REQ, req =>
+            {
+                if (req.Player != null && req.Room != null && MatchWorld.KindOf(req.Room.Row.RoomId) != MatchKind.None)
+                    MatchWorld.Of(req.Player).Race = req.Read<AuthenReqDef>().raceType;
+            });
+            NetServerPart.Authenticating -= Authenticating;
+            NetServerPart.Authenticating += Authenticating;
+            r.Socket(RoomPort.Child, LOGIN, Start);
+            r.Socket(RoomPort.Child, SHOOT, InMatch(Shot));
+            r.Socket(RoomPort.Child, NET, InMatch(Net));
+            r.SessionClosed += session =>
+            {
+                if (session.Port == RoomPort.Main && session.Player != null)
+                    Leave(MatchWorld.Of(session.Player));
+            };
+        }
+
+        /// <summary>The 0xE8 of a room: the vigor, and whether the grand prix's first diamonds were given.</summary>
+        static void Authenticating(Player player, Room room, AuthenResBaseDef res)
+        {
+            MatchPlayer m = MatchWorld.Of(player);
+            res.dayMatchEnergy = m.Vigor;
+            res.bigMatchHaveGiveDiamond = (byte)(m.GrandDiamondGiven ? 1 : 0);
+        }
+
+        static Action<SocketRequest> InMatch(Action<SocketRequest, MatchPlayer> handler)
+        {
+            return req =>
+            {
+                if (req.Player == null || req.Room == null)
+                    return;
+                MatchPlayer m = MatchWorld.Of(req.Player);
+                if (m.Kind != MatchKind.None && m.Room == req.Room)
+                    handler(req, m);
+            };
+        }
+
+        static int SeatOf(Room room, Player player)
+        {
+            return Array.FindIndex(room.Seats, s => s != null && s.Player == player);
+        }
+
+        /// <summary>A notice of the room's main port (BaseGameLogic's 0xFE): 8 head bytes, the kind, the values.</summary>
+        static void Notice(GameServer server, Player player, int kind, params int[] values)
+        {
+            byte[] body = Wire.Le(w =>
+            {
+                w.Write(new byte[8]);
+                w.Write(kind);
+                foreach (int v in values)
+                    w.Write(v);
+            });
+            foreach (Session s in server.SessionsOf(player, RoomPort.Main))
+                s.Send(GAME_NOTICE, body);
+        }
+
+        static void Info(Room room, Player player, MatchPlayer m)
+        {
+            room.Broadcast(RoomPort.Child, MATCH_INFO, new object[]
+            {
+                new QuickMatchExtraInfoNotice { cPos = (byte)SeatOf(room, player), usQuickMatchShotNum = (ushort)m.Shots, uiQuickMatchPoint = (uint)m.Points },
+            });
+        }
+
+        /// <summary>0x01 in a match room (after the room's own log in): the challenge starts, or the grand prix's unfinished one goes on.</summary>
+        static void Start(SocketRequest req)
+        {
+            Room room = req.Room;
+            MatchKind kind = room == null ? MatchKind.None : MatchWorld.KindOf(room.Row.RoomId);
+            if (req.Player == null || kind == MatchKind.None || SeatOf(room, req.Player) < 0)
+                return;
+            Player p = req.Player;
+            MatchPlayer m = MatchWorld.Of(p);
+            m.Kind = kind;
+            m.Room = room;
+            m.Gold = p.Money;
+            if (kind == MatchKind.Daily)
+            {
+                int times = (m.DailyTimes.TryGetValue(m.Race, out int t) ? t : 0) + 1;
+                Pay(p, m, MatchWorld.DailyCost(m.Race, times));
+                m.DailyTimes[m.Race] = times;
+                m.Shots = MatchWorld.DailyShots;
+                m.Points = 0;
+            }
+            else if (kind == MatchKind.GrandPrix)
+            {
+                if (m.GrandShots <= 0)
+                {
+                    m.GrandTimes++;
+                    int cost = GrandPrixData.GetCostValue(m.GrandTimes);
+                    p.Diamond -= cost;
+                    m.GrandShots = GrandPrixData.max_shotNum;
+                    m.Points = 0;
+                    req.Broadcast(SIGN_UP, new MatchSignUp { cPos = (byte)SeatOf(room, p), cCostType = (byte)PokerMatchSignupType.SIGNUP_COST_GEM, uiCostNum = (uint)cost });
+                }
+                m.Shots = m.GrandShots;
+                Notice(req.Session.Server, p, GRAND_PHASES, Enumerable.Range(1, PHASES).Select(i => (PHASES + 1 - i) * PHASE_STEP).ToArray());
+            }
+            else
+            {
+                m.Shots = FastShots;
+                m.Points = 0;
+            }
+            Info(room, p, m);
+        }
+
+        /// <summary>A daily attempt's cost row (from, to, type, value, value2): vigor, an item (daily tickets) or diamonds.</summary>
+        static void Pay(Player p, MatchPlayer m, int[] cost)
+        {
+            if (cost == null)
+                return;
+            if (cost[2] == COST_VIGOR)
+                m.Vigor = Math.Max(0, m.Vigor - cost[3]);
+            else if (cost[2] == COST_DIAMOND)
+                p.Diamond -= cost[3];
+            else if (cost[2] == COST_ITEM && cost[3] == MatchWorld.DailyTicketId)
+                m.DailyTickets = Math.Max(0, m.DailyTickets - cost[4]);
+        }
+
+        static void Shot(SocketRequest req, MatchPlayer m)
+        {
+            m.Gold = req.Player.Money;
+            if (m.Shots <= 0)
+                return;
+            m.Shots--;
+            if (m.Kind == MatchKind.GrandPrix)
+                m.GrandShots = m.Shots;
+            if (m.Shots == 0)
+            {
+                GameServer server = req.Session.Server;
+                Player p = req.Player;
+                Timer timer = null;
+                timer = new Timer(_ =>
+                {
+                    lock (server.Sync)
+                        End(server, p, m);
+                    timer.Dispose();
+                }, null, EndDelay, Timeout.InfiniteTimeSpan);
+            }
+        }
+
+        /// <summary>A net: the gold it paid (the room's answer ran first) is the points it scores.</summary>
+        static void Net(SocketRequest req, MatchPlayer m)
+        {
+            int paid = req.Player.Money - m.Gold;
+            m.Gold = req.Player.Money;
+            if (paid <= 0)
+                return;
+            m.Points += paid;
+            Info(req.Room, req.Player, m);
+            GameServer server = req.Session.Server;
+            if (m.Kind == MatchKind.Fast)
+                Ranking(server, req.Room);
+            else if (m.Kind == MatchKind.GrandPrix && !m.GrandDiamondGiven && m.GrandToday + m.Points >= GrandPrixData.first_NeedIntegral)
+            {
+                m.GrandDiamondGiven = true;
+                req.Player.Diamond += GrandPrixData.first_diamondAward;
+                Notice(server, req.Player, GRAND_DIAMOND, GrandPrixData.first_diamondAward);
+            }
+        }
+
+        /// <summary>The quick match players of the room, best first.</summary>
+        static List<KeyValuePair<Player, MatchPlayer>> Standing(GameServer server, Room room)
+        {
+            return room.Seats.Where(s => s != null).Select(s => new KeyValuePair<Player, MatchPlayer>(s.Player, MatchWorld.Of(s.Player)))
+                .Where(kv => kv.Value.Kind == MatchKind.Fast && kv.Value.Room == room)
+                .OrderByDescending(kv => kv.Value.Points).ThenBy(kv => kv.Key.UserId).ToList();
+        }
+
+        /// <summary>0x70 to each quick match player: its rank, points and shots, and the first four's.</summary>
+        static void Ranking(GameServer server, Room room)
+        {
+            List<KeyValuePair<Player, MatchPlayer>> standing = Standing(server, room);
+            Func<int, MatchPlayer> at = i => i < standing.Count ? standing[i].Value : new MatchPlayer();
+            for (int i = 0; i < standing.Count; i++)
+            {
+                FastMatchRankInfo info = new FastMatchRankInfo
+                {
+                    uiSelfRank = i + 1, uiSelfRankPoint = standing[i].Value.Points, uiSelfLeftShotNum = standing[i].Value.Shots,
+                    uiFirstRankPoint = at(0).Points, uiFirstLeftShotNum = at(0).Shots, uiSecondRankPoint = at(1).Points, uiSecondLeftShotNum = at(1).Shots,
+                    uiThirdRankPoint = at(2).Points, uiThirdLeftShotNum = at(2).Shots, uiFourthRankPoint = at(3).Points, uiFourthLeftShotNum = at(3).Shots,
+                };
+                foreach (Session s in server.SessionsOf(standing[i].Key, RoomPort.Child))
+                    s.Send(FAST_RANKING, info);
+            }
+        }
+
+        /// <summary>The challenge's end: its result, and its score in the day's (and the grand prix's week) list.</summary>
+        static void End(GameServer server, Player p, MatchPlayer m)
+        {
+            MatchWorld world = MatchWorld.Of(server);
+            if (m.Kind == MatchKind.Daily)
+            {
+                int times = m.DailyTimes[m.Race];
+                int rate = MatchWorld.AddRate(times);
+                int score = m.Points * (100 + rate) / 100;
+                Scores scores = world.DailyScores(m.Race);
+                scores.Add(p, score);
+                Notice(server, p, DAILY_RESULT, 0, p.UserId, scores.RankOf(p), score, times, rate, 0);
+            }
+            else if (m.Kind == MatchKind.GrandPrix)
+            {
+                int rate = Math.Min(m.GrandTimes - 1, GrandPrixData.max_challengeRate);
+                int score = m.Points * (100 + rate) / 100;
+                m.GrandToday += score;
+                m.GrandWeek += score;
+                world.GrandDay.Add(p, m.GrandToday);
+                world.GrandWeek.Add(p, m.GrandWeek);
+                int rank = world.GrandDay.RankOf(p);
+                Notice(server, p, GRAND_RESULT, 0, p.UserId, rank > 0 ? 1 : 0, rank, score, m.GrandTimes, m.Points, 0, rate, 0);
+            }
+            else if (m.Kind == MatchKind.Fast)
+            {
+                int rank = Standing(server, m.Room).FindIndex(kv => kv.Key == p) + 1;
+                FastTier tier = world.Tier(m.Room.Row.RoomId);
+                if (tier != null && rank > 0 && rank <= tier.AwardNums.Length)
+                {
+                    if (tier.AwardIds[rank - 1] == 1)
+                        p.Diamond += tier.AwardNums[rank - 1];
+                    else
+                        p.Money += tier.AwardNums[rank - 1];
+                }
+                foreach (Session s in server.SessionsOf(p, RoomPort.Child))
+                    s.Send(FAST_FINAL, new byte[] { 0, 1, (byte)rank, 0 });
+            }
+            m.Kind = MatchKind.None;
+        }
+
+        /// <summary>Leaving the room drops the challenge (the grand prix keeps its shots left for a later attempt).</summary>
+        static void Leave(MatchPlayer m)
+        {
+            m.Kind = MatchKind.None;
+            m.Room = null;
+        }
+    }
+}
