@@ -1,6 +1,7 @@
 // The host's part (stands in for the Unity player's first scene and for a person at the screen): the typed
 // commands of the Player, one a line, each run between frames. Tests drive them through Commands.Run.
 //   click PATH            the NGUI click: SendMessage("OnClick") on the object
+//   press PATH down|up    the NGUI press: SendMessage("OnPress", true|false) on the object
 //   type PATH TEXT        sets the object's UIInput.value
 //   mouse X Y [down|up]   moves the mouse (the one touch), pressing or releasing it
 //   wait SECONDS          runs that many seconds of frames
@@ -43,6 +44,14 @@ namespace Player
                     GameObject clicked = Find(words, 2, output);
                     if (clicked != null)
                         clicked.SendMessage("OnClick");
+                    break;
+                case "press":
+                    string[] pressWords = line.Trim().Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
+                    GameObject pressed = pressWords.Length == 3 ? Find(pressWords, 2, output) : null;
+                    if (pressed != null)
+                        pressed.SendMessage("OnPress", pressWords[2] == "down");
+                    else if (pressWords.Length != 3)
+                        output.WriteLine("usage: press PATH down|up");
                     break;
                 case "type":
                     GameObject field = Find(words, 3, output);

@@ -15,7 +15,7 @@ namespace BuYu.Server
     class GameServerPart : IServerPart
     {
         // Room main port.
-        const int AUTHEN_REQ = 0xE1, FISH_MAIN = 0x4f;
+        const int AUTHEN_REQ = 0xE1, SERVER_EXTRA_INFO = 0x05, FISH_MAIN = 0x4f;
 
         // Fish child port, client to server.
         const int LOGIN = BY_UDPConst.UDP_LOGIN_REQUEST_MSG, SHOOT = (int)MessageIdTable.eID_FISH_CLIENT_SHOOT, NET = 0x06,
@@ -37,6 +37,9 @@ namespace BuYu.Server
         public const int ReliefGold = 1000;
         public const int ReliefTimes = 3;
         public const int FrameMs = 50;              // one toll-gate frame
+
+        /// <summary>A match room's score of a net (room, shooter, gold the net paid): shots left and points, or null.</summary>
+        public static Func<Room, Player, int, Tuple<ushort, uint>> MatchNet;
 
         /// <summary>When each room's toll gate began: its frames count from there.</summary>
         readonly Dictionary<Room, DateTime> tollGateStart = new Dictionary<Room, DateTime>();
@@ -111,11 +114,12 @@ namespace BuYu.Server
             };
         }
 
-        /// <summary>After the net part's 0xE8: the player's gun (0x4f/0x0c), then the go-ahead to sit down (0x4f/0x0f).</summary>
+        /// <summary>After the net part's 0xE8: the room's type (0x05), the player's gun (0x4f/0x0c), then the go-ahead to sit down (0x4f/0x0f).</summary>
         static void AfterAuthen(SocketRequest req)
         {
             if (req.Player == null || req.Room == null)
                 return;
+            req.Reply(SERVER_EXTRA_INFO, new ServerExtraInfoResDef { iGameRoomType = req.Room.Row.RoomId });
             req.Reply(FISH_MAIN, new FishMainInfoResDef { cChildTypeMsg = BuYuMsgTypeDef.USER_RECEIVE_WEAPON_RESP_CLI },
                 new UserWeaponRes { iAllWeaponNum = 1 }, Gun());
             req.Reply(FISH_MAIN, new FishMainInfoResDef { cChildTypeMsg = BuYuMsgTypeDef.USER_OPTION_RES_CLI });
@@ -250,20 +254,30 @@ namespace BuYu.Server
             shotBets.Remove((player, msg.cShotID));
             int index = XConvert.GetObjectSize<UdpShotNetReqSmall>();
             List<object> dead = new List<object>();
+            int paid = 0;
             for (int i = 0; i < msg.cFishNum && index < req.Body.Length; i++)
             {
                 UdpShotDeadFishInfoDef hit = XConvert.ToObject<UdpShotDeadFishInfoDef>(req.Body, ref index);
                 if (!req.Room.Fish.TryGetValue((int)hit.iFishMainID, out LiveFish fish))
                     continue;
                 req.Room.Fish.Remove(fish.Uid);
-                player.Money += fish.Multiple * bet;
+                paid += fish.Multiple * bet;
                 dead.Add(new UdpShotDeadFishInfoDef { iFishMainID = (uint)fish.Uid, sFishType = (ushort)fish.FishType });
             }
-            dead.Insert(0, new UdpShotNetResSmall
+            player.Money += paid;
+            UdpShotNetResSmall res = new UdpShotNetResSmall
             {
                 cShotID = msg.cShotID, usBetIndex = (byte)Math.Max(0, Array.IndexOf(BY_GlobalData.m_allBet, bet)),
                 cFishNum = (byte)dead.Count, extraData = (byte)(Seat(req) << 6), iGoldNum = (uint)player.Money,
-            });
+            };
+            Tuple<ushort, uint> score = MatchNet?.Invoke(req.Room, player, paid);
+            if (score != null)
+            {
+                res.extraData |= 1 << 5;
+                res.usCurMatchShotNum = score.Item1;
+                res.usCurMatchPoint = score.Item2;
+            }
+            dead.Insert(0, res);
             req.Broadcast(NET, dead.ToArray());
         }
 

@@ -19,7 +19,7 @@ namespace BuYu.Server
 {
     class MatchRoomServerPart : IServerPart
     {
-        const int AUTHEN_REQ = 0xE1, LOGIN = BY_UDPConst.UDP_LOGIN_REQUEST_MSG, SHOOT = (int)MessageIdTable.eID_FISH_CLIENT_SHOOT, NET = 0x06,
+        const int LOGIN = BY_UDPConst.UDP_LOGIN_REQUEST_MSG, SHOOT = (int)MessageIdTable.eID_FISH_CLIENT_SHOOT, NET = 0x06,
             SIGN_UP = (int)BY_GameUdpMsgType.UDP_MATCH_SIGNUP_RESPONSE, MATCH_INFO = (int)BY_GameUdpMsgType.UDP_QUICK_MATCH_INFO_NOTICE,
             FAST_RANKING = (int)LbMsgType.FastMatchingQueueQueryRanking, FAST_FINAL = (int)LbMsgType.FastMatchingFinalResultNotice,
             GAME_NOTICE = 0xFE, DAILY_RESULT = 3, GRAND_RESULT = 4, GRAND_PHASES = 5, GRAND_DIAMOND = 6;
@@ -29,11 +29,6 @@ namespace BuYu.Server
 
         public void Register(HandlerRegistry r)
         {
-            r.Socket(RoomPort.Main, AUTHEN_REQ, req =>
-            {
-                if (req.Player != null && req.Room != null && MatchWorld.KindOf(req.Room.Row.RoomId) != MatchKind.None)
-                    MatchWorld.Of(req.Player).Race = req.Read<AuthenReqDef>().raceType;
-            });
             NetServerPart.Authenticating -= Authenticating;
             NetServerPart.Authenticating += Authenticating;
             r.Socket(RoomPort.Child, LOGIN, Start);
@@ -46,10 +41,28 @@ namespace BuYu.Server
             };
         }
 
-        /// <summary>The 0xE8 of a room: the vigor, and whether the grand prix's first diamonds were given.</summary>
-        static void Authenticating(Player player, Room room, AuthenResBaseDef res)
+        /// <summary>
+        /// The 0xE8 of a room: entering a daily match (the request names it) pays the attempt's cost, and the
+        /// reply carries the vigor left, the challenges made and the item used; the grand prix's, whether
+        /// the first diamonds were given.
+        /// </summary>
+        static void Authenticating(Player player, Room room, AuthenReqDef msg, AuthenResBaseDef res)
         {
             MatchPlayer m = MatchWorld.Of(player);
+            if (MatchWorld.KindOf(room.Row.RoomId) == MatchKind.Daily)
+            {
+                m.Race = msg.raceType;
+                int times = (m.DailyTimes.TryGetValue(m.Race, out int t) ? t : 0) + 1;
+                int[] cost = MatchWorld.DailyCost(m.Race, times);
+                Pay(player, m, cost);
+                m.DailyTimes[m.Race] = times;
+                res.dayMatchTimes = times;
+                if (cost != null && cost[2] == COST_ITEM)
+                {
+                    res.dayMatchUseItem = cost[3];
+                    res.dayMatchItemLeftAmont = m.DailyTickets;
+                }
+            }
             res.dayMatchEnergy = m.Vigor;
             res.bigMatchHaveGiveDiamond = (byte)(m.GrandDiamondGiven ? 1 : 0);
         }
@@ -107,9 +120,6 @@ namespace BuYu.Server
             m.Gold = p.Money;
             if (kind == MatchKind.Daily)
             {
-                int times = (m.DailyTimes.TryGetValue(m.Race, out int t) ? t : 0) + 1;
-                Pay(p, m, MatchWorld.DailyCost(m.Race, times));
-                m.DailyTimes[m.Race] = times;
                 m.Shots = MatchWorld.DailyShots;
                 m.Points = 0;
             }

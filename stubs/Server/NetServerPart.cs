@@ -26,8 +26,8 @@ namespace BuYu.Server
 
         public const int DailyGold = 1000;
 
-        /// <summary>Other parts fill their fields of a successful 0xE8 here, just before it goes out (match: the daily/grand prix fields).</summary>
-        public static Action<Player, Room, AuthenResBaseDef> Authenticating;
+        /// <summary>Other parts fill their fields of a successful 0xE8 (from its request) here, just before it goes out (match: the daily/grand prix fields).</summary>
+        public static Action<Player, Room, AuthenReqDef, AuthenResBaseDef> Authenticating;
 
         readonly Dictionary<Player, DateTime> dailyTaken = new Dictionary<Player, DateTime>();
 
@@ -204,7 +204,7 @@ namespace BuYu.Server
                 res.iMaxPoint = IPAddress.HostToNetworkOrder(room.Row.GoldMax);
                 res.iServerID = res.iCenterServerID = res.iGameType = room.Row.RoomId;
                 res.iServerTime = IPAddress.HostToNetworkOrder((int)(Now() / 1000));
-                Authenticating?.Invoke(player, room, res);
+                Authenticating?.Invoke(player, room, msg, res);
             }
             req.Reply(AUTHEN_RES, res);
             if (res.cResult == 0)

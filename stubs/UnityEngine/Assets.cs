@@ -15,7 +15,8 @@
 // separated by blanks. Lines starting with # are comments. Two more kinds of token place the object and set its
 // components as the prefab would: `@x,y,z` is its localPosition, `Class.member=value` sets a public field or
 // property of its component of that class (int, float, bool, string, enum, Vector2/3 as `x,y,z`; a GameObject or
-// component as its path from the view's root). Example:
+// component as its path from the view's root; a texture, material or other asset as its Resources path). The
+// class may be namespace-qualified (class and member split at the last '.' before '='). Example:
 //   .               UIPanel UI_Bag
 //   Anchor/btn_close UIButton UISprite @0,-300,0 UISprite.spriteName=btn_close
 // The objects stay blank: lookups of children and components the view does not name fill them in.
@@ -150,6 +151,8 @@ namespace UnityEngine
 
         static object Reference(Transform root, string path, Type t)
         {
+            if (t != typeof(GameObject) && !typeof(Component).IsAssignableFrom(t))
+                return Resources.Load(path, t);
             Transform at = path == "." ? root : root.Find(path);
             return t == typeof(GameObject) ? at.gameObject : t == typeof(Transform) ? at : (object)at.gameObject.GetComponent(t);
         }
@@ -198,7 +201,7 @@ namespace UnityEngine
                         t.localPosition = (Vector3)Parse(cls.Substring(1), typeof(Vector3));
                         continue;
                     }
-                    int eq = cls.IndexOf('='), dot = cls.IndexOf('.');
+                    int eq = cls.IndexOf('='), dot = eq > 0 ? cls.LastIndexOf('.', eq) : -1;
                     if (eq > 0 && dot > 0 && dot < eq)
                     {
                         Component c = t.gameObject.GetComponent(cls.Substring(0, dot));

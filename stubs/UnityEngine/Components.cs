@@ -208,7 +208,7 @@ namespace UnityEngine
     public class Renderer : Component
     {
         public bool enabled = true;
-        Material[] shared = { new Material((Shader)null) };
+        Material[] shared = { new Material(Shader.Find("")) };
         [NonSerialized] bool instanced;
 
         public Material sharedMaterial

@@ -219,7 +219,7 @@ namespace UnityEngine
                     if (pass == 1)
                         LoadProgramAssemblies();
                     t = AppDomain.CurrentDomain.GetAssemblies().SelectMany(TypesOf)
-                        .FirstOrDefault(x => (x.FullName == name || x.Name == name) && typeof(Component).IsAssignableFrom(x));
+                        .FirstOrDefault(x => (x.FullName == name || x.Name == name) && typeof(Object).IsAssignableFrom(x));
                 }
                 return types[name] = t;
             }
@@ -259,15 +259,17 @@ namespace UnityEngine
         /// <summary>Whether the object stands for a prefab whose art is not written (see the top of Object.cs).</summary>
         public static bool IsBlank(GameObject go) { return go != null && go.blank; }
 
-        /// <summary>The class a blank object adds when asked for a component of that type.</summary>
+        /// <summary>The class a blank object adds when asked for a component of that type (null: none).</summary>
         internal static Type Concrete(Type t)
         {
             if (t == typeof(Renderer))
                 return typeof(MeshRenderer);
             if (t == typeof(Collider))
                 return typeof(BoxCollider);
+            // Only engine and plug-in components: the game's own scripts on a prefab are named in its view.
             bool plain = t == typeof(Component) || t == typeof(Behaviour) || t == typeof(MonoBehaviour);
-            return typeof(Component).IsAssignableFrom(t) && !t.IsAbstract && !plain ? t : null;
+            bool art = t.Assembly == typeof(Component).Assembly || t.Assembly.GetName().Name == "Plugins";
+            return typeof(Component).IsAssignableFrom(t) && !t.IsAbstract && !plain && art ? t : null;
         }
 
         internal static void Register(Component c)

@@ -19,7 +19,7 @@ namespace BuYu.Tests
     [Collection("stand-in")]
     public class GoodsTests : IDisposable
     {
-        const string Waiting = "waiting on the lobby path (the log in does not reach the lobby yet)";
+        const string Waiting = null;
         const string Center = "MyRoot/UI_Root/Camera_UI_Info/CenterAnchor";
         const string BottomBar = "MyRoot/UI_Root/Camera_UI_Bg/BottomAnchor/UI_Lb_Bottom";
         const string Message = PlayerRun.Alert + "/messageContent";
@@ -87,10 +87,12 @@ namespace BuYu.Tests
             return tree != null && tree.Any(l => l.Trim() == label + "  \"" + text + "\"");
         }
 
-        /// <summary>Opens the bag from the lobby's bottom bar and selects the item of that name.</summary>
+        /// <summary>Opens the bag from the lobby's bottom bar (the button also closes it) and selects the item
+        /// of that name.</summary>
         static bool SelectInBag(PlayerRun p, string name)
         {
-            p.Click(BottomBar + "/btn_Bag");
+            if (p.Tree(Bag) == null)
+                p.Click(BottomBar + "/btn_Bag");
             if (!p.Until(() => p.Tree(Bag + "/goodsShowPanel/tm_sw_child/1") != null))
                 return false;
             for (int i = 0; i < 20; i++)
@@ -123,11 +125,13 @@ namespace BuYu.Tests
         public void OpeningAGiftPackGivesItsGoodsAndTheAwardPanelShowsThem()
         {
             StandInPlayer player = Guest();
-            int gold = player.Money;
             using (PlayerRun p = new PlayerRun(home))
             {
                 Assert.True(p.GuestLogIn(), p.Log);
                 Assert.True(SelectInBag(p, "每日礼包"), p.Log);
+                int gold;
+                lock (server.Sync)
+                    gold = player.Money;
                 p.Click(Info + "/BtnUse");
                 // The pack's first opening: 1000 gold and 5 diamonds, shown by the award panel.
                 Assert.True(p.Until(() => Shows(p, Center + "/UI_ShowAwardUI_More", "goods_num_lab", "1000")), p.Log);

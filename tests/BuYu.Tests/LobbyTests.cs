@@ -16,14 +16,9 @@ namespace BuYu.Tests
     [Collection("stand-in")]
     public class LobbyTests : IDisposable
     {
-        /// <summary>
-        /// The game reaches its first scene only once every part compiles: the login scene's code
-        /// joins the lobby's, which names the aquarium, match, social, task and tutorial parts.
-        /// </summary>
-        const string Waiting = "waiting on the aq, match, social, task and teach parts (the login path does not build without them)";
-
         const string BottomBar = "MyRoot/UI_Root/Camera_UI_Bg/BottomAnchor/UI_Lb_Bottom";
         const string Settings = "MyRoot/UI_Root/Camera_UI_Info/CenterAnchor/UI_Bottom_Settings";
+        const string ChooseScene = "MyRoot/UI_Root/Camera_UI_Info/CenterAnchor/BY_LbChooseScenePanel";
 
         readonly GameServer server;
         readonly string home = PlayerRun.NewHome();
@@ -46,7 +41,7 @@ namespace BuYu.Tests
 
         string PrefsFile { get { return Path.Combine(home, "BuYu", "PlayerPrefs.json"); } }
 
-        [Fact(Skip = Waiting)]
+        [Fact]
         public void StartReachesLoginPanel()
         {
             using (PlayerRun p = new PlayerRun(home))
@@ -56,20 +51,23 @@ namespace BuYu.Tests
             }
         }
 
-        [Fact(Skip = Waiting)]
+        [Fact]
         public void GuestLogInReachesLobbyWithTheStandInsGold()
         {
+            // A guest who has played before (a new player's bar holds back the first-login gift).
+            BuYu.Server.Player player = server.Players.Login(string.Empty, 0);
+            player.Level = 2;
+            File.WriteAllText(PrefsFile, "{\"GuestId\":" + player.GuestId + "}");
             using (PlayerRun p = new PlayerRun(home))
             {
                 Assert.True(p.GuestLogIn(), p.Log);
-                BuYu.Server.Player player = server.Players.ById(p.UserId());
-                Assert.NotNull(player);
+                Assert.Equal(player.UserId, p.UserId());
                 Assert.Equal(player.Money.ToString(), p.Label(PlayerRun.TopBar + "/lab_Gold"));
                 Assert.Equal(player.Diamond.ToString(), p.Label(PlayerRun.TopBar + "/tm_Diamond/lab_Diamond"));
             }
         }
 
-        [Fact(Skip = Waiting)]
+        [Fact]
         public void RefusedLogInShowsAlertAndCountsFailure()
         {
             // A guest id the stand-in never gave out: the log in is refused.
@@ -86,7 +84,7 @@ namespace BuYu.Tests
             Assert.Equal(1, prefs["LoginJalberoFailCount"].GetInt32());
         }
 
-        [Fact(Skip = Waiting)]
+        [Fact]
         public void SettingsSwitchMusicOffAndItStaysOffAfterRestart()
         {
             using (PlayerRun p = new PlayerRun(home))
@@ -106,7 +104,7 @@ namespace BuYu.Tests
             }
         }
 
-        [Fact(Skip = Waiting)]
+        [Fact]
         public void ChoosingARoomSendsTheEnterRequest()
         {
             ConcurrentBag<int> entered = new ConcurrentBag<int>();
@@ -119,9 +117,11 @@ namespace BuYu.Tests
             {
                 Assert.True(p.GuestLogIn(), p.Log);
                 int userId = p.UserId();
+                // The classic mode asks for the room list; the room cards then show the rooms and the
+                // start button enters the room that fits the player.
                 p.Click(PlayerRun.ModeSelect + "/btn_Mode1");
-                Assert.True(p.Until(() => p.Tree("God/LbIsland/island_1") != null), p.Log);
-                p.Click("God/LbIsland/island_1");
+                Assert.True(p.Until(() => p.Tree(ChooseScene + "/SceneInfo_1/scene_tex") != null), p.Log);
+                p.Click(ChooseScene + "/BtnStart");
                 Assert.True(p.Until(() => entered.Contains(userId)), p.Log);
             }
         }

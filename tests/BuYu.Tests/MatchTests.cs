@@ -77,6 +77,20 @@ namespace BuYu.Tests
             return null;
         }
 
+        /// <summary>A text of the game's text table (lib_Text.xml), in its first language.</summary>
+        static string Text(string key)
+        {
+            ConfFileReader reader = new ConfFileReader();
+            reader.LoadStr(File.ReadAllText(Application.dataPath + "/Games_Resource/BY/Common/config/lib_Text.xml"));
+            for (int i = 1; i <= 2000; i++)
+            {
+                string[] row = reader.GetString("info", "index_" + i, string.Empty).Split('\t');
+                if (row[0] == key)
+                    return row[1];
+            }
+            return null;
+        }
+
         /// <summary>Logs in and opens the lobby's match select (the mode select's match mode, UI 253).</summary>
         static void OpenMatchSelect(PlayerRun p)
         {
@@ -146,9 +160,10 @@ namespace BuYu.Tests
                 OpenMatchSelect(p);
                 p.Click(MatchModel + "/btn_QuickMatch");
                 Assert.True(p.Until(() => p.Label(FastSignUp + "/tm_MatchInfo/tm_MatchInfo/lab_Cost") == "1000"), p.Log);
-                // Room 12 (the fourth tier) is closed in roomCof.xml: BY_RoomProfiles.IsOpen is false.
+                // Room 12 (the fourth tier) is closed in roomCof.xml: BY_RoomProfiles.IsOpen is false, so the
+                // tier tells it (alert_161) and the first tier stays selected.
                 p.Click(FastSignUp + "/btn_Match4");
-                Assert.True(p.Until(() => p.Logged("alert_161") || p.Tree(Tips) != null), p.Log);
+                Assert.True(p.Until(() => p.Label(Tips + "/tipsContent") == Text("alert_161")), p.Log);
                 Assert.Equal("1000", p.Label(FastSignUp + "/tm_MatchInfo/tm_MatchInfo/lab_Cost"));
                 p.Click(FastSignUp + "/btn_Match2");
                 Assert.True(p.Until(() => p.Label(FastSignUp + "/tm_MatchInfo/tm_MatchInfo/lab_Cost") == "5000"), p.Log);

@@ -107,9 +107,11 @@ namespace BuYu.Tests
             Wait(0.2f);
         }
 
+        /// <summary>Runs the game that many seconds and returns once the Player has run them.</summary>
         internal void Wait(float seconds)
         {
             process.StandardInput.WriteLine("wait " + seconds.ToString(System.Globalization.CultureInfo.InvariantCulture));
+            Read(new List<string>());
         }
 
         internal void Click(string path)

@@ -1,13 +1,15 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.IO.Compression;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
 using System.Threading;
-using System.Threading.Tasks;
 using AssetUpdate;
+using BuYu.Server;
+using Happy_BuYu.Login;
 using UnityEngine;
 using Xunit;
 
@@ -27,7 +29,7 @@ namespace BuYu.Tests
             free.Stop();
             listener.Prefixes.Add(Url);
             listener.Start();
-            Task.Run(Serve);
+            System.Threading.Tasks.Task.Run(Serve);
         }
 
         public string Url { get; }
@@ -38,7 +40,7 @@ namespace BuYu.Tests
                 files[path] = (body, type);
         }
 
-        async Task Serve()
+        async System.Threading.Tasks.Task Serve()
         {
             while (listener.IsListening)
             {
@@ -73,6 +75,33 @@ namespace BuYu.Tests
         }
     }
 
+    /// <summary>The login panel's part in a bundle download (UI_LoginBase: BundleResInterface).</summary>
+    class BundleCaller : BundleResInterface
+    {
+        public BundleResDownload download;
+        public readonly List<BundleResDownload.ErrorCode_BundleRes> results = new List<BundleResDownload.ErrorCode_BundleRes>();
+        public BundleResDownload.ErrorCode_BundleRes? ready;
+
+        public void OnDownloadBdResult(BundleResDownload.ErrorCode_BundleRes err)
+        {
+            results.Add(err);
+            if (err == BundleResDownload.ErrorCode_BundleRes.Code_OK)
+                download.InitAssetBundle();
+        }
+
+        /// <summary>As the login panel does (BY_DownloadPanel.OpenUI): the panel's prefab with its script.</summary>
+        public void OnStartDownloadBd()
+        {
+            GameObject panel = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("BY/Common/ui/prefab/Login/BY_DownloadPanel"));
+            panel.AddComponent<BY_DownloadPanel>();
+        }
+
+        public void OnBundlesReady(BundleResDownload.ErrorCode_BundleRes err)
+        {
+            ready = err;
+        }
+    }
+
     /// <summary>An updater's listener: once the lists are compared it downloads what differs.</summary>
     class UpdateListener : AssetUpdateListener
     {
@@ -92,23 +121,39 @@ namespace BuYu.Tests
         public void fireAllFinished(AssetUpdater updater) { all = true; }
     }
 
+    /// <summary>
+    /// Resource loading, updates and the platform SDKs (issue 14): the start's version check through the
+    /// update stand-in, the MSDK log-in answer, the resource list compare, the bundle and picture
+    /// downloads and a failed download, each through the first commit's code; the files come from
+    /// this test over http on 127.0.0.1.
+    /// </summary>
     [Collection("stand-in")]
     public class ResTests : IDisposable
     {
-        readonly string dir = Path.Combine(Path.GetTempPath(), "res_" + Guid.NewGuid().ToString("N"));
+        /// <summary>The user folder: the Player's (HOME/BuYu) when a test runs it, else the engine's own.</summary>
+        readonly string home = PlayerRun.NewHome();
+        readonly string dir;
         readonly Loopback web = new Loopback();
+        readonly GameServer server;
+        readonly string resFullPath = GameSet.resFullPath;
 
-        public ResTests()
+        public ResTests(StandInFixture fixture)
         {
+            server = fixture.Server;
+            dir = Path.Combine(home, "BuYu");
             EngineHost.Reset();
             EngineHost.PersistentDataPath = dir;
+            GameSet.resFullPath = dir + "/";
         }
 
         public void Dispose()
         {
             web.Dispose();
+            BundleResManage.Clear();
+            BundleResManage.bundleResVer = 0;
+            GameSet.resFullPath = resFullPath;
             EngineHost.Reset();
-            Directory.Delete(dir, true);
+            Directory.Delete(home, true);
         }
 
         /// <summary>Runs frames (the downloads run on other threads) until done, for at most 10 s.</summary>
@@ -122,10 +167,49 @@ namespace BuYu.Tests
             return done();
         }
 
+        /// <summary>A zip holding one text file.</summary>
+        static byte[] Zip(string name, string text)
+        {
+            MemoryStream ms = new MemoryStream();
+            using (ZipArchive zip = new ZipArchive(ms, ZipArchiveMode.Create, true))
+            using (Stream s = zip.CreateEntry(name).Open())
+            {
+                byte[] b = Encoding.UTF8.GetBytes(text);
+                s.Write(b, 0, b.Length);
+            }
+            return ms.ToArray();
+        }
+
         /// <summary>A resource list as the updater reads it: "path md5" lines.</summary>
         static string List(params (string path, byte[] data)[] files)
         {
             return string.Join("\r\n", files.Select(f => f.path + " " + SimpleMD5.md5(f.data)));
+        }
+
+        /// <summary>The start: the version check finds no update, then the login shows its log-in buttons.</summary>
+        [Fact]
+        public void StartFindsNoUpdateThenShowsTheLogIn()
+        {
+            using (PlayerRun p = new PlayerRun(home))
+            {
+                Assert.True(p.ReachLoginPanel(), p.Log);
+                Assert.True(p.Until(() => p.Tree(PlayerRun.LoginPanel + "/btn_QQ") != null), p.Log);
+                Assert.True(p.Logged("is the newest, no update"), p.Log);
+                Assert.True(p.Logged("isCurrentNewest=True"), p.Log);
+            }
+        }
+
+        /// <summary>The QQ button's log-in: the SDK's answer reaches the login panel, which logs in with
+        /// the SDK's local account.</summary>
+        [Fact]
+        public void QQLogInAnswerReachesTheLoginPanel()
+        {
+            using (PlayerRun p = new PlayerRun(home))
+            {
+                Assert.True(p.QQLogIn(), p.Log);
+                string openId = File.ReadAllText(Path.Combine(dir, "msdk", "account_2.txt")).Trim();
+                Assert.Equal(openId, server.Players.ById(p.UserId()).OpenId);
+            }
         }
 
         [Fact]
@@ -152,6 +236,76 @@ namespace BuYu.Tests
             Assert.Equal(new[] { "config/b.txt" }, listener.changed);
             Assert.Equal(b2, File.ReadAllBytes(Path.Combine(local, "config/b.txt")));
             Assert.Equal(a, File.ReadAllBytes(Path.Combine(local, "a.txt")));
+        }
+
+        /// <summary>The compare's rules: a file new in the list is listed, a checksum differing only in
+        /// letter case is not, and with no local list yet every file is.</summary>
+        [Fact]
+        public void DifferListsNewFilesIgnoresChecksumCaseAndStartsFromNothing()
+        {
+            File.WriteAllText(Path.Combine(dir, "new.dat"), "a.txt 0A1B\r\nb.txt 22\r\nc.txt 33");
+            File.WriteAllText(Path.Combine(dir, "old.dat"), "a.txt 0a1b\r\nb.txt 2f");
+            AssetUpdateDiffer differ = new AssetUpdateDiffer(false);
+
+            Assert.True(differ.ProcessDif(dir, "old.dat", "new.dat"));
+            Assert.Equal(new[] { "b.txt", "c.txt" }, differ.GetDifResult());
+            Assert.True(differ.ProcessDif(dir, "none.dat", "new.dat"));
+            Assert.Equal(new[] { "a.txt", "b.txt", "c.txt" }, differ.GetDifResult());
+        }
+
+        [Fact]
+        public void BundleDownloadPlacesItsFiles()
+        {
+            byte[] shaders = Encoding.UTF8.GetBytes("shader bundle"), main = Encoding.UTF8.GetBytes("lobby ui bundle");
+            string list = "<files>\r\nshaders:" + SimpleMD5.md5(shaders) + ":" + shaders.Length + "\r\nui`main:" + SimpleMD5.md5(main) + ":" + main.Length
+                + "\r\n</files>\r\nui`main:shaders\r\n";
+            web.Put("/bundleRes/3/android/server/files.zz", Zip("files.txt", list));
+            web.Put("/bundleRes/3/android/server/shaders.zz", shaders);
+            web.Put("/bundleRes/3/android/server/ui`main.zz", main);
+            BundleResManage.bundleResVer = 3;
+
+            BundleCaller caller = new BundleCaller();
+            caller.download = new GameObject("UI_Login").AddComponent<BundleResDownload>();
+            caller.download.Init(caller, web.Url + "bundleRes/3/android/server/");
+            caller.download.GetServerBundleListFile();
+
+            Assert.True(RunUntil(() => caller.ready != null));
+            Assert.Equal(new[] { BundleResDownload.ErrorCode_BundleRes.Code_OK }, caller.results);
+            Assert.Equal(BundleResDownload.ErrorCode_BundleRes.Code_OK, caller.ready);
+            string bd = dir + "/bdResFiles/";
+            Assert.Equal(shaders, File.ReadAllBytes(bd + "shaders.dat"));
+            Assert.Equal(main, File.ReadAllBytes(bd + "ui`main.dat"));
+            Assert.Contains("ui`main:" + SimpleMD5.md5(main) + ":" + main.Length, File.ReadAllLines(bd + "downloadBdOk.txt"));
+            Assert.Equal(1f, BY_DownloadPanel.self.progress_Download.value);
+            Assert.True(BundleResManage.isInitedBundle);
+        }
+
+        [Fact]
+        public void MissingBundleListTakesTheNotFoundPath()
+        {
+            BundleCaller caller = new BundleCaller();
+            caller.download = new GameObject("UI_Login").AddComponent<BundleResDownload>();
+            caller.download.Init(caller, web.Url + "bundleRes/4/android/server/");
+            caller.download.GetServerBundleListFile();
+
+            Assert.Equal(new[] { BundleResDownload.ErrorCode_BundleRes.Code_ServerBdListFileNotFound }, caller.results);
+            Assert.False(Directory.EnumerateFiles(dir + "/bdResFiles/", "*.dat").Any());
+        }
+
+        [Fact]
+        public void PictureDownloadFillsItsTexture()
+        {
+            web.Put("/head/7.png", new Texture2D(3, 2).EncodeToPNG(), "image/png");
+            UITexture head = new GameObject("head").AddComponent<UITexture>();
+            byte[] got = null;
+            string save = dir + "/head_7.png";
+
+            DownloadPicture.DownloadPic(web.Url + "head/7.png", save, true, head, (url, data) => got = data);
+
+            Assert.True(RunUntil(() => got != null));
+            Assert.Equal(3, head.mainTexture.width);
+            Assert.Equal(2, head.mainTexture.height);
+            Assert.Equal(got, File.ReadAllBytes(save));
         }
     }
 }

@@ -15,7 +15,6 @@ namespace BuYu.Tests
     [Collection("stand-in")]
     public class SocialTests : IDisposable
     {
-        const string Waiting = "waiting on the aq, match, social, task and teach parts (the login path does not build without them)";
 
         const string Center = "MyRoot/UI_Root/Camera_UI_Info/CenterAnchor";
         const string BottomBar = "MyRoot/UI_Root/Camera_UI_Bg/BottomAnchor/UI_Lb_Bottom";
@@ -74,7 +73,7 @@ namespace BuYu.Tests
                 Club club = world.NewClub(admin, name);
                 club.JoinType = 3;
                 foreach (ServerPlayer m in members)
-                    club.Members.Add(new ClubMember { ServerPlayer = m, Joined = DateTime.Now.AddDays(-1) });
+                    club.Members.Add(new ClubMember { Player = m, Joined = DateTime.Now.AddDays(-1) });
                 return club;
             }
         }
@@ -91,7 +90,7 @@ namespace BuYu.Tests
             return p.Until(() => p.Tree(Friend) != null);
         }
 
-        [Fact(Skip = Waiting)]
+        [Fact]
         public void FriendListShowsAFriendAndTheFriendsInfo()
         {
             using (PlayerRun p = new PlayerRun(home))
@@ -109,7 +108,7 @@ namespace BuYu.Tests
             }
         }
 
-        [Fact(Skip = Waiting)]
+        [Fact]
         public void SearchingAPlayerByIdSendsThemAFriendApplication()
         {
             using (PlayerRun p = new PlayerRun(home))
@@ -130,7 +129,7 @@ namespace BuYu.Tests
             }
         }
 
-        [Fact(Skip = Waiting)]
+        [Fact]
         public void AgreeingToAnApplicationMakesBothFriends()
         {
             using (PlayerRun p = new PlayerRun(home))
@@ -150,7 +149,7 @@ namespace BuYu.Tests
             }
         }
 
-        [Fact(Skip = Waiting)]
+        [Fact]
         public void GivingAFriendGoldSendsThemAMessage()
         {
             using (PlayerRun p = new PlayerRun(home))
@@ -173,7 +172,7 @@ namespace BuYu.Tests
             }
         }
 
-        [Fact(Skip = Waiting)]
+        [Fact]
         public void ChattingOnTheClubBoardReachesTheClub()
         {
             using (PlayerRun p = new PlayerRun(home))
@@ -195,7 +194,7 @@ namespace BuYu.Tests
             }
         }
 
-        [Fact(Skip = Waiting)]
+        [Fact]
         public void CreatingAClubRefusesAnEmptyNameAndMakesANamedOne()
         {
             using (PlayerRun p = new PlayerRun(home))
@@ -223,7 +222,7 @@ namespace BuYu.Tests
             }
         }
 
-        [Fact(Skip = Waiting)]
+        [Fact]
         public void SearchingTheClubListByNameAndApplyingJoinsTheClub()
         {
             using (PlayerRun p = new PlayerRun(home))
@@ -245,7 +244,7 @@ namespace BuYu.Tests
             }
         }
 
-        [Fact(Skip = Waiting)]
+        [Fact]
         public void TheMembersPanelListsTheClubsMembers()
         {
             using (PlayerRun p = new PlayerRun(home))
@@ -260,7 +259,7 @@ namespace BuYu.Tests
             }
         }
 
-        [Fact(Skip = Waiting)]
+        [Fact]
         public void RollingTheClubDiceAndClaimingGivesFishCoins()
         {
             using (PlayerRun p = new PlayerRun(home))
@@ -306,7 +305,7 @@ namespace BuYu.Tests
             return money;
         }
 
-        [Fact(Skip = Waiting)]
+        [Fact]
         public void OpeningAClubRedPacketGivesItsGold()
         {
             using (PlayerRun p = new PlayerRun(home))
@@ -319,7 +318,7 @@ namespace BuYu.Tests
             }
         }
 
-        [Fact(Skip = Waiting)]
+        [Fact]
         public void TheClubRanksListTheClubsByContribution()
         {
             using (PlayerRun p = new PlayerRun(home))
@@ -336,7 +335,7 @@ namespace BuYu.Tests
             }
         }
 
-        [Fact(Skip = Waiting)]
+        [Fact]
         public void TheRankListsShowTheRichestPlayerFirst()
         {
             using (PlayerRun p = new PlayerRun(home))
@@ -355,7 +354,7 @@ namespace BuYu.Tests
             }
         }
 
-        [Fact(Skip = Waiting)]
+        [Fact]
         public void ReadingTheWelcomeMailAndCollectingItsGold()
         {
             using (PlayerRun p = new PlayerRun(home))
@@ -371,7 +370,7 @@ namespace BuYu.Tests
             }
         }
 
-        [Fact(Skip = Waiting)]
+        [Fact]
         public void SharingTheRedPacketGivesTheShareAward()
         {
             using (PlayerRun p = new PlayerRun(home))
@@ -392,7 +391,7 @@ namespace BuYu.Tests
             }
         }
 
-        [Fact(Skip = Waiting)]
+        [Fact]
         public void TheProfileShowsAndSavesTheSignature()
         {
             using (PlayerRun p = new PlayerRun(home))
@@ -425,7 +424,7 @@ namespace BuYu.Tests
             }
         }
 
-        [Fact(Skip = Waiting)]
+        [Fact]
         public void ALevelRisenInTheRoomShowsTheLevelUpPanel()
         {
             using (PlayerRun p = new PlayerRun(home))

@@ -228,9 +228,9 @@ namespace Happy_BuYu
         /// </summary>
         public enum MSGTYPE_AQ
         {
-            AQ_HTTP_FEED = 171,
-            AQ_HTTP_CURE_FISH = 172,
-            AQ_HTTP_STEAL_FISH = 173,
+            AQ_HTTP_FEED = 260,
+            AQ_HTTP_CURE_FISH = 261,
+            AQ_HTTP_STEAL_FISH = 308,
         }
     }
 }

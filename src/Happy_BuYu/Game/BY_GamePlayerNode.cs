@@ -235,13 +235,13 @@ namespace Happy_BuYu.Game
 
 		public int currentGameGunNum
 		{
-			// For the local user, the getter always reads the global gun number and ignores the
-			// stored field. Other players never read below 1000.
+			// For the local user, the getter reads the global gun number once one is equipped,
+			// before that the room's own (0x0c). Other players never read below 1000.
 			get
 			{
 				if (m_iUserID == GlobalVO.BY_GlobalData.m_iUserId)
 				{
-					return GlobalVO.BY_GlobalData.currentGunNum;
+					return GlobalVO.BY_GlobalData.currentGunNum > 0 ? GlobalVO.BY_GlobalData.currentGunNum : curGameGunNum;
 				}
 				if (curGameGunNum < 1000)
 				{

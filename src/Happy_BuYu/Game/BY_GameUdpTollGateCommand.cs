@@ -366,7 +366,7 @@ namespace Happy_BuYu.Game
 						player.m_iCurExpValue = level.iPlayerExp;
 						
 						if (iCurExp > iCurLevel) {
-								InsideMsgUtil.SendInsideMsg (PLAY_UPGRADE, new object[] { (int)level.cPlayerPos, (uint[])level.sPresentPropID, (ushort[])level.sPresentPropNum }, globalParam.m_strFishChildKey);
+								InsideMsgUtil.SendInsideMsg (PLAY_UPGRADE, new object[] { (int)level.cPlayerPos, Array.ConvertAll(level.sPresentPropID, id => (ushort)id), (ushort[])level.sPresentPropNum }, globalParam.m_strFishChildKey);
 						}
 						break;
 

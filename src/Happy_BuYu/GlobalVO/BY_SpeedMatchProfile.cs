@@ -1,6 +1,7 @@
 using Happy_BuYu.Data;
 using System;
 using System.Collections.Generic;
+using Utilities;
 
 namespace Happy_BuYu.GlobalVO
 {
@@ -48,6 +49,41 @@ namespace Happy_BuYu.GlobalVO
             }
 
             return true;
+        }
+
+        /// <summary>
+        /// Reads speedMatch.xml: [speedMatchCof] the counts, the day's windows and the rule text keys;
+        /// [speedMatchRoom] index_N = room type, ticket prop, price, award ids, award counts, least bet.
+        /// </summary>
+        public static void LoadConfig(ConfFileReader m_pConfReader, BY_ConfGameData m_ConfGameData)
+        {
+            m_pConfReader.LoadStr(System.IO.File.ReadAllText(UnityEngine.Application.dataPath + "/Games_Resource/BY/Common/config/speedMatch.xml"));
+            m_ConfGameData.ranking_Last = m_pConfReader.GetInt("speedMatchCof", "ranking_Last", 0);
+            m_ConfGameData.ranking_Promotion = m_pConfReader.GetInt("speedMatchCof", "ranking_Promotion", 0);
+            m_ConfGameData.time_FastMatch = m_pConfReader.GetInt("speedMatchCof", "time_FastMatch", 300);
+            TimeIntervalAttri time = new TimeIntervalAttri();
+            time.szStartTime = m_pConfReader.GetString("speedMatchCof", "startTime", string.Empty);
+            time.szEndTime = m_pConfReader.GetString("speedMatchCof", "endTime", string.Empty);
+            m_ConfGameData.m_lisSpeedMatchTime.Add(time);
+            m_ConfGameData.m_speedMatchRule.m_szSignRule = m_pConfReader.GetString("speedMatchCof", "signRule", string.Empty);
+            m_ConfGameData.m_speedMatchRule.m_szMatchRule = m_pConfReader.GetString("speedMatchCof", "matchRule", string.Empty);
+            for (int index = 1; index <= 100; index++)
+            {
+                string tmpStr = m_pConfReader.GetString("speedMatchRoom", string.Format("index_{0}", index), string.Empty);
+                List<string> list = string.IsNullOrEmpty(tmpStr) ? null : Sdk.Tools.SplitToStrArr(tmpStr, '\t');
+                if (list == null || list.Count < 6)
+                {
+                    continue;
+                }
+                speedMatchAttri attri = new speedMatchAttri();
+                attri.iRoomType = int.Parse(list[0]);
+                attri.iTicketPropId = int.Parse(list[1]);
+                attri.iTicketPrice = int.Parse(list[2]);
+                attri.lisAwardIDs.AddRange(Sdk.Tools.splitStrToIntArr(list[3]));
+                attri.lisAwardNums.AddRange(Sdk.Tools.splitStrToIntArr(list[4]));
+                attri.iGunMinBet = int.Parse(list[5]);
+                m_ConfGameData.m_lisSpeedMatch.Add(attri);
+            }
         }
 
         /// <summary>

@@ -94,6 +94,7 @@ namespace Happy_BuYu.Login
                 DailyData.LoadConfig,
                 DailyMatchTimeData.LoadConfig,
                 GrandPrixData.LoadConfig,
+                BY_SpeedMatchProfile.LoadConfig,
                 BY_GoldenMinerData.LoadConfig,
                 BY_GoldenMinerData.LoadConfig2,
                 BY_GoldenMinerData.LoadConfig3,

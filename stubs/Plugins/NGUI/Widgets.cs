@@ -186,7 +186,7 @@ public class UITexture : UIWidget
         get
         {
             if (mat == null && EngineHost.IsBlank(gameObject))
-                mat = new Material((Shader)null);
+                mat = new Material(Shader.Find(""));
             return mat;
         }
         set { mat = value; }
