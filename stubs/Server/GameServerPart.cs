@@ -12,10 +12,10 @@ using PokerUtil;
 
 namespace BuYu.Server
 {
-    class GameServerPart : IServerPart
+    public class GameServerPart : IServerPart
     {
         // Room main port.
-        const int AUTHEN_REQ = 0xE1, SERVER_EXTRA_INFO = 0x05, FISH_MAIN = 0x4f;
+        const int AUTHEN_REQ = 0xE1, SERVER_EXTRA_INFO = 0x05, PROP_INFO = 0x25, FISH_MAIN = 0x4f;
 
         // Fish child port, client to server.
         const int LOGIN = BY_UDPConst.UDP_LOGIN_REQUEST_MSG, SHOOT = (int)MessageIdTable.eID_FISH_CLIENT_SHOOT, NET = 0x06,
@@ -26,7 +26,8 @@ namespace BuYu.Server
         const int FISH_STATUS_APPEAR = 0x37;
 
         // Props (BY_PropId) and the states they start.
-        const int LOCK_SECONDS = 10, FREEZE_SECONDS = 5;
+        public const int LockSeconds = 10;
+        const int FREEZE_SECONDS = 5;
         const int GUN_LOCK = (int)BY_GameGlobalParam.GunStatus.GUNBASE_LOCKFISH_STATUS;
 
         /// <summary>The tracks of the room's tables (Assets/Resources/BY/Game/speUse/track.asset) the fish swim.</summary>
@@ -100,7 +101,8 @@ namespace BuYu.Server
             return (int)((DateTime.UtcNow - tollGateStart[room]).TotalMilliseconds / FrameMs);
         }
 
-        static int Track(LiveFish fish)
+        /// <summary>The track a fish swims (the room's tables' track id).</summary>
+        public static int TrackOf(LiveFish fish)
         {
             return Tracks[fish.Uid % Tracks.Length];
         }
@@ -109,17 +111,20 @@ namespace BuYu.Server
         {
             return new SpeFishCreateNoticeDef
             {
-                sFishType = (ushort)fish.FishType, iMainID = (uint)fish.Uid, iTrackOrScript = (uint)Track(fish),
+                sFishType = (ushort)fish.FishType, iMainID = (uint)fish.Uid, iTrackOrScript = (uint)TrackOf(fish),
                 iCreateFrame = (uint)(Frame(room) - (int)((DateTime.UtcNow - fish.Born).TotalMilliseconds / FrameMs)),
             };
         }
 
-        /// <summary>After the net part's 0xE8: the room's type (0x05), the player's gun (0x4f/0x0c), then the go-ahead to sit down (0x4f/0x0f).</summary>
+        /// <summary>After the net part's 0xE8: the room's type (0x05), the player's props (0x25), the gun (0x4f/0x0c), then the go-ahead to sit down (0x4f/0x0f).</summary>
         static void AfterAuthen(SocketRequest req)
         {
             if (req.Player == null || req.Room == null)
                 return;
             req.Reply(SERVER_EXTRA_INFO, new ServerExtraInfoResDef { iGameRoomType = req.Room.Row.RoomId });
+            List<object> props = new List<object> { new BuYuUserPropInfoResDef { iAllPropNum = req.Player.Props.Count } };
+            props.AddRange(req.Player.Props.Select(kv => (object)new PokerCommon.Model.Msg.PropInfoDef { iPropID = kv.Key, iPropNum = kv.Value }));
+            req.Reply(PROP_INFO, props.ToArray());
             req.Reply(FISH_MAIN, new FishMainInfoResDef { cChildTypeMsg = BuYuMsgTypeDef.USER_RECEIVE_WEAPON_RESP_CLI },
                 new UserWeaponRes { iAllWeaponNum = 1 }, Gun());
             req.Reply(FISH_MAIN, new FishMainInfoResDef { cChildTypeMsg = BuYuMsgTypeDef.USER_OPTION_RES_CLI });
@@ -283,7 +288,7 @@ namespace BuYu.Server
 
         /// <summary>
         /// 0x18: a prop the player holds is used (result 0) and one is taken; without one, result 3. The
-        /// lock prop locks the gun LOCK_SECONDS (0x0e); the freeze prop's shot comes next (0x35, 0x55).
+        /// lock prop locks the gun LockSeconds (0x0e); the freeze prop's shot comes next (0x35, 0x55).
         /// </summary>
         static void UseProp(SocketRequest req)
         {
@@ -298,7 +303,7 @@ namespace BuYu.Server
                 sExtraDataA = msg.sExtraDataA, sExtraDataB = msg.sExtraDataB, iExtraDataC = msg.iExtraDataC,
             });
             if (ok && msg.iPropID == BY_PropId.PROP_ID_SUOD)
-                req.Broadcast((int)BY_GameUdpMsgType.UDP_APPEAR_GUNSTATUS_NOTICE, GunStatusNotice(Seat(req), GUN_LOCK, LOCK_SECONDS));
+                req.Broadcast((int)BY_GameUdpMsgType.UDP_APPEAR_GUNSTATUS_NOTICE, GunStatusNotice(Seat(req), GUN_LOCK, LockSeconds));
         }
 
         /// <summary>

@@ -1,13 +1,14 @@
 // Stand-in for the game's servers: the matches in the fishing room (issue 10) through the handler registry
 // (see HandlerRegistry.cs). Entering a match room (5 daily, 8 grand prix, 9-12 quick match) starts a
-// challenge: its cost is paid (vigor or diamonds by the tables), it gets its shots (0x17; the grand prix
-// also its sign-up 0x16 and point tiers 0xFE/5). Each shot uses one; each net's pay (the gold the room's
-// net answer paid) adds to its points (0x17 to the room; the quick match's ranking 0x70). The last shot ends
-// it (after a moment for its net): the daily result (0xFE/3), the grand prix's (0xFE/4, and 0xFE/6 the first
-// time the points reach first_award_require), the quick match's final result (0x72) with its rank award paid.
+// challenge: the daily match's cost (vigor, tickets or diamonds by its table) is paid on entering (0xE8
+// carries what is left), the grand prix's attempt costs diamonds (0x16) and brings its point tiers (0xFE/5);
+// the child port's log in gives the challenge its shots (0x17). Each shot uses one; each net's pay adds to
+// the points, which the room's net answer carries (GameServerPart.MatchNet; the quick match's ranking 0x70).
+// The last shot ends it (after a moment for its net): the daily result (0xFE/3), the grand prix's (0xFE/4, and
+// 0xFE/6 the first time the day's points reach first_award_require), the quick match's final result (0x72)
+// with its rank award paid.
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Threading;
 using Happy_BuYu.Daily;
@@ -19,7 +20,7 @@ namespace BuYu.Server
 {
     class MatchRoomServerPart : IServerPart
     {
-        const int LOGIN = BY_UDPConst.UDP_LOGIN_REQUEST_MSG, SHOOT = (int)MessageIdTable.eID_FISH_CLIENT_SHOOT, NET = 0x06,
+        const int LOGIN = BY_UDPConst.UDP_LOGIN_REQUEST_MSG, SHOOT = (int)MessageIdTable.eID_FISH_CLIENT_SHOOT,
             SIGN_UP = (int)BY_GameUdpMsgType.UDP_MATCH_SIGNUP_RESPONSE, MATCH_INFO = (int)BY_GameUdpMsgType.UDP_QUICK_MATCH_INFO_NOTICE,
             FAST_RANKING = (int)LbMsgType.FastMatchingQueueQueryRanking, FAST_FINAL = (int)LbMsgType.FastMatchingFinalResultNotice,
             GAME_NOTICE = 0xFE, DAILY_RESULT = 3, GRAND_RESULT = 4, GRAND_PHASES = 5, GRAND_DIAMOND = 6;
@@ -33,7 +34,7 @@ namespace BuYu.Server
             NetServerPart.Authenticating += Authenticating;
             r.Socket(RoomPort.Child, LOGIN, Start);
             r.Socket(RoomPort.Child, SHOOT, InMatch(Shot));
-            r.Socket(RoomPort.Child, NET, InMatch(Net));
+            GameServerPart.MatchNet = Scored;
             r.SessionClosed += session =>
             {
                 if (session.Port == RoomPort.Main && session.Player != null)
@@ -117,7 +118,6 @@ namespace BuYu.Server
             MatchPlayer m = MatchWorld.Of(p);
             m.Kind = kind;
             m.Room = room;
-            m.Gold = p.Money;
             if (kind == MatchKind.Daily)
             {
                 m.Shots = MatchWorld.DailyShots;
@@ -160,7 +160,6 @@ namespace BuYu.Server
 
         static void Shot(SocketRequest req, MatchPlayer m)
         {
-            m.Gold = req.Player.Money;
             if (m.Shots <= 0)
                 return;
             m.Shots--;
@@ -180,24 +179,27 @@ namespace BuYu.Server
             }
         }
 
-        /// <summary>A net: the gold it paid (the room's answer ran first) is the points it scores.</summary>
-        static void Net(SocketRequest req, MatchPlayer m)
+        /// <summary>
+        /// The room's net answer asks for the match score: the gold the net paid adds to the challenge's
+        /// points (the quick match's ranking goes to its players; the grand prix's first diamonds come
+        /// once the day's points reach first_award_require). Null outside a challenge.
+        /// </summary>
+        static Tuple<ushort, uint> Scored(Room room, Player p, int paid)
         {
-            int paid = req.Player.Money - m.Gold;
-            m.Gold = req.Player.Money;
-            if (paid <= 0)
-                return;
+            MatchPlayer m = MatchWorld.Of(p);
+            if (m.Kind == MatchKind.None || m.Room != room)
+                return null;
             m.Points += paid;
-            Info(req.Room, req.Player, m);
-            GameServer server = req.Session.Server;
+            GameServer server = room.Seats.First(s => s != null && s.Player == p).Server;
             if (m.Kind == MatchKind.Fast)
-                Ranking(server, req.Room);
+                Ranking(server, room);
             else if (m.Kind == MatchKind.GrandPrix && !m.GrandDiamondGiven && m.GrandToday + m.Points >= GrandPrixData.first_NeedIntegral)
             {
                 m.GrandDiamondGiven = true;
-                req.Player.Diamond += GrandPrixData.first_diamondAward;
-                Notice(server, req.Player, GRAND_DIAMOND, GrandPrixData.first_diamondAward);
+                p.Diamond += GrandPrixData.first_diamondAward;
+                Notice(server, p, GRAND_DIAMOND, GrandPrixData.first_diamondAward);
             }
+            return Tuple.Create((ushort)m.Shots, (uint)m.Points);
         }
 
         /// <summary>The quick match players of the room, best first.</summary>

@@ -42,9 +42,9 @@ namespace BuYu.Server
         public bool GrandDiamondGiven;
         public DateTime Day = DateTime.Now.Date;
 
-        /// <summary>The challenge being played: its kind, match number, shots left, points, and the gold last seen.</summary>
+        /// <summary>The challenge being played: its kind, match number, shots left and points.</summary>
         public MatchKind Kind;
-        public int Race, Shots, Points, Gold;
+        public int Race, Shots, Points;
         public Room Room;
     }
 

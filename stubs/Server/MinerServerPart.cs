@@ -92,7 +92,7 @@ namespace BuYu.Server
         }
     }
 
-    class MinerServerPart : IServerPart
+    public class MinerServerPart : IServerPart
     {
         const int GET_INFO = 99, RECOVER_ENERGY = 100, ENTER_ROUND = 101, PASS_ROUND = 102, EXIT_ROUND = 103, BUY_PROPS = 104,
             GET_FRIEND_RANK = 176, GET_ROUNDINFO = 177, ADD_TIME = 178, GET_FRIEND = 179, MATCH_SERVERINFO = 288, DOUBLE_DATA = 291;

@@ -3,7 +3,7 @@
 // An asset at PATH (Assets/Resources/<path> for Resources; for a bundle file, in the folder beside it named
 // after it, see AssetBundle) is read from:
 //   PATH.view        a view: the prefab's object tree (format below), built as a blank GameObject;
-//   PATH.png, .jpg   a texture (Texture2D of the image's size);
+//   PATH.png, .jpg   a texture (Texture2D of the image's size); PATH.anim, PATH.mat a blank AnimationClip, Material;
 //   PATH.<any other> a text asset (TextAsset.text / bytes), e.g. .txt .xml .json .bytes;
 //   nothing          art that is not written: a blank GameObject named after PATH's last part (or, when a
 //                    texture, sound, material... is asked for, a blank one of that type).
@@ -54,6 +54,14 @@ namespace UnityEngine
                     Texture2D image = new Texture2D(2, 2) { name = name };
                     image.LoadImage(File.ReadAllBytes(text));
                     return image;
+                });
+            Type art = text == null ? null : text.EndsWith(".anim") ? typeof(AnimationClip) : text.EndsWith(".mat") ? typeof(Material) : null;
+            if (art != null && type.IsAssignableFrom(art))
+                return Cached(text, () =>
+                {
+                    Object blankArt = (Object)Activator.CreateInstance(art, true);
+                    blankArt.name = name;
+                    return blankArt;
                 });
             if (text != null && type.IsAssignableFrom(typeof(TextAsset)))
                 return Cached(text, () => new TextAsset(File.ReadAllBytes(text)) { name = name });

@@ -340,7 +340,7 @@ namespace UnityEngine
         public int renderQueue = 2000;
         public Vector2 mainTextureOffset;
 
-        internal Material() { }
+        internal Material() { shader = Shader.Find(""); }
 
         public Material(Shader shader) { this.shader = shader; }
 

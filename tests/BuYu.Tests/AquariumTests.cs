@@ -13,8 +13,7 @@ namespace BuYu.Tests
     /// reminders set; each played through the Player against the server stand-in, whose aquarium memory
     /// (AquariumStore) the tests read and, for a job's fish and friends, arrange.
     /// </summary>
-    [Collection("stand-in")]
-    public class AquariumTests : IDisposable
+    public class AquariumTests : IDisposable, IClassFixture<StandInFixture>
     {
         const string Waiting = "waiting on the aq, match, social, task and teach parts (the login path does not build without them)";
 

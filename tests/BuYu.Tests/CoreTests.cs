@@ -8,6 +8,7 @@ using Xunit;
 namespace BuYu.Tests
 {
     /// <summary>The rules of the helpers every part leans on: the clock conversions and the config text splits.</summary>
+    [Collection("stand-in")]
     public class CoreTests
     {
         // A Wednesday.

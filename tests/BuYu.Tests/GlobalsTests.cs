@@ -1,6 +1,3 @@
-// The classes tested here are not in the build yet (BY_GlobalData waits on Faction, GameDailyTaskInfo and
-// the lobby/login files they pull in; MusicManage on XmlConf): delete this #if and its #endif once they are.
-#if GLOBALS_IN_BUILD
 using System;
 using Happy_BuYu.GlobalVO;
 using PokerCommon.Model.GlobalData;
@@ -13,7 +10,7 @@ namespace BuYu.Tests
     /// <summary>
     /// Rules of the global state (BY_GlobalData, the table record) and of MusicManage.
     /// </summary>
-    [Collection("globals")]
+    [Collection("stand-in")]
     public class GlobalsTests
     {
         private static long JavaNow()
@@ -112,4 +109,3 @@ namespace BuYu.Tests
         }
     }
 }
-#endif

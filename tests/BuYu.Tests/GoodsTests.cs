@@ -19,7 +19,16 @@ namespace BuYu.Tests
     [Collection("stand-in")]
     public class GoodsTests : IDisposable
     {
-        const string Waiting = null;
+        /// <summary>A job test still waiting: skipped unless GOODS_WAITING is set (the part's sandbox runs).</summary>
+        sealed class WaitingFact : FactAttribute
+        {
+            public WaitingFact()
+            {
+                if (Environment.GetEnvironmentVariable("GOODS_WAITING") == null)
+                    Skip = "Waiting";
+            }
+        }
+
         const string Center = "MyRoot/UI_Root/Camera_UI_Info/CenterAnchor";
         const string BottomBar = "MyRoot/UI_Root/Camera_UI_Bg/BottomAnchor/UI_Lb_Bottom";
         const string Message = PlayerRun.Alert + "/messageContent";
@@ -104,7 +113,7 @@ namespace BuYu.Tests
             return false;
         }
 
-        [Fact(Skip = Waiting)]
+        [WaitingFact]
         public void BagShowsTheStandInsItemsAndAnItemsInfo()
         {
             Guest();
@@ -121,7 +130,7 @@ namespace BuYu.Tests
             }
         }
 
-        [Fact(Skip = Waiting)]
+        [WaitingFact]
         public void OpeningAGiftPackGivesItsGoodsAndTheAwardPanelShowsThem()
         {
             StandInPlayer player = Guest();
@@ -141,7 +150,7 @@ namespace BuYu.Tests
             }
         }
 
-        [Fact(Skip = Waiting)]
+        [WaitingFact]
         public void GivingAnItemToAPlayerFoundByIdMovesIt()
         {
             // VIP 2 (30 yuan paid): the first level that may give items.
@@ -168,7 +177,7 @@ namespace BuYu.Tests
             }
         }
 
-        [Fact(Skip = Waiting)]
+        [WaitingFact]
         public void BuyingCouponsIsLeftUnpaidAndThePanelShowsTheFailure()
         {
             StandInPlayer me = Account();
@@ -176,7 +185,7 @@ namespace BuYu.Tests
             using (PlayerRun p = new PlayerRun(home))
             {
                 Assert.True(p.QQLogIn(), p.Log);
-                p.Click(PlayerRun.TopBar + "/btn_PayCoupon");
+                p.Click(PlayerRun.TopBar + "/tm_Coupon/btn_PayCoupon");
                 string item = null;
                 Assert.True(p.Until(() => (item = Child(p, pay + "/tm_grid", "CloneItem_5_0_")) != null), p.Log);
                 p.Click(item + "/btn_Price");
@@ -190,7 +199,7 @@ namespace BuYu.Tests
             }
         }
 
-        [Fact(Skip = Waiting)]
+        [WaitingFact]
         public void VipPanelShowsThePlayersLevel()
         {
             // 30 yuan paid: VIP 2 of the VIP table (0, 6, 30, 100 yuan).
@@ -203,7 +212,7 @@ namespace BuYu.Tests
             }
         }
 
-        [Fact(Skip = Waiting)]
+        [WaitingFact]
         public void FirstRechargeAndMonthCardAreExchangedForCoupons()
         {
             StandInPlayer me = Account(pl => pl.Coupon = 360);
@@ -226,7 +235,7 @@ namespace BuYu.Tests
             }
         }
 
-        [Fact(Skip = Waiting)]
+        [WaitingFact]
         public void ForgingRaisesTheGunMultiple()
         {
             // At multiple 1000 the forge tutorial shows once; this player has seen it.
@@ -244,7 +253,7 @@ namespace BuYu.Tests
             }
         }
 
-        [Fact(Skip = Waiting)]
+        [WaitingFact]
         public void CapsuleDrawGivesAPrizeAndShowsIt()
         {
             StandInPlayer player = Guest();
@@ -293,7 +302,7 @@ namespace BuYu.Tests
         /// opened by nothing either), so this test runs the game in its own process and opens the panel by its
         /// number, as the code opens its panels.
         /// </summary>
-        [Fact(Skip = Waiting)]
+        [WaitingFact]
         public void ExchangeCodeIsRefusedWhenEmptyAndRedeemedWhenKnown()
         {
             StandInPlayer player = Guest();

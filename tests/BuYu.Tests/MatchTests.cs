@@ -18,16 +18,16 @@ namespace BuYu.Tests
     /// lobby's match select, the match panels, the challenge in the fishing room, against the server stand-in
     /// (its match part: costs, shots, points, results and rank lists).
     /// </summary>
-    [Collection("stand-in")]
-    public class MatchTests : IDisposable
+    public class MatchTests : IDisposable, IClassFixture<StandInFixture>
     {
-        const string Waiting = "waiting on the lobby path (the log in does not reach the lobby yet)";
+        const string Waiting = "waiting on the fishing room (entering a room does not seat the player yet)";
         const string Center = "MyRoot/UI_Root/Camera_UI_Info/CenterAnchor";
         const string MatchModel = Center + "/UI_MatchModel";
         const string FastSignUp = Center + "/UI_FastMatchSignUp";
         const string DailyRoom = Center + "/UI_DailyChoiceRoom";
         const string GrandPrix = Center + "/UI_GrandPrix_ConChallenge";
         const string Tips = "MyRoot/UI_Root/Camera_UI_Top/CenterAnchor/BY_LbTipsPanel";
+        const string GrandPrixBar = "HappyUI_li/UICamera/TopRightAnchor/UI_GrandPrixMain";
 
         readonly GameServer server;
         readonly string home = PlayerRun.NewHome();
@@ -110,7 +110,7 @@ namespace BuYu.Tests
             });
         }
 
-        [Fact(Skip = Waiting)]
+        [Fact]
         public void MatchSelectOpensTheQuickDailyAndGrandPrixPanels()
         {
             Guest();
@@ -144,14 +144,13 @@ namespace BuYu.Tests
                 Assert.True(p.Until(() => p.Label(FastSignUp + "/tm_MatchInfo/tm_MatchInfo/lab_Cost") == "1000"), p.Log);
                 p.Click(FastSignUp + "/btn_SignUp");
                 // The first tier's fee (speedMatch.xml), then room 9: its waiting panel (UI 159) counts the players.
-                Assert.True(p.Until(() => Find(p, "MyRoot", "UI_FastMatchWait") != null), p.Log);
-                Assert.Equal("0/8", p.Label(Find(p, "MyRoot", "UI_FastMatchWait") + "/lab_PeopleCount"));
+                Assert.True(p.Until(() => p.Label(Center + "/UI_FastMatchWait/lab_PeopleCount") == "0/8"), p.Log);
                 lock (server.Sync)
                     Assert.Equal(gold - 1000, player.Money);
             }
         }
 
-        [Fact(Skip = Waiting)]
+        [Fact]
         public void ClosedQuickMatchTierIsRefusedAndTheSelectionStays()
         {
             Guest();
@@ -171,7 +170,7 @@ namespace BuYu.Tests
         }
 
         [Fact(Skip = Waiting)]
-        public void DailyMatchChallengeEndsWithItsResultAndTheRankListShowsIt()
+        public void DailyMatchChallengeEndsWithItsResult()
         {
             StandInPlayer player = Guest();
             using (PlayerRun p = new PlayerRun(home))
@@ -181,32 +180,52 @@ namespace BuYu.Tests
                 Assert.True(p.Until(() => p.Tree(DailyRoom + "/table/daily_0/btn_ApplyRank") != null), p.Log);
                 p.Click(DailyRoom + "/table/daily_0/btn_ApplyRank");
                 // Room 5: the challenge's 10 shots; the last one ends it with the result panel (UI 262).
-                string result = null;
-                Assert.True(ShootUntil(p, () => (result = Find(p, "MyRoot", "UI_DailyMatchResult")) != null), p.Log);
-                Assert.Equal("1", p.Label(result + "/UI_win/lab_ranknum"));
-                int score;
+                const string result = Center + "/UI_DailyMatchResult";
+                Assert.True(ShootUntil(p, () => p.Tree(result) != null), p.Log);
+                int score, rank;
                 lock (server.Sync)
                 {
                     MatchPlayer m = MatchWorld.Of(player);
                     Assert.Equal(1, m.DailyTimes[1]);
                     Assert.Equal(4, m.Vigor);
                     score = MatchWorld.Of(server).DailyScores(1).ScoreOf(player);
+                    rank = MatchWorld.Of(server).DailyScores(1).RankOf(player);
                 }
+                Assert.Equal(rank.ToString(), p.Label(result + "/UI_win/lab_ranknum"));
                 Assert.Equal(score.ToString(), p.Label(result + "/lab_CurInteger"));
-                // Back in the lobby (the match select again), the match's rank list holds the player first.
+                // Back in the lobby: the match select again.
                 p.Click(result + "/btn_exit");
                 Assert.True(p.Until(() => p.Tree(MatchModel) != null), p.Log);
-                p.Click(MatchModel + "/btn_DailyMatch");
-                Assert.True(p.Until(() => p.Tree(DailyRoom + "/table/daily_0/btn_NameRank") != null), p.Log);
-                p.Click(DailyRoom + "/table/daily_0/btn_NameRank");
-                string rank = Center + "/UI_DailyMatchRank";
-                Assert.True(p.Until(() => p.Label(rank + "/lab_selfRank") == "我的排名：1  积分：" + score), p.Log);
-                string row = Find(p, rank, "lab_Name");
-                Assert.Equal(player.NickName, p.Label(row));
             }
         }
 
-        [Fact(Skip = Waiting)]
+        [Fact]
+        public void DailyMatchRankListShowsTheDaysScoresAndThePlayersRank()
+        {
+            StandInPlayer other = server.Players.Login(null, 0);
+            StandInPlayer player = Guest((pl, m) =>
+            {
+                Scores scores = MatchWorld.Of(server).DailyScores(1);
+                scores.Add(other, 900000);
+                scores.Add(pl, 800000);
+            });
+            using (PlayerRun p = new PlayerRun(home))
+            {
+                OpenMatchSelect(p);
+                p.Click(MatchModel + "/btn_DailyMatch");
+                // The first match's card (number 1): its rank list (UI 264) from the stand-in (355).
+                Assert.True(p.Until(() => p.Tree(DailyRoom + "/table/daily_0/btn_NameRank") != null), p.Log);
+                p.Click(DailyRoom + "/table/daily_0/btn_NameRank");
+                string rank = Center + "/UI_DailyMatchRank";
+                Assert.True(p.Until(() => p.Label(rank + "/lab_selfRank") == "我的排名：2  积分：800000"), p.Log);
+                List<string> rows = p.Tree(rank + "/DailyMatchNoticeGroup");
+                int first = rows.FindIndex(l => l.Contains("\"" + other.NickName + "\""));
+                Assert.True(first >= 0 && first < rows.FindIndex(l => l.Contains("\"" + player.NickName + "\"")), p.Log);
+                Assert.Contains(rows, l => l.Contains("\"900000\""));
+            }
+        }
+
+        [Fact]
         public void VigorIsBoughtWithCoupons()
         {
             StandInPlayer player = Guest((pl, m) =>
@@ -232,7 +251,7 @@ namespace BuYu.Tests
             }
         }
 
-        [Fact(Skip = Waiting)]
+        [Fact]
         public void GrandPrixRulesAndWeekAwardPanelsOpenFromTheChallengePanel()
         {
             Guest();
@@ -256,6 +275,31 @@ namespace BuYu.Tests
             }
         }
 
+        [Fact]
+        public void GrandPrixPanelListsTodaysLeadersByAwardTier()
+        {
+            StandInPlayer first = server.Players.Login(null, 0), second = server.Players.Login(null, 0);
+            StandInPlayer player = Guest((pl, m) =>
+            {
+                Scores day = MatchWorld.Of(server).GrandDay;
+                day.Add(first, 900000);
+                day.Add(second, 850000);
+                day.Add(pl, 800000);
+            });
+            using (PlayerRun p = new PlayerRun(home))
+            {
+                OpenMatchSelect(p);
+                p.Click(MatchModel + "/btn_BigPrizeMatch");
+                // The award tiers (bigMatchInfo.xml) with today's leaders (369), and the player's own rank.
+                string tiers = GrandPrix + "/Right_GrandPrixRank/GrandPrix_";
+                Assert.True(p.Until(() => p.Label(tiers + "0/lab_AwardDay_Name") == first.NickName), p.Log);
+                Assert.Equal("900000", p.Label(tiers + "0/lab_IndividualPoints_txt/lab_DayIndividualPoints"));
+                Assert.Equal(second.NickName, p.Label(tiers + "1/lab_AwardDay_Name"));
+                Assert.Equal("4-10", p.Label(tiers + "3/DayRank_Title/lab_Ranking"));
+                Assert.Equal("3", p.Label(GrandPrix + "/Left/lab_DayRank"));
+            }
+        }
+
         [Fact(Skip = Waiting)]
         public void GrandPrixChallengeShowsItsMainPanelAndEndsWithItsResult()
         {
@@ -268,11 +312,11 @@ namespace BuYu.Tests
                 // No attempt yet: the first challenge is free (by_bigmatch_mftz).
                 Assert.True(p.Until(() => p.Label(GrandPrix + "/Left/lab_DayIntegral") == "0"), p.Log);
                 p.Click(GrandPrix + "/btn_ConChallenge");
-                // Room 8: the grand prix bar (the room's UI_GrandPrixMain) shows the first tier to reach.
-                Assert.True(p.Until(() => Find(p, "MyRoot", "UI_GrandPrixMain") != null), p.Log);
-                Assert.Equal("1000", p.Label(Find(p, "MyRoot", "lab_needIntegral")));
-                string windUp = null;
-                Assert.True(ShootUntil(p, () => (windUp = Find(p, "MyRoot", "UI_GrandPrix_WindUp")) != null), p.Log);
+                // Room 8: the grand prix bar (the room's UI_GrandPrixMain) shows the first award's points.
+                Assert.True(p.Until(() => p.Tree(GrandPrixBar) != null), p.Log);
+                Assert.Equal("1000", p.Label(GrandPrixBar + "/Spr_Target/lab_needIntegral"));
+                const string windUp = Center + "/UI_GrandPrix_WindUp";
+                Assert.True(ShootUntil(p, () => p.Tree(windUp) != null), p.Log);
                 lock (server.Sync)
                 {
                     MatchPlayer m = MatchWorld.Of(player);
@@ -282,12 +326,14 @@ namespace BuYu.Tests
                     Assert.True(player.Diamond >= diamonds);
                 }
                 Assert.Equal("1", p.Label(windUp + "/lab_Times"));
-                Assert.Equal("1", p.Label(windUp + "/lab_Rank"));
+                lock (server.Sync)
+                    Assert.Equal(MatchWorld.Of(server).GrandDay.RankOf(player).ToString(), p.Label(windUp + "/lab_Rank"));
             }
         }
     }
 
     /// <summary>The match tables as the client's own classes read them: the rules the match jobs rest on.</summary>
+    [Collection("stand-in")]
     public class MatchTableTests
     {
         [Fact]

@@ -1,3 +1,8 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using BuYu.Server;
 using Happy_BuYu.Data;
 using Happy_BuYu.Miner;
 using UnityEngine;
@@ -10,6 +15,7 @@ namespace BuYu.Tests
     /// The rules the gold-miner's jobs rest on (issue 11), through the game's own classes and its
     /// tables under Assets/ as the game loads them (BY_LoadNetConf runs the same LoadConfig calls).
     /// </summary>
+    [Collection("stand-in")]
     public class MinerRuleTests
     {
         static readonly object tables = new object();
@@ -78,6 +84,114 @@ namespace BuYu.Tests
             goods.AddProp(903, 2);
             Assert.Single(goods.GetSingeTypeGoodsListByType(BY_MinerGoodsBase.MinerGoodsType.MINER_GOODSTYPE_PROP));
             Assert.Equal(3, goods.GetSingeTypeGoodsListByType(BY_MinerGoodsBase.MinerGoodsType.MINER_GOODSTYPE_PROP)[0].m_GoodsCount);
+        }
+    }
+
+    /// <summary>
+    /// The gold-miner's jobs (issue 11), played as a person plays them: the Player from its first scene
+    /// against the server stand-in. Level 1 is the miner's tutorial, a fixed-aim level: its first fish
+    /// waits where the finger points, at (209, -39) of the 1200x720 layout, and a touch throws the hook
+    /// at the touched point (a layout point is on the screen at x + 640, y + 360).
+    /// </summary>
+    public class MinerTests : IDisposable, IClassFixture<StandInFixture>
+    {
+        const string Info = "MyRoot/UI_Root/Camera_UI_Info/CenterAnchor/";
+        const string MinerSelect = Info + "UI_MinerModeSelect";
+        const string Map = Info + "UI_MinerMap";
+        const string Points = Map + "/copymapTexture/tf_parent/point_";
+        const string Entry = Info + "UI_MinerEntryAlert";
+        const string Props = Info + "UI_MinerChoiceProp";
+        const string Game = Info + "UI_GoldenMiner";
+        const string Teach = Info + "UI_MinerTeach";
+        const string Result = Game + "/panel_Second";
+        const string Energy = PlayerRun.TopBar + "/tm_TiLi";
+
+        readonly GameServer server;
+        readonly string home = PlayerRun.NewHome();
+
+        public MinerTests(StandInFixture fixture)
+        {
+            server = fixture.Server;
+        }
+
+        public void Dispose()
+        {
+            try
+            {
+                Directory.Delete(home, true);
+            }
+            catch (IOException)
+            {
+            }
+        }
+
+        /// <summary>Guest log in, the lobby's third mode (the miner), its classic mode: the map.</summary>
+        static bool OpenMap(PlayerRun p)
+        {
+            if (!p.GuestLogIn())
+                return false;
+            p.Click(PlayerRun.ModeSelect + "/btn_Mode3");
+            if (!p.Until(() => p.Tree(MinerSelect + "/btn_Classic") != null))
+                return false;
+            p.Click(MinerSelect + "/btn_Classic");
+            return p.Until(() => p.Tree(Points + "0/go_Point") != null);
+        }
+
+        /// <summary>The map's level `index` (0: level 1), its entry alert and its prop choice.</summary>
+        static bool OpenProps(PlayerRun p, int index)
+        {
+            p.Click(Points + index + "/go_Point");
+            if (!p.Until(() => p.Tree(Entry + "/btn_start") != null))
+                return false;
+            p.Click(Entry + "/btn_start");
+            return p.Until(() => p.Tree(Props + "/btn_start") != null);
+        }
+
+        static bool StartLevel(PlayerRun p)
+        {
+            p.Click(Props + "/btn_start");
+            return p.Until(() => p.Tree(Game + "/lb_Score") != null);
+        }
+
+        /// <summary>Level 1's tutorial page, closed once its count-down ends.</summary>
+        static bool PassTutorialPage(PlayerRun p)
+        {
+            if (!p.Until(() => p.Label(Teach + "/Lab_time") == "跳过"))
+                return false;
+            p.Click(Teach + "/Area_boxCollider");
+            return true;
+        }
+
+        static int Score(PlayerRun p)
+        {
+            return int.TryParse(p.Label(Game + "/lb_Score"), out int score) ? score : 0;
+        }
+
+        /// <summary>Touches the first fish through the tutorial's finger (again while the hook is not ready) until the score rises.</summary>
+        static bool CatchFirstFish(PlayerRun p)
+        {
+            return p.Until(() =>
+            {
+                if (Score(p) > 0)
+                    return true;
+                p.Command("mouse 849 321 down");
+                p.Click(Teach + "/Obj_Finger");
+                p.Command("mouse 849 321 up");
+                return false;
+            });
+        }
+
+        [Fact]
+        public void GrabbingAFishRaisesTheScore()
+        {
+            using (PlayerRun p = new PlayerRun(home))
+            {
+                Assert.True(OpenMap(p), p.Log);
+                Assert.True(OpenProps(p, 0) && StartLevel(p), p.Log);
+                Assert.Equal(0, Score(p));
+                Assert.True(PassTutorialPage(p), p.Log);
+                Assert.True(CatchFirstFish(p), p.Log);
+            }
         }
     }
 }

@@ -22,19 +22,27 @@ using Xunit;
 
 namespace BuYu.Tests
 {
-    /// <summary>The stand-in on the ports the client's settings name, started once for these tests.</summary>
-    public class StandInFixture : IDisposable
+    /// <summary>
+    /// The stand-in on the ports the client's settings name, started once for all the tests (each class
+    /// driving its own Player runs beside the others); it ends with the test process.
+    /// </summary>
+    public class StandInFixture
     {
-        public readonly GameServer Server = new GameServer();
+        static GameServer shared;
+
+        public readonly GameServer Server;
 
         public StandInFixture()
         {
-            Server.Start(ServerSettings.Load());
-        }
-
-        public void Dispose()
-        {
-            Server.Stop();
+            lock (typeof(StandInFixture))
+            {
+                if (shared == null)
+                {
+                    shared = new GameServer();
+                    shared.Start(ServerSettings.Load());
+                }
+                Server = shared;
+            }
         }
     }
 

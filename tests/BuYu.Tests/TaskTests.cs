@@ -12,10 +12,9 @@ namespace BuYu.Tests
     /// server stand-in: each test logs in, opens a panel from the lobby button the code wires to it, and reads
     /// the panel's `tree`.
     /// </summary>
-    [Collection("stand-in")]
-    public class TaskTests : IDisposable
+    public class TaskTests : IDisposable, IClassFixture<StandInFixture>
     {
-        const string Waiting = "waiting on the aq, match, social and teach parts (the login path does not build without them)";
+        const string Waiting = "waiting on the game part: entering a room stops (BY_DropPanel.Update NRE)";
 
         const string Center = "MyRoot/UI_Root/Camera_UI_Info/CenterAnchor";
         const string BottomBar = "MyRoot/UI_Root/Camera_UI_Bg/BottomAnchor/UI_Lb_Bottom";
@@ -66,7 +65,7 @@ namespace BuYu.Tests
             p.Click("God/LbIsland/island_1");
         }
 
-        [Fact(Skip = Waiting)]
+        [Fact]
         public void TasksShowTheirProgressOnEachTab()
         {
             using (PlayerRun p = new PlayerRun(home))
@@ -130,7 +129,7 @@ namespace BuYu.Tests
             }
         }
 
-        [Fact(Skip = Waiting)]
+        [Fact]
         public void CollectedTaskFillsTheActivityThatOpensItsChest()
         {
             using (PlayerRun p = new PlayerRun(home))
@@ -162,7 +161,7 @@ namespace BuYu.Tests
             }
         }
 
-        [Fact(Skip = Waiting)]
+        [Fact]
         public void DailyLoginGiftIsCollectedAndTheContinuousGiftOpensOnTheSecondDay()
         {
             BuYu.Server.Player player;
@@ -192,7 +191,7 @@ namespace BuYu.Tests
             }
         }
 
-        [Fact(Skip = Waiting)]
+        [Fact]
         public void CustomActivitiesCollectTheirTiersAndExchange()
         {
             BuYu.Server.Player player;
@@ -233,7 +232,7 @@ namespace BuYu.Tests
             }
         }
 
-        [Fact(Skip = Waiting)]
+        [Fact]
         public void NoviceActivityRecruitingAndRedPacketActivities()
         {
             ConcurrentBag<int> asked = new ConcurrentBag<int>();
@@ -262,7 +261,7 @@ namespace BuYu.Tests
             }
         }
 
-        [Fact(Skip = Waiting)]
+        [Fact]
         public void LobbyRedPointsFollowWhatCanBeCollected()
         {
             using (PlayerRun p = new PlayerRun(home))
@@ -279,15 +278,13 @@ namespace BuYu.Tests
     }
 }
 
-// The task classes are not in the build yet (Task.cs waits on BY_ConfGameData and the lobby files): delete this
-// #if and its #endif once they are.
-#if TASK_IN_BUILD
 namespace BuYu.Tests
 {
     using System.Collections.Generic;
     using Happy_BuYu.GlobalVO;
 
     /// <summary>The rules the task jobs rest on: how a task counts, caps and sorts, and how a growth task moves on.</summary>
+    [Collection("stand-in")]
     public class TaskRuleTests
     {
         static DTask Daily(string row)
@@ -359,4 +356,3 @@ namespace BuYu.Tests
         }
     }
 }
-#endif

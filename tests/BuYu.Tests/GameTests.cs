@@ -1,0 +1,358 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using BuYu.Server;
+using Happy_BuYu.Data;
+using Happy_BuYu.Game;
+using PokerCommon.Util;
+using PokerUtil;
+using UnityEngine;
+using Xunit;
+
+namespace BuYu.Tests
+{
+    /// <summary>
+    /// The fishing room (issue 6), played as a person plays it: the Player logs in, enters the classic
+    /// room from the lobby and shoots with the mouse, against the server stand-in (GameServerPart).
+    /// </summary>
+    public class GameTests : IDisposable, IClassFixture<StandInFixture>
+    {
+        const string ChooseScene = "MyRoot/UI_Root/Camera_UI_Info/CenterAnchor/BY_LbChooseScenePanel";
+        const string Room = "HappyUI_li/UICamera";
+        const string MyGold = Room + "/Anchor/BY_PlayMainPanel/widge1/gold_num_lab";
+        const string PlaneInfo = Room + "/CenterAnchor/BY_PlaneInfoPanel";
+        const string Operation = Room + "/TopRightAnchor/BY_OperationPanel";
+        const string Pause = Operation + "/btn_Pause";
+        const string LockStatus = "gunContain/Gun_0/gun_status_6(Clone)";
+        const string PausePanel = "MyRoot/UI_Root/Camera_UI_Info/CenterAnchor/UI_GamePause";
+        const int Shoot = 0x05, Net = 0x06;
+
+        readonly GameServer server;
+        readonly string home = PlayerRun.NewHome();
+        readonly BuYu.Server.Player player;
+        /// <summary>What the stand-in did for this player, in order: each shot's cost, each net's pay and the fish it killed.</summary>
+        readonly List<int> shotCosts = new List<int>();
+        readonly List<(int paid, List<LiveFish> killed)> nets = new List<(int, List<LiveFish>)>();
+        int lastMoney;
+
+        public GameTests(StandInFixture fixture)
+        {
+            server = fixture.Server;
+            // A guest who has played before (as LobbyTests' log in).
+            player = server.Players.Login(string.Empty, 0);
+            player.Level = 2;
+            File.WriteAllText(Path.Combine(home, "BuYu", "PlayerPrefs.json"), "{\"GuestId\":" + player.GuestId + "}");
+            // The room's answers run one at a time: after each shot or net of this player, its gold tells what it cost or paid.
+            Dictionary<int, LiveFish> alive = new Dictionary<int, LiveFish>();
+            server.Handlers.Socket(RoomPort.Child, Shoot, req =>
+            {
+                if (req.Player != player)
+                    return;
+                shotCosts.Add(lastMoney - player.Money);
+                lastMoney = player.Money;
+                foreach (LiveFish fish in req.Room.Fish.Values)
+                    alive[fish.Uid] = fish;
+            });
+            server.Handlers.Socket(RoomPort.Child, Net, req =>
+            {
+                if (req.Player != player)
+                    return;
+                UdpShotNetReqSmall msg = req.Read<UdpShotNetReqSmall>();
+                int index = XConvert.GetObjectSize<UdpShotNetReqSmall>();
+                List<LiveFish> killed = new List<LiveFish>();
+                for (int i = 0; i < msg.cFishNum && index < req.Body.Length; i++)
+                {
+                    UdpShotDeadFishInfoDef hit = XConvert.ToObject<UdpShotDeadFishInfoDef>(req.Body, ref index);
+                    if (alive.Remove((int)hit.iFishMainID, out LiveFish fish) && !req.Room.Fish.ContainsKey(fish.Uid))
+                        killed.Add(fish);
+                }
+                nets.Add((player.Money - lastMoney, killed));
+                lastMoney = player.Money;
+            });
+        }
+
+        public void Dispose()
+        {
+            try
+            {
+                Directory.Delete(home, true);
+            }
+            catch (IOException)
+            {
+            }
+        }
+
+        /// <summary>The room the player sits in (its fish child port session), or null.</summary>
+        Room MyRoom()
+        {
+            return server.AllSessions().FirstOrDefault(s => s.Player == player && s.Port == RoomPort.Child && s.Room != null)?.Room;
+        }
+
+        int MySeat()
+        {
+            Room room = MyRoom();
+            return room == null ? -1 : Array.FindIndex(room.Seats, s => s != null && s.Player == player);
+        }
+
+        /// <summary>From the start to the classic room, seated with the gold given (set once the lobby is
+        /// up, after any log-in gifts), which the room shows.</summary>
+        void EnterRoom(PlayerRun p, int money)
+        {
+            Assert.True(p.GuestLogIn(), p.Log);
+            p.Click(PlayerRun.ModeSelect + "/btn_Mode1");
+            Assert.True(p.Until(() => p.Tree(ChooseScene + "/SceneInfo_1/scene_tex") != null), p.Log);
+            player.Money = lastMoney = money;
+            p.Click(ChooseScene + "/BtnStart");
+            Assert.True(p.Until(() => MySeat() >= 0 && p.Label(MyGold) == money.ToString()), p.Log);
+        }
+
+        /// <summary>Where a world point of the fish layer is on the 1280x720 screen: the room's main camera
+        /// (BY_BackGroundContain: at (0, -97.3, -30), looking along +z, field of view 25).</summary>
+        static Vector2 OnScreen(Vector3 world)
+        {
+            double half = (world.z + 30) * Math.Tan(12.5 * Math.PI / 180);
+            return new Vector2((float)(640 + 640 * world.x / (half * 1280 / 720)), (float)(360 + 360 * (world.y + 97.3) / half));
+        }
+
+        /// <summary>Where a live fish will be after the seconds: its track point at its age in 50 ms frames.</summary>
+        static Vector3 FishAt(LiveFish fish, double seconds)
+        {
+            BY_FishTrack track = GameRuleTests.Track(GameServerPart.TrackOf(fish));
+            int frame = (int)(((DateTime.UtcNow - fish.Born).TotalSeconds + seconds) * 20);
+            return GameRuleTests.PointAt(track, Math.Min(frame, track.GetTrackPointSize() - 1));
+        }
+
+        /// <summary>A click (mouse down, a fifth of a second, up) at a screen point.</summary>
+        static void ClickAt(PlayerRun p, Vector2 at)
+        {
+            p.Command("mouse " + (int)at.x + " " + (int)at.y + " down");
+            p.Command("mouse " + (int)at.x + " " + (int)at.y + " up");
+        }
+
+        /// <summary>A live fish of the room well inside the screen, once there is one.</summary>
+        LiveFish AFish(PlayerRun p)
+        {
+            LiveFish fish = null;
+            Assert.True(p.Until(() => (fish = MyRoom().Fish.Values.FirstOrDefault(f => Math.Abs(FishAt(f, 0).x) < 7)) != null), p.Log);
+            return fish;
+        }
+
+        /// <summary>
+        /// Shoots once at a fish, aiming where it will be when the shot arrives (from seat 0's gun at
+        /// the bottom, about 930 px a second), and waits for the shot's net.
+        /// </summary>
+        void ShootAtAFish(PlayerRun p)
+        {
+            LiveFish target = AFish(p);
+            Vector2 aim = OnScreen(FishAt(target, 0));
+            for (int i = 0; i < 2; i++)
+                aim = OnScreen(FishAt(target, Vector2.Distance(aim, new Vector2(446, 31)) / 930 + 0.3));
+            int shots = shotCosts.Count, netsBefore = nets.Count;
+            ClickAt(p, aim);
+            Assert.True(p.Until(() => shotCosts.Count > shots && nets.Count > netsBefore), p.Log);
+        }
+
+        [Fact(Skip = "Waiting")]
+        public void EnteringARoomSeatsThePlayerAndFishAppear()
+        {
+            using (PlayerRun p = new PlayerRun(home))
+            {
+                EnterRoom(p, 10000);
+                Assert.Equal(0, MySeat());
+                // The room's fish come on its tracks; the client shows them under its fish layer.
+                Assert.True(p.Until(() => MyRoom().Fish.Count > 0 && (p.Tree("fishContain") ?? new List<string>()).Any(l => l.Trim().EndsWith("(Clone)"))), p.Log);
+            }
+        }
+
+        [Fact(Skip = "Waiting")]
+        public void ShotAtAFishKillsItAndPaysItsMultipleTimesTheBet()
+        {
+            using (PlayerRun p = new PlayerRun(home))
+            {
+                EnterRoom(p, 100000);
+                for (int i = 0; i < 5 && nets.All(n => n.killed.Count == 0); i++)
+                    ShootAtAFish(p);
+                int bet = player.Bet;
+                Assert.All(shotCosts, cost => Assert.Equal(bet, cost));
+                Assert.Contains(nets, n => n.killed.Count > 0);
+                foreach ((int paid, List<LiveFish> killed) in nets)
+                    Assert.Equal(killed.Sum(f => f.Multiple) * bet, paid);
+                // The client's gold follows: the start, less the shots, plus the kills.
+                Assert.Equal(100000 - shotCosts.Sum() + nets.Sum(n => n.paid), player.Money);
+                Assert.True(p.Until(() => p.Label(MyGold) == player.Money.ToString()), p.Log);
+            }
+        }
+
+        [Fact(Skip = "Waiting")]
+        public void ChangingTheBetChangesWhatAShotCosts()
+        {
+            using (PlayerRun p = new PlayerRun(home))
+            {
+                EnterRoom(p, 100000);
+                // Sitting down asks for the highest bet the player may use.
+                Assert.True(p.Until(() => player.Bet == GameServerPart.MaxBet), p.Log);
+                p.Click(PlaneInfo + "/minus_btn");
+                Assert.True(p.Until(() => player.Bet < GameServerPart.MaxBet), p.Log);
+                int bet = player.Bet;
+                ClickAt(p, new Vector2(640, 600));
+                Assert.True(p.Until(() => shotCosts.Count > 0), p.Log);
+                Assert.Equal(bet, shotCosts[0]);
+            }
+        }
+
+        [Fact(Skip = "Waiting")]
+        public void FiringWithTooLittleGoldTakesTheBrokePath()
+        {
+            using (PlayerRun p = new PlayerRun(home))
+            {
+                EnterRoom(p, 0);
+                ClickAt(p, new Vector2(640, 600));
+                // No shot goes out; the seat shows it is broke and offers the relief.
+                Assert.True(p.Until(() => p.Tree(PlaneInfo + "/pochan_spr_0") != null && p.Tree(PlaneInfo + "/jiuJiBtn") != null), p.Log);
+                Assert.Empty(shotCosts);
+            }
+        }
+
+        [Fact(Skip = "Waiting")]
+        public void LockWaitsForAFishThenShootsItForTheLockTime()
+        {
+            using (PlayerRun p = new PlayerRun(home))
+            {
+                EnterRoom(p, 100000);
+                int locks = player.Props.GetValueOrDefault(BY_PropId.PROP_ID_SUOD);
+                Assert.True(locks > 0);
+                p.Click(Operation + "/prop_1_btn");
+                // The stand-in locks the gun (status 6) for LockSeconds; the gun shows the lock.
+                Assert.True(p.Until(() => p.Tree(LockStatus) != null), p.Log);
+                Assert.Equal(locks - 1, player.Props[BY_PropId.PROP_ID_SUOD]);
+                // Until a fish is picked the lock's time stands still and the gun waits.
+                p.Wait(GameServerPart.LockSeconds + 1);
+                Assert.NotNull(p.Tree(LockStatus));
+                Assert.Empty(shotCosts);
+                // A click on a fish picks it: the gun fires at it by itself until the lock's time is out.
+                ClickAt(p, OnScreen(FishAt(AFish(p), 0.2)));
+                p.Wait(3);
+                Assert.True(shotCosts.Count > 3, p.Log);
+                Assert.True(p.Until(() => p.Tree(LockStatus) == null), p.Log);
+                int shots = shotCosts.Count;
+                p.Wait(2);
+                Assert.Equal(shots, shotCosts.Count);
+            }
+        }
+
+        [Fact(Skip = "Waiting")]
+        public void LeavingReturnsToTheLobby()
+        {
+            using (PlayerRun p = new PlayerRun(home))
+            {
+                EnterRoom(p, 10000);
+                p.Click(Pause);
+                Assert.True(p.Until(() => p.Tree(PausePanel + "/btn_Leave") != null), p.Log);
+                p.Click(PausePanel + "/btn_Leave");
+                Assert.True(p.Until(() => MySeat() < 0 && p.Tree(PlayerRun.ModeSelect) != null), p.Log);
+                Assert.Null(p.Tree(Room));
+            }
+        }
+    }
+
+    /// <summary>The rules the room rests on, through the room's own classes and tables.</summary>
+    [Collection("stand-in")]
+    public class GameRuleTests
+    {
+        static readonly object tracks = new object();
+
+        /// <summary>A track of the room's track table (Assets/Resources/BY/Game/speUse/track), as the room loads it.</summary>
+        internal static BY_FishTrack Track(int iTrackID)
+        {
+            lock (tracks)
+            {
+                if (!FishTrackUtil.IsAlreadyLoaded())
+                {
+                    BY_FishTrackData data = Resources.Load("BY/" + FishTrackUtil.TRACK_DATA_PATH) as BY_FishTrackData;
+                    FishTrackUtil.SetFishTrackData(ref data);
+                }
+                BY_FishTrack track = new BY_FishTrack();
+                track.Reset(iTrackID, true);
+                return track;
+            }
+        }
+
+        internal static Vector3 PointAt(BY_FishTrack track, int iFrame)
+        {
+            float x = 0, y = 0, z = 0, ax = 0, ay = 0, az = 0;
+            int anim = 0;
+            Assert.True(track.GetIndexTrackPoint(iFrame, ref x, ref y, ref z, ref ax, ref ay, ref az, ref anim));
+            return new Vector3(x, y, z);
+        }
+
+        [Fact]
+        public void TrackGivesAPositionEachFrameFromItsStartToItsEnd()
+        {
+            BY_FishTrack track = Track(1);
+            // Track 1 crosses the fish layer left to right at one height, a point each 50 ms frame.
+            Assert.Equal(400, track.GetTrackPointSize());
+            Assert.Equal(-12f, PointAt(track, 0).x, 2);
+            Assert.Equal(12f, PointAt(track, 399).x, 2);
+            Vector3 before = PointAt(track, 100), after = PointAt(track, 101);
+            Assert.True(after.x > before.x);
+            Assert.Equal(-95.5f, before.y, 2);
+            float x = 0, y = 0, z = 0, ax = 0, ay = 0, az = 0;
+            int anim = 0;
+            Assert.False(track.GetIndexTrackPoint(400, ref x, ref y, ref z, ref ax, ref ay, ref az, ref anim));
+            // Track 2 goes the other way.
+            Assert.True(PointAt(Track(2), 0).x > PointAt(Track(2), 399).x);
+        }
+
+        static List<CollisionPoint> Box(int x, int y, int half)
+        {
+            return new List<CollisionPoint>
+            {
+                new CollisionPoint(x - half, y - half), new CollisionPoint(x + half, y - half),
+                new CollisionPoint(x + half, y + half), new CollisionPoint(x - half, y + half),
+            };
+        }
+
+        [Fact]
+        public void ShotMeetsAFishOnlyWhereTheirOutlinesMeet()
+        {
+            List<CollisionPoint> fish = Box(640, 360, 60);
+            Assert.True(BY_FishCollision.OccurCollision(fish, Box(690, 360, 10)));
+            Assert.False(BY_FishCollision.OccurCollision(fish, Box(800, 360, 10)));
+            // The automatic aim takes a fish whose outline comes within the radius of the point.
+            Assert.True(BY_FishCollision.PtInCircle(fish, new CollisionPoint(640, 440), 50));
+            Assert.False(BY_FishCollision.PtInCircle(fish, new CollisionPoint(640, 600), 50));
+        }
+
+        /// <summary>A fish status notice as the room's child port sends it (0x37): status, stop bit, seconds.</summary>
+        static FishStatusAppearNoticeDef Status(uint iMainID, BY_GameGlobalParam.FishSpeStatus status, bool bStop, int iSeconds)
+        {
+            return new FishStatusAppearNoticeDef
+            {
+                iMainID = iMainID, cContinuedTime = (byte)iSeconds,
+                iExtraData = (uint)status << 25 | (bStop ? 1u : 0u) << 24,
+            };
+        }
+
+        [Fact]
+        public void FrozenFishStopsForTheStatusTimeAndAgainRefreshesIt()
+        {
+            GameSet.isUseBingDongBg = false;
+            // The fish data reads the room's global data (kept if another test made it already).
+            GDUtil.init(typeof(BY_GamePlayerNode), typeof(BY_GameTableItem), typeof(BY_GameGlobalParam), true);
+            BY_GameFishData fishData = new BY_GameFishData();
+            fishData.AddFishSpeStatus(Status(7, BY_GameGlobalParam.FishSpeStatus.FREEZE_FISH_STATUS, true, 5));
+            Assert.True(fishData.GetPause(7, 0));
+            Assert.False(fishData.GetPause(8, 0));
+            // Five seconds are 100 ticks of 50 ms; a second freeze at tick 60 starts the time again.
+            for (int i = 0; i < 60; i++)
+                fishData.Update();
+            fishData.AddFishSpeStatus(Status(7, BY_GameGlobalParam.FishSpeStatus.FREEZE_FISH_STATUS, true, 5));
+            for (int i = 0; i < 99; i++)
+                fishData.Update();
+            Assert.True(fishData.GetPause(7, 0));
+            fishData.Update();
+            Assert.False(fishData.GetPause(7, 0));
+        }
+    }
+}
