@@ -56,10 +56,10 @@ public class AQ_Tank
         public bool isAlive = true;
         private float life = 10f;
 
-        /// <summary>Where the grain will be a little later: a fish swims there to meet it.</summary>
+        /// <summary>Where the grain will be a tenth of a second later (within a fish's reach of it): a fish swims there to meet it.</summary>
         public Vector3 getNextPosition()
         {
-            return trans.position + Vector3.down * SINK_SPEED * 0.5f;
+            return trans.position + Vector3.down * SINK_SPEED * 0.1f;
         }
 
         public void Update()

@@ -3,6 +3,7 @@
 //   click PATH            the NGUI click: SendMessage("OnClick") on the object
 //   press PATH down|up    the NGUI press: SendMessage("OnPress", true|false) on the object
 //   type PATH TEXT        sets the object's UIInput.value
+//   key NAME              presses that key (a KeyCode name, e.g. Escape) for one frame
 //   mouse X Y [down|up]   moves the mouse (the one touch), pressing or releasing it
 //   wait SECONDS          runs that many seconds of frames
 //   tree [PATH]           prints the active hierarchy (under PATH), each UILabel with its text
@@ -52,6 +53,16 @@ namespace Player
                         pressed.SendMessage("OnPress", pressWords[2] == "down");
                     else if (pressWords.Length != 3)
                         output.WriteLine("usage: press PATH down|up");
+                    break;
+                case "key":
+                    if (words.Length == 2 && Enum.TryParse(words[1], out KeyCode key))
+                    {
+                        EngineHost.Key(key, true);
+                        EngineHost.Frame();
+                        EngineHost.Key(key, false);
+                    }
+                    else
+                        output.WriteLine("usage: key NAME");
                     break;
                 case "type":
                     GameObject field = Find(words, 3, output);

@@ -1,6 +1,7 @@
 // Stand-in for the game's servers (login/lobby http, room tcp ports), on 127.0.0.1 only. It reads the
 // addresses from the client's own settings file (Assets/Resources/BY/Common/Profiles/centerManager.txt:
-// the http url of [web_url_N], the room ports of [room_server]), reuses the client's message classes and
+// the http url of [web_url_N], the first room port of [room_server]; each room of the room table listens on
+// its own three ports from there, as the room list says), reuses the client's message classes and
 // packer, and keeps its players in memory. Start(settings)/Stop() for tests; Program.Main for the console.
 using System;
 using System.Collections.Generic;
@@ -69,14 +70,15 @@ namespace BuYu.Server
             http.Start();
             new Thread(HttpLoop) { IsBackground = true, Name = "stand-in http" }.Start();
 
-            foreach (RoomPort port in Enum.GetValues(typeof(RoomPort)))
-            {
-                TcpListener listener = new TcpListener(IPAddress.Parse(settings.Ip), settings.RoomPort + (int)port);
-                listener.Start();
-                listeners.Add(listener);
-                new Thread(() => AcceptLoop(listener, port)) { IsBackground = true, Name = "stand-in " + port }.Start();
-            }
-            Log.WriteLine("server: http " + settings.Ip + ":" + settings.HttpPort + ", room " + settings.RoomPort + "-" + (settings.RoomPort + 2)
+            foreach (RoomRow row in Rooms.Rows)
+                foreach (RoomPort port in Enum.GetValues(typeof(RoomPort)))
+                {
+                    TcpListener listener = new TcpListener(IPAddress.Parse(settings.Ip), PortOf(row) + (int)port);
+                    listener.Start();
+                    listeners.Add(listener);
+                    new Thread(() => AcceptLoop(listener, port, row)) { IsBackground = true, Name = "stand-in " + port }.Start();
+                }
+            Log.WriteLine("server: http " + settings.Ip + ":" + settings.HttpPort + ", room " + settings.RoomPort + "-" + (settings.RoomPort + 3 * Rooms.Rows.Count - 1)
                           + ", " + Rooms.Rows.Count + " rooms");
         }
 
@@ -101,13 +103,19 @@ namespace BuYu.Server
             return AllSessions().Where(s => s.Player == player && s.Port == port);
         }
 
-        void AcceptLoop(TcpListener listener, RoomPort port)
+        /// <summary>A room row's main port: each row of the room table is its own server, three ports a row from RoomPort.</summary>
+        public int PortOf(RoomRow row)
+        {
+            return Settings.RoomPort + 3 * Rooms.Rows.IndexOf(row);
+        }
+
+        void AcceptLoop(TcpListener listener, RoomPort port, RoomRow row)
         {
             try
             {
                 while (true)
                 {
-                    Session session = new Session(this, port, listener.AcceptSocket());
+                    Session session = new Session(this, port, listener.AcceptSocket()) { Row = row };
                     lock (sessions)
                         sessions.Add(session);
                     new Thread(session.ReadLoop) { IsBackground = true }.Start();

@@ -6,6 +6,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using Happy_BuYu.Game;
 using Happy_BuYu.Lobby;
 using PokerCommon.Model.Msg;
 using Utilities;
@@ -119,7 +120,8 @@ namespace BuYu.Server
     class GoodsServerPart : IServerPart
     {
         const int PROP_OPEN = 24, PRESENT_GIFT = 32, EQUIP_GUN_SEAT = 45, EXCHANGE_CODE = 51, FORGE_INFO = 53, FORGE = 54,
-            DECOMPOSE = 55, EQUIP_FISH_BG = 86, OPEN_GIFT = 337, OPEN_QQ_VIP = 338, GET_GOODS = 339;
+            DECOMPOSE = 55, EQUIP_FISH_BG = 86, OPEN_GIFT = 337, OPEN_QQ_VIP = 338, GET_GOODS = 339,
+            USE_EQUIPMENT = (int)BY_GameUdpMsgType.UDP_USE_EQUIPMENT_RESPONSE;
 
         /// <summary>Exchange codes: each gives its goods once per player.</summary>
         static readonly Dictionary<string, int[][]> Codes = new Dictionary<string, int[][]>
@@ -175,6 +177,7 @@ namespace BuYu.Server
                 req.Reply(new DecomposeMaterialResDef { iResult = ok ? 0 : 1, iAddEssenceNum = essence });
             }));
             r.Http(OPEN_QQ_VIP, GoodsStore.Handler((req, g) => req.Reply(0)));
+            r.Socket(RoomPort.Child, USE_EQUIPMENT, EquipGun);
         }
 
         /// <summary>
@@ -234,6 +237,29 @@ namespace BuYu.Server
                 GoodsStore.Of(friend).Add(msg.iPropId, msg.iPropNum);
             }
             req.Reply(new PresentGiftResDef { iResult = ok ? 0 : 1 });
+        }
+
+        /// <summary>0x61 (fish child port): the room's change of gun; a gun the player owns is equipped and the change goes to the room.</summary>
+        static void EquipGun(SocketRequest req)
+        {
+            if (req.Player == null || req.Room == null)
+                return;
+            GoodsStore g = GoodsStore.Of(req.Player);
+            int id = (int)req.Read<UseEquipmentReq>().iWillUseEquipmentID;
+            bool ok = g.Guns.Any(gun => gun.iPropID == id);
+            if (ok)
+                foreach (EquipmentInfoDef gun in g.Guns)
+                    gun.iIsEquiped = gun.iPropID == id ? 1 : 0;
+            UseEquipmentReq res = new UseEquipmentReq
+            {
+                cPos = (byte)Array.FindIndex(req.Room.Seats, s => s != null && s.Player == req.Player),
+                cErrorType = (byte)(ok ? 0 : 1),
+                iWillUseEquipmentID = (uint)id,
+            };
+            if (ok)
+                req.Broadcast(USE_EQUIPMENT, res);
+            else
+                req.Reply(USE_EQUIPMENT, res);
         }
 
         /// <summary>337: opens a gift pack of the bag: its awards for this opening (giftBagCof.xml) are given.</summary>

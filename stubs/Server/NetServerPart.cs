@@ -147,7 +147,7 @@ namespace BuYu.Server
                 parts.Add(new RoomListInfoDef
                 {
                     iGameType = row.RoomId, iServerId = row.RoomId, iRoomId = row.RoomId,
-                    szServerIp = s.Ip, iServerPort = s.RoomPort, szIntranetIp = s.Ip, iIntranetPort = s.RoomPort,
+                    szServerIp = s.Ip, iServerPort = req.Server.PortOf(row), szIntranetIp = s.Ip, iIntranetPort = req.Server.PortOf(row),
                     iMinMoneyLimit = row.GoldMin, iMaxMoneyLimit = row.GoldMax, sChecked = 1, iBasePoint = row.MinBet, iEndTime = 24,
                     sRoomOnLineNum = (short)req.Server.AllSessions().Count(x => x.Port == RoomPort.Main && x.Room != null && x.Room.Row == row),
                 });
@@ -190,7 +190,7 @@ namespace BuYu.Server
             GameServer server = req.Session.Server;
             Player player = server.Players.ByToken(IPAddress.NetworkToHostOrder(msg.iUserID), msg.szUserToken);
             int roomId = IPAddress.NetworkToHostOrder(msg.iServerID);
-            Room room = server.Rooms.Get(server, roomId) ?? server.Rooms.Get(server, server.Rooms.Rows.Select(r => r.RoomId).FirstOrDefault());
+            Room room = server.Rooms.Get(server, roomId != 0 ? roomId : req.Session.Row.RoomId);
             AuthenResBaseDef res = new AuthenResBaseDef { cResult = (byte)(player == null ? 3 : room == null ? 8 : 0) };
             if (res.cResult == 0)
             {

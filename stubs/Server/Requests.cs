@@ -77,6 +77,8 @@ namespace BuYu.Server
         public readonly RoomPort Port;
         public Player Player;
         public Room Room;
+        /// <summary>The room row whose ports the session came in on.</summary>
+        public RoomRow Row;
         readonly Socket socket;
         readonly IAesDec aes;
         readonly object sendLock = new object();

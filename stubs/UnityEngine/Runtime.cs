@@ -290,8 +290,10 @@ namespace UnityEngine
 
         public static void Save()
         {
-            if (prefs != null)
-                System.IO.File.WriteAllText(File, JsonSerializer.Serialize(prefs));
+            if (prefs == null)
+                return;
+            System.IO.Directory.CreateDirectory(System.IO.Path.GetDirectoryName(File));
+            System.IO.File.WriteAllText(File, JsonSerializer.Serialize(prefs));
         }
     }
 

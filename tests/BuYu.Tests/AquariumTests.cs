@@ -2,6 +2,10 @@ using System;
 using System.IO;
 using System.Linq;
 using BuYu.Server;
+using Happy_BuYu.Data;
+using Happy_BuYu.GlobalVO;
+using Happy_BuYu.Lobby;
+using Utilities;
 using Xunit;
 using ServerPlayer = BuYu.Server.Player;
 
@@ -15,8 +19,6 @@ namespace BuYu.Tests
     /// </summary>
     public class AquariumTests : IDisposable, IClassFixture<StandInFixture>
     {
-        const string Waiting = "waiting on the aq, match, social, task and teach parts (the login path does not build without them)";
-
         const string Center = "MyRoot/UI_Root/Camera_UI_Info/CenterAnchor";
         const string Top = Center + "/AQ_Top";
         const string Bottom = Center + "/AQ_Bottom";
@@ -82,7 +84,7 @@ namespace BuYu.Tests
             return (p.Tree(Tank) ?? new System.Collections.Generic.List<string>()).Any(l => l.Trim() == fishNum);
         }
 
-        [Fact(Skip = Waiting)]
+        [Fact]
         public void EnterShowsTheTankAndItsFish()
         {
             using (PlayerRun p = new PlayerRun(home))
@@ -94,7 +96,7 @@ namespace BuYu.Tests
             }
         }
 
-        [Fact(Skip = Waiting)]
+        [Fact]
         public void FeedAHungryFishThenCureItWhenSick()
         {
             using (PlayerRun p = new PlayerRun(home))
@@ -115,7 +117,7 @@ namespace BuYu.Tests
             }
         }
 
-        [Fact(Skip = Waiting)]
+        [Fact]
         public void BuyFurnitureFromTheShopAndItStandsInTheTank()
         {
             using (PlayerRun p = new PlayerRun(home))
@@ -133,7 +135,7 @@ namespace BuYu.Tests
             }
         }
 
-        [Fact(Skip = Waiting)]
+        [Fact]
         public void ExpandTheTank()
         {
             using (PlayerRun p = new PlayerRun(home))
@@ -150,7 +152,7 @@ namespace BuYu.Tests
             }
         }
 
-        [Fact(Skip = Waiting)]
+        [Fact]
         public void RenameAFishAndARefusedNameShowsItsAlert()
         {
             using (PlayerRun p = new PlayerRun(home))
@@ -174,7 +176,7 @@ namespace BuYu.Tests
             }
         }
 
-        [Fact(Skip = Waiting)]
+        [Fact]
         public void VisitAFriendsTankAndCureItsSickFish()
         {
             using (PlayerRun p = new PlayerRun(home))
@@ -207,7 +209,7 @@ namespace BuYu.Tests
             }
         }
 
-        [Fact(Skip = Waiting)]
+        [Fact]
         public void LeaveAndTheLobbyShowsTheReminder()
         {
             using (PlayerRun p = new PlayerRun(home))
@@ -220,6 +222,39 @@ namespace BuYu.Tests
                 Assert.NotNull(p.Tree(PlayerRun.ModeSelect + "/spr_fishchat"));
                 Assert.Equal("你的鱼饿了", p.Label(PlayerRun.ModeSelect + "/lab_fishchat"));
             }
+        }
+    }
+
+    /// <summary>
+    /// The rules the aquarium's jobs rest on, through the game's own classes and its tables under
+    /// Assets/ as the game loads them (AQ_Data.LoadConfig).
+    /// </summary>
+    [Collection("stand-in")]
+    public class AquariumRuleTests
+    {
+        [Fact]
+        public void TankCapacityGrowsWithExpansionsAsFarAsTheLevelAllows()
+        {
+            BY_ConfGameData data = UnityEngine.ScriptableObject.CreateInstance<BY_ConfGameData>();
+            AQ_Data.LoadConfig(new ConfFileReader(), data);
+            AQ_Data.ParseConfig(data);
+            // aquariumBox.xml: level 0 holds 5, level 1 with one expansion 8, level 5 with two 12.
+            Assert.Equal(5, AQ_UpgradeData.GetPopulationMax(0, 1));
+            Assert.Equal(8, AQ_UpgradeData.GetPopulationMax(1, 1));
+            Assert.Equal(8, AQ_UpgradeData.GetPopulationMax(1, 5));
+            Assert.Equal(12, AQ_UpgradeData.GetPopulationMax(2, 5));
+            // The first expansion costs 20 diamonds (goods 1).
+            Assert.Equal(new System.Collections.Generic.List<int> { 1, 20 }, AQ_UpgradeData.GetExpandLevel(1).prices);
+        }
+
+        [Fact]
+        public void ANamesLengthCountsAWideCharacterTwice()
+        {
+            Assert.Equal(4, AQ_FishRename.GetLength("Nemo"));
+            Assert.Equal(4, AQ_FishRename.GetLength("阿鱼"));
+            // Six wide characters pass the limit of 10; five do not.
+            Assert.True(AQ_FishRename.GetLength("小丑鱼的名字") > 10);
+            Assert.Equal(10, AQ_FishRename.GetLength("小丑鱼名字"));
         }
     }
 }

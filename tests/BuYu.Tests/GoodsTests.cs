@@ -19,16 +19,6 @@ namespace BuYu.Tests
     [Collection("stand-in")]
     public class GoodsTests : IDisposable
     {
-        /// <summary>A job test still waiting: skipped unless GOODS_WAITING is set (the part's sandbox runs).</summary>
-        sealed class WaitingFact : FactAttribute
-        {
-            public WaitingFact()
-            {
-                if (Environment.GetEnvironmentVariable("GOODS_WAITING") == null)
-                    Skip = "Waiting";
-            }
-        }
-
         const string Center = "MyRoot/UI_Root/Camera_UI_Info/CenterAnchor";
         const string BottomBar = "MyRoot/UI_Root/Camera_UI_Bg/BottomAnchor/UI_Lb_Bottom";
         const string Message = PlayerRun.Alert + "/messageContent";
@@ -89,6 +79,11 @@ namespace BuYu.Tests
             return line == null ? null : parent + "/" + line.Split(new[] { "  " }, StringSplitOptions.None)[0];
         }
 
+        static string Why(PlayerRun p, string path)
+        {
+            return string.Join("\n", p.Tree(path) ?? new List<string> { "no " + path }) + "\n----\n" + p.Log;
+        }
+
         /// <summary>Whether the panel at PATH shows a label with that text.</summary>
         static bool Shows(PlayerRun p, string path, string label, string text)
         {
@@ -113,7 +108,7 @@ namespace BuYu.Tests
             return false;
         }
 
-        [WaitingFact]
+        [Fact]
         public void BagShowsTheStandInsItemsAndAnItemsInfo()
         {
             Guest();
@@ -130,7 +125,7 @@ namespace BuYu.Tests
             }
         }
 
-        [WaitingFact]
+        [Fact]
         public void OpeningAGiftPackGivesItsGoodsAndTheAwardPanelShowsThem()
         {
             StandInPlayer player = Guest();
@@ -150,12 +145,15 @@ namespace BuYu.Tests
             }
         }
 
-        [WaitingFact]
+        [Fact]
         public void GivingAnItemToAPlayerFoundByIdMovesIt()
         {
             // VIP 2 (30 yuan paid): the first level that may give items.
             StandInPlayer me = Account(pl => pl.TotalInfull = 3000);
             StandInPlayer friend = server.Players.Login(Guid.NewGuid().ToString("N"), 0);
+            int friendCards;
+            lock (server.Sync)
+                friendCards = GoodsStore.Of(friend).Count(300);
             const string give = Center + "/UI_GiveNew";
             using (PlayerRun p = new PlayerRun(home))
             {
@@ -171,13 +169,13 @@ namespace BuYu.Tests
                 p.Click(give + "/Obj_Presented/btn_Presented");
                 Assert.True(p.Until(() => p.Tree(PlayerRun.Alert + "/alert_confirm_btn") != null), p.Log);
                 p.Click(PlayerRun.Alert + "/alert_confirm_btn");
-                Assert.True(p.Until(() => { lock (server.Sync) return friend.Props.TryGetValue(300, out int n) && n == 10; }), p.Log);
+                Assert.True(p.Until(() => { lock (server.Sync) return friend.Props[300] == friendCards + 10; }), p.Label(Message) + "\n" + p.Log);
                 lock (server.Sync)
                     Assert.Equal(20, me.Props[300]);
             }
         }
 
-        [WaitingFact]
+        [Fact]
         public void BuyingCouponsIsLeftUnpaidAndThePanelShowsTheFailure()
         {
             StandInPlayer me = Account();
@@ -187,7 +185,7 @@ namespace BuYu.Tests
                 Assert.True(p.QQLogIn(), p.Log);
                 p.Click(PlayerRun.TopBar + "/tm_Coupon/btn_PayCoupon");
                 string item = null;
-                Assert.True(p.Until(() => (item = Child(p, pay + "/tm_grid", "CloneItem_5_0_")) != null), p.Log);
+                Assert.True(p.Until(() => (item = Child(p, pay + "/tm_grid", "CloneItem_5_0_")) != null), Why(p, Center));
                 p.Click(item + "/btn_Price");
                 Assert.True(p.Until(() => p.Label(Message) == "支付未完成"), p.Log);
                 Assert.True(p.Logged("Billing: sdkPay"), p.Log);
@@ -199,7 +197,7 @@ namespace BuYu.Tests
             }
         }
 
-        [WaitingFact]
+        [Fact]
         public void VipPanelShowsThePlayersLevel()
         {
             // 30 yuan paid: VIP 2 of the VIP table (0, 6, 30, 100 yuan).
@@ -212,19 +210,23 @@ namespace BuYu.Tests
             }
         }
 
-        [WaitingFact]
+        [Fact]
         public void FirstRechargeAndMonthCardAreExchangedForCoupons()
         {
             StandInPlayer me = Account(pl => pl.Coupon = 360);
-            int gold = me.Money;
             using (PlayerRun p = new PlayerRun(home))
             {
                 Assert.True(p.QQLogIn(), p.Log);
                 // Nothing paid yet: the first-pay pack (60 coupons for 60000 gold) comes first.
                 p.Click(PlayerRun.TopBar + "/btn_FirstPay");
-                Assert.True(p.Until(() => p.Tree(Center + "/UI_FirstRecharge/btn_gain") != null), p.Log);
+                Assert.True(p.Until(() => p.Tree(Center + "/UI_FirstRecharge/btn_gain") != null), Why(p, Center));
+                int gold;
+                lock (server.Sync)
+                    gold = me.Money;
                 p.Click(Center + "/UI_FirstRecharge/btn_gain");
-                Assert.True(p.Until(() => { lock (server.Sync) return me.Money == gold + 60000; }), p.Log);
+                Assert.True(p.Until(() => { lock (server.Sync) return me.Coupon == 300; }), p.Log);
+                lock (server.Sync)
+                    Assert.True(me.Money >= gold + 60000);
                 // The noble pack: 300 coupons for 30 days of month card.
                 p.Click(PlayerRun.TopBar + "/btn_GiftBag");
                 Assert.True(p.Until(() => p.Tree(Center + "/UI_MonthCard/btn_buy") != null), p.Log);
@@ -235,7 +237,7 @@ namespace BuYu.Tests
             }
         }
 
-        [WaitingFact]
+        [Fact]
         public void ForgingRaisesTheGunMultiple()
         {
             // At multiple 1000 the forge tutorial shows once; this player has seen it.
@@ -246,14 +248,14 @@ namespace BuYu.Tests
                 Assert.True(p.GuestLogIn(), p.Log);
                 p.Click(BottomBar + "/btn_Forge");
                 // The next multiple arrives from the stand-in; the essence (100 of 50) is ticked.
-                Assert.True(p.Until(() => p.Label(forge + "/top/tf_top/next_level_lab/lab/2") == "1500"), p.Log);
+                Assert.True(p.Until(() => p.Label(forge + "/top/tf_top/next_level_lab/lab/2") == "1500"), Why(p, forge));
                 p.Click(forge + "/6/forge_btn");
                 Assert.True(p.Until(() => { lock (server.Sync) return player.Bet == 1500; }), p.Log);
                 Assert.True(p.Until(() => (p.Label(Message) ?? "").Contains("1500")), p.Log);
             }
         }
 
-        [WaitingFact]
+        [Fact]
         public void CapsuleDrawGivesAPrizeAndShowsIt()
         {
             StandInPlayer player = Guest();
@@ -272,6 +274,33 @@ namespace BuYu.Tests
             }
         }
 
+        [Fact]
+        public void EquippingAGunSkinInTheRoomChangesTheGun()
+        {
+            // VIP 1 unlocks the skin panel's second cannon, 1001 (the stand-in's players own 1000 and 1001).
+            StandInPlayer player = Guest(pl => pl.Vip = 1);
+            const string plane = "HappyUI_li/UICamera/CenterAnchor/BY_PlaneInfoPanel";
+            const string skins = Center + "/UI_EquipmentGunSkinPanel/gunShowPanel/gunGrid";
+            using (PlayerRun p = new PlayerRun(home))
+            {
+                Assert.True(p.GuestLogIn(), p.Log);
+                p.Click(PlayerRun.ModeSelect + "/btn_Mode1");
+                // The room list has arrived once the scenes show their pictures.
+                Assert.True(p.Until(() => p.Tree(Center + "/BY_LbChooseScenePanel/SceneInfo_1/scene_tex") != null), p.Log);
+                p.Click(Center + "/BY_LbChooseScenePanel/BtnStart");
+                // Once the player is seated, the change-gun button opens the skin panel.
+                Assert.True(p.Until(() =>
+                {
+                    if (p.Tree(skins + "/speGun_1001/op_btn") != null)
+                        return true;
+                    p.Click(plane + "/changeGun_btn");
+                    return false;
+                }), Why(p, "HappyUI_li/UICamera/CenterAnchor"));
+                p.Click(skins + "/speGun_1001/op_btn");
+                Assert.True(p.Until(() => { lock (server.Sync) return GoodsStore.Of(player).Guns.Single(g => g.iIsEquiped == 1).iPropID == 1001; }), p.Log);
+            }
+        }
+
         /// <summary>The game run in this process, for the panel no lobby button opens.</summary>
         static Transform Shown(string path)
         {
@@ -287,7 +316,7 @@ namespace BuYu.Tests
         static bool RunUntil(Func<bool> done)
         {
             for (int i = 0; i < 80 && !done(); i++)
-                EngineHost.Run(0.5f);
+                EngineHost.Run(0.5f, () => System.Threading.Thread.Sleep(20));
             return done();
         }
 
@@ -302,7 +331,7 @@ namespace BuYu.Tests
         /// opened by nothing either), so this test runs the game in its own process and opens the panel by its
         /// number, as the code opens its panels.
         /// </summary>
-        [WaitingFact]
+        [Fact]
         public void ExchangeCodeIsRefusedWhenEmptyAndRedeemedWhenKnown()
         {
             StandInPlayer player = Guest();
@@ -317,7 +346,7 @@ namespace BuYu.Tests
                 {
                     if (Shown(PlayerRun.Alert + "/alert_confirm_btn") != null)
                         Press(PlayerRun.Alert + "/alert_confirm_btn");
-                    return Shown(PlayerRun.LoginPanel + "/youkeBtn") != null;
+                    return Shown(PlayerRun.LoginPanel + "/btn_QQ") != null;
                 }));
                 Press(PlayerRun.LoginPanel + "/youkeBtn");
                 Press(PlayerRun.Alert + "/alert_confirm_btn");

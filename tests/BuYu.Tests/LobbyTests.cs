@@ -49,23 +49,33 @@ namespace BuYu.Tests
             }
         }
 
+        string Gold(BuYu.Server.Player player)
+        {
+            lock (server.Sync)
+                return player.Money.ToString();
+        }
+
         [Fact]
         public void GuestLogInReachesLobbyWithTheStandInsGold()
         {
-            // A guest who has played before (a new player's bar holds back the first-login gift).
+            // A guest who has played before (a new player's bar holds back the first-login gift),
+            // with the gold the stand-in holds at the log in (the day's login gift, given at the log
+            // in, shows on the bar once it is collected).
             BuYu.Server.Player player = server.Players.Login(string.Empty, 0);
             player.Level = 2;
+            player.Money = 12345;
             File.WriteAllText(PrefsFile, "{\"GuestId\":" + player.GuestId + "}");
             using (PlayerRun p = new PlayerRun(home))
             {
                 Assert.True(p.GuestLogIn(), p.Log);
                 Assert.Equal(player.UserId, p.UserId());
-                Assert.Equal(player.Money.ToString(), p.Label(PlayerRun.TopBar + "/lab_Gold"));
+                // The bar shows the stand-in's gold (12345, and the day's gift once the lobby collects it).
+                Assert.True(p.Until(() => p.Label(PlayerRun.TopBar + "/lab_Gold") == Gold(player)), p.Log);
                 Assert.Equal(player.Diamond.ToString(), p.Label(PlayerRun.TopBar + "/tm_Diamond/lab_Diamond"));
             }
         }
 
-        [Fact(Skip = "Waiting")]
+        [Fact]
         public void RefusedLogInShowsAlertAndCountsFailure()
         {
             // A guest id the stand-in never gave out: the log in is refused. Two failures are on
@@ -77,11 +87,23 @@ namespace BuYu.Tests
                 p.Click(PlayerRun.LoginPanel + "/youkeBtn");
                 p.Click(PlayerRun.Alert + "/alert_confirm_btn");
                 Assert.True(p.Until(() => (p.Label(PlayerRun.Alert + "/messageContent") ?? "").Contains("错误码=1")), p.Log);
+                p.Click(PlayerRun.Alert + "/alert_confirm_btn");
                 p.Click(PlayerRun.LoginPanel + "/youkeBtn");
                 Assert.StartsWith("登录失败次数过多", p.Label(PlayerRun.Alert + "/messageContent"));
             }
             Dictionary<string, JsonElement> prefs = JsonSerializer.Deserialize<Dictionary<string, JsonElement>>(File.ReadAllText(PrefsFile));
             Assert.Equal(3, prefs["LoginJalberoFailCount"].GetInt32());
+        }
+
+        [Fact]
+        public void BackKeyAsksToQuit()
+        {
+            using (PlayerRun p = new PlayerRun(home))
+            {
+                Assert.True(p.ReachLoginPanel(), p.Log);
+                p.Command("key Escape");
+                Assert.Equal("确定要退出游戏吗？", p.Label(PlayerRun.Alert + "/messageContent"));
+            }
         }
 
         [Fact]

@@ -20,7 +20,6 @@ namespace BuYu.Tests
     /// </summary>
     public class MatchTests : IDisposable, IClassFixture<StandInFixture>
     {
-        const string Waiting = "waiting on the fishing room (entering a room does not seat the player yet)";
         const string Center = "MyRoot/UI_Root/Camera_UI_Info/CenterAnchor";
         const string MatchModel = Center + "/UI_MatchModel";
         const string FastSignUp = Center + "/UI_FastMatchSignUp";
@@ -132,16 +131,18 @@ namespace BuYu.Tests
             }
         }
 
-        [Fact(Skip = Waiting)]
+        [Fact]
         public void QuickMatchSignUpPaysTheFeeAndWaitsInTheMatchRoom()
         {
             StandInPlayer player = Guest();
-            int gold = player.Money;
             using (PlayerRun p = new PlayerRun(home))
             {
                 OpenMatchSelect(p);
                 p.Click(MatchModel + "/btn_QuickMatch");
                 Assert.True(p.Until(() => p.Label(FastSignUp + "/tm_MatchInfo/tm_MatchInfo/lab_Cost") == "1000"), p.Log);
+                int gold;
+                lock (server.Sync)
+                    gold = player.Money;
                 p.Click(FastSignUp + "/btn_SignUp");
                 // The first tier's fee (speedMatch.xml), then room 9: its waiting panel (UI 159) counts the players.
                 Assert.True(p.Until(() => p.Label(Center + "/UI_FastMatchWait/lab_PeopleCount") == "0/8"), p.Log);
@@ -169,7 +170,7 @@ namespace BuYu.Tests
             }
         }
 
-        [Fact(Skip = Waiting)]
+        [Fact]
         public void DailyMatchChallengeEndsWithItsResult()
         {
             StandInPlayer player = Guest();
@@ -300,17 +301,24 @@ namespace BuYu.Tests
             }
         }
 
-        [Fact(Skip = Waiting)]
-        public void GrandPrixChallengeShowsItsMainPanelAndEndsWithItsResult()
+        [Fact]
+        public void GrandPrixChallengeGoesOnWithItsShotsLeftAndEndsWithItsResult()
         {
-            StandInPlayer player = Guest();
+            // Today's attempt was left with 3 of its shots and 500 points: the challenge goes on with them.
+            StandInPlayer player = Guest((pl, m) =>
+            {
+                m.GrandTimes = 1;
+                m.GrandShots = 3;
+                m.GrandToday = 500;
+            });
             int diamonds = player.Diamond;
             using (PlayerRun p = new PlayerRun(home))
             {
                 OpenMatchSelect(p);
                 p.Click(MatchModel + "/btn_BigPrizeMatch");
-                // No attempt yet: the first challenge is free (by_bigmatch_mftz).
-                Assert.True(p.Until(() => p.Label(GrandPrix + "/Left/lab_DayIntegral") == "0"), p.Log);
+                // Shots left: the button goes on (by_bigmatch_jxtz) and shows no diamond cost.
+                Assert.True(p.Until(() => p.Label(GrandPrix + "/Left/lab_DayIntegral") == "500"), p.Log);
+                Assert.Null(p.Tree(GrandPrix + "/btn_ConChallenge/spr_Daimond"));
                 p.Click(GrandPrix + "/btn_ConChallenge");
                 // Room 8: the grand prix bar (the room's UI_GrandPrixMain) shows the first award's points.
                 Assert.True(p.Until(() => p.Tree(GrandPrixBar) != null), p.Log);
@@ -322,12 +330,12 @@ namespace BuYu.Tests
                     MatchPlayer m = MatchWorld.Of(player);
                     Assert.Equal(1, m.GrandTimes);
                     Assert.Equal(0, m.GrandShots);
-                    Assert.Equal(m.GrandToday.ToString(), p.Label(windUp + "/lab_Score"));
+                    // The attempt's score (lab_Score) adds to the day's 500.
+                    Assert.Equal((m.GrandToday - 500).ToString(), p.Label(windUp + "/lab_Score"));
+                    Assert.Equal(MatchWorld.Of(server).GrandDay.RankOf(player).ToString(), p.Label(windUp + "/lab_Rank"));
                     Assert.True(player.Diamond >= diamonds);
                 }
                 Assert.Equal("1", p.Label(windUp + "/lab_Times"));
-                lock (server.Sync)
-                    Assert.Equal(MatchWorld.Of(server).GrandDay.RankOf(player).ToString(), p.Label(windUp + "/lab_Rank"));
             }
         }
     }

@@ -105,6 +105,10 @@ namespace BuYu.Tests
         const string Teach = Info + "UI_MinerTeach";
         const string Result = Game + "/panel_Second";
         const string Energy = PlayerRun.TopBar + "/tm_TiLi";
+        const string Double = Info + "UI_MinerDouble";
+        const string ChooseScene = Info + "BY_LbChooseScenePanel";
+        const string MiniGames = "HappyUI_li/UICamera/TopLeftAnchor/UI_GameTypeChoose";
+        const string Mourre = Info + "UI_Mourre";
 
         readonly GameServer server;
         readonly string home = PlayerRun.NewHome();
@@ -128,8 +132,12 @@ namespace BuYu.Tests
         /// <summary>Guest log in, the lobby's third mode (the miner), its classic mode: the map.</summary>
         static bool OpenMap(PlayerRun p)
         {
-            if (!p.GuestLogIn())
-                return false;
+            return p.GuestLogIn() && OpenClassic(p);
+        }
+
+        /// <summary>From the lobby: the miner's mode select, its classic mode: the map.</summary>
+        static bool OpenClassic(PlayerRun p)
+        {
             p.Click(PlayerRun.ModeSelect + "/btn_Mode3");
             if (!p.Until(() => p.Tree(MinerSelect + "/btn_Classic") != null))
                 return false;
@@ -191,6 +199,166 @@ namespace BuYu.Tests
                 Assert.Equal(0, Score(p));
                 Assert.True(PassTutorialPage(p), p.Log);
                 Assert.True(CatchFirstFish(p), p.Log);
+            }
+        }
+
+        /// <summary>The stand-in's miner record of the logged-in player (energy, levels).</summary>
+        MinerState State(PlayerRun p)
+        {
+            return MinerServerPart.State(server.Players.ById(p.UserId()), MinerServerPart.Tables(server));
+        }
+
+        [Fact]
+        public void PassingALevelShowsItsStarsAndOpensTheNextOnTheMap()
+        {
+            using (PlayerRun p = new PlayerRun(home))
+            {
+                Assert.True(OpenMap(p) && OpenProps(p, 0) && StartLevel(p) && PassTutorialPage(p) && CatchFirstFish(p), p.Log);
+                // The time left is added to the score; level 1's first star needs 10.
+                Assert.True(p.Until(() => p.Tree(Result + "/UI_MinerWin/root_PassRound/UI_btn_Next") != null), p.Log);
+                // The button takes clicks once the stars have been counted.
+                Assert.True(p.Until(() =>
+                {
+                    p.Click(Result + "/UI_MinerWin/root_PassRound/UI_btn_Next");
+                    return p.Tree(Points + "0/go_Point/spr_star01") != null;
+                }), p.Log);
+                // The player's figure stands on level 2, now open.
+                Assert.True(p.Until(() => p.Tree(Points + "1/role_CT") != null), p.Log);
+            }
+        }
+
+        [Fact]
+        public void ALevelIsLostWhenItsTimeRunsOut()
+        {
+            using (PlayerRun p = new PlayerRun(home))
+            {
+                Assert.True(OpenMap(p) && OpenProps(p, 0) && StartLevel(p), p.Log);
+                // Level 1 lasts 20 s; the offer of more time closes by itself, then the level is lost.
+                Assert.True(p.Until(() => p.Tree(Result + "/UI_MinerTimeRunningOut/btn_Buy") != null), p.Log);
+                Assert.True(p.Until(() => p.Tree(Result + "/UI_MinerFail/UI_btn_ok") != null), p.Log);
+                Assert.Equal("0", p.Label(Game + "/lb_Score"));
+            }
+        }
+
+        [Fact]
+        public void APropBoughtInTheStoreIsTakenIntoTheLevel()
+        {
+            using (PlayerRun p = new PlayerRun(home))
+            {
+                Assert.True(OpenMap(p) && OpenProps(p, 0), p.Log);
+                // Store row 3: the sight (903), 8 diamonds; a new player has 100.
+                p.Click(Props + "/trans_propList/storeProp_1");
+                p.Click(Props + "/panel_buyConfirm/btn_Buy");
+                Assert.True(p.Until(() => p.Label(Props + "/trans_propList/choiceProp_0/lb_count") == "1"), p.Log);
+                Assert.Equal("92", p.Label(PlayerRun.TopBar + "/tm_Diamond/lab_Diamond"));
+                p.Click(Props + "/trans_propList/choiceProp_0");
+                Assert.True(p.Until(() => p.Label(Props + "/trans_propList/choiceProp_0/lb_count") == "0"), p.Log);
+                // The prop flies into its slot; the panel takes no click before it lands.
+                p.Wait(2);
+                Assert.True(StartLevel(p) && PassTutorialPage(p), p.Log);
+                // The sight draws the hook's aiming line.
+                Assert.True(p.Until(() => p.Tree(Game + "/Spr_Gunsight/Hook/Hand/eff_line") != null), p.Log);
+            }
+        }
+
+        [Fact]
+        public void EnergyComesBackWithTimeAndIsBoughtFromTheTopBar()
+        {
+            using (PlayerRun p = new PlayerRun(home))
+            {
+                Assert.True(p.GuestLogIn(), p.Log);
+                // Two energy left a little over a minute ago (one comes back a minute).
+                MinerState state = State(p);
+                state.Energy = 2;
+                state.EnergyStart = MinerServerPart.Now() - 61000;
+                Assert.True(OpenClassic(p), p.Log);
+                Assert.True(p.Until(() => p.Label(Energy + "/lab_TiLi") == "3"), p.Log);
+                // Ten energy for ten diamonds (store row 1).
+                p.Click(Energy + "/btn_TiLi");
+                p.Click(PlayerRun.Alert + "/alert_confirm_btn");
+                Assert.True(p.Until(() => p.Label(Energy + "/lab_TiLi") == "13"), p.Log);
+                Assert.Equal("90", p.Label(PlayerRun.TopBar + "/tm_Diamond/lab_Diamond"));
+            }
+        }
+
+        [Fact]
+        public void ALevelIsNotEnteredWithoutItsEnergy()
+        {
+            using (PlayerRun p = new PlayerRun(home))
+            {
+                Assert.True(p.GuestLogIn(), p.Log);
+                MinerState state = State(p);
+                state.Energy = 2;
+                Assert.True(OpenClassic(p) && OpenProps(p, 0), p.Log);
+                p.Click(Props + "/btn_start");
+                // Level 1 needs 5: the game offers energy instead of entering.
+                Assert.True(p.Until(() => p.Tree(PlayerRun.Alert + "/alert_confirm_btn") != null), p.Log);
+                p.Wait(2);
+                Assert.Null(p.Tree(Game + "/lb_Score"));
+                Assert.Equal(2, state.Energy);
+            }
+        }
+
+        [Fact]
+        public void ADoubleMatchPairsThePlayerWithAnOpponentAndEnds()
+        {
+            int seconds = MinerMatchServer.GameSeconds;
+            MinerMatchServer.GameSeconds = 10;
+            try
+            {
+                using (PlayerRun p = new PlayerRun(home))
+                {
+                    Assert.True(p.GuestLogIn(), p.Log);
+                    p.Click(PlayerRun.ModeSelect + "/btn_Mode3");
+                    Assert.True(p.Until(() => p.Tree(MinerSelect + "/btn_Double") != null), p.Log);
+                    p.Click(MinerSelect + "/btn_Double");
+                    Assert.True(p.Until(() => (p.Label(Double + "/Obj_PlayHead/Right_PlayHead/lb_Name") ?? "").StartsWith("Robot")), p.Log);
+                    // The match ends with the player's win or loss.
+                    Assert.True(p.Until(() => p.Tree(Double + "/panel_Second/UI_MinerDoubleFail") != null || p.Tree(Double + "/panel_Second/UI_MinerDoubleWin") != null), p.Label(Double + "/lb_GameTime"));
+                }
+            }
+            finally
+            {
+                MinerMatchServer.GameSeconds = seconds;
+            }
+        }
+
+        /// <summary>One guess of the guessing game (rock), and the state it shows.</summary>
+        static bool Guess(PlayerRun p, string state)
+        {
+            p.Wait(1.5f);
+            p.Click(Mourre + "/btn_Pond_1");
+            return p.Until(() => p.Tree(Mourre + "/" + state) != null);
+        }
+
+        /// <summary>
+        /// The guessing game from a fishing room's mini-game bar (its add button, then the game's
+        /// button), for 1000 gold; the stand-in's hands go rock, scissors, paper, so rock ties, wins, loses.
+        /// </summary>
+        [Fact]
+        public void TheGuessingGameShowsATieAWinAndALoss()
+        {
+            using (PlayerRun p = new PlayerRun(home))
+            {
+                Assert.True(p.GuestLogIn(), p.Log);
+                p.Click(PlayerRun.ModeSelect + "/btn_Mode1");
+                Assert.True(p.Until(() => p.Tree(ChooseScene + "/BtnStart") != null), p.Log);
+                p.Click(ChooseScene + "/BtnStart");
+                Assert.True(p.Until(() => p.Tree(MiniGames + "/btn_Add") != null), p.Log);
+                p.Click(MiniGames + "/btn_Add");
+                Assert.True(p.Until(() => p.Tree(MiniGames + "/btn_Obj_0") != null), p.Log);
+                // The game's button takes clicks once the room's operation panel is up.
+                Assert.True(p.Until(() =>
+                {
+                    if (p.Tree(Mourre) == null)
+                        p.Click(MiniGames + "/btn_Obj_0");
+                    return p.Label(Mourre + "/lab_Pond_num") == "1000+0";
+                }), p.Log);
+                Assert.True(Guess(p, "Pond_State_Tie/spr_Tie_Title"), p.Log);
+                p.Click(Mourre + "/btn_Tie_OK");
+                Assert.True(Guess(p, "Pond_State_Win/spr_Wing"), p.Log);
+                p.Click(Mourre + "/btn_Win_OK");
+                Assert.True(Guess(p, "Pond_State_Lose/spr_Lose_content"), p.Log);
             }
         }
     }

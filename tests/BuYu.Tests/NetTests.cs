@@ -38,8 +38,9 @@ namespace BuYu.Tests
             {
                 if (shared == null)
                 {
-                    shared = new GameServer();
-                    shared.Start(ServerSettings.Load());
+                    GameServer server = new GameServer();
+                    server.Start(ServerSettings.Load());
+                    shared = server;
                 }
                 Server = shared;
             }

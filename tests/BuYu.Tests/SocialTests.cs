@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using BuYu.Server;
@@ -83,10 +84,34 @@ namespace BuYu.Tests
             return p.Until(() => p.Tree(ClubPanel) != null);
         }
 
+        /// <summary>Clicks a button of the club panel until the panel it opens shows, as a person taps again:
+        /// the club panel ignores clicks until its member lists have come in.</summary>
+        bool OpenFromClub(PlayerRun p, string button, string panel)
+        {
+            return p.Until(() =>
+            {
+                if (p.Tree(panel) == null)
+                    p.Click(ClubPanel + "/" + button);
+                return p.Tree(panel) != null;
+            });
+        }
+
         bool OpenFriends(PlayerRun p)
         {
             p.Click(BottomBar + "/btn_Friend");
             return p.Until(() => p.Tree(Friend) != null);
+        }
+
+        /// <summary>Clicks a tab of the friend panel until its first row shows the name, as a person taps again:
+        /// the panel ignores clicks while its first lists (platform friends, gifts) are still coming in.</summary>
+        bool FriendTab(PlayerRun p, string tab, string row, string name)
+        {
+            return p.Until(() =>
+            {
+                if (p.Label(row + "/name_lab") != name)
+                    p.Click(Friend + "/" + tab);
+                return p.Label(row + "/name_lab") == name;
+            });
         }
 
         [Fact]
@@ -98,9 +123,8 @@ namespace BuYu.Tests
                 ServerPlayer friend = Other("阿鱼");
                 Befriend(Me(p), friend);
                 Assert.True(OpenFriends(p), p.Log);
-                p.Click(Friend + "/btn_2_game");
                 string row = Friend + "/table/spr_Game(Clone)";
-                Assert.True(p.Until(() => p.Label(row + "/name_lab") == "阿鱼"), p.Log);
+                Assert.True(FriendTab(p, "btn_2_game", row, "阿鱼"), p.Log);
                 p.Click(row + "/head_sprBg");
                 Assert.True(p.Until(() => p.Label(Center + "/UI_RoleInfo/lab_up_name") == "阿鱼"), p.Log);
                 Assert.Equal(friend.Level.ToString(), p.Label(Center + "/UI_RoleInfo/lab_up_lv"));
@@ -139,9 +163,8 @@ namespace BuYu.Tests
                 lock (server.Sync)
                     world.Of(me).Applies[other.UserId] = "加我";
                 Assert.True(OpenFriends(p), p.Log);
-                p.Click(Friend + "/btn_3_apply");
                 string row = Friend + "/table/spr_Apply(Clone)";
-                Assert.True(p.Until(() => p.Label(row + "/name_lab") == "阿丙"), p.Log);
+                Assert.True(FriendTab(p, "btn_3_apply", row, "阿丙"), p.Log);
                 p.Click(row + "/btn_Agree");
                 Assert.True(p.Until(() => world.Of(me).Friends.Contains(other.UserId)), p.Log);
                 Assert.Contains(me.UserId, world.Of(other).Friends);
@@ -158,9 +181,8 @@ namespace BuYu.Tests
                 int gold = friend.Money;
                 Befriend(Me(p), friend);
                 Assert.True(OpenFriends(p), p.Log);
-                p.Click(Friend + "/btn_2_game");
                 string row = Friend + "/table/spr_Game(Clone)";
-                Assert.True(p.Until(() => p.Label(row + "/name_lab") == "阿丁"), p.Log);
+                Assert.True(FriendTab(p, "btn_2_game", row, "阿丁"), p.Log);
                 p.Click(row + "/btn_Tili");
                 // The friend has a QQ open id, so the blessing message can follow the gold.
                 Assert.True(p.Until(() => p.Tree(Center + "/UI_SendFriendMsg") != null), p.Log);
@@ -171,7 +193,7 @@ namespace BuYu.Tests
             }
         }
 
-        [Fact(Skip = "Waiting")]
+        [Fact]
         public void ChattingOnTheClubBoardReachesTheClub()
         {
             using (PlayerRun p = new PlayerRun(home))
@@ -183,8 +205,8 @@ namespace BuYu.Tests
                 lock (server.Sync)
                     world.Say(club, other, "大家好");
                 Assert.True(OpenClub(p), p.Log);
-                p.Click(ClubPanel + "/btn_chat");
                 string board = Center + "/UI_FactionChat";
+                Assert.True(OpenFromClub(p, "btn_chat", board), p.Log);
                 Assert.True(p.Until(() => p.Tree(board + "/chat_grid/chat_0_L") != null), p.Log);
                 p.Type(board + "/chat_Input", "你好");
                 p.Click(board + "/send_btn");
@@ -243,7 +265,7 @@ namespace BuYu.Tests
             }
         }
 
-        [Fact(Skip = "Waiting")]
+        [Fact]
         public void TheMembersPanelListsTheClubsMembers()
         {
             using (PlayerRun p = new PlayerRun(home))
@@ -251,14 +273,14 @@ namespace BuYu.Tests
                 Assert.True(p.QQLogIn(), p.Log);
                 NewClub(Other("阿庚"), "鱼乐会", Me(p));
                 Assert.True(OpenClub(p), p.Log);
-                p.Click(ClubPanel + "/btn_member");
+                Assert.True(OpenFromClub(p, "btn_member", Center + "/UI_FactionMember"), p.Log);
                 string rows = Center + "/UI_FactionMember/table_Member";
                 Assert.True(p.Until(() => p.Label(rows + "/MemberItem_0000/lab_name") == "阿庚"), p.Log);
                 Assert.NotNull(p.Tree(rows + "/MemberItem_0001"));
             }
         }
 
-        [Fact(Skip = "Waiting")]
+        [Fact]
         public void RollingTheClubDiceAndClaimingGivesFishCoins()
         {
             using (PlayerRun p = new PlayerRun(home))
@@ -267,9 +289,8 @@ namespace BuYu.Tests
                 ServerPlayer me = Me(p);
                 NewClub(Other("阿辛"), "骰子会", me);
                 Assert.True(OpenClub(p), p.Log);
-                p.Click(ClubPanel + "/btn_Task");
                 string dice = Center + "/UI_FactionDice";
-                Assert.True(p.Until(() => p.Tree(dice) != null), p.Log);
+                Assert.True(OpenFromClub(p, "btn_Task", dice), p.Log);
                 p.Click(dice + "/btn_Roll");
                 Assert.True(p.Until(() => world.Of(me).Rolls == 1 && world.Of(me).Dice != null), p.Log);
                 int sixes = world.Of(me).Dice.Count(d => d == 6);
@@ -281,43 +302,39 @@ namespace BuYu.Tests
             }
         }
 
-        /// <summary>A club whose yesterday (the player among those who contributed) left red packets; the player draws one.</summary>
-        int DrawRedPacket(PlayerRun p, ServerPlayer me)
-        {
-            Club club = NewClub(Other("阿壬"), "红包会", me);
-            lock (server.Sync)
-            {
-                club.Member(me.UserId).Today = 10;
-                club.Members[0].Today = 10;
-                world.EndDay(club);
-            }
-            Assert.NotEmpty(club.Packets);
-            int gold = me.Money;
-            Assert.True(OpenClub(p), p.Log);
-            p.Click(ClubPanel + "/btn_getwelfare");
-            string panel = Center + "/UI_FactionRedPacket";
-            Assert.True(p.Until(() => p.Tree(panel) != null), p.Log);
-            p.Click(panel + "/btn_award");
-            Assert.True(p.Until(() => club.Drawn.Any(d => d[0] == me.UserId)), p.Log);
-            int money = club.Drawn.First(d => d[0] == me.UserId)[1];
-            Assert.Equal(gold + money, me.Money);
-            return money;
-        }
-
-        [Fact(Skip = "Waiting")]
+        /// <summary>A club whose yesterday (the player among those who contributed) left red packets; the player
+        /// draws one.</summary>
+        [Fact]
         public void OpeningAClubRedPacketGivesItsGold()
         {
             using (PlayerRun p = new PlayerRun(home))
             {
                 Assert.True(p.QQLogIn(), p.Log);
                 ServerPlayer me = Me(p);
-                int money = DrawRedPacket(p, me);
-                Assert.True(p.Until(() => p.Label(PlayerRun.TopBar + "/lab_Gold") == me.Money.ToString()), p.Log);
+                Club club = NewClub(Other("阿壬"), "红包会", me);
+                lock (server.Sync)
+                {
+                    club.Member(me.UserId).Today = 10;
+                    club.Members[0].Today = 10;
+                    world.EndDay(club);
+                }
+                int packets = club.Packets.Count;
+                Assert.True(packets > 0);
+                int gold = me.Money;
+                Assert.True(OpenClub(p), p.Log);
+                string panel = Center + "/UI_FactionRedPacket";
+                Assert.True(OpenFromClub(p, "btn_getwelfare", panel), p.Log);
+                p.Click(panel + "/btn_award");
+                Assert.True(p.Until(() => club.Drawn.Any(d => d[0] == me.UserId)), p.Log);
+                int money = club.Drawn.First(d => d[0] == me.UserId)[1];
                 Assert.True(money > 0);
+                Assert.Equal(gold + money, me.Money);
+                // The panel counts the packets left of all.
+                Assert.True(p.Until(() => (p.Label(panel + "/lab_curRedPecket") ?? "").EndsWith((packets - 1) + "/" + packets)), p.Log);
             }
         }
 
-        [Fact(Skip = "Waiting")]
+        [Fact]
         public void TheClubRanksListTheClubsByContribution()
         {
             using (PlayerRun p = new PlayerRun(home))
@@ -328,8 +345,8 @@ namespace BuYu.Tests
                     club.Members[0].Week = int.MaxValue / 2;
                 Assert.True(OpenClub(p), p.Log);
                 Assert.True(p.Until(() => p.Label(ClubPanel + "/lab_Rank3") == "1"), p.Log);
-                p.Click(ClubPanel + "/btn_rank");
                 string rank = Center + "/UI_FactionRank";
+                Assert.True(OpenFromClub(p, "btn_rank", rank), p.Log);
                 Assert.True(p.Until(() => p.Label(rank + "/table/ClubItem_0010/tm/lab_name") == "第一会"), p.Log);
             }
         }
@@ -369,20 +386,23 @@ namespace BuYu.Tests
             }
         }
 
-        [Fact(Skip = "Waiting")]
-        public void SharingTheRedPacketGivesTheShareAward()
+        [Fact]
+        public void SharingTheClubGivesTheShareAward()
         {
             using (PlayerRun p = new PlayerRun(home))
             {
                 Assert.True(p.QQLogIn(), p.Log);
                 ServerPlayer me = Me(p);
-                DrawRedPacket(p, me);
-                string award = Center + "/UI_ShowAwardUI03";
-                Assert.True(p.Until(() => p.Tree(award) != null), p.Log);
+                NewClub(Other("阿壬"), "分享会", me);
+                Assert.True(OpenClub(p), p.Log);
                 int gold = me.Money;
-                p.Click(award + "/btn_Share");
+                // The red packet panel marks the share award as still to get (fewer than five shares today).
+                string packet = Center + "/UI_FactionRedPacket";
+                Assert.True(OpenFromClub(p, "btn_getwelfare", packet), p.Log);
+                p.Click(packet + "/close_btn");
+                Assert.True(p.Until(() => p.Tree(packet) == null), p.Log);
                 string share = Center + "/UI_GameShare";
-                Assert.True(p.Until(() => p.Tree(share) != null), p.Log);
+                Assert.True(OpenFromClub(p, "btn_Share", share), p.Log);
                 p.Click(share + "/btn_Share_Conversation");
                 // The screenshot goes to QQ, which answers sent; the award is asked for four seconds later.
                 Assert.True(p.Until(() => world.Of(me).ShareTimes == 1), p.Log);
@@ -398,9 +418,14 @@ namespace BuYu.Tests
                 Assert.True(p.GuestLogIn(), p.Log);
                 ServerPlayer me = Me(p);
                 p.Click(PlayerRun.ModeSelect + "/btn_Mode1");
-                p.Click(PlayerRun.TopBar + "/spr_HeadBg");
                 string info = Center + "/UI_RoleInfo";
-                Assert.True(p.Until(() => p.Label(info + "/lab_up_name") == me.NickName), p.Log);
+                // A tap while the lobby still forbids clicks (its entry panels) is dropped: tap again.
+                Assert.True(p.Until(() =>
+                {
+                    if (p.Tree(info) == null)
+                        p.Click(PlayerRun.TopBar + "/spr_HeadBg");
+                    return p.Label(info + "/lab_up_name") == me.NickName;
+                }), p.Log);
                 p.Click(info + "/btn_Edit");
                 p.Type(info + "/autoInput", "爱钓鱼");
                 p.Click(info + "/confirm_btn");
@@ -409,12 +434,19 @@ namespace BuYu.Tests
             }
         }
 
-        [Fact(Skip = "waiting on the task part: the feedback panel (UI 126) opens only from an activity or advert jump")]
+        [Fact]
         public void SendingFeedbackIsAnswered()
         {
             using (PlayerRun p = new PlayerRun(home))
             {
-                Assert.True(p.QQLogIn(), p.Log);
+                Assert.True(p.GuestLogIn(), p.Log);
+                // The feedback panel (UI 126) opens from the activity that jumps to it.
+                string activity = Center + "/UI_CustomizeActivity";
+                string tab = activity + "/scroll_List_Tab/grid_Tab/ActivityTab_08";
+                p.Click(BottomBar + "/btn_Activity");
+                Assert.True(p.Until(() => p.Label(tab + "/lb_ActivityName") == "反馈有礼"), p.Log);
+                p.Click(tab);
+                p.Click(activity + "/scroll_List_Vertical/table_Vertical/VerticalItem_01/btn_Go");
                 string feedback = Center + "/UI_Feedback";
                 Assert.True(p.Until(() => p.Tree(feedback) != null), p.Log);
                 p.Type(feedback + "/input_Con", "鱼太少了");
@@ -423,7 +455,7 @@ namespace BuYu.Tests
             }
         }
 
-        [Fact(Skip = "Waiting")]
+        [Fact]
         public void ALevelRisenInTheRoomShowsTheLevelUpPanel()
         {
             using (PlayerRun p = new PlayerRun(home))
@@ -442,6 +474,38 @@ namespace BuYu.Tests
                     s.Send(Happy_BuYu.Game.BY_UDPConst.UDP_HEART_BEAT_NOTICE_MSG, new Happy_BuYu.Game.UdpHeartBeatNoticeDef());
                 Assert.True(p.Until(() => p.Tree(Center + "/UI_LvUp") != null), p.Log);
                 Assert.NotNull(p.Tree(Center + "/UI_LvUp/level_lab_1"));
+            }
+        }
+
+        [Fact]
+        public void TheLobbyStripRanksThePlayersFriendsByGold()
+        {
+            string openId = Guid.NewGuid().ToString("N");
+            Directory.CreateDirectory(Path.Combine(home, "BuYu", "msdk"));
+            File.WriteAllText(Path.Combine(home, "BuYu", "msdk", "account_2.txt"), openId);
+            ServerPlayer me = server.Players.Login(openId, 0);
+            ServerPlayer rich = Other("阿金");
+            ServerPlayer poor = Other("阿铜");
+            lock (server.Sync)
+            {
+                // Not a newcomer (a newcomer's strip shows only the "add friend" cell and asks nothing).
+                me.Level = 2;
+                rich.Money = 90000;
+                poor.Money = 100;
+            }
+            Befriend(me, rich);
+            Befriend(me, poor);
+            using (PlayerRun p = new PlayerRun(home))
+            {
+                Assert.True(p.QQLogIn(), p.Log);
+                string panel = Center + "/UI_RankingPanel";
+                string strip = panel + "/rank_panel2/rankUI2/rankPanel2/table2";
+                // Three players (the friends and the player) and the "add friend" cell.
+                Assert.True(p.Until(() => (p.Tree(strip) ?? new List<string>()).Count(l => l.Trim() == "Item_clone2") == 4), p.Log);
+                p.Click(panel + "/rank_panel2/tm_btn/btn/rank_anim_btn2");
+                string[] names = (p.Tree(panel + "/rank_panel/rankUI/rankPanel/table") ?? new List<string>())
+                    .Select(l => l.Trim()).Where(l => l.StartsWith("name_lab")).Select(l => l.Split('"')[1]).ToArray();
+                Assert.Equal(new[] { "阿金", me.NickName, "阿铜" }, names);
             }
         }
     }

@@ -14,8 +14,6 @@ namespace BuYu.Tests
     /// </summary>
     public class TaskTests : IDisposable, IClassFixture<StandInFixture>
     {
-        const string Waiting = "waiting on the game part: entering a room stops (BY_DropPanel.Update NRE)";
-
         const string Center = "MyRoot/UI_Root/Camera_UI_Info/CenterAnchor";
         const string BottomBar = "MyRoot/UI_Root/Camera_UI_Bg/BottomAnchor/UI_Lb_Bottom";
         const string RightBar = "MyRoot/UI_Root/Camera_UI_Bg/RightAnchor/UI_Lb_Right";
@@ -83,7 +81,7 @@ namespace BuYu.Tests
             }
         }
 
-        [Fact(Skip = Waiting)]
+        [Fact]
         public void FishingProgressesTheShootingTaskWhoseAwardIsThenCollected()
         {
             BuYu.Server.Player player;
@@ -113,7 +111,7 @@ namespace BuYu.Tests
             }
         }
 
-        [Fact(Skip = Waiting)]
+        [Fact]
         public void NewcomerTaskShowsInTheRoomWithTheList()
         {
             const string NewTask = Center + "/UI_NewTask";

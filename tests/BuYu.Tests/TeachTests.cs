@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using Xunit;
 
 namespace BuYu.Tests
@@ -11,9 +13,14 @@ namespace BuYu.Tests
     /// </summary>
     public class TeachTests : IDisposable, IClassFixture<StandInFixture>
     {
-        const string Waiting = "waiting on the room's panel views (game: no Happy_BuYu.Game class on the shared panels) and uiInfo row 215 (lobby)";
         const string Teach = "MyRoot/UI_Root/Camera_UI_Info/CenterAnchor/UI_NewPlayerTeach";
         const string Question = PlayerRun.Alert + "/messageContent";
+        const string Content = Teach + "/Teach_Display/Lab_Content";
+        const string Finger = Teach + "/Obj_Finger/Finger_Area";
+        const string Room = "HappyUI_li/UICamera";
+        const string Bet = Room + "/CenterAnchor/BY_PlaneInfoPanel/gun_score_bg_spr_0/gun_score_lab_0";
+        const string Operation = Room + "/TopRightAnchor/BY_OperationPanel";
+        const string Lottery = "MyRoot/UI_Root/Camera_UI_Info/CenterAnchor/UI_ChooseLotteryPanel";
 
         readonly string home = PlayerRun.NewHome();
 
@@ -48,15 +55,102 @@ namespace BuYu.Tests
             }
         }
 
-        [Fact(Skip = Waiting)]
+        [Fact]
         public void AcceptingPlaysTheTutorialToItsEndAndTheLobby()
         {
             using (PlayerRun p = new PlayerRun(home))
             {
-                Assert.True(p.Until(() => p.Tree(PlayerRun.Alert + "/alert_cancel2_btn") != null), p.Log);
-                p.Click(PlayerRun.Alert + "/alert_cancel2_btn");
-                Assert.True(p.Until(() => p.Label(Teach + "/Teach_Display/Lab_Content") != null), p.Log);
+                List<string> steps = new List<string>();
+                Accept(p, steps);
+                p.Wait(3.5f);
+                p.Click(Finger);
+                // 2: a tap on the finger fires at the fish it shows; the catch lands and the step ends.
+                Next(p, steps);
+                p.Wait(3.5f);
+                p.Click(Finger);
+                // 3: holding the finger down fires on; the eighth shot catches.
+                Next(p, steps);
+                p.Wait(3.5f);
+                p.Command("press " + Finger + " down");
+                p.Command("mouse 640 360 down");
+                // 4: the higher bet is unlocked with the gems the tutorial gave.
+                Next(p, steps);
+                p.Command("mouse 640 360 up");
+                p.Command("press " + Finger + " up");
+                Assert.Equal("1", p.Label(Bet));
+                p.Wait(3.5f);
+                p.Click(Finger);
+                // 5: the lock prop it gave; 6: auto fire (a tap on the screen starts it).
+                Next(p, steps);
+                Assert.Equal("2", p.Label(Bet));
+                p.Wait(3.5f);
+                p.Click(Finger);
+                Next(p, steps);
+                p.Wait(3.5f);
+                Tap(p);
+                // 7: locked auto fire catches the award-pool fish; 8: the draw.
+                Next(p, steps);
+                p.Wait(3.5f);
+                Tap(p);
+                Next(p, steps);
+                p.Wait(3.5f);
+                p.Click(Finger);
+                p.Wait(1);
+                p.Click(Finger);
+                Assert.True(p.Until(() => p.Tree(Lottery + "/confirm_btn") != null), p.Log);
+                p.Click(Lottery + "/confirm_btn");
+                p.Wait(3);
+                p.Click(Lottery + "/pai_all/pai_3/pai");
+                // 9: the end, then back to the login and on to the lobby.
+                Next(p, steps);
+                Assert.Equal(9, steps.Distinct().Count());
+                Assert.True(p.GuestLogIn(), p.Log);
             }
+        }
+
+        [Fact]
+        public void AStepWaitsForTheActionItAsksFor()
+        {
+            using (PlayerRun p = new PlayerRun(home))
+            {
+                List<string> steps = new List<string>();
+                Accept(p, steps);
+                // Step 2 asks for a tap on the fish the finger shows: a tap elsewhere and the room's
+                // prop button leave it waiting.
+                Next(p, steps);
+                p.Wait(3.5f);
+                p.Command("mouse 100 650 down");
+                p.Command("mouse 100 650 up");
+                p.Click(Operation + "/prop_1_btn");
+                p.Wait(6);
+                Assert.Equal(steps[1], p.Label(Content));
+                p.Click(Finger);
+                Next(p, steps);
+            }
+        }
+
+        /// <summary>Answers the first-run question with "never played" and waits for the first step.</summary>
+        static void Accept(PlayerRun p, List<string> steps)
+        {
+            Assert.True(p.Until(() => (p.Label(Question) ?? "").Contains("捕鱼")), p.Log);
+            p.Click(PlayerRun.Alert + "/alert_cancel2_btn");
+            Next(p, steps);
+        }
+
+        /// <summary>Waits for the next step's text (panel 215) and notes it.</summary>
+        static void Next(PlayerRun p, List<string> steps)
+        {
+            string last = steps.LastOrDefault();
+            Assert.True(p.Until(() => !string.IsNullOrEmpty(p.Label(Content)) && p.Label(Content) != last), p.Log);
+            steps.Add(p.Label(Content));
+        }
+
+        /// <summary>A tap on the finger: the panel's click and the touch the guns read.</summary>
+        static void Tap(PlayerRun p)
+        {
+            p.Click(Finger);
+            p.Command("mouse 640 360 down");
+            p.Command("mouse 640 360 up");
         }
     }
 }

@@ -140,7 +140,7 @@ namespace Happy_BuYu.Game
         FactionMatchPractice_result = 131,
 
         // lobby http replies
-        EQUIP_GUN = 86,
+        EQUIP_GUN = 0xc4,                               // 装备炮台 (BY_LbHttpMsgReq.SendEquipGunReq)
         guild_info = 130,
         gameGuild_notice = 202,
         gameGuild_joinGuild = 225,

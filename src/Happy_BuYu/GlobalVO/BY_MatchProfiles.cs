@@ -1,7 +1,9 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using UnityEngine;
 using Happy_BuYu.Data;
+using Utilities;
 
 namespace Happy_BuYu.GlobalVO
 {
@@ -29,6 +31,19 @@ namespace Happy_BuYu.GlobalVO
 			m_matchPrivilege = data.m_matchPrivilege;
 
             return true;
+		}
+
+		/// <summary>
+		/// Reads the match privilege (the bet bonus the forge panel shows) from matchCof.xml.
+		/// </summary>
+		public static void LoadConfig(ConfFileReader m_pConfReader, BY_ConfGameData m_ConfGameData)
+		{
+			m_pConfReader.LoadStr(File.ReadAllText(Application.dataPath + "/Games_Resource/BY/Common/config/matchCof.xml"));
+			MatchPrivilege privilege = m_ConfGameData.m_matchPrivilege;
+			privilege.m_iMinBetAdd = m_pConfReader.GetInt("privilege", "minBetAdd", 0);
+			privilege.m_iPerBetAdd = m_pConfReader.GetInt("privilege", "perBetAdd", 0);
+			privilege.m_iPerAdd = m_pConfReader.GetInt("privilege", "perAdd", 0);
+			privilege.m_iMaxAdd = m_pConfReader.GetInt("privilege", "maxAdd", 0);
 		}
 
 		//是否是比赛开放房间

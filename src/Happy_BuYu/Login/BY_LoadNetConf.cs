@@ -81,6 +81,8 @@ namespace Happy_BuYu.Login
                 Bag_BagGiftData.LoadConfig,
                 GameDataCof.LoadConfig,
                 GameSet.LoadConfig,
+                AntiAdditionCof.LoadConfig,
+                BY_MatchProfiles.LoadConfig,
                 FactionData.LoadConfig,
                 FactionData.LoadConfig2,
                 ShareData.LoadConfig,
