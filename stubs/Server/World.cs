@@ -115,7 +115,7 @@ namespace BuYu.Server
     }
 
     /// <summary>
-    /// A room in use: up to four seats, and fish that the room's timer brings in from the room's fish
+    /// A table of a room in use: up to four seats, and fish that the room's timer brings in from the room's fish
     /// list (one every FishInterval, each gone after FishLife). A shot that hits a live fish kills it and
     /// pays the fish's multiple times the bet; the shot itself costs the bet.
     /// </summary>
@@ -229,7 +229,7 @@ namespace BuYu.Server
     {
         public readonly List<RoomRow> Rows = new List<RoomRow>();
         public readonly Dictionary<int, int> Multiples = new Dictionary<int, int>();
-        readonly Dictionary<int, Room> rooms = new Dictionary<int, Room>();
+        readonly List<Room> rooms = new List<Room>();
 
         public RoomTable(string dataPath)
         {
@@ -265,24 +265,32 @@ namespace BuYu.Server
             }
         }
 
-        /// <summary>The room of that id, created (and its timer started) on first use; null when the table has no such room.</summary>
+        /// <summary>
+        /// A new table of the room of that id for a player coming in (its timer started): each player plays at a
+        /// table of their own, so players in the same room never share seats or fish. The tables no session is at
+        /// any more close. Null when the table has no such room.
+        /// </summary>
         internal Room Get(GameServer server, int roomId)
         {
-            if (!rooms.TryGetValue(roomId, out Room room))
+            RoomRow row = Rows.FirstOrDefault(r => r.RoomId == roomId);
+            if (row == null)
+                return null;
+            List<Session> sessions = server.AllSessions();
+            foreach (Room idle in rooms.Where(r => !sessions.Any(s => s.Room == r)).ToList())
             {
-                RoomRow row = Rows.FirstOrDefault(r => r.RoomId == roomId);
-                if (row == null)
-                    return null;
-                rooms[roomId] = room = new Room(server, row, Multiples);
-                server.Handlers.OnRoomCreated(room);
-                room.StartTimer();
+                idle.StopTimer();
+                rooms.Remove(idle);
             }
+            Room room = new Room(server, row, Multiples);
+            rooms.Add(room);
+            server.Handlers.OnRoomCreated(room);
+            room.StartTimer();
             return room;
         }
 
         internal void StopAll()
         {
-            foreach (Room room in rooms.Values)
+            foreach (Room room in rooms)
                 room.StopTimer();
         }
     }

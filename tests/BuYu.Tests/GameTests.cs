@@ -153,7 +153,7 @@ namespace BuYu.Tests
             Assert.True(p.Until(() => shotCosts.Count > shots && nets.Count > netsBefore), p.Log);
         }
 
-        [Fact(Skip = "Waiting")]
+        [Fact]
         public void EnteringARoomSeatsThePlayerAndFishAppear()
         {
             using (PlayerRun p = new PlayerRun(home))
@@ -165,7 +165,7 @@ namespace BuYu.Tests
             }
         }
 
-        [Fact(Skip = "Waiting")]
+        [Fact]
         public void ShotAtAFishKillsItAndPaysItsMultipleTimesTheBet()
         {
             using (PlayerRun p = new PlayerRun(home))
@@ -184,7 +184,7 @@ namespace BuYu.Tests
             }
         }
 
-        [Fact(Skip = "Waiting")]
+        [Fact]
         public void ChangingTheBetChangesWhatAShotCosts()
         {
             using (PlayerRun p = new PlayerRun(home))
@@ -201,7 +201,7 @@ namespace BuYu.Tests
             }
         }
 
-        [Fact(Skip = "Waiting")]
+        [Fact]
         public void FiringWithTooLittleGoldTakesTheBrokePath()
         {
             using (PlayerRun p = new PlayerRun(home))
@@ -214,7 +214,7 @@ namespace BuYu.Tests
             }
         }
 
-        [Fact(Skip = "Waiting")]
+        [Fact]
         public void LockWaitsForAFishThenShootsItForTheLockTime()
         {
             using (PlayerRun p = new PlayerRun(home))
@@ -241,7 +241,7 @@ namespace BuYu.Tests
             }
         }
 
-        [Fact(Skip = "Waiting")]
+        [Fact]
         public void LeavingReturnsToTheLobby()
         {
             using (PlayerRun p = new PlayerRun(home))

@@ -359,6 +359,14 @@ namespace BuYu.Tests
                 Assert.True(Guess(p, "Pond_State_Win/spr_Wing"), p.Log);
                 p.Click(Mourre + "/btn_Win_OK");
                 Assert.True(Guess(p, "Pond_State_Lose/spr_Lose_content"), p.Log);
+                // Settling (once the hands have shown) puts the round's pond, 1000 and the win's 1000,
+                // on the award panel.
+                Assert.True(p.Until(() =>
+                {
+                    if (p.Tree(Mourre + "/btn_Lose") != null)
+                        p.Click(Mourre + "/btn_Lose");
+                    return p.Label(Info + "UI_ShowAwardUI04/itemShow/item_Clone/lb_Count") == "2000";
+                }), p.Log);
             }
         }
     }

@@ -56,6 +56,14 @@ namespace BuYu.Tests
             return server.Players.ById(p.UserId());
         }
 
+        /// <summary>A look at the social memory under the server's lock, as its handlers take it: the other classes'
+        /// players change it at the same time (and Of adds the record of a player it has not met).</summary>
+        T Look<T>(Func<T> look)
+        {
+            lock (server.Sync)
+                return look();
+        }
+
         void Befriend(ServerPlayer a, ServerPlayer b)
         {
             lock (server.Sync)
@@ -147,8 +155,8 @@ namespace BuYu.Tests
                 p.Click(Center + "/UI_Friend_SceondInfoUI/btn_search");
                 Assert.True(p.Until(() => p.Tree(Center + "/UI_AQ_AddFriend") != null), p.Log);
                 p.Click(Center + "/UI_AQ_AddFriend/btn_add");
-                Assert.True(p.Until(() => world.Of(other).Applies.ContainsKey(me.UserId)), p.Log);
-                Assert.False(world.Of(other).Friends.Contains(me.UserId));
+                Assert.True(p.Until(() => Look(() => world.Of(other).Applies.ContainsKey(me.UserId))), p.Log);
+                Assert.False(Look(() => world.Of(other).Friends.Contains(me.UserId)));
             }
         }
 
@@ -165,9 +173,16 @@ namespace BuYu.Tests
                 Assert.True(OpenFriends(p), p.Log);
                 string row = Friend + "/table/spr_Apply(Clone)";
                 Assert.True(FriendTab(p, "btn_3_apply", row, "阿丙"), p.Log);
-                p.Click(row + "/btn_Agree");
-                Assert.True(p.Until(() => world.Of(me).Friends.Contains(other.UserId)), p.Log);
-                Assert.Contains(me.UserId, world.Of(other).Friends);
+                // The panel drops a tap while one of its lists is still coming in: tap Agree again until the server has it.
+                Assert.True(p.Until(() =>
+                {
+                    if (Look(() => world.Of(me).Friends.Contains(other.UserId)))
+                        return true;
+                    if (p.Label(row + "/name_lab") == "阿丙")
+                        p.Click(row + "/btn_Agree");
+                    return false;
+                }), p.Log);
+                Assert.Contains(me.UserId, Look(() => world.Of(other).Friends.ToList()));
             }
         }
 
@@ -231,12 +246,12 @@ namespace BuYu.Tests
                 Assert.True(p.Until(() => p.Tree(create) != null), p.Log);
                 p.Click(create + "/btn_creat");
                 Assert.True(p.Until(() => p.Label(PlayerRun.Alert + "/messageContent") == "请输入俱乐部名字"), p.Log);
-                Assert.Null(world.ClubOf(me));
+                Assert.Null(Look(() => world.ClubOf(me)));
                 p.Click(PlayerRun.Alert + "/alert_confirm_btn");
                 p.Type(create + "/nameinput", "捕鱼会");
                 p.Click(create + "/btn_creat");
                 Assert.True(p.Until(() => p.Label(ClubPanel + "/lab_ClubName") == "捕鱼会"), p.Log);
-                Club club = world.ClubOf(me);
+                Club club = Look(() => world.ClubOf(me));
                 Assert.Equal("捕鱼会", club.Name);
                 Assert.Equal(2, club.Member(me.UserId).Position);
                 Assert.True(me.Diamond < diamonds);
@@ -292,11 +307,11 @@ namespace BuYu.Tests
                 string dice = Center + "/UI_FactionDice";
                 Assert.True(OpenFromClub(p, "btn_Task", dice), p.Log);
                 p.Click(dice + "/btn_Roll");
-                Assert.True(p.Until(() => world.Of(me).Rolls == 1 && world.Of(me).Dice != null), p.Log);
-                int sixes = world.Of(me).Dice.Count(d => d == 6);
+                Assert.True(p.Until(() => Look(() => world.Of(me).Rolls == 1 && world.Of(me).Dice != null)), p.Log);
+                int sixes = Look(() => world.Of(me).Dice.Count(d => d == 6));
                 p.Wait(6);
                 p.Click(dice + "/btn_Get");
-                Assert.True(p.Until(() => world.Of(me).Dice == null), p.Log);
+                Assert.True(p.Until(() => Look(() => world.Of(me).Dice == null)), p.Log);
                 int coins = world.Tables.m_listClubDiceInfo.First(a => a.actCount == sixes).awardArr[1];
                 Assert.Equal(coins, me.Props.TryGetValue(6, out int n) ? n : 0);
             }
@@ -329,6 +344,7 @@ namespace BuYu.Tests
                 int money = club.Drawn.First(d => d[0] == me.UserId)[1];
                 Assert.True(money > 0);
                 Assert.Equal(gold + money, me.Money);
+                Assert.True(p.Until(() => p.Label(Center + "/UI_ShowAwardUI03/Item_clone/tf_count/lab_count") == money.ToString()), p.Log);
                 // The panel counts the packets left of all.
                 Assert.True(p.Until(() => (p.Label(panel + "/lab_curRedPecket") ?? "").EndsWith((packets - 1) + "/" + packets)), p.Log);
             }
@@ -405,7 +421,7 @@ namespace BuYu.Tests
                 Assert.True(OpenFromClub(p, "btn_Share", share), p.Log);
                 p.Click(share + "/btn_Share_Conversation");
                 // The screenshot goes to QQ, which answers sent; the award is asked for four seconds later.
-                Assert.True(p.Until(() => world.Of(me).ShareTimes == 1), p.Log);
+                Assert.True(p.Until(() => Look(() => world.Of(me).ShareTimes == 1)), p.Log);
                 Assert.True(p.Until(() => me.Money == gold + 500), p.Log);
             }
         }
