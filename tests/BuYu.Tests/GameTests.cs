@@ -207,9 +207,15 @@ namespace BuYu.Tests
             using (PlayerRun p = new PlayerRun(home))
             {
                 EnterRoom(p, 0);
-                ClickAt(p, new Vector2(640, 600));
-                // No shot goes out; the seat shows it is broke and offers the relief.
-                Assert.True(p.Until(() => p.Tree(PlaneInfo + "/pochan_spr_0") != null && p.Tree(PlaneInfo + "/jiuJiBtn") != null), p.Log);
+                // No shot goes out; the seat shows it is broke and offers the relief (a tap while the room's
+                // entry still holds the gun is dropped: tap again).
+                Assert.True(p.Until(() =>
+                {
+                    if (p.Tree(PlaneInfo + "/pochan_spr_0") != null && p.Tree(PlaneInfo + "/jiuJiBtn") != null)
+                        return true;
+                    ClickAt(p, new Vector2(640, 600));
+                    return false;
+                }), p.Log);
                 Assert.Empty(shotCosts);
             }
         }
