@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Linq;
 using BuYu.Server;
 using Happy_BuYu.Data;
@@ -36,13 +35,7 @@ namespace BuYu.Tests
 
         public void Dispose()
         {
-            try
-            {
-                Directory.Delete(home, true);
-            }
-            catch (IOException)
-            {
-            }
+            PlayerRun.DeleteHome(home);
         }
 
         static long Now()

@@ -74,13 +74,7 @@ namespace BuYu.Tests
 
         public void Dispose()
         {
-            try
-            {
-                Directory.Delete(home, true);
-            }
-            catch (IOException)
-            {
-            }
+            PlayerRun.DeleteHome(home);
         }
 
         /// <summary>The room the player sits in (its fish child port session), or null.</summary>

@@ -35,13 +35,7 @@ namespace BuYu.Tests
 
         public void Dispose()
         {
-            try
-            {
-                Directory.Delete(home, true);
-            }
-            catch (IOException)
-            {
-            }
+            PlayerRun.DeleteHome(home);
         }
 
         /// <summary>Writes the Player's PlayerPrefs before it starts (the tutorial already seen).</summary>
@@ -289,13 +283,7 @@ namespace BuYu.Tests
                 Assert.True(p.Until(() => p.Tree(Center + "/BY_LbChooseScenePanel/SceneInfo_1/scene_tex") != null), p.Log);
                 p.Click(Center + "/BY_LbChooseScenePanel/BtnStart");
                 // Once the player is seated, the change-gun button opens the skin panel.
-                Assert.True(p.Until(() =>
-                {
-                    if (p.Tree(skins + "/speGun_1001/op_btn") != null)
-                        return true;
-                    p.Click(plane + "/changeGun_btn");
-                    return false;
-                }), Why(p, "HappyUI_li/UICamera/CenterAnchor"));
+                Assert.True(p.ClickUntil(plane + "/changeGun_btn", () => p.Tree(skins + "/speGun_1001/op_btn") != null), Why(p, "HappyUI_li/UICamera/CenterAnchor"));
                 p.Click(skins + "/speGun_1001/op_btn");
                 Assert.True(p.Until(() => { lock (server.Sync) return GoodsStore.Of(player).Guns.Single(g => g.iIsEquiped == 1).iPropID == 1001; }), p.Log);
             }

@@ -28,13 +28,7 @@ namespace BuYu.Tests
 
         public void Dispose()
         {
-            try
-            {
-                Directory.Delete(home, true);
-            }
-            catch (IOException)
-            {
-            }
+            PlayerRun.DeleteHome(home);
         }
 
         string PrefsFile { get { return Path.Combine(home, "BuYu", "PlayerPrefs.json"); } }

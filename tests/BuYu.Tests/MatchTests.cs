@@ -38,13 +38,7 @@ namespace BuYu.Tests
 
         public void Dispose()
         {
-            try
-            {
-                Directory.Delete(home, true);
-            }
-            catch (IOException)
-            {
-            }
+            PlayerRun.DeleteHome(home);
         }
 
         /// <summary>A guest the stand-in knows, arranged by the test, whom the Player logs in as (the tutorial seen).</summary>

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using BuYu.Server;
 using Happy_BuYu.Data;
@@ -120,13 +119,7 @@ namespace BuYu.Tests
 
         public void Dispose()
         {
-            try
-            {
-                Directory.Delete(home, true);
-            }
-            catch (IOException)
-            {
-            }
+            PlayerRun.DeleteHome(home);
         }
 
         /// <summary>Guest log in, the lobby's third mode (the miner), its classic mode: the map.</summary>

@@ -35,6 +35,18 @@ namespace BuYu.Tests
             return home;
         }
 
+        /// <summary>Removes a user folder made by NewHome, leaving it when it is still in use.</summary>
+        internal static void DeleteHome(string home)
+        {
+            try
+            {
+                Directory.Delete(home, true);
+            }
+            catch (IOException)
+            {
+            }
+        }
+
         internal PlayerRun(string home)
         {
             ProcessStartInfo info = new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "Player.dll"))
@@ -134,6 +146,18 @@ namespace BuYu.Tests
                 Wait(0.5f);
             }
             return condition();
+        }
+
+        /// <summary>Clicks the object until the condition holds, as a person taps again when a tap is dropped
+        /// (panels drop taps while they load); at most as long as Until.</summary>
+        internal bool ClickUntil(string path, Func<bool> done)
+        {
+            return Until(() =>
+            {
+                if (!done())
+                    Click(path);
+                return done();
+            });
         }
 
         /// <summary>From the start to the login panel ready to log in (its account buttons show once the

@@ -34,13 +34,7 @@ namespace BuYu.Tests
 
         public void Dispose()
         {
-            try
-            {
-                Directory.Delete(home, true);
-            }
-            catch (IOException)
-            {
-            }
+            PlayerRun.DeleteHome(home);
         }
 
         /// <summary>Another player of the server (a QQ account), with a short name that fits any label.</summary>
@@ -96,12 +90,7 @@ namespace BuYu.Tests
         /// the club panel ignores clicks until its member lists have come in.</summary>
         bool OpenFromClub(PlayerRun p, string button, string panel)
         {
-            return p.Until(() =>
-            {
-                if (p.Tree(panel) == null)
-                    p.Click(ClubPanel + "/" + button);
-                return p.Tree(panel) != null;
-            });
+            return p.ClickUntil(ClubPanel + "/" + button, () => p.Tree(panel) != null);
         }
 
         bool OpenFriends(PlayerRun p)
@@ -114,12 +103,7 @@ namespace BuYu.Tests
         /// the panel ignores clicks while its first lists (platform friends, gifts) are still coming in.</summary>
         bool FriendTab(PlayerRun p, string tab, string row, string name)
         {
-            return p.Until(() =>
-            {
-                if (p.Label(row + "/name_lab") != name)
-                    p.Click(Friend + "/" + tab);
-                return p.Label(row + "/name_lab") == name;
-            });
+            return p.ClickUntil(Friend + "/" + tab, () => p.Label(row + "/name_lab") == name);
         }
 
         [Fact]
@@ -436,12 +420,8 @@ namespace BuYu.Tests
                 p.Click(PlayerRun.ModeSelect + "/btn_Mode1");
                 string info = Center + "/UI_RoleInfo";
                 // A tap while the lobby still forbids clicks (its entry panels) is dropped: tap again.
-                Assert.True(p.Until(() =>
-                {
-                    if (p.Tree(info) == null)
-                        p.Click(PlayerRun.TopBar + "/spr_HeadBg");
-                    return p.Label(info + "/lab_up_name") == me.NickName;
-                }), p.Log);
+                Assert.True(p.ClickUntil(PlayerRun.TopBar + "/spr_HeadBg", () => p.Tree(info) != null), p.Log);
+                Assert.True(p.Until(() => p.Label(info + "/lab_up_name") == me.NickName), p.Log);
                 p.Click(info + "/btn_Edit");
                 p.Type(info + "/autoInput", "爱钓鱼");
                 p.Click(info + "/confirm_btn");

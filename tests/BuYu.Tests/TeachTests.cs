@@ -26,13 +26,7 @@ namespace BuYu.Tests
 
         public void Dispose()
         {
-            try
-            {
-                Directory.Delete(home, true);
-            }
-            catch (IOException)
-            {
-            }
+            PlayerRun.DeleteHome(home);
         }
 
         string Prefs { get { return File.ReadAllText(Path.Combine(home, "BuYu", "PlayerPrefs.json")); } }
