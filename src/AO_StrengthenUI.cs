@@ -8,8 +8,9 @@ using UnityEngine;
 
 /// <summary>
 /// 推进机强化 (UI 165, from the lobby's level-mode bar): the gun's six strengths (power, fire
-/// rate, crit...), each row item1..item6 its level (lab_lv), the beans the next level needs
-/// (lab_need) and its button (btn_up). Strengthening spends beans (lobby http 95).
+/// rate, crit...), each row item1..item6 its level (lab_lv), what that level adds (lab_value), the
+/// beans the next level needs (lab_need) and its button (btn_up).
+/// Strengthening spends beans (lobby http 95).
 /// </summary>
 public class AO_StrengthenUI : AO_LevelPanel
 {
@@ -49,6 +50,7 @@ public class AO_StrengthenUI : AO_LevelPanel
             Transform item = Row(i);
             item.FindChild("lab_name").GetComponent<UILabel>().text = AO_StrengthenDataConf.GetName_AO_StrengthenType(type);
             item.FindChild("lab_lv").GetComponent<UILabel>().text = "Lv" + lv;
+            item.FindChild("lab_value").GetComponent<UILabel>().text = AO_StrengthenDataConf.GetAddValue_AO_Strengthen(type, lv).ToString();
             bool isMax = lv >= AO_StrengthenDataConf.GetMaxLv_AO_Strengthen(type);
             item.FindChild("lab_need").GetComponent<UILabel>().text = isMax ? "MAX" : AO_StrengthenDataConf.GetNeed_AO_StrengthenLvUp(type, lv + 1).ToString();
         }

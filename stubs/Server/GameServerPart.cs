@@ -2,7 +2,8 @@
 // the whole fish child port) through the handler registry (see HandlerRegistry.cs). The room model is
 // World.cs's: its timer brings the fish, each sent to the room as a special-fish notice on one of the room's
 // tracks; a shot costs its level x the bet, a net that hits live fish kills them and pays each fish's
-// multiple x the bet of the shot.
+// multiple x the bet of the shot, but a mini-game fish (BY_FishProfiles' use types 3 and 4) pays nothing:
+// its kill goes to the mini-game part (SmallGameFishCaught).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -41,6 +42,8 @@ namespace BuYu.Server
 
         /// <summary>A match room's score of a net (room, shooter, gold the net paid): shots left and points, or null.</summary>
         public static Func<Room, Player, int, Tuple<ushort, uint>> MatchNet;
+        /// <summary>A mini-game fish's kill (the net's request, the fish's use type), after the net's answer.</summary>
+        public static Action<SocketRequest, int> SmallGameFishCaught;
 
         /// <summary>When each room's toll gate began: its frames count from there.</summary>
         readonly Dictionary<Room, DateTime> tollGateStart = new Dictionary<Room, DateTime>();
@@ -249,7 +252,8 @@ namespace BuYu.Server
 
         /// <summary>
         /// 0x06: a net of the shot cShotID touched these fish; the live ones die and pay multiple x the
-        /// shot's bet, and the room sees who died and the shooter's gold (0x06).
+        /// shot's bet (a mini-game fish starts its game instead), and the room sees who died and the
+        /// shooter's gold (0x06).
         /// </summary>
         void NetHit(SocketRequest req)
         {
@@ -259,6 +263,7 @@ namespace BuYu.Server
             shotBets.Remove((player, msg.cShotID));
             int index = XConvert.GetObjectSize<UdpShotNetReqSmall>();
             List<object> dead = new List<object>();
+            List<int> games = new List<int>();
             int paid = 0;
             for (int i = 0; i < msg.cFishNum && index < req.Body.Length; i++)
             {
@@ -266,7 +271,11 @@ namespace BuYu.Server
                 if (!req.Room.Fish.TryGetValue((int)hit.iFishMainID, out LiveFish fish))
                     continue;
                 req.Room.Fish.Remove(fish.Uid);
-                paid += fish.Multiple * bet;
+                int useType = req.Session.Server.Rooms.UseTypes.GetValueOrDefault(fish.FishType);
+                if (BY_FishProfiles.CheckIsSmallGameFish(useType))
+                    games.Add(useType);
+                else
+                    paid += fish.Multiple * bet;
                 dead.Add(new UdpShotDeadFishInfoDef { iFishMainID = (uint)fish.Uid, sFishType = (ushort)fish.FishType });
             }
             player.Money += paid;
@@ -284,6 +293,8 @@ namespace BuYu.Server
             }
             dead.Insert(0, res);
             req.Broadcast(NET, dead.ToArray());
+            foreach (int useType in games)
+                SmallGameFishCaught?.Invoke(req, useType);
         }
 
         /// <summary>

@@ -2,17 +2,19 @@
 // (see HandlerRegistry.cs). Entering a match room (5 daily, 8 grand prix, 9-12 quick match) starts a
 // challenge: the daily match's cost (vigor, tickets or diamonds by its table) is paid on entering (0xE8
 // carries what is left), the grand prix's attempt costs diamonds (0x16) and brings its point tiers (0xFE/5);
-// the child port's log in gives the challenge its shots (0x17). Each shot uses one; each net's pay adds to
-// the points, which the room's net answer carries (GameServerPart.MatchNet; the quick match's ranking 0x70).
-// The last shot ends it (after a moment for its net): the daily result (0xFE/3), the grand prix's (0xFE/4, and
-// 0xFE/6 the first time the day's points reach first_award_require), the quick match's final result (0x72)
-// with its rank award paid.
+// the quick match's queue (0x6f on the main port) fills its 8 seats with stand-in opponents, then is ready.
+// The child port's log in (after the sit-down) gives the challenge its shots (0x17). Each shot uses one; each
+// net's pay adds to the points, which the room's net answer carries (GameServerPart.MatchNet); the quick
+// match's stand-ins fire as the player fires, and its ranking (0x70) follows each shot and net.
+// The last shot ends it (after a moment for its net), or the quick match's time (speedMatch.xml): the daily
+// result (0xFE/3), the grand prix's (0xFE/4, and 0xFE/6 the first time the day's points reach
+// first_award_require), the quick match's final result (0x72) with its rank award paid.
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Threading;
 using Happy_BuYu.Daily;
 using Happy_BuYu.Game;
+using Happy_BuYu.GlobalVO;
 using Happy_BuYu.GrandPrix;
 using PokerCommon.Model.Msg;
 
@@ -23,15 +25,18 @@ namespace BuYu.Server
         const int LOGIN = BY_UDPConst.UDP_LOGIN_REQUEST_MSG, SHOOT = (int)MessageIdTable.eID_FISH_CLIENT_SHOOT,
             SIGN_UP = (int)BY_GameUdpMsgType.UDP_MATCH_SIGNUP_RESPONSE, MATCH_INFO = (int)BY_GameUdpMsgType.UDP_QUICK_MATCH_INFO_NOTICE,
             FAST_RANKING = (int)LbMsgType.FastMatchingQueueQueryRanking, FAST_FINAL = (int)LbMsgType.FastMatchingFinalResultNotice,
+            AUTHEN_REQ = 0xE1, FAST_QUEUE = (int)LbMsgType.FastMatchingQueueNotice, FAST_SEATS = 8,
             GAME_NOTICE = 0xFE, DAILY_RESULT = 3, GRAND_RESULT = 4, GRAND_PHASES = 5, GRAND_DIAMOND = 6;
         const int COST_VIGOR = 1, COST_ITEM = 2, COST_DIAMOND = 3, PHASES = 14, PHASE_STEP = 500;
         public const int FastShots = 10;
-        static readonly TimeSpan EndDelay = TimeSpan.FromSeconds(1.5);
+        static readonly TimeSpan EndDelay = TimeSpan.FromSeconds(1.5), QueueStep = TimeSpan.FromSeconds(0.5);
+        static readonly Random Rng = new Random();
 
         public void Register(HandlerRegistry r)
         {
             NetServerPart.Authenticating -= Authenticating;
             NetServerPart.Authenticating += Authenticating;
+            r.Socket(RoomPort.Main, AUTHEN_REQ, Queue);
             r.Socket(RoomPort.Child, LOGIN, Start);
             r.Socket(RoomPort.Child, SHOOT, InMatch(Shot));
             GameServerPart.MatchNet = Scored;
@@ -107,6 +112,39 @@ namespace BuYu.Server
             });
         }
 
+        /// <summary>Runs the action once after the delay, under the server's lock as handlers run.</summary>
+        static void After(GameServer server, TimeSpan delay, Action action)
+        {
+            System.Threading.Tasks.Task.Delay(delay).ContinueWith(_ =>
+            {
+                lock (server.Sync)
+                    action();
+            });
+        }
+
+        /// <summary>Entering a quick match room (after the room's answers to 0xE1): a new queue of stand-ins.</summary>
+        static void Queue(SocketRequest req)
+        {
+            if (req.Player == null || req.Room == null || MatchWorld.KindOf(req.Room.Row.RoomId) != MatchKind.Fast)
+                return;
+            MatchPlayer m = MatchWorld.Of(req.Player);
+            m.Rivals = new int[FAST_SEATS - 1];
+            Join(req.Session, m, m.Rivals, 0);
+        }
+
+        /// <summary>0x6f: the queue with the player and the stand-ins joined so far (ids 1-7), a stand-in more each step until it is full and ready.</summary>
+        static void Join(Session session, MatchPlayer m, int[] rivals, int joined)
+        {
+            if (m.Rivals != rivals)
+                return;
+            FastMatchQueueNotice notice = new FastMatchQueueNotice { cPeopleCount = (byte)(joined + 1), cReady = (byte)(joined == rivals.Length ? 1 : 0) };
+            for (int i = 0; i <= joined; i++)
+                notice.people[i] = new FastMatchQueueNotice.People { iUserID = i == 0 ? session.Player.UserId : i };
+            session.Send(FAST_QUEUE, notice);
+            if (joined < rivals.Length)
+                After(session.Server, QueueStep, () => Join(session, m, rivals, joined + 1));
+        }
+
         /// <summary>0x01 in a match room (after the room's own log in): the challenge starts, or the grand prix's unfinished one goes on.</summary>
         static void Start(SocketRequest req)
         {
@@ -141,6 +179,13 @@ namespace BuYu.Server
             {
                 m.Shots = FastShots;
                 m.Points = 0;
+                int[] rivals = m.Rivals ??= new int[FAST_SEATS - 1];
+                GameServer server = req.Session.Server;
+                After(server, TimeSpan.FromSeconds(BY_SpeedMatchProfile.time_FastMatch), () =>
+                {
+                    if (m.Kind == MatchKind.Fast && m.Rivals == rivals)
+                        End(server, p, m);
+                });
             }
             Info(room, p, m);
         }
@@ -165,18 +210,20 @@ namespace BuYu.Server
             m.Shots--;
             if (m.Kind == MatchKind.GrandPrix)
                 m.GrandShots = m.Shots;
-            if (m.Shots == 0)
+            GameServer server = req.Session.Server;
+            Player p = req.Player;
+            if (m.Kind == MatchKind.Fast)
             {
-                GameServer server = req.Session.Server;
-                Player p = req.Player;
-                Timer timer = null;
-                timer = new Timer(_ =>
-                {
-                    lock (server.Sync)
-                        End(server, p, m);
-                    timer.Dispose();
-                }, null, EndDelay, Timeout.InfiniteTimeSpan);
+                for (int i = 0; i < m.Rivals.Length; i++)
+                    m.Rivals[i] += Rng.Next(3) == 0 ? Rng.Next(2, 10) * p.Bet : 0;
+                Ranking(server, p, m);
             }
+            if (m.Shots == 0)
+                After(server, EndDelay, () =>
+                {
+                    if (m.Kind != MatchKind.None)
+                        End(server, p, m);
+                });
         }
 
         /// <summary>
@@ -192,7 +239,7 @@ namespace BuYu.Server
             m.Points += paid;
             GameServer server = room.Seats.First(s => s != null && s.Player == p).Server;
             if (m.Kind == MatchKind.Fast)
-                Ranking(server, room);
+                Ranking(server, p, m);
             else if (m.Kind == MatchKind.GrandPrix && !m.GrandDiamondGiven && m.GrandToday + m.Points >= GrandPrixData.first_NeedIntegral)
             {
                 m.GrandDiamondGiven = true;
@@ -202,30 +249,18 @@ namespace BuYu.Server
             return Tuple.Create((ushort)m.Shots, (uint)m.Points);
         }
 
-        /// <summary>The quick match players of the room, best first.</summary>
-        static List<KeyValuePair<Player, MatchPlayer>> Standing(GameServer server, Room room)
+        /// <summary>0x70 to a quick match player: its rank, points and shots, and the first four's (the stand-ins' shots are the player's).</summary>
+        static void Ranking(GameServer server, Player p, MatchPlayer m)
         {
-            return room.Seats.Where(s => s != null).Select(s => new KeyValuePair<Player, MatchPlayer>(s.Player, MatchWorld.Of(s.Player)))
-                .Where(kv => kv.Value.Kind == MatchKind.Fast && kv.Value.Room == room)
-                .OrderByDescending(kv => kv.Value.Points).ThenBy(kv => kv.Key.UserId).ToList();
-        }
-
-        /// <summary>0x70 to each quick match player: its rank, points and shots, and the first four's.</summary>
-        static void Ranking(GameServer server, Room room)
-        {
-            List<KeyValuePair<Player, MatchPlayer>> standing = Standing(server, room);
-            Func<int, MatchPlayer> at = i => i < standing.Count ? standing[i].Value : new MatchPlayer();
-            for (int i = 0; i < standing.Count; i++)
+            int[] best = m.Rivals.Append(m.Points).OrderByDescending(x => x).ToArray();
+            FastMatchRankInfo info = new FastMatchRankInfo
             {
-                FastMatchRankInfo info = new FastMatchRankInfo
-                {
-                    uiSelfRank = i + 1, uiSelfRankPoint = standing[i].Value.Points, uiSelfLeftShotNum = standing[i].Value.Shots,
-                    uiFirstRankPoint = at(0).Points, uiFirstLeftShotNum = at(0).Shots, uiSecondRankPoint = at(1).Points, uiSecondLeftShotNum = at(1).Shots,
-                    uiThirdRankPoint = at(2).Points, uiThirdLeftShotNum = at(2).Shots, uiFourthRankPoint = at(3).Points, uiFourthLeftShotNum = at(3).Shots,
-                };
-                foreach (Session s in server.SessionsOf(standing[i].Key, RoomPort.Child))
-                    s.Send(FAST_RANKING, info);
-            }
+                uiSelfRank = m.FastRank(), uiSelfRankPoint = m.Points, uiSelfLeftShotNum = m.Shots,
+                uiFirstRankPoint = best[0], uiFirstLeftShotNum = m.Shots, uiSecondRankPoint = best[1], uiSecondLeftShotNum = m.Shots,
+                uiThirdRankPoint = best[2], uiThirdLeftShotNum = m.Shots, uiFourthRankPoint = best[3], uiFourthLeftShotNum = m.Shots,
+            };
+            foreach (Session s in server.SessionsOf(p, RoomPort.Child))
+                s.Send(FAST_RANKING, info);
         }
 
         /// <summary>The challenge's end: its result, and its score in the day's (and the grand prix's week) list.</summary>
@@ -254,14 +289,14 @@ namespace BuYu.Server
             }
             else if (m.Kind == MatchKind.Fast)
             {
-                int rank = Standing(server, m.Room).FindIndex(kv => kv.Key == p) + 1;
-                FastTier tier = world.Tier(m.Room.Row.RoomId);
-                if (tier != null && rank > 0 && rank <= tier.AwardNums.Length)
+                int rank = m.FastRank();
+                speedMatchAttri tier = BY_SpeedMatchProfile.GetSpeedMatchAttrByRoomType(m.Room.Row.RoomId);
+                if (tier != null && rank <= tier.lisAwardNums.Count)
                 {
-                    if (tier.AwardIds[rank - 1] == 1)
-                        p.Diamond += tier.AwardNums[rank - 1];
+                    if (tier.lisAwardIDs[rank - 1] == 1)
+                        p.Diamond += tier.lisAwardNums[rank - 1];
                     else
-                        p.Money += tier.AwardNums[rank - 1];
+                        p.Money += tier.lisAwardNums[rank - 1];
                 }
                 foreach (Session s in server.SessionsOf(p, RoomPort.Child))
                     s.Send(FAST_FINAL, new byte[] { 0, 1, (byte)rank, 0 });
@@ -274,6 +309,7 @@ namespace BuYu.Server
         {
             m.Kind = MatchKind.None;
             m.Room = null;
+            m.Rivals = null;
         }
     }
 }

@@ -64,11 +64,11 @@ namespace BuYu.Server
         static void SignUpFast(HttpRequest req, MatchPlayer m)
         {
             int roomId = req.Read<SignUpFastMtchReqDef>().iMatchType;
-            FastTier tier = MatchWorld.Of(req.Server).Tier(roomId);
+            speedMatchAttri tier = BY_SpeedMatchProfile.GetSpeedMatchAttrByRoomType(roomId);
             RoomRow row = req.Server.Rooms.Rows.FirstOrDefault(x => x.RoomId == roomId);
-            bool ok = tier != null && row != null && row.Open && req.Player.Money >= tier.Fee;
+            bool ok = tier != null && row != null && row.Open && req.Player.Money >= tier.iTicketPrice;
             if (ok)
-                req.Player.Money -= tier.Fee;
+                req.Player.Money -= tier.iTicketPrice;
             req.Reply(new SignUpFastMtchResDef { iResult = ok ? 0 : 1 });
         }
 

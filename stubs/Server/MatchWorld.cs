@@ -1,13 +1,14 @@
 // Stand-in for the game's servers: the matches' memory (issue 10): each player's vigor, daily tickets and
 // challenges, the grand prix's attempts, shots and points, the day's and week's scores of every match,
-// one world a server. The tables are the client's own (DailyData, DailyMatchTimeData and GrandPrixData
-// loaders; speedMatch.xml read here as BY_SpeedMatchProfile's loader reads it).
+// one world a server. The tables are the client's own (DailyData, DailyMatchTimeData, GrandPrixData and
+// BY_SpeedMatchProfile loaders).
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using Happy_BuYu.Daily;
 using Happy_BuYu.Data;
+using Happy_BuYu.GlobalVO;
 using Happy_BuYu.GrandPrix;
 using UnityEngine;
 using Utilities;
@@ -20,13 +21,6 @@ namespace BuYu.Server
         Daily,
         GrandPrix,
         Fast,
-    }
-
-    /// <summary>One quick match tier (speedMatch.xml): fee, smallest bet, and the award of ranks 1-4.</summary>
-    public class FastTier
-    {
-        public int RoomId, Fee, MinBet;
-        public int[] AwardIds, AwardNums;
     }
 
     /// <summary>What the match part keeps of one player.</summary>
@@ -46,6 +40,14 @@ namespace BuYu.Server
         public MatchKind Kind;
         public int Race, Shots, Points;
         public Room Room;
+        /// <summary>The quick match's stand-in opponents' points (the other 7 of its 8 seats), from entering its room.</summary>
+        public int[] Rivals;
+
+        /// <summary>The quick match rank: 1 + the stand-ins ahead of the player's points.</summary>
+        public int FastRank()
+        {
+            return 1 + Rivals.Count(r => r > Points);
+        }
     }
 
     /// <summary>A score list (the best score of each player), highest first.</summary>
@@ -87,7 +89,6 @@ namespace BuYu.Server
         /// <summary>Daily match number -> today's scores.</summary>
         readonly Dictionary<int, Scores> daily = new Dictionary<int, Scores>();
         Scores grandDay = new Scores(), grandWeek = new Scores();
-        public readonly List<FastTier> Fast = new List<FastTier>();
         DateTime day = DateTime.Now.Date;
 
         public static MatchWorld Of(GameServer server)
@@ -104,22 +105,8 @@ namespace BuYu.Server
             DailyData.ParseConfig(data);
             DailyMatchTimeData.ParseConfig(data);
             GrandPrixData.ParseConfig(data);
-        }
-
-        MatchWorld()
-        {
-            ConfFileReader speed = new ConfFileReader();
-            speed.LoadStr(System.IO.File.ReadAllText(Application.dataPath + "/Games_Resource/BY/Common/config/speedMatch.xml"));
-            for (int i = 1; i <= 20; i++)
-            {
-                string[] f = speed.GetString("speedMatchRoom", "index_" + i, string.Empty).Split('\t');
-                if (f.Length >= 6)
-                    Fast.Add(new FastTier
-                    {
-                        RoomId = int.Parse(f[0]), Fee = int.Parse(f[2]), MinBet = int.Parse(f[5]),
-                        AwardIds = Sdk.Tools.splitStrToIntArr(f[3]), AwardNums = Sdk.Tools.splitStrToIntArr(f[4]),
-                    });
-            }
+            BY_SpeedMatchProfile.LoadConfig(new ConfFileReader(), data);
+            BY_SpeedMatchProfile.ParseConfig(data);
         }
 
         public static MatchKind KindOf(int roomId)
@@ -177,11 +164,6 @@ namespace BuYu.Server
             if (!daily.TryGetValue(race, out Scores s))
                 daily[race] = s = new Scores();
             return s;
-        }
-
-        public FastTier Tier(int roomId)
-        {
-            return Fast.FirstOrDefault(t => t.RoomId == roomId);
         }
 
         /// <summary>The cost row (from, to, type, value, value2) of a daily match's attempt, or null (free).</summary>

@@ -1,6 +1,9 @@
 // Stand-in for the game's servers: the fishing room's two mini-games on the fish child port, the
 // guessing game (129, Fishery.UI_MourreSender) and seek-treasure (130, UI_SeekTreasureSender). A round
-// costs BaseMoney of the player's gold (act 2 -> act 1, then act 3 opens it after StartDelay); each
+// costs BaseMoney of the player's gold. The guessing game starts from the room's add button (act 2 ->
+// act 1, then act 3 opens it after StartDelay); seek-treasure starts when the player's shot kills a
+// seek-treasure fish (use type 4, GameServerPart.SmallGameFishCaught): act 1 offers the game's button
+// for EntrySeconds (unused, the stake comes back), and the player's act 2 opens it at once (act 3). Each
 // pick is answered with act 5 and the round ends with act 7 and its award. The stand-in's hands and
 // chests are fixed, not random: the guessing game shows rock, scissors, paper in turn (round 1, 2, 3
 // ...), and in seek-treasure the first chest (the client's choice 1) is the bomb while every other
@@ -8,6 +11,7 @@
 using System;
 using System.Collections.Generic;
 using System.Threading;
+using Happy_BuYu.GlobalVO;
 
 namespace BuYu.Server
 {
@@ -15,22 +19,24 @@ namespace BuYu.Server
     {
         const int MOURRE = 129, SEEK = 130;
         const byte FEE_TAKEN = 1, APPLY = 2, START = 3, PICK = 4, RESULT = 5, GIVE_UP = 6, END = 7;
-        public const int BaseMoney = 1000, RoundSeconds = 30, StartDelay = 3, Picks = 3, ChestRate = 10;
+        public const int BaseMoney = 1000, RoundSeconds = 30, StartDelay = 3, EntrySeconds = 30, Picks = 3, ChestRate = 10;
 
         class Round
         {
             public int Game, Pool, Left, Picked;
-            public bool Over;
+            public bool Over, Waiting;
             public Session Session;
             public Timer Timer;
         }
 
-        readonly Dictionary<Player, Round> rounds = new Dictionary<Player, Round>();
+        // Static, as the kill hook is (a second GameServer in the process registers it again).
+        static readonly Dictionary<Player, Round> rounds = new Dictionary<Player, Round>();
 
         public void Register(HandlerRegistry r)
         {
             foreach (int game in new[] { MOURRE, SEEK })
                 r.Socket(RoomPort.Child, game, req => Handle(req, game));
+            GameServerPart.SmallGameFishCaught = Caught;
             r.SessionClosed += session =>
             {
                 if (session.Player != null && rounds.TryGetValue(session.Player, out Round round) && round.Session == session)
@@ -48,6 +54,8 @@ namespace BuYu.Server
                 Apply(req, game);
             else if (round == null || round.Over || round.Game != game)
                 return;
+            else if (act == APPLY && round.Waiting)
+                Open(req.Player, round, req.Session.Server);
             else if (act == PICK && round.Left > 0)
                 Pick(req.Player, round, choice);
             else if (act == GIVE_UP)
@@ -61,27 +69,49 @@ namespace BuYu.Server
         void Apply(SocketRequest req, int game)
         {
             Player player = req.Player;
-            Round round = new Round { Game = game, Left = Picks, Session = req.Session };
             if (player.Money < BaseMoney)
             {
-                Send(round, START, startResult: 1);
+                Send(new Round { Game = game, Left = Picks, Session = req.Session }, START, startResult: 1);
                 return;
             }
+            Round round = TakeStake(player, req.Session, game, StartDelay);
+            GameServer server = req.Session.Server;
+            round.Timer = new Timer(_ => { lock (server.Sync) if (!round.Over) Open(player, round, server); }, null, StartDelay * 1000, Timeout.Infinite);
+        }
+
+        /// <summary>
+        /// A seek-treasure fish killed by the player with no round on: the stake is taken and the game's
+        /// button offered for EntrySeconds; a round not opened by then ends with the stake given back.
+        /// </summary>
+        static void Caught(SocketRequest req, int useType)
+        {
+            Player player = req.Player;
+            bool playing = rounds.TryGetValue(player, out Round open) && !open.Over;
+            if (useType != BY_FishProfiles.m_fishUseType_SmallGameFish_Box || playing || player.Money < BaseMoney)
+                return;
+            Round round = TakeStake(player, req.Session, SEEK, EntrySeconds);
+            round.Waiting = true;
+            GameServer server = req.Session.Server;
+            round.Timer = new Timer(_ => { lock (server.Sync) if (round.Waiting) Finish(player, round, BaseMoney); }, null, EntrySeconds * 1000, Timeout.Infinite);
+        }
+
+        /// <summary>A new round of the game: the stake is taken and act 1 tells the client (with its seconds).</summary>
+        static Round TakeStake(Player player, Session session, int game, int leftSecond)
+        {
+            Round round = new Round { Game = game, Left = Picks, Session = session };
             player.Money -= BaseMoney;
             rounds[player] = round;
-            Send(round, FEE_TAKEN, leftSecond: StartDelay);
-            GameServer server = req.Session.Server;
-            round.Timer = new Timer(_ =>
-            {
-                lock (server.Sync)
-                {
-                    if (round.Over)
-                        return;
-                    Send(round, START, leftSecond: RoundSeconds, leftTimes: Picks);
-                    round.Timer.Dispose();
-                    round.Timer = new Timer(__ => { lock (server.Sync) Finish(player, round, BaseMoney + round.Pool); }, null, (RoundSeconds + 2) * 1000, Timeout.Infinite);
-                }
-            }, null, StartDelay * 1000, Timeout.Infinite);
+            Send(round, FEE_TAKEN, leftSecond: leftSecond);
+            return round;
+        }
+
+        /// <summary>Opens the round (act 3); when its RoundSeconds are over it ends with what it holds.</summary>
+        static void Open(Player player, Round round, GameServer server)
+        {
+            round.Waiting = false;
+            round.Timer?.Dispose();
+            Send(round, START, leftSecond: RoundSeconds, leftTimes: Picks);
+            round.Timer = new Timer(_ => { lock (server.Sync) Finish(player, round, BaseMoney + round.Pool); }, null, (RoundSeconds + 2) * 1000, Timeout.Infinite);
         }
 
         void Pick(Player player, Round round, byte choice)
@@ -112,7 +142,7 @@ namespace BuYu.Server
         }
 
         /// <summary>Ends the round once: act 7 with the award, which the player's gold gets.</summary>
-        void Finish(Player player, Round round, int award)
+        static void Finish(Player player, Round round, int award)
         {
             if (round.Over)
                 return;

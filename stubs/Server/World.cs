@@ -1,6 +1,6 @@
 // Stand-in for the game's servers: the players (in memory) and the rooms, from the client's own tables
 // under Assets/ (Games_Resource/BY/Common/config/roomCof.xml for the rooms and their fish,
-// fishCof.xml for each fish's multiple), read with the client's ConfFileReader.
+// fishCof.xml for each fish's multiple and use type), read with the client's ConfFileReader.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -224,11 +224,13 @@ namespace BuYu.Server
         }
     }
 
-    /// <summary>The room table and the fish multiples, and the rooms in use.</summary>
+    /// <summary>The room table and the fish multiples and use types, and the rooms in use.</summary>
     public class RoomTable
     {
         public readonly List<RoomRow> Rows = new List<RoomRow>();
         public readonly Dictionary<int, int> Multiples = new Dictionary<int, int>();
+        /// <summary>Fish type -> its use type (the last column: 0 a plain fish, BY_FishProfiles' mini-game fish 3 and 4).</summary>
+        public readonly Dictionary<int, int> UseTypes = new Dictionary<int, int>();
         readonly List<Room> rooms = new List<Room>();
 
         public RoomTable(string dataPath)
@@ -246,7 +248,10 @@ namespace BuYu.Server
                     Name = f[10],
                 });
             foreach (List<string> f in Rows_(Path.Combine(config, "fishCof.xml"), 2))
+            {
                 Multiples[int.Parse(f[0])] = int.Parse(f[1]);
+                UseTypes[int.Parse(f[0])] = f.Count > 22 ? int.Parse(f[22]) : 0;
+            }
         }
 
         /// <summary>The table's [info] index_N rows (tab separated), as BY_RoomProfiles/BY_FishProfiles read them.</summary>

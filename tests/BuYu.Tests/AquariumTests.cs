@@ -14,7 +14,8 @@ namespace BuYu.Tests
     /// The aquarium (issue 12): entering from the lobby's mode select, feeding and curing, the shop and a
     /// furniture placed, expanding the tank, renaming a fish, helping a friend's tank, leaving with the
     /// reminders set; each played through the Player against the server stand-in, whose aquarium memory
-    /// (AquariumStore) the tests read and, for a job's fish and friends, arrange.
+    /// (AquariumStore) the tests read and, for a job's fish and friends, arrange. Also the two level-mode
+    /// panels the lobby's bottom bar opens: strengthening the gun and the skills.
     /// </summary>
     public class AquariumTests : IDisposable, IClassFixture<StandInFixture>
     {
@@ -22,6 +23,7 @@ namespace BuYu.Tests
         const string Top = Center + "/AQ_Top";
         const string Bottom = Center + "/AQ_Bottom";
         const string Tank = "AQ_MainUI/fishContain";
+        const string BottomBar = "MyRoot/UI_Root/Camera_UI_Bg/BottomAnchor/UI_Lb_Bottom";
 
         readonly GameServer server;
         readonly AquariumStore store;
@@ -214,6 +216,61 @@ namespace BuYu.Tests
                 Assert.Null(p.Tree("AQ_MainUI"));
                 Assert.NotNull(p.Tree(PlayerRun.ModeSelect + "/spr_fishchat"));
                 Assert.Equal("你的鱼饿了", p.Label(PlayerRun.ModeSelect + "/lab_fishchat"));
+            }
+        }
+
+        [Fact]
+        public void StrengthenTheGunForBeansUpToItsLastLevel()
+        {
+            using (PlayerRun p = new PlayerRun(home))
+            {
+                Assert.True(p.GuestLogIn(), p.Log);
+                string power = Center + "/AO_StrengthenUI/item1";
+                // The stand-in's record: 100 beans, every strength at level 0.
+                Assert.True(p.ClickUntil(BottomBar + "/btn_Strengthen", () => p.Label(Center + "/AO_StrengthenUI/lab_bean") == "100"), p.Log);
+                Assert.Equal("Lv0", p.Label(power + "/lab_lv"));
+                Assert.Equal("0", p.Label(power + "/lab_value"));
+                p.Click(power + "/btn_up");
+                Assert.True(p.Until(() => p.Label(power + "/lab_lv") == "Lv1"), p.Log);
+                Assert.Equal("90", p.Label(Center + "/AO_StrengthenUI/lab_bean"));
+                Assert.Equal("5", p.Label(power + "/lab_value"));
+                Assert.Equal("20", p.Label(power + "/lab_need"));
+
+                // AO_StrengthenCof.xml: level 3 (10 + 20 + 30 beans) is power's last.
+                p.Click(power + "/btn_up");
+                Assert.True(p.Until(() => p.Label(power + "/lab_lv") == "Lv2"), p.Log);
+                p.Click(power + "/btn_up");
+                Assert.True(p.Until(() => p.Label(power + "/lab_need") == "MAX"), p.Log);
+                Assert.Equal("40", p.Label(Center + "/AO_StrengthenUI/lab_bean"));
+                Assert.Equal("威力强化成功!", p.Label(PlayerRun.Alert + "/messageContent"));
+                p.Click(PlayerRun.Alert + "/alert_confirm_btn");
+                p.Click(power + "/btn_up");
+                Assert.True(p.Until(() => p.Label(PlayerRun.Alert + "/messageContent") == "已强化到最高等级"), p.Log);
+            }
+        }
+
+        [Fact]
+        public void UpgradeASkillThenResetTheSkillsForDiamonds()
+        {
+            using (PlayerRun p = new PlayerRun(home))
+            {
+                Assert.True(p.GuestLogIn(), p.Log);
+                ServerPlayer me = server.Players.ById(p.UserId());
+                string ui = Center + "/AO_SkillUI";
+                Assert.True(p.ClickUntil(BottomBar + "/btn_Skill", () => p.Label(ui + "/lab_point") == "3"), p.Log);
+                Assert.Equal("锁定", p.Label(ui + "/skill2/lab_name"));
+                p.Click(ui + "/skill2/btn_up");
+                Assert.True(p.Until(() => p.Label(ui + "/skill2/lab_lv") == "Lv2"), p.Log);
+                Assert.Equal("6s", p.Label(ui + "/skill2/lab_time"));
+                Assert.Equal("2", p.Label(ui + "/lab_point"));
+
+                int diamonds = me.Diamond;
+                p.Click(ui + "/btn_reset");
+                Assert.True(p.Until(() => p.Label(PlayerRun.Alert + "/messageContent") == "花费50钻石重置技能点?"), p.Log);
+                p.Click(PlayerRun.Alert + "/alert_confirm_btn");
+                Assert.True(p.Until(() => p.Label(ui + "/skill2/lab_lv") == "Lv1" && p.Label(ui + "/lab_point") == "3"), p.Log);
+                Assert.Equal(diamonds - 50, me.Diamond);
+                Assert.Equal(me.Diamond.ToString(), p.Label(PlayerRun.TopBar + "/tm_Diamond/lab_Diamond"));
             }
         }
     }

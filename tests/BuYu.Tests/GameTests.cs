@@ -9,6 +9,7 @@ using PokerCommon.Util;
 using PokerUtil;
 using UnityEngine;
 using Xunit;
+using static BuYu.Tests.RoomAim;
 
 namespace BuYu.Tests
 {
@@ -80,7 +81,7 @@ namespace BuYu.Tests
         /// <summary>The room the player sits in (its fish child port session), or null.</summary>
         Room MyRoom()
         {
-            return server.AllSessions().FirstOrDefault(s => s.Player == player && s.Port == RoomPort.Child && s.Room != null)?.Room;
+            return RoomOf(server, player);
         }
 
         int MySeat()
@@ -101,49 +102,20 @@ namespace BuYu.Tests
             Assert.True(p.Until(() => MySeat() >= 0 && p.Label(MyGold) == money.ToString()), p.Log);
         }
 
-        /// <summary>Where a world point of the fish layer is on the 1280x720 screen: the room's main camera
-        /// (BY_BackGroundContain: at (0, -97.3, -30), looking along +z, field of view 25).</summary>
-        static Vector2 OnScreen(Vector3 world)
-        {
-            double half = (world.z + 30) * Math.Tan(12.5 * Math.PI / 180);
-            return new Vector2((float)(640 + 640 * world.x / (half * 1280 / 720)), (float)(360 + 360 * (world.y + 97.3) / half));
-        }
-
-        /// <summary>Where a live fish will be after the seconds: its track point at its age in 50 ms frames.</summary>
-        static Vector3 FishAt(LiveFish fish, double seconds)
-        {
-            BY_FishTrack track = GameRuleTests.Track(GameServerPart.TrackOf(fish));
-            int frame = (int)(((DateTime.UtcNow - fish.Born).TotalSeconds + seconds) * 20);
-            return GameRuleTests.PointAt(track, Math.Min(frame, track.GetTrackPointSize() - 1));
-        }
-
-        /// <summary>A click (mouse down, a fifth of a second, up) at a screen point.</summary>
-        static void ClickAt(PlayerRun p, Vector2 at)
-        {
-            p.Command("mouse " + (int)at.x + " " + (int)at.y + " down");
-            p.Command("mouse " + (int)at.x + " " + (int)at.y + " up");
-        }
-
         /// <summary>A live fish of the room well inside the screen, once there is one.</summary>
         LiveFish AFish(PlayerRun p)
         {
             LiveFish fish = null;
-            Assert.True(p.Until(() => (fish = MyRoom().Fish.Values.FirstOrDefault(f => Math.Abs(FishAt(f, 0).x) < 7)) != null), p.Log);
+            Assert.True(p.Until(() => (fish = InView(server, player)) != null), p.Log);
             return fish;
         }
 
-        /// <summary>
-        /// Shoots once at a fish, aiming where it will be when the shot arrives (from seat 0's gun at
-        /// the bottom, about 930 px a second), and waits for the shot's net.
-        /// </summary>
+        /// <summary>Shoots once at a fish, aiming where it will be when the shot arrives, and waits for the shot's net.</summary>
         void ShootAtAFish(PlayerRun p)
         {
             LiveFish target = AFish(p);
-            Vector2 aim = OnScreen(FishAt(target, 0));
-            for (int i = 0; i < 2; i++)
-                aim = OnScreen(FishAt(target, Vector2.Distance(aim, new Vector2(446, 31)) / 930 + 0.3));
             int shots = shotCosts.Count, netsBefore = nets.Count;
-            ClickAt(p, aim);
+            ClickAt(p, Ahead(target));
             Assert.True(p.Until(() => shotCosts.Count > shots && nets.Count > netsBefore), p.Log);
         }
 

@@ -126,7 +126,7 @@ namespace BuYu.Tests
         }
 
         [Fact]
-        public void QuickMatchSignUpPaysTheFeeAndWaitsInTheMatchRoom()
+        public void QuickMatchSignUpWaitsForItsEightPlaysItsShotsAndShowsTheRank()
         {
             StandInPlayer player = Guest();
             using (PlayerRun p = new PlayerRun(home))
@@ -138,10 +138,30 @@ namespace BuYu.Tests
                 lock (server.Sync)
                     gold = player.Money;
                 p.Click(FastSignUp + "/btn_SignUp");
-                // The first tier's fee (speedMatch.xml), then room 9: its waiting panel (UI 159) counts the players.
-                Assert.True(p.Until(() => p.Label(Center + "/UI_FastMatchWait/lab_PeopleCount") == "0/8"), p.Log);
+                // The first tier's fee (speedMatch.xml), then room 9: its waiting panel (UI 159) counts the
+                // stand-in opponents the queue notices (0x6f) bring up to 8, then the start effect (UI 163).
+                Assert.True(p.Until(() => p.Label(Center + "/UI_FastMatchWait/lab_PeopleCount") == "8/8"), p.Log);
                 lock (server.Sync)
                     Assert.Equal(gold - 1000, player.Money);
+                Assert.True(p.Until(() => p.Tree(Center + "/UI_FastMatchStartEff") != null), p.Log);
+                // Seated after it: the 10 shots (0x17); the last one ends the match with its result (0x72).
+                const string result = Center + "/UI_FastMatchResult";
+                Assert.True(ShootUntil(p, () => !string.IsNullOrEmpty(p.Label(result + "/lab_self_ranknum"))), p.Log);
+                int rank, points;
+                lock (server.Sync)
+                {
+                    MatchPlayer m = MatchWorld.Of(player);
+                    Assert.Equal(0, m.Shots);
+                    rank = m.FastRank();
+                    points = m.Points;
+                }
+                Assert.NotNull(p.Tree(result));
+                Assert.Equal(rank.ToString(), p.Label(result + "/lab_self_ranknum"));
+                // The ranking (0x70): the player's rank of 8, its row's points.
+                const string ranking = "HappyUI_li/UICamera/TopLeftAnchor/UI_FastMatchRanking";
+                Assert.Equal(rank.ToString(), p.Label(ranking + "/tm_CurRanking/2"));
+                Assert.Equal("/8", p.Label(ranking + "/lab_LastRanking"));
+                Assert.Equal(points.ToString(), p.Label(ranking + "/tm_RankingItem/RankingItem_5/lab_Integral"));
             }
         }
 

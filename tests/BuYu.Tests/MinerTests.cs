@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using BuYu.Server;
 using Happy_BuYu.Data;
@@ -7,6 +8,7 @@ using Happy_BuYu.Miner;
 using UnityEngine;
 using Utilities;
 using Xunit;
+using static BuYu.Tests.RoomAim;
 
 namespace BuYu.Tests
 {
@@ -108,6 +110,9 @@ namespace BuYu.Tests
         const string ChooseScene = Info + "BY_LbChooseScenePanel";
         const string MiniGames = "HappyUI_li/UICamera/TopLeftAnchor/UI_GameTypeChoose";
         const string Mourre = Info + "UI_Mourre";
+        const string Seek = Info + "UI_SeekTreasure";
+        const string Chest = Seek + "/BackGround/BaoXiang_Group/btn_Treasure_";
+        const string Award = Info + "UI_ShowAwardUI04";
 
         readonly GameServer server;
         readonly string home = PlayerRun.NewHome();
@@ -358,8 +363,64 @@ namespace BuYu.Tests
                 {
                     if (p.Tree(Mourre + "/btn_Lose") != null)
                         p.Click(Mourre + "/btn_Lose");
-                    return p.Label(Info + "UI_ShowAwardUI04/itemShow/item_Clone/lb_Count") == "2000";
+                    return p.Label(Award + "/itemShow/item_Clone/lb_Count") == "2000";
                 }), p.Log);
+            }
+        }
+
+        /// <summary>
+        /// Seek-treasure from its fish: room 3 (中级场, where a gun of 100 and 200000 gold go) brings the
+        /// seek-treasure fish (26, use type 4) first. Its kill takes the 1000 stake and flies the game's
+        /// button into the mini-game bar; the button opens the game. The stand-in's chest 0 is the bomb and
+        /// the others add 10% of the base for each chest opened (100, then 200; the pool counts up once a
+        /// gain reaches 200); giving up puts the base and the pool on the award panel and pays them.
+        /// </summary>
+        [Fact]
+        public void TheSeekTreasureFishOpensAGameWhoseChestsRaiseThePool()
+        {
+            BuYu.Server.Player player = server.Players.Login(string.Empty, 0);
+            player.Level = 2;
+            player.Bet = 100;
+            player.Money = 200000;
+            File.WriteAllText(Path.Combine(home, "BuYu", "PlayerPrefs.json"), "{\"GuestId\":" + player.GuestId + "}");
+            // A shot that misses flies on until it nets a fish (which pays): the gold is read once every shot has.
+            int shots = 0, nets = 0;
+            server.Handlers.Socket(RoomPort.Child, 0x05, req => { if (req.Player == player) shots++; });
+            server.Handlers.Socket(RoomPort.Child, 0x06, req => { if (req.Player == player) nets++; });
+            using (PlayerRun p = new PlayerRun(home))
+            {
+                Assert.True(p.GuestLogIn(), p.Log);
+                p.Click(PlayerRun.ModeSelect + "/btn_Mode1");
+                Assert.True(p.Until(() => p.Tree(ChooseScene + "/BtnStart") != null), p.Log);
+                p.Click(ChooseScene + "/BtnStart");
+                Assert.True(p.Until(() => RoomOf(server, player)?.Row.RoomId == 3 && p.Tree(MiniGames + "/btn_Add") != null), p.Log);
+                Assert.True(p.Until(() =>
+                {
+                    LiveFish fish = InView(server, player, 26);
+                    if (fish != null && p.Tree(MiniGames + "/btn_Obj_0") == null)
+                        ClickAt(p, Ahead(fish));
+                    return p.Tree(MiniGames + "/btn_Obj_0") != null;
+                }), p.Log);
+                // The button takes clicks once the room's operation panel is up.
+                Assert.True(p.Until(() =>
+                {
+                    if (p.Tree(Seek) == null)
+                        p.Click(MiniGames + "/btn_Obj_0");
+                    return p.Label(Seek + "/lab_Pond_Num") == "1000+0";
+                }), p.Log);
+                // The chests take clicks once they have flown out, and again once the last one's rate shows.
+                Assert.True(p.ClickUntil(Chest + "1", () => p.Label(Chest + "1/Award/lab_Award") == "10%"), p.Log);
+                Assert.True(p.ClickUntil(Chest + "2", () => p.Label(Chest + "2/Award/lab_Award") == "20%"), p.Log);
+                Assert.True(p.Until(() => p.Label(Seek + "/lab_Pond_Num") == "1000+300"), p.Log);
+                Assert.True(p.Until(() => { lock (server.Sync) return nets >= shots; }), p.Log);
+                int gold;
+                lock (server.Sync)
+                    gold = player.Money;
+                p.Click(Seek + "/btn_Close");
+                p.Click(PlayerRun.Alert + "/alert_confirm_btn");
+                Assert.True(p.Until(() => p.Label(Award + "/itemShow/item_Clone/lb_Count") == "1300"), p.Log);
+                Assert.True(p.ClickUntil(Award + "/btn_Ok", () => p.Tree(Seek) == null), p.Log);
+                Assert.True(p.Until(() => { lock (server.Sync) return player.Money == gold + 1300; }), p.Log);
             }
         }
     }

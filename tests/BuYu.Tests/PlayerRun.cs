@@ -4,6 +4,9 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using BuYu.Server;
+using Happy_BuYu.Game;
+using UnityEngine;
 
 namespace BuYu.Tests
 {
@@ -218,6 +221,58 @@ namespace BuYu.Tests
             {
             }
             process.Dispose();
+        }
+    }
+
+    /// <summary>
+    /// Shooting in a fishing room as a person aims: where the stand-in's fish are on the Player's screen
+    /// (the room's main camera, BY_BackGroundContain: at (0, -97.3, -30), looking along +z, field of view 25).
+    /// </summary>
+    internal static class RoomAim
+    {
+        /// <summary>The room where the player sits (its fish child port session), or null.</summary>
+        internal static Room RoomOf(GameServer server, BuYu.Server.Player player)
+        {
+            return server.AllSessions().FirstOrDefault(s => s.Player == player && s.Port == RoomPort.Child && s.Room != null)?.Room;
+        }
+
+        /// <summary>Where a world point of the fish layer is on the 1280x720 screen.</summary>
+        internal static Vector2 OnScreen(Vector3 world)
+        {
+            double half = (world.z + 30) * Math.Tan(12.5 * Math.PI / 180);
+            return new Vector2((float)(640 + 640 * world.x / (half * 1280 / 720)), (float)(360 + 360 * (world.y + 97.3) / half));
+        }
+
+        /// <summary>Where a live fish will be after the seconds: its track point at its age in 50 ms frames.</summary>
+        internal static Vector3 FishAt(LiveFish fish, double seconds)
+        {
+            BY_FishTrack track = GameRuleTests.Track(GameServerPart.TrackOf(fish));
+            int frame = (int)(((DateTime.UtcNow - fish.Born).TotalSeconds + seconds) * 20);
+            return GameRuleTests.PointAt(track, Math.Min(frame, track.GetTrackPointSize() - 1));
+        }
+
+        /// <summary>A live fish of the player's room (of that type, or any) well inside the screen, or null.</summary>
+        internal static LiveFish InView(GameServer server, BuYu.Server.Player player, int fishType = -1)
+        {
+            lock (server.Sync)
+                return RoomOf(server, player)?.Fish.Values.FirstOrDefault(f => (fishType < 0 || f.FishType == fishType) && Math.Abs(FishAt(f, 0).x) < 7);
+        }
+
+        /// <summary>Where to shoot at a fish: where it will be when the shot arrives (from seat 0's gun at the
+        /// bottom, about 930 px a second).</summary>
+        internal static Vector2 Ahead(LiveFish target)
+        {
+            Vector2 aim = OnScreen(FishAt(target, 0));
+            for (int i = 0; i < 2; i++)
+                aim = OnScreen(FishAt(target, Vector2.Distance(aim, new Vector2(446, 31)) / 930 + 0.3));
+            return aim;
+        }
+
+        /// <summary>A click (mouse down, a fifth of a second, up) at a screen point.</summary>
+        internal static void ClickAt(PlayerRun p, Vector2 at)
+        {
+            p.Command("mouse " + (int)at.x + " " + (int)at.y + " down");
+            p.Command("mouse " + (int)at.x + " " + (int)at.y + " up");
         }
     }
 }

@@ -376,7 +376,7 @@ namespace Happy_BuYu.Game
                     anim.Init(this);
                 }
             }
-            if (BY_FishProfiles.CheckIsSmallGameFish(m_iFishType))
+            if (BY_FishProfiles.CheckIsSmallGameFish(BY_FishProfiles.GetFishUseType(m_iFishType)))
             {
                 this.m_pFishBodyInfo_fish_bg = this.m_pFishBodyInfo.transform.FindChild("fish_hg");
                 if(this.m_pFishBodyInfo_fish_bg != null)

@@ -5,7 +5,8 @@ namespace Happy_BuYu.Game
 {
     /// <summary>
     /// 渔场主端口的逻辑中介: every 50 ms it pays out the gold of our nets whose drop was never
-    /// shown (BY_GameTableItem.CheckNetExplosionGold).
+    /// shown (BY_GameTableItem.CheckNetExplosionGold); the fast match's queue notices fill the
+    /// waiting panel (UI_FastMatchWait) and, once the queue is full, start the match.
     /// </summary>
     public class BY_GameLogicMediator : IGameLogicMediator
     {
@@ -27,6 +28,23 @@ namespace Happy_BuYu.Game
 
         public void HandleNetMsg(int iMsgType, byte[] pMsg, int iLen, string strSocketDispatcherKey)
         {
+            if (iMsgType != (int)LbMsgType.FastMatchingQueueNotice || UI_FastMatchWait.self == null)
+            {
+                return;
+            }
+            FastMatchQueueNotice notice = XConvert.ToObject<FastMatchQueueNotice>(pMsg);
+            UI_FastMatchWait.MatchPeople[] people = new UI_FastMatchWait.MatchPeople[notice.people.Length];
+            for (int i = 0; i < people.Length; i++)
+            {
+                people[i] = new UI_FastMatchWait.MatchPeople();
+                people[i].id = notice.people[i].iUserID;
+                people[i].url = notice.people[i].szHeadUrl;
+            }
+            UI_FastMatchWait.self.UpdateMatchPeopleCount(notice.cPeopleCount, people);
+            if (notice.cReady == 1)
+            {
+                UI_FastMatchWait.self.FastMatchReady();
+            }
         }
 
         public void HandleInsideMsg(string strMsgType, object msgContent)

@@ -1,4 +1,5 @@
 using System.Runtime.InteropServices;
+using PokerCommon.Model.Msg;
 
 /*
  * 渔场子端口的比赛消息 (大奖赛、快速赛). Like the other child-port messages each starts with
@@ -80,6 +81,27 @@ namespace Happy_BuYu.Game
         public int uiThirdLeftShotNum;
         public int uiFourthRankPoint;
         public int uiFourthLeftShotNum;
+    }
+
+    /// <summary>
+    /// 快速赛排队通知(主端口): 队列人数, 队列中玩家的id和头像, cReady 1 人满开赛.
+    /// </summary>
+    [StructLayout(LayoutKind.Sequential)]
+    public class FastMatchQueueNotice
+    {
+        public byte cMsgType;
+        public byte cReady;
+        public byte cPeopleCount;
+        [MyAttribute(8)]
+        public People[] people = new People[8];
+
+        [StructLayout(LayoutKind.Sequential)]
+        public class People
+        {
+            public int iUserID;                     // 0 空位
+            [MyAttribute(ConstLen.LEN_256)]
+            public string szHeadUrl = string.Empty;
+        }
     }
 
     /// <summary>

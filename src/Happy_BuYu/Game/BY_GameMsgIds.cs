@@ -132,6 +132,7 @@ namespace Happy_BuYu.Game
         SELECT_SEAT = (int)BY_GameUdpMsgType.UDP_SELECT_SEAT_REQ,
         USE_SPECIAL_EQP = (int)BY_GameUdpMsgType.UDP_USE_PROP_RESPONSE,
         PURCHASE_SOURCE = (int)BY_GameUdpMsgType.UDP_BUY_PROP_RESPONSE,
+        FastMatchingQueueNotice = 0x6f,                 // 快速赛排队(主端口, BY_GameLogicMediator)
         FastMatchingQueueQueryRanking = 0x70,
         FastMatchingMatchCompleteNotice = 0x71,
         FastMatchingFinalResultNotice = 0x72,
