@@ -23,7 +23,6 @@ namespace BuYu.Tests
         const string Top = Center + "/AQ_Top";
         const string Bottom = Center + "/AQ_Bottom";
         const string Tank = "AQ_MainUI/fishContain";
-        const string BottomBar = "MyRoot/UI_Root/Camera_UI_Bg/BottomAnchor/UI_Lb_Bottom";
 
         readonly GameServer server;
         readonly AquariumStore store;
@@ -227,7 +226,7 @@ namespace BuYu.Tests
                 Assert.True(p.GuestLogIn(), p.Log);
                 string power = Center + "/AO_StrengthenUI/item1";
                 // The stand-in's record: 100 beans, every strength at level 0.
-                Assert.True(p.ClickUntil(BottomBar + "/btn_Strengthen", () => p.Label(Center + "/AO_StrengthenUI/lab_bean") == "100"), p.Log);
+                Assert.True(p.ClickUntil(PlayerRun.BottomBar + "/btn_Strengthen", () => p.Label(Center + "/AO_StrengthenUI/lab_bean") == "100"), p.Log);
                 Assert.Equal("Lv0", p.Label(power + "/lab_lv"));
                 Assert.Equal("0", p.Label(power + "/lab_value"));
                 p.Click(power + "/btn_up");
@@ -257,7 +256,7 @@ namespace BuYu.Tests
                 Assert.True(p.GuestLogIn(), p.Log);
                 ServerPlayer me = server.Players.ById(p.UserId());
                 string ui = Center + "/AO_SkillUI";
-                Assert.True(p.ClickUntil(BottomBar + "/btn_Skill", () => p.Label(ui + "/lab_point") == "3"), p.Log);
+                Assert.True(p.ClickUntil(PlayerRun.BottomBar + "/btn_Skill", () => p.Label(ui + "/lab_point") == "3"), p.Log);
                 Assert.Equal("锁定", p.Label(ui + "/skill2/lab_name"));
                 p.Click(ui + "/skill2/btn_up");
                 Assert.True(p.Until(() => p.Label(ui + "/skill2/lab_lv") == "Lv2"), p.Log);

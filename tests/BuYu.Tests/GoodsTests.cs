@@ -20,7 +20,6 @@ namespace BuYu.Tests
     public class GoodsTests : IDisposable
     {
         const string Center = "MyRoot/UI_Root/Camera_UI_Info/CenterAnchor";
-        const string BottomBar = "MyRoot/UI_Root/Camera_UI_Bg/BottomAnchor/UI_Lb_Bottom";
         const string Message = PlayerRun.Alert + "/messageContent";
         const string Bag = Center + "/UI_Bag";
         const string Info = Bag + "/spr_rightBg";
@@ -90,7 +89,7 @@ namespace BuYu.Tests
         static bool SelectInBag(PlayerRun p, string name)
         {
             if (p.Tree(Bag) == null)
-                p.Click(BottomBar + "/btn_Bag");
+                p.Click(PlayerRun.BottomBar + "/btn_Bag");
             if (!p.Until(() => p.Tree(Bag + "/goodsShowPanel/tm_sw_child/1") != null))
                 return false;
             for (int i = 0; i < 20; i++)
@@ -109,7 +108,7 @@ namespace BuYu.Tests
             using (PlayerRun p = new PlayerRun(home))
             {
                 Assert.True(p.GuestLogIn(), p.Log);
-                p.Click(BottomBar + "/btn_Bag");
+                p.Click(PlayerRun.BottomBar + "/btn_Bag");
                 Assert.True(p.Until(() => Shows(p, Bag + "/goodsShowPanel/tm_sw_child", "goods_num_lab", "30")), p.Log);
                 Assert.True(Shows(p, Bag + "/goodsShowPanel/tm_sw_child", "goods_num_lab", "100"), p.Log);
                 Assert.True(SelectInBag(p, "医疗卡"), p.Log);
@@ -240,7 +239,7 @@ namespace BuYu.Tests
             using (PlayerRun p = new PlayerRun(home))
             {
                 Assert.True(p.GuestLogIn(), p.Log);
-                p.Click(BottomBar + "/btn_Forge");
+                p.Click(PlayerRun.BottomBar + "/btn_Forge");
                 // The next multiple arrives from the stand-in; the essence (100 of 50) is ticked.
                 Assert.True(p.Until(() => p.Label(forge + "/top/tf_top/next_level_lab/lab/2") == "1500"), Why(p, forge));
                 p.Click(forge + "/6/forge_btn");
@@ -258,7 +257,7 @@ namespace BuYu.Tests
             using (PlayerRun p = new PlayerRun(home))
             {
                 Assert.True(p.GuestLogIn(), p.Log);
-                p.Click(BottomBar + "/btn_Niudan");
+                p.Click(PlayerRun.BottomBar + "/btn_Niudan");
                 Assert.True(p.Until(() => p.Label(niudan + "/temp_right/spr_todaybg/lab_todayCount") == "10"), p.Log);
                 p.Click(niudan + "/btn_startOne");
                 Assert.True(p.Until(() => p.Tree(Center + "/UI_ShowAwardUI07/itemShow") != null), p.Log);

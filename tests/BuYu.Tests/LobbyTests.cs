@@ -15,7 +15,6 @@ namespace BuYu.Tests
     /// </summary>
     public class LobbyTests : IDisposable, IClassFixture<StandInFixture>
     {
-        const string BottomBar = "MyRoot/UI_Root/Camera_UI_Bg/BottomAnchor/UI_Lb_Bottom";
         const string Settings = "MyRoot/UI_Root/Camera_UI_Info/CenterAnchor/UI_Bottom_Settings";
 
         readonly GameServer server;
@@ -106,7 +105,7 @@ namespace BuYu.Tests
             using (PlayerRun p = new PlayerRun(home))
             {
                 Assert.True(p.GuestLogIn(), p.Log);
-                p.Click(BottomBar + "/btn_Up");
+                p.Click(PlayerRun.BottomBar + "/btn_Up");
                 Assert.True(p.Until(() => p.Tree(Settings + "/btn_Music_On") != null), p.Log);
                 p.Click(Settings + "/btn_Music_On");
                 Assert.NotNull(p.Tree(Settings + "/btn_Music_Off"));
@@ -114,7 +113,7 @@ namespace BuYu.Tests
             using (PlayerRun p = new PlayerRun(home))
             {
                 Assert.True(p.GuestLogIn(), p.Log);
-                p.Click(BottomBar + "/btn_Up");
+                p.Click(PlayerRun.BottomBar + "/btn_Up");
                 Assert.True(p.Until(() => p.Tree(Settings + "/btn_Music_Off") != null), p.Log);
                 Assert.Null(p.Tree(Settings + "/btn_Music_On"));
             }

@@ -19,6 +19,7 @@ namespace BuYu.Tests
         internal const string LoginPanel = "MyRoot/UI_Root/Camera_UI_Info/CenterAnchor/UI_Login";
         internal const string Alert = "MyRoot/UI_Root/Camera_UI_Top/CenterAnchor/BY_AlertPanel";
         internal const string TopBar = "MyRoot/UI_Root/Camera_UI_Bg/TopAnchor/UI_Lb_Top";
+        internal const string BottomBar = "MyRoot/UI_Root/Camera_UI_Bg/BottomAnchor/UI_Lb_Bottom";
         internal const string ModeSelect = "MyRoot/UI_Root/Camera_UI_Bg/CenterAnchor/UI_ModeSelect";
 
         const string End = "__end__";

@@ -17,7 +17,6 @@ namespace BuYu.Tests
     {
 
         const string Center = "MyRoot/UI_Root/Camera_UI_Info/CenterAnchor";
-        const string BottomBar = "MyRoot/UI_Root/Camera_UI_Bg/BottomAnchor/UI_Lb_Bottom";
         const string FriendBg = "MyRoot/UI_Root/Camera_Lb_Bg/Anchor/UI_Friend_Bg";
         const string Friend = Center + "/UI_Friend";
         const string ClubPanel = Center + "/UI_Faction";
@@ -82,7 +81,7 @@ namespace BuYu.Tests
 
         bool OpenClub(PlayerRun p)
         {
-            p.Click(BottomBar + "/btn_Faction");
+            p.Click(PlayerRun.BottomBar + "/btn_Faction");
             return p.Until(() => p.Tree(ClubPanel) != null);
         }
 
@@ -95,7 +94,7 @@ namespace BuYu.Tests
 
         bool OpenFriends(PlayerRun p)
         {
-            p.Click(BottomBar + "/btn_Friend");
+            p.Click(PlayerRun.BottomBar + "/btn_Friend");
             return p.Until(() => p.Tree(Friend) != null);
         }
 
@@ -222,7 +221,7 @@ namespace BuYu.Tests
                 Assert.True(p.QQLogIn(), p.Log);
                 ServerPlayer me = Me(p);
                 int diamonds = me.Diamond;
-                p.Click(BottomBar + "/btn_Faction");
+                p.Click(PlayerRun.BottomBar + "/btn_Faction");
                 string list = Center + "/UI_FactionList";
                 Assert.True(p.Until(() => p.Tree(list) != null), p.Log);
                 p.Click(list + "/btn_creat");
@@ -251,7 +250,7 @@ namespace BuYu.Tests
                 ServerPlayer me = Me(p);
                 string name = "钓鱼台" + Guid.NewGuid().ToString("N").Substring(0, 4);
                 Club club = NewClub(Other("阿己"), name);
-                p.Click(BottomBar + "/btn_Faction");
+                p.Click(PlayerRun.BottomBar + "/btn_Faction");
                 string list = Center + "/UI_FactionList";
                 Assert.True(p.Until(() => p.Tree(list) != null), p.Log);
                 p.Type(list + "/searchInput", name);
@@ -363,7 +362,7 @@ namespace BuYu.Tests
                     me.NickName = "首富";
                     me.Money = int.MaxValue / 2;
                 }
-                p.Click(BottomBar + "/btn_Rank");
+                p.Click(PlayerRun.BottomBar + "/btn_Rank");
                 string row = Center + "/UI_Rank/table/spr_Clone/tm";
                 Assert.True(p.Until(() => p.Label(row + "/lab_Name") == "首富"), p.Log);
                 Assert.Equal("1", p.Label(row + "/spr_tag/lab_rank"));
@@ -378,7 +377,7 @@ namespace BuYu.Tests
                 Assert.True(p.GuestLogIn(), p.Log);
                 ServerPlayer me = Me(p);
                 int gold = me.Money;
-                p.Click(BottomBar + "/btn_Mail");
+                p.Click(PlayerRun.BottomBar + "/btn_Mail");
                 string mail = Center + "/UI_MGMessage";
                 Assert.True(p.Until(() => p.Label(mail + "/lab_content_right") == "欢迎来到捕鱼!"), p.Log);
                 p.Click(mail + "/btn_gain");
@@ -439,7 +438,7 @@ namespace BuYu.Tests
                 // The feedback panel (UI 126) opens from the activity that jumps to it.
                 string activity = Center + "/UI_CustomizeActivity";
                 string tab = activity + "/scroll_List_Tab/grid_Tab/ActivityTab_08";
-                p.Click(BottomBar + "/btn_Activity");
+                p.Click(PlayerRun.BottomBar + "/btn_Activity");
                 Assert.True(p.Until(() => p.Label(tab + "/lb_ActivityName") == "反馈有礼"), p.Log);
                 p.Click(tab);
                 p.Click(activity + "/scroll_List_Vertical/table_Vertical/VerticalItem_01/btn_Go");

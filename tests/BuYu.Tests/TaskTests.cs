@@ -14,7 +14,6 @@ namespace BuYu.Tests
     public class TaskTests : IDisposable, IClassFixture<StandInFixture>
     {
         const string Center = "MyRoot/UI_Root/Camera_UI_Info/CenterAnchor";
-        const string BottomBar = "MyRoot/UI_Root/Camera_UI_Bg/BottomAnchor/UI_Lb_Bottom";
         const string RightBar = "MyRoot/UI_Root/Camera_UI_Bg/RightAnchor/UI_Lb_Right";
         const string DayTask = Center + "/UI_DayTask";
         const string FirstRow = DayTask + "/listView/table/spr_Clone";
@@ -44,7 +43,7 @@ namespace BuYu.Tests
         /// <summary>The task panel from the lobby's task button, shown once its progress (88) has come.</summary>
         static void OpenTasks(PlayerRun p)
         {
-            p.Click(BottomBar + "/btn_Task");
+            p.Click(PlayerRun.BottomBar + "/btn_Task");
             Assert.True(p.Until(() => p.Tree(FirstRow + "/spr_barBg/lab_progress") != null), p.Log);
         }
 
@@ -195,7 +194,7 @@ namespace BuYu.Tests
             using (PlayerRun p = new PlayerRun(home))
             {
                 Assert.True(p.GuestLogIn(), p.Log);
-                p.Click(BottomBar + "/btn_Activity");
+                p.Click(PlayerRun.BottomBar + "/btn_Activity");
                 // Tabs with something to collect come first, in the table's order: the novice activity, the
                 // accumulative log in, the level, the coupon exchange; then the prop exchange.
                 Assert.True(p.Until(() => p.Tree(Activity + "/scroll_List_Tab/grid_Tab/ActivityTab_07") != null), p.Log);
@@ -236,7 +235,7 @@ namespace BuYu.Tests
             {
                 BuYu.Server.Player player = LogIn(p);
                 int money = player.Money;
-                p.Click(BottomBar + "/btn_Activity");
+                p.Click(PlayerRun.BottomBar + "/btn_Activity");
                 const string Novice = Activity + "/UI_NoviceActivity/scroll_List/table/Quota_01";
                 Assert.True(p.Until(() => p.Tree(Novice + "/btn_Get") != null), p.Log);
                 // Logged in on one day: the novice activity's first stage gives 1000 gold and moves to 3 days.
@@ -259,11 +258,11 @@ namespace BuYu.Tests
             {
                 LogIn(p);
                 // The log in task and the first log in tier can be collected.
-                Assert.NotNull(p.Tree(BottomBar + "/spr_Task_finishTag"));
+                Assert.NotNull(p.Tree(PlayerRun.BottomBar + "/spr_Task_finishTag"));
                 Assert.NotNull(p.Tree(RightBar + "/spr_RedPoint_Notice"));
                 OpenTasks(p);
                 p.Click(FirstRow + "/btn_gain");
-                Assert.True(p.Until(() => p.Tree(BottomBar + "/spr_Task_finishTag") == null), p.Log);
+                Assert.True(p.Until(() => p.Tree(PlayerRun.BottomBar + "/spr_Task_finishTag") == null), p.Log);
             }
         }
     }
