@@ -59,6 +59,16 @@ namespace BuYu.Server
 
         public static TextWriter Log = Console.Out;
 
+        /// <summary>Runs the action once after the delay, under the server's lock as handlers run.</summary>
+        public void After(TimeSpan delay, Action action)
+        {
+            System.Threading.Tasks.Task.Delay(delay).ContinueWith(_ =>
+            {
+                lock (Sync)
+                    action();
+            });
+        }
+
         public void Start(ServerSettings settings)
         {
             Settings = settings;

@@ -112,16 +112,6 @@ namespace BuYu.Server
             });
         }
 
-        /// <summary>Runs the action once after the delay, under the server's lock as handlers run.</summary>
-        static void After(GameServer server, TimeSpan delay, Action action)
-        {
-            System.Threading.Tasks.Task.Delay(delay).ContinueWith(_ =>
-            {
-                lock (server.Sync)
-                    action();
-            });
-        }
-
         /// <summary>Entering a quick match room (after the room's answers to 0xE1): a new queue of stand-ins.</summary>
         static void Queue(SocketRequest req)
         {
@@ -142,7 +132,7 @@ namespace BuYu.Server
                 notice.people[i] = new FastMatchQueueNotice.People { iUserID = i == 0 ? session.Player.UserId : i };
             session.Send(FAST_QUEUE, notice);
             if (joined < rivals.Length)
-                After(session.Server, QueueStep, () => Join(session, m, rivals, joined + 1));
+                session.Server.After(QueueStep, () => Join(session, m, rivals, joined + 1));
         }
 
         /// <summary>0x01 in a match room (after the room's own log in): the challenge starts, or the grand prix's unfinished one goes on.</summary>
@@ -181,7 +171,7 @@ namespace BuYu.Server
                 m.Points = 0;
                 int[] rivals = m.Rivals ??= new int[FAST_SEATS - 1];
                 GameServer server = req.Session.Server;
-                After(server, TimeSpan.FromSeconds(BY_SpeedMatchProfile.time_FastMatch), () =>
+                server.After(TimeSpan.FromSeconds(BY_SpeedMatchProfile.time_FastMatch), () =>
                 {
                     if (m.Kind == MatchKind.Fast && m.Rivals == rivals)
                         End(server, p, m);
@@ -219,7 +209,7 @@ namespace BuYu.Server
                 Ranking(server, p, m);
             }
             if (m.Shots == 0)
-                After(server, EndDelay, () =>
+                server.After(EndDelay, () =>
                 {
                     if (m.Kind != MatchKind.None)
                         End(server, p, m);

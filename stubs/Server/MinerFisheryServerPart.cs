@@ -10,7 +10,6 @@
 // chest adds ChestRate% of the base per chest opened so far.
 using System;
 using System.Collections.Generic;
-using System.Threading;
 using Happy_BuYu.GlobalVO;
 
 namespace BuYu.Server
@@ -26,7 +25,6 @@ namespace BuYu.Server
             public int Game, Pool, Left, Picked;
             public bool Over, Waiting;
             public Session Session;
-            public Timer Timer;
         }
 
         // Static, as the kill hook is (a second GameServer in the process registers it again).
@@ -76,7 +74,7 @@ namespace BuYu.Server
             }
             Round round = TakeStake(player, req.Session, game, StartDelay);
             GameServer server = req.Session.Server;
-            round.Timer = new Timer(_ => { lock (server.Sync) if (!round.Over) Open(player, round, server); }, null, StartDelay * 1000, Timeout.Infinite);
+            server.After(TimeSpan.FromSeconds(StartDelay), () => { if (!round.Over) Open(player, round, server); });
         }
 
         /// <summary>
@@ -91,8 +89,7 @@ namespace BuYu.Server
                 return;
             Round round = TakeStake(player, req.Session, SEEK, EntrySeconds);
             round.Waiting = true;
-            GameServer server = req.Session.Server;
-            round.Timer = new Timer(_ => { lock (server.Sync) if (round.Waiting) Finish(player, round, BaseMoney); }, null, EntrySeconds * 1000, Timeout.Infinite);
+            req.Session.Server.After(TimeSpan.FromSeconds(EntrySeconds), () => { if (round.Waiting) Finish(player, round, BaseMoney); });
         }
 
         /// <summary>A new round of the game: the stake is taken and act 1 tells the client (with its seconds).</summary>
@@ -109,9 +106,8 @@ namespace BuYu.Server
         static void Open(Player player, Round round, GameServer server)
         {
             round.Waiting = false;
-            round.Timer?.Dispose();
             Send(round, START, leftSecond: RoundSeconds, leftTimes: Picks);
-            round.Timer = new Timer(_ => { lock (server.Sync) Finish(player, round, BaseMoney + round.Pool); }, null, (RoundSeconds + 2) * 1000, Timeout.Infinite);
+            server.After(TimeSpan.FromSeconds(RoundSeconds + 2), () => Finish(player, round, BaseMoney + round.Pool));
         }
 
         void Pick(Player player, Round round, byte choice)
@@ -147,7 +143,6 @@ namespace BuYu.Server
             if (round.Over)
                 return;
             round.Over = true;
-            round.Timer?.Dispose();
             player.Money += award;
             Send(round, END, award: award);
         }
