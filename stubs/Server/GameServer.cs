@@ -3,12 +3,17 @@
 // the http url of [web_url_N], the first room port of [room_server]; each room of the room table listens on
 // its own three ports from there, as the room list says), reuses the client's message classes and
 // packer, and keeps its players in memory. Start(settings)/Stop() for tests; Program.Main for the console.
+// Its http side also serves the download server's files from its www folder (www/conf/... under /conf/:
+// the resource bundles, each bundle folder's list files.zz made from the bundles in it) and each player's
+// head picture (/head/<userId>/<size>: the blank www/head.png).
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.IO.Compression;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
+using System.Security.Cryptography;
 using System.Text;
 using System.Threading;
 using Lobby.Net;
@@ -179,6 +184,12 @@ namespace BuYu.Server
         /// </summary>
         void Answer(HttpListenerContext context)
         {
+            string[] parts = context.Request.Url.AbsolutePath.Split(new[] { '/' }, StringSplitOptions.RemoveEmptyEntries).Select(Uri.UnescapeDataString).ToArray();
+            if (parts.Length > 0 && (parts[0] == "conf" || parts[0] == "head"))
+            {
+                ServeFile(context, parts);
+                return;
+            }
             string hex = context.Request.QueryString["hex"];
             if (context.Request.HttpMethod == "POST")
                 using (StreamReader reader = new StreamReader(context.Request.InputStream))
@@ -192,6 +203,69 @@ namespace BuYu.Server
             byte[] text = Encoding.UTF8.GetBytes(reply == null ? "bad request" : hexPack.Pack(reply));
             context.Response.OutputStream.Write(text, 0, text.Length);
             context.Response.Close();
+        }
+
+        /// <summary>The folder of the files the http side serves (copied beside the program).</summary>
+        public static string WwwPath { get { return Path.Combine(AppContext.BaseDirectory, "www"); } }
+
+        /// <summary>A player's head picture address, at the server's http side.</summary>
+        public string HeadUrl(Player p)
+        {
+            return "http://" + Settings.Ip + ":" + Settings.HttpPort + "/head/" + p.UserId + "/100";
+        }
+
+        /// <summary>
+        /// A file of the download server: /conf/PATH from www/conf/PATH (a bundle folder's files.zz listing its
+        /// bundles when the folder holds none), /head/USERID/SIZE the blank head picture of a known player.
+        /// </summary>
+        void ServeFile(HttpListenerContext context, string[] parts)
+        {
+            byte[] body = null;
+            string type = "application/octet-stream";
+            int userId;
+            if (parts[0] == "head" && parts.Length == 3 && int.TryParse(parts[1], out userId) && Players.ById(userId) != null)
+            {
+                body = File.ReadAllBytes(Path.Combine(WwwPath, "head.png"));
+                type = "image/png";
+            }
+            else if (parts[0] == "conf" && !parts.Contains("..") && !parts.Contains("."))
+            {
+                string file = Path.Combine(WwwPath, Path.Combine(parts));
+                if (File.Exists(file))
+                    body = File.ReadAllBytes(file);
+                else if (Path.GetFileName(file) == "files.zz" && Directory.Exists(Path.GetDirectoryName(file)))
+                    body = BundleList(Path.GetDirectoryName(file));
+            }
+            Log.WriteLine("server: http file /" + string.Join("/", parts) + (body == null ? " not found" : " " + body.Length + " bytes"));
+            context.Response.StatusCode = body == null ? 404 : 200;
+            context.Response.ContentType = type;
+            if (body != null)
+                context.Response.OutputStream.Write(body, 0, body.Length);
+            context.Response.Close();
+        }
+
+        /// <summary>
+        /// files.zz of a bundle folder, as BundleResDownload reads it: a zip holding files.txt, a line a bundle
+        /// ("name:md5:size", name without .zz) between &lt;files&gt; and &lt;/files&gt;, then the lines of the
+        /// folder's deps.txt ("bundle:dep1,dep2").
+        /// </summary>
+        static byte[] BundleList(string dir)
+        {
+            StringBuilder text = new StringBuilder("<files>\n");
+            foreach (string bundle in Directory.GetFiles(dir, "*.zz").OrderBy(f => f, StringComparer.Ordinal))
+            {
+                byte[] data = File.ReadAllBytes(bundle);
+                text.Append(Path.GetFileNameWithoutExtension(bundle) + ":" + Convert.ToHexString(MD5.HashData(data)).ToLowerInvariant() + ":" + data.Length + "\n");
+            }
+            text.Append("</files>\n");
+            string deps = Path.Combine(dir, "deps.txt");
+            if (File.Exists(deps))
+                text.Append(File.ReadAllText(deps));
+            MemoryStream ms = new MemoryStream();
+            using (ZipArchive zip = new ZipArchive(ms, ZipArchiveMode.Create, true))
+            using (StreamWriter w = new StreamWriter(zip.CreateEntry("files.txt").Open()))
+                w.Write(text.ToString());
+            return ms.ToArray();
         }
 
         byte[] Handle(HttpRequest req)

@@ -271,6 +271,7 @@ namespace Happy_BuYu.GlobalVO
             TextLib.ParseConf(confData);
             PicLib.ParseConf(confData);
             MusicLib.ParseConf(confData);
+            BundleResManage.ParseConf(confData);
             GameSet.ParseConf(confData);
             AQ_FishProfiles.ParseConfig(confData);
             AQ_Data.ParseConfig(confData);

@@ -46,6 +46,10 @@ namespace Happy_BuYu.Login
         {
             progress_Download.value = ratio;
             lab_Process.text = "正在下载资源 " + (int)(progress_Download.value * 100) + "%";
+            if (CPrint.isPrint)
+            {
+                Debug.Log(TAG + lab_Process.text);
+            }
         }
     }
 }

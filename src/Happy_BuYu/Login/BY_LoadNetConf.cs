@@ -66,6 +66,8 @@ namespace Happy_BuYu.Login
             {
                 UIManager.LoadConfig,
                 TextLib.LoadConfig,
+                MusicLib.LoadConfig,
+                BundleResManage.LoadConfig,
                 BY_LoadTipsProfiles.LoadConfig,
                 BY_NewComerTeachData.LoadConfig,
                 BY_FishProfiles.LoadConfig,
