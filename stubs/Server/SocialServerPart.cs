@@ -80,12 +80,12 @@ namespace BuYu.Server
         }
 
         /// <summary>One player as the friend lists show them (118 and 122 layout).</summary>
-        static void WriteFriend(BinaryWriter x, Player p, int type, string message)
+        static void WriteFriend(BinaryWriter x, Player p, string head, int type, string message)
         {
             x.Write(p.UserId);
             x.Str(p.NickName, 32);
             x.Write((int)p.Sex);
-            x.Str(string.Empty, 256);
+            x.Str(head, 256);
             x.Write(p.Vip);
             x.Write(p.Level);
             x.Str(Wire.LastSeen(p), 20);
@@ -98,14 +98,14 @@ namespace BuYu.Server
         }
 
         /// <summary>One player as the recommendation and nearby lists show them.</summary>
-        static void WriteStranger(BinaryWriter x, Player p, bool withOpenId)
+        static void WriteStranger(BinaryWriter x, Player p, string head, bool withOpenId)
         {
             x.Write(p.UserId);
             if (withOpenId)
                 x.Str(p.OpenId, 52);
             x.Str(p.NickName, 32);
             x.Write((int)p.Sex);
-            x.Str(string.Empty, 256);
+            x.Str(head, 256);
             x.Write(p.Vip);
             x.Write(p.Level);
             x.Str(Wire.LastSeen(p), 20);
@@ -143,7 +143,7 @@ namespace BuYu.Server
                 x.Write(all.Count);
                 x.Write(shown.Count);
                 foreach (Player p in shown)
-                    WriteFriend(x, p, applies ? 0 : 1, applies ? me.Applies[p.UserId] : string.Empty);
+                    WriteFriend(x, p, req.Server.HeadUrl(p), applies ? 0 : 1, applies ? me.Applies[p.UserId] : string.Empty);
             }));
         }
 
@@ -151,7 +151,7 @@ namespace BuYu.Server
         {
             string[] openIds = Str(req, 0, 400).Split(new[] { ',', '|' }, StringSplitOptions.RemoveEmptyEntries);
             List<Player> near = req.Server.Players.All().Where(p => openIds.Contains(p.OpenId) && p != me.Player).ToList();
-            req.ReplyList(near, (x, p) => WriteStranger(x, p, true));
+            req.ReplyList(near, (x, p) => WriteStranger(x, p, req.Server.HeadUrl(p), true));
         }
 
         /// <summary>111: an application to a player (once), with its message.</summary>
@@ -232,7 +232,7 @@ namespace BuYu.Server
             List<Player> list = req.Server.Players.All()
                 .Where(p => p != me.Player && !me.Friends.Contains(p.UserId))
                 .OrderByDescending(p => p.LastLogin).Take(8).ToList();
-            req.ReplyList(list, (x, p) => WriteStranger(x, p, false));
+            req.ReplyList(list, (x, p) => WriteStranger(x, p, req.Server.HeadUrl(p), false));
         }
 
         static void Search(HttpRequest req, SocialWorld w, Person me)
@@ -249,7 +249,7 @@ namespace BuYu.Server
                 x.Write(p.UserId);
                 x.Str(p.NickName, 32);
                 x.Write((int)p.Sex);
-                x.Str(string.Empty, 256);
+                x.Str(req.Server.HeadUrl(p), 256);
                 x.Write(p.Vip);
                 x.Write(p.Level);
             }));
@@ -274,7 +274,7 @@ namespace BuYu.Server
                 x.Str(p.NickName, 32);
                 x.Write((int)p.Sex);
                 x.Write(p.Level);
-                x.Str(string.Empty, 256);
+                x.Str(req.Server.HeadUrl(p), 256);
                 x.Write(p.Vip);
                 x.Write(1000);
                 x.Write(Math.Max(0, Array.IndexOf(Happy_BuYu.GlobalVO.BY_GlobalData.m_allBet, p.Bet)));
@@ -320,7 +320,7 @@ namespace BuYu.Server
                     x.Write(p.UserId);
                     x.Str(p.NickName, 32);
                     x.Write((int)p.Sex);
-                    x.Str(string.Empty, 256);
+                    x.Str(req.Server.HeadUrl(p), 256);
                     x.Write(p.Vip);
                     x.Write(p.Level);
                     x.Write((long)p.Money);
@@ -353,7 +353,7 @@ namespace BuYu.Server
                     money = (int)Math.Min(int.MaxValue, value(shown[i])),
                     lv = shown[i].Level,
                     nameAndSexAndVip = shown[i].NickName,
-                    headUrl = string.Empty,
+                    headUrl = req.Server.HeadUrl(shown[i]),
                 });
             parts.Add(Wire.Le(x =>
             {
