@@ -280,6 +280,36 @@ namespace BuYu.Tests
             Assert.True(BundleResManage.isInitedBundle);
         }
 
+        /// <summary>From the start (bundleRes.xml's version 1): the first start downloads the server stand-in's
+        /// bundles with the login panel's progress and keeps them; the second start finds them and downloads
+        /// nothing. The device settings turn the game's log on (isUseLogout).</summary>
+        [Fact]
+        public void FirstStartDownloadsTheBundlesAndTheSecondKeepsThem()
+        {
+            File.AppendAllText(Path.Combine(dir, "jalbero_dev", "config.txt"), "isUseLogout=1\n");
+            string bd = Path.Combine(dir, "jalbero_dev", "p6", "bdResFiles");
+            string served = Path.Combine(GameServer.WwwPath, "conf", "bundleRes", "1", "android", "server");
+            string[] bundles = Directory.GetFiles(served, "*.zz").Select(Path.GetFileNameWithoutExtension).ToArray();
+            Assert.Contains("shaders", bundles);
+            using (PlayerRun p = new PlayerRun(home))
+            {
+                Assert.True(p.ReachLoginPanel(), p.Log);
+                Assert.True(p.Logged("BY_DownloadPanel 正在下载资源 100%"), p.Log);
+            }
+            foreach (string b in bundles)
+                Assert.Equal(File.ReadAllBytes(Path.Combine(served, b + ".zz")), File.ReadAllBytes(Path.Combine(bd, b + ".dat")));
+            Assert.Equal(bundles.Length + 1, File.ReadAllLines(Path.Combine(bd, "downloadBdOk.txt")).Length);
+            DateTime[] kept = bundles.Select(b => File.GetLastWriteTimeUtc(Path.Combine(bd, b + ".dat"))).ToArray();
+
+            using (PlayerRun p = new PlayerRun(home))
+            {
+                Assert.True(p.ReachLoginPanel(), p.Log);
+                Assert.True(p.Logged("客户端bundle文件与服务端一样，不用下载"), p.Log);
+                Assert.False(p.Logged("正在下载资源"), p.Log);
+            }
+            Assert.Equal(kept, bundles.Select(b => File.GetLastWriteTimeUtc(Path.Combine(bd, b + ".dat"))).ToArray());
+        }
+
         [Fact]
         public void MissingBundleListTakesTheNotFoundPath()
         {
