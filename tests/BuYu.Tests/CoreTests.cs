@@ -1,5 +1,9 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
+using Happy_BuYu.Data;
 using Sdk;
 using UnityEngine;
 using Utilities;
@@ -117,6 +121,30 @@ namespace BuYu.Tests
             Assert.Equal("a.b.com", Tools.GetHost("http://a.b.com:8080/data/handleMsg.do"));
             Assert.Equal("1万", Tools.TranslateValueToStr03(15000));
             Assert.Equal("1.23万", Tools.TranslateValueToStr02(12345));
+        }
+
+        /// <summary>
+        /// Every text key src/ asks TextLib.GetText for (a literal, an Alert constant, or a prefix the
+        /// code adds a number to) has its row in lib_Text.xml, as TextLib.LoadConfig reads the table.
+        /// </summary>
+        [Fact]
+        public void EveryTextKeyTheCodeNamesHasItsRowInTheTextTable()
+        {
+            BY_ConfGameData data = ScriptableObject.CreateInstance<BY_ConfGameData>();
+            TextLib.LoadConfig(new ConfFileReader(), data);
+            HashSet<string> rows = new HashSet<string>(data.confDataArr_TextLib.Select(row => row.num));
+            List<string> missing = new List<string>();
+            foreach (string file in Directory.GetFiles(Path.Combine(Application.dataPath, "..", "src"), "*.cs", SearchOption.AllDirectories))
+            {
+                foreach (Match m in Regex.Matches(File.ReadAllText(file), "GetText\\s*\\(\\s*(?:\"([^\"]+)\"\\s*([,)+])|Alert\\.(\\w+))"))
+                {
+                    string key = m.Groups[1].Success ? m.Groups[1].Value : m.Groups[3].Value;
+                    bool found = m.Groups[2].Value == "+" ? rows.Any(row => row.StartsWith(key)) : rows.Contains(key);
+                    if (!found && !missing.Contains(key))
+                        missing.Add(key);
+                }
+            }
+            Assert.Empty(missing);
         }
     }
 }
