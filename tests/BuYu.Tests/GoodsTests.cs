@@ -193,7 +193,7 @@ namespace BuYu.Tests
         [Fact]
         public void VipPanelShowsThePlayersLevel()
         {
-            // 30 yuan paid: VIP 2 of the VIP table (0, 6, 30, 100 yuan).
+            // 30 yuan paid: VIP 2 of the VIP table (6, 30, 100... yuan for VIP 1, 2, 3...).
             Account(pl => pl.TotalInfull = 3000);
             using (PlayerRun p = new PlayerRun(home))
             {
@@ -245,6 +245,53 @@ namespace BuYu.Tests
                 p.Click(forge + "/6/forge_btn");
                 Assert.True(p.Until(() => { lock (server.Sync) return player.Bet == 1500; }), p.Log);
                 Assert.True(p.Until(() => (p.Label(Message) ?? "").Contains("1500")), p.Log);
+            }
+        }
+
+        [Fact]
+        public void CountsShowAtOnceAfterDecomposingSellingOpeningAPackAndForging()
+        {
+            // At gun multiple 1000 the forge opens (its tutorial seen) and the gun seat may be sold.
+            StandInPlayer player = Guest(pl => pl.Bet = 1000, ",\"teach_forge_tagetID\":\"1\"");
+            const string blue = Center + "/UI_Forge/material_bg0/lab_needMSuff";
+            using (PlayerRun p = new PlayerRun(home))
+            {
+                Assert.True(p.GuestLogIn(), p.Log);
+                // Decomposing takes 10 of the 20 blue crystals.
+                Assert.True(SelectInBag(p, "蓝水晶"), p.Log);
+                p.Click(Info + "/BtnDecompose");
+                p.Click(PlayerRun.Alert + "/alert_confirm_btn");
+                Assert.True(p.Until(() => p.Label(Info + "/lab_amountNumber_r") == "10"), p.Log);
+                p.Click(PlayerRun.Alert + "/alert_confirm_btn");
+                // The sold gun seat (300 gold) leaves the bag.
+                int gold;
+                lock (server.Sync)
+                    gold = player.Money;
+                // The bag's items, or those showing a count.
+                Func<string, int> items = count => p.Tree(Bag + "/goodsShowPanel/tm_sw_child").Count(l => l.Trim().StartsWith("goods_num_lab  \"" + count));
+                int shown = items("");
+                Assert.True(SelectInBag(p, "青铜炮座"), p.Log);
+                p.Click(Info + "/BtnSell");
+                p.Click(Bag + "/panel_sell/btn_sell_ui");
+                p.Click(PlayerRun.Alert + "/alert_confirm_btn");
+                Assert.True(p.Until(() => p.Label(PlayerRun.TopBar + "/lab_Gold") == (gold + 300).ToString()), p.Log);
+                Assert.Equal(shown - 1, items(""));
+                p.Click(PlayerRun.Alert + "/alert_confirm_btn");
+                // The beginners' pack brings 10 blue and 10 yellow crystals: blue, red and purple show 20.
+                Assert.True(SelectInBag(p, "新手礼包"), p.Log);
+                p.Click(Info + "/BtnUse");
+                Assert.True(p.Until(() => Shows(p, Center + "/UI_ShowAwardUI_More", "goods_num_lab", "10")), p.Log);
+                Assert.Equal(3, items("20\""));
+                Assert.True(SelectInBag(p, "蓝水晶"), p.Log);
+                Assert.Equal("20", p.Label(Info + "/lab_amountNumber_r"));
+                // The forge counts the 20, and after a forge the 5 it used.
+                p.Click(PlayerRun.BottomBar + "/btn_Bag");
+                p.Click(PlayerRun.BottomBar + "/btn_Forge");
+                Assert.True(p.Until(() => p.Label(blue) == "[ffc027]20[00feb3]/5[-]"), p.Log);
+                p.Click(Center + "/UI_Forge/6/forge_btn");
+                Assert.True(p.Until(() => p.Label(blue) == "[ffc027]15[00feb3]/5[-]"), p.Log);
+                lock (server.Sync)
+                    Assert.Equal(15, player.Props[350]);
             }
         }
 

@@ -1055,6 +1055,8 @@ namespace Happy_BuYu.Lobby
 			CPrint.printError("iAwardValue=" + res.iAwardValue);
 			if (res.iResult == 0)
 			{
+				lbplayerNode.AddMoneyOrPropEtc(0, res.iAwardValue, false);
+				lbplayerNode.SetMoneyOrPropEtc(lbplayerNode.m_iSellGunSeatID, res.iLeftBoxNum);
 				UI_Lb_Top.self.AddMoneyEtc(0, res.iAwardValue);
 				BY_LbChooseScenePanel.self.ReChoose();
 				BY_AlertPanel.m_instance.Display(TextLib.GetText("alert_051", new object[]
@@ -1241,6 +1243,16 @@ namespace Happy_BuYu.Lobby
 		private void HandleForgeGun(byte[] pMsg)
 		{
 			ForgeGunResDef res = XConvert.ToObject<ForgeGunResDef>(pMsg);
+			if (res.iResult == 0 || res.iResult == 2)
+			{
+				// Either way the crystals and the essence sent are used; a failure gives the reply's essence.
+				BY_LbPlayerNode user = GDUtil.myPlay as BY_LbPlayerNode;
+				user.AddMoneyOrPropEtc(350, -user.m_iNeedMaterial0, false);
+				user.AddMoneyOrPropEtc(351, -user.m_iNeedMaterial1, false);
+				user.AddMoneyOrPropEtc(352, -user.m_iNeedMaterial2, false);
+				user.AddMoneyOrPropEtc(353, -user.m_iNeedMaterial3, false);
+				user.AddMoneyOrPropEtc(354, (res.iResult == 2 ? res.iSucNeedEssence : 0) - user.m_iUseEssence, false);
+			}
 			if (res.iResult == 0)
 			{
 				BY_LbPlayerNode node = GDUtil.myPlay as BY_LbPlayerNode;
@@ -1278,6 +1290,9 @@ namespace Happy_BuYu.Lobby
 			if (res.iResult == 0)
 			{
 				BY_LbPlayerNode lbplayerNode = GDUtil.myPlay as BY_LbPlayerNode;
+				// ComfirmDecompose always sends 10 of the material.
+				lbplayerNode.AddMoneyOrPropEtc(lbplayerNode.m_iDecomposeMaterialId, -10, false);
+				lbplayerNode.AddMoneyOrPropEtc(354, res.iAddEssenceNum, false);
 				BY_AlertPanel.m_instance.Display(TextLib.GetText("alert_056", new object[]
 				{
 					res.iAddEssenceNum
