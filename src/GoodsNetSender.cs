@@ -49,7 +49,8 @@ public class GoodsNetSender
 
     /// <summary>
     /// The reply: GetGoodsDataResDef, then its props (ids 0, 1, 2 are gold, diamonds and coupons),
-    /// guns, fish-scene backgrounds and gift packs. A panel that waits for them goes on.
+    /// guns, fish-scene backgrounds and gift packs, with what is equipped (the gun seat in use, the
+    /// gun and background marked equipped). A panel that waits for them goes on.
     /// </summary>
     public static void HandleInfoRes(byte[] pMsg)
     {
@@ -76,11 +77,25 @@ public class GoodsNetSender
             else
             {
                 player.m_dicUserProp[prop.iPropID] = prop;
+                // The gun seat in use is the one equipped.
+                if (prop.iPropUsed > 0)
+                {
+                    player.m_iEquipGunSeatId = prop.iPropID;
+                }
             }
         }
         for (int i = 0; i < res.iEquipmentNum + res.iFishBgNum; i++)
         {
-            Goods.AddGoodsToList(XConvert.ToObject<EquipmentInfoDef>(pMsg, ref offset), 0);
+            EquipmentInfoDef equipment = XConvert.ToObject<EquipmentInfoDef>(pMsg, ref offset);
+            Goods.AddGoodsToList(equipment, 0);
+            if (equipment.iIsEquiped == 1 && equipment.iPropID > Goods.section_FishSceneBg)
+            {
+                player.SetEquipFishSceneBgNum(equipment.iPropID);
+            }
+            else if (equipment.iIsEquiped == 1)
+            {
+                Happy_BuYu.GlobalVO.BY_GlobalData.currentGunNum = equipment.iPropID;
+            }
         }
         for (int i = 0; i < res.iBagGiftNum; i++)
         {

@@ -129,13 +129,14 @@ namespace BuYu.Server
             props.AddRange(req.Player.Props.Select(kv => (object)new PokerCommon.Model.Msg.PropInfoDef { iPropID = kv.Key, iPropNum = kv.Value }));
             req.Reply(PROP_INFO, props.ToArray());
             req.Reply(FISH_MAIN, new FishMainInfoResDef { cChildTypeMsg = BuYuMsgTypeDef.USER_RECEIVE_WEAPON_RESP_CLI },
-                new UserWeaponRes { iAllWeaponNum = 1 }, Gun());
+                new UserWeaponRes { iAllWeaponNum = 1 }, Gun(req.Player));
             req.Reply(FISH_MAIN, new FishMainInfoResDef { cChildTypeMsg = BuYuMsgTypeDef.USER_OPTION_RES_CLI });
         }
 
-        static UserWeapon Gun()
+        /// <summary>The player's equipped gun (the goods part keeps it).</summary>
+        static UserWeapon Gun(Player player)
         {
-            return new UserWeapon { sPropID = 1000, cPropUsed = 1 };
+            return new UserWeapon { sPropID = GoodsStore.Of(player).EquippedGun, cPropUsed = 1 };
         }
 
         /// <summary>
@@ -199,7 +200,7 @@ namespace BuYu.Server
                 });
                 room.Broadcast(RoomPort.Child, (int)BY_GameUdpMsgType.UDP_USE_EQUIPMENT_NOTICE, new object[]
                 {
-                    new UseEquipmentNotice { cPos = (byte)i, iUserID = p.UserId, usEquipmentNum = 1 }, Gun(),
+                    new UseEquipmentNotice { cPos = (byte)i, iUserID = p.UserId, usEquipmentNum = 1 }, Gun(p),
                 });
             }
         }

@@ -54,6 +54,23 @@ namespace BuYu.Server
             return goods;
         }
 
+        /// <summary>Equips a gun the player owns (0: the plain gun 1000); false, and nothing changed, for one not owned.</summary>
+        public bool EquipGun(int id)
+        {
+            id = id == 0 ? 1000 : id;
+            if (!Guns.Any(gun => gun.iPropID == id))
+                return false;
+            foreach (EquipmentInfoDef gun in Guns)
+                gun.iIsEquiped = gun.iPropID == id ? 1 : 0;
+            return true;
+        }
+
+        /// <summary>The gun equipped (1000 when none is).</summary>
+        public int EquippedGun
+        {
+            get { return Guns.FirstOrDefault(gun => gun.iIsEquiped == 1)?.iPropID ?? 1000; }
+        }
+
         public void AddGift(int num)
         {
             Gifts.Add(new BagGiftInfoDef { id = nextGiftId++, num = num });
@@ -182,7 +199,8 @@ namespace BuYu.Server
 
         /// <summary>
         /// 339: the goods of the types asked ("-1" all): ids 0..2 the currencies, 10 the other props, 11 the
-        /// forge materials 350..355; all also brings the guns, scene backgrounds and gift packs.
+        /// forge materials 350..355; all also brings the guns, scene backgrounds and gift packs. What is equipped
+        /// is marked: the gun and the background (iIsEquiped), the gun seat (its prop's iPropUsed).
         /// </summary>
         static void GetGoods(HttpRequest req, GoodsStore g)
         {
@@ -203,7 +221,9 @@ namespace BuYu.Server
                     iFishBgNum = all ? g.FishBgs.Count : 0, iBagGiftNum = all ? g.Gifts.Count : 0,
                 },
             };
-            parts.AddRange(ids.Select(id => (object)new PropInfoDef { iPropID = id, iPropNum = g.Count(id) }));
+            parts.AddRange(ids.Select(id => (object)new PropInfoDef { iPropID = id, iPropNum = g.Count(id), iPropUsed = id > 2 && id == g.GunSeat ? 1 : 0 }));
+            foreach (EquipmentInfoDef bg in g.FishBgs)
+                bg.iIsEquiped = bg.iPropID == g.FishBg ? 1 : 0;
             if (all)
                 parts.AddRange(g.Guns.Concat(g.FishBgs).Cast<object>().Concat(g.Gifts));
             req.Reply(parts.ToArray());
@@ -246,10 +266,7 @@ namespace BuYu.Server
                 return;
             GoodsStore g = GoodsStore.Of(req.Player);
             int id = (int)req.Read<UseEquipmentReq>().iWillUseEquipmentID;
-            bool ok = g.Guns.Any(gun => gun.iPropID == id);
-            if (ok)
-                foreach (EquipmentInfoDef gun in g.Guns)
-                    gun.iIsEquiped = gun.iPropID == id ? 1 : 0;
+            bool ok = g.EquipGun(id);
             UseEquipmentReq res = new UseEquipmentReq
             {
                 cPos = (byte)Array.FindIndex(req.Room.Seats, s => s != null && s.Player == req.Player),

@@ -45,7 +45,7 @@ namespace BuYu.Server
                 req.Reply(new GetNickNameResDef { iResult = other == null ? 1 : 0, szNickName = other == null ? string.Empty : other.NickName });
             }));
             r.Http(DAILY_GET, LoggedIn(DailyGet));
-            r.Http(EQUIP_GUN, LoggedIn(req => req.Reply(new EquipGunResDef())));
+            r.Http(EQUIP_GUN, LoggedIn(req => req.Reply(new EquipGunResDef { iResult = GoodsStore.Of(req.Player).EquipGun(req.Read<EquipGunReqDef>().iGunID) ? 0 : 1 })));
             r.Http(SIGN_UP_FAST_MATCH, LoggedIn(req => req.Reply(new SignUpFastMtchResDef())));
 
             foreach (RoomPort port in new[] { RoomPort.Main, RoomPort.Bull })

@@ -30,6 +30,23 @@ namespace Happy_BuYu.GlobalVO
             }
             return null;
         }
+
+        /// <summary>
+        /// specialGroundInfo.xml [groundinfo]: id, name key, icon, fish-scene texture, description key.
+        /// </summary>
+        public static void LoadConfig(Utilities.ConfFileReader m_pConfReader, BY_ConfGameData m_ConfGameData)
+        {
+            foreach (List<string> list in ConfRows.Read(m_pConfReader, "specialGroundInfo.xml", "groundinfo"))
+            {
+                SpecialGroundAttribute ground = new SpecialGroundAttribute();
+                ground.idNum = int.Parse(list[0]);
+                ground.name = list[1];
+                ground.iconName = list[2];
+                ground.fishBgTexName = list[3];
+                ground.info = list[4];
+                m_ConfGameData.m_listSpecialGroundAttri.Add(ground);
+            }
+        }
     }
 
     [System.Serializable]

@@ -595,6 +595,11 @@ namespace Happy_BuYu.Lobby
 					UI_Rank.HandleInfoRes(pMsg);
 					break;
 				}
+				case 196:
+				{
+					this.HandleEquipGunRes(pMsg);
+					break;
+				}
 				case 199:
 				{
 					SystemMsg.HandleInfoRes_GetAward_more(pMsg);
@@ -1146,6 +1151,17 @@ namespace Happy_BuYu.Lobby
 			// The pending seat number is reset to -1 whatever the result, so a failed equip does
 			// not leave a stale seat for the next reply.
 			UI_Bag_InfoUI.sending_EquipGunSeatNum = -1;
+		}
+
+		private void HandleEquipGunRes(byte[] pMsg)
+		{
+			EquipGunResDef res = XConvert.ToObject<EquipGunResDef>(pMsg);
+			if (res.iResult == 0)
+			{
+				Goods.LoadEquipGun(Goods.sendEquipGunNum);
+			}
+			// As with the gun seat, the gun waiting for the reply is cleared whatever the result.
+			Goods.sendEquipGunNum = 0;
 		}
 
 		private void HandleExchangeAwardRes(byte[] pMsg)

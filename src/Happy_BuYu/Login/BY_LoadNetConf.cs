@@ -71,6 +71,7 @@ namespace Happy_BuYu.Login
                 BY_FishProfiles.LoadConfig,
                 BY_RoomProfiles.LoadConfig,
                 BY_SpecialGunProfiles.LoadConfig,
+                BY_SpecialGroundProfiles.LoadConfig,
                 BY_PropManage.LoadConfig,
                 BY_ShopProfiles.LoadConfig,
                 BY_VipProfiles.LoadConfig,
