@@ -595,6 +595,11 @@ namespace Happy_BuYu.Lobby
 					UI_Rank.HandleInfoRes(pMsg);
 					break;
 				}
+				case 196:
+				{
+					this.HandleEquipGunRes(pMsg);
+					break;
+				}
 				case 199:
 				{
 					SystemMsg.HandleInfoRes_GetAward_more(pMsg);
@@ -1055,6 +1060,8 @@ namespace Happy_BuYu.Lobby
 			CPrint.printError("iAwardValue=" + res.iAwardValue);
 			if (res.iResult == 0)
 			{
+				lbplayerNode.AddMoneyOrPropEtc(0, res.iAwardValue, false);
+				lbplayerNode.SetMoneyOrPropEtc(lbplayerNode.m_iSellGunSeatID, res.iLeftBoxNum);
 				UI_Lb_Top.self.AddMoneyEtc(0, res.iAwardValue);
 				BY_LbChooseScenePanel.self.ReChoose();
 				BY_AlertPanel.m_instance.Display(TextLib.GetText("alert_051", new object[]
@@ -1144,6 +1151,17 @@ namespace Happy_BuYu.Lobby
 			// The pending seat number is reset to -1 whatever the result, so a failed equip does
 			// not leave a stale seat for the next reply.
 			UI_Bag_InfoUI.sending_EquipGunSeatNum = -1;
+		}
+
+		private void HandleEquipGunRes(byte[] pMsg)
+		{
+			EquipGunResDef res = XConvert.ToObject<EquipGunResDef>(pMsg);
+			if (res.iResult == 0)
+			{
+				Goods.LoadEquipGun(Goods.sendEquipGunNum);
+			}
+			// As with the gun seat, the gun waiting for the reply is cleared whatever the result.
+			Goods.sendEquipGunNum = 0;
 		}
 
 		private void HandleExchangeAwardRes(byte[] pMsg)
@@ -1241,6 +1259,16 @@ namespace Happy_BuYu.Lobby
 		private void HandleForgeGun(byte[] pMsg)
 		{
 			ForgeGunResDef res = XConvert.ToObject<ForgeGunResDef>(pMsg);
+			if (res.iResult == 0 || res.iResult == 2)
+			{
+				// Either way the crystals and the essence sent are used; a failure gives the reply's essence.
+				BY_LbPlayerNode user = GDUtil.myPlay as BY_LbPlayerNode;
+				user.AddMoneyOrPropEtc(350, -user.m_iNeedMaterial0, false);
+				user.AddMoneyOrPropEtc(351, -user.m_iNeedMaterial1, false);
+				user.AddMoneyOrPropEtc(352, -user.m_iNeedMaterial2, false);
+				user.AddMoneyOrPropEtc(353, -user.m_iNeedMaterial3, false);
+				user.AddMoneyOrPropEtc(354, (res.iResult == 2 ? res.iSucNeedEssence : 0) - user.m_iUseEssence, false);
+			}
 			if (res.iResult == 0)
 			{
 				BY_LbPlayerNode node = GDUtil.myPlay as BY_LbPlayerNode;
@@ -1278,6 +1306,9 @@ namespace Happy_BuYu.Lobby
 			if (res.iResult == 0)
 			{
 				BY_LbPlayerNode lbplayerNode = GDUtil.myPlay as BY_LbPlayerNode;
+				// ComfirmDecompose always sends 10 of the material.
+				lbplayerNode.AddMoneyOrPropEtc(lbplayerNode.m_iDecomposeMaterialId, -10, false);
+				lbplayerNode.AddMoneyOrPropEtc(354, res.iAddEssenceNum, false);
 				BY_AlertPanel.m_instance.Display(TextLib.GetText("alert_056", new object[]
 				{
 					res.iAddEssenceNum
