@@ -114,7 +114,8 @@ public class GoodsNetSender
 
     /// <summary>
     /// Credits rewards (or, with negative counts, costs) the server has granted, each {goods id,
-    /// count}: gold, diamonds, coupons and props by count; a gun or fish-scene background (ids
+    /// count}: gold, diamonds, coupons and props by count; the day's task activity (id 7, a daily
+    /// task's award); a gun or fish-scene background (ids
     /// 1000..2099) for count hours (0: for ever); a gift pack (3000..) is left to the server, and
     /// the bag asks for the packs again. isRefreshUI shows the new amounts in the top bar.
     /// awardFrom tells the log where the award came from (0 tasks and sign-in, 1 packs, shop and
@@ -137,6 +138,10 @@ public class GoodsNetSender
             if (award[0] >= Goods.section_Gift)
             {
                 gotTypes.Remove(TYPE_ALL);
+            }
+            else if (award[0] == 7)
+            {
+                player.dayTaskActiveValue += award[1];
             }
             else if (award[0] >= Goods.section_Gun && award[0] < Goods.section_AquariumAdorn)
             {

@@ -465,6 +465,11 @@ public class UI_Lb_Right : BY_BasePanel
     public void SetActivityRedDotTag(bool isShow)
     {
         spr_RedPoint_Notice.gameObject.SetActive(isShow);
+        // The bottom bar's activity button shows the same: an activity award to collect.
+        if (UI_Lb_Bottom.self != null)
+        {
+            UI_Lb_Bottom.self.SetActivityGanAwardTag(isShow);
+        }
         // Even when asked to hide, the red point stays on while any login notice still wants one.
         if (isShow == false)
         {

@@ -1,6 +1,7 @@
 // Stand-in for the game's servers: the core part's answers (the heartbeat, the progress records,
 // the reminder switches, the mails) through the handler registry (see HandlerRegistry.cs). Each
-// player's mails live in memory; a player starts with one welcome mail carrying 1000 gold.
+// player's mails live in memory; a player starts with one welcome mail carrying 1000 gold, and the
+// other parts send more (Send: a club's invitation, SocialClubServerPart).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -62,6 +63,31 @@ namespace BuYu.Server
                 };
             }
             return list;
+        }
+
+        /// <summary>The id of the next mail sent (the welcome mails are 1).</summary>
+        static int nextMailId = 2;
+
+        /// <summary>A new mail to the player, sent now.</summary>
+        public static void Send(Player player, int kind, string name, string info)
+        {
+            MailsOf(player).Add(new SystemMsg.MailInfoDef
+            {
+                iMailId = nextMailId++, iKind = kind, szName = name, szInfo = info,
+                lTime = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds(),
+            });
+        }
+
+        /// <summary>The player's mails of that kind (a copy).</summary>
+        public static List<SystemMsg.MailInfoDef> Mails(Player player, int kind)
+        {
+            return MailsOf(player).Where(m => m.iKind == kind).ToList();
+        }
+
+        /// <summary>Drops the player's mail of that id and kind; false when they have none.</summary>
+        public static bool Drop(Player player, int mailId, int kind)
+        {
+            return MailsOf(player).RemoveAll(m => m.iMailId == mailId && m.iKind == kind) > 0;
         }
 
         static void WithPlayer(HttpRequest req, Action<Player> handler)

@@ -241,6 +241,7 @@ namespace BuYu.Server
                 return;
             }
             player.Money -= cost;
+            TaskStore.Of(req.Session.Server, player).Profit -= cost;
             shotBets[(player, msg.cShotID)] = player.Bet;
             req.Broadcast(SHOOT, new UdpShotResSmall
             {
@@ -279,6 +280,7 @@ namespace BuYu.Server
                 dead.Add(new UdpShotDeadFishInfoDef { iFishMainID = (uint)fish.Uid, sFishType = (ushort)fish.FishType });
             }
             player.Money += paid;
+            TaskStore.Of(req.Session.Server, player).Profit += paid;
             UdpShotNetResSmall res = new UdpShotNetResSmall
             {
                 cShotID = msg.cShotID, usBetIndex = (byte)Math.Max(0, Array.IndexOf(BY_GlobalData.m_allBet, bet)),

@@ -91,6 +91,7 @@ namespace BuYu.Server
                 AddWinner(g, index + 1);
             }
             draws[g.Player.UserId] = (DateTime.UtcNow.Date, DrawsPerDay - left + count);
+            TaskStore.Of(req.Server, g.Player).Count(Task.T_Lottery_times, count);
             req.Reply(new DrawRes { result = count > 0 ? 0 : 1, award = string.Join("|", got) });
         }
 
@@ -104,6 +105,7 @@ namespace BuYu.Server
                 return;
             }
             g.Add(EventCoin, -1);
+            TaskStore.Of(req.Server, g.Player).Count(Task.T_Lottery_times, 1);
             string award = row[6];
             g.Add(new[] { award.Substring(award.IndexOf('-') + 1).Split(',').Select(int.Parse).ToArray() });
             AddWinner(g, 1000 + int.Parse(award.Substring(0, award.IndexOf('-'))));

@@ -324,6 +324,7 @@ namespace BuYu.Server
                 foreach (int id in Enumerable.Range(350, 4))
                     g.Add(id, -ForgeCrystals);
                 res.iResult = msg.iSucNeedEssence < ForgeEssence ? 2 : 0;
+                TaskStore.Of(req.Server, p).Count(Task.T_ForgeGun_times, 1);
                 if (res.iResult == 2)
                 {
                     g.Add(354, FailEssence);

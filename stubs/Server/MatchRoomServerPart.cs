@@ -280,6 +280,8 @@ namespace BuYu.Server
             else if (m.Kind == MatchKind.Fast)
             {
                 int rank = m.FastRank();
+                TaskStore.Of(server, p).Count(Task.T_FastMatch_Finish_times, 1);
+                TaskStore.Of(server, p).Count(Task.T_FastMatch_NoOneTimes, rank == 1 ? 1 : 0);
                 speedMatchAttri tier = BY_SpeedMatchProfile.GetSpeedMatchAttrByRoomType(m.Room.Row.RoomId);
                 if (tier != null && rank <= tier.lisAwardNums.Count)
                 {

@@ -278,6 +278,7 @@ namespace BuYu.Server
                 s.PvpCount++;
                 s.PvpScore += add;
                 s.PvpStreak = won ? s.PvpStreak + 1 : 0;
+                s.PvpWins += won ? 1 : 0;
                 player.Money += reward;
                 Send(END, w =>
                 {

@@ -25,7 +25,7 @@ namespace BuYu.Server
         public int AddTimeBought;
         public readonly Dictionary<int, int> Scores = new Dictionary<int, int>();
         public readonly Dictionary<int, int> Props = new Dictionary<int, int>();
-        public int PvpCount, PvpScore, PvpStreak;
+        public int PvpCount, PvpScore, PvpStreak, PvpWins;
 
         public int Stars(MinerTables tables)
         {

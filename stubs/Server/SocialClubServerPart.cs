@@ -1,5 +1,6 @@
 // Stand-in for the game's servers: the social part's answers about clubs (the player's own club, the list,
-// search, create, apply and join, applicants, members and their posts, the notice, the member limit, the daily
+// search, create, apply and join, invitations sent as mails and answered, applicants, members and their posts, the
+// notice, the member limit, the daily
 // check-in that counts as contribution, red packets, dice, the club ranking, the message board) through the
 // handler registry (see HandlerRegistry.cs), from SocialWorld. Costs, limits and rewards come from the client's
 // own club tables (FactionData's loaders).
@@ -63,7 +64,13 @@ namespace BuYu.Server
                 club.Note = SocialServerPart.Str(req, 0, 256);
                 req.Reply(0);
             }));
-            r.Http((int)MessageDefineLB.ProtocolClient.LB_C_CIP_INVITE, Mine((req, w, me, club) => req.Reply(0)));
+            r.Http((int)MessageDefineLB.ProtocolClient.LB_C_CIP_INVITE, Mine(Invite));
+            r.Http(149, Of(AgreeInvite));
+            r.Http(150, Of((req, w, me, club) =>
+            {
+                CoreServerPart.Drop(me.Player, SocialServerPart.Int(req, 0), SystemMsg.KIND_CLUB);
+                req.Reply(0);
+            }));
             r.Http(157, Mine(RaiseLimit));
             r.Http(0x140, Mine(CheckIn));
             r.Http(0x144, Mine((req, w, me, club) => req.Reply(0)));
@@ -237,6 +244,35 @@ namespace BuYu.Server
                 club.Members.Add(new ClubMember { Player = me.Player });
             else if (!club.Applicants.Contains(me.Player))
                 club.Applicants.Add(me.Player);
+            req.Reply(0);
+        }
+
+        /// <summary>148: a chairman or vice invites a player without a club: the invitation reaches them as a club mail ("name,id").</summary>
+        static void Invite(HttpRequest req, SocialWorld w, Person me, Club club)
+        {
+            Player target = req.Server.Players.ById(SocialServerPart.Int(req, 0));
+            if (target == null || club.Member(me.Player.UserId).Position == 0 || w.ClubOf(target) != null)
+            {
+                req.Error(9, target == null ? "没有这个玩家" : "不能邀请该玩家");
+                return;
+            }
+            string info = club.Name + "," + club.Id;
+            if (!CoreServerPart.Mails(target, SystemMsg.KIND_CLUB).Any(m => m.szInfo == info))
+                CoreServerPart.Send(target, SystemMsg.KIND_CLUB, me.Player.NickName, info);
+            req.Reply(0);
+        }
+
+        /// <summary>149: an invitation mail agreed to (club id, mail id): the player joins the club while there is room, and the mail goes.</summary>
+        static void AgreeInvite(HttpRequest req, SocialWorld w, Person me, Club mine)
+        {
+            Club club = w.Club(SocialServerPart.Int(req, 0));
+            if (club == null || mine != null || club.Members.Count >= club.MaxCount)
+            {
+                req.Error(8, mine != null ? "你已经加入了俱乐部" : "不能加入该俱乐部");
+                return;
+            }
+            CoreServerPart.Drop(me.Player, SocialServerPart.Int(req, 1), SystemMsg.KIND_CLUB);
+            club.Members.Add(new ClubMember { Player = me.Player });
             req.Reply(0);
         }
 

@@ -255,7 +255,11 @@ namespace BuYu.Server
             }));
         }
 
-        /// <summary>224: a player's profile: who they are, their gun, their club and their numbers.</summary>
+        /// <summary>
+        /// 224: a player's profile: who they are, their gun (the one equipped and the multiple), their club and their
+        /// numbers: friends, quick matches finished and won, the miner's levels passed and stars, the aquarium's fish,
+        /// the miner double matches played and won.
+        /// </summary>
         static void Profile(HttpRequest req, SocialWorld w, int userId)
         {
             Player p = req.Server.Players.ById(userId);
@@ -267,6 +271,10 @@ namespace BuYu.Server
             Person person = w.Of(p);
             Club club = w.ClubOf(p);
             ClubMember member = club == null ? null : club.Member(p.UserId);
+            TaskStore tasks = TaskStore.Of(req.Server, p);
+            MinerTables tables = MinerServerPart.Tables(req.Server);
+            MinerState miner = MinerServerPart.State(p, tables);
+            int gun = GoodsStore.Of(p).Guns.Where(g => g.iIsEquiped == 1).Select(g => g.iPropID).FirstOrDefault();
             req.Reply(Wire.Le(x =>
             {
                 x.Write(0);
@@ -276,14 +284,19 @@ namespace BuYu.Server
                 x.Write(p.Level);
                 x.Str(string.Empty, 256);
                 x.Write(p.Vip);
-                x.Write(1000);
+                x.Write(gun);
                 x.Write(Math.Max(0, Array.IndexOf(Happy_BuYu.GlobalVO.BY_GlobalData.m_allBet, p.Bet)));
                 x.Str(club == null ? string.Empty : club.Name, 64);
                 x.Write(club == null ? 0 : club.Flag);
                 x.Write(member == null ? 0 : member.Position);
                 x.Write(person.Friends.Count);
-                for (int i = 0; i < 7; i++)
-                    x.Write(0);
+                x.Write(tasks.Total(Task.T_FastMatch_Finish_times));
+                x.Write(tasks.Total(Task.T_FastMatch_NoOneTimes));
+                x.Write(miner.MaxRound);
+                x.Write(miner.Stars(tables));
+                x.Write(AquariumStore.Of(req.Server).Of(p).Fish.Count);
+                x.Write(miner.PvpCount);
+                x.Write(miner.PvpWins);
                 x.Write(0L);
                 x.Write(0);
                 x.Write(0);
@@ -336,13 +349,15 @@ namespace BuYu.Server
         }
 
         /// <summary>
-        /// The rank lists, ten a page: 69 gold, 198 gold won since the stand-in's start (10000), 194 level;
-        /// 193 ranks seats sold, which the stand-in does not sell, so it is empty.
+        /// The rank lists, ten a page, each row with the value it shows: 69 gold; 198 the profit, gold won fishing
+        /// (TaskStore.Profit), shown in units of 10,000; 194 level then experience, showing the experience; 193 ranks
+        /// seats sold, which the stand-in does not sell, so it is empty.
         /// </summary>
         static void Rank(HttpRequest req, int type)
         {
-            Func<Player, long> value = type == 69 ? p => p.Money : type == 198 ? p => p.Money - 10000L : type == 194 ? p => p.Level * 1000000L + p.Exp : (Func<Player, long>)null;
-            List<Player> all = value == null ? new List<Player>() : req.Server.Players.All().OrderByDescending(value).ThenBy(p => p.UserId).ToList();
+            Func<Player, long> order = type == 69 ? p => p.Money : type == 198 ? p => TaskStore.Of(req.Server, p).Profit : type == 194 ? p => p.Level * 1000000L + p.Exp : (Func<Player, long>)null;
+            Func<Player, long> value = type == 198 ? p => order(p) / 10000 : type == 194 ? p => p.Exp : order;
+            List<Player> all = order == null ? new List<Player>() : req.Server.Players.All().OrderByDescending(order).ThenBy(p => p.UserId).ToList();
             int page = Math.Max(1, Int(req, 0));
             List<Player> shown = all.Skip((page - 1) * PAGE).Take(PAGE).ToList();
             List<object> parts = new List<object> { 0, shown.Count };

@@ -2,7 +2,8 @@
 // collecting a task's award, the daily activity chests, the newcomer tasks, the novice activity) through the handler
 // registry (see HandlerRegistry.cs). Each player's task state lives in memory (TaskStore.Of); the tasks come from the
 // client's own table Assets/Games_Resource/BY/Common/config/task.xml. Progress counts what the server sees: the
-// shots fired in a room (TaskRoomServerPart), the log ins, the player's level.
+// shots fired in a room (TaskRoomServerPart), the guns forged (GoodsServerPart), the capsule machine's draws
+// (GoodsNiudanServerPart), the quick matches finished and won (MatchRoomServerPart), the log ins, the player's level.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -77,6 +78,8 @@ namespace BuYu.Server
         public int NewTaskMax;
         /// <summary>The custom activity tiers collected: (activity id, tier).</summary>
         public readonly HashSet<(int, int)> ActivityTaken = new HashSet<(int, int)>();
+        /// <summary>The gold won fishing less the shots' cost (GameServerPart): the profit rank.</summary>
+        public long Profit;
 
         // The log in record (TaskGiftServerPart).
         public DateTime Registered = DateTime.Today;
@@ -134,6 +137,12 @@ namespace BuYu.Server
         {
             foreach (Dictionary<int, int> counts in new[] { today, thisWeek, total })
                 counts[type] = (counts.TryGetValue(type, out int n) ? n : 0) + times;
+        }
+
+        /// <summary>How many events of a task type the server saw in all.</summary>
+        public int Total(int type)
+        {
+            return total.TryGetValue(type, out int n) ? n : 0;
         }
 
         /// <summary>The stage a growth or novice task is at (1 first), or its last when all are collected.</summary>

@@ -171,6 +171,10 @@ public class NewActivity
         {
             return condition2Arr[index][condition2Arr[index].Length - 1];
         }
+        public override int[] GetAwardArr()
+        {
+            return Tools.splitStrToIntArr2(multipleAwardArr[index - 1], "|", ",", false)[0];
+        }
         public override string GetInfo()
         {
             if (taskType == 3 && type == 20)
@@ -195,10 +199,11 @@ public class NewActivity
         }
        public  override  void SetState()
        {
-           // Skips the button update when the novice activity panel is not shown, so btn_gain and
-           // the other button objects are touched only while it is open.
+           // When the novice activity panel is not shown, the buttons are the task panel's (its
+           // fourth tab), which the base class sets while that panel is open.
            if (Happy_BuYu.CustomActivity.UI_NoviceActivity.self == null || Happy_BuYu.CustomActivity.UI_NoviceActivity.self.gameObject == null || !Happy_BuYu.CustomActivity.UI_NoviceActivity.self.gameObject.activeSelf)
            {
+               base.SetState();
                return;
            }
             btn_gain.SetActive(false);

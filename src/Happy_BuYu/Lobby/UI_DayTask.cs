@@ -457,7 +457,7 @@ namespace Happy_BuYu.Lobby
             for (int i = 0; i < task_count; i++)
             {
                 Task task = Task.GetTaskByIndex(i);
-                if (Task.sub_type == 1 || Task.sub_type == 2 || Task.sub_type == 3)
+                if (Task.sub_type <= Task.t_NActivity)
                 {
                     // Rows are placed 100 units apart, starting at pos_y: 30 for the daily list
                     // and 265 for the other list.

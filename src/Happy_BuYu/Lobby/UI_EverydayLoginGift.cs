@@ -497,6 +497,7 @@ namespace Happy_BuYu.Lobby
                         }
 
                         GoodsNetSender.AddAward(new int[][] { new int[] { curEDLoginData.GetAwardNumId(), curEDLoginData.GetAwardCount() } }, 0, true);
+                        Happy_BuYu.GlobalVO.UIManager.OpenUI("229", new object[] { self.awardShowArr, null }, 0f, 0f);
                     }
                     else
                     {
