@@ -9,7 +9,7 @@ using Happy_BuYus.Util;
 
 namespace BuYu.Server
 {
-    class CoreServerPart : IServerPart
+    public class CoreServerPart : IServerPart
     {
         /// <summary>Each player's reminder switches and aquarium reminder times, as last reported.</summary>
         public static readonly Dictionary<int, NotifyLocal.PushSetReqDef> PushSettings = new Dictionary<int, NotifyLocal.PushSetReqDef>();

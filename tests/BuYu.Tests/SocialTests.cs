@@ -44,6 +44,15 @@ namespace BuYu.Tests
             return other;
         }
 
+        /// <summary>The QQ account of the sign-in stand-in in a user folder (its open id in the folder's msdk folder), known to the server.</summary>
+        ServerPlayer Account(string folder)
+        {
+            string openId = Guid.NewGuid().ToString("N");
+            Directory.CreateDirectory(Path.Combine(folder, "BuYu", "msdk"));
+            File.WriteAllText(Path.Combine(folder, "BuYu", "msdk", "account_2.txt"), openId);
+            return server.Players.Login(openId, 0);
+        }
+
         ServerPlayer Me(PlayerRun p)
         {
             return server.Players.ById(p.UserId());
@@ -382,6 +391,51 @@ namespace BuYu.Tests
                 Assert.True(p.Until(() => p.Label(mail + "/lab_content_right") == "欢迎来到捕鱼!"), p.Log);
                 p.Click(mail + "/btn_gain");
                 Assert.True(p.Until(() => me.Money == gold + 1000), p.Log);
+            }
+        }
+
+        /// <summary>A chairman invites a friend from the friend's profile; the friend, logging in beside them, finds
+        /// the invitation among the mails and agrees.</summary>
+        [Fact]
+        public void AClubInvitationArrivesAsAMailAndAgreeingJoinsTheClub()
+        {
+            string friendHome = PlayerRun.NewHome();
+            try
+            {
+                ServerPlayer admin = Account(home);
+                ServerPlayer friend = Account(friendHome);
+                Befriend(admin, friend);
+                Club club = NewClub(admin, "邀请会");
+                using (PlayerRun p = new PlayerRun(home))
+                using (PlayerRun f = new PlayerRun(friendHome))
+                {
+                    Assert.True(p.QQLogIn(), p.Log);
+                    // The club panel tells the game the player's club and post, which the profile's invitation needs.
+                    Assert.True(OpenClub(p), p.Log);
+                    p.Click(ClubPanel + "/btn_close");
+                    Assert.True(p.Until(() => p.Tree(ClubPanel) == null), p.Log);
+                    Assert.True(OpenFriends(p), p.Log);
+                    string row = Friend + "/table/spr_Game(Clone)";
+                    Assert.True(FriendTab(p, "btn_2_game", row, friend.NickName), p.Log);
+                    p.Click(row + "/head_sprBg");
+                    Assert.True(p.Until(() => p.Label(Center + "/UI_RoleInfo/lab_up_name") == friend.NickName), p.Log);
+                    p.Click(Center + "/UI_RoleInfo/btn_invite");
+                    Assert.True(p.Until(() => Look(() => CoreServerPart.Mails(friend, SystemMsg.KIND_CLUB).Count == 1)), p.Log);
+
+                    Assert.True(f.QQLogIn(), f.Log);
+                    f.Click(PlayerRun.BottomBar + "/btn_Mail");
+                    string mail = Center + "/UI_MGMessage";
+                    // The invitation comes first, selected: its club's name and id, the chairman as its sender.
+                    Assert.True(f.Until(() => f.Label(mail + "/lab_content_right") == "邀请会," + club.Id), f.Log);
+                    Assert.EndsWith(admin.NickName, f.Label(mail + "/lab_title_right"));
+                    f.Click(mail + "/btn_agree");
+                    Assert.True(f.Until(() => Look(() => club.Member(friend.UserId) != null)), f.Log);
+                    Assert.Empty(Look(() => CoreServerPart.Mails(friend, SystemMsg.KIND_CLUB)));
+                }
+            }
+            finally
+            {
+                PlayerRun.DeleteHome(friendHome);
             }
         }
 

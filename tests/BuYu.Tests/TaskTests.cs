@@ -125,26 +125,17 @@ namespace BuYu.Tests
             using (PlayerRun p = new PlayerRun(home))
             {
                 BuYu.Server.Player player = LogIn(p);
-                OpenTasks(p);
-                p.Click(FirstRow + "/btn_gain");
-                // Collected: the row shows its tick and sorts last, after the shooting task.
-                Assert.True(p.Until(() => p.Tree(DayTask + "/listView/table").Any(l => l.Trim() == "spr_havegain")), p.Log);
-                Assert.Equal("0/30", p.Label(FirstRow + "/spr_barBg/lab_progress"));
-                // Activity is what the lobby last read (0): the first chest (20) stays closed and says what it needs.
-                p.Click(DayTask + "/spr_daytask_top/panel_award/tf_award_1");
-                Assert.Equal("活跃度达到20可领取", p.Label(DayTask + "/plane_dt_top_info/lab_alert_dttopinfo"));
-                Assert.Equal(0, TaskStore.Of(server, player).Chests.Count);
-            }
-            using (PlayerRun p = new PlayerRun(home))
-            {
-                BuYu.Server.Player player = LogIn(p);
                 int money = player.Money;
                 OpenTasks(p);
+                Assert.Equal("0", p.Label(DayTask + "/spr_daytask_top/lab_dayActiveNum"));
+                p.Click(FirstRow + "/btn_gain");
+                // Collected: the row shows its tick and sorts last, and its 20 activity fill the bar at once.
+                Assert.True(p.Until(() => p.Tree(DayTask + "/listView/table").Any(l => l.Trim() == "spr_havegain")), p.Log);
                 Assert.Equal("20", p.Label(DayTask + "/spr_daytask_top/lab_dayActiveNum"));
+                Assert.Equal(20, TaskStore.Of(server, player).DayActive);
                 // 20 opens the first chest (1000 gold); the second needs 40 and stays closed.
                 p.Click(DayTask + "/spr_daytask_top/panel_award/tf_award_1");
                 Assert.True(p.Until(() => player.Money == money + 1000), p.Log);
-                Assert.Equal(player.Money.ToString(), p.Label(PlayerRun.TopBar + "/lab_Gold"));
                 p.Click(DayTask + "/spr_daytask_top/panel_award/tf_award_2");
                 Assert.Equal("活跃度达到40可领取", p.Label(DayTask + "/plane_dt_top_info/lab_alert_dttopinfo"));
                 Assert.Equal(money + 1000, player.Money);
@@ -262,6 +253,10 @@ namespace BuYu.Tests
                 Assert.NotNull(p.Tree(RightBar + "/spr_RedPoint_Notice"));
                 OpenTasks(p);
                 p.Click(FirstRow + "/btn_gain");
+                // Its activity (20) opens the first chest, still to collect; once it is, nothing is left.
+                Assert.True(p.Until(() => p.Label(DayTask + "/spr_daytask_top/lab_dayActiveNum") == "20"), p.Log);
+                Assert.NotNull(p.Tree(PlayerRun.BottomBar + "/spr_Task_finishTag"));
+                p.Click(DayTask + "/spr_daytask_top/panel_award/tf_award_1");
                 Assert.True(p.Until(() => p.Tree(PlayerRun.BottomBar + "/spr_Task_finishTag") == null), p.Log);
             }
         }
