@@ -2,6 +2,7 @@ using System;
 using UnityEngine;
 using Happy_BuYu.Game;
 using Happy_BuYu.GlobalVO;
+using Happy_BuYu.Lobby;
 using PokerCommon.BaseBusiness;
 using PokerCommon.Util;
 
@@ -61,10 +62,19 @@ public class SdkHelper : MonoBehaviour
     }
 
     /// <summary>
-    /// 回到登录: leaves the platform account and loads the login scene.
+    /// 回到登录: leaves the lobby as for a fishing room (its panels hidden, the top and bottom bars
+    /// destroyed so that the next lobby builds them for its player, its mediators let go), forgets
+    /// the log in (the next one asks for its player and opens its log-in panels again), leaves the
+    /// platform account and loads the login scene.
     /// </summary>
     void InvokeBackLogin()
     {
+        MyRoot.BackLoginHideUI();
+        UIManager.EnterFishSceneHideUI();
+        UIManager.DestroyUI("-202");
+        BY_LbCommMethod.LeaveLobby();
+        LoginGameOpenUI.Clear();
+        BY_GlobalData.g_bAuthenSuccess = false;
         MsdkBaseModule.Logout();
         Application.LoadLevel(BY_GlobalData.unitySceneNameArr[0]);
     }

@@ -69,6 +69,39 @@ namespace BuYu.Tests
         }
 
         [Fact]
+        public void LoggingOutAndInWithAnotherAccountShowsThatAccountsLobby()
+        {
+            // A guest who has played before, then the QQ account of the sign-in stand-in (its open id in
+            // the user folder) with gold of its own.
+            BuYu.Server.Player guest = server.Players.Login(string.Empty, 0);
+            guest.Level = 2;
+            File.WriteAllText(PrefsFile, "{\"GuestId\":" + guest.GuestId + "}");
+            string openId = Guid.NewGuid().ToString("N");
+            Directory.CreateDirectory(Path.Combine(home, "BuYu", "msdk"));
+            File.WriteAllText(Path.Combine(home, "BuYu", "msdk", "account_2.txt"), openId);
+            BuYu.Server.Player qq = server.Players.Login(openId, 0);
+            qq.Level = 2;
+            qq.Money = 23456;
+            using (PlayerRun p = new PlayerRun(home))
+            {
+                Assert.True(p.GuestLogIn(), p.Log);
+                p.Click(PlayerRun.BottomBar + "/btn_Up");
+                Assert.True(p.Until(() => p.Tree(Settings + "/btn_logout") != null), p.Log);
+                p.Click(Settings + "/btn_logout");
+                p.Click(PlayerRun.Alert + "/alert_confirm_btn");
+                // Back at the login panel, no lobby panel is left on screen.
+                Assert.True(p.ReachLoginPanel(), p.Log);
+                foreach (string panel in new[] { PlayerRun.TopBar, PlayerRun.BottomBar, PlayerRun.ModeSelect, Settings })
+                    Assert.Null(p.Tree(panel));
+                // The QQ log in shows the QQ account's own name and gold, and the loading panel closes.
+                Assert.True(p.QQLogIn(), p.Log);
+                Assert.Equal(qq.UserId, p.UserId());
+                Assert.True(p.Until(() => p.Label(PlayerRun.TopBar + "/lab_Gold") == Gold(qq)), p.Log);
+                Assert.True(p.Until(() => p.Tree("UILoadRoot") == null), p.Log);
+            }
+        }
+
+        [Fact]
         public void RefusedLogInShowsAlertAndCountsFailure()
         {
             // A guest id the stand-in never gave out: the log in is refused. Two failures are on

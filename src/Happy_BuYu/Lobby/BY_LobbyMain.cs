@@ -74,6 +74,10 @@ namespace Happy_BuYu.Lobby
                 BY_GlobalData.m_iUserId = BY_CenterServerManage.m_iUserId;
                 BY_GlobalData.m_szUserToken = BY_CenterServerManage.m_szUserToken;
             }
+            // The lobby's params are kept across scenes: they take the account of this log in (another
+            // one after a return to the login), whose id and token the HTTP dispatcher below sends.
+            GDUtil.globalParams.m_iUserId = BY_GlobalData.m_iUserId;
+            GDUtil.globalParams.m_strUserToken = BY_GlobalData.m_szUserToken;
 
             // Game id, server and version that the HTTP dispatcher setup below reads through
             // GDUtil.globalParams, so SetRunData must run before GetMainInitInfo.
