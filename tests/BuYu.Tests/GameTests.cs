@@ -226,6 +226,23 @@ namespace BuYu.Tests
                 Assert.Null(p.Tree(Room));
             }
         }
+
+        [Fact]
+        public void LeavingShowsTheRoomsGoldInTheLobby()
+        {
+            using (PlayerRun p = new PlayerRun(home))
+            {
+                EnterRoom(p, 100000);
+                ShootAtAFish(p);
+                Assert.True(p.Until(() => p.Label(MyGold) == player.Money.ToString()), p.Log);
+                p.Click(Pause);
+                Assert.True(p.Until(() => p.Tree(PausePanel + "/btn_Leave") != null), p.Log);
+                p.Click(PausePanel + "/btn_Leave");
+                // The lobby's top bar shows the gold the room ended with, not that of the log in.
+                Assert.True(p.Until(() => MySeat() < 0 && p.Tree(PlayerRun.ModeSelect) != null), p.Log);
+                Assert.True(p.Until(() => p.Label(PlayerRun.TopBar + "/lab_Gold") == player.Money.ToString()), p.Log);
+            }
+        }
     }
 
     /// <summary>The rules the room rests on, through the room's own classes and tables.</summary>

@@ -1,6 +1,9 @@
 using System;
 using System.Collections.Generic;
+using Happy_BuYu.GlobalVO;
 using PokerCommon.Model.GlobalData;
+using PokerCommon.Model.Msg;
+using PokerCommon.Util;
 
 namespace Happy_BuYu.Lobby
 {
@@ -8,7 +11,7 @@ namespace Happy_BuYu.Lobby
     /// 大厅玩家数据: the lobby's own player, filled from the lobby server's replies (login, props,
     /// gifts, forge, club dice...) and shown by the lobby panels.
     /// </summary>
-    public class BY_LbPlayerNode : FactoryPlayerNode
+    public class BY_LbPlayerNode : FactoryPlayerNode, ISyncData
     {
         private const string LEAVE_TIP_RELIEF = "您的金币已用完，领取救济金再战三百回合吧！";
 
@@ -94,6 +97,28 @@ namespace Happy_BuYu.Lobby
         public int changeThisTime;
         public int changetotleTime;
         public long nextResetTime;                          //下次重置(java毫秒)
+
+        /// <summary>
+        /// GDUtil.init as the lobby comes in: back from the fishing room, the player takes the totals
+        /// the room handed back (BY_GameMain.ReturnLobbyNew) in place of those of the log in.
+        /// </summary>
+        public void SyncData(string lastSceneName)
+        {
+            if (lastSceneName != BY_GlobalData.unitySceneNameArr[2])
+            {
+                return;
+            }
+            m_iMoney = BY_GlobalData.g_iMoney;
+            m_iIntegral = BY_GlobalData.g_iIntegral;
+            coupon = BY_GlobalData.coupon;
+            m_iBuYuLevel = BY_GlobalData.g_iBuYuLevel;
+            m_iBuYuExperience = BY_GlobalData.g_iBuYuExperience;
+            m_iGunBetValue = BY_GlobalData.g_iCurMaxBetValue;
+            m_iBankIntegral = BY_GlobalData.g_iBankIntegral;
+            m_iPokerMoney = (uint)BY_GlobalData.g_iPokerMoney;
+            m_iTotalInfullNum = BY_GlobalData.g_iTotalInfullNum;
+            m_dicUserProp = new Dictionary<int, PropInfoDef>(BY_GlobalData.g_dicUserProp);
+        }
 
         public void AddMoney(int iAddNum)
         {
