@@ -319,7 +319,6 @@ public class AQ_Tank
         int addCoin = fishCoin - AQ_Aquarium.aquarium.fishCoin;
         int addGold = gold - (int)player.m_iMoney;
         AQ_Aquarium.aquarium.fishCoin = fishCoin;
-        player.AddMoney(addGold);
         if (fish != null && fish.go_FishBody_tm == null)
             fish = null;
         if (AQ_FishTopUI.self != null)
@@ -336,6 +335,7 @@ public class AQ_Tank
             AQ_Top.self.SetMoneyEtc(6, fishCoin);
             AQ_Top.self.SetAquariumExpLv(exp);
         }
+        player.AddMoneyOrPropEtc(0, addGold, true);
         AQ_Aquarium.SaveObtainRecord(System.Math.Max(addCoin, 0), System.Math.Max(addGold, 0), exp);
     }
 
