@@ -123,6 +123,8 @@ namespace BuYu.Server
         static void UserAuthen(HttpRequest req)
         {
             Player p = req.Player;
+            // A new player's starter goods are made first: the reply's props hold them.
+            GoodsStore.Of(p);
             List<object> parts = new List<object>
             {
                 new UserAuthenInsideResDef
