@@ -187,6 +187,34 @@ namespace BuYu.Tests
         }
 
         [Fact]
+        public void GoingBrokeWaitsTheReliefTimeThenPaysTheRelief()
+        {
+            using (PlayerRun p = new PlayerRun(home))
+            {
+                EnterRoom(p, 0);
+                Assert.True(p.Until(() =>
+                {
+                    if (p.Tree(PlaneInfo + "/jiuJiBtn") != null)
+                        return true;
+                    ClickAt(p, new Vector2(640, 600));
+                    return false;
+                }), p.Log);
+                System.Diagnostics.Stopwatch broke = System.Diagnostics.Stopwatch.StartNew();
+                // The first of three claims waits the relief table's second row (reliefCof.xml: 10 s): a tap before brings nothing.
+                p.Click(PlaneInfo + "/jiuJiBtn");
+                p.Wait(1);
+                Assert.Equal(0, player.Money);
+                Assert.True(p.Until(() =>
+                {
+                    p.Click(PlaneInfo + "/jiuJiBtn");
+                    return player.Money == GameServerPart.ReliefGold;
+                }), p.Log);
+                Assert.True(broke.Elapsed.TotalSeconds >= 7, broke.Elapsed.ToString());
+                Assert.True(p.Until(() => p.Label(MyGold) == GameServerPart.ReliefGold.ToString()), p.Log);
+            }
+        }
+
+        [Fact]
         public void LockWaitsForAFishThenShootsItForTheLockTime()
         {
             using (PlayerRun p = new PlayerRun(home))

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Happy_BuYu.Data;
+using Utilities;
 
 namespace Happy_BuYu.GlobalVO
 {
@@ -43,6 +44,17 @@ namespace Happy_BuYu.GlobalVO
 			return true;
 		}
 		
+        /// <summary>
+        /// reliefCof.xml: the wait (seconds) before each relief claim, a row a claim in order.
+        /// </summary>
+        public static void LoadConfig(ConfFileReader m_pConfReader, BY_ConfGameData m_ConfGameData)
+        {
+            foreach (List<string> list in ConfRows.Read(m_pConfReader, "reliefCof.xml"))
+            {
+                m_ConfGameData.m_lisReliefTimes.Add(int.Parse(list[0]));
+            }
+        }
+
         //历史救济金领取时间
         public static int GetReliefTimeIndex(int iReliefIndex)
         {

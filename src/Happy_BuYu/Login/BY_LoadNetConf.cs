@@ -74,6 +74,7 @@ namespace Happy_BuYu.Login
                 BY_PropManage.LoadConfig,
                 BY_ShopProfiles.LoadConfig,
                 BY_VipProfiles.LoadConfig,
+                BY_OperationProfiles.LoadConfig,
                 BY_LotteryProfiles.LoadConfig,
                 BY_ExchangeProfiles.LoadConfig,
                 Conf_Money.LoadConfig,
