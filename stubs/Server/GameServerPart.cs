@@ -3,7 +3,9 @@
 // World.cs's: its timer brings the fish, each sent to the room as a special-fish notice on one of the room's
 // tracks; a shot costs its level x the bet, a net that hits live fish kills them and pays each fish's
 // multiple x the bet of the shot, but a mini-game fish (BY_FishProfiles' use types 3 and 4) pays nothing:
-// its kill goes to the mini-game part (SmallGameFishCaught).
+// its kill goes to the mini-game part (SmallGameFishCaught). The player's gun level (Player.Bet) is the highest
+// bet of the room (Player.RoomBet is the one chosen); unlocking the next bet, the room's shop and the active
+// skills are paid in diamonds.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -21,7 +23,8 @@ namespace BuYu.Server
         // Fish child port, client to server.
         const int LOGIN = BY_UDPConst.UDP_LOGIN_REQUEST_MSG, SHOOT = (int)MessageIdTable.eID_FISH_CLIENT_SHOOT, NET = 0x06,
             SHOUT = 0x09, BROKE = 0x11, CHAT = 0x12, USE_PROP = 0x18, PLAYER_LEVEL = BY_UDPConst.CURRENT_PLAYER_LEVEL_MSG,
-            RELIEF = 0x45, CHANGE_BET = 0x60, SELECT_SEAT = 0x62, FREEZE_SHOT = (int)BY_GameUdpMsgType.UDP_FREEZE_REQUEST_REDIRECT, FREEZE_NET = 0x55;
+            RELIEF = 0x45, CHANGE_BET = 0x60, SELECT_SEAT = 0x62, FREEZE_SHOT = (int)BY_GameUdpMsgType.UDP_FREEZE_REQUEST_REDIRECT, FREEZE_NET = 0x55,
+            USE_SKILL = 0x25, UNLOCK_BET = 0x2c, USE_SUPPORT = 0x63, BUY_PROP = 0x64;
 
         // Fish child port, server to client (the others are BY_GameUdpMsgType's).
         const int FISH_STATUS_APPEAR = 0x37;
@@ -34,7 +37,12 @@ namespace BuYu.Server
         /// <summary>The tracks of the room's tables (Assets/Resources/BY/Game/speUse/track.asset) the fish swim.</summary>
         static readonly int[] Tracks = { 1, 2, 3 };
 
-        public const int MaxBet = 1000;
+        /// <summary>Unlocking in the room raises the gun level a bet of the client's list at a time up to here; the forge goes on from it.</summary>
+        public const int UnlockMax = 1000;
+        public const int SkillSeconds = 10;
+        /// <summary>The fish the gourd (prop 364) brings in.</summary>
+        public const int GourdFish = 5;
+        static readonly Random rng = new Random();
         public const int ShotInterval = 200;        // ms
         public const int ReliefGold = 1000;
         public const int ReliefTimes = 3;
@@ -73,6 +81,10 @@ namespace BuYu.Server
             r.Socket(RoomPort.Child, SHOUT, InRoom(req => req.Broadcast(SHOUT, new ShoutReq { cPos = Seat(req) })));
             r.Socket(RoomPort.Child, CHAT, InRoom(req =>
                 req.Broadcast(CHAT, new ChatReq { cPos = Seat(req), szChatContent = req.Read<ChatReq>().szChatContent })));
+            r.Socket(RoomPort.Child, BUY_PROP, InRoom(BuyProp));
+            r.Socket(RoomPort.Child, USE_SUPPORT, InRoom(UseSupport));
+            r.Socket(RoomPort.Child, USE_SKILL, InRoom(UseSkill));
+            r.Socket(RoomPort.Child, UNLOCK_BET, InRoom(UnlockBet));
             r.Socket(RoomPort.Child, PLAYER_LEVEL, InRoom(req => req.Reply(PLAYER_LEVEL, new CurrentPlayerLevel
             {
                 cPlayerPos = Seat(req), iPlayerLevel = req.Player.Level, iPlayerExp = req.Player.Exp,
@@ -157,6 +169,7 @@ namespace BuYu.Server
             Room room = main.Room;
             req.Session.Player = player;
             req.Session.Room = room;
+            player.RoomBet = player.Bet;
 
             List<LiveFish> fish = room.Fish.Values.Take(0x3F).ToList();
             List<object> parts = new List<object>();
@@ -180,7 +193,8 @@ namespace BuYu.Server
             req.Reply((int)BY_GameUdpMsgType.UDP_SHOT_EXTRA_PARAM, new MyselfExtraRes
             {
                 usFireSpeed = ShotInterval, cMoveSpeed = 15, cShotMaxNum = 20, cShotMoveMaxSpeed = 30, uiPowerMax = 100,
-                usCurMaxBetValue = MaxBet, usNextBetValue = MaxBet, cCanReliefCount = (byte)(ReliefTimes - Relieved(player)),
+                usCurMaxBetValue = (ushort)player.Bet, usNextBetValue = (ushort)NextBet(player.Bet), uiNextBetRedGem = (uint)UnlockDiamonds(NextBet(player.Bet)),
+                uiNextBetAwardGold = (uint)UnlockGold(NextBet(player.Bet)), cCanReliefCount = (byte)(ReliefTimes - Relieved(player)),
                 cBuyShoutSecondMoney = 1,
             });
             for (int i = 0; i < Room.MaxSeats; i++)
@@ -193,8 +207,8 @@ namespace BuYu.Server
                     new PlayerExtraInfoNoticeDef
                     {
                         cPos = (byte)i, cDisplayPos = (byte)i, cCurExpLevel = (byte)p.Level, cVipType = (byte)p.Vip, sexType = p.Sex,
-                        iUserID = p.UserId, iGoldNum = (uint)p.Money, iCurExpValue = (uint)p.Exp, cBetValue = (uint)p.Bet,
-                        m_iCurMaxBetValue = MaxBet,
+                        iUserID = p.UserId, iGoldNum = (uint)p.Money, iCurExpValue = (uint)p.Exp, cBetValue = (uint)p.RoomBet,
+                        m_iCurMaxBetValue = p.Bet,
                     },
                 });
                 room.Broadcast(RoomPort.Child, (int)BY_GameUdpMsgType.UDP_USE_EQUIPMENT_NOTICE, new object[]
@@ -211,13 +225,13 @@ namespace BuYu.Server
             req.Broadcast(SELECT_SEAT, new SelectSeatReq { cPos = seat, cSelectSeat = (sbyte)seat });
         }
 
-        /// <summary>0x60: a bet of the client's bet list up to MaxBet; any other answers 0 (unchanged).</summary>
+        /// <summary>0x60: a bet of the client's bet list up to the player's gun level; any other answers 0 (unchanged).</summary>
         static void ChangeBet(SocketRequest req)
         {
             uint bet = req.Read<ChangeBetReq>().cBetValue;
-            bool ok = bet > 0 && bet <= MaxBet && BY_GlobalData.m_allBet.Contains((int)bet) && bet >= req.Room.Row.MinBet;
+            bool ok = bet > 0 && bet <= req.Player.Bet && BY_GlobalData.m_allBet.Contains((int)bet) && bet >= req.Room.Row.MinBet;
             if (ok)
-                req.Player.Bet = (int)bet;
+                req.Player.RoomBet = (int)bet;
             req.Broadcast(CHANGE_BET, new ChangeBetReq { cPos = Seat(req), cBetValue = ok ? bet : 0 });
         }
 
@@ -230,7 +244,7 @@ namespace BuYu.Server
             UdpShotReqSmall msg = req.Read<UdpShotReqSmall>();
             Player player = req.Player;
             int level = Math.Max(1, (msg.extraData >> 2) & 0x03);
-            int cost = level * player.Bet;
+            int cost = level * player.RoomBet;
             if (player.Money < cost)
             {
                 req.Reply((int)BY_GameUdpMsgType.UDP_SHOT_FAIL, new UdpShotFailNoticeDef
@@ -241,12 +255,12 @@ namespace BuYu.Server
                 return;
             }
             player.Money -= cost;
-            shotBets[(player, msg.cShotID)] = player.Bet;
+            shotBets[(player, msg.cShotID)] = player.RoomBet;
             req.Broadcast(SHOOT, new UdpShotResSmall
             {
                 cShotID = msg.cShotID, sAngleValue = msg.sAngleValue, usShotBodyType = msg.usShotBodyType,
                 extraData = (byte)(Seat(req) << 6 | (msg.extraData & 0x3F)),
-                usBetValue = (byte)Array.IndexOf(BY_GlobalData.m_allBet, player.Bet),
+                usBetValue = (byte)Array.IndexOf(BY_GlobalData.m_allBet, player.RoomBet),
             });
         }
 
@@ -259,7 +273,7 @@ namespace BuYu.Server
         {
             UdpShotNetReqSmall msg = req.Read<UdpShotNetReqSmall>();
             Player player = req.Player;
-            int bet = shotBets.TryGetValue((player, msg.cShotID), out int b) ? b : player.Bet;
+            int bet = shotBets.TryGetValue((player, msg.cShotID), out int b) ? b : player.RoomBet;
             shotBets.Remove((player, msg.cShotID));
             int index = XConvert.GetObjectSize<UdpShotNetReqSmall>();
             List<object> dead = new List<object>();
@@ -345,6 +359,119 @@ namespace BuYu.Server
                         iExtraData = (uint)BY_GameGlobalParam.FishSpeStatus.FREEZE_FISH_STATUS << 25 | 1u << 24,
                     });
             }
+        }
+
+        /// <summary>The bet after the gun level in the client's bet list, 0 from UnlockMax on.</summary>
+        public static int NextBet(int bet)
+        {
+            int i = Array.IndexOf(BY_GlobalData.m_allBet, bet);
+            return bet >= UnlockMax || i < 0 ? 0 : BY_GlobalData.m_allBet[i + 1];
+        }
+
+        /// <summary>The diamonds unlocking a bet costs: a tenth of it, at least 1.</summary>
+        static int UnlockDiamonds(int bet)
+        {
+            return bet == 0 ? 0 : Math.Max(1, bet / 10);
+        }
+
+        /// <summary>The gold unlocking a bet gives: ten shots of it.</summary>
+        static int UnlockGold(int bet)
+        {
+            return bet * 10;
+        }
+
+        /// <summary>
+        /// 0x2c: the gun level goes up to the next bet for its diamonds and gives its gold; the room sees
+        /// the new level and the next one's price (0x2d, result 0), or a refusal (result 1).
+        /// </summary>
+        static void UnlockBet(SocketRequest req)
+        {
+            Player p = req.Player;
+            int next = NextBet(p.Bet), cost = UnlockDiamonds(next);
+            NextUnlockBetRes res = new NextUnlockBetRes { cPos = Seat(req), cResult = 1 };
+            if (next > 0 && p.Diamond >= cost)
+            {
+                p.Diamond -= cost;
+                p.Bet = next;
+                p.Money += UnlockGold(next);
+                int after = NextBet(next);
+                res.cResult = 0;
+                res.usCurBetRedGemNum = (ushort)cost;
+                res.uiCurBetAwardGold = (uint)UnlockGold(next);
+                res.usCurBetValue = (ushort)next;
+                res.usNextBetValue = (ushort)after;
+                res.uiNextBetRedGemNum = (uint)UnlockDiamonds(after);
+                res.uiNextBetAwardGold = (uint)UnlockGold(after);
+            }
+            req.Broadcast(UNLOCK_BET + 1, res);
+        }
+
+        /// <summary>
+        /// 0x64: a prop of the room's shop (the client's shopCof.xml: id, diamonds, count) for its diamonds;
+        /// the room sees what was bought and paid (0x64, error 0), or a refusal (error 1: too few diamonds, 3: not sold).
+        /// </summary>
+        static void BuyProp(SocketRequest req)
+        {
+            BuyPropReq msg = req.Read<BuyPropReq>();
+            List<string> row = GoodsStore.Rows(req.Session.Server, "shopCof.xml").FirstOrDefault(f => f[0] == msg.usBuyPropID.ToString());
+            int price = row == null ? 0 : int.Parse(row[1]), count = row == null ? 0 : int.Parse(row[2]);
+            bool ok = row != null && req.Player.Diamond >= price;
+            if (ok)
+            {
+                req.Player.Diamond -= price;
+                req.Player.Props[msg.usBuyPropID] = req.Player.Props.GetValueOrDefault(msg.usBuyPropID) + count;
+            }
+            req.Broadcast(BUY_PROP, new BuyPropReq
+            {
+                cPos = Seat(req), cErrorType = (byte)(ok ? 0 : row == null ? 3 : 1), usBuyPropID = msg.usBuyPropID,
+                usBuyPropNum = (ushort)(ok ? count : 0), usCostMoney = (ushort)(ok ? price : 0),
+            });
+        }
+
+        /// <summary>
+        /// 0x63: a support prop the player holds is used (error 0) and one is taken; without one, error 2. The
+        /// room sees it thrown at one of the five throw points; the gourd (364) brings GourdFish of the room's
+        /// fish in.
+        /// </summary>
+        static void UseSupport(SocketRequest req)
+        {
+            RealseFishReq msg = req.Read<RealseFishReq>();
+            Dictionary<int, int> props = req.Player.Props;
+            bool ok = props.TryGetValue(msg.usUseID, out int count) && count > 0;
+            if (ok)
+                props[msg.usUseID] = count - 1;
+            req.Broadcast(USE_SUPPORT, new RealseFishReq
+            {
+                cPos = Seat(req), cUseType = msg.cUseType, cErrorType = (byte)(ok ? 0 : 2), cThrowPoint = (byte)rng.Next(1, 6), usUseID = msg.usUseID,
+            });
+            if (ok && msg.usUseID == BY_PropId.PROP_ID_HULW)
+                for (int i = 0; i < GourdFish; i++)
+                    req.Room.Bring(DateTime.UtcNow);
+        }
+
+        /// <summary>The gun state each active skill (BY_SkillProfiles.ActiveSkill) starts.</summary>
+        static readonly Dictionary<int, BY_GameGlobalParam.GunStatus> SkillStatus = new Dictionary<int, BY_GameGlobalParam.GunStatus>
+        {
+            { 104, BY_GameGlobalParam.GunStatus.GUNBASE_DOUBLESHOT_STATUS }, { 105, BY_GameGlobalParam.GunStatus.GUNBASE_TRIBLESHOT_STATUS },
+            { 106, BY_GameGlobalParam.GunStatus.GUNBASE_VIOLENT_ONE_STATUS }, { 107, BY_GameGlobalParam.GunStatus.GUNBASE_VIOLENT_TWO_STATUS },
+        };
+
+        /// <summary>
+        /// 0x25: an active skill is declared to the room (0x25, its record flag RECORD_DECLARE) and puts the gun
+        /// in its state for SkillSeconds (0x0e); any other skill id is refused (result 1). The skill's price is
+        /// the client's skill table's, which the stand-in does not have: it takes no diamonds.
+        /// </summary>
+        static void UseSkill(SocketRequest req)
+        {
+            UseSkillReqDef msg = req.Read<UseSkillReqDef>();
+            bool ok = SkillStatus.TryGetValue(msg.cSkillId, out BY_GameGlobalParam.GunStatus status);
+            req.Broadcast(USE_SKILL, new UseSkillNoticeDef
+            {
+                cPos = Seat(req), cResult = (sbyte)(ok ? 0 : 1), SkillId = msg.cSkillId,
+                cMsgInfo = (byte)(ok ? (int)DeclarationSkillRecordFlag.RECORD_DECLARE << 4 : 0),
+            });
+            if (ok)
+                req.Broadcast((int)BY_GameUdpMsgType.UDP_APPEAR_GUNSTATUS_NOTICE, GunStatusNotice(Seat(req), (int)status, SkillSeconds));
         }
 
         int Relieved(Player player)

@@ -205,7 +205,7 @@ namespace BuYu.Server
             if (m.Kind == MatchKind.Fast)
             {
                 for (int i = 0; i < m.Rivals.Length; i++)
-                    m.Rivals[i] += Rng.Next(3) == 0 ? Rng.Next(2, 10) * p.Bet : 0;
+                    m.Rivals[i] += Rng.Next(3) == 0 ? Rng.Next(2, 10) * p.RoomBet : 0;
                 Ranking(server, p, m);
             }
             if (m.Shots == 0)

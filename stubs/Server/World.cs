@@ -25,7 +25,10 @@ namespace BuYu.Server
         public int Vip;
         public byte Sex = 1;
         public bool IsNew = true;
+        /// <summary>The gun level: the highest bet the player may use (unlocking in a room and the forge raise it).</summary>
         public int Bet = 1;
+        /// <summary>The bet chosen in a room (0x60), up to the gun level.</summary>
+        public int RoomBet = 1;
         /// <summary>Paid in total (cents) and month card days left: kept by the goods part's handlers.</summary>
         public int TotalInfull;
         public int MonthCardDays;
@@ -165,6 +168,12 @@ namespace BuYu.Server
             }
             if (Row.FishTypes.Count == 0 || Seats.All(s => s == null))
                 return;
+            Bring(now);
+        }
+
+        /// <summary>The next fish of the room's list comes in.</summary>
+        public void Bring(DateTime now)
+        {
             int type = Row.FishTypes[nextFishIndex++ % Row.FishTypes.Count];
             LiveFish fish = new LiveFish { Uid = nextFishUid++, FishType = type, Multiple = multiples.TryGetValue(type, out int m) ? m : 1, Born = now };
             Fish[fish.Uid] = fish;

@@ -139,7 +139,7 @@ namespace BuYu.Tests
                 EnterRoom(p, 100000);
                 for (int i = 0; i < 5 && nets.All(n => n.killed.Count == 0); i++)
                     ShootAtAFish(p);
-                int bet = player.Bet;
+                int bet = player.RoomBet;
                 Assert.All(shotCosts, cost => Assert.Equal(bet, cost));
                 Assert.Contains(nets, n => n.killed.Count > 0);
                 foreach ((int paid, List<LiveFish> killed) in nets)
@@ -155,12 +155,13 @@ namespace BuYu.Tests
         {
             using (PlayerRun p = new PlayerRun(home))
             {
+                player.Bet = 50;
                 EnterRoom(p, 100000);
-                // Sitting down asks for the highest bet the player may use.
-                Assert.True(p.Until(() => player.Bet == GameServerPart.MaxBet), p.Log);
+                // Sitting down asks for the highest bet the player may use: the gun level.
+                Assert.True(p.Until(() => player.RoomBet == 50), p.Log);
                 p.Click(PlaneInfo + "/minus_btn");
-                Assert.True(p.Until(() => player.Bet < GameServerPart.MaxBet), p.Log);
-                int bet = player.Bet;
+                Assert.True(p.Until(() => player.RoomBet < 50), p.Log);
+                int bet = player.RoomBet;
                 ClickAt(p, new Vector2(640, 600));
                 Assert.True(p.Until(() => shotCosts.Count > 0), p.Log);
                 Assert.Equal(bet, shotCosts[0]);
@@ -211,6 +212,31 @@ namespace BuYu.Tests
                 }), p.Log);
                 Assert.True(broke.Elapsed.TotalSeconds >= 7, broke.Elapsed.ToString());
                 Assert.True(p.Until(() => p.Label(MyGold) == GameServerPart.ReliefGold.ToString()), p.Log);
+            }
+        }
+
+        [Fact]
+        public void APropBoughtInTheRoomCostsItsDiamondsAndIsUsed()
+        {
+            // The room's shop sells to guns of 10 and more; the gourd (prop_3, 364) sells at 5 diamonds (shopCof.xml).
+            player.Bet = 10;
+            player.Diamond = 100;
+            int used = 0;
+            server.Handlers.Socket(RoomPort.Child, 0x63, req => { if (req.Player == player) used++; });
+            using (PlayerRun p = new PlayerRun(home))
+            {
+                EnterRoom(p, 10000);
+                Assert.Equal(0, player.Props.GetValueOrDefault(BY_PropId.PROP_ID_HULW));
+                p.Click(Operation + "/prop_3_btn");
+                Assert.True(p.Until(() => p.Tree(PlayerRun.Alert + "/alert_confirm_btn") != null), p.Log);
+                p.Click(PlayerRun.Alert + "/alert_confirm_btn");
+                // Bought, the prop is used at once: the gourd is thrown and its fish come.
+                Assert.True(p.Until(() => used == 1), p.Log);
+                p.Wait(1);
+                Assert.Equal(1, used);
+                Assert.Equal(95, player.Diamond);
+                Assert.Equal(0, player.Props[BY_PropId.PROP_ID_HULW]);
+                Assert.True(p.Until(() => p.Label(Room + "/Anchor/BY_PlayMainPanel/widge1/gem_num_lab") == "95"), p.Log);
             }
         }
 

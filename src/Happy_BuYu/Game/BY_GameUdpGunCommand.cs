@@ -1199,7 +1199,7 @@ namespace Happy_BuYu.Game
                         if (useFishReq.cErrorType == 0 && useFishReq.cUseType == 0 && useFishReq.cPos == myPlay.m_iTableNumExtra)
                         {
                             myPlay.m_activeTime = DateTime.UtcNow.Ticks / 10000;
-                            myPlay.UseProp(useFishReq.usUseID);
+                            myPlay.UseProp(useFishReq.usUseID, 1);
                             myPlay.m_dicPropCDTime[useFishReq.usUseID] = BY_PropManage.GetPropUseCDTime(useFishReq.usUseID);
                         }
                         // Our request flag is cleared on any response, successful or not.
