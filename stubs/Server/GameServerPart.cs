@@ -225,11 +225,15 @@ namespace BuYu.Server
             req.Broadcast(SELECT_SEAT, new SelectSeatReq { cPos = seat, cSelectSeat = (sbyte)seat });
         }
 
-        /// <summary>0x60: a bet of the client's bet list up to the player's gun level; any other answers 0 (unchanged).</summary>
+        /// <summary>
+        /// 0x60: a bet of the client's bet list from the room's min bet up to the player's gun level, or in a quick
+        /// match room a turn's bet (BY_SpeedMatchProfile.m_iTurnBet); any other answers 0 (unchanged).
+        /// </summary>
         static void ChangeBet(SocketRequest req)
         {
             uint bet = req.Read<ChangeBetReq>().cBetValue;
-            bool ok = bet > 0 && bet <= req.Player.Bet && BY_GlobalData.m_allBet.Contains((int)bet) && bet >= req.Room.Row.MinBet;
+            bool turn = MatchWorld.KindOf(req.Room.Row.RoomId) == MatchKind.Fast && BY_SpeedMatchProfile.m_iTurnBet.Contains((int)bet);
+            bool ok = BY_GlobalData.m_allBet.Contains((int)bet) && (turn || bet <= req.Player.Bet && bet >= req.Room.Row.MinBet);
             if (ok)
                 req.Player.RoomBet = (int)bet;
             req.Broadcast(CHANGE_BET, new ChangeBetReq { cPos = Seat(req), cBetValue = ok ? bet : 0 });

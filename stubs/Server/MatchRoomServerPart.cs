@@ -5,7 +5,8 @@
 // the quick match's queue (0x6f on the main port) fills its 8 seats with stand-in opponents, then is ready.
 // The child port's log in (after the sit-down) gives the challenge its shots (0x17). Each shot uses one; each
 // net's pay adds to the points, which the room's net answer carries (GameServerPart.MatchNet); the quick
-// match's stand-ins fire as the player fires, and its ranking (0x70) follows each shot and net.
+// match's stand-ins score on their own every RivalStep, and its ranking (0x70) follows each of their steps and
+// each shot and net of the player (who ranks below the stand-ins with as many points).
 // The last shot ends it (after a moment for its net), or the quick match's time (speedMatch.xml): the daily
 // result (0xFE/3), the grand prix's (0xFE/4, and 0xFE/6 the first time the day's points reach
 // first_award_require), the quick match's final result (0x72) with its rank award paid.
@@ -29,7 +30,7 @@ namespace BuYu.Server
             GAME_NOTICE = 0xFE, DAILY_RESULT = 3, GRAND_RESULT = 4, GRAND_PHASES = 5, GRAND_DIAMOND = 6;
         const int COST_VIGOR = 1, COST_ITEM = 2, COST_DIAMOND = 3, PHASES = 14, PHASE_STEP = 500;
         public const int FastShots = 10;
-        static readonly TimeSpan EndDelay = TimeSpan.FromSeconds(1.5), QueueStep = TimeSpan.FromSeconds(0.5);
+        static readonly TimeSpan EndDelay = TimeSpan.FromSeconds(1.5), QueueStep = TimeSpan.FromSeconds(0.5), RivalStep = TimeSpan.FromSeconds(1);
         static readonly Random Rng = new Random();
 
         public void Register(HandlerRegistry r)
@@ -176,6 +177,7 @@ namespace BuYu.Server
                     if (m.Kind == MatchKind.Fast && m.Rivals == rivals)
                         End(server, p, m);
                 });
+                server.After(RivalStep, () => Rivals(server, p, m, rivals));
             }
             Info(room, p, m);
         }
@@ -203,17 +205,24 @@ namespace BuYu.Server
             GameServer server = req.Session.Server;
             Player p = req.Player;
             if (m.Kind == MatchKind.Fast)
-            {
-                for (int i = 0; i < m.Rivals.Length; i++)
-                    m.Rivals[i] += Rng.Next(3) == 0 ? Rng.Next(2, 10) * p.RoomBet : 0;
                 Ranking(server, p, m);
-            }
             if (m.Shots == 0)
                 server.After(EndDelay, () =>
                 {
                     if (m.Kind != MatchKind.None)
                         End(server, p, m);
                 });
+        }
+
+        /// <summary>A step of the quick match's stand-ins while its challenge lasts: each nets a fish a time in three (2-9 x the first turn's bet).</summary>
+        static void Rivals(GameServer server, Player p, MatchPlayer m, int[] rivals)
+        {
+            if (m.Kind != MatchKind.Fast || m.Rivals != rivals)
+                return;
+            for (int i = 0; i < rivals.Length; i++)
+                rivals[i] += Rng.Next(3) == 0 ? Rng.Next(2, 10) * BY_SpeedMatchProfile.m_iTurnBet[0] : 0;
+            Ranking(server, p, m);
+            server.After(RivalStep, () => Rivals(server, p, m, rivals));
         }
 
         /// <summary>

@@ -43,10 +43,10 @@ namespace BuYu.Server
         /// <summary>The quick match's stand-in opponents' points (the other 7 of its 8 seats), from entering its room.</summary>
         public int[] Rivals;
 
-        /// <summary>The quick match rank: 1 + the stand-ins ahead of the player's points.</summary>
+        /// <summary>The quick match rank: 1 + the stand-ins ahead of the player's points or level with them.</summary>
         public int FastRank()
         {
-            return 1 + Rivals.Count(r => r > Points);
+            return 1 + Rivals.Count(r => r >= Points);
         }
     }
 
