@@ -123,8 +123,9 @@ namespace BuYu.Server
         static void UserAuthen(HttpRequest req)
         {
             Player p = req.Player;
-            // A new player's starter goods are made first: the reply's props hold them.
+            // A new player's starter goods and the day's login gift come first: the reply's money and props hold them.
             GoodsStore.Of(p);
+            TaskGiftServerPart.CountLogin(req.Server, p);
             List<object> parts = new List<object>
             {
                 new UserAuthenInsideResDef

@@ -47,11 +47,13 @@ namespace BuYu.Server
         }
 
         /// <summary>
-        /// Counts the day's log in once (a run continues when yesterday had one) and gives the day's gift; then the record
-        /// the client reads after the props.
+        /// Counts the day's log in once (a run continues when yesterday had one) and gives the day's gift, before the
+        /// 0x1b reply's money and props are written: the client holds the uncollected gift back from its top bar
+        /// (EverydayLoginGiftData.PriorityReduceAward_TodayFirstLogin) and shows it when it is collected.
         /// </summary>
-        static EverydayLoginGiftData.LoginTaskInfoDef Record(GameServer server, TaskStore t)
+        public static void CountLogin(GameServer server, Player player)
         {
+            TaskStore t = TaskStore.Of(server, player);
             if (t.LastLoginDay != DateTime.Today)
             {
                 t.ContinuousDays = t.LastLoginDay == DateTime.Today.AddDays(-1) ? t.ContinuousDays + 1 : 1;
@@ -59,8 +61,16 @@ namespace BuYu.Server
                 t.LastLoginDay = DateTime.Today;
                 List<string> gift = Gifts(server, "daily").FirstOrDefault(g => g[0] == TodayGift(t).ToString());
                 if (gift != null)
-                    GoodsStore.Of(t.Player).Add(Award(gift[3])[0], Award(gift[3])[1]);
+                    GoodsStore.Of(player).Add(Award(gift[3])[0], Award(gift[3])[1]);
             }
+        }
+
+        /// <summary>
+        /// The day's log in counted (CountLogin), the record the client reads after the props.
+        /// </summary>
+        static EverydayLoginGiftData.LoginTaskInfoDef Record(GameServer server, TaskStore t)
+        {
+            CountLogin(server, t.Player);
             EverydayLoginGiftData.LoginTaskInfoDef info = new EverydayLoginGiftData.LoginTaskInfoDef
             {
                 iLoginDay = t.LoginDays,

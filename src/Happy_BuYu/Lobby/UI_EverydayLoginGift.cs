@@ -496,12 +496,11 @@ namespace Happy_BuYu.Lobby
                             GoodsNetSender.AddAward(new int[][] { new int[] { 6, 100 } }, 1, true);
                         }
 
-                        GoodsNetSender.AddAward(new int[][] { new int[] { curEDLoginData.GetAwardNumId(), curEDLoginData.GetAwardCount() } }, 0, true);
                         Happy_BuYu.GlobalVO.UIManager.OpenUI("229", new object[] { self.awardShowArr, null }, 0f, 0f);
                     }
                     else
                     {
-                        GoodsNetSender.AddAward(new int[][] { new int[] { curEDLoginData.GetAwardNumId(), curEDLoginData.GetAwardCount() } }, 2, true);
+                        UI_Lb_Top.self.AddMoneyEtc(curEDLoginData.GetAwardNumId(), curEDLoginData.GetAwardCount());
                     }
                 }
                 PokerCommon.Music.MusicManage.PlayMusicByNum("by_fishappear_spe");
