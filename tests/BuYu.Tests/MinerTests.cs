@@ -289,7 +289,7 @@ namespace BuYu.Tests
                 state.Energy = 2;
                 Assert.True(OpenClassic(p) && OpenProps(p, 0), p.Log);
                 p.Click(Props + "/btn_start");
-                // Level 1 needs 5: the game offers energy instead of entering.
+                // Level 1 needs 6: the game offers energy instead of entering.
                 Assert.True(p.Until(() => p.Tree(PlayerRun.Alert + "/alert_confirm_btn") != null), p.Log);
                 p.Wait(2);
                 Assert.Null(p.Tree(Game + "/lb_Score"));
