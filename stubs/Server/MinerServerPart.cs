@@ -1,6 +1,6 @@
 // Stand-in for the game's servers: the gold-miner game's lobby requests (BY_MinerNetSender 99-104,
 // 176-179, 288, 291), answered from each player's miner state (energy, levels passed, best scores,
-// miner props, match record) and the client's own miner tables under Assets/. The double match itself
+// miner props, match record), the player's friends (SocialWorld) and the client's own miner tables under Assets/. The double match itself
 // is MinerMatchServer's.
 using System;
 using System.Collections.Generic;
@@ -109,8 +109,8 @@ namespace BuYu.Server
             r.Http(PASS_ROUND, Miner(Pass));
             r.Http(EXIT_ROUND, Miner((req, t, s) => { s.InRound = 0; req.Reply(Le(w => w.Write(0))); }));
             r.Http(BUY_PROPS, Miner(Buy));
-            r.Http(GET_FRIEND_RANK, Miner((req, t, s) => req.Reply(Le(w => { w.Write(0); w.Write(0); }))));
-            r.Http(GET_FRIEND, Miner((req, t, s) => req.Reply(Le(w => { w.Write(0); w.Write(0); }))));
+            r.Http(GET_FRIEND_RANK, Miner(FriendRank));
+            r.Http(GET_FRIEND, Miner(FriendInfo));
             r.Http(GET_ROUNDINFO, Miner(RoundScores));
             r.Http(ADD_TIME, Miner(AddTime));
             r.Http(MATCH_SERVERINFO, Miner(MatchServer));
@@ -340,6 +340,47 @@ namespace BuYu.Server
             {
                 w.Write(0);
                 Fixed(w, string.Join(",", scores), ConstLen.LEN_512);
+            }));
+        }
+
+        /// <summary>The player's friends as the social part keeps them (SocialWorld): per friend its id, its best
+        /// score in the level asked and the last level it passed.</summary>
+        static void FriendRank(HttpRequest req, MinerTables t, MinerState s)
+        {
+            int level = new Fields(req).Int();
+            List<Player> friends = SocialWorld.Of(req.Server).Of(req.Player).Friends
+                .Select(id => req.Server.Players.ById(id)).Where(p => p != null).ToList();
+            req.Reply(Le(w =>
+            {
+                w.Write(0);
+                w.Write(friends.Count);
+                foreach (Player friend in friends)
+                {
+                    MinerState f = State(friend, t);
+                    w.Write(friend.UserId);
+                    w.Write(f.Scores.TryGetValue(level, out int score) ? score : 0);
+                    w.Write(f.MaxRound);
+                }
+            }));
+        }
+
+        /// <summary>The players of the comma-separated ids: id, 32-byte name, level, sex, 256-byte head url.</summary>
+        static void FriendInfo(HttpRequest req, MinerTables t, MinerState s)
+        {
+            List<Player> players = MinerTables.Ints(new Fields(req).Str(ConstLen.LEN_64))
+                .Select(id => req.Server.Players.ById(id)).Where(p => p != null).ToList();
+            req.Reply(Le(w =>
+            {
+                w.Write(0);
+                w.Write(players.Count);
+                foreach (Player p in players)
+                {
+                    w.Write(p.UserId);
+                    Fixed(w, p.NickName ?? string.Empty, 32);
+                    w.Write(p.Level);
+                    w.Write((int)p.Sex);
+                    Fixed(w, string.Empty, ConstLen.LEN_256);
+                }
             }));
         }
 
