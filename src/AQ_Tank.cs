@@ -381,6 +381,8 @@ public class AQ_Tank
         ShowGains(first, fishCoin, (int)(GDUtil.myPlay as BY_LbPlayerNode).m_iMoney, 0);
         if (type == 2)
         {
+            // The help took one of the player's medicines (the reply does not carry the count).
+            AQ_Aquarium.aquarium.SetAqItem(2211, AQ_Aquarium.aquarium.GetItemCount(2211) - 1);
             AQ_Bottom.self.SetDrugNum();
             Task.AddTaskTimes(26, count, null);
         }

@@ -1,7 +1,9 @@
 // Stand-in for the game's servers: the aquarium's answers (each player's tank and storage, fish coin,
-// food and medicine, the shop, expansions, feeding, curing, furniture places, names, visiting and helping a
-// friend's tank, the awards) through the handler registry (see HandlerRegistry.cs). Each player's aquarium
-// lives in memory (AquariumStore.Of); fish, shop and tank rows come from the client's own tables under
+// food and medicine, the shop and its card exchange, expansions, feeding, curing, moving, growing and
+// releasing fish, furniture places, selling furniture and items, scene items, names, visiting and helping a
+// friend's tank, its visit records, players to befriend, the guide NPC's fish, the awards) through the handler
+// registry (see HandlerRegistry.cs). Each player's aquarium lives in memory (AquariumStore.Of); fish, shop,
+// tank, item, furniture and NPC rows come from the client's own tables under
 // Assets/Games_Resource/BY/Common/config (aquarium*.xml), read with the client's row classes.
 // A fish is hungry as soon as it arrives and again each production interval after it eats; it falls sick
 // illSpeedRate of an interval after it arrived or was cured. Times go out as whole seconds (java time).
@@ -10,6 +12,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Happy_BuYu.GlobalVO;
+using Happy_BuYu.Lobby;
 using Utilities;
 
 namespace BuYu.Server
@@ -47,6 +50,9 @@ namespace BuYu.Server
         public readonly Dictionary<int, int> Items = new Dictionary<int, int>();
         public readonly List<AquaFish> Fish = new List<AquaFish>();
         public readonly List<AquaFuniture> Funitures = new List<AquaFuniture>();
+        /// <summary>Who visited the tank, latest first, and what friends did in it (time, who, help way).</summary>
+        public readonly List<Player> Visitors = new List<Player>();
+        public readonly List<Tuple<long, Player, int>> Records = new List<Tuple<long, Player, int>>();
         int nextId = 1;
 
         public int NewId()
@@ -72,6 +78,9 @@ namespace BuYu.Server
         public readonly List<AQ_FishCof> FishRows = new List<AQ_FishCof>();
         public readonly List<AQ_ShopCof> ShopRows = new List<AQ_ShopCof>();
         public readonly List<AQ_Upgrade> BoxRows = new List<AQ_Upgrade>();
+        public readonly List<AQ_ItemCof> ItemRows = new List<AQ_ItemCof>();
+        public readonly List<AQ_FunitureCof> FunitureRows = new List<AQ_FunitureCof>();
+        public readonly AQ_NpcCof Npc = new AQ_NpcCof();
         public float IllRate;
         public int AssistCeiling;
         public int[][] InitItems;
@@ -83,6 +92,9 @@ namespace BuYu.Server
             FishRows.AddRange(Table(server, "aquariumFish.xml", "fishdata").Select(f => { AQ_FishCof c = new AQ_FishCof(); c.Init(f); return c; }));
             ShopRows.AddRange(Table(server, "aquariumShop.xml", "shopdata").Select(f => { AQ_ShopCof c = new AQ_ShopCof(); c.Init(f); return c; }));
             BoxRows.AddRange(Table(server, "aquariumBox.xml", "boxdata").Select(f => { AQ_Upgrade c = new AQ_Upgrade(); c.Init(f); return c; }));
+            ItemRows.AddRange(Table(server, "aquariumItem.xml", "aquariumItem").Select(f => { AQ_ItemCof c = new AQ_ItemCof(); c.Init(f); return c; }));
+            FunitureRows.AddRange(Table(server, "aquariumFuniture.xml", "aquariumFuniture").Select(f => { AQ_FunitureCof c = new AQ_FunitureCof(); c.Init(f); return c; }));
+            Npc.Init(Table(server, "aquariumNpc.xml", "aquariumNpc").Select(f => f[1]).ToList());
             ConfFileReader conf = new ConfFileReader();
             conf.LoadStr(File.ReadAllText(TaskStore.ConfigFile(server, "aquariumCof.xml")));
             IllRate = float.Parse(conf.GetString("basedata", "illSpeedRate", "0.3"));
@@ -254,6 +266,35 @@ namespace BuYu.Server
             r.Http(167, Of((req, s, aq, me) => HelpFriend(req, s, aq, me)));
             r.Http(289, Of((req, s, aq, me) => HelpNpc(req, aq, SocialServerPart.Int(req, 0))));
             r.Http(308, Of((req, s, aq, me) => Steal(req, s, aq, me, SocialServerPart.Int(req, 0), SocialServerPart.Int(req, 1))));
+            r.Http(161, Of((req, s, aq, me) => Exchange(req, s, aq, me, SocialServerPart.Int(req, 0))));
+            r.Http(162, Of((req, s, aq, me) => MoveFish(req, s, aq, me, SocialServerPart.Int(req, 0), SocialServerPart.Int(req, 1))));
+            r.Http(168, Of((req, s, aq, me) => UpLevel(req, s, aq, me, SocialServerPart.Int(req, 0), SocialServerPart.Int(req, 1))));
+            r.Http(170, Of((req, s, aq, me) => Release(req, aq, me, SocialServerPart.Int(req, 0))));
+            r.Http(171, Of((req, s, aq, me) => Visits(req, aq, me)));
+            r.Http(172, Of((req, s, aq, me) => Recommend(req, me)));
+            r.Http(262, Of((req, s, aq, me) =>
+            {
+                AquaFuniture f = aq.Funitures.First(x => x.Id == SocialServerPart.Int(req, 0));
+                aq.Funitures.Remove(f);
+                int[] price = s.FunitureRows.First(c => c.num == f.Num).sellPrices;
+                Credit(aq, me, price[0], price[1]);
+                req.Reply(0, f.Id, aq.FishCoin);
+            }));
+            r.Http(264, Of((req, s, aq, me) =>
+            {
+                int num = SocialServerPart.Int(req, 0), count = Math.Min(SocialServerPart.Int(req, 1), aq.Item(num));
+                aq.Items[num] = aq.Item(num) - count;
+                int[] price = s.ItemRows.First(c => c.num == num).sellPrices;
+                Credit(aq, me, price[0], price[1] * count);
+                req.Reply(0, num, aq.Item(num), aq.FishCoin);
+            }));
+            r.Http(265, Of((req, s, aq, me) => NpcInfo(req, s)));
+            r.Http(306, Of((req, s, aq, me) => UseSceneItem(req, s, aq, SocialServerPart.Int(req, 0))));
+            r.Http(307, Of((req, s, aq, me) =>
+            {
+                aq.Scene = 0;
+                req.Reply(0);
+            }));
         }
 
         /// <summary>A handler for a logged-in player: the tables and the player's aquarium.</summary>
@@ -554,11 +595,190 @@ namespace BuYu.Server
             return friend == null ? new Aquarium() : s.Of(friend);
         }
 
+        /// <summary>
+        /// 161: the shop row's fish for its cards (cardList: prop id, count), taken from the player's props;
+        /// reply the fish: id, stage, place byte (1 tank, 2 storage), enter, produce and sick times.
+        /// </summary>
+        static void Exchange(HttpRequest req, AquariumStore s, Aquarium aq, Player me, int num)
+        {
+            AQ_ShopCof row = s.ShopRows.FirstOrDefault(c => c.num == num);
+            int have = row == null || row.cardList.Count < 2 ? 0 : me.Props.TryGetValue(row.cardList[0], out int n) ? n : 0;
+            if (row == null || row.type != 1 || row.cardList.Count < 2 || have < row.cardList[1])
+            {
+                req.Error(2, "碎片不足");
+                return;
+            }
+            me.Props[row.cardList[0]] = have - row.cardList[1];
+            int population = aq.Tank.Sum(f => f.Cof.population) + s.Fish(row.itemNum).population;
+            AquaFish fish = s.NewFish(aq, row.itemNum, population <= s.Capacity(aq, me.Level), Now());
+            req.Reply(Wire.Le(x =>
+            {
+                x.Write(0);
+                x.Write(fish.Id);
+                x.Write(fish.Cof.num);
+                x.Write((byte)(fish.InTank ? 1 : 2));
+                x.Write((int)fish.Enter);
+                x.Write((int)fish.Produce);
+                x.Write((int)fish.Sick);
+            }));
+        }
+
+        /// <summary>162: a fish goes to the tank (1, while it has room) or to storage (2); reply id, place byte, times.</summary>
+        static void MoveFish(HttpRequest req, AquariumStore s, Aquarium aq, Player me, int fishId, int pos)
+        {
+            AquaFish fish = aq.Fish.First(f => f.Id == fishId);
+            if (pos == 1 && !fish.InTank && aq.Tank.Sum(f => f.Cof.population) + fish.Cof.population > s.Capacity(aq, me.Level))
+            {
+                req.Error(2, "鱼缸空间不足");
+                return;
+            }
+            fish.InTank = pos == 1;
+            req.Reply(Wire.Le(x =>
+            {
+                x.Write(0);
+                x.Write(fish.Id);
+                x.Write((byte)(fish.InTank ? 1 : 2));
+                x.Write((int)fish.Enter);
+                x.Write((int)fish.Produce);
+                x.Write((int)fish.Sick);
+            }));
+        }
+
+        /// <summary>
+        /// 168 (the owner's id, the fish id, its grow need, its place): a fish grows into its next stage at once,
+        /// for its grow price (grow need 2: diamonds, 3: fish coin); reply the owner's id, diamonds, fish id, the grow time, feed count, enter and sick times, fish coin.
+        /// </summary>
+        static void UpLevel(HttpRequest req, AquariumStore s, Aquarium aq, Player me, int userId, int fishId)
+        {
+            AquaFish fish = (userId == me.UserId ? aq : FriendOf(req, s, userId)).Fish.FirstOrDefault(f => f.Id == fishId);
+            AQ_FishCof next = fish == null ? null : s.FishRows.FirstOrDefault(c => c.num == fish.Cof.nextNum);
+            int need = fish == null ? 0 : fish.Cof.GetGrowNeedType();
+            if (next == null || (need != 2 && need != 3) || !Pay(aq, me, need == 2 ? 1 : 6, fish.Cof.getGrowPrice()))
+            {
+                req.Error(2, "不能成长");
+                return;
+            }
+            fish.Cof = next;
+            fish.FeedCount = 0;
+            req.Reply(Wire.Le(x =>
+            {
+                x.Write(0);
+                x.Write(userId);
+                x.Write(me.Diamond);
+                x.Write(fish.Id);
+                x.Write((int)Now());
+                x.Write(fish.FeedCount);
+                x.Write((int)fish.Enter);
+                x.Write((int)fish.Sick);
+                x.Write(aq.FishCoin);
+            }));
+        }
+
+        /// <summary>170: the fish is released for its sell price (1 fish coin, 2 gold); reply its id and fish coin.</summary>
+        static void Release(HttpRequest req, Aquarium aq, Player me, int fishId)
+        {
+            AquaFish fish = aq.Fish.First(f => f.Id == fishId);
+            aq.Fish.Remove(fish);
+            if (fish.Cof.sellPriceArr[0] == 1)
+                aq.FishCoin += fish.Cof.sellPriceArr[1];
+            else
+                me.Money += fish.Cof.sellPriceArr[1];
+            req.Reply(0, fish.Id, aq.FishCoin);
+        }
+
+        /// <summary>One player as the visit panel lists them: 32-byte name, 256-byte head url, sex, vip, level, friend bytes.</summary>
+        static void WriteVisitor(BinaryWriter x, Player p, Player me, SocialWorld world)
+        {
+            x.Str(p.NickName, 32);
+            x.Str(string.Empty, 256);
+            x.Write(p.Sex);
+            x.Write((byte)p.Vip);
+            x.Write((byte)p.Level);
+            x.Write((byte)(world.Of(me).Friends.Contains(p.UserId) ? 1 : 0));
+        }
+
+        /// <summary>171: what friends did in the tank (id, time, the player, help way 3: helped) and who visited it.</summary>
+        static void Visits(HttpRequest req, Aquarium aq, Player me)
+        {
+            SocialWorld world = SocialWorld.Of(req.Server);
+            req.Reply(Wire.Le(x =>
+            {
+                x.Write(0);
+                x.Write(aq.Records.Count);
+                foreach (Tuple<long, Player, int> record in aq.Records)
+                {
+                    x.Write(record.Item2.UserId);
+                    x.Write((int)record.Item1);
+                    WriteVisitor(x, record.Item2, me, world);
+                    x.Write((byte)record.Item3);
+                }
+                x.Write((byte)aq.Visitors.Count);
+                foreach (Player visitor in aq.Visitors)
+                {
+                    x.Write(visitor.UserId);
+                    WriteVisitor(x, visitor, me, world);
+                }
+            }));
+        }
+
+        /// <summary>172: up to 8 players to befriend (not the player nor a friend), the latest logged in first.</summary>
+        static void Recommend(HttpRequest req, Player me)
+        {
+            HashSet<int> friends = SocialWorld.Of(req.Server).Of(me).Friends;
+            List<Player> players = req.Server.Players.All().Where(p => p != me && !friends.Contains(p.UserId))
+                .OrderByDescending(p => p.LastLogin).Take(8).ToList();
+            List<object> parts = new List<object> { new UI_Friend_SceondInfoUI.Msg_result { iResult = 0, mCount = players.Count } };
+            parts.AddRange(players.Select(p => new UI_Friend_SceondInfoUI.FriendObj2
+            {
+                userID = p.UserId, nickName = p.NickName, sex = p.Sex, headiconurl = string.Empty, lv_vip = p.Vip, lv = p.Level, lastTime = Wire.LastSeen(p),
+            }));
+            req.Reply(parts.ToArray());
+        }
+
+        /// <summary>265: the guide NPC's fish (aquariumNpc.xml), as the guide builds them: hungry and sick a minute on.</summary>
+        static void NpcInfo(HttpRequest req, AquariumStore s)
+        {
+            long now = Now();
+            req.Reply(Wire.Le(x =>
+            {
+                x.Write(0);
+                x.Write(s.Npc.fishIds.Length);
+                for (int i = 0; i < s.Npc.fishIds.Length; i++)
+                {
+                    x.Write(i + 1);
+                    x.Write(s.Npc.fishIds[i]);
+                    x.Str(string.Empty, 32);
+                    x.Write(0);
+                    x.Write((int)now);
+                    x.Write((int)now + 60);
+                    x.Write((int)now + 60);
+                }
+            }));
+        }
+
+        /// <summary>306: uses one of the item (spent when its row says so); a scene item (use effect 1,scene) sets the tank's scene. Reply the scene.</summary>
+        static void UseSceneItem(HttpRequest req, AquariumStore s, Aquarium aq, int num)
+        {
+            AQ_ItemCof row = s.ItemRows.FirstOrDefault(c => c.num == num);
+            if (row == null || aq.Item(num) <= 0)
+            {
+                req.Error(2, "道具不足");
+                return;
+            }
+            if (row.isUseDec)
+                aq.Items[num] = aq.Item(num) - 1;
+            if (row.getUseType() == 1)
+                aq.Scene = row.useEffect[1];
+            req.Reply(0, aq.Scene);
+        }
+
         /// <summary>169: the friend's tank fish (with the steal time and count), the player's help count, the friend's scene.</summary>
         static void FriendInfo(HttpRequest req, AquariumStore s, Player me, int friendId)
         {
             Aquarium friend = FriendOf(req, s, friendId);
             friend.Notice = true;
+            friend.Visitors.Remove(me);
+            friend.Visitors.Insert(0, me);
             req.Reply(Wire.Le(x =>
             {
                 x.Write(0);
@@ -595,6 +815,7 @@ namespace BuYu.Server
             foreach (AquaFish fish in helped)
                 aq.FishCoin += fish.Cof.helpAwardArr.Count > 1 ? fish.Cof.helpAwardArr[1] : 0;
             friend.Notice = true;
+            friend.Records.Insert(0, Tuple.Create(Now(), me, 3));
             req.Reply(Wire.Le(x =>
             {
                 x.Write(0);

@@ -6,7 +6,8 @@
 //   PATH.png, .jpg   a texture (Texture2D of the image's size); PATH.anim, PATH.mat a blank AnimationClip, Material;
 //   PATH.<any other> a text asset (TextAsset.text / bytes), e.g. .txt .xml .json .bytes;
 //   nothing          art that is not written: a blank GameObject named after PATH's last part (or, when a
-//                    texture, sound, material... is asked for, a blank one of that type).
+//                    texture, sound, material... is asked for, a blank one of that type; asked for with no
+//                    type under a folder named texture..., a blank texture).
 // A scene NAME is built from Assets/Scenes/NAME.view in the same format, each path's first part naming one
 // of the scene's root objects (e.g. `MyRoot MyRoot`).
 //
@@ -67,6 +68,10 @@ namespace UnityEngine
                 return Cached(text, () => new TextAsset(File.ReadAllBytes(text)) { name = name });
             if (type == typeof(TextAsset))
                 return null;
+            // Missing art loaded with no type is of the kind its folder holds: under a texture folder, a texture.
+            if (type == typeof(Object) && text == null && !File.Exists(path + ".view")
+                && (dir ?? string.Empty).Split('/', '\\').Any(part => part.StartsWith("texture", StringComparison.OrdinalIgnoreCase)))
+                type = typeof(Texture2D);
             if (!type.IsAssignableFrom(typeof(GameObject)) && !typeof(Component).IsAssignableFrom(type))
                 return Cached(path + "|" + type.FullName, () =>
                 {

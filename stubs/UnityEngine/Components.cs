@@ -589,7 +589,8 @@ namespace UnityEngine
             get
             {
                 WrapMode mode = wrapMode != WrapMode.Default ? wrapMode : owner.wrapMode != WrapMode.Default ? owner.wrapMode : clip.wrapMode;
-                return !float.IsNaN(started) && (mode == WrapMode.Loop || time < length);
+                // Played backwards (a negative speed) it runs until its time is back at 0.
+                return !float.IsNaN(started) && (mode == WrapMode.Loop || (speed < 0 ? time > 0 : time < length));
             }
         }
     }
