@@ -24,7 +24,7 @@ namespace BuYu.Server
         const int LOGIN = BY_UDPConst.UDP_LOGIN_REQUEST_MSG, SHOOT = (int)MessageIdTable.eID_FISH_CLIENT_SHOOT, NET = 0x06,
             SHOUT = 0x09, BROKE = 0x11, CHAT = 0x12, USE_PROP = 0x18, PLAYER_LEVEL = BY_UDPConst.CURRENT_PLAYER_LEVEL_MSG,
             RELIEF = 0x45, CHANGE_BET = 0x60, SELECT_SEAT = 0x62, FREEZE_SHOT = (int)BY_GameUdpMsgType.UDP_FREEZE_REQUEST_REDIRECT, FREEZE_NET = 0x55,
-            USE_SKILL = 0x25, UNLOCK_BET = 0x2c, USE_SUPPORT = 0x63, BUY_PROP = 0x64;
+            USE_SKILL = 0x25, UNLOCK_BET = 0x2c, USE_SUPPORT = 0x63, BUY_PROP = 0x64, PICK_PROP = 0x19, BOMB_BLAST = 0x27, NUMB_BLAST = 0x29;
 
         // Fish child port, server to client (the others are BY_GameUdpMsgType's).
         const int FISH_STATUS_APPEAR = 0x37;
@@ -36,6 +36,15 @@ namespace BuYu.Server
 
         /// <summary>The tracks of the room's tables (Assets/Resources/BY/Game/speUse/track.asset) the fish swim.</summary>
         static readonly int[] Tracks = { 1, 2, 3 };
+        /// <summary>The formation fish, which sit at a place of their own instead of swimming a track: fish type -> its
+        /// places (the bucket: BY_Bucket.m_position 1-4; the mussel: BY_Mejillon.m_position, read at place - 1).</summary>
+        public static readonly Dictionary<int, int[]> FormationPlaces = new Dictionary<int, int[]>
+        {
+            { 1000, new[] { 1, 2, 3, 4 } }, { 1002, new[] { 2, 3, 4 } },
+        };
+        /// <summary>The prop a fish drops to its killer, whose pick and use set off its blast: the all-screen bomb's
+        /// bomb (0x27 answered by 0x28), the numb fish's potion (0x29 answered by 0x2b).</summary>
+        public static readonly Dictionary<int, int> DropProps = new Dictionary<int, int> { { 29, 321 }, { 27, 323 } };
 
         /// <summary>Unlocking in the room raises the gun level a bet of the client's list at a time up to here; the forge goes on from it.</summary>
         public const int UnlockMax = 1000;
@@ -58,6 +67,10 @@ namespace BuYu.Server
         /// <summary>The bet of each shot in flight, by player and shot id, for its net's pay.</summary>
         readonly Dictionary<(Player, int), int> shotBets = new Dictionary<(Player, int), int>();
         readonly Dictionary<Player, int> reliefTaken = new Dictionary<Player, int>();
+        /// <summary>The props dropped to each player and not yet picked, by click id; the blasts each player's used drops may set off.</summary>
+        static readonly Dictionary<(Player, int), int> drops = new Dictionary<(Player, int), int>();
+        static readonly Dictionary<Player, int> blasts = new Dictionary<Player, int>();
+        static int nextClick = 1;
 
         public void Register(HandlerRegistry r)
         {
@@ -83,6 +96,9 @@ namespace BuYu.Server
                 req.Broadcast(CHAT, new ChatReq { cPos = Seat(req), szChatContent = req.Read<ChatReq>().szChatContent })));
             r.Socket(RoomPort.Child, BUY_PROP, InRoom(BuyProp));
             r.Socket(RoomPort.Child, USE_SUPPORT, InRoom(UseSupport));
+            r.Socket(RoomPort.Child, PICK_PROP, InRoom(PickProp));
+            r.Socket(RoomPort.Child, BOMB_BLAST, InRoom(req => Blast(req, (int)BY_GameUdpMsgType.UDP_FILTER_INTERNET_RESPONSE)));
+            r.Socket(RoomPort.Child, NUMB_BLAST, InRoom(req => Blast(req, (int)BY_GameUdpMsgType.UDP_BIGCOIN_INTERNET_RESPONSE)));
             r.Socket(RoomPort.Child, USE_SKILL, InRoom(UseSkill));
             r.Socket(RoomPort.Child, UNLOCK_BET, InRoom(UnlockBet));
             r.Socket(RoomPort.Child, PLAYER_LEVEL, InRoom(req => req.Reply(PLAYER_LEVEL, new CurrentPlayerLevel
@@ -116,10 +132,11 @@ namespace BuYu.Server
             return (int)((DateTime.UtcNow - tollGateStart[room]).TotalMilliseconds / FrameMs);
         }
 
-        /// <summary>The track a fish swims (the room's tables' track id).</summary>
+        /// <summary>The track a fish swims (the room's tables' track id), or a formation fish's place.</summary>
         public static int TrackOf(LiveFish fish)
         {
-            return Tracks[fish.Uid % Tracks.Length];
+            int[] tracks = FormationPlaces.TryGetValue(fish.FishType, out int[] places) ? places : Tracks;
+            return tracks[fish.Uid % tracks.Length];
         }
 
         SpeFishCreateNoticeDef FishNotice(Room room, LiveFish fish)
@@ -127,6 +144,7 @@ namespace BuYu.Server
             return new SpeFishCreateNoticeDef
             {
                 sFishType = (ushort)fish.FishType, iMainID = (uint)fish.Uid, iTrackOrScript = (uint)TrackOf(fish),
+                cFishLifeTime = (byte)(0x80 | (int)Room.FishLife.TotalSeconds),
                 iCreateFrame = (uint)(Frame(room) - (int)((DateTime.UtcNow - fish.Born).TotalMilliseconds / FrameMs)),
             };
         }
@@ -281,6 +299,7 @@ namespace BuYu.Server
             shotBets.Remove((player, msg.cShotID));
             int index = XConvert.GetObjectSize<UdpShotNetReqSmall>();
             List<object> dead = new List<object>();
+            List<object> extras = new List<object>();
             List<int> games = new List<int>();
             int paid = 0;
             for (int i = 0; i < msg.cFishNum && index < req.Body.Length; i++)
@@ -294,7 +313,15 @@ namespace BuYu.Server
                     games.Add(useType);
                 else
                     paid += fish.Multiple * bet;
-                dead.Add(new UdpShotDeadFishInfoDef { iFishMainID = (uint)fish.Uid, sFishType = (ushort)fish.FishType });
+                UdpShotDeadFishInfoDef info = new UdpShotDeadFishInfoDef { iFishMainID = (uint)fish.Uid, sFishType = (ushort)fish.FishType };
+                if (DropProps.TryGetValue(fish.FishType, out int prop))
+                {
+                    int click = nextClick++ % 0x100;
+                    drops[(player, click)] = prop;
+                    info.cExtraInfo = (byte)BY_GameGlobalParam.ReturnPlayExtraDataType.EXTRA_PROP_GOLD;
+                    extras.Add(new UdpDeadFishExtraInfoDef { sPropID1 = (ushort)prop, cPropOneNum = 1, cPropClickID1 = (byte)click });
+                }
+                dead.Add(info);
             }
             player.Money += paid;
             UdpShotNetResSmall res = new UdpShotNetResSmall
@@ -310,6 +337,7 @@ namespace BuYu.Server
                 res.usCurMatchPoint = score.Item2;
             }
             dead.Insert(0, res);
+            dead.AddRange(extras);
             req.Broadcast(NET, dead.ToArray());
             foreach (int useType in games)
                 SmallGameFishCaught?.Invoke(req, useType);
@@ -326,6 +354,8 @@ namespace BuYu.Server
             bool ok = props.TryGetValue(msg.iPropID, out int count) && count > 0;
             if (ok)
                 props[msg.iPropID] = count - 1;
+            if (ok && DropProps.ContainsValue(msg.iPropID))
+                blasts[req.Player] = blasts.GetValueOrDefault(req.Player) + 1;
             req.Broadcast(USE_PROP, new UsePropReq
             {
                 cPosResult = (byte)(Seat(req) << 4 | (ok ? 0 : 3)), iPropID = msg.iPropID,
@@ -451,6 +481,47 @@ namespace BuYu.Server
             if (ok && msg.usUseID == BY_PropId.PROP_ID_HULW)
                 for (int i = 0; i < GourdFish; i++)
                     req.Room.Bring(DateTime.UtcNow);
+        }
+
+        /// <summary>0x19: the player picks a prop a dead fish dropped (its click id): it is theirs.</summary>
+        static void PickProp(SocketRequest req)
+        {
+            PickPropReq msg = req.Read<PickPropReq>();
+            if (drops.Remove((req.Player, msg.iClickId), out int prop))
+                req.Player.Props[prop] = req.Player.Props.GetValueOrDefault(prop) + 1;
+        }
+
+        /// <summary>
+        /// 0x27 / 0x29: the blast of a used drop (a bomb, a numb potion) reaches these fish: the live ones die and pay
+        /// multiple x the bet, and the room sees who died and the blaster's gold (0x28 / 0x2b, the net's form, the
+        /// numb fish named). Without a used drop to set it off, nothing.
+        /// </summary>
+        static void Blast(SocketRequest req, int answer)
+        {
+            BombFishReq msg = req.Read<BombFishReq>();
+            Player player = req.Player;
+            if (blasts.GetValueOrDefault(player) <= 0)
+                return;
+            blasts[player]--;
+            int index = XConvert.GetObjectSize<BombFishReq>();
+            List<object> dead = new List<object>();
+            int paid = 0;
+            for (int i = 0; i < (msg.cPosAndcNum & 0x1F) && index < req.Body.Length; i++)
+            {
+                UdpShotDeadFishInfoDef hit = XConvert.ToObject<UdpShotDeadFishInfoDef>(req.Body, ref index);
+                if (!req.Room.Fish.TryGetValue((int)hit.iFishMainID, out LiveFish fish) || BY_FishProfiles.CheckIsSmallGameFish(req.Session.Server.Rooms.UseTypes.GetValueOrDefault(fish.FishType)))
+                    continue;
+                req.Room.Fish.Remove(fish.Uid);
+                paid += fish.Multiple * player.RoomBet;
+                dead.Add(new UdpShotDeadFishInfoDef { iFishMainID = (uint)fish.Uid, sFishType = (ushort)fish.FishType });
+            }
+            player.Money += paid;
+            dead.Insert(0, new UdpShotNetResSmall
+            {
+                cShotID = msg.cShotId, usBetIndex = (byte)Math.Max(0, Array.IndexOf(BY_GlobalData.m_allBet, player.RoomBet)),
+                cFishNum = (byte)(dead.Count), extraData = (byte)(Seat(req) << 6), iGoldNum = (uint)player.Money, uiNumbFishMainID = msg.iNumbFishMain,
+            });
+            req.Broadcast(answer, dead.ToArray());
         }
 
         /// <summary>The gun state each active skill (BY_SkillProfiles.ActiveSkill) starts.</summary>

@@ -241,6 +241,39 @@ namespace BuYu.Tests
         }
 
         [Fact]
+        public void TheNumbFishKilledSetsOffItsBlast()
+        {
+            // Room 2 (a gun of 10) brings the numb fish (27, BY_NumbFish) after its plain fish. Its kill drops a potion
+            // (323) to the killer, who picks it, uses it and sets off its blast: the blast's answer (0x2b) pays what it reached.
+            player.Bet = 10;
+            List<int> sent = new List<int>();
+            foreach (int type in new[] { 0x19, 0x18, 0x29 })
+                server.Handlers.Socket(RoomPort.Child, type, req => { if (req.Player == player) sent.Add(type); });
+            using (PlayerRun p = new PlayerRun(home))
+            {
+                EnterRoom(p, 100000);
+                Assert.Equal(2, MyRoom().Row.RoomId);
+                LiveFish numb = null;
+                Assert.True(p.Until(() => (numb = InView(server, player, 27)) != null), p.Log);
+                Assert.True(p.Until(() =>
+                {
+                    if (nets.Any(n => n.killed.Any(f => f.Uid == numb.Uid)))
+                        return true;
+                    lock (server.Sync)
+                        if (!MyRoom().Fish.ContainsKey(numb.Uid))
+                            return false;
+                    ClickAt(p, Ahead(numb));
+                    return false;
+                }), p.Log);
+                Assert.True(p.Until(() => sent.Contains(0x29)), p.Log);
+                Assert.Equal(new[] { 0x19, 0x18, 0x29 }, sent.SkipWhile(t => t != 0x19).Take(3));
+                Assert.Equal(0, player.Props.GetValueOrDefault(323));
+                // Once every shot has netted, the gold on screen is the server's, the blast's pay included.
+                Assert.True(p.Until(() => p.Label(MyGold) == player.Money.ToString()), p.Log);
+            }
+        }
+
+        [Fact]
         public void LockWaitsForAFishThenShootsItForTheLockTime()
         {
             using (PlayerRun p = new PlayerRun(home))
