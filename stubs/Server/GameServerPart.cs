@@ -301,7 +301,7 @@ namespace BuYu.Server
             List<object> dead = new List<object>();
             List<object> extras = new List<object>();
             List<int> games = new List<int>();
-            int paid = 0;
+            int paid = 0, exp = 0;
             for (int i = 0; i < msg.cFishNum && index < req.Body.Length; i++)
             {
                 UdpShotDeadFishInfoDef hit = XConvert.ToObject<UdpShotDeadFishInfoDef>(req.Body, ref index);
@@ -312,7 +312,10 @@ namespace BuYu.Server
                 if (BY_FishProfiles.CheckIsSmallGameFish(useType))
                     games.Add(useType);
                 else
+                {
                     paid += fish.Multiple * bet;
+                    exp += fish.Multiple;
+                }
                 UdpShotDeadFishInfoDef info = new UdpShotDeadFishInfoDef { iFishMainID = (uint)fish.Uid, sFishType = (ushort)fish.FishType };
                 if (DropProps.TryGetValue(fish.FishType, out int prop))
                 {
@@ -339,6 +342,7 @@ namespace BuYu.Server
             dead.Insert(0, res);
             dead.AddRange(extras);
             req.Broadcast(NET, dead.ToArray());
+            Earn(req, exp);
             foreach (int useType in games)
                 SmallGameFishCaught?.Invoke(req, useType);
         }
@@ -505,7 +509,7 @@ namespace BuYu.Server
             blasts[player]--;
             int index = XConvert.GetObjectSize<BombFishReq>();
             List<object> dead = new List<object>();
-            int paid = 0;
+            int paid = 0, exp = 0;
             for (int i = 0; i < (msg.cPosAndcNum & 0x1F) && index < req.Body.Length; i++)
             {
                 UdpShotDeadFishInfoDef hit = XConvert.ToObject<UdpShotDeadFishInfoDef>(req.Body, ref index);
@@ -513,6 +517,7 @@ namespace BuYu.Server
                     continue;
                 req.Room.Fish.Remove(fish.Uid);
                 paid += fish.Multiple * player.RoomBet;
+                exp += fish.Multiple;
                 dead.Add(new UdpShotDeadFishInfoDef { iFishMainID = (uint)fish.Uid, sFishType = (ushort)fish.FishType });
             }
             player.Money += paid;
@@ -522,6 +527,30 @@ namespace BuYu.Server
                 cFishNum = (byte)(dead.Count), extraData = (byte)(Seat(req) << 6), iGoldNum = (uint)player.Money, uiNumbFishMainID = msg.iNumbFishMain,
             });
             req.Broadcast(answer, dead.ToArray());
+            Earn(req, exp);
+        }
+
+        static List<int> levelNeeds;
+
+        /// <summary>
+        /// The experience kills earn (the fish's multiples): past the level's need (the client's levelCof.xml) it carries into the
+        /// next level, and at the top level it stops; the room sees the player's level and experience (0x2a).
+        /// </summary>
+        static void Earn(SocketRequest req, int exp)
+        {
+            if (exp <= 0)
+                return;
+            levelNeeds ??= GoodsStore.Rows(req.Session.Server, "levelCof.xml").Select(f => int.Parse(f[0])).ToList();
+            Player p = req.Player;
+            p.Exp += exp;
+            while (p.Level - 1 < levelNeeds.Count && p.Exp > levelNeeds[p.Level - 1])
+            {
+                p.Exp -= levelNeeds[p.Level - 1];
+                p.Level++;
+            }
+            if (p.Level - 1 >= levelNeeds.Count)
+                p.Exp = 0;
+            req.Broadcast(PLAYER_LEVEL, new CurrentPlayerLevel { cPlayerPos = Seat(req), iPlayerLevel = p.Level, iPlayerExp = p.Exp });
         }
 
         /// <summary>The gun state each active skill (BY_SkillProfiles.ActiveSkill) starts.</summary>

@@ -28,6 +28,17 @@ namespace Happy_BuYu.GlobalVO
             return true;
         }
 
+        /// <summary>
+        /// levelCof.xml: the experience each level needs to go up to the next, a row a level from level 1.
+        /// </summary>
+        public static void LoadConfig(Utilities.ConfFileReader m_pConfReader, BY_ConfGameData m_ConfGameData)
+        {
+            foreach (List<string> list in ConfRows.Read(m_pConfReader, "levelCof.xml"))
+            {
+                m_ConfGameData.m_lisPlayerLevelConf.Add(int.Parse(list[0]));
+            }
+        }
+
         //获取最大经验值等级
         public static int GetMaxGameLevel()
         {

@@ -75,6 +75,7 @@ namespace Happy_BuYu.Login
                 BY_ShopProfiles.LoadConfig,
                 BY_VipProfiles.LoadConfig,
                 BY_OperationProfiles.LoadConfig,
+                BY_GameLevelProfiles.LoadConfig,
                 BY_LotteryProfiles.LoadConfig,
                 BY_ExchangeProfiles.LoadConfig,
                 Conf_Money.LoadConfig,
