@@ -13,7 +13,8 @@ namespace BuYu.Tests
     /// <summary>
     /// The aquarium (issue 12): entering from the lobby's mode select, feeding and curing, the shop and a
     /// furniture placed, expanding the tank, renaming a fish, helping a friend's tank, leaving with the
-    /// reminders set; each played through the Player against the server stand-in, whose aquarium memory
+    /// reminders set; a new player's first guides up to a friend's tank, the storage's other actions and the
+    /// visit panel (issue 24); each played through the Player against the server stand-in, whose aquarium memory
     /// (AquariumStore) the tests read and, for a job's fish and friends, arrange. Also the two level-mode
     /// panels the lobby's bottom bar opens: strengthening the gun and the skills.
     /// </summary>
@@ -200,6 +201,148 @@ namespace BuYu.Tests
                 Assert.True(p.Until(() => sick.Sick > Now()), p.Log);
                 Assert.Equal(1, AquariumOf(me).HelpCount);
                 Assert.True(AquariumOf(friend).Notice);
+            }
+        }
+
+        /// <summary>
+        /// A new player (no fish yet) is guided (issue 24): the first fish bought, then the friend list, whose first
+        /// row is the guide NPC (its head a bundled texture), and the NPC's tank; once the guide ends the
+        /// player visits a friend's tank and cures its sick fish with one of the player's medicines.
+        /// </summary>
+        [Fact]
+        public void ANewPlayerIsGuidedToTheNpcsTankThenVisitsAndHelpsAFriend()
+        {
+            const string Guide = Center + "/AQ_FishGuideUI";
+            const string Award = Center + "/UI_ShowAwardUI04";
+            using (PlayerRun p = new PlayerRun(home))
+            {
+                Assert.True(p.QQLogIn(), p.Log);
+                ServerPlayer me = server.Players.ById(p.UserId());
+                ServerPlayer friend = server.Players.Login("aq-" + Guid.NewGuid().ToString("N"), 0);
+                friend.NickName = "阿贝";
+                lock (server.Sync)
+                {
+                    SocialWorld world = SocialWorld.Of(server);
+                    world.Of(me).Friends.Add(friend.UserId);
+                    world.Of(friend).Friends.Add(me.UserId);
+                }
+                AquaFish sick = GiveFish(friend, 2001, 600, -5);
+
+                p.Click(PlayerRun.ModeSelect + "/btn_Mode4");
+                Assert.True(p.ClickUntil(Guide + "/tip_arrow_spr", () => p.Label(Top + "/fri_lab_Name") == "杰克"), p.Log);
+                Assert.Equal(1, AquariumOf(me).Fish.Count);
+                // The NPC's tank: a tap takes the guide's award, closed; the arrow leads home, then the last pages.
+                p.Click(Guide + "/collision");
+                Assert.True(p.Until(() => p.Tree(Award + "/btn_Ok") != null), p.Log);
+                Assert.True(p.ClickUntil(Award + "/btn_Ok", () => p.Tree(Award) == null), p.Log);
+                Assert.True(p.ClickUntil(Guide + "/tip_arrow_spr", () => p.Tree(Center + "/AQ_OldFish_Guide") != null), p.Log);
+                Assert.True(p.ClickUntil(Center + "/AQ_OldFish_Guide/confirm_btn", () => p.Tree(Center + "/AQ_MultLogin/close_btn") != null), p.Log);
+                Assert.True(p.ClickUntil(Center + "/AQ_MultLogin/close_btn", () => p.Tree(Center + "/AQ_MultLogin") == null), p.Log);
+
+                p.Click(Center + "/AQ_Friend/rank_anim_btn_small");
+                string row = Center + "/AQ_Friend/rankUI/rankPanel/rankTable/friend_0";
+                Assert.True(p.Until(() => p.Label(row + "/name_lab") == "阿贝"), p.Log);
+                p.Click(row);
+                Assert.True(p.Until(() => p.Label(Top + "/fri_lab_Name") == "阿贝" && FishShown(p, "32")), p.Log);
+                p.Click(Bottom + "/btn_cure");
+                Assert.True(p.Until(() => sick.Sick > Now()), p.Log);
+                Assert.Equal(1, AquariumOf(me).HelpCount);
+                Assert.True(p.Until(() => p.Label(Bottom + "/drug_num_lab") == "4"), p.Log);
+            }
+        }
+
+        /// <summary>
+        /// The storage's actions and the visit panel (issue 24), for a player with blue crystals (the card of
+        /// shop row 102: five for a pufferfish), a clownfish fry (grows into its adult for 20 fish coin), the
+        /// seabed scene and a coral in the tank, and whom a friend visited: the crystals exchanged for a
+        /// pufferfish; the fry grown, put in storage and back, released for 40; the scene used and taken off,
+        /// sold for 50; the coral sold for 15; the visitor shown; a player to befriend shown.
+        /// </summary>
+        [Fact]
+        public void TheStorageExchangesGrowsMovesReleasesUsesAndSellsAndTheVisitPanelShowsPlayers()
+        {
+            const string Storage = Center + "/AQ_Storage";
+            const string Visit = Center + "/AQ_Visit_Friend";
+            using (PlayerRun p = new PlayerRun(home))
+            {
+                Assert.True(p.QQLogIn(), p.Log);
+                ServerPlayer me = server.Players.ById(p.UserId());
+                ServerPlayer visitor = server.Players.Login("aq-" + Guid.NewGuid().ToString("N"), 0);
+                ServerPlayer other = server.Players.Login("aq-" + Guid.NewGuid().ToString("N"), 0);
+                visitor.NickName = "阿丙";
+                other.NickName = "阿丁";
+                AquaFish fry;
+                lock (server.Sync)
+                {
+                    SocialWorld.Of(server).Of(me).Friends.Add(visitor.UserId);
+                    // The latest logged in is recommended first.
+                    other.LastLogin = DateTime.Now.AddDays(1);
+                    Aquarium aq = store.Of(me);
+                    aq.Items.Clear();
+                    aq.Items[2301] = 1;
+                    aq.Funitures.Add(new AquaFuniture { Id = aq.NewId(), Num = 3001, InTank = true, Depth = 20 });
+                    aq.Visitors.Add(visitor);
+                    aq.Notice = true;
+                    fry = store.NewFish(aq, 1001, true, Now());
+                    fry.Produce = fry.Sick = Now() + 600;
+                }
+                // The goods stand-in gives its starter props (blue crystals among them) with the bag's first list.
+                p.Click(PlayerRun.BottomBar + "/btn_Bag");
+                Assert.True(p.Until(() => p.Tree(Center + "/UI_Bag/goodsShowPanel/tm_sw_child/1") != null), p.Log);
+                p.Click(PlayerRun.BottomBar + "/btn_Bag");
+                p.Click(PlayerRun.ModeSelect + "/btn_Mode4");
+                Assert.True(p.Until(() => p.Label(Top + "/lab_FishCoin") == "200"), p.Log);
+                int crystals;
+                lock (server.Sync)
+                    crystals = me.Props[350];
+                Assert.True(p.ClickUntil(Bottom + "/btn_Storage", () => p.Tree(Storage + "/tab_btn_pokedex") != null), p.Log);
+
+                p.Click(Storage + "/tab_btn_pokedex");
+                p.Click(Storage + "/btn_exchange");
+                p.Click(PlayerRun.Alert + "/alert_confirm_btn");
+                Assert.True(p.Until(() => AquariumOf(me).Fish.Count == 2), p.Log);
+                Assert.Equal(2001, AquariumOf(me).Fish[1].Cof.num);
+                Assert.Equal(crystals - 5, me.Props[350]);
+                Assert.True(p.ClickUntil(Center + "/UI_ShowAwardUI04/btn_Ok", () => p.Tree(Center + "/UI_ShowAwardUI04") == null), p.Log);
+
+                p.Click(Storage + "/tab_btn_fish");
+                Assert.True(p.Until(() => p.Label(Storage + "/fish_state_label") == "鱼苗"), p.Log);
+                p.Click(Storage + "/btn_uplevel");
+                p.Click(PlayerRun.Alert + "/alert_confirm_btn");
+                Assert.True(p.Until(() => p.Label(Storage + "/fish_state_label") == "成年鱼"), p.Log);
+                Assert.Equal(1002, fry.Cof.num);
+                Assert.Equal(180, AquariumOf(me).FishCoin);
+                p.Click(PlayerRun.Alert + "/alert_confirm_btn");
+
+                p.Click(Storage + "/right_container/fish_btns/btn_reback_fish");
+                p.Click(PlayerRun.Alert + "/alert_confirm_btn");
+                Assert.True(p.Until(() => !fry.InTank), p.Log);
+                p.Click(Storage + "/right_container/fish_btns/btn_reback_fish");
+                Assert.True(p.Until(() => fry.InTank), p.Log);
+                p.Click(Storage + "/btn_release");
+                p.Click(PlayerRun.Alert + "/alert_confirm_btn");
+                Assert.True(p.Until(() => p.Label(Storage + "/lab_Fishcoin") == "220"), p.Log);
+                Assert.DoesNotContain(fry, AquariumOf(me).Fish);
+
+                p.Click(Storage + "/tab_btn_item");
+                Assert.True(p.Until(() => p.Label(Storage + "/name_label") == "海底布景"), p.Log);
+                p.Click(Storage + "/btn_use");
+                Assert.True(p.Until(() => AquariumOf(me).Scene == 1), p.Log);
+                p.Click(Storage + "/btn_use");
+                Assert.True(p.Until(() => AquariumOf(me).Scene == 0), p.Log);
+                p.Click(Storage + "/btn_sell");
+                p.Click(Center + "/AQ_NumUI/confirm_btn");
+                Assert.True(p.Until(() => p.Label(Storage + "/name_label") == "珊瑚"), p.Log);
+                Assert.Equal(0, AquariumOf(me).Item(2301));
+                p.Click(Storage + "/btn_sell");
+                p.Click(PlayerRun.Alert + "/alert_confirm_btn");
+                Assert.True(p.Until(() => p.Label(Storage + "/lab_Fishcoin") == "285"), p.Log);
+                Assert.Empty(AquariumOf(me).Funitures);
+                p.Click(Storage + "/close_btn");
+
+                Assert.True(p.ClickUntil(Bottom + "/btn_visite_info", () => p.Label(Visit + "/Visit_Container/visitors_con/visitor_con1/name_label") == "阿丙"), p.Log);
+                p.Click(Visit + "/tab_recommen_btn");
+                Assert.True(p.Until(() => p.Label(Visit + "/Recommen_Container/friend_con1/name_label") == "阿丁"), p.Log);
             }
         }
 
