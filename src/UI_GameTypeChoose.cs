@@ -215,7 +215,7 @@ public class UI_GameTypeChoose : BY_BasePanel
         }
         if (self.list.Count == 0)
         {
-            self.CreateObj(type);
+            self.CreateObj(type, time);
         }
         else
         {
@@ -234,18 +234,19 @@ public class UI_GameTypeChoose : BY_BasePanel
             }
             if (!exist)
             {
-                self.CreateObj(type);
+                self.CreateObj(type, time);
             }
         }
     }
 
-    void CreateObj(int type)
+    void CreateObj(int type, int time)
     {
         string prop1 = "by_fight_freedom_icon02";
         string prop2 = "by_fight_freedom_icon01";
         CloneGameTypeObj clone = new CloneGameTypeObj();
         clone.CloneGameTypeBtn(type);
         clone.num = type;
+        clone.TimeCountDown = time;
         clone.flag = true;
         if (type == 1)
         {

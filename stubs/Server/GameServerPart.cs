@@ -70,6 +70,17 @@ namespace BuYu.Server
         /// <summary>The props dropped to each player and not yet picked, by click id; the blasts each player's used drops may set off.</summary>
         static readonly Dictionary<(Player, int), int> drops = new Dictionary<(Player, int), int>();
         static readonly Dictionary<Player, int> blasts = new Dictionary<Player, int>();
+        /// <summary>The players whose gold changed outside the room's own answers (the mini-games' stakes and awards).</summary>
+        static readonly HashSet<Player> realign = new HashSet<Player>();
+
+        /// <summary>
+        /// The player's gold changed where the room does not see it: the room learns it as the client does from the
+        /// server, on the next shot, which is refused as out of line (0x04, SHOT_FAIL_REALIGN) with the gold the server holds.
+        /// </summary>
+        public static void GoldChanged(Player player)
+        {
+            realign.Add(player);
+        }
         static int nextClick = 1;
 
         public void Register(HandlerRegistry r)
@@ -259,7 +270,7 @@ namespace BuYu.Server
 
         /// <summary>
         /// 0x05: a shot costs its level x the bet; the room sees it fired (0x05), or the shooter alone hears
-        /// that the gold is short (0x04, with the gold the server holds).
+        /// that the gold is short or out of line (0x04, with the gold the server holds).
         /// </summary>
         void Shoot(SocketRequest req)
         {
@@ -267,6 +278,15 @@ namespace BuYu.Server
             Player player = req.Player;
             int level = Math.Max(1, (msg.extraData >> 2) & 0x03);
             int cost = level * player.RoomBet;
+            if (realign.Remove(player))
+            {
+                req.Reply((int)BY_GameUdpMsgType.UDP_SHOT_FAIL, new UdpShotFailNoticeDef
+                {
+                    cPos = Seat(req), cShotID = msg.cShotID, cFailType = (byte)BY_GameGlobalParam.ShotFailType.SHOT_FAIL_REALIGN,
+                    iRealMoney = (uint)player.Money,
+                });
+                return;
+            }
             if (player.Money < cost)
             {
                 req.Reply((int)BY_GameUdpMsgType.UDP_SHOT_FAIL, new UdpShotFailNoticeDef

@@ -7,7 +7,9 @@
 // pick is answered with act 5 and the round ends with act 7 and its award. The stand-in's hands and
 // chests are fixed, not random: the guessing game shows rock, scissors, paper in turn (round 1, 2, 3
 // ...), and in seek-treasure the first chest (the client's choice 1) is the bomb while every other
-// chest adds ChestRate% of the base per chest opened so far.
+// chest adds ChestRate% of the base per chest opened so far. A lost round's pool is minus the base (the
+// award base + pool the client shows is 0). The room learns each gold change of the games on its next shot
+// (GameServerPart.GoldChanged).
 using System;
 using System.Collections.Generic;
 using Happy_BuYu.GlobalVO;
@@ -97,6 +99,7 @@ namespace BuYu.Server
         {
             Round round = new Round { Game = game, Left = Picks, Session = session };
             player.Money -= BaseMoney;
+            GameServerPart.GoldChanged(player);
             rounds[player] = round;
             Send(round, FEE_TAKEN, leftSecond: leftSecond);
             return round;
@@ -122,6 +125,8 @@ namespace BuYu.Server
                 int result = choice == hand ? 0 : (choice % 3 + 1 == hand ? 2 : 1);
                 if (result == 2)
                     round.Pool += add = BaseMoney;
+                else if (result == 1)
+                    round.Pool = -BaseMoney;
                 Send(round, RESULT, choice: choice, add: add, serverChoose: (byte)hand, last: (byte)result);
                 if (result == 1)
                     Finish(player, round, 0);
@@ -131,6 +136,8 @@ namespace BuYu.Server
                 bool bomb = choice == 1;
                 if (!bomb)
                     round.Pool += add = BaseMoney * ChestRate * round.Picked / 100;
+                else
+                    round.Pool = -BaseMoney;
                 Send(round, RESULT, choice: choice, add: add, rate: bomb ? 0 : ChestRate * round.Picked, last: (byte)(bomb ? 2 : 1));
                 if (bomb)
                     Finish(player, round, 0);
@@ -144,6 +151,8 @@ namespace BuYu.Server
                 return;
             round.Over = true;
             player.Money += award;
+            if (award != 0)
+                GameServerPart.GoldChanged(player);
             Send(round, END, award: award);
         }
 

@@ -357,14 +357,15 @@ namespace BuYu.Tests
                 Assert.True(Guess(p, "Pond_State_Win/spr_Wing"), p.Log);
                 p.Click(Mourre + "/btn_Win_OK");
                 Assert.True(Guess(p, "Pond_State_Lose/spr_Lose_content"), p.Log);
-                // Settling (once the hands have shown) puts the round's pond, 1000 and the win's 1000,
-                // on the award panel.
+                // Settling (once the hands have shown): the loss takes the pond (the base and the win's 1000),
+                // so the award panel shows nothing.
                 Assert.True(p.Until(() =>
                 {
                     if (p.Tree(Mourre + "/btn_Lose") != null)
                         p.Click(Mourre + "/btn_Lose");
-                    return p.Label(Award + "/itemShow/item_Clone/lb_Count") == "2000";
+                    return p.Tree(Award + "/btn_Ok") != null;
                 }), p.Log);
+                Assert.Null(p.Tree(Award + "/itemShow/item_Clone"));
             }
         }
 
