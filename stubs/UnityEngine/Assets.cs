@@ -16,9 +16,11 @@
 // components as the prefab would: `@x,y,z` is its localPosition, `Class.member=value` sets a public field or
 // property of its component of that class (int, float, bool, string, enum, Vector2/3 as `x,y,z`; a GameObject or
 // component as its path from the view's root; a texture, material or other asset as its Resources path). The
-// class may be namespace-qualified (class and member split at the last '.' before '='). Example:
+// class may be namespace-qualified (class and member split at the last '.' before '='). A `!` token marks an object
+// that starts inactive, as a prefab keeps an object hidden until the code shows it. Example:
 //   .               UIPanel UI_Bag
 //   Anchor/btn_close UIButton UISprite @0,-300,0 UISprite.spriteName=btn_close
+//   Anchor/spr_tip   UISprite !
 // The objects stay blank: lookups of children and components the view does not name fill them in.
 //
 // PATH.asset is a ScriptableObject asset: its first line the class name, then a line a public field,
@@ -204,6 +206,11 @@ namespace UnityEngine
                 Transform t = path == "." || path.Length == 0 ? root.transform : root.transform.Find(path);
                 foreach (string cls in line.Substring(i).Split((char[])null, StringSplitOptions.RemoveEmptyEntries))
                 {
+                    if (cls == "!")
+                    {
+                        t.gameObject.SetActive(false);
+                        continue;
+                    }
                     if (cls.StartsWith("@"))
                     {
                         t.localPosition = (Vector3)Parse(cls.Substring(1), typeof(Vector3));
