@@ -120,7 +120,9 @@ namespace BuYu.Tests
             server.Players.ById(again.iUserID).Money = 12345;
             UserAuthenInsideResDef record = HttpRequest<UserAuthenInsideResDef>(new UserAuthenInsideReqDef(), 0x1b, again.iUserID, again.szUserToken);
             Assert.Equal(again.iUserID, record.iUserID);
-            Assert.Equal(12345, record.iMoney);
+            // (the gold the stand-in holds: 12345 and the day's login gift, given before the record is written)
+            Assert.Equal(server.Players.ById(again.iUserID).Money, record.iMoney);
+            Assert.NotEqual(10000, record.iMoney);
             CommonRes refused = HttpRequest<CommonRes>(new UserAuthenInsideReqDef(), 0x1b, again.iUserID, "wrong");
             Assert.Equal(0xFF, refused.cFlag);
         }
