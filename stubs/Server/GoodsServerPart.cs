@@ -1,7 +1,9 @@
 // Stand-in for the game's servers: the goods part's answers (the bag's goods, selling, presents, gun seats and
 // scene backgrounds, gift packs, exchange codes, forging, the QQ membership) through the handler registry
 // (see HandlerRegistry.cs). Each player's goods live in memory (GoodsStore.Of); a new player starts with the
-// stand-in's starter goods. Prices, sell values and gift packs come from the client's own tables.
+// stand-in's starter goods, and the log in's goods (the first package, the month card's day, the VIP level's
+// daily gold) go to the player before its reply is written. Prices, sell values and gift packs come from the
+// client's own tables.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -26,7 +28,10 @@ namespace BuYu.Server
         public readonly HashSet<string> UsedCodes = new HashSet<string>();
         public int GunSeat;
         public int FishBg;
+        /// <summary>The day the first package was given in place of that day's login gift (MinValue: never).</summary>
+        public DateTime FirstPackageDay;
         int nextGiftId = 1;
+        string awardedToken;
 
         /// <summary>The starter goods: crystals and essence to forge with, cards to give, a gun seat, two gift packs.</summary>
         static readonly int[][] StarterProps =
@@ -69,6 +74,40 @@ namespace BuYu.Server
         public int EquippedGun
         {
             get { return Guns.FirstOrDefault(gun => gun.iIsEquiped == 1)?.iPropID ?? 1000; }
+        }
+
+        /// <summary>
+        /// What a log in (once a token) gives before its 0x1b reply is written, so that the reply's gold and props
+        /// hold it (the client holds each back until its panel is collected): to a player new to the game (level 1,
+        /// no experience), once a day, the first package's goods of the login day (firstPackageCof.xml, three a
+        /// day); the first log in of a day, the month card's daily goods while its days remain (monthCardCof.xml)
+        /// and the daily gold of the VIP level the total paid reaches (vipCof.xml, vipSupplementGoldCof.xml). True
+        /// when the VIP gold was given.
+        /// </summary>
+        public bool LogInAwards(GameServer server)
+        {
+            if (awardedToken == Player.Token)
+                return false;
+            awardedToken = Player.Token;
+            TaskStore t = TaskStore.Of(server, Player);
+            int loginDay = t.LastLoginDay == DateTime.Today ? t.LoginDays : t.LoginDays + 1;
+            List<List<string>> package = Rows(server, "firstPackageCof.xml").Skip((loginDay - 1) * 3).Take(3).ToList();
+            if (Player.Level == 1 && Player.Exp == 0 && FirstPackageDay != DateTime.Today && package.Count > 0)
+            {
+                FirstPackageDay = DateTime.Today;
+                foreach (List<string> row in package)
+                    Add(int.Parse(row[0]), int.Parse(row[1]));
+            }
+            if (!Player.TodayFirstLogin)
+                return false;
+            if (Player.MonthCardDays > 0)
+                foreach (List<string> row in Rows(server, "monthCardCof.xml"))
+                    Add(int.Parse(row[0]), int.Parse(row[1]));
+            int vip = Rows(server, "vipCof.xml").Where(r => int.Parse(r[1]) <= Player.TotalInfull / 100).Select(r => int.Parse(r[0])).DefaultIfEmpty(0).Max();
+            List<string> gold = Rows(server, "vipSupplementGoldCof.xml").FirstOrDefault(r => r[0] == vip.ToString());
+            if (gold != null)
+                Add(0, int.Parse(gold[1]));
+            return gold != null;
         }
 
         public void AddGift(int num)

@@ -119,12 +119,12 @@ namespace BuYu.Server
             return player.Props.Select(p => (object)new PropInfoDef { iPropID = p.Key, iPropNum = p.Value }).ToArray();
         }
 
-        /// <summary>0x1b: the player's record and props.</summary>
+        /// <summary>0x1b: the player's record and props, with what the log in gave (GoodsStore.LogInAwards).</summary>
         static void UserAuthen(HttpRequest req)
         {
             Player p = req.Player;
-            // A new player's starter goods are made first: the reply's props hold them.
-            GoodsStore.Of(p);
+            // A new player's starter goods are made first, then the log in's goods are given: the reply holds them.
+            bool vipGold = GoodsStore.Of(p).LogInAwards(req.Server);
             List<object> parts = new List<object>
             {
                 new UserAuthenInsideResDef
@@ -132,6 +132,7 @@ namespace BuYu.Server
                     iUserID = p.UserId, szNickName = p.NickName, iMoney = p.Money, iIntegral = p.Diamond, iCoupon = p.Coupon,
                     iLevel = p.Level, iExp = p.Exp, iVipLevel = p.Vip, cSex = p.Sex, lServerTime = Now(), iGunBetValue = p.Bet,
                     iTotalInfullNum = p.TotalInfull, iMonthCardRemainDays = p.MonthCardDays, cTodayFirstLogin = (byte)(p.TodayFirstLogin ? 1 : 0),
+                    cVipSupplementGold = (byte)(vipGold ? 1 : 0),
                     iPropNum = p.Props.Count,
                 },
             };

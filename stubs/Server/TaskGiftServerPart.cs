@@ -1,8 +1,8 @@
 // Stand-in for the game's servers: the login gifts (the task part, see TaskServerPart.cs). The first log in of a day
 // counts the login days, gives that day's gift of the client's table Assets/Games_Resource/BY/Common/config/
-// loginGiftCof.xml ([daily], one a day of a run of 7), and the 0x1b reply carries the player's gift and task record
-// (EverydayLoginGiftData.LoginTaskInfoDef) after the net part's fields; 85 gives a continuous-login gift ([continue])
-// once the run of days reaches it.
+// loginGiftCof.xml ([daily], one a day of a run of 7; a new player's first package takes its place), and the 0x1b
+// reply carries the player's gift and task record (EverydayLoginGiftData.LoginTaskInfoDef) after the net part's
+// fields; 85 gives a continuous-login gift ([continue]) once the run of days reaches it.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -58,7 +58,8 @@ namespace BuYu.Server
                 t.LoginDays++;
                 t.LastLoginDay = DateTime.Today;
                 List<string> gift = Gifts(server, "daily").FirstOrDefault(g => g[0] == TodayGift(t).ToString());
-                if (gift != null)
+                // A new player's first package (GoodsStore.LogInAwards) takes the place of that day's gift.
+                if (gift != null && GoodsStore.Of(t.Player).FirstPackageDay != DateTime.Today)
                     GoodsStore.Of(t.Player).Add(Award(gift[3])[0], Award(gift[3])[1]);
             }
             EverydayLoginGiftData.LoginTaskInfoDef info = new EverydayLoginGiftData.LoginTaskInfoDef

@@ -117,6 +117,8 @@ namespace BuYu.Tests
             Assert.Equal(0, again.cIsNewer);
 
             // And it read the head: the token names the player, whose record comes back.
+            // One who has played before (a new player's log in gives the first package).
+            server.Players.ById(again.iUserID).Level = 2;
             server.Players.ById(again.iUserID).Money = 12345;
             UserAuthenInsideResDef record = HttpRequest<UserAuthenInsideResDef>(new UserAuthenInsideReqDef(), 0x1b, again.iUserID, again.szUserToken);
             Assert.Equal(again.iUserID, record.iUserID);

@@ -145,10 +145,15 @@ namespace BuYu.Tests
         [Fact]
         public void DailyLoginGiftIsCollectedAndTheContinuousGiftOpensOnTheSecondDay()
         {
-            BuYu.Server.Player player;
+            // A guest who has played before, last in yesterday (a new player's first day gives the first package
+            // in place of the day's gift).
+            BuYu.Server.Player player = server.Players.Login(string.Empty, 0);
+            player.Level = 2;
+            player.LastLogin = DateTime.Today.AddDays(-1);
+            System.IO.File.WriteAllText(System.IO.Path.Combine(home, "BuYu", "PlayerPrefs.json"), "{\"GuestId\":" + player.GuestId + "}");
             using (PlayerRun p = new PlayerRun(home))
             {
-                player = LogIn(p);
+                Assert.True(p.GuestLogIn(), p.Log);
                 Assert.True(p.Until(() => p.Tree(LoginGift + "/gain_btn") != null), p.Log);
                 Assert.Equal("第1天", p.Label(LoginGift + "/daily/day1/lab_name"));
                 p.Click(LoginGift + "/gain_btn");

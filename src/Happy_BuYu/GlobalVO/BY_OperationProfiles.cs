@@ -45,13 +45,23 @@ namespace Happy_BuYu.GlobalVO
 		}
 		
         /// <summary>
-        /// reliefCof.xml: the wait (seconds) before each relief claim, a row a claim in order.
+        /// reliefCof.xml: the wait (seconds) before each relief claim, a row a claim in order;
+        /// firstPackageCof.xml: a new player's first package, three goods a login day;
+        /// monthCardCof.xml: the month card's daily goods (goods id, count a row).
         /// </summary>
         public static void LoadConfig(ConfFileReader m_pConfReader, BY_ConfGameData m_ConfGameData)
         {
             foreach (List<string> list in ConfRows.Read(m_pConfReader, "reliefCof.xml"))
             {
                 m_ConfGameData.m_lisReliefTimes.Add(int.Parse(list[0]));
+            }
+            foreach (List<string> list in ConfRows.Read(m_pConfReader, "firstPackageCof.xml"))
+            {
+                m_ConfGameData.m_lisFirstPackageAttri.Add(new PackageAttribute { iPropID = int.Parse(list[0]), iPropNum = int.Parse(list[1]) });
+            }
+            foreach (List<string> list in ConfRows.Read(m_pConfReader, "monthCardCof.xml"))
+            {
+                m_ConfGameData.m_lisMonthCardAttri.Add(new PackageAttribute { iPropID = int.Parse(list[0]), iPropNum = int.Parse(list[1]) });
             }
         }
 

@@ -66,6 +66,7 @@ namespace Happy_BuYu.Lobby
         public int iTotalInfullNum;                         // 累计充值(分)
         public int iMonthCardRemainDays;                    // 月卡剩余天数
         public byte cTodayFirstLogin;                       // 1 今日首次登录
+        public byte cVipSupplementGold;                     // 1 今日已发VIP金币补助 (UI 244)
         public int iPropNum;                                // 后面的道具个数
     }
 

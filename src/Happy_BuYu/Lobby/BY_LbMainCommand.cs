@@ -154,6 +154,7 @@ namespace Happy_BuYu.Lobby
                 player.m_iTotalInfullNum = res.iTotalInfullNum;
                 player.m_iMonthCardRemainDays = res.iMonthCardRemainDays;
                 player.m_iTodayFirstLogin = res.cTodayFirstLogin;
+                player.isVipSupplementGold = res.cVipSupplementGold == 1;
                 player.m_dicUserProp.Clear();
                 for (int i = 0; i < res.iPropNum; i++)
                 {

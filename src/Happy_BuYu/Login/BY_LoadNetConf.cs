@@ -100,6 +100,7 @@ namespace Happy_BuYu.Login
                 DailyData.LoadConfig,
                 DailyMatchTimeData.LoadConfig,
                 GrandPrixData.LoadConfig,
+                VIPSupplementGoldData.LoadConfig,
                 BY_SpeedMatchProfile.LoadConfig,
                 BY_GoldenMinerData.LoadConfig,
                 BY_GoldenMinerData.LoadConfig2,
