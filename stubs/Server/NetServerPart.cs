@@ -119,12 +119,13 @@ namespace BuYu.Server
             return player.Props.Select(p => (object)new PropInfoDef { iPropID = p.Key, iPropNum = p.Value }).ToArray();
         }
 
-        /// <summary>0x1b: the player's record and props.</summary>
+        /// <summary>0x1b: the player's record and props, with what the log in gave (GoodsStore.LogInAwards).</summary>
         static void UserAuthen(HttpRequest req)
         {
             Player p = req.Player;
-            // A new player's starter goods and the day's login gift come first: the reply's money and props hold them.
-            GoodsStore.Of(p);
+            // A new player's starter goods are made first, then the log in's goods (the first package, the month card,
+            // the VIP gold, the day's login gift) are given: the reply's money and props hold them.
+            bool vipGold = GoodsStore.Of(p).LogInAwards(req.Server);
             TaskGiftServerPart.CountLogin(req.Server, p);
             List<object> parts = new List<object>
             {
@@ -133,6 +134,7 @@ namespace BuYu.Server
                     iUserID = p.UserId, szNickName = p.NickName, iMoney = p.Money, iIntegral = p.Diamond, iCoupon = p.Coupon,
                     iLevel = p.Level, iExp = p.Exp, iVipLevel = p.Vip, cSex = p.Sex, lServerTime = Now(), iGunBetValue = p.Bet,
                     iTotalInfullNum = p.TotalInfull, iMonthCardRemainDays = p.MonthCardDays, cTodayFirstLogin = (byte)(p.TodayFirstLogin ? 1 : 0),
+                    cVipSupplementGold = (byte)(vipGold ? 1 : 0),
                     iPropNum = p.Props.Count,
                 },
             };
