@@ -231,9 +231,9 @@ namespace BuYu.Tests
                 p.Click(PlayerRun.ModeSelect + "/btn_Mode4");
                 Assert.True(p.ClickUntil(Guide + "/tip_arrow_spr", () => p.Label(Top + "/fri_lab_Name") == "杰克"), p.Log);
                 Assert.Equal(1, AquariumOf(me).Fish.Count);
-                // The NPC's tank: a tap takes the guide's award, closed; the arrow leads home, then the last pages.
-                p.Click(Guide + "/collision");
-                Assert.True(p.Until(() => p.Tree(Award + "/btn_Ok") != null), p.Log);
+                // The NPC's tank: a tap (the first only finishes the typing) takes the guide's award, closed; the
+                // arrow leads home, then the last pages.
+                Assert.True(p.ClickUntil(Guide + "/collision", () => p.Tree(Award) != null), p.Log);
                 Assert.True(p.ClickUntil(Award + "/btn_Ok", () => p.Tree(Award) == null), p.Log);
                 Assert.True(p.ClickUntil(Guide + "/tip_arrow_spr", () => p.Tree(Center + "/AQ_OldFish_Guide") != null), p.Log);
                 Assert.True(p.ClickUntil(Center + "/AQ_OldFish_Guide/confirm_btn", () => p.Tree(Center + "/AQ_MultLogin/close_btn") != null), p.Log);
