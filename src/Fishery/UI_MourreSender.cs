@@ -130,6 +130,10 @@ public class UI_MourreSender
                 // A fresh apply notice clears the give-up flag left over from an earlier round.
                 status = Sender_STATE.STATE_WAIT_START;
                 isGiveUp = false;
+                // The server has taken the stake: the room's gold loses it, as on a match sign-up.
+                Happy_BuYu.Game.BY_GamePlayerNode mynode = PokerCommon.Util.GDUtil.myPlay as Happy_BuYu.Game.BY_GamePlayerNode;
+                mynode.ReduceGold(msg.baseMoney);
+                Happy_BuYu.Game.BY_UIMediator.Instance.m_playMainPanel.ReductionMoney(msg.baseMoney, mynode.m_iDisplayPos);
                 UI_GameTypeChoose.CloneGameTypeAdd(1, msg.leftSecond);
             }
             else if (msg.act == 3)

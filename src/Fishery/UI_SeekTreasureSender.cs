@@ -160,6 +160,10 @@ namespace Fishery
             {
                 isGiveUp = false;
                 leftSecond = _msg.leftSecond;
+                // The server has taken the stake: the room's gold loses it, as on a match sign-up.
+                var myPlay = GDUtil.myPlay as BY_GamePlayerNode;
+                myPlay.ReduceGold(_msg.baseMoney);
+                BY_UIMediator.Instance.m_playMainPanel.ReductionMoney(_msg.baseMoney, myPlay.m_iDisplayPos);
                 status = WAIT_GAME_START_STATE;
                 UI_GameTypeChoose.CloneGameTypeAdd(2, _msg.leftSecond);     // 2: the seek-treasure entry
             }

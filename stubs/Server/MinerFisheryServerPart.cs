@@ -3,13 +3,13 @@
 // costs BaseMoney of the player's gold. The guessing game starts from the room's add button (act 2 ->
 // act 1, then act 3 opens it after StartDelay); seek-treasure starts when the player's shot kills a
 // seek-treasure fish (use type 4, GameServerPart.SmallGameFishCaught): act 1 offers the game's button
-// for EntrySeconds (unused, the stake comes back), and the player's act 2 opens it at once (act 3). Each
+// for EntrySeconds (unused, it is given up and the stake comes back), and the player's act 2 opens it at once (act 3). Each
 // pick is answered with act 5 and the round ends with act 7 and its award. The stand-in's hands and
 // chests are fixed, not random: the guessing game shows rock, scissors, paper in turn (round 1, 2, 3
 // ...), and in seek-treasure the first chest (the client's choice 1) is the bomb while every other
 // chest adds ChestRate% of the base per chest opened so far. A lost round's pool is minus the base (the
-// award base + pool the client shows is 0). The room learns each gold change of the games on its next shot
-// (GameServerPart.GoldChanged).
+// award base + pool the client shows is 0). The client takes the stake off at act 1 and adds the award at
+// act 7; the room's next shot is also realigned with the server's gold (GameServerPart.GoldChanged).
 using System;
 using System.Collections.Generic;
 using Happy_BuYu.GlobalVO;
@@ -81,7 +81,7 @@ namespace BuYu.Server
 
         /// <summary>
         /// A seek-treasure fish killed by the player with no round on: the stake is taken and the game's
-        /// button offered for EntrySeconds; a round not opened by then ends with the stake given back.
+        /// button offered for EntrySeconds; a round not opened by then is given up (act 6), the stake given back.
         /// </summary>
         static void Caught(SocketRequest req, int useType)
         {
@@ -91,7 +91,7 @@ namespace BuYu.Server
                 return;
             Round round = TakeStake(player, req.Session, SEEK, EntrySeconds);
             round.Waiting = true;
-            req.Session.Server.After(TimeSpan.FromSeconds(EntrySeconds), () => { if (round.Waiting) Finish(player, round, BaseMoney); });
+            req.Session.Server.After(TimeSpan.FromSeconds(EntrySeconds), () => { if (round.Waiting) { Send(round, GIVE_UP); Finish(player, round, BaseMoney); } });
         }
 
         /// <summary>A new round of the game: the stake is taken and act 1 tells the client (with its seconds).</summary>

@@ -339,6 +339,7 @@ namespace BuYu.Tests
             using (PlayerRun p = new PlayerRun(home))
             {
                 Assert.True(p.GuestLogIn(), p.Log);
+                int id = p.UserId();
                 p.Click(PlayerRun.ModeSelect + "/btn_Mode1");
                 Assert.True(p.Until(() => p.Tree(ChooseScene + "/BtnStart") != null), p.Log);
                 p.Click(ChooseScene + "/BtnStart");
@@ -366,6 +367,8 @@ namespace BuYu.Tests
                     return p.Tree(Award + "/btn_Ok") != null;
                 }), p.Log);
                 Assert.Null(p.Tree(Award + "/itemShow/item_Clone"));
+                // The room's gold (handed to the lobby on leaving) lost the stake, as the server's did.
+                Assert.True(p.Until(() => p.Label("HappyUI_li/UICamera/Anchor/BY_PlayMainPanel/widge1/gold_num_lab") == server.Players.ById(id).Money.ToString()), p.Log);
             }
         }
 
