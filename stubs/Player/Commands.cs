@@ -82,8 +82,8 @@ namespace Player
                     else
                     {
                         Transform t = EngineHost.Find(words[1]);
-                        if (t == null)
-                            output.WriteLine("no object " + words[1]);
+                        if (t == null || !t.gameObject.activeInHierarchy)
+                            output.WriteLine((t == null ? "no object " : "not active: ") + words[1]);
                         else
                             Tree(t, 0, output);
                     }
