@@ -230,7 +230,8 @@ namespace BuYu.Tests
         {
             using (PlayerRun p = new PlayerRun(home))
             {
-                Assert.True(OpenMap(p) && OpenProps(p, 0) && StartLevel(p), p.Log);
+                // The level's time runs once its tutorial page is closed.
+                Assert.True(OpenMap(p) && OpenProps(p, 0) && StartLevel(p) && PassTutorialPage(p), p.Log);
                 // Level 1 lasts 20 s; the offer of more time closes by itself, then the level is lost.
                 Assert.True(p.Until(() => p.Tree(Result + "/UI_MinerTimeRunningOut/btn_Buy") != null), p.Log);
                 Assert.True(p.Until(() => p.Tree(Result + "/UI_MinerFail/UI_btn_ok") != null), p.Log);

@@ -74,12 +74,15 @@ namespace BuYu.Tests
                 Assert.Equal("1", p.Label(Bet));
                 p.Wait(3.5f);
                 p.Click(Finger);
-                // 5: the lock prop it gave; 6: auto fire (a tap on the screen starts it).
+                // 5: the lock prop it gave; 6: auto fire (a tap on the screen starts it). Step 6 hides
+                // the text box: only the finger, on the auto fire button, shows it (its arrow hidden).
                 Next(p, steps);
                 Assert.Equal("2", p.Label(Bet));
                 p.Wait(3.5f);
                 p.Click(Finger);
-                Next(p, steps);
+                Assert.True(p.Until(() => p.Tree(Teach + "/Teach_Display") == null && p.Tree(Teach + "/Obj_Finger/Obj_Effect") != null
+                    && p.Tree(Teach + "/Obj_Finger/Obj_Effect/arrow_spr") == null), p.Log);
+                steps.Add("6");
                 p.Wait(3.5f);
                 Tap(p);
                 // 7: locked auto fire catches the award-pool fish; 8: the draw.
