@@ -438,14 +438,7 @@ namespace BuYu.Server
                     x.Write((byte)buyCount);
                     for (int i = 0; i < buyCount; i++)
                     {
-                        int population = aq.Tank.Sum(f => f.Cof.population) + s.Fish(row.itemNum).population;
-                        AquaFish fish = s.NewFish(aq, row.itemNum, population <= s.Capacity(aq, me.Level), now);
-                        x.Write(fish.Id);
-                        x.Write(fish.Cof.num);
-                        x.Write((byte)(fish.InTank ? 1 : 2));
-                        x.Write((int)fish.Enter);
-                        x.Write((int)fish.Produce);
-                        x.Write((int)fish.Sick);
+                        WriteNewFish(x, NewShopFish(s, aq, me, row, now));
                     }
                 }
                 else if (row.type == 2)
@@ -609,18 +602,30 @@ namespace BuYu.Server
                 return;
             }
             me.Props[row.cardList[0]] = have - row.cardList[1];
-            int population = aq.Tank.Sum(f => f.Cof.population) + s.Fish(row.itemNum).population;
-            AquaFish fish = s.NewFish(aq, row.itemNum, population <= s.Capacity(aq, me.Level), Now());
+            AquaFish fish = NewShopFish(s, aq, me, row, Now());
             req.Reply(Wire.Le(x =>
             {
                 x.Write(0);
-                x.Write(fish.Id);
-                x.Write(fish.Cof.num);
-                x.Write((byte)(fish.InTank ? 1 : 2));
-                x.Write((int)fish.Enter);
-                x.Write((int)fish.Produce);
-                x.Write((int)fish.Sick);
+                WriteNewFish(x, fish);
             }));
+        }
+
+        /// <summary>The fish of a shop row, new in the tank while the tank's population allows it, else in storage.</summary>
+        static AquaFish NewShopFish(AquariumStore s, Aquarium aq, Player me, AQ_ShopCof row, long now)
+        {
+            int population = aq.Tank.Sum(f => f.Cof.population) + s.Fish(row.itemNum).population;
+            return s.NewFish(aq, row.itemNum, population <= s.Capacity(aq, me.Level), now);
+        }
+
+        /// <summary>A new fish as the buy and exchange replies carry it: id, stage, place (1 tank, 2 storage), times.</summary>
+        static void WriteNewFish(BinaryWriter x, AquaFish fish)
+        {
+            x.Write(fish.Id);
+            x.Write(fish.Cof.num);
+            x.Write((byte)(fish.InTank ? 1 : 2));
+            x.Write((int)fish.Enter);
+            x.Write((int)fish.Produce);
+            x.Write((int)fish.Sick);
         }
 
         /// <summary>162: a fish goes to the tank (1, while it has room) or to storage (2); reply id, place byte, times.</summary>

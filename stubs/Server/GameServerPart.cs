@@ -377,10 +377,7 @@ namespace BuYu.Server
         static void UseProp(SocketRequest req)
         {
             UsePropReq msg = req.Read<UsePropReq>();
-            Dictionary<int, int> props = req.Player.Props;
-            bool ok = props.TryGetValue(msg.iPropID, out int count) && count > 0;
-            if (ok)
-                props[msg.iPropID] = count - 1;
+            bool ok = TakeOne(req.Player, msg.iPropID);
             if (ok && DropProps.ContainsValue(msg.iPropID))
                 blasts[req.Player] = blasts.GetValueOrDefault(req.Player) + 1;
             req.Broadcast(USE_PROP, new UsePropReq
@@ -420,6 +417,15 @@ namespace BuYu.Server
                         iExtraData = (uint)BY_GameGlobalParam.FishSpeStatus.FREEZE_FISH_STATUS << 25 | 1u << 24,
                     });
             }
+        }
+
+        /// <summary>Takes one of a prop the player holds; false when they hold none.</summary>
+        static bool TakeOne(Player player, int propId)
+        {
+            bool ok = player.Props.TryGetValue(propId, out int count) && count > 0;
+            if (ok)
+                player.Props[propId] = count - 1;
+            return ok;
         }
 
         /// <summary>The bet after the gun level in the client's bet list, 0 from UnlockMax on.</summary>
@@ -497,10 +503,7 @@ namespace BuYu.Server
         static void UseSupport(SocketRequest req)
         {
             RealseFishReq msg = req.Read<RealseFishReq>();
-            Dictionary<int, int> props = req.Player.Props;
-            bool ok = props.TryGetValue(msg.usUseID, out int count) && count > 0;
-            if (ok)
-                props[msg.usUseID] = count - 1;
+            bool ok = TakeOne(req.Player, msg.usUseID);
             req.Broadcast(USE_SUPPORT, new RealseFishReq
             {
                 cPos = Seat(req), cUseType = msg.cUseType, cErrorType = (byte)(ok ? 0 : 2), cThrowPoint = (byte)rng.Next(1, 6), usUseID = msg.usUseID,

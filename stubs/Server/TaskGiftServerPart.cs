@@ -67,11 +67,10 @@ namespace BuYu.Server
         }
 
         /// <summary>
-        /// The day's log in counted (CountLogin), the record the client reads after the props.
+        /// The record the client reads after the props (the net part's 0x1b has counted the day's log in: CountLogin).
         /// </summary>
         static EverydayLoginGiftData.LoginTaskInfoDef Record(GameServer server, TaskStore t)
         {
-            CountLogin(server, t.Player);
             EverydayLoginGiftData.LoginTaskInfoDef info = new EverydayLoginGiftData.LoginTaskInfoDef
             {
                 iLoginDay = t.LoginDays,
