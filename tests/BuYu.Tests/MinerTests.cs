@@ -322,12 +322,13 @@ namespace BuYu.Tests
             }
         }
 
-        /// <summary>One guess of the guessing game (rock), and the state it shows.</summary>
+        /// <summary>One guess of the guessing game (rock), and the state it shows, the only one shown.</summary>
         static bool Guess(PlayerRun p, string state)
         {
             p.Wait(1.5f);
             p.Click(Mourre + "/btn_Pond_1");
-            return p.Until(() => p.Tree(Mourre + "/" + state) != null);
+            return p.Until(() => p.Tree(Mourre + "/" + state) != null)
+                && new[] { "Pond_State_Lose", "Pond_State_Tie", "Pond_State_Win" }.Count(s => p.Tree(Mourre + "/" + s) != null) == 1;
         }
 
         /// <summary>
@@ -355,16 +356,17 @@ namespace BuYu.Tests
                     return p.Label(Mourre + "/lab_Pond_num") == "1000+0";
                 }), p.Log);
                 Assert.True(Guess(p, "Pond_State_Tie/spr_Tie_Title"), p.Log);
-                p.Click(Mourre + "/btn_Tie_OK");
+                // The state's buttons take a tap once the round is through (3 s after the guess).
+                Assert.True(p.ClickUntil(Mourre + "/Pond_State_Tie/btn_Tie_OK", () => p.Tree(Mourre + "/Pond_State_Tie") == null), p.Log);
                 Assert.True(Guess(p, "Pond_State_Win/spr_Wing"), p.Log);
-                p.Click(Mourre + "/btn_Win_OK");
+                Assert.True(p.ClickUntil(Mourre + "/Pond_State_Win/btn_Win_OK", () => p.Tree(Mourre + "/Pond_State_Win") == null), p.Log);
                 Assert.True(Guess(p, "Pond_State_Lose/spr_Lose_content"), p.Log);
                 // Settling (once the hands have shown): the loss takes the pond (the base and the win's 1000),
                 // so the award panel shows nothing.
                 Assert.True(p.Until(() =>
                 {
-                    if (p.Tree(Mourre + "/btn_Lose") != null)
-                        p.Click(Mourre + "/btn_Lose");
+                    if (p.Tree(Mourre + "/Pond_State_Lose/btn_Lose") != null)
+                        p.Click(Mourre + "/Pond_State_Lose/btn_Lose");
                     return p.Tree(Award + "/btn_Ok") != null;
                 }), p.Log);
                 Assert.Null(p.Tree(Award + "/itemShow/item_Clone"));
