@@ -86,6 +86,8 @@ namespace BuYu.Tests
             {
                 Enter(p);
                 Assert.True(p.Until(() => FishShown(p, "31")), p.Log);
+                // No guide runs: the guide panel shows no text and no finger.
+                Assert.DoesNotContain(p.Tree(Center + "/AQ_FishGuideUI") ?? new System.Collections.Generic.List<string>(), l => l.Contains("Lab_Content") || l.Contains("Spr_Finger"));
                 Assert.Null(p.Tree(PlayerRun.ModeSelect));
                 Assert.Equal("10", p.Label(Bottom + "/food_num_lab"));
             }
@@ -195,7 +197,7 @@ namespace BuYu.Tests
                 string row = Center + "/AQ_Friend/rankUI/rankPanel/rankTable/friend_0";
                 Assert.True(p.Until(() => p.Tree(row) != null), p.Log);
                 p.Click(row);
-                Assert.True(p.Until(() => p.Label(Top + "/fri_lab_Name") == "阿鱼" && FishShown(p, "32")), p.Log);
+                Assert.True(p.Until(() => p.Label(Top + "/friend_container/fri_lab_Name") == "阿鱼" && FishShown(p, "32")), p.Log);
 
                 p.Click(Bottom + "/btn_cure");
                 Assert.True(p.Until(() => sick.Sick > Now()), p.Log);
@@ -229,7 +231,7 @@ namespace BuYu.Tests
                 AquaFish sick = GiveFish(friend, 2001, 600, -5);
 
                 p.Click(PlayerRun.ModeSelect + "/btn_Mode4");
-                Assert.True(p.ClickUntil(Guide + "/tip_arrow_spr", () => p.Label(Top + "/fri_lab_Name") == "杰克"), p.Log);
+                Assert.True(p.ClickUntil(Guide + "/tip_arrow_spr", () => p.Label(Top + "/friend_container/fri_lab_Name") == "杰克"), p.Log);
                 Assert.Equal(1, AquariumOf(me).Fish.Count);
                 // The NPC's tank: a tap (the first only finishes the typing) takes the guide's award, closed; the
                 // arrow leads home, then the last pages.
@@ -238,12 +240,15 @@ namespace BuYu.Tests
                 Assert.True(p.ClickUntil(Guide + "/tip_arrow_spr", () => p.Tree(Center + "/AQ_OldFish_Guide") != null), p.Log);
                 Assert.True(p.ClickUntil(Center + "/AQ_OldFish_Guide/confirm_btn", () => p.Tree(Center + "/AQ_MultLogin/close_btn") != null), p.Log);
                 Assert.True(p.ClickUntil(Center + "/AQ_MultLogin/close_btn", () => p.Tree(Center + "/AQ_MultLogin") == null), p.Log);
+                // Home: the top bar shows the player, not the NPC.
+                Assert.Equal(me.NickName, p.Label(Top + "/aquarium_container/aq_lab_Name"));
+                Assert.DoesNotContain(p.Tree(Top), l => l.Contains("杰克"));
 
                 p.Click(Center + "/AQ_Friend/rank_anim_btn_small");
                 string row = Center + "/AQ_Friend/rankUI/rankPanel/rankTable/friend_0";
                 Assert.True(p.Until(() => p.Label(row + "/name_lab") == "阿贝"), p.Log);
                 p.Click(row);
-                Assert.True(p.Until(() => p.Label(Top + "/fri_lab_Name") == "阿贝" && FishShown(p, "32")), p.Log);
+                Assert.True(p.Until(() => p.Label(Top + "/friend_container/fri_lab_Name") == "阿贝" && FishShown(p, "32")), p.Log);
                 p.Click(Bottom + "/btn_cure");
                 Assert.True(p.Until(() => sick.Sick > Now()), p.Log);
                 Assert.Equal(1, AquariumOf(me).HelpCount);
