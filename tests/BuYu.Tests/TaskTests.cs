@@ -73,6 +73,28 @@ namespace BuYu.Tests
             }
         }
 
+        /// <summary>
+        /// The panel's first open after a log in, for a player who collected the novice shooting task's first stage
+        /// (50) and has fired 109 shots: its fourth tab shows the next stage's progress, with no exception.
+        /// </summary>
+        [Fact]
+        public void FirstOpenAfterALogInShowsTheNoviceStageReached()
+        {
+            BuYu.Server.Player player = server.Players.Login(string.Empty, 0);
+            TaskStore t = TaskStore.Of(server, player);
+            t.Stages[502] = 1;
+            t.Count(Task.T_Shoot_times, 109);
+            System.IO.File.WriteAllText(System.IO.Path.Combine(home, "BuYu", "PlayerPrefs.json"), "{\"GuestId\":" + player.GuestId + "}");
+            using (PlayerRun p = new PlayerRun(home))
+            {
+                Assert.True(p.GuestLogIn(), p.Log);
+                OpenTasks(p);
+                p.Click(DayTask + "/btn_4");
+                Assert.Contains(p.Tree(DayTask + "/listView02/table02"), l => l.Contains("\"109/300\""));
+                Assert.False(p.Logged("Exception"), p.Log);
+            }
+        }
+
         [Fact]
         public void FishingProgressesTheShootingTaskWhoseAwardIsThenCollected()
         {

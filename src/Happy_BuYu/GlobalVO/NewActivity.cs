@@ -199,11 +199,14 @@ public class NewActivity
         }
        public  override  void SetState()
        {
-           // When the novice activity panel is not shown, the buttons are the task panel's (its
-           // fourth tab), which the base class sets while that panel is open.
+           // When the novice activity panel is not shown, the buttons are the task panel's fourth
+           // tab's, which the base class sets while that tab (its rows built) is the one shown.
            if (Happy_BuYu.CustomActivity.UI_NoviceActivity.self == null || Happy_BuYu.CustomActivity.UI_NoviceActivity.self.gameObject == null || !Happy_BuYu.CustomActivity.UI_NoviceActivity.self.gameObject.activeSelf)
            {
-               base.SetState();
+               if (sub_type == t_NActivity)
+               {
+                   base.SetState();
+               }
                return;
            }
             btn_gain.SetActive(false);
