@@ -165,10 +165,14 @@ namespace BuYu.Tests
             {
                 Assert.True(p.GuestLogIn(), p.Log);
                 int userId = p.UserId();
-                // The classic mode asks for the room list and shows an island a room; the first
-                // island enters the first room once its leave effect has played.
+                // Before a mode is chosen (no room list yet) the room start button is not on screen.
+                const string ChooseScene = "MyRoot/UI_Root/Camera_UI_Info/CenterAnchor/BY_LbChooseScenePanel";
+                Assert.DoesNotContain(p.Tree(ChooseScene) ?? new List<string>(), l => l.Trim() == "BtnStart");
+                // The classic mode asks for the room list and shows an island a room, and the start button;
+                // the first island enters the first room once its leave effect has played.
                 p.Click(PlayerRun.ModeSelect + "/btn_Mode1");
                 Assert.True(p.Until(() => p.Tree("God/LbIsland/island_1") != null), p.Log);
+                Assert.NotNull(p.Tree(ChooseScene + "/btn_ChooseRoom/BtnStart"));
                 p.Click("God/LbIsland/island_1");
                 Assert.True(p.Until(() => entered.Contains(userId)), p.Log);
             }

@@ -343,8 +343,8 @@ namespace BuYu.Tests
                 Assert.True(p.GuestLogIn(), p.Log);
                 int id = p.UserId();
                 p.Click(PlayerRun.ModeSelect + "/btn_Mode1");
-                Assert.True(p.Until(() => p.Tree(ChooseScene + "/BtnStart") != null), p.Log);
-                p.Click(ChooseScene + "/BtnStart");
+                Assert.True(p.Until(() => p.Tree(ChooseScene + "/btn_ChooseRoom/BtnStart") != null), p.Log);
+                p.Click(ChooseScene + "/btn_ChooseRoom/BtnStart");
                 Assert.True(p.Until(() => p.Tree(MiniGames + "/btn_Add") != null), p.Log);
                 p.Click(MiniGames + "/btn_Add");
                 Assert.True(p.Until(() => p.Tree(MiniGames + "/btn_Obj_0") != null), p.Log);
@@ -398,8 +398,8 @@ namespace BuYu.Tests
             {
                 Assert.True(p.GuestLogIn(), p.Log);
                 p.Click(PlayerRun.ModeSelect + "/btn_Mode1");
-                Assert.True(p.Until(() => p.Tree(ChooseScene + "/BtnStart") != null), p.Log);
-                p.Click(ChooseScene + "/BtnStart");
+                Assert.True(p.Until(() => p.Tree(ChooseScene + "/btn_ChooseRoom/BtnStart") != null), p.Log);
+                p.Click(ChooseScene + "/btn_ChooseRoom/BtnStart");
                 Assert.True(p.Until(() => RoomOf(server, player)?.Row.RoomId == 3 && p.Tree(MiniGames + "/btn_Add") != null), p.Log);
                 Assert.True(p.Until(() =>
                 {
