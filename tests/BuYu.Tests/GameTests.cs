@@ -98,7 +98,7 @@ namespace BuYu.Tests
             p.Click(PlayerRun.ModeSelect + "/btn_Mode1");
             Assert.True(p.Until(() => p.Tree(ChooseScene + "/SceneInfo_1/scene_tex") != null), p.Log);
             player.Money = lastMoney = money;
-            p.Click(ChooseScene + "/BtnStart");
+            p.Click(ChooseScene + "/btn_ChooseRoom/BtnStart");
             Assert.True(p.Until(() => MySeat() >= 0 && p.Label(MyGold) == money.ToString()), p.Log);
         }
 

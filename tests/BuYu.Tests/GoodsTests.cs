@@ -327,7 +327,7 @@ namespace BuYu.Tests
                 p.Click(PlayerRun.ModeSelect + "/btn_Mode1");
                 // The room list has arrived once the scenes show their pictures.
                 Assert.True(p.Until(() => p.Tree(Center + "/BY_LbChooseScenePanel/SceneInfo_1/scene_tex") != null), p.Log);
-                p.Click(Center + "/BY_LbChooseScenePanel/BtnStart");
+                p.Click(Center + "/BY_LbChooseScenePanel/btn_ChooseRoom/BtnStart");
                 // Once the player is seated, the change-gun button opens the skin panel.
                 Assert.True(p.ClickUntil(plane + "/changeGun_btn", () => p.Tree(skins + "/speGun_1001/op_btn") != null), Why(p, "HappyUI_li/UICamera/CenterAnchor"));
                 p.Click(skins + "/speGun_1001/op_btn");
