@@ -169,7 +169,17 @@ namespace BuYu.Server
                 while (http.IsListening)
                 {
                     HttpListenerContext context = http.GetContext();
-                    ThreadPool.QueueUserWorkItem(_ => Answer(context));
+                    ThreadPool.QueueUserWorkItem(_ =>
+                    {
+                        try
+                        {
+                            Answer(context);
+                        }
+                        catch (Exception e) when (e is HttpListenerException || e is IOException || e is ObjectDisposedException)
+                        {
+                            // The client has gone: that one answer ends.
+                        }
+                    });
                 }
             }
             catch (Exception e) when (e is HttpListenerException || e is ObjectDisposedException || e is InvalidOperationException)

@@ -150,7 +150,14 @@ namespace BuYu.Server
                 DataOutputStream frame = new DataOutputStream();
                 frame.writeInt(data.Length);
                 frame.writeBytes(data);
-                socket.Send(frame.toByteArray());
+                try
+                {
+                    socket.Send(frame.toByteArray());
+                }
+                catch (Exception e) when (e is SocketException || e is ObjectDisposedException)
+                {
+                    // A closed peer (also on the end timer's thread): its read loop ends the match.
+                }
             }
 
             void Handle(int act, DataInputStream input)

@@ -3,6 +3,8 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net;
+using System.Net.Sockets;
+using System.Text;
 using System.Threading;
 using BuYu.Server;
 using Happy_BuYu.BaseLogic;
@@ -87,11 +89,8 @@ namespace BuYu.Tests
         /// <summary>A lobby request as the client packs it (BY_HexUtil: head, signature, hex) over the client's http class.</summary>
         static T HttpRequest<T>(object msg, int msgType, int userId = 0, string token = "")
         {
-            BY_HexUtil.m_logicDataPack = new HttpLogicDataPackDefault(userId, token);
-            BY_HexUtil.m_aesDec = new BY_HttpAesDecMd5();
-            BY_HexUtil.m_httpDataPack = new HttpDataPackDefault();
             ServerSettings s = ServerSettings.Load();
-            string url = "http://" + s.Ip + ":" + s.HttpPort + "/data/handleMsg.do?hex=" + BY_HexUtil.GetHexString(msg, msgType);
+            string url = "http://" + s.Ip + ":" + s.HttpPort + HandleMsgPath(msg, msgType, userId, token);
             CSimpleHttp http = new CSimpleHttp(msgType);
             http.AsyncVisit(url, url, null);
             for (int i = 0; i < 500 && !http.isDone; i++)
@@ -99,6 +98,15 @@ namespace BuYu.Tests
             Assert.True(http.isDone);
             Assert.Null(http.error);
             return XConvert.ToObject<T>(new HttpDataPackDefault().unPack(http.text));
+        }
+
+        /// <summary>The lobby address path of a request as the client packs it.</summary>
+        static string HandleMsgPath(object msg, int msgType, int userId = 0, string token = "")
+        {
+            BY_HexUtil.m_logicDataPack = new HttpLogicDataPackDefault(userId, token);
+            BY_HexUtil.m_aesDec = new BY_HttpAesDecMd5();
+            BY_HexUtil.m_httpDataPack = new HttpDataPackDefault();
+            return "/data/handleMsg.do?hex=" + BY_HexUtil.GetHexString(msg, msgType);
         }
 
         [Fact]
@@ -127,6 +135,26 @@ namespace BuYu.Tests
             Assert.NotEqual(10000, record.iMoney);
             CommonRes refused = HttpRequest<CommonRes>(new UserAuthenInsideReqDef(), 0x1b, again.iUserID, "wrong");
             Assert.Equal(0xFF, refused.cFlag);
+        }
+
+        [Fact]
+        public void ServerGoesOnAfterClientLeavesMidReply()
+        {
+            // A client sends a lobby request and goes (its link reset) while the stand-in works on it: the
+            // reply meets a gone client. The server (in this process) answers the next request.
+            ServerSettings s = ServerSettings.Load();
+            string request = "GET " + HandleMsgPath(new VersionCheckReqDef(), 0x02) + " HTTP/1.1\r\nHost: " + s.Ip + "\r\n\r\n";
+            lock (server.Sync)
+            {
+                using (TcpClient client = new TcpClient(s.Ip, s.HttpPort))
+                {
+                    client.GetStream().Write(Encoding.ASCII.GetBytes(request));
+                    // (the server reads the request and waits for the lock held here)
+                    Thread.Sleep(500);
+                    client.LingerState = new LingerOption(true, 0);
+                }
+            }
+            Assert.Equal(0, HttpRequest<VersionCheckResDef>(new VersionCheckReqDef(), 0x02).iResult);
         }
 
         [Fact]
