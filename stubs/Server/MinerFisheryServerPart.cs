@@ -7,8 +7,8 @@
 // pick is answered with act 5 and the round ends with act 7 and its award. The stand-in's hands and
 // chests are fixed, not random: the guessing game shows rock, scissors, paper in turn (round 1, 2, 3
 // ...), and in seek-treasure the first chest (the client's choice 1) is the bomb while every other
-// chest adds ChestRate% of the base per chest opened so far. A lost round's pool is minus the base (the
-// award base + pool the client shows is 0). The client takes the stake off at act 1 and adds the award at
+// chest adds ChestRate% of the base per chest opened so far. A lost round keeps its pool (the client shows
+// base + pool, what was lost) and pays nothing. The client takes the stake off at act 1 and adds the award at
 // act 7; the room's next shot is also realigned with the server's gold (GameServerPart.GoldChanged).
 using System;
 using System.Collections.Generic;
@@ -125,8 +125,6 @@ namespace BuYu.Server
                 int result = choice == hand ? 0 : (choice % 3 + 1 == hand ? 2 : 1);
                 if (result == 2)
                     round.Pool += add = BaseMoney;
-                else if (result == 1)
-                    round.Pool = -BaseMoney;
                 Send(round, RESULT, choice: choice, add: add, serverChoose: (byte)hand, last: (byte)result);
                 if (result == 1)
                     Finish(player, round, 0);
@@ -136,8 +134,6 @@ namespace BuYu.Server
                 bool bomb = choice == 1;
                 if (!bomb)
                     round.Pool += add = BaseMoney * ChestRate * round.Picked / 100;
-                else
-                    round.Pool = -BaseMoney;
                 Send(round, RESULT, choice: choice, add: add, rate: bomb ? 0 : ChestRate * round.Picked, last: (byte)(bomb ? 2 : 1));
                 if (bomb)
                     Finish(player, round, 0);

@@ -359,15 +359,15 @@ namespace BuYu.Tests
                 Assert.True(Guess(p, "Pond_State_Win/spr_Wing"), p.Log);
                 p.Click(Mourre + "/btn_Win_OK");
                 Assert.True(Guess(p, "Pond_State_Lose/spr_Lose_content"), p.Log);
-                // Settling (once the hands have shown): the loss takes the pond (the base and the win's 1000),
-                // so the award panel shows nothing.
+                // The loss takes the pond, the base and the win's 1000: the pond and, on settling (once the
+                // hands have shown), the award panel show what was lost.
+                Assert.Equal("1000+1000", p.Label(Mourre + "/lab_Pond_num"));
                 Assert.True(p.Until(() =>
                 {
                     if (p.Tree(Mourre + "/btn_Lose") != null)
                         p.Click(Mourre + "/btn_Lose");
-                    return p.Tree(Award + "/btn_Ok") != null;
+                    return p.Label(Award + "/itemShow/item_Clone/lb_Count") == "2000";
                 }), p.Log);
-                Assert.Null(p.Tree(Award + "/itemShow/item_Clone"));
                 // The room's gold (handed to the lobby on leaving) lost the stake, as the server's did.
                 Assert.True(p.Until(() => p.Label("HappyUI_li/UICamera/Anchor/BY_PlayMainPanel/widge1/gold_num_lab") == server.Players.ById(id).Money.ToString()), p.Log);
             }
