@@ -3,7 +3,8 @@
 // World.cs's: its timer brings the fish, each sent to the room as a special-fish notice on one of the room's
 // tracks; a shot costs its level x the bet, a net that hits live fish kills them and pays each fish's
 // multiple x the bet of the shot, but a mini-game fish (BY_FishProfiles' use types 3 and 4) pays nothing:
-// its kill goes to the mini-game part (SmallGameFishCaught). The player's gun level (Player.Bet) is the highest
+// its kill goes to the mini-game part (SmallGameFishCaught). In a daily or quick match room shots and nets
+// move no gold: the nets' pay is the match's points (MatchNet). The player's gun level (Player.Bet) is the highest
 // bet of the room (Player.RoomBet is the one chosen); unlocking the next bet, the room's shop and the active
 // skills are paid in diamonds.
 using System;
@@ -131,6 +132,13 @@ namespace BuYu.Server
         static int SeatOf(Room room, Player player)
         {
             return Array.FindIndex(room.Seats, s => s != null && s.Player == player);
+        }
+
+        /// <summary>A daily or quick match room, whose shots and nets count the match's points, not gold.</summary>
+        static bool PointsOnly(Room room)
+        {
+            MatchKind kind = MatchWorld.KindOf(room.Row.RoomId);
+            return kind == MatchKind.Daily || kind == MatchKind.Fast;
         }
 
         static byte Seat(SocketRequest req)
@@ -278,7 +286,7 @@ namespace BuYu.Server
             UdpShotReqSmall msg = req.Read<UdpShotReqSmall>();
             Player player = req.Player;
             int level = Math.Max(1, (msg.extraData >> 2) & 0x03);
-            int cost = level * player.RoomBet;
+            int cost = PointsOnly(req.Room) ? 0 : level * player.RoomBet;
             if (realign.Remove(player))
             {
                 req.Reply((int)BY_GameUdpMsgType.UDP_SHOT_FAIL, new UdpShotFailNoticeDef
@@ -348,8 +356,11 @@ namespace BuYu.Server
                 }
                 dead.Add(info);
             }
-            player.Money += paid;
-            TaskStore.Of(req.Session.Server, player).Profit += paid;
+            if (!PointsOnly(req.Room))
+            {
+                player.Money += paid;
+                TaskStore.Of(req.Session.Server, player).Profit += paid;
+            }
             UdpShotNetResSmall res = new UdpShotNetResSmall
             {
                 cShotID = msg.cShotID, usBetIndex = (byte)Math.Max(0, Array.IndexOf(BY_GlobalData.m_allBet, bet)),

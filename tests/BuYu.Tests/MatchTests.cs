@@ -24,6 +24,7 @@ namespace BuYu.Tests
         const string MatchModel = Center + "/UI_MatchModel";
         const string FastSignUp = Center + "/UI_FastMatchSignUp";
         const string DailyRoom = Center + "/UI_DailyChoiceRoom";
+        const string DailyResult = Center + "/UI_DailyMatchResult";
         const string GrandPrix = Center + "/UI_GrandPrix_ConChallenge";
         const string Tips = "MyRoot/UI_Root/Camera_UI_Top/CenterAnchor/BY_LbTipsPanel";
         const string GrandPrixBar = "HappyUI_li/UICamera/TopRightAnchor/UI_GrandPrixMain";
@@ -184,6 +185,15 @@ namespace BuYu.Tests
             }
         }
 
+        /// <summary>From the match select into the first daily match's room (5), its challenge started.</summary>
+        void StartDailyChallenge(PlayerRun p, StandInPlayer player)
+        {
+            p.Click(MatchModel + "/btn_DailyMatch");
+            Assert.True(p.Until(() => p.Tree(DailyRoom + "/table/daily_0/btn_ApplyRank") != null), p.Log);
+            p.Click(DailyRoom + "/table/daily_0/btn_ApplyRank");
+            Assert.True(p.Until(() => { lock (server.Sync) return MatchWorld.Of(player).Kind == MatchKind.Daily; }), p.Log);
+        }
+
         [Fact]
         public void DailyMatchChallengeEndsWithItsResult()
         {
@@ -191,12 +201,9 @@ namespace BuYu.Tests
             using (PlayerRun p = new PlayerRun(home))
             {
                 OpenMatchSelect(p);
-                p.Click(MatchModel + "/btn_DailyMatch");
-                Assert.True(p.Until(() => p.Tree(DailyRoom + "/table/daily_0/btn_ApplyRank") != null), p.Log);
-                p.Click(DailyRoom + "/table/daily_0/btn_ApplyRank");
+                StartDailyChallenge(p, player);
                 // Room 5: the challenge's 10 shots; the last one ends it with the result panel (UI 262).
-                const string result = Center + "/UI_DailyMatchResult";
-                Assert.True(ShootUntil(p, () => p.Tree(result) != null), p.Log);
+                Assert.True(ShootUntil(p, () => p.Tree(DailyResult) != null), p.Log);
                 int score, rank;
                 lock (server.Sync)
                 {
@@ -206,11 +213,37 @@ namespace BuYu.Tests
                     score = MatchWorld.Of(server).DailyScores(1).ScoreOf(player);
                     rank = MatchWorld.Of(server).DailyScores(1).RankOf(player);
                 }
-                Assert.Equal(rank.ToString(), p.Label(result + "/UI_win/lab_ranknum"));
-                Assert.Equal(score.ToString(), p.Label(result + "/lab_CurInteger"));
+                Assert.Equal(rank.ToString(), p.Label(DailyResult + "/UI_win/lab_ranknum"));
+                Assert.Equal(score.ToString(), p.Label(DailyResult + "/lab_CurInteger"));
                 // Back in the lobby: the match select again.
-                p.Click(result + "/btn_exit");
+                p.Click(DailyResult + "/btn_exit");
                 Assert.True(p.Until(() => p.Tree(MatchModel) != null), p.Log);
+            }
+        }
+
+        [Fact]
+        public void DailyMatchRoomsShotsAndKillsCountPointsNotGold()
+        {
+            StandInPlayer player = Guest();
+            using (PlayerRun p = new PlayerRun(home))
+            {
+                OpenMatchSelect(p);
+                StartDailyChallenge(p, player);
+                int gold;
+                lock (server.Sync)
+                    gold = player.Money;
+                // The challenge's shots, aimed at the room's fish: they cost no gold and their nets pay points.
+                Assert.True(p.Until(() =>
+                {
+                    LiveFish fish = RoomAim.InView(server, player);
+                    RoomAim.ClickAt(p, fish == null ? new Vector2(640, 300) : RoomAim.Ahead(fish));
+                    return p.Tree(DailyResult) != null;
+                }), p.Log);
+                lock (server.Sync)
+                    Assert.Equal(gold, player.Money);
+                // Back in the lobby the gold is as it was (the first attempt costs vigor).
+                p.Click(DailyResult + "/btn_exit");
+                Assert.True(p.Until(() => p.Tree(MatchModel) != null && p.Label(PlayerRun.TopBar + "/lab_Gold") == gold.ToString()), p.Log);
             }
         }
 
