@@ -5,9 +5,11 @@
 // the quick match's queue (0x6f on the main port) fills its 8 seats with stand-in opponents, then is ready.
 // The child port's log in (after the sit-down) gives the challenge its shots (0x17). Each shot uses one; each
 // net's pay adds to the points, which the room's net answer carries (GameServerPart.MatchNet); the quick
-// match's stand-ins score on their own every RivalStep, and its ranking (0x70) follows each of their steps and
-// each shot and net of the player (who ranks below the stand-ins with as many points).
-// The last shot ends it (after a moment for its net), or the quick match's time (speedMatch.xml): the daily
+// match's stand-ins have the player's shots and fire one each every RivalStep until they have none, and its
+// ranking (0x70) follows each of their steps and each shot and net of the player (who ranks below the
+// stand-ins with as many points).
+// The last shot ends it (after a moment for its net; the stand-ins fire the shots they have left), or the
+// quick match's time (speedMatch.xml): the daily
 // result (0xFE/3), the grand prix's (0xFE/4, and 0xFE/6 the first time the day's points reach
 // first_award_require), the quick match's final result (0x72) with its rank award paid.
 using System;
@@ -168,7 +170,7 @@ namespace BuYu.Server
             }
             else
             {
-                m.Shots = FastShots;
+                m.Shots = m.RivalShots = FastShots;
                 m.Points = 0;
                 int[] rivals = m.Rivals ??= new int[FAST_SEATS - 1];
                 GameServer server = req.Session.Server;
@@ -214,15 +216,22 @@ namespace BuYu.Server
                 });
         }
 
-        /// <summary>A step of the quick match's stand-ins while its challenge lasts: each nets a fish a time in three (2-9 x the first turn's bet).</summary>
+        /// <summary>A step of the quick match's stand-ins while its challenge lasts and they have shots.</summary>
         static void Rivals(GameServer server, Player p, MatchPlayer m, int[] rivals)
         {
-            if (m.Kind != MatchKind.Fast || m.Rivals != rivals)
+            if (m.Kind != MatchKind.Fast || m.Rivals != rivals || m.RivalShots <= 0)
                 return;
-            for (int i = 0; i < rivals.Length; i++)
-                rivals[i] += Rng.Next(3) == 0 ? Rng.Next(2, 10) * BY_SpeedMatchProfile.m_iTurnBet[0] : 0;
+            RivalsShoot(m);
             Ranking(server, p, m);
             server.After(RivalStep, () => Rivals(server, p, m, rivals));
+        }
+
+        /// <summary>The stand-ins fire a shot each: each nets a fish a time in three (2-9 x the first turn's bet).</summary>
+        static void RivalsShoot(MatchPlayer m)
+        {
+            m.RivalShots--;
+            for (int i = 0; i < m.Rivals.Length; i++)
+                m.Rivals[i] += Rng.Next(3) == 0 ? Rng.Next(2, 10) * BY_SpeedMatchProfile.m_iTurnBet[0] : 0;
         }
 
         /// <summary>
@@ -248,15 +257,15 @@ namespace BuYu.Server
             return Tuple.Create((ushort)m.Shots, (uint)m.Points);
         }
 
-        /// <summary>0x70 to a quick match player: its rank, points and shots, and the first four's (the stand-ins' shots are the player's).</summary>
+        /// <summary>0x70 to a quick match player: its rank, points and shots, and the first four's.</summary>
         static void Ranking(GameServer server, Player p, MatchPlayer m)
         {
-            int[] best = m.Rivals.Append(m.Points).OrderByDescending(x => x).ToArray();
+            int[][] best = m.Rivals.Select(r => new[] { r, m.RivalShots }).Append(new[] { m.Points, m.Shots }).OrderByDescending(x => x[0]).ToArray();
             FastMatchRankInfo info = new FastMatchRankInfo
             {
                 uiSelfRank = m.FastRank(), uiSelfRankPoint = m.Points, uiSelfLeftShotNum = m.Shots,
-                uiFirstRankPoint = best[0], uiFirstLeftShotNum = m.Shots, uiSecondRankPoint = best[1], uiSecondLeftShotNum = m.Shots,
-                uiThirdRankPoint = best[2], uiThirdLeftShotNum = m.Shots, uiFourthRankPoint = best[3], uiFourthLeftShotNum = m.Shots,
+                uiFirstRankPoint = best[0][0], uiFirstLeftShotNum = best[0][1], uiSecondRankPoint = best[1][0], uiSecondLeftShotNum = best[1][1],
+                uiThirdRankPoint = best[2][0], uiThirdLeftShotNum = best[2][1], uiFourthRankPoint = best[3][0], uiFourthLeftShotNum = best[3][1],
             };
             foreach (Session s in server.SessionsOf(p, RoomPort.Child))
                 s.Send(FAST_RANKING, info);
@@ -288,6 +297,9 @@ namespace BuYu.Server
             }
             else if (m.Kind == MatchKind.Fast)
             {
+                while (m.RivalShots > 0)
+                    RivalsShoot(m);
+                Ranking(server, p, m);
                 int rank = m.FastRank();
                 TaskStore.Of(server, p).Count(Task.T_FastMatch_Finish_times, 1);
                 TaskStore.Of(server, p).Count(Task.T_FastMatch_NoOneTimes, rank == 1 ? 1 : 0);

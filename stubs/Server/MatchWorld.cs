@@ -40,8 +40,9 @@ namespace BuYu.Server
         public MatchKind Kind;
         public int Race, Shots, Points;
         public Room Room;
-        /// <summary>The quick match's stand-in opponents' points (the other 7 of its 8 seats), from entering its room.</summary>
+        /// <summary>The quick match's stand-in opponents' points (the other 7 of its 8 seats), from entering its room, and the shots each has left.</summary>
         public int[] Rivals;
+        public int RivalShots;
 
         /// <summary>The quick match rank: 1 + the stand-ins ahead of the player's points or level with them.</summary>
         public int FastRank()
