@@ -9,9 +9,9 @@
 // ranking (0x70) follows each of their steps and each shot and net of the player (who ranks below the
 // stand-ins with as many points).
 // The last shot ends it (after a moment for its net; the stand-ins fire the shots they have left), or the
-// quick match's time (speedMatch.xml): the daily
-// result (0xFE/3), the grand prix's (0xFE/4, and 0xFE/6 the first time the day's points reach
-// first_award_require), the quick match's final result (0x72) with its rank award paid.
+// quick match's time (speedMatch.xml): the daily result (0xFE/3), the grand prix's (0xFE/4, and 0xFE/6 the
+// first time the day's points reach first_award_require), the quick match's final result (0x72) with its rank
+// award paid.
 using System;
 using System.Collections.Generic;
 using System.Linq;
