@@ -1,9 +1,11 @@
 // Stand-in for the game's servers: the capsule machine (扭蛋) through the handler registry (see
 // HandlerRegistry.cs). Lucky-coin draws: ten a day, each drawing one prize of the coin prize table in turn
-// (the stand-in's table below); event draws spend one event coin (prop 355) for the platform's first event
-// prize (niudanActiveCof.xml). The winners list keeps the last draws. Replies are read from offset 4.
+// (the stand-in's table below); event draws spend one event coin (prop 355) for a copy left of the event prizes
+// (niudanActiveCof.xml) of the player's platform open now. The winners list keeps the last draws. Replies are
+// read from offset 4.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Runtime.InteropServices;
 using PokerCommon.Model.Msg;
@@ -55,6 +57,9 @@ namespace BuYu.Server
 
         readonly Dictionary<int, (DateTime day, int used)> draws = new Dictionary<int, (DateTime, int)>();
         readonly List<Winner> winners = new List<Winner>();
+        /// <summary>Event prize row (of niudanActiveCof.xml) -> copies given.</summary>
+        readonly Dictionary<int, int> given = new Dictionary<int, int>();
+        readonly Random rng = new Random();
         int turn;
 
         public void Register(HandlerRegistry r)
@@ -95,18 +100,28 @@ namespace BuYu.Server
             req.Reply(new DrawRes { result = count > 0 ? 0 : 1, award = string.Join("|", got) });
         }
 
-        /// <summary>244: one event coin for the first event prize of the player's platform.</summary>
+        /// <summary>
+        /// 244: one event coin for one of the copies left (each as likely) of the event prizes of the player's
+        /// platform whose time is now (niudanActiveCof.xml: platform, start, end, name, copies, icon, award).
+        /// </summary>
         void ActiveDraw(HttpRequest req, GoodsStore g)
         {
-            List<string> row = GoodsStore.Rows(req.Server, "niudanActiveCof.xml").FirstOrDefault();
-            if (row == null || g.Count(EventCoin) < 1)
+            DateTime now = DateTime.Now;
+            List<List<string>> rows = GoodsStore.Rows(req.Server, "niudanActiveCof.xml").ToList();
+            List<int> copies = Enumerable.Range(0, rows.Count)
+                .Where(i => rows[i][0] == g.Player.Pid.ToString() && DateTime.Parse(rows[i][1], CultureInfo.InvariantCulture) <= now
+                            && now <= DateTime.Parse(rows[i][2], CultureInfo.InvariantCulture))
+                .SelectMany(i => Enumerable.Repeat(i, int.Parse(rows[i][4]) - given.GetValueOrDefault(i))).ToList();
+            if (copies.Count == 0 || g.Count(EventCoin) < 1)
             {
                 req.Reply(new DrawRes { result = 1 });
                 return;
             }
+            int row = copies[rng.Next(copies.Count)];
+            given[row] = given.GetValueOrDefault(row) + 1;
             g.Add(EventCoin, -1);
             TaskStore.Of(req.Server, g.Player).Count(Task.T_Lottery_times, 1);
-            string award = row[6];
+            string award = rows[row][6];
             g.Add(new[] { award.Substring(award.IndexOf('-') + 1).Split(',').Select(int.Parse).ToArray() });
             AddWinner(g, 1000 + int.Parse(award.Substring(0, award.IndexOf('-'))));
             req.Reply(new DrawRes { award = award });

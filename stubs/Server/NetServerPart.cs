@@ -102,6 +102,7 @@ namespace BuYu.Server
                 req.Reply(new UserLoginResDef { iResult = 1, lServerTime = Now() });
                 return;
             }
+            player.Pid = msg.iPid;
             req.Reply(new UserLoginResDef
             {
                 iUserID = player.UserId,

@@ -16,6 +16,8 @@ namespace BuYu.Server
         public string Token;
         public int GuestId;
         public string OpenId = string.Empty;
+        /// <summary>The platform of the last log in (1 QQ, 2 WeChat, 3 guest).</summary>
+        public int Pid;
         public string NickName;
         public int Money = 10000;
         public int Diamond = 100;
