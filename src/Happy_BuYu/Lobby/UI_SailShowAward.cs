@@ -67,6 +67,7 @@ namespace Happy_BuYu.Lobby
 		public override void ShowUI (object objEx)
 		{
 			base.ShowUI (objEx);
+			bAddMoneyDone = false;
 			BY_LbPlayerNode player = PokerCommon.Util.GDUtil.myPlay as BY_LbPlayerNode; 
 			day = player.loginDay;
             LabReadMoreFormLib();
@@ -169,8 +170,8 @@ namespace Happy_BuYu.Lobby
 		public void ShowAlertToFish()
 		{
 			BY_GameRecord.getInstance().SendRecord(BY_GlobalData.m_iUserId, 64);
-			// bAddMoneyDone makes sure rewards are granted only once per panel instance, even if
-			// this is reached twice.
+			// bAddMoneyDone makes sure rewards are granted only once per showing, even if this is
+			// reached twice.
 			if (!bAddMoneyDone) {
 				bAddMoneyDone = true;
 				BY_LbPlayerNode player = PokerCommon.Util.GDUtil.myPlay as BY_LbPlayerNode; 
