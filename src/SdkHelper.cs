@@ -64,8 +64,9 @@ public class SdkHelper : MonoBehaviour
     /// <summary>
     /// 回到登录: leaves the lobby as for a fishing room (its panels hidden, the top and bottom bars
     /// destroyed so that the next lobby builds them for its player, its mediators let go), forgets
-    /// the log in (the next one asks for its player and opens its log-in panels again), leaves the
-    /// platform account and loads the login scene.
+    /// the log in (the next one asks for its player and opens its log-in panels again) and the
+    /// account's open id (so a guest log in next is the guest), leaves the platform account and
+    /// loads the login scene.
     /// </summary>
     void InvokeBackLogin()
     {
@@ -75,6 +76,8 @@ public class SdkHelper : MonoBehaviour
         BY_LbCommMethod.LeaveLobby();
         LoginGameOpenUI.Clear();
         BY_GlobalData.g_bAuthenSuccess = false;
+        BY_GlobalData.g_openId = string.Empty;
+        BY_GlobalData.g_openKey = string.Empty;
         MsdkBaseModule.Logout();
         Application.LoadLevel(BY_GlobalData.unitySceneNameArr[0]);
     }
