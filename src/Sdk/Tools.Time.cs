@@ -61,11 +61,11 @@ namespace Sdk
         /// Midnight of a day of the coming week, in Unity time. Weeks run Sunday to Saturday and
         /// dayOfWeek counts from 1 = Sunday of the coming week (2 = the Monday after it, 0 = the
         /// Saturday before it, -5 = the Monday before it): on Wednesday 2024-05-15, 1 gives Sunday
-        /// 05-19 and 2 gives Monday 05-20. On a Sunday, the coming Sunday is a week later.
+        /// 05-19 and 2 gives Monday 05-20. On a Sunday, the coming Sunday is that day.
         /// </summary>
         public static long GetTime_DayOfNextWeekZeroPoint(DateTime dt, int dayOfWeek)
         {
-            DateTime nextSunday = dt.Date.AddDays(7 - (int)dt.DayOfWeek);
+            DateTime nextSunday = dt.Date.AddDays((7 - (int)dt.DayOfWeek) % 7);
             return nextSunday.AddDays(dayOfWeek - 1).Ticks / TimeSpan.TicksPerMillisecond;
         }
 
