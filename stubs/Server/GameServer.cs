@@ -4,8 +4,9 @@
 // its own three ports from there, as the room list says), reuses the client's message classes and
 // packer, and keeps its players in memory. Start(settings)/Stop() for tests; Program.Main for the console.
 // Its http side also serves the download server's files from its www folder (www/conf/... under /conf/:
-// the resource bundles, each bundle folder's list files.zz made from the bundles in it) and each player's
-// head picture (/head/<userId>/<size>: the blank www/head.png).
+// the resource bundles, each bundle folder's list files.zz made from the bundles in it), each player's
+// head picture (/head/<userId>/<size>: the blank www/head.png) and the pictures the lobby downloads
+// (/image/<name>: the same blank picture).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -185,7 +186,7 @@ namespace BuYu.Server
         void Answer(HttpListenerContext context)
         {
             string[] parts = context.Request.Url.AbsolutePath.Split(new[] { '/' }, StringSplitOptions.RemoveEmptyEntries).Select(Uri.UnescapeDataString).ToArray();
-            if (parts.Length > 0 && (parts[0] == "conf" || parts[0] == "head"))
+            if (parts.Length > 0 && (parts[0] == "conf" || parts[0] == "head" || parts[0] == "image"))
             {
                 ServeFile(context, parts);
                 return;
@@ -216,14 +217,16 @@ namespace BuYu.Server
 
         /// <summary>
         /// A file of the download server: /conf/PATH from www/conf/PATH (a bundle folder's files.zz listing its
-        /// bundles when the folder holds none), /head/USERID/SIZE the blank head picture of a known player.
+        /// bundles when the folder holds none), /head/USERID/SIZE the blank head picture of a known player,
+        /// /image/NAME a blank picture (the daily match cards', the login gift's, the activities').
         /// </summary>
         void ServeFile(HttpListenerContext context, string[] parts)
         {
             byte[] body = null;
             string type = "application/octet-stream";
             int userId;
-            if (parts[0] == "head" && parts.Length == 3 && int.TryParse(parts[1], out userId) && Players.ById(userId) != null)
+            if (parts[0] == "head" && parts.Length == 3 && int.TryParse(parts[1], out userId) && Players.ById(userId) != null
+                || parts[0] == "image" && parts.Length == 2)
             {
                 body = File.ReadAllBytes(Path.Combine(WwwPath, "head.png"));
                 type = "image/png";
