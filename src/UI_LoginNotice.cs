@@ -2,17 +2,24 @@ using System.Collections.Generic;
 using System.Runtime.InteropServices;
 using UnityEngine;
 using Happy_BuYu.GlobalVO;
+using Happy_BuYu.Lobby;
 using Happy_BuYu.UITool;
 using PokerCommon.Model.Msg;
 
 ///<summary>
 ///登录公告 (UI 148): the game notices shown once after log in, first of the lobby's opening
 ///panels (LoginGameOpenUI); closing it, or having nothing to show, goes on to the next one.
-///The notices come with the lobby reply 0x0e.
+///The notices come with the lobby reply 0x0e, asked for at the login scene's start (SendInfoReq).
 ///</summary>
 public class UI_LoginNotice : BY_BasePanel
 {
     const string TAG = "UI_LoginNotice ";
+
+    [StructLayout(LayoutKind.Sequential)]
+    public class LoginNoticeReqDef
+    {
+        public LBMsgHeadDef msgHead = new LBMsgHeadDef();   // 通用消息头
+    }
 
     [StructLayout(LayoutKind.Sequential)]
     public class LoginNoticeResDef
@@ -93,6 +100,14 @@ public class UI_LoginNotice : BY_BasePanel
         {
             HideUI();
         }
+    }
+
+    /// <summary>
+    /// 0x0e 公告请求
+    /// </summary>
+    public static void SendInfoReq()
+    {
+        BY_LbHttpMsgReq.HttpSendMsg(0x0e, new LoginNoticeReqDef(), false);
     }
 
     /// <summary>

@@ -11,8 +11,9 @@ namespace Happy_BuYu.Login
 {
     /// <summary>
     /// 登录命令: the data side of the login replies (the login mediator does the screens). A reply
-    /// frees its request type in BY_LbHttpMsgReq; the version reply sets the server time; a
-    /// successful log in keeps the user id, token and guest id for the lobby and the login channel.
+    /// frees its request type in BY_LbHttpMsgReq; the version reply sets the server time; the
+    /// notices' reply keeps the notices (UI_LoginNotice); a successful log in keeps the user id,
+    /// token and guest id for the lobby and the login channel.
     /// </summary>
     public class BY_LoginCommand : IGameLogicCommand
     {
@@ -20,6 +21,7 @@ namespace Happy_BuYu.Login
 
         public const int MSG_VERSION_CHECK = 0x02;
         public const int MSG_USER_LOGIN = 0x03;
+        public const int MSG_NOTICE = 0x0e;
 
         public static BY_LoginCommand self = new BY_LoginCommand();
 
@@ -67,6 +69,11 @@ namespace Happy_BuYu.Login
                             PlayerPrefs.Save();
                         }
                     }
+                    break;
+
+                case MSG_NOTICE:
+                    BY_LbHttpMsgReq.GetMsgRes(iMsgType);
+                    UI_LoginNotice.HandleInfoRes(pMsg);
                     break;
             }
         }

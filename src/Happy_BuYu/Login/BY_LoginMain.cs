@@ -92,6 +92,7 @@ namespace Happy_BuYu.Login
                 Debug.Log(TAG + "InitFinal() 打开登录界面");
             }
             MyRoot.LoadRoot();
+            UI_LoginNotice.SendInfoReq();
             UI_LoginBase.OpenUI();
         }
     }
