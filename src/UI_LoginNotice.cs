@@ -67,7 +67,7 @@ public class UI_LoginNotice : BY_BasePanel
         isFromLoginSort = objEx is int && (int)objEx == 1;
         if (gameNoticeList.Count <= 0)
         {
-            HideUI();
+            Close();
             return;
         }
         base.ShowUI(objEx);
@@ -78,9 +78,13 @@ public class UI_LoginNotice : BY_BasePanel
         PlayerPrefs.Save();
     }
 
-    public override void HideUI()
+    /// <summary>
+    /// Closed (its button, or nothing to show): the lobby's opening panels go on when they opened it.
+    /// Hidden with the lobby's panels (entering a fishing room, logging out), they do not.
+    /// </summary>
+    void Close()
     {
-        base.HideUI();
+        HideUI();
         if (isFromLoginSort)
         {
             isFromLoginSort = false;
@@ -98,7 +102,7 @@ public class UI_LoginNotice : BY_BasePanel
     {
         if (go == btn_close.gameObject)
         {
-            HideUI();
+            Close();
         }
     }
 
