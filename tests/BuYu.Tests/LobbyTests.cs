@@ -15,7 +15,11 @@ namespace BuYu.Tests
     /// </summary>
     public class LobbyTests : IDisposable, IClassFixture<StandInFixture>
     {
-        const string Settings = "MyRoot/UI_Root/Camera_UI_Info/CenterAnchor/UI_Bottom_Settings";
+        const string Center = "MyRoot/UI_Root/Camera_UI_Info/CenterAnchor";
+        const string Settings = Center + "/UI_Bottom_Settings";
+        const string ChooseScene = Center + "/BY_LbChooseScenePanel";
+        const string Pause = "HappyUI_li/UICamera/TopRightAnchor/BY_OperationPanel/btn_Pause";
+        const string PausePanel = Center + "/UI_GamePause";
 
         readonly GameServer server;
         readonly string home = PlayerRun.NewHome();
@@ -48,6 +52,25 @@ namespace BuYu.Tests
                 return player.Money.ToString();
         }
 
+        /// <summary>The open id of the sign-in stand-in's QQ account in the user folder, a new one.</summary>
+        string QQAccount()
+        {
+            string openId = Guid.NewGuid().ToString("N");
+            Directory.CreateDirectory(Path.Combine(home, "BuYu", "msdk"));
+            File.WriteAllText(Path.Combine(home, "BuYu", "msdk", "account_2.txt"), openId);
+            return openId;
+        }
+
+        /// <summary>Logs out from the lobby's settings and waits for the login panel.</summary>
+        static void LogOut(PlayerRun p)
+        {
+            p.Click(PlayerRun.BottomBar + "/btn_Up");
+            Assert.True(p.Until(() => p.Tree(Settings + "/btn_logout") != null), p.Log);
+            p.Click(Settings + "/btn_logout");
+            p.Click(PlayerRun.Alert + "/alert_confirm_btn");
+            Assert.True(p.ReachLoginPanel(), p.Log);
+        }
+
         [Fact]
         public void GuestLogInReachesLobbyWithTheStandInsGold()
         {
@@ -76,21 +99,14 @@ namespace BuYu.Tests
             BuYu.Server.Player guest = server.Players.Login(string.Empty, 0);
             guest.Level = 2;
             File.WriteAllText(PrefsFile, "{\"GuestId\":" + guest.GuestId + "}");
-            string openId = Guid.NewGuid().ToString("N");
-            Directory.CreateDirectory(Path.Combine(home, "BuYu", "msdk"));
-            File.WriteAllText(Path.Combine(home, "BuYu", "msdk", "account_2.txt"), openId);
-            BuYu.Server.Player qq = server.Players.Login(openId, 0);
+            BuYu.Server.Player qq = server.Players.Login(QQAccount(), 0);
             qq.Level = 2;
             qq.Money = 23456;
             using (PlayerRun p = new PlayerRun(home))
             {
                 Assert.True(p.GuestLogIn(), p.Log);
-                p.Click(PlayerRun.BottomBar + "/btn_Up");
-                Assert.True(p.Until(() => p.Tree(Settings + "/btn_logout") != null), p.Log);
-                p.Click(Settings + "/btn_logout");
-                p.Click(PlayerRun.Alert + "/alert_confirm_btn");
+                LogOut(p);
                 // Back at the login panel, no lobby panel is left on screen.
-                Assert.True(p.ReachLoginPanel(), p.Log);
                 foreach (string panel in new[] { PlayerRun.TopBar, PlayerRun.BottomBar, PlayerRun.ModeSelect, Settings })
                     Assert.Null(p.Tree(panel));
                 // The QQ log in shows the QQ account's own name and gold, and the loading panel closes.
@@ -171,6 +187,67 @@ namespace BuYu.Tests
                 Assert.True(p.Until(() => p.Tree("God/LbIsland/island_1") != null), p.Log);
                 p.Click("God/LbIsland/island_1");
                 Assert.True(p.Until(() => entered.Contains(userId)), p.Log);
+            }
+        }
+
+        /// <summary>A new player's first package: the day's login gift hands it over (UI 120), whose goods go
+        /// to the bar; the bar then shows the stand-in's gold, which holds them since the log in.</summary>
+        void CollectFirstPackage(PlayerRun p)
+        {
+            BuYu.Server.Player player = server.Players.ById(p.UserId());
+            Assert.True(p.ClickUntil(Center + "/UI_EverydayLoginGift/gain_btn", () => p.Tree(Center + "/UI_SailShowAward/confirm_btn") != null), p.Log);
+            p.Click(Center + "/UI_SailShowAward/confirm_btn");
+            Assert.True(p.Until(() => p.Label(PlayerRun.TopBar + "/lab_Gold") == Gold(player)), p.Log);
+        }
+
+        [Fact]
+        public void TheNextNewAccountAfterALogOutShowsTheServersGoldWithItsFirstPackage()
+        {
+            QQAccount();
+            using (PlayerRun p = new PlayerRun(home))
+            {
+                Assert.True(p.GuestLogIn(), p.Log);
+                CollectFirstPackage(p);
+                // The package's alert sends the player fishing; the room's pause panel leaves it.
+                p.Click(PlayerRun.Alert + "/alert_confirm_btn");
+                Assert.True(p.Until(() => p.Tree(Pause) != null), p.Log);
+                p.Click(Pause);
+                Assert.True(p.Until(() => p.Tree(PausePanel + "/btn_Leave") != null), p.Log);
+                p.Click(PausePanel + "/btn_Leave");
+                Assert.True(p.Until(() => p.Tree(PlayerRun.ModeSelect) != null && p.Tree("UILoadRoot") == null), p.Log);
+                LogOut(p);
+                // A new QQ account: its first package is shown by the lobby's kept panel.
+                Assert.True(p.QQLogIn(), p.Log);
+                CollectFirstPackage(p);
+            }
+        }
+
+        [Fact]
+        public void NoticesShowAfterTheLogInOnTheNoticeTabAndInTheRoom()
+        {
+            // A guest who has played before: the lobby's opening panels start with the notice (UI 148).
+            BuYu.Server.Player player = server.Players.Login(string.Empty, 0);
+            player.Level = 2;
+            File.WriteAllText(PrefsFile, "{\"GuestId\":" + player.GuestId + "}");
+            List<UI_LoginNotice.GameNoticeDef> notices = NoticeServerPart.Notices;
+            const string notice = Center + "/UI_LoginNotice";
+            using (PlayerRun p = new PlayerRun(home))
+            {
+                Assert.True(p.GuestLogIn(), p.Log);
+                Assert.True(p.Until(() => p.Label(notice + "/lab_Content") == notices[0].szContent), p.Log);
+                Assert.Equal(notices[0].szTitle, p.Label(notice + "/lab_Title"));
+                p.Click(notice + "/btn_close");
+                Assert.True(p.Until(() => p.Tree(notice) == null), p.Log);
+                // The activities' notice tab opens it again.
+                p.Click(PlayerRun.BottomBar + "/btn_Activity");
+                Assert.True(p.ClickUntil(Center + "/UI_CustomizeActivity/btn_TopTabNotice", () => p.Label(notice + "/lab_Content") == notices[0].szContent), p.Log);
+                p.Click(notice + "/btn_close");
+                // In a fishing room: the bulletin board shows the first text, the scroll bar (UI 212) each.
+                p.Click(PlayerRun.ModeSelect + "/btn_Mode1");
+                Assert.True(p.Until(() => p.Tree(ChooseScene + "/SceneInfo_1/scene_tex") != null), p.Log);
+                p.Click(ChooseScene + "/BtnStart");
+                Assert.True(p.Until(() => p.Label("HappyUI_li/UICamera/BottomAnchor/BY_BullPanel/word_lab") == notices[0].szContent
+                    && notices.All(n => (p.Tree(Center + "/UI_RunningPackLlight_Game") ?? new List<string>()).Any(line => line.EndsWith("\"" + n.szContent + "\"")))), p.Log);
             }
         }
     }
