@@ -230,18 +230,16 @@ namespace BuYu.Tests
             player.Level = 2;
             File.WriteAllText(PrefsFile, "{\"GuestId\":" + player.GuestId + "}");
             List<UI_LoginNotice.GameNoticeDef> notices = NoticeServerPart.Notices;
-            const string notice = Center + "/UI_LoginNotice";
             using (PlayerRun p = new PlayerRun(home))
             {
                 Assert.True(p.GuestLogIn(), p.Log);
-                Assert.True(p.Until(() => p.Label(notice + "/lab_Content") == notices[0].szContent), p.Log);
-                Assert.Equal(notices[0].szTitle, p.Label(notice + "/lab_Title"));
-                p.Click(notice + "/btn_close");
-                Assert.True(p.Until(() => p.Tree(notice) == null), p.Log);
+                Assert.True(p.Until(() => p.Label(PlayerRun.Notice + "/lab_Content") == notices[0].szContent), p.Log);
+                Assert.Equal(notices[0].szTitle, p.Label(PlayerRun.Notice + "/lab_Title"));
+                Assert.True(p.CloseNotice(), p.Log);
                 // The activities' notice tab opens it again.
                 p.Click(PlayerRun.BottomBar + "/btn_Activity");
-                Assert.True(p.ClickUntil(Center + "/UI_CustomizeActivity/btn_TopTabNotice", () => p.Label(notice + "/lab_Content") == notices[0].szContent), p.Log);
-                p.Click(notice + "/btn_close");
+                Assert.True(p.ClickUntil(Center + "/UI_CustomizeActivity/btn_TopTabNotice", () => p.Label(PlayerRun.Notice + "/lab_Content") == notices[0].szContent), p.Log);
+                p.Click(PlayerRun.Notice + "/btn_close");
                 // In a fishing room: the bulletin board shows the first text, the scroll bar (UI 212) each.
                 p.Click(PlayerRun.ModeSelect + "/btn_Mode1");
                 Assert.True(p.Until(() => p.Tree(ChooseScene + "/SceneInfo_1/scene_tex") != null), p.Log);

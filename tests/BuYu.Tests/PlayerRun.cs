@@ -21,6 +21,7 @@ namespace BuYu.Tests
         internal const string TopBar = "MyRoot/UI_Root/Camera_UI_Bg/TopAnchor/UI_Lb_Top";
         internal const string BottomBar = "MyRoot/UI_Root/Camera_UI_Bg/BottomAnchor/UI_Lb_Bottom";
         internal const string ModeSelect = "MyRoot/UI_Root/Camera_UI_Bg/CenterAnchor/UI_ModeSelect";
+        internal const string Notice = "MyRoot/UI_Root/Camera_UI_Info/CenterAnchor/UI_LoginNotice";
 
         const string End = "__end__";
         readonly Process process;
@@ -201,6 +202,16 @@ namespace BuYu.Tests
         bool InLobby(string namePrefix)
         {
             return Until(() => (Label(TopBar + "/lab_Name") ?? "").StartsWith(namePrefix) && Tree(ModeSelect) != null);
+        }
+
+        /// <summary>Waits for the notice (UI 148) that starts the lobby's opening panels for a player who has
+        /// played before, and closes it (the log in's gifts follow it).</summary>
+        internal bool CloseNotice()
+        {
+            if (!Until(() => Tree(Notice + "/btn_close") != null))
+                return false;
+            Click(Notice + "/btn_close");
+            return Until(() => Tree(Notice) == null);
         }
 
         /// <summary>The logged-in player's id, from the top bar's name.</summary>

@@ -153,7 +153,7 @@ namespace BuYu.Tests
             System.IO.File.WriteAllText(System.IO.Path.Combine(home, "BuYu", "PlayerPrefs.json"), "{\"GuestId\":" + player.GuestId + "}");
             using (PlayerRun p = new PlayerRun(home))
             {
-                Assert.True(p.GuestLogIn(), p.Log);
+                Assert.True(p.GuestLogIn() && p.CloseNotice(), p.Log);
                 Assert.True(p.Until(() => p.Tree(LoginGift + "/gain_btn") != null), p.Log);
                 Assert.Equal("第1天", p.Label(LoginGift + "/daily/day1/lab_name"));
                 // The server gave the day's 1000 gold at the log in; the bar holds it back until it is collected,
@@ -168,7 +168,7 @@ namespace BuYu.Tests
             t.LastLoginDay = DateTime.Today.AddDays(-1);
             using (PlayerRun p = new PlayerRun(home))
             {
-                Assert.True(p.GuestLogIn(), p.Log);
+                Assert.True(p.GuestLogIn() && p.CloseNotice(), p.Log);
                 Assert.True(p.Until(() => p.Tree(LoginGift + "/spr_barBg/spr_continue_1") != null), p.Log);
                 int money = player.Money;
                 p.Click(LoginGift + "/spr_barBg/spr_continue_1");
