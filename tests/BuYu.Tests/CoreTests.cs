@@ -71,8 +71,8 @@ namespace BuYu.Tests
             Assert.Equal("05.13", Tools.UnityTimeToFormat(Tools.GetTime_DayOfNextWeekZeroPoint(wednesday, -5), "MM.dd"));
             // The club red packet runs until next Monday's midnight.
             Assert.Equal(new DateTime(2024, 5, 20), ToDate(Tools.GetTime_DayOfNextWeekZeroPoint(wednesday, 2)));
-            // On a Sunday the coming Sunday is a week later.
-            Assert.Equal(new DateTime(2024, 5, 26), ToDate(Tools.GetTime_DayOfNextWeekZeroPoint(new DateTime(2024, 5, 19, 9, 0, 0), 1)));
+            // On a Sunday the coming Sunday is that day.
+            Assert.Equal(new DateTime(2024, 5, 19), ToDate(Tools.GetTime_DayOfNextWeekZeroPoint(new DateTime(2024, 5, 19, 9, 0, 0), 1)));
             // A match on the 24:00 of that Sunday starts at Monday's midnight.
             Assert.Equal(new DateTime(2024, 5, 20), ToDate(Tools.GetTime_DayOfNextWeek24Point(wednesday, 1)));
         }
