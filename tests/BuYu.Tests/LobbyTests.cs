@@ -247,7 +247,7 @@ namespace BuYu.Tests
                 // In a fishing room: the bulletin board shows the first text, the scroll bar (UI 212) each.
                 p.Click(PlayerRun.ModeSelect + "/btn_Mode1");
                 Assert.True(p.Until(() => p.Tree(ChooseScene + "/SceneInfo_1/scene_tex") != null), p.Log);
-                p.Click(ChooseScene + "/BtnStart");
+                p.Click(ChooseScene + "/btn_ChooseRoom/BtnStart");
                 Assert.True(p.Until(() => p.Label("HappyUI_li/UICamera/BottomAnchor/BY_BullPanel/word_lab") == notices[0].szContent
                     && notices.All(n => (p.Tree(Center + "/UI_RunningPackLlight_Game") ?? new List<string>()).Any(line => line.EndsWith("\"" + n.szContent + "\"")))), p.Log);
             }
