@@ -221,6 +221,8 @@ namespace BuYu.Server
     {
         // Lobby http request types (UI_DayTask, UI_NewTask).
         const int GAIN_TASK_AWARD = 87, TASK_PROGRESS = 88, NEW_TASK_AWARD = 98, ACTIVE_AWARD = 272;
+        /// <summary>BY_LBGlobalParam.BaseErrorCode.COMMON_ERROR.</summary>
+        const int CommonError = 98;
 
         public void Register(HandlerRegistry r)
         {
@@ -309,10 +311,18 @@ namespace BuYu.Server
             req.Reply(new Reply().Int(ok ? 0 : 1).Text(ok ? chest.Award : string.Empty, 128).Bytes());
         }
 
-        /// <summary>98: the newcomer tasks up to endNum are finished: their awards (task.xml's newbietaskdata) are given once.</summary>
+        /// <summary>
+        /// 98: the newcomer tasks up to endNum are finished: their awards (task.xml's newbietaskdata) are given once. A claim
+        /// that gives nothing (endNum not past the tasks given) is refused (COMMON_ERROR), as the client adds a claim's awards on a reply.
+        /// </summary>
         static void NewTask(HttpRequest req, TaskStore t)
         {
             int endNum = req.ReadInts<LBMsgHeadDef>(1)[0];
+            if (endNum <= t.NewTaskMax)
+            {
+                req.Error(CommonError, "已领取");
+                return;
+            }
             ConfFileReader conf = new ConfFileReader();
             conf.LoadStr(File.ReadAllText(TaskStore.ConfigFile(req.Server, "task.xml")));
             foreach (List<string> f in TaskStore.Rows(conf, "newbietaskdata", ""))

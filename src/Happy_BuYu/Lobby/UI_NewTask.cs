@@ -133,6 +133,7 @@ namespace Happy_BuYu.Lobby
                 return;
             }
             isHaveGain = false;
+            getAward_limitLow = BY_GlobalData.newTaskFinishMaxNum;
             UIManager.OpenUI("168", null, 0f, 0f);
         }
 
@@ -685,7 +686,7 @@ namespace Happy_BuYu.Lobby
         }
 
         /**
-         * 领取大于0的任务
+         * 领取进入渔场后完成的任务
          * */
         public static void SendGetAward()
         {
@@ -696,7 +697,6 @@ namespace Happy_BuYu.Lobby
                 
                 return;
             }
-            getAward_limitLow = 0;
             sendMsg msg = new sendMsg();
             msg.endNum =BY_GlobalData.newTaskFinishMaxNum;
             BY_LbHttpMsgReq.HttpSendMsg((short)lbMsgId_t.ID_BY_NewTask_Info_Req, msg, true);
@@ -736,7 +736,7 @@ namespace Happy_BuYu.Lobby
 
         public static int getAward_limitLow = 0;
         /**
-         * 领取大于0的任务
+         * 领取大于getAward_limitLow的任务
          * endNum 为当前完成的最大值
          * 领取奖励
          * */
