@@ -5,9 +5,11 @@
 // multiple x the bet of the shot, but a mini-game fish (BY_FishProfiles' use types 3 and 4) pays nothing:
 // its kill goes to the mini-game part (SmallGameFishCaught). The player's gun level (Player.Bet) is the highest
 // bet of the room (Player.RoomBet is the one chosen); unlocking the next bet, the room's shop and the active
-// skills are paid in diamonds.
+// skills are paid in diamonds. The room's award fish (roomCof.xml) fill the player's award pool (AwardPool; their net is taxed, see Pay), whose draw
+// (0x30, 0x33) pays a prize of lotteryCof.xml.
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using Happy_BuYu.Game;
 using Happy_BuYu.GlobalVO;
@@ -24,10 +26,11 @@ namespace BuYu.Server
         const int LOGIN = BY_UDPConst.UDP_LOGIN_REQUEST_MSG, SHOOT = (int)MessageIdTable.eID_FISH_CLIENT_SHOOT, NET = 0x06,
             SHOUT = 0x09, BROKE = 0x11, CHAT = 0x12, USE_PROP = 0x18, PLAYER_LEVEL = BY_UDPConst.CURRENT_PLAYER_LEVEL_MSG,
             RELIEF = 0x45, CHANGE_BET = 0x60, SELECT_SEAT = 0x62, FREEZE_SHOT = (int)BY_GameUdpMsgType.UDP_FREEZE_REQUEST_REDIRECT, FREEZE_NET = 0x55,
-            USE_SKILL = 0x25, UNLOCK_BET = 0x2c, USE_SUPPORT = 0x63, BUY_PROP = 0x64, PICK_PROP = 0x19, BOMB_BLAST = 0x27, NUMB_BLAST = 0x29;
+            USE_SKILL = 0x25, UNLOCK_BET = 0x2c, USE_SUPPORT = 0x63, BUY_PROP = 0x64, PICK_PROP = 0x19, BOMB_BLAST = 0x27, NUMB_BLAST = 0x29,
+            LOTTERY = 0x30, LOTTERY_CHOOSE = 0x33;
 
         // Fish child port, server to client (the others are BY_GameUdpMsgType's).
-        const int FISH_STATUS_APPEAR = 0x37;
+        const int FISH_STATUS_APPEAR = 0x37, LOTTERY_READY = 0x31;
 
         // Props (BY_PropId) and the states they start.
         public const int LockSeconds = 10;
@@ -61,6 +64,22 @@ namespace BuYu.Server
         public static Func<Room, Player, int, Tuple<ushort, uint>> MatchNet;
         /// <summary>A mini-game fish's kill (the net's request, the fish's use type), after the net's answer.</summary>
         public static Action<SocketRequest, int> SmallGameFishCaught;
+        /// <summary>A draw of the award pool won and paid (the choice's request).</summary>
+        public static Action<SocketRequest> LotteryDrawn;
+
+        /// <summary>
+        /// A player's award pool: the award fish killed towards a draw and how many it needs (lotteryCof.xml's [level]: the
+        /// first draw fishNumNeedFirst, each next fishNumNeedAdd more, from fishNumNeedMin up to fishNumNeedMax), the gold the
+        /// kills put in (each award fish's pay), and the level of a draw dealt and not yet chosen (-1 none).
+        /// </summary>
+        public class AwardPool
+        {
+            public int Caught, Need, Gold, Dealt = -1;
+        }
+        static readonly Dictionary<Player, AwardPool> pools = new Dictionary<Player, AwardPool>();
+        static Utilities.ConfFileReader lotteryConf;
+        /// <summary>Each room's award fish (roomCof.xml), by room id.</summary>
+        static readonly Dictionary<int, int[]> awardFish = new Dictionary<int, int[]>();
 
         /// <summary>When each room's toll gate began: its frames count from there.</summary>
         readonly Dictionary<Room, DateTime> tollGateStart = new Dictionary<Room, DateTime>();
@@ -112,6 +131,8 @@ namespace BuYu.Server
             r.Socket(RoomPort.Child, NUMB_BLAST, InRoom(req => Blast(req, (int)BY_GameUdpMsgType.UDP_BIGCOIN_INTERNET_RESPONSE)));
             r.Socket(RoomPort.Child, USE_SKILL, InRoom(UseSkill));
             r.Socket(RoomPort.Child, UNLOCK_BET, InRoom(UnlockBet));
+            r.Socket(RoomPort.Child, LOTTERY, InRoom(Lottery));
+            r.Socket(RoomPort.Child, LOTTERY_CHOOSE, InRoom(ChooseLottery));
             r.Socket(RoomPort.Child, PLAYER_LEVEL, InRoom(req => req.Reply(PLAYER_LEVEL, new CurrentPlayerLevel
             {
                 cPlayerPos = Seat(req), iPlayerLevel = req.Player.Level, iPlayerExp = req.Player.Exp,
@@ -220,12 +241,14 @@ namespace BuYu.Server
                 iTGNowFrameIndex = Frame(room),
             });
             req.Reply(LOGIN + 1, parts.ToArray());
+            AwardPool pool = PoolOf(server, player);
             req.Reply((int)BY_GameUdpMsgType.UDP_SHOT_EXTRA_PARAM, new MyselfExtraRes
             {
                 usFireSpeed = ShotInterval, cMoveSpeed = 15, cShotMaxNum = 20, cShotMoveMaxSpeed = 30, uiPowerMax = 100,
                 usCurMaxBetValue = (ushort)player.Bet, usNextBetValue = (ushort)NextBet(player.Bet), uiNextBetRedGem = (uint)UnlockDiamonds(NextBet(player.Bet)),
                 uiNextBetAwardGold = (uint)UnlockGold(NextBet(player.Bet)), cCanReliefCount = (byte)(ReliefTimes - Relieved(player)),
-                cBuyShoutSecondMoney = 1,
+                cBuyShoutSecondMoney = 1, cPhoneAwardStepCatched = (byte)pool.Caught, cPhoneAwardStepNeedCatch = (byte)pool.Need,
+                uiPhoneAwardPool = (uint)pool.Gold,
             });
             for (int i = 0; i < Room.MaxSeats; i++)
             {
@@ -323,7 +346,8 @@ namespace BuYu.Server
             List<object> dead = new List<object>();
             List<object> extras = new List<object>();
             List<int> games = new List<int>();
-            int paid = 0, exp = 0;
+            List<LiveFish> paying = new List<LiveFish>();
+            int exp = 0;
             for (int i = 0; i < msg.cFishNum && index < req.Body.Length; i++)
             {
                 UdpShotDeadFishInfoDef hit = XConvert.ToObject<UdpShotDeadFishInfoDef>(req.Body, ref index);
@@ -335,7 +359,7 @@ namespace BuYu.Server
                     games.Add(useType);
                 else
                 {
-                    paid += fish.Multiple * bet;
+                    paying.Add(fish);
                     exp += fish.Multiple;
                 }
                 UdpShotDeadFishInfoDef info = new UdpShotDeadFishInfoDef { iFishMainID = (uint)fish.Uid, sFishType = (ushort)fish.FishType };
@@ -348,12 +372,14 @@ namespace BuYu.Server
                 }
                 dead.Add(info);
             }
+            int paid = Pay(req, paying, bet, out int awarded, out int pooled);
             player.Money += paid;
             TaskStore.Of(req.Session.Server, player).Profit += paid;
             UdpShotNetResSmall res = new UdpShotNetResSmall
             {
                 cShotID = msg.cShotID, usBetIndex = (byte)Math.Max(0, Array.IndexOf(BY_GlobalData.m_allBet, bet)),
                 cFishNum = (byte)dead.Count, extraData = (byte)(Seat(req) << 6), iGoldNum = (uint)player.Money,
+                cPhoneAwardFishNumAdd = (byte)awarded, uiPhoneAwardPoolAdd = (uint)pooled,
             };
             Tuple<ushort, uint> score = MatchNet?.Invoke(req.Room, player, paid);
             if (score != null)
@@ -535,22 +561,25 @@ namespace BuYu.Server
             blasts[player]--;
             int index = XConvert.GetObjectSize<BombFishReq>();
             List<object> dead = new List<object>();
-            int paid = 0, exp = 0;
+            List<LiveFish> paying = new List<LiveFish>();
+            int exp = 0;
             for (int i = 0; i < (msg.cPosAndcNum & 0x1F) && index < req.Body.Length; i++)
             {
                 UdpShotDeadFishInfoDef hit = XConvert.ToObject<UdpShotDeadFishInfoDef>(req.Body, ref index);
                 if (!req.Room.Fish.TryGetValue((int)hit.iFishMainID, out LiveFish fish) || BY_FishProfiles.CheckIsSmallGameFish(req.Session.Server.Rooms.UseTypes.GetValueOrDefault(fish.FishType)))
                     continue;
                 req.Room.Fish.Remove(fish.Uid);
-                paid += fish.Multiple * player.RoomBet;
+                paying.Add(fish);
                 exp += fish.Multiple;
                 dead.Add(new UdpShotDeadFishInfoDef { iFishMainID = (uint)fish.Uid, sFishType = (ushort)fish.FishType });
             }
+            int paid = Pay(req, paying, player.RoomBet, out int awarded, out int pooled);
             player.Money += paid;
             dead.Insert(0, new UdpShotNetResSmall
             {
                 cShotID = msg.cShotId, usBetIndex = (byte)Math.Max(0, Array.IndexOf(BY_GlobalData.m_allBet, player.RoomBet)),
                 cFishNum = (byte)(dead.Count), extraData = (byte)(Seat(req) << 6), iGoldNum = (uint)player.Money, uiNumbFishMainID = msg.iNumbFishMain,
+                cPhoneAwardFishNumAdd = (byte)awarded, uiPhoneAwardPoolAdd = (uint)pooled,
             });
             req.Broadcast(answer, dead.ToArray());
             Earn(req, exp);
@@ -602,6 +631,106 @@ namespace BuYu.Server
             });
             if (ok)
                 req.Broadcast((int)BY_GameUdpMsgType.UDP_APPEAR_GUNSTATUS_NOTICE, GunStatusNotice(Seat(req), (int)status, SkillSeconds));
+        }
+
+        /// <summary>The player's award pool (a new one needs the first draw's award fish).</summary>
+        public static AwardPool PoolOf(GameServer server, Player player)
+        {
+            if (!pools.TryGetValue(player, out AwardPool pool))
+                pools[player] = pool = new AwardPool { Need = LotteryLevel(server, "fishNumNeedFirst") };
+            return pool;
+        }
+
+        /// <summary>A number of lotteryCof.xml's [level].</summary>
+        static int LotteryLevel(GameServer server, string key)
+        {
+            if (lotteryConf == null)
+            {
+                lotteryConf = new Utilities.ConfFileReader();
+                lotteryConf.LoadStr(File.ReadAllText(TaskStore.ConfigFile(server, "lotteryCof.xml")));
+            }
+            return lotteryConf.GetInt("level", key, 0);
+        }
+
+        /// <summary>
+        /// What a net's (or a blast's) kills pay at a bet: each fish's multiple x the bet. Those of the room's award fish count towards
+        /// the killer's draw and put their pay in the award pool; a net that kills one is taxed as the client's BY_FishProfiles.GetFishGoldNum
+        /// reads it (a tenth off multiples of 50 and more), the tax going into the pool too. Gives the award fish killed and the pool's gain.
+        /// </summary>
+        static int Pay(SocketRequest req, List<LiveFish> killed, int bet, out int awarded, out int pooled)
+        {
+            int room = req.Room.Row.RoomId;
+            if (!awardFish.TryGetValue(room, out int[] types))
+                awardFish[room] = types = GoodsStore.Rows(req.Session.Server, "roomCof.xml").Where(f => f[0] == room.ToString())
+                    .SelectMany(f => f[7].Split('|')).Select(int.Parse).ToArray();
+            List<LiveFish> award = killed.Where(f => types.Contains(f.FishType)).ToList();
+            int tax = award.Count == 0 ? 0 : killed.Where(f => f.Multiple >= 50).Sum(f => f.Multiple / 10);
+            awarded = award.Count;
+            pooled = (award.Sum(f => f.Multiple) + tax) * bet;
+            if (awarded > 0)
+            {
+                AwardPool pool = PoolOf(req.Session.Server, req.Player);
+                pool.Caught += awarded;
+                pool.Gold += pooled;
+            }
+            return (killed.Sum(f => f.Multiple) - tax) * bet;
+        }
+
+        /// <summary>A level's row of lotteryCof.xml (level, pool gold needed, prize names, ids, counts), or null.</summary>
+        static List<string> LotteryRow(GameServer server, int level)
+        {
+            return GoodsStore.Rows(server, "lotteryCof.xml").FirstOrDefault(f => f[0] == level.ToString());
+        }
+
+        static int[] Prizes(string list)
+        {
+            return list.Split(',').Select(int.Parse).ToArray();
+        }
+
+        /// <summary>
+        /// 0x30: a draw at a level once the award fish a draw needs are killed and the pool's gold reaches the level: the room
+        /// sees the level's six prizes dealt (0x31); otherwise no draw.
+        /// </summary>
+        static void Lottery(SocketRequest req)
+        {
+            int level = req.Read<LotteryReq>().cAwardLvl;
+            AwardPool pool = PoolOf(req.Session.Server, req.Player);
+            List<string> row = LotteryRow(req.Session.Server, level);
+            if (row == null || pool.Caught < pool.Need || pool.Gold < int.Parse(row[1]))
+                return;
+            pool.Dealt = level;
+            req.Broadcast(LOTTERY_READY, new LotteryReadyNotice
+            {
+                cPos = Seat(req), usAwardID = Prizes(row[3]).Select(n => (ushort)n).ToArray(), uiAwardNum = Prizes(row[4]).Select(n => (uint)n).ToArray(),
+            });
+        }
+
+        /// <summary>
+        /// 0x33: the card chosen of a dealt draw: one of its six prizes at random is won and paid (gold, diamonds or a prop), the
+        /// pool starts again (no award fish, fishNumNeedAdd more needed within fishNumNeedMin..fishNumNeedMax, no gold), and the
+        /// room sees the prize's place and the pool (0x33, result 0); without a draw dealt, result 1.
+        /// </summary>
+        static void ChooseLottery(SocketRequest req)
+        {
+            GameServer server = req.Session.Server;
+            AwardPool pool = PoolOf(server, req.Player);
+            List<string> row = pool.Dealt < 0 ? null : LotteryRow(server, pool.Dealt);
+            LotteryChooseReq res = new LotteryChooseReq { cPosResult = (byte)(Seat(req) << 6 | (row == null ? 1 : 0)) };
+            if (row != null)
+            {
+                int prize = rng.Next(6), id = Prizes(row[3])[prize], count = Prizes(row[4])[prize];
+                GoodsStore.Of(req.Player).Add(id, count);
+                pool.Caught = pool.Gold = 0;
+                pool.Dealt = -1;
+                pool.Need = Math.Min(LotteryLevel(server, "fishNumNeedMax"), Math.Max(LotteryLevel(server, "fishNumNeedMin"), pool.Need + LotteryLevel(server, "fishNumNeedAdd")));
+                res.cLotteryResult = (byte)prize;
+                res.cNeedFish = (byte)pool.Need;
+                res.uiPropID = (uint)id;
+                res.uiPropNum = (uint)count;
+            }
+            req.Broadcast(LOTTERY_CHOOSE, res);
+            if (row != null)
+                LotteryDrawn?.Invoke(req);
         }
 
         int Relieved(Player player)

@@ -27,6 +27,9 @@ namespace BuYu.Tests
         const string Pause = Operation + "/btn_Pause";
         const string LockStatus = "gunContain/Gun_0/gun_status_6(Clone)";
         const string PausePanel = "MyRoot/UI_Root/Camera_UI_Info/CenterAnchor/UI_GamePause";
+        const string AwardPool = Room + "/TopLeftAnchor/BY_AwardPoolPanel";
+        const string Lottery = "MyRoot/UI_Root/Camera_UI_Info/CenterAnchor/UI_Lottery";
+        const string LotteryCards = "MyRoot/UI_Root/Camera_UI_Info/CenterAnchor/UI_ChooseLotteryPanel";
         const int Shoot = 0x05, Net = 0x06;
 
         readonly GameServer server;
@@ -328,6 +331,53 @@ namespace BuYu.Tests
                 // The lobby's top bar shows the gold the room ended with, not that of the log in.
                 Assert.True(p.Until(() => MySeat() < 0 && p.Tree(PlayerRun.ModeSelect) != null), p.Log);
                 Assert.True(p.Until(() => p.Label(PlayerRun.TopBar + "/lab_Gold") == player.Money.ToString()), p.Log);
+            }
+        }
+
+        [Fact]
+        public void TheAwardPoolsDrawPaysAPrizeOfItsLevelAndCountsForTheLotteryTask()
+        {
+            // The pool is one award fish short of the first draw (lotteryCof.xml: 5); room 1's award fish are 48, 24 and 20 (roomCof.xml).
+            GameServerPart.AwardPool pool;
+            lock (server.Sync)
+            {
+                pool = GameServerPart.PoolOf(server, player);
+                pool.Caught = pool.Need - 1;
+            }
+            using (PlayerRun p = new PlayerRun(home))
+            {
+                EnterRoom(p, 100000);
+                Assert.True(p.Until(() =>
+                {
+                    lock (server.Sync)
+                        if (pool.Caught >= pool.Need)
+                            return true;
+                    LiveFish fish = new[] { 48, 24, 20 }.Select(type => InView(server, player, type)).FirstOrDefault(f => f != null);
+                    if (fish != null)
+                        ClickAt(p, Ahead(fish));
+                    return false;
+                }), p.Log);
+                // The pool offers the draw; its panel (134) shows the fish killed and the level's prizes, its draw deals them (139).
+                Assert.True(p.ClickUntil(AwardPool + "/contain", () => p.Tree(Lottery + "/btn_lottery") != null), p.Log);
+                Assert.Equal(pool.Caught + "/5", p.Label(Lottery + "/lab_fishNum"));
+                p.Click(Lottery + "/btn_lottery");
+                Assert.True(p.Until(() => p.Tree(LotteryCards + "/confirm_btn") != null), p.Log);
+                Func<int[]> goods = () => { lock (server.Sync) return new[] { player.Money, player.Diamond, player.Props.GetValueOrDefault(310), player.Props.GetValueOrDefault(309) }; };
+                // Every shot fired has netted, so the gold changes only by the prize.
+                Assert.True(p.Until(() => nets.Count == shotCosts.Count), p.Log);
+                int[] before = goods();
+                p.Click(LotteryCards + "/confirm_btn");
+                // Once shuffled (each card glows), a card is chosen: the server pays one of level 0's prizes (1000, 2000 or 5000 gold,
+                // 5 diamonds, a lock, a freeze).
+                Assert.True(p.Until(() => p.Tree(LotteryCards + "/pai_all/pai_2/eff_zhipai_xuanze") != null), p.Log);
+                p.Click(LotteryCards + "/pai_all/pai_2/pai");
+                Assert.True(p.Until(() => { lock (server.Sync) return pool.Caught == 0; }), p.Log);
+                int[] won = goods().Zip(before, (after, was) => after - was).ToArray();
+                Assert.Contains((won[0], won[1], won[2], won[3]), new[] { (1000, 0, 0, 0), (2000, 0, 0, 0), (5000, 0, 0, 0), (0, 5, 0, 0), (0, 0, 1, 0), (0, 0, 0, 1) });
+                Assert.Equal(1, TaskStore.Of(server, player).Total(Task.T_Lottery_times));
+                Assert.Equal(10, pool.Need);
+                // The cards close, and the room's gold ends at the server's.
+                Assert.True(p.Until(() => p.Tree(LotteryCards) == null && p.Label(MyGold) == player.Money.ToString()), p.Log);
             }
         }
     }

@@ -492,8 +492,10 @@ namespace Happy_BuYu.Game
     {
         public byte cMsgType;
         public byte cPos;
-        public ushort usAwardID;
-        public uint uiAwardNum;
+        [MyAttribute(6)]
+        public ushort[] usAwardID = new ushort[6];      // 六张牌的奖品
+        [MyAttribute(6)]
+        public uint[] uiAwardNum = new uint[6];
     }
 
     [StructLayout(LayoutKind.Sequential)]
