@@ -305,6 +305,12 @@ namespace BuYu.Tests
             {
                 Assert.True(p.GuestLogIn(), p.Log);
                 p.Click(PlayerRun.BottomBar + "/btn_Niudan");
+                // The machine is open from 01:00 to 24:00 of the server's (UTC) day.
+                if (DateTime.UtcNow.Hour == 0)
+                {
+                    Assert.True(p.Until(() => p.Label(PlayerRun.Alert + "/messageContent") == "不在开放时间内"), p.Log);
+                    return;
+                }
                 Assert.True(p.Until(() => p.Label(niudan + "/temp_right/spr_todaybg/lab_todayCount") == "10"), p.Log);
                 p.Click(niudan + "/btn_startOne");
                 Assert.True(p.Until(() => p.Tree(Center + "/UI_ShowAwardUI07/itemShow") != null), p.Log);
