@@ -65,16 +65,27 @@ namespace BuYu.Server
             Add(socket, (port, msgType), handler);
         }
 
+        /// <summary>Adds a handler; a test may add one while requests are answered, so the lists are read as copies.</summary>
         static void Add<TKey, T>(Dictionary<TKey, List<T>> map, TKey key, T handler)
         {
-            if (!map.TryGetValue(key, out List<T> list))
-                map[key] = list = new List<T>();
-            list.Add(handler);
+            lock (map)
+            {
+                if (!map.TryGetValue(key, out List<T> list))
+                    map[key] = list = new List<T>();
+                list.Add(handler);
+            }
+        }
+
+        static T[] Of<TKey, T>(Dictionary<TKey, List<T>> map, TKey key)
+        {
+            lock (map)
+                return map.TryGetValue(key, out List<T> list) ? list.ToArray() : null;
         }
 
         internal bool Run(HttpRequest req)
         {
-            if (!http.TryGetValue(req.MsgType, out List<Action<HttpRequest>> list))
+            Action<HttpRequest>[] list = Of(http, req.MsgType);
+            if (list == null)
                 return false;
             foreach (Action<HttpRequest> handler in list)
                 handler(req);
@@ -83,7 +94,8 @@ namespace BuYu.Server
 
         internal bool Run(SocketRequest req)
         {
-            if (!socket.TryGetValue((req.Session.Port, req.MsgType), out List<Action<SocketRequest>> list))
+            Action<SocketRequest>[] list = Of(socket, (req.Session.Port, req.MsgType));
+            if (list == null)
                 return false;
             foreach (Action<SocketRequest> handler in list)
                 handler(req);
