@@ -34,13 +34,12 @@ namespace BuYu.Server
                 parts.Insert(0, new UI_LoginNotice.LoginNoticeResDef { iNoticeNum = parts.Count });
                 req.Reply(parts.ToArray());
             });
+            // After GameServerPart's log in (parts register in name order), which seats the session's player.
             r.Socket(RoomPort.Child, LOGIN, req =>
             {
-                UdpLoginReqDef msg = req.Read<UdpLoginReqDef>();
-                GameServer server = req.Session.Server;
-                Player player = server.Players.ByToken(msg.iUserID, msg.szUserToken);
+                Player player = req.Player;
                 if (player != null)
-                    server.After(BulletinDelay, () => Bulletins(server, player));
+                    req.Session.Server.After(BulletinDelay, () => Bulletins(req.Session.Server, player));
             });
         }
 

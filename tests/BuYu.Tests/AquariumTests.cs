@@ -173,6 +173,20 @@ namespace BuYu.Tests
             }
         }
 
+        /// <summary>A new stand-in player, named, and the player's friend both ways.</summary>
+        ServerPlayer FriendOf(ServerPlayer me, string nickName)
+        {
+            ServerPlayer friend = server.Players.Login("aq-" + Guid.NewGuid().ToString("N"), 0);
+            friend.NickName = nickName;
+            lock (server.Sync)
+            {
+                SocialWorld world = SocialWorld.Of(server);
+                world.Of(me).Friends.Add(friend.UserId);
+                world.Of(friend).Friends.Add(me.UserId);
+            }
+            return friend;
+        }
+
         [Fact]
         public void VisitAFriendsTankAndCureItsSickFish()
         {
@@ -180,14 +194,7 @@ namespace BuYu.Tests
             {
                 Assert.True(p.QQLogIn(), p.Log);
                 ServerPlayer me = server.Players.ById(p.UserId());
-                ServerPlayer friend = server.Players.Login("aq-" + Guid.NewGuid().ToString("N"), 0);
-                friend.NickName = "阿鱼";
-                lock (server.Sync)
-                {
-                    SocialWorld world = SocialWorld.Of(server);
-                    world.Of(me).Friends.Add(friend.UserId);
-                    world.Of(friend).Friends.Add(me.UserId);
-                }
+                ServerPlayer friend = FriendOf(me, "阿鱼");
                 GiveFish(me, 1001, 600, 600);
                 AquaFish sick = GiveFish(friend, 2001, 600, -5);
 
@@ -220,14 +227,7 @@ namespace BuYu.Tests
             {
                 Assert.True(p.QQLogIn(), p.Log);
                 ServerPlayer me = server.Players.ById(p.UserId());
-                ServerPlayer friend = server.Players.Login("aq-" + Guid.NewGuid().ToString("N"), 0);
-                friend.NickName = "阿贝";
-                lock (server.Sync)
-                {
-                    SocialWorld world = SocialWorld.Of(server);
-                    world.Of(me).Friends.Add(friend.UserId);
-                    world.Of(friend).Friends.Add(me.UserId);
-                }
+                ServerPlayer friend = FriendOf(me, "阿贝");
                 AquaFish sick = GiveFish(friend, 2001, 600, -5);
 
                 p.Click(PlayerRun.ModeSelect + "/btn_Mode4");
