@@ -415,6 +415,8 @@ namespace BuYu.Tests
                         p.Click(MiniGames + "/btn_Obj_0");
                     return p.Label(Seek + "/lab_Pond_Num") == "1000+0";
                 }), p.Log);
+                // The lose and win states' buttons show only once a result reaches them.
+                Assert.DoesNotContain(p.Tree(Seek), l => new[] { "btn_seekTre_Lose", "btn_Win_OK", "btn_Win_Cancel" }.Contains(l.Trim()));
                 // The chests take clicks once they have flown out, and again once the last one's rate shows.
                 Assert.True(p.ClickUntil(Chest + "1", () => p.Label(Chest + "1/Award/lab_Award") == "10%"), p.Log);
                 Assert.True(p.ClickUntil(Chest + "2", () => p.Label(Chest + "2/Award/lab_Award") == "20%"), p.Log);
