@@ -326,7 +326,7 @@ namespace BuYu.Tests
         static bool Guess(PlayerRun p, string state)
         {
             p.Wait(1.5f);
-            p.Click(Mourre + "/btn_Pond_1");
+            p.Click(Mourre + "/Pond_BackGround/btn_Pond_1");
             return p.Until(() => p.Tree(Mourre + "/" + state) != null)
                 && new[] { "Pond_State_Lose", "Pond_State_Tie", "Pond_State_Win" }.Count(s => p.Tree(Mourre + "/" + s) != null) == 1;
         }
