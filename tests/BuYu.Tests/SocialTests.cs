@@ -463,23 +463,36 @@ namespace BuYu.Tests
             }
         }
 
+        /// <summary>The profile's editor (its save, fields and lists) is on screen only on the player's own profile after
+        /// Edit, where it saves the signature; a friend's profile shows none of it.</summary>
         [Fact]
-        public void TheProfileShowsAndSavesTheSignature()
+        public void OnlyTheOwnProfileShowsTheEditorAfterEditAndSavesTheSignature()
         {
             using (PlayerRun p = new PlayerRun(home))
             {
-                Assert.True(p.GuestLogIn(), p.Log);
+                Assert.True(p.QQLogIn(), p.Log);
                 ServerPlayer me = Me(p);
-                p.Click(PlayerRun.ModeSelect + "/btn_Mode1");
+                Befriend(me, Other("阿鱼"));
                 string info = Center + "/UI_RoleInfo";
+                string[] editor = { "confirm_btn", "cancel_btn", "autoInput", "btn_Age", "btn_Star", "btn_Marriage" };
+                p.Click(PlayerRun.ModeSelect + "/btn_Mode1");
                 // A tap while the lobby still forbids clicks (its entry panels) is dropped: tap again.
                 Assert.True(p.ClickUntil(PlayerRun.TopBar + "/spr_HeadBg", () => p.Tree(info) != null), p.Log);
                 Assert.True(p.Until(() => p.Label(info + "/lab_up_name") == me.NickName), p.Log);
+                Assert.DoesNotContain(p.Tree(info), l => editor.Contains(l.Trim()));
                 p.Click(info + "/btn_Edit");
-                p.Type(info + "/autoInput", "爱钓鱼");
-                p.Click(info + "/confirm_btn");
+                p.Type(info + "/Panel_secondUI/autoInput", "爱钓鱼");
+                p.Click(info + "/Panel_secondUI/confirm_btn");
                 Assert.True(p.Until(() => p.Label(info + "/lab_AutoShow") == "爱钓鱼"), p.Log);
                 Assert.Equal("爱钓鱼", world.Of(me).Sign);
+                p.Click(info + "/close_btn");
+                Assert.True(p.Until(() => p.Tree(info) == null), p.Log);
+                Assert.True(OpenFriends(p), p.Log);
+                string row = Friend + "/table/spr_Game(Clone)";
+                Assert.True(FriendTab(p, "btn_2_game", row, "阿鱼"), p.Log);
+                p.Click(row + "/head_sprBg");
+                Assert.True(p.Until(() => p.Label(info + "/lab_up_name") == "阿鱼"), p.Log);
+                Assert.DoesNotContain(p.Tree(info), l => editor.Contains(l.Trim()));
             }
         }
 
