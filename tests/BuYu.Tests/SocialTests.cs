@@ -378,8 +378,9 @@ namespace BuYu.Tests
             }
         }
 
+        /// <summary>The welcome mail is the only one: its claim empties the list, which leaves no claim button to tap again.</summary>
         [Fact]
-        public void ReadingTheWelcomeMailAndCollectingItsGold()
+        public void CollectingTheWelcomeMailsGoldEmptiesTheListAndLeavesNoClaim()
         {
             using (PlayerRun p = new PlayerRun(home))
             {
@@ -388,9 +389,13 @@ namespace BuYu.Tests
                 int gold = me.Money;
                 p.Click(PlayerRun.BottomBar + "/btn_Mail");
                 string mail = Center + "/UI_MGMessage";
-                Assert.True(p.Until(() => p.Label(mail + "/lab_content_right") == "欢迎来到捕鱼!"), p.Log);
-                p.Click(mail + "/btn_gain");
+                Assert.True(p.Until(() => p.Label(mail + "/spr_right/lab_content_right") == "欢迎来到捕鱼!"), p.Log);
+                p.Click(mail + "/spr_right/btn_gain");
                 Assert.True(p.Until(() => me.Money == gold + 1000), p.Log);
+                Assert.True(p.Until(() => p.Tree(mail + "/spr_alert") != null), p.Log);
+                Assert.DoesNotContain(p.Tree(mail), l => l.Trim() == "btn_gain");
+                p.Click(mail + "/spr_right/btn_gain");
+                Assert.False(p.Logged("ArgumentOutOfRangeException"), p.Log);
             }
         }
 
@@ -426,9 +431,9 @@ namespace BuYu.Tests
                     f.Click(PlayerRun.BottomBar + "/btn_Mail");
                     string mail = Center + "/UI_MGMessage";
                     // The invitation comes first, selected: its club's name and id, the chairman as its sender.
-                    Assert.True(f.Until(() => f.Label(mail + "/lab_content_right") == "邀请会," + club.Id), f.Log);
-                    Assert.EndsWith(admin.NickName, f.Label(mail + "/lab_title_right"));
-                    f.Click(mail + "/btn_agree");
+                    Assert.True(f.Until(() => f.Label(mail + "/spr_right/lab_content_right") == "邀请会," + club.Id), f.Log);
+                    Assert.EndsWith(admin.NickName, f.Label(mail + "/spr_right/lab_title_right"));
+                    f.Click(mail + "/spr_right/btn_agree");
                     Assert.True(f.Until(() => Look(() => club.Member(friend.UserId) != null)), f.Log);
                     Assert.Empty(Look(() => CoreServerPart.Mails(friend, SystemMsg.KIND_CLUB)));
                 }
