@@ -123,7 +123,7 @@ namespace BuYu.Tests
                 ServerPlayer friend = Other("阿鱼");
                 Befriend(Me(p), friend);
                 Assert.True(OpenFriends(p), p.Log);
-                string row = Friend + "/table/spr_Game(Clone)";
+                string row = Friend + "/listView/table/spr_Game(Clone)";
                 Assert.True(FriendTab(p, "btn_2_game", row, "阿鱼"), p.Log);
                 p.Click(row + "/head_sprBg");
                 Assert.True(p.Until(() => p.Label(Center + "/UI_RoleInfo/lab_up_name") == "阿鱼"), p.Log);
@@ -163,7 +163,7 @@ namespace BuYu.Tests
                 lock (server.Sync)
                     world.Of(me).Applies[other.UserId] = "加我";
                 Assert.True(OpenFriends(p), p.Log);
-                string row = Friend + "/table/spr_Apply(Clone)";
+                string row = Friend + "/listView/table/spr_Apply(Clone)";
                 Assert.True(FriendTab(p, "btn_3_apply", row, "阿丙"), p.Log);
                 // The panel drops a tap while one of its lists is still coming in: tap Agree again until the server has it.
                 Assert.True(p.Until(() =>
@@ -188,7 +188,7 @@ namespace BuYu.Tests
                 int gold = friend.Money;
                 Befriend(Me(p), friend);
                 Assert.True(OpenFriends(p), p.Log);
-                string row = Friend + "/table/spr_Game(Clone)";
+                string row = Friend + "/listView/table/spr_Game(Clone)";
                 Assert.True(FriendTab(p, "btn_2_game", row, "阿丁"), p.Log);
                 p.Click(row + "/btn_Tili");
                 // The friend has a QQ open id, so the blessing message can follow the gold.
@@ -420,7 +420,7 @@ namespace BuYu.Tests
                     p.Click(ClubPanel + "/btn_close");
                     Assert.True(p.Until(() => p.Tree(ClubPanel) == null), p.Log);
                     Assert.True(OpenFriends(p), p.Log);
-                    string row = Friend + "/table/spr_Game(Clone)";
+                    string row = Friend + "/listView/table/spr_Game(Clone)";
                     Assert.True(FriendTab(p, "btn_2_game", row, friend.NickName), p.Log);
                     p.Click(row + "/head_sprBg");
                     Assert.True(p.Until(() => p.Label(Center + "/UI_RoleInfo/lab_up_name") == friend.NickName), p.Log);
@@ -493,7 +493,7 @@ namespace BuYu.Tests
                 p.Click(info + "/close_btn");
                 Assert.True(p.Until(() => p.Tree(info) == null), p.Log);
                 Assert.True(OpenFriends(p), p.Log);
-                string row = Friend + "/table/spr_Game(Clone)";
+                string row = Friend + "/listView/table/spr_Game(Clone)";
                 Assert.True(FriendTab(p, "btn_2_game", row, "阿鱼"), p.Log);
                 p.Click(row + "/head_sprBg");
                 Assert.True(p.Until(() => p.Label(info + "/lab_up_name") == "阿鱼"), p.Log);
