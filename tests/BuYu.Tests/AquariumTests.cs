@@ -362,7 +362,7 @@ namespace BuYu.Tests
                 Assert.True(p.Until(() => p.Tree(PlayerRun.ModeSelect) != null), p.Log);
                 Assert.Null(p.Tree("AQ_MainUI"));
                 Assert.NotNull(p.Tree(PlayerRun.ModeSelect + "/spr_fishchat"));
-                Assert.Equal("你的鱼饿了", p.Label(PlayerRun.ModeSelect + "/lab_fishchat"));
+                Assert.Equal("你的鱼饿了", p.Label(PlayerRun.ModeSelect + "/spr_fishchat/lab_fishchat"));
             }
         }
 
