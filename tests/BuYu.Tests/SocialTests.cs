@@ -123,7 +123,7 @@ namespace BuYu.Tests
                 ServerPlayer friend = Other("阿鱼");
                 Befriend(Me(p), friend);
                 Assert.True(OpenFriends(p), p.Log);
-                string row = Friend + "/table/spr_Game(Clone)";
+                string row = Friend + "/listView/table/spr_Game(Clone)";
                 Assert.True(FriendTab(p, "btn_2_game", row, "阿鱼"), p.Log);
                 p.Click(row + "/head_sprBg");
                 Assert.True(p.Until(() => p.Label(Center + "/UI_RoleInfo/lab_up_name") == "阿鱼"), p.Log);
@@ -163,7 +163,7 @@ namespace BuYu.Tests
                 lock (server.Sync)
                     world.Of(me).Applies[other.UserId] = "加我";
                 Assert.True(OpenFriends(p), p.Log);
-                string row = Friend + "/table/spr_Apply(Clone)";
+                string row = Friend + "/listView/table/spr_Apply(Clone)";
                 Assert.True(FriendTab(p, "btn_3_apply", row, "阿丙"), p.Log);
                 // The panel drops a tap while one of its lists is still coming in: tap Agree again until the server has it.
                 Assert.True(p.Until(() =>
@@ -188,7 +188,7 @@ namespace BuYu.Tests
                 int gold = friend.Money;
                 Befriend(Me(p), friend);
                 Assert.True(OpenFriends(p), p.Log);
-                string row = Friend + "/table/spr_Game(Clone)";
+                string row = Friend + "/listView/table/spr_Game(Clone)";
                 Assert.True(FriendTab(p, "btn_2_game", row, "阿丁"), p.Log);
                 p.Click(row + "/btn_Tili");
                 // The friend has a QQ open id, so the blessing message can follow the gold.
@@ -378,8 +378,9 @@ namespace BuYu.Tests
             }
         }
 
+        /// <summary>The welcome mail is the only one: its claim empties the list, which leaves no claim button to tap again.</summary>
         [Fact]
-        public void ReadingTheWelcomeMailAndCollectingItsGold()
+        public void CollectingTheWelcomeMailsGoldEmptiesTheListAndLeavesNoClaim()
         {
             using (PlayerRun p = new PlayerRun(home))
             {
@@ -388,9 +389,13 @@ namespace BuYu.Tests
                 int gold = me.Money;
                 p.Click(PlayerRun.BottomBar + "/btn_Mail");
                 string mail = Center + "/UI_MGMessage";
-                Assert.True(p.Until(() => p.Label(mail + "/lab_content_right") == "欢迎来到捕鱼!"), p.Log);
-                p.Click(mail + "/btn_gain");
+                Assert.True(p.Until(() => p.Label(mail + "/spr_right/lab_content_right") == "欢迎来到捕鱼!"), p.Log);
+                p.Click(mail + "/spr_right/btn_gain");
                 Assert.True(p.Until(() => me.Money == gold + 1000), p.Log);
+                Assert.True(p.Until(() => p.Tree(mail + "/spr_alert") != null), p.Log);
+                Assert.DoesNotContain(p.Tree(mail), l => l.Trim() == "btn_gain");
+                p.Click(mail + "/spr_right/btn_gain");
+                Assert.False(p.Logged("ArgumentOutOfRangeException"), p.Log);
             }
         }
 
@@ -415,7 +420,7 @@ namespace BuYu.Tests
                     p.Click(ClubPanel + "/btn_close");
                     Assert.True(p.Until(() => p.Tree(ClubPanel) == null), p.Log);
                     Assert.True(OpenFriends(p), p.Log);
-                    string row = Friend + "/table/spr_Game(Clone)";
+                    string row = Friend + "/listView/table/spr_Game(Clone)";
                     Assert.True(FriendTab(p, "btn_2_game", row, friend.NickName), p.Log);
                     p.Click(row + "/head_sprBg");
                     Assert.True(p.Until(() => p.Label(Center + "/UI_RoleInfo/lab_up_name") == friend.NickName), p.Log);
@@ -426,9 +431,9 @@ namespace BuYu.Tests
                     f.Click(PlayerRun.BottomBar + "/btn_Mail");
                     string mail = Center + "/UI_MGMessage";
                     // The invitation comes first, selected: its club's name and id, the chairman as its sender.
-                    Assert.True(f.Until(() => f.Label(mail + "/lab_content_right") == "邀请会," + club.Id), f.Log);
-                    Assert.EndsWith(admin.NickName, f.Label(mail + "/lab_title_right"));
-                    f.Click(mail + "/btn_agree");
+                    Assert.True(f.Until(() => f.Label(mail + "/spr_right/lab_content_right") == "邀请会," + club.Id), f.Log);
+                    Assert.EndsWith(admin.NickName, f.Label(mail + "/spr_right/lab_title_right"));
+                    f.Click(mail + "/spr_right/btn_agree");
                     Assert.True(f.Until(() => Look(() => club.Member(friend.UserId) != null)), f.Log);
                     Assert.Empty(Look(() => CoreServerPart.Mails(friend, SystemMsg.KIND_CLUB)));
                 }
@@ -463,23 +468,36 @@ namespace BuYu.Tests
             }
         }
 
+        /// <summary>The profile's editor (its save, fields and lists) is on screen only on the player's own profile after
+        /// Edit, where it saves the signature; a friend's profile shows none of it.</summary>
         [Fact]
-        public void TheProfileShowsAndSavesTheSignature()
+        public void OnlyTheOwnProfileShowsTheEditorAfterEditAndSavesTheSignature()
         {
             using (PlayerRun p = new PlayerRun(home))
             {
-                Assert.True(p.GuestLogIn(), p.Log);
+                Assert.True(p.QQLogIn(), p.Log);
                 ServerPlayer me = Me(p);
-                p.Click(PlayerRun.ModeSelect + "/btn_Mode1");
+                Befriend(me, Other("阿鱼"));
                 string info = Center + "/UI_RoleInfo";
+                string[] editor = { "confirm_btn", "cancel_btn", "autoInput", "btn_Age", "btn_Star", "btn_Marriage" };
+                p.Click(PlayerRun.ModeSelect + "/btn_Mode1");
                 // A tap while the lobby still forbids clicks (its entry panels) is dropped: tap again.
                 Assert.True(p.ClickUntil(PlayerRun.TopBar + "/spr_HeadBg", () => p.Tree(info) != null), p.Log);
                 Assert.True(p.Until(() => p.Label(info + "/lab_up_name") == me.NickName), p.Log);
+                Assert.DoesNotContain(p.Tree(info), l => editor.Contains(l.Trim()));
                 p.Click(info + "/btn_Edit");
-                p.Type(info + "/autoInput", "爱钓鱼");
-                p.Click(info + "/confirm_btn");
+                p.Type(info + "/Panel_secondUI/autoInput", "爱钓鱼");
+                p.Click(info + "/Panel_secondUI/confirm_btn");
                 Assert.True(p.Until(() => p.Label(info + "/lab_AutoShow") == "爱钓鱼"), p.Log);
                 Assert.Equal("爱钓鱼", world.Of(me).Sign);
+                p.Click(info + "/close_btn");
+                Assert.True(p.Until(() => p.Tree(info) == null), p.Log);
+                Assert.True(OpenFriends(p), p.Log);
+                string row = Friend + "/listView/table/spr_Game(Clone)";
+                Assert.True(FriendTab(p, "btn_2_game", row, "阿鱼"), p.Log);
+                p.Click(row + "/head_sprBg");
+                Assert.True(p.Until(() => p.Label(info + "/lab_up_name") == "阿鱼"), p.Log);
+                Assert.DoesNotContain(p.Tree(info), l => editor.Contains(l.Trim()));
             }
         }
 
