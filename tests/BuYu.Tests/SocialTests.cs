@@ -359,6 +359,21 @@ namespace BuYu.Tests
             }
         }
 
+        /// <summary>The chairman's club panel opens without its upgrade and invite boxes; each shows when its button is tapped.</summary>
+        [Fact]
+        public void TheClubsUpgradeAndInviteBoxesShowOnlyWhenTapped()
+        {
+            using (PlayerRun p = new PlayerRun(home))
+            {
+                Assert.True(p.QQLogIn(), p.Log);
+                NewClub(Me(p), "扩容会");
+                Assert.True(OpenClub(p), p.Log);
+                Assert.DoesNotContain(p.Tree(ClubPanel), l => l.Contains("confirm_btn") || l.Contains("btn_InviteOK"));
+                Assert.True(p.ClickUntil(ClubPanel + "/btn_UpLv", () => p.Tree(ClubPanel + "/Panel_secondUI/confirm_btn") != null), p.Log);
+                Assert.True(p.ClickUntil(ClubPanel + "/btn_Invite", () => p.Tree(ClubPanel + "/panel_Invite/btn_InviteOK") != null), p.Log);
+            }
+        }
+
         [Fact]
         public void TheRankListsShowTheRichestPlayerFirst()
         {
