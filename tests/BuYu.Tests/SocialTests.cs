@@ -281,7 +281,7 @@ namespace BuYu.Tests
                 NewClub(Other("阿庚"), "鱼乐会", Me(p));
                 Assert.True(OpenClub(p), p.Log);
                 Assert.True(OpenFromClub(p, "btn_member", Center + "/UI_FactionMember"), p.Log);
-                string rows = Center + "/UI_FactionMember/table_Member";
+                string rows = Center + "/UI_FactionMember/panel_Member/table_Member";
                 Assert.True(p.Until(() => p.Label(rows + "/MemberItem_0000/lab_name") == "阿庚"), p.Log);
                 Assert.NotNull(p.Tree(rows + "/MemberItem_0001"));
             }
