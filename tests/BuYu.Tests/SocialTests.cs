@@ -298,11 +298,11 @@ namespace BuYu.Tests
                 Assert.True(OpenClub(p), p.Log);
                 string dice = Center + "/UI_FactionDice";
                 Assert.True(OpenFromClub(p, "btn_Task", dice), p.Log);
-                p.Click(dice + "/btn_Roll");
+                p.Click(dice + "/temp_DiceBtn/btn_Roll");
                 Assert.True(p.Until(() => Look(() => world.Of(me).Rolls == 1 && world.Of(me).Dice != null)), p.Log);
                 int sixes = Look(() => world.Of(me).Dice.Count(d => d == 6));
                 p.Wait(6);
-                p.Click(dice + "/btn_Get");
+                p.Click(dice + "/temp_DiceBtn/btn_Get");
                 Assert.True(p.Until(() => Look(() => world.Of(me).Dice == null)), p.Log);
                 int coins = world.Tables.m_listClubDiceInfo.First(a => a.actCount == sixes).awardArr[1];
                 Assert.Equal(coins, me.Props.TryGetValue(6, out int n) ? n : 0);
