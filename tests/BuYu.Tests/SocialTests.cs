@@ -471,7 +471,7 @@ namespace BuYu.Tests
                 Assert.True(p.Until(() => p.Tree(packet) == null), p.Log);
                 string share = Center + "/UI_GameShare";
                 Assert.True(OpenFromClub(p, "btn_Share", share), p.Log);
-                p.Click(share + "/btn_Share_Conversation");
+                p.Click(share + "/panel_Share/btn_Share_Conversation");
                 // The screenshot goes to QQ, which answers sent; the award is asked for four seconds later.
                 Assert.True(p.Until(() => Look(() => world.Of(me).ShareTimes == 1)), p.Log);
                 Assert.True(p.Until(() => me.Money == gold + 500), p.Log);
