@@ -281,7 +281,7 @@ namespace BuYu.Tests
                 NewClub(Other("阿庚"), "鱼乐会", Me(p));
                 Assert.True(OpenClub(p), p.Log);
                 Assert.True(OpenFromClub(p, "btn_member", Center + "/UI_FactionMember"), p.Log);
-                string rows = Center + "/UI_FactionMember/table_Member";
+                string rows = Center + "/UI_FactionMember/panel_Member/table_Member";
                 Assert.True(p.Until(() => p.Label(rows + "/MemberItem_0000/lab_name") == "阿庚"), p.Log);
                 Assert.NotNull(p.Tree(rows + "/MemberItem_0001"));
             }
@@ -298,11 +298,11 @@ namespace BuYu.Tests
                 Assert.True(OpenClub(p), p.Log);
                 string dice = Center + "/UI_FactionDice";
                 Assert.True(OpenFromClub(p, "btn_Task", dice), p.Log);
-                p.Click(dice + "/btn_Roll");
+                p.Click(dice + "/temp_DiceBtn/btn_Roll");
                 Assert.True(p.Until(() => Look(() => world.Of(me).Rolls == 1 && world.Of(me).Dice != null)), p.Log);
                 int sixes = Look(() => world.Of(me).Dice.Count(d => d == 6));
                 p.Wait(6);
-                p.Click(dice + "/btn_Get");
+                p.Click(dice + "/temp_DiceBtn/btn_Get");
                 Assert.True(p.Until(() => Look(() => world.Of(me).Dice == null)), p.Log);
                 int coins = world.Tables.m_listClubDiceInfo.First(a => a.actCount == sixes).awardArr[1];
                 Assert.Equal(coins, me.Props.TryGetValue(6, out int n) ? n : 0);
@@ -356,6 +356,21 @@ namespace BuYu.Tests
                 string rank = Center + "/UI_FactionRank";
                 Assert.True(OpenFromClub(p, "btn_rank", rank), p.Log);
                 Assert.True(p.Until(() => p.Label(rank + "/table/ClubItem_0010/tm/lab_name") == "第一会"), p.Log);
+            }
+        }
+
+        /// <summary>The chairman's club panel opens without its upgrade and invite boxes; each shows when its button is tapped.</summary>
+        [Fact]
+        public void TheClubsUpgradeAndInviteBoxesShowOnlyWhenTapped()
+        {
+            using (PlayerRun p = new PlayerRun(home))
+            {
+                Assert.True(p.QQLogIn(), p.Log);
+                NewClub(Me(p), "扩容会");
+                Assert.True(OpenClub(p), p.Log);
+                Assert.DoesNotContain(p.Tree(ClubPanel), l => l.Contains("confirm_btn") || l.Contains("btn_InviteOK"));
+                Assert.True(p.ClickUntil(ClubPanel + "/btn_UpLv", () => p.Tree(ClubPanel + "/Panel_secondUI/confirm_btn") != null), p.Log);
+                Assert.True(p.ClickUntil(ClubPanel + "/btn_Invite", () => p.Tree(ClubPanel + "/panel_Invite/btn_InviteOK") != null), p.Log);
             }
         }
 
@@ -461,7 +476,7 @@ namespace BuYu.Tests
                 Assert.True(p.Until(() => p.Tree(packet) == null), p.Log);
                 string share = Center + "/UI_GameShare";
                 Assert.True(OpenFromClub(p, "btn_Share", share), p.Log);
-                p.Click(share + "/btn_Share_Conversation");
+                p.Click(share + "/panel_Share/btn_Share_Conversation");
                 // The screenshot goes to QQ, which answers sent; the award is asked for four seconds later.
                 Assert.True(p.Until(() => Look(() => world.Of(me).ShareTimes == 1)), p.Log);
                 Assert.True(p.Until(() => me.Money == gold + 500), p.Log);
