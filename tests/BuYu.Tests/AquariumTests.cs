@@ -89,7 +89,7 @@ namespace BuYu.Tests
                 // No guide runs: the guide panel shows no text and no finger.
                 Assert.DoesNotContain(p.Tree(Center + "/AQ_FishGuideUI") ?? new System.Collections.Generic.List<string>(), l => l.Contains("Lab_Content") || l.Contains("Spr_Finger"));
                 Assert.Null(p.Tree(PlayerRun.ModeSelect));
-                Assert.Equal("10", p.Label(Bottom + "/food_num_lab"));
+                Assert.Equal("10", p.Label(Bottom + "/btn_feed/food_num_lab"));
             }
         }
 
@@ -110,7 +110,7 @@ namespace BuYu.Tests
                 p.Click(Bottom + "/btn_cure");
                 Assert.True(p.Until(() => fish.Sick > Now()), p.Log);
                 Assert.Equal(4, AquariumOf(me).Item(2211));
-                Assert.Equal("4", p.Label(Bottom + "/drug_num_lab"));
+                Assert.Equal("4", p.Label(Bottom + "/btn_cure/drug_num_lab"));
             }
         }
 
@@ -252,7 +252,7 @@ namespace BuYu.Tests
                 p.Click(Bottom + "/btn_cure");
                 Assert.True(p.Until(() => sick.Sick > Now()), p.Log);
                 Assert.Equal(1, AquariumOf(me).HelpCount);
-                Assert.True(p.Until(() => p.Label(Bottom + "/drug_num_lab") == "4"), p.Log);
+                Assert.True(p.Until(() => p.Label(Bottom + "/btn_cure/drug_num_lab") == "4"), p.Log);
             }
         }
 
