@@ -201,7 +201,7 @@ namespace BuYu.Tests
                 p.Click(PlayerRun.ModeSelect + "/btn_Mode4");
                 Assert.True(p.Until(() => p.Label(Top + "/lab_FishCoin") == "200"), p.Log);
                 p.Click(Center + "/AQ_Friend/rank_anim_btn_small");
-                string row = Center + "/AQ_Friend/rankUI/rankPanel/rankTable/friend_0";
+                string row = Center + "/AQ_Friend/rank_panel/rankUI/rankPanel/rankTable/friend_0";
                 Assert.True(p.Until(() => p.Tree(row) != null), p.Log);
                 p.Click(row);
                 Assert.True(p.Until(() => p.Label(Top + "/friend_container/fri_lab_Name") == "阿鱼" && FishShown(p, "32")), p.Log);
@@ -245,7 +245,7 @@ namespace BuYu.Tests
                 Assert.DoesNotContain(p.Tree(Top), l => l.Contains("杰克"));
 
                 p.Click(Center + "/AQ_Friend/rank_anim_btn_small");
-                string row = Center + "/AQ_Friend/rankUI/rankPanel/rankTable/friend_0";
+                string row = Center + "/AQ_Friend/rank_panel/rankUI/rankPanel/rankTable/friend_0";
                 Assert.True(p.Until(() => p.Label(row + "/name_lab") == "阿贝"), p.Log);
                 p.Click(row);
                 Assert.True(p.Until(() => p.Label(Top + "/friend_container/fri_lab_Name") == "阿贝" && FishShown(p, "32")), p.Log);
