@@ -210,6 +210,8 @@ namespace BuYu.Tests
                 Assert.True(p.Until(() => sick.Sick > Now()), p.Log);
                 Assert.Equal(1, AquariumOf(me).HelpCount);
                 Assert.True(AquariumOf(friend).Notice);
+                // The right bar's help entry, shown on a friend's tank only: helps left of the day's 10.
+                Assert.True(p.Until(() => p.Label(Center + "/AQ_Right/aq_friend_operation/operation_label") == "9/10"), p.Log);
             }
         }
 
