@@ -139,8 +139,8 @@ namespace BuYu.Tests
             {
                 ServerPlayer me = Enter(p);
                 p.Click(Center + "/AQ_HelperUI/LeftTab");
-                Assert.Equal("5", p.Label(Center + "/AQ_HelperUI/fish_capacity_max_lab"));
-                p.Click(Center + "/AQ_HelperUI/expand_btn");
+                Assert.Equal("5", p.Label(Center + "/AQ_HelperUI/Background/fish_capacity_max_lab"));
+                p.Click(Center + "/AQ_HelperUI/Background/expand_btn");
                 Assert.True(p.Until(() => p.Tree(Center + "/AQ_ExpandTank") != null), p.Log);
                 p.Click(Center + "/AQ_ExpandTank/confirm_btn");
                 Assert.True(p.Until(() => p.Label(Center + "/AQ_TankUp/cur_capacity_num") == "8"), p.Log);
