@@ -314,7 +314,7 @@ namespace BuYu.Tests
 
                 p.Click(Storage + "/tab_btn_fish");
                 Assert.True(p.Until(() => p.Label(Storage + "/fish_state_label") == "鱼苗"), p.Log);
-                p.Click(Storage + "/btn_uplevel");
+                p.Click(Storage + "/right_container/fish_btns/btn_uplevel");
                 p.Click(PlayerRun.Alert + "/alert_confirm_btn");
                 Assert.True(p.Until(() => p.Label(Storage + "/fish_state_label") == "成年鱼"), p.Log);
                 Assert.Equal(1002, fry.Cof.num);
@@ -326,22 +326,22 @@ namespace BuYu.Tests
                 Assert.True(p.Until(() => !fry.InTank), p.Log);
                 p.Click(Storage + "/right_container/fish_btns/btn_reback_fish");
                 Assert.True(p.Until(() => fry.InTank), p.Log);
-                p.Click(Storage + "/btn_release");
+                p.Click(Storage + "/right_container/fish_btns/btn_release");
                 p.Click(PlayerRun.Alert + "/alert_confirm_btn");
                 Assert.True(p.Until(() => p.Label(Storage + "/lab_Fishcoin") == "220"), p.Log);
                 Assert.DoesNotContain(fry, AquariumOf(me).Fish);
 
                 p.Click(Storage + "/tab_btn_item");
                 Assert.True(p.Until(() => p.Label(Storage + "/name_label") == "海底布景"), p.Log);
-                p.Click(Storage + "/btn_use");
+                p.Click(Storage + "/right_container/funi_btns/btn_use");
                 Assert.True(p.Until(() => AquariumOf(me).Scene == 1), p.Log);
-                p.Click(Storage + "/btn_use");
+                p.Click(Storage + "/right_container/funi_btns/btn_use");
                 Assert.True(p.Until(() => AquariumOf(me).Scene == 0), p.Log);
-                p.Click(Storage + "/btn_sell");
+                p.Click(Storage + "/right_container/funi_btns/btn_sell");
                 p.Click(Center + "/AQ_NumUI/confirm_btn");
                 Assert.True(p.Until(() => p.Label(Storage + "/name_label") == "珊瑚"), p.Log);
                 Assert.Equal(0, AquariumOf(me).Item(2301));
-                p.Click(Storage + "/btn_sell");
+                p.Click(Storage + "/right_container/funi_btns/btn_sell");
                 p.Click(PlayerRun.Alert + "/alert_confirm_btn");
                 Assert.True(p.Until(() => p.Label(Storage + "/lab_Fishcoin") == "285"), p.Log);
                 Assert.Empty(AquariumOf(me).Funitures);
