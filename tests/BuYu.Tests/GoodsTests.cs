@@ -113,7 +113,7 @@ namespace BuYu.Tests
                 Assert.True(Shows(p, Bag + "/goodsShowPanel/tm_sw_child", "goods_num_lab", "100"), p.Log);
                 Assert.True(SelectInBag(p, "医疗卡"), p.Log);
                 Assert.Equal("可赠送给好友", p.Label(Info + "/goods_des_lab"));
-                Assert.Equal("30", p.Label(Info + "/lab_amountNumber_r"));
+                Assert.Equal("30", p.Label(Info + "/lab_amount_r/lab_amountNumber_r"));
                 Assert.NotNull(p.Tree(Info + "/BtnPresent"));
             }
         }
@@ -261,7 +261,7 @@ namespace BuYu.Tests
                 Assert.True(SelectInBag(p, "蓝水晶"), p.Log);
                 p.Click(Info + "/BtnDecompose");
                 p.Click(PlayerRun.Alert + "/alert_confirm_btn");
-                Assert.True(p.Until(() => p.Label(Info + "/lab_amountNumber_r") == "10"), p.Log);
+                Assert.True(p.Until(() => p.Label(Info + "/lab_amount_r/lab_amountNumber_r") == "10"), p.Log);
                 p.Click(PlayerRun.Alert + "/alert_confirm_btn");
                 // The sold gun seat (300 gold) leaves the bag.
                 int gold;
@@ -283,7 +283,7 @@ namespace BuYu.Tests
                 Assert.True(p.Until(() => Shows(p, Center + "/UI_ShowAwardUI_More", "goods_num_lab", "10")), p.Log);
                 Assert.Equal(3, items("20\""));
                 Assert.True(SelectInBag(p, "蓝水晶"), p.Log);
-                Assert.Equal("20", p.Label(Info + "/lab_amountNumber_r"));
+                Assert.Equal("20", p.Label(Info + "/lab_amount_r/lab_amountNumber_r"));
                 // The forge counts the 20, and after a forge the 5 it used.
                 p.Click(PlayerRun.BottomBar + "/btn_Bag");
                 p.Click(PlayerRun.BottomBar + "/btn_Forge");
