@@ -89,7 +89,7 @@ namespace BuYu.Tests
                 // No guide runs: the guide panel shows no text and no finger.
                 Assert.DoesNotContain(p.Tree(Center + "/AQ_FishGuideUI") ?? new System.Collections.Generic.List<string>(), l => l.Contains("Lab_Content") || l.Contains("Spr_Finger"));
                 Assert.Null(p.Tree(PlayerRun.ModeSelect));
-                Assert.Equal("10", p.Label(Bottom + "/food_num_lab"));
+                Assert.Equal("10", p.Label(Bottom + "/btn_feed/food_num_lab"));
             }
         }
 
@@ -110,7 +110,7 @@ namespace BuYu.Tests
                 p.Click(Bottom + "/btn_cure");
                 Assert.True(p.Until(() => fish.Sick > Now()), p.Log);
                 Assert.Equal(4, AquariumOf(me).Item(2211));
-                Assert.Equal("4", p.Label(Bottom + "/drug_num_lab"));
+                Assert.Equal("4", p.Label(Bottom + "/btn_cure/drug_num_lab"));
             }
         }
 
@@ -139,8 +139,8 @@ namespace BuYu.Tests
             {
                 ServerPlayer me = Enter(p);
                 p.Click(Center + "/AQ_HelperUI/LeftTab");
-                Assert.Equal("5", p.Label(Center + "/AQ_HelperUI/fish_capacity_max_lab"));
-                p.Click(Center + "/AQ_HelperUI/expand_btn");
+                Assert.Equal("5", p.Label(Center + "/AQ_HelperUI/Background/fish_capacity_max_lab"));
+                p.Click(Center + "/AQ_HelperUI/Background/expand_btn");
                 Assert.True(p.Until(() => p.Tree(Center + "/AQ_ExpandTank") != null), p.Log);
                 p.Click(Center + "/AQ_ExpandTank/confirm_btn");
                 Assert.True(p.Until(() => p.Label(Center + "/AQ_TankUp/cur_capacity_num") == "8"), p.Log);
@@ -201,7 +201,7 @@ namespace BuYu.Tests
                 p.Click(PlayerRun.ModeSelect + "/btn_Mode4");
                 Assert.True(p.Until(() => p.Label(Top + "/lab_FishCoin") == "200"), p.Log);
                 p.Click(Center + "/AQ_Friend/rank_anim_btn_small");
-                string row = Center + "/AQ_Friend/rankUI/rankPanel/rankTable/friend_0";
+                string row = Center + "/AQ_Friend/rank_panel/rankUI/rankPanel/rankTable/friend_0";
                 Assert.True(p.Until(() => p.Tree(row) != null), p.Log);
                 p.Click(row);
                 Assert.True(p.Until(() => p.Label(Top + "/friend_container/fri_lab_Name") == "阿鱼" && FishShown(p, "32")), p.Log);
@@ -210,6 +210,8 @@ namespace BuYu.Tests
                 Assert.True(p.Until(() => sick.Sick > Now()), p.Log);
                 Assert.Equal(1, AquariumOf(me).HelpCount);
                 Assert.True(AquariumOf(friend).Notice);
+                // The right bar's help entry, shown on a friend's tank only: helps left of the day's 10.
+                Assert.True(p.Until(() => p.Label(Center + "/AQ_Right/aq_friend_operation/operation_label") == "9/10"), p.Log);
             }
         }
 
@@ -245,14 +247,14 @@ namespace BuYu.Tests
                 Assert.DoesNotContain(p.Tree(Top), l => l.Contains("杰克"));
 
                 p.Click(Center + "/AQ_Friend/rank_anim_btn_small");
-                string row = Center + "/AQ_Friend/rankUI/rankPanel/rankTable/friend_0";
+                string row = Center + "/AQ_Friend/rank_panel/rankUI/rankPanel/rankTable/friend_0";
                 Assert.True(p.Until(() => p.Label(row + "/name_lab") == "阿贝"), p.Log);
                 p.Click(row);
                 Assert.True(p.Until(() => p.Label(Top + "/friend_container/fri_lab_Name") == "阿贝" && FishShown(p, "32")), p.Log);
                 p.Click(Bottom + "/btn_cure");
                 Assert.True(p.Until(() => sick.Sick > Now()), p.Log);
                 Assert.Equal(1, AquariumOf(me).HelpCount);
-                Assert.True(p.Until(() => p.Label(Bottom + "/drug_num_lab") == "4"), p.Log);
+                Assert.True(p.Until(() => p.Label(Bottom + "/btn_cure/drug_num_lab") == "4"), p.Log);
             }
         }
 
@@ -312,7 +314,7 @@ namespace BuYu.Tests
 
                 p.Click(Storage + "/tab_btn_fish");
                 Assert.True(p.Until(() => p.Label(Storage + "/fish_state_label") == "鱼苗"), p.Log);
-                p.Click(Storage + "/btn_uplevel");
+                p.Click(Storage + "/right_container/fish_btns/btn_uplevel");
                 p.Click(PlayerRun.Alert + "/alert_confirm_btn");
                 Assert.True(p.Until(() => p.Label(Storage + "/fish_state_label") == "成年鱼"), p.Log);
                 Assert.Equal(1002, fry.Cof.num);
@@ -324,22 +326,22 @@ namespace BuYu.Tests
                 Assert.True(p.Until(() => !fry.InTank), p.Log);
                 p.Click(Storage + "/right_container/fish_btns/btn_reback_fish");
                 Assert.True(p.Until(() => fry.InTank), p.Log);
-                p.Click(Storage + "/btn_release");
+                p.Click(Storage + "/right_container/fish_btns/btn_release");
                 p.Click(PlayerRun.Alert + "/alert_confirm_btn");
                 Assert.True(p.Until(() => p.Label(Storage + "/lab_Fishcoin") == "220"), p.Log);
                 Assert.DoesNotContain(fry, AquariumOf(me).Fish);
 
                 p.Click(Storage + "/tab_btn_item");
                 Assert.True(p.Until(() => p.Label(Storage + "/name_label") == "海底布景"), p.Log);
-                p.Click(Storage + "/btn_use");
+                p.Click(Storage + "/right_container/funi_btns/btn_use");
                 Assert.True(p.Until(() => AquariumOf(me).Scene == 1), p.Log);
-                p.Click(Storage + "/btn_use");
+                p.Click(Storage + "/right_container/funi_btns/btn_use");
                 Assert.True(p.Until(() => AquariumOf(me).Scene == 0), p.Log);
-                p.Click(Storage + "/btn_sell");
+                p.Click(Storage + "/right_container/funi_btns/btn_sell");
                 p.Click(Center + "/AQ_NumUI/confirm_btn");
                 Assert.True(p.Until(() => p.Label(Storage + "/name_label") == "珊瑚"), p.Log);
                 Assert.Equal(0, AquariumOf(me).Item(2301));
-                p.Click(Storage + "/btn_sell");
+                p.Click(Storage + "/right_container/funi_btns/btn_sell");
                 p.Click(PlayerRun.Alert + "/alert_confirm_btn");
                 Assert.True(p.Until(() => p.Label(Storage + "/lab_Fishcoin") == "285"), p.Log);
                 Assert.Empty(AquariumOf(me).Funitures);
