@@ -390,7 +390,7 @@ namespace BuYu.Tests
                 }));
                 Press(PlayerRun.LoginPanel + "/youkeBtn");
                 Press(PlayerRun.Alert + "/alert_confirm_btn");
-                Assert.True(RunUntil(() => (Text(PlayerRun.TopBar + "/lab_Name") ?? "").StartsWith("Guest")));
+                Assert.True(RunUntil(() => (Text(PlayerRun.TopBar + "/tm_RoleHead/lab_Name") ?? "").StartsWith("Guest")));
                 Type.GetType("Happy_BuYu.GlobalVO.UIManager, BuYu").GetMethod("OpenUI", new[] { typeof(string), typeof(object), typeof(float), typeof(float) })
                     .Invoke(null, new object[] { "149", null, 0f, 0f });
                 Assert.True(RunUntil(() => Shown(code + "/confirm_btn") != null));

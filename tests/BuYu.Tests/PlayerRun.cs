@@ -201,7 +201,7 @@ namespace BuYu.Tests
         /// "Guest" + id, accounts "Player" + id) and the mode select is shown.</summary>
         bool InLobby(string namePrefix)
         {
-            return Until(() => (Label(TopBar + "/lab_Name") ?? "").StartsWith(namePrefix) && Tree(ModeSelect) != null);
+            return Until(() => (Label(TopBar + "/tm_RoleHead/lab_Name") ?? "").StartsWith(namePrefix) && Tree(ModeSelect) != null);
         }
 
         /// <summary>Waits for the notice (UI 148) that starts the lobby's opening panels for a player who has
@@ -217,7 +217,7 @@ namespace BuYu.Tests
         /// <summary>The logged-in player's id, from the top bar's name.</summary>
         internal int UserId()
         {
-            string name = Label(TopBar + "/lab_Name");
+            string name = Label(TopBar + "/tm_RoleHead/lab_Name");
             return int.Parse(new string(name.Where(char.IsDigit).ToArray()));
         }
 

@@ -473,7 +473,7 @@ namespace BuYu.Tests
                 p.Click(PlayerRun.ModeSelect + "/btn_Mode1");
                 string info = Center + "/UI_RoleInfo";
                 // A tap while the lobby still forbids clicks (its entry panels) is dropped: tap again.
-                Assert.True(p.ClickUntil(PlayerRun.TopBar + "/spr_HeadBg", () => p.Tree(info) != null), p.Log);
+                Assert.True(p.ClickUntil(PlayerRun.TopBar + "/tm_RoleHead/spr_HeadBg", () => p.Tree(info) != null), p.Log);
                 Assert.True(p.Until(() => p.Label(info + "/lab_up_name") == me.NickName), p.Log);
                 p.Click(info + "/btn_Edit");
                 p.Type(info + "/autoInput", "爱钓鱼");
