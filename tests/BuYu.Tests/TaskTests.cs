@@ -279,15 +279,15 @@ namespace BuYu.Tests
             {
                 LogIn(p);
                 // The log in task and the first log in tier can be collected.
-                Assert.NotNull(p.Tree(PlayerRun.BottomBar + "/spr_Task_finishTag"));
-                Assert.NotNull(p.Tree(RightBar + "/spr_RedPoint_Notice"));
+                Assert.NotNull(p.Tree(PlayerRun.BottomBar + "/btn_Task/spr_Task_finishTag"));
+                Assert.NotNull(p.Tree(RightBar + "/btn_Notice/spr_RedPoint_Notice"));
                 OpenTasks(p);
                 p.Click(FirstRow + "/btn_gain");
                 // Its activity (20) opens the first chest, still to collect; once it is, nothing is left.
                 Assert.True(p.Until(() => p.Label(DayTask + "/spr_daytask_top/lab_dayActiveNum") == "20"), p.Log);
-                Assert.NotNull(p.Tree(PlayerRun.BottomBar + "/spr_Task_finishTag"));
+                Assert.NotNull(p.Tree(PlayerRun.BottomBar + "/btn_Task/spr_Task_finishTag"));
                 p.Click(DayTask + "/spr_daytask_top/panel_award/tf_award_1");
-                Assert.True(p.Until(() => p.Tree(PlayerRun.BottomBar + "/spr_Task_finishTag") == null), p.Log);
+                Assert.True(p.Until(() => p.Tree(PlayerRun.BottomBar + "/btn_Task/spr_Task_finishTag") == null), p.Log);
             }
         }
     }
