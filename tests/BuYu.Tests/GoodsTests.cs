@@ -223,10 +223,32 @@ namespace BuYu.Tests
                 // The noble pack: 300 coupons for 30 days of month card.
                 p.Click(PlayerRun.TopBar + "/btn_GiftBag");
                 Assert.True(p.Until(() => p.Tree(Center + "/UI_MonthCard/btn_buy") != null), p.Log);
+                Assert.Null(p.Tree(Center + "/UI_MonthCard/btn_gain"));
                 p.Click(Center + "/UI_MonthCard/btn_buy");
                 Assert.True(p.Until(() => { lock (server.Sync) return me.MonthCardDays == 30; }), p.Log);
                 lock (server.Sync)
                     Assert.Equal(0, me.Coupon);
+            }
+        }
+
+        [Fact]
+        public void TheMonthCardsDailyClaimIsOfferedOnTheDaysFirstLogIn()
+        {
+            Account(pl =>
+            {
+                pl.MonthCardDays = 5;
+                pl.LastLogin = DateTime.Now.AddDays(-1);
+            });
+            using (PlayerRun p = new PlayerRun(home))
+            {
+                Assert.True(p.QQLogIn(), p.Log);
+                Assert.True(p.ClickUntil(PlayerRun.TopBar + "/btn_GiftBag", () => p.Tree(Center + "/UI_MonthCard") != null), p.Log);
+                // Days left on the day's first log in: the claim, neither buy nor renew.
+                Assert.NotNull(p.Tree(Center + "/UI_MonthCard/btn_gain"));
+                Assert.Null(p.Tree(Center + "/UI_MonthCard/btn_buy"));
+                Assert.Null(p.Tree(Center + "/UI_MonthCard/btn_JXbuy"));
+                p.Click(Center + "/UI_MonthCard/btn_gain");
+                Assert.True(p.Until(() => p.Tree(Center + "/UI_MonthCard") == null), p.Log);
             }
         }
 
