@@ -251,6 +251,24 @@ namespace BuYu.Tests
         }
 
         [Fact]
+        public void APromotedClubIsJoinedFromTheLobbysMarquee()
+        {
+            Club club = NewClub(Other("阿推"), "推广会");
+            lock (server.Sync)
+                club.ExtendNum = 1;
+            using (PlayerRun p = new PlayerRun(home))
+            {
+                Assert.True(p.QQLogIn(), p.Log);
+                ServerPlayer me = Me(p);
+                // The marquee promotes the clubs that paid for it, with a join button for a player in no club.
+                string join = Center + "/UI_RunningPackLlight/Club_extend/extend_content/btn_join_club";
+                Assert.True(p.Until(() => p.Tree(join) != null), p.Log);
+                p.Click(join);
+                Assert.True(p.Until(() => Look(() => world.ClubOf(me)) != null), p.Log);
+            }
+        }
+
+        [Fact]
         public void SearchingTheClubListByNameAndApplyingJoinsTheClub()
         {
             using (PlayerRun p = new PlayerRun(home))
