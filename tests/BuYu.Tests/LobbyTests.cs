@@ -149,6 +149,22 @@ namespace BuYu.Tests
         }
 
         [Fact]
+        public void TheRightBarsMoreButtonOpensAndClosesItsBar()
+        {
+            using (PlayerRun p = new PlayerRun(home))
+            {
+                Assert.True(p.GuestLogIn(), p.Log);
+                // The bar's buttons (the forum among them) show only while the bar is open.
+                const string RightBar = "MyRoot/UI_Root/Camera_UI_Bg/RightAnchor/UI_Lb_Right";
+                Assert.Null(p.Tree(RightBar + "/spr_bar/btn_Forum"));
+                p.Click(RightBar + "/btn_GameHome");
+                Assert.NotNull(p.Tree(RightBar + "/spr_bar/btn_Forum"));
+                p.Click(RightBar + "/btn_GameHome");
+                Assert.Null(p.Tree(RightBar + "/spr_bar/btn_Forum"));
+            }
+        }
+
+        [Fact]
         public void SettingsSwitchMusicOffAndItStaysOffAfterRestart()
         {
             using (PlayerRun p = new PlayerRun(home))

@@ -272,6 +272,8 @@ namespace BuYu.Tests
                 state.EnergyStart = MinerServerPart.Now() - 61000;
                 Assert.True(OpenClassic(p), p.Log);
                 Assert.True(p.Until(() => p.Label(Energy + "/lab_TiLi") == "3"), p.Log);
+                // The map keeps the player's head on the top bar beside the energy.
+                Assert.NotNull(p.Tree(PlayerRun.TopBar + "/tm_RoleHead/lab_Name"));
                 // Ten energy for ten diamonds (store row 1).
                 p.Click(Energy + "/btn_TiLi");
                 p.Click(PlayerRun.Alert + "/alert_confirm_btn");
