@@ -251,6 +251,24 @@ namespace BuYu.Tests
         }
 
         [Fact]
+        public void APromotedClubIsJoinedFromTheLobbysMarquee()
+        {
+            Club club = NewClub(Other("阿推"), "推广会");
+            lock (server.Sync)
+                club.ExtendNum = 1;
+            using (PlayerRun p = new PlayerRun(home))
+            {
+                Assert.True(p.QQLogIn(), p.Log);
+                ServerPlayer me = Me(p);
+                // The marquee promotes the clubs that paid for it, with a join button for a player in no club.
+                string join = Center + "/UI_RunningPackLlight/Club_extend/extend_content/btn_join_club";
+                Assert.True(p.Until(() => p.Tree(join) != null), p.Log);
+                p.Click(join);
+                Assert.True(p.Until(() => Look(() => world.ClubOf(me)) != null), p.Log);
+            }
+        }
+
+        [Fact]
         public void SearchingTheClubListByNameAndApplyingJoinsTheClub()
         {
             using (PlayerRun p = new PlayerRun(home))
@@ -497,7 +515,7 @@ namespace BuYu.Tests
                 string[] editor = { "confirm_btn", "cancel_btn", "autoInput", "btn_Age", "btn_Star", "btn_Marriage" };
                 p.Click(PlayerRun.ModeSelect + "/btn_Mode1");
                 // A tap while the lobby still forbids clicks (its entry panels) is dropped: tap again.
-                Assert.True(p.ClickUntil(PlayerRun.TopBar + "/spr_HeadBg", () => p.Tree(info) != null), p.Log);
+                Assert.True(p.ClickUntil(PlayerRun.TopBar + "/tm_RoleHead/spr_HeadBg", () => p.Tree(info) != null), p.Log);
                 Assert.True(p.Until(() => p.Label(info + "/lab_up_name") == me.NickName), p.Log);
                 Assert.DoesNotContain(p.Tree(info), l => editor.Contains(l.Trim()));
                 p.Click(info + "/btn_Edit");
