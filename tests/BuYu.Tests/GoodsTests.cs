@@ -334,8 +334,8 @@ namespace BuYu.Tests
                 // The room list has arrived once the scenes show their pictures.
                 Assert.True(p.Until(() => p.Tree(Center + "/BY_LbChooseScenePanel/SceneInfo_1/scene_tex") != null), p.Log);
                 p.Click(Center + "/BY_LbChooseScenePanel/btn_ChooseRoom/BtnStart");
-                // Once the player is seated, the change-gun button opens the skin panel.
-                Assert.True(p.ClickUntil(plane + "/changeGun_btn", () => p.Tree(skins + "/speGun_1001/op_btn") != null), Why(p, "HappyUI_li/UICamera/CenterAnchor"));
+                // Once the player is seated, tapping the own seat (the first) opens the skin panel.
+                Assert.True(p.ClickUntil(plane + "/weizhi1_spr", () => p.Tree(skins + "/speGun_1001/op_btn") != null), Why(p, "HappyUI_li/UICamera/CenterAnchor"));
                 p.Click(skins + "/speGun_1001/op_btn");
                 Assert.True(p.Until(() => { lock (server.Sync) return GoodsStore.Of(player).Guns.Single(g => g.iIsEquiped == 1).iPropID == 1001; }), p.Log);
             }
