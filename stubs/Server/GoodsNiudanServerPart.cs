@@ -1,8 +1,8 @@
 // Stand-in for the game's servers: the capsule machine (扭蛋) through the handler registry (see
 // HandlerRegistry.cs). Lucky-coin draws: ten a day, each drawing one prize of the coin prize table in turn
 // (the stand-in's table below); event draws spend one event coin (prop 355) for a copy left of the event prizes
-// (niudanActiveCof.xml) of the player's platform open now. The winners list keeps the last draws. Replies are
-// read from offset 4.
+// (niudanActiveCof.xml) of the player's platform open now. The winners list keeps the last draws; a player is
+// sent the lucky-coin ones and the event ones of the player's own platform. Replies are read from offset 4.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -42,7 +42,8 @@ namespace BuYu.Server
             public long time;
             [MyAttribute(32)]
             public string name = string.Empty;
-            public int prize;                   // 1-based row of the prize table
+            public int prize;                   // 1-based row of the prize table; 1000 + 1-based place among the
+                                                // event prizes of the drawer's platform
         }
 
         static readonly Prize[] Prizes =
@@ -56,7 +57,7 @@ namespace BuYu.Server
         static readonly int[] Wheel = { 5, 4, 5, 3, 5, 4, 5, 2, 5, 4, 5, 3, 5, 4, 5, 1, 5, 4, 5, 0 };
 
         readonly Dictionary<int, (DateTime day, int used)> draws = new Dictionary<int, (DateTime, int)>();
-        readonly List<Winner> winners = new List<Winner>();
+        readonly List<(Winner winner, int pid)> winners = new List<(Winner, int)>();
         /// <summary>Event prize row (of niudanActiveCof.xml) -> copies given.</summary>
         readonly Dictionary<int, int> given = new Dictionary<int, int>();
         readonly Random rng = new Random();
@@ -74,7 +75,11 @@ namespace BuYu.Server
             r.Http(DRAW, GoodsStore.Handler(Draw));
             r.Http(ACTIVE_DRAW, GoodsStore.Handler(ActiveDraw));
             r.Http(CHECK_AWARD, GoodsStore.Handler((req, g) => req.Reply(0, 0, new byte[128])));
-            r.Http(WINNERS, GoodsStore.Handler((req, g) => req.Reply(new object[] { 0, winners.Count }.Concat(winners).ToArray())));
+            r.Http(WINNERS, GoodsStore.Handler((req, g) =>
+            {
+                Winner[] shown = winners.Where(w => w.winner.prize < 1000 || w.pid == g.Player.Pid).Select(w => w.winner).ToArray();
+                req.Reply(new object[] { 0, shown.Length }.Concat(shown).ToArray());
+            }));
         }
 
         int Left(GoodsStore g)
@@ -123,13 +128,13 @@ namespace BuYu.Server
             TaskStore.Of(req.Server, g.Player).Count(Task.T_Lottery_times, 1);
             string award = rows[row][6];
             g.Add(new[] { award.Substring(award.IndexOf('-') + 1).Split(',').Select(int.Parse).ToArray() });
-            AddWinner(g, 1000 + int.Parse(award.Substring(0, award.IndexOf('-'))));
+            AddWinner(g, 1001 + rows.Take(row).Count(r => r[0] == rows[row][0]));
             req.Reply(new DrawRes { award = award });
         }
 
         void AddWinner(GoodsStore g, int prize)
         {
-            winners.Insert(0, new Winner { time = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds(), name = g.Player.NickName, prize = prize });
+            winners.Insert(0, (new Winner { time = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds(), name = g.Player.NickName, prize = prize }, g.Player.Pid));
             if (winners.Count > WinnersKept)
                 winners.RemoveAt(WinnersKept);
         }

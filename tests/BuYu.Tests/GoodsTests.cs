@@ -321,6 +321,35 @@ namespace BuYu.Tests
         }
 
         [Fact]
+        public void CapsuleMachineOpensAfterAnotherPlatformsEventDraw()
+        {
+            // A QQ player draws a lucky-coin prize, then spends a starter event coin (prop 355) on a QQ event prize.
+            StandInPlayer qq = Account();
+            const string niudan = Center + "/UI_NiudanRank";
+            using (PlayerRun p = new PlayerRun(home))
+            {
+                Assert.True(p.QQLogIn(), p.Log);
+                p.Click(PlayerRun.BottomBar + "/btn_Niudan");
+                if (DateTime.UtcNow.Hour == 0)
+                    return;
+                Assert.True(p.Until(() => p.Label(niudan + "/temp_right/spr_todaybg/lab_todayCount") == "10"), p.Log);
+                p.Click(niudan + "/btn_startOne");
+                Assert.True(p.ClickUntil(niudan + "/btn_Active", () => p.Tree(niudan + "/btn_Loto") != null), p.Log);
+                p.Click(niudan + "/btn_startOne");
+                Assert.True(p.Until(() => { lock (server.Sync) return GoodsStore.Of(qq).Count(355) == 2; }), p.Log);
+            }
+            // A guest, whose platform has no event prizes, opens the machine: its winners ticker names the QQ
+            // player's lucky-coin prize.
+            Guest();
+            using (PlayerRun p = new PlayerRun(home))
+            {
+                Assert.True(p.GuestLogIn(), p.Log);
+                p.Click(PlayerRun.BottomBar + "/btn_Niudan");
+                Assert.True(p.Until(() => (p.Label(niudan + "/panel_Rank/temp_Rank/clone_Award_0/lab_Award") ?? "").Contains("金币")), p.Log);
+            }
+        }
+
+        [Fact]
         public void EquippingAGunSkinInTheRoomChangesTheGun()
         {
             // VIP 1 unlocks the skin panel's second cannon, 1001 (the stand-in's players own 1000 and 1001).
