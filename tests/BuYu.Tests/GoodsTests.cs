@@ -104,7 +104,8 @@ namespace BuYu.Tests
         [Fact]
         public void BagShowsTheStandInsItemsAndAnItemsInfo()
         {
-            Guest();
+            // Besides the starter goods, a 话费卡 won in the capsule machine's event.
+            Guest(pl => pl.Props[401] = 1);
             using (PlayerRun p = new PlayerRun(home))
             {
                 Assert.True(p.GuestLogIn(), p.Log);
@@ -115,6 +116,7 @@ namespace BuYu.Tests
                 Assert.Equal("可赠送给好友", p.Label(Info + "/goods_des_lab"));
                 Assert.Equal("30", p.Label(Info + "/lab_amountNumber_r"));
                 Assert.NotNull(p.Tree(Info + "/BtnPresent"));
+                Assert.True(SelectInBag(p, "话费卡"), p.Log);
             }
         }
 
