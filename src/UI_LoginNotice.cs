@@ -76,6 +76,8 @@ public class UI_LoginNotice : BY_BasePanel
         lab_Content.text = notice.szContent;
         PlayerPrefs.SetInt(key_ReadNotice + BY_GlobalData.m_iUserId, notice.iNoticeId);
         PlayerPrefs.Save();
+        // Read: the right bar's red point is asked again, from the activities' progress once fetched, else the lobby's count.
+        UI_Lb_Right.self.SetActivityRedDotTag(GameRedPointAndReSendAct.isHaveSendGetActivityProgress ? Happy_BuYu.CustomActivity.UI_CustomizeActivity.CheckRedDot() : GameRedPointAndReSendAct.customActi > 0);
     }
 
     /// <summary>

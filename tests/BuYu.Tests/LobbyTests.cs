@@ -252,5 +252,25 @@ namespace BuYu.Tests
                     && notices.All(n => (p.Tree(Center + "/UI_RunningPackLlight_Game") ?? new List<string>()).Any(line => line.EndsWith("\"" + n.szContent + "\"")))), p.Log);
             }
         }
+
+        [Fact]
+        public void ReadingTheNoticeOnTheActivitiesTabTakesItsRedPointOffTheRightBar()
+        {
+            // A new guest (no notice among the opening panels) who has collected the log in awards of the activities:
+            // the right bar's red point stands for the unread notice alone.
+            BuYu.Server.Player player = server.Players.Login(string.Empty, 0);
+            TaskStore.Of(server, player).Stages[501] = 1;
+            TaskStore.Of(server, player).ActivityTaken.Add((1, 0));
+            File.WriteAllText(PrefsFile, "{\"NewPlayerTeach\":1,\"GuestId\":" + player.GuestId + "}");
+            const string redPoint = "MyRoot/UI_Root/Camera_UI_Bg/RightAnchor/UI_Lb_Right/spr_RedPoint_Notice";
+            using (PlayerRun p = new PlayerRun(home))
+            {
+                Assert.True(p.GuestLogIn(), p.Log);
+                Assert.NotNull(p.Tree(redPoint));
+                p.Click(PlayerRun.BottomBar + "/btn_Activity");
+                Assert.True(p.ClickUntil(Center + "/UI_CustomizeActivity/btn_TopTabNotice", () => p.Tree(PlayerRun.Notice + "/btn_close") != null), p.Log);
+                Assert.True(p.Until(() => p.Tree(redPoint) == null), p.Log);
+            }
+        }
     }
 }
