@@ -450,11 +450,13 @@ public partial class UI_Lb_Top : BY_BasePanel
         {
             gold_Cur = count;
             lab_Gold.text = "" + gold_Cur;
+            UI_Bag.UpdateMoneyNumber(gold_Cur);
         }
         else if (propId == 1)
         {
             diamond_Cur = count;
             lab_Diamond.text = "" + diamond_Cur;
+            UI_Bag.UpdateDiamondNumber(diamond_Cur);
         }
         else if (propId == 2)
         {

@@ -23,6 +23,7 @@ namespace BuYu.Tests
         const string Message = PlayerRun.Alert + "/messageContent";
         const string Bag = Center + "/UI_Bag";
         const string Info = Bag + "/spr_rightBg";
+        const string BagFrame = "MyRoot/UI_Root/Camera_Lb_Bg/Anchor/UI_Bag_Bg/tm_top";
 
         readonly GameServer server;
         readonly string home = PlayerRun.NewHome();
@@ -126,15 +127,17 @@ namespace BuYu.Tests
             {
                 Assert.True(p.GuestLogIn(), p.Log);
                 Assert.True(SelectInBag(p, "每日礼包"), p.Log);
-                int gold;
+                int gold, diamonds;
                 lock (server.Sync)
-                    gold = player.Money;
+                    (gold, diamonds) = (player.Money, player.Diamond);
                 p.Click(Info + "/BtnUse");
-                // The pack's first opening: 1000 gold and 5 diamonds, shown by the award panel.
+                // The pack's first opening: 1000 gold and 5 diamonds, shown by the award panel and by the bag's frame.
                 Assert.True(p.Until(() => Shows(p, Center + "/UI_ShowAwardUI_More", "goods_num_lab", "1000")), p.Log);
                 Assert.True(Shows(p, Center + "/UI_ShowAwardUI_More", "goods_num_lab", "5"), p.Log);
                 lock (server.Sync)
                     Assert.Equal(gold + 1000, player.Money);
+                Assert.Equal((gold + 1000).ToString(), p.Label(BagFrame + "/lab_moneyNumber"));
+                Assert.Equal((diamonds + 5).ToString(), p.Label(BagFrame + "/lab_diamondNumber"));
             }
         }
 
