@@ -98,6 +98,12 @@ namespace BuYu.Tests
         void EnterRoom(PlayerRun p, int money)
         {
             Assert.True(p.GuestLogIn(), p.Log);
+            SitDown(p, money);
+        }
+
+        /// <summary>From the lobby to the classic room, seated with the gold given.</summary>
+        void SitDown(PlayerRun p, int money)
+        {
             p.Click(PlayerRun.ModeSelect + "/btn_Mode1");
             Assert.True(p.Until(() => p.Tree(ChooseScene + "/SceneInfo_1/scene_tex") != null), p.Log);
             player.Money = lastMoney = money;
@@ -335,49 +341,64 @@ namespace BuYu.Tests
         }
 
         [Fact]
-        public void TheAwardPoolsDrawPaysAPrizeOfItsLevelAndCountsForTheLotteryTask()
+        public void TheAwardPoolsDrawPaysAPrizeOfItsLevelThatTheRoomAndTheLobbyCount()
         {
-            // The pool is one award fish short of the first draw (lotteryCof.xml: 5); room 1's award fish are 48, 24 and 20 (roomCof.xml).
+            // Each room entered has the pool one award fish short of a draw (lotteryCof.xml: 5 the first, 5 more each next);
+            // room 1's award fish are 48, 24 and 20 (roomCof.xml). Draws go on until one pays a prop (a lock or a freeze).
             GameServerPart.AwardPool pool;
             lock (server.Sync)
-            {
                 pool = GameServerPart.PoolOf(server, player);
-                pool.Caught = pool.Need - 1;
-            }
+            Func<int[]> goods = () => { lock (server.Sync) return new[] { player.Money, player.Diamond, player.Props.GetValueOrDefault(310), player.Props.GetValueOrDefault(309) }; };
+            int[] won = { 0, 0, 0, 0 };
             using (PlayerRun p = new PlayerRun(home))
             {
-                EnterRoom(p, 100000);
-                Assert.True(p.Until(() =>
+                Assert.True(p.GuestLogIn(), p.Log);
+                for (int draws = 1; won[2] + won[3] == 0; draws++)
                 {
                     lock (server.Sync)
-                        if (pool.Caught >= pool.Need)
-                            return true;
-                    LiveFish fish = new[] { 48, 24, 20 }.Select(type => InView(server, player, type)).FirstOrDefault(f => f != null);
-                    if (fish != null)
-                        ClickAt(p, Ahead(fish));
-                    return false;
-                }), p.Log);
-                // The pool offers the draw; its panel (134) shows the fish killed and the level's prizes, its draw deals them (139).
-                Assert.True(p.ClickUntil(AwardPool + "/contain", () => p.Tree(Lottery + "/btn_lottery") != null), p.Log);
-                Assert.Equal(pool.Caught + "/5", p.Label(Lottery + "/lab_fishNum"));
-                p.Click(Lottery + "/btn_lottery");
-                Assert.True(p.Until(() => p.Tree(LotteryCards + "/confirm_btn") != null), p.Log);
-                Func<int[]> goods = () => { lock (server.Sync) return new[] { player.Money, player.Diamond, player.Props.GetValueOrDefault(310), player.Props.GetValueOrDefault(309) }; };
-                // Every shot fired has netted, so the gold changes only by the prize.
-                Assert.True(p.Until(() => nets.Count == shotCosts.Count), p.Log);
-                int[] before = goods();
-                p.Click(LotteryCards + "/confirm_btn");
-                // Once shuffled (each card glows), a card is chosen: the server pays one of level 0's prizes (1000, 2000 or 5000 gold,
-                // 5 diamonds, a lock, a freeze).
-                Assert.True(p.Until(() => p.Tree(LotteryCards + "/pai_all/pai_2/eff_zhipai_xuanze") != null), p.Log);
-                p.Click(LotteryCards + "/pai_all/pai_2/pai");
-                Assert.True(p.Until(() => { lock (server.Sync) return pool.Caught == 0; }), p.Log);
-                int[] won = goods().Zip(before, (after, was) => after - was).ToArray();
-                Assert.Contains((won[0], won[1], won[2], won[3]), new[] { (1000, 0, 0, 0), (2000, 0, 0, 0), (5000, 0, 0, 0), (0, 5, 0, 0), (0, 0, 1, 0), (0, 0, 0, 1) });
-                Assert.Equal(1, TaskStore.Of(server, player).Total(Task.T_Lottery_times));
-                Assert.Equal(10, pool.Need);
-                // The cards close, and the room's gold ends at the server's.
-                Assert.True(p.Until(() => p.Tree(LotteryCards) == null && p.Label(MyGold) == player.Money.ToString()), p.Log);
+                        pool.Caught = pool.Need - 1;
+                    int need = pool.Need;
+                    SitDown(p, 100000);
+                    Assert.True(p.Until(() =>
+                    {
+                        lock (server.Sync)
+                            if (pool.Caught >= pool.Need)
+                                return true;
+                        LiveFish fish = new[] { 48, 24, 20 }.Select(type => InView(server, player, type)).FirstOrDefault(f => f != null);
+                        if (fish != null)
+                            ClickAt(p, Ahead(fish));
+                        return false;
+                    }), p.Log);
+                    // The pool offers the draw; its panel (134) shows the fish killed and the level's prizes, its draw deals them (139).
+                    Assert.True(p.ClickUntil(AwardPool + "/contain", () => p.Tree(Lottery + "/btn_lottery") != null), p.Log);
+                    Assert.Equal(pool.Caught + "/" + need, p.Label(Lottery + "/lab_fishNum"));
+                    p.Click(Lottery + "/btn_lottery");
+                    Assert.True(p.Until(() => p.Tree(LotteryCards + "/confirm_btn") != null), p.Log);
+                    // Every shot fired has netted, so the gold changes only by the prize.
+                    Assert.True(p.Until(() => nets.Count == shotCosts.Count), p.Log);
+                    int[] before = goods();
+                    p.Click(LotteryCards + "/confirm_btn");
+                    // Once shuffled (each card glows), a card is chosen: the server pays one of level 0's prizes (1000, 2000 or 5000 gold,
+                    // 5 diamonds, a lock, a freeze).
+                    Assert.True(p.Until(() => p.Tree(LotteryCards + "/pai_all/pai_2/eff_zhipai_xuanze") != null), p.Log);
+                    p.Click(LotteryCards + "/pai_all/pai_2/pai");
+                    Assert.True(p.Until(() => { lock (server.Sync) return pool.Caught == 0; }), p.Log);
+                    won = goods().Zip(before, (after, was) => after - was).ToArray();
+                    Assert.Contains((won[0], won[1], won[2], won[3]), new[] { (1000, 0, 0, 0), (2000, 0, 0, 0), (5000, 0, 0, 0), (0, 5, 0, 0), (0, 0, 1, 0), (0, 0, 0, 1) });
+                    Assert.Equal(draws, TaskStore.Of(server, player).Total(Task.T_Lottery_times));
+                    Assert.Equal(Math.Min(30, Math.Max(10, need + 5)), pool.Need);
+                    // The cards close, and the prize lands: the room's gold, locks and freezes end at the server's.
+                    Assert.True(p.Until(() => p.Tree(LotteryCards) == null && p.Label(MyGold) == player.Money.ToString()
+                        && p.Label(Operation + "/prop_1_btn/prop_num_lab") == player.Props[310].ToString()
+                        && p.Label(Operation + "/prop_2_btn/prop_num_lab") == player.Props[309].ToString()), p.Log);
+                    p.Click(Pause);
+                    Assert.True(p.Until(() => p.Tree(PausePanel + "/btn_Leave") != null), p.Log);
+                    p.Click(PausePanel + "/btn_Leave");
+                    Assert.True(p.Until(() => MySeat() < 0 && p.Tree(PlayerRun.ModeSelect) != null), p.Log);
+                }
+                // The lobby's bag counts the prop won too.
+                Assert.True(GoodsTests.SelectInBag(p, won[2] > 0 ? "锁定" : "冰冻"), p.Log);
+                Assert.Equal(player.Props[won[2] > 0 ? 310 : 309].ToString(), p.Label(GoodsTests.Info + "/lab_amountNumber_r"));
             }
         }
     }

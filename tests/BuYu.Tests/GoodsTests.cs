@@ -22,7 +22,7 @@ namespace BuYu.Tests
         const string Center = "MyRoot/UI_Root/Camera_UI_Info/CenterAnchor";
         const string Message = PlayerRun.Alert + "/messageContent";
         const string Bag = Center + "/UI_Bag";
-        const string Info = Bag + "/spr_rightBg";
+        internal const string Info = Bag + "/spr_rightBg";
         const string BagFrame = "MyRoot/UI_Root/Camera_Lb_Bg/Anchor/UI_Bag_Bg/tm_top";
 
         readonly GameServer server;
@@ -87,7 +87,7 @@ namespace BuYu.Tests
 
         /// <summary>Opens the bag from the lobby's bottom bar (the button also closes it) and selects the item
         /// of that name.</summary>
-        static bool SelectInBag(PlayerRun p, string name)
+        internal static bool SelectInBag(PlayerRun p, string name)
         {
             if (p.Tree(Bag) == null)
                 p.Click(PlayerRun.BottomBar + "/btn_Bag");

@@ -233,7 +233,7 @@ namespace Happy_BuYu.Game
                     }
                 }
             }
-            else if (m_iDropPropStatus == PROP_STATUS.PROP_BEFORE_NORMAL)
+            else if (m_iDropPropStatus == PROP_STATUS.PROP_NORMAL)
             {
                 m_iCurJumpTime++;
                 if (m_iCurJumpTime >= m_iItemJumpMaxTime)
