@@ -344,7 +344,7 @@ namespace BuYu.Tests
         public void TheAwardPoolsDrawPaysAPrizeOfItsLevelThatTheRoomAndTheLobbyCount()
         {
             // Each room entered has the pool one award fish short of a draw (lotteryCof.xml: 5 the first, 5 more each next);
-            // room 1's award fish are 48, 24 and 20 (roomCof.xml). Draws go on until one pays a prop (a lock or a freeze).
+            // room 1's award fish are 48, 24 and 20 (roomCof.xml). Draws go on until one drops a prop (diamonds, a lock or a freeze).
             GameServerPart.AwardPool pool;
             lock (server.Sync)
                 pool = GameServerPart.PoolOf(server, player);
@@ -353,7 +353,7 @@ namespace BuYu.Tests
             using (PlayerRun p = new PlayerRun(home))
             {
                 Assert.True(p.GuestLogIn(), p.Log);
-                for (int draws = 1; won[2] + won[3] == 0; draws++)
+                for (int draws = 1; won[1] + won[2] + won[3] == 0; draws++)
                 {
                     lock (server.Sync)
                         pool.Caught = pool.Need - 1;
@@ -387,8 +387,9 @@ namespace BuYu.Tests
                     Assert.Contains((won[0], won[1], won[2], won[3]), new[] { (1000, 0, 0, 0), (2000, 0, 0, 0), (5000, 0, 0, 0), (0, 5, 0, 0), (0, 0, 1, 0), (0, 0, 0, 1) });
                     Assert.Equal(draws, TaskStore.Of(server, player).Total(Task.T_Lottery_times));
                     Assert.Equal(Math.Min(30, Math.Max(10, need + 5)), pool.Need);
-                    // The cards close, and the prize lands: the room's gold, locks and freezes end at the server's.
+                    // The cards close, and the prize lands: the room's gold, diamonds, locks and freezes end at the server's.
                     Assert.True(p.Until(() => p.Tree(LotteryCards) == null && p.Label(MyGold) == player.Money.ToString()
+                        && p.Label(Room + "/Anchor/BY_PlayMainPanel/widge1/gem_num_lab") == player.Diamond.ToString()
                         && p.Label(Operation + "/prop_1_btn/prop_num_lab") == player.Props[310].ToString()
                         && p.Label(Operation + "/prop_2_btn/prop_num_lab") == player.Props[309].ToString()), p.Log);
                     p.Click(Pause);
@@ -396,9 +397,14 @@ namespace BuYu.Tests
                     p.Click(PausePanel + "/btn_Leave");
                     Assert.True(p.Until(() => MySeat() < 0 && p.Tree(PlayerRun.ModeSelect) != null), p.Log);
                 }
-                // The lobby's bag counts the prop won too.
-                Assert.True(GoodsTests.SelectInBag(p, won[2] > 0 ? "锁定" : "冰冻"), p.Log);
-                Assert.Equal(player.Props[won[2] > 0 ? 310 : 309].ToString(), p.Label(GoodsTests.Info + "/lab_amountNumber_r"));
+                // The lobby counts the prize too: diamonds on the top bar, a prop in the bag.
+                if (won[1] > 0)
+                    Assert.True(p.Until(() => p.Label(PlayerRun.TopBar + "/tm_Diamond/lab_Diamond") == player.Diamond.ToString()), p.Log);
+                else
+                {
+                    Assert.True(GoodsTests.SelectInBag(p, won[2] > 0 ? "锁定" : "冰冻"), p.Log);
+                    Assert.Equal(player.Props[won[2] > 0 ? 310 : 309].ToString(), p.Label(GoodsTests.Info + "/lab_amountNumber_r"));
+                }
             }
         }
     }
