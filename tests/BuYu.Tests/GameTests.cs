@@ -403,7 +403,7 @@ namespace BuYu.Tests
                 else
                 {
                     Assert.True(GoodsTests.SelectInBag(p, won[2] > 0 ? "锁定" : "冰冻"), p.Log);
-                    Assert.Equal(player.Props[won[2] > 0 ? 310 : 309].ToString(), p.Label(GoodsTests.Info + "/lab_amountNumber_r"));
+                    Assert.Equal(player.Props[won[2] > 0 ? 310 : 309].ToString(), p.Label(GoodsTests.Info + "/lab_amount_r/lab_amountNumber_r"));
                 }
             }
         }

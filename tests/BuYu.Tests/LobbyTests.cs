@@ -278,7 +278,7 @@ namespace BuYu.Tests
             TaskStore.Of(server, player).Stages[501] = 1;
             TaskStore.Of(server, player).ActivityTaken.Add((1, 0));
             File.WriteAllText(PrefsFile, "{\"NewPlayerTeach\":1,\"GuestId\":" + player.GuestId + "}");
-            const string redPoint = "MyRoot/UI_Root/Camera_UI_Bg/RightAnchor/UI_Lb_Right/spr_RedPoint_Notice";
+            const string redPoint = "MyRoot/UI_Root/Camera_UI_Bg/RightAnchor/UI_Lb_Right/btn_Notice/spr_RedPoint_Notice";
             using (PlayerRun p = new PlayerRun(home))
             {
                 Assert.True(p.GuestLogIn(), p.Log);
