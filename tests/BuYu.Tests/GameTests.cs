@@ -330,7 +330,7 @@ namespace BuYu.Tests
                 p.Click(PausePanel + "/btn_Leave");
                 // The lobby's top bar shows the gold the room ended with, not that of the log in.
                 Assert.True(p.Until(() => MySeat() < 0 && p.Tree(PlayerRun.ModeSelect) != null), p.Log);
-                Assert.True(p.Until(() => p.Label(PlayerRun.TopBar + "/lab_Gold") == player.Money.ToString()), p.Log);
+                Assert.True(p.Until(() => p.Label(PlayerRun.TopBar + "/tm_Gold/lab_Gold") == player.Money.ToString()), p.Log);
             }
         }
 

@@ -296,7 +296,7 @@ namespace BuYu.Tests
                 p.Click(Info + "/BtnSell");
                 p.Click(Bag + "/panel_sell/btn_sell_ui");
                 p.Click(PlayerRun.Alert + "/alert_confirm_btn");
-                Assert.True(p.Until(() => p.Label(PlayerRun.TopBar + "/lab_Gold") == (gold + 300).ToString()), p.Log);
+                Assert.True(p.Until(() => p.Label(PlayerRun.TopBar + "/tm_Gold/lab_Gold") == (gold + 300).ToString()), p.Log);
                 Assert.Equal(shown - 1, items(""));
                 p.Click(PlayerRun.Alert + "/alert_confirm_btn");
                 // The beginners' pack brings 10 blue and 10 yellow crystals: blue, red and purple show 20.

@@ -86,7 +86,7 @@ namespace BuYu.Tests
                 Assert.True(p.GuestLogIn(), p.Log);
                 Assert.Equal(player.UserId, p.UserId());
                 // The bar shows the stand-in's gold (12345, and the day's gift once the lobby collects it).
-                Assert.True(p.Until(() => p.Label(PlayerRun.TopBar + "/lab_Gold") == Gold(player)), p.Log);
+                Assert.True(p.Until(() => p.Label(PlayerRun.TopBar + "/tm_Gold/lab_Gold") == Gold(player)), p.Log);
                 Assert.Equal(player.Diamond.ToString(), p.Label(PlayerRun.TopBar + "/tm_Diamond/lab_Diamond"));
             }
         }
@@ -112,7 +112,7 @@ namespace BuYu.Tests
                 // The QQ log in shows the QQ account's own name and gold, and the loading panel closes.
                 Assert.True(p.QQLogIn(), p.Log);
                 Assert.Equal(qq.UserId, p.UserId());
-                Assert.True(p.Until(() => p.Label(PlayerRun.TopBar + "/lab_Gold") == Gold(qq)), p.Log);
+                Assert.True(p.Until(() => p.Label(PlayerRun.TopBar + "/tm_Gold/lab_Gold") == Gold(qq)), p.Log);
                 Assert.True(p.Until(() => p.Tree("UILoadRoot") == null), p.Log);
             }
         }
@@ -217,7 +217,7 @@ namespace BuYu.Tests
             BuYu.Server.Player player = server.Players.ById(p.UserId());
             Assert.True(p.ClickUntil(Center + "/UI_EverydayLoginGift/gain_btn", () => p.Tree(Center + "/UI_SailShowAward/confirm_btn") != null), p.Log);
             p.Click(Center + "/UI_SailShowAward/confirm_btn");
-            Assert.True(p.Until(() => p.Label(PlayerRun.TopBar + "/lab_Gold") == Gold(player)), p.Log);
+            Assert.True(p.Until(() => p.Label(PlayerRun.TopBar + "/tm_Gold/lab_Gold") == Gold(player)), p.Log);
         }
 
         [Fact]

@@ -119,6 +119,8 @@ namespace BuYu.Tests
                 p.Click(MatchModel + "/btn_DailyMatch");
                 Assert.True(p.Until(() => p.Tree(DailyRoom + "/table/daily_0") != null), p.Log);
                 Assert.Equal("霍比环争霸赛", p.Label(DailyRoom + "/table/daily_0/lab_Title_Name"));
+                // The daily screen hides the top bar's gold (its button, background and amount).
+                Assert.DoesNotContain(p.Tree(PlayerRun.TopBar), l => l.Contains("lab_Gold") || l.Contains("btn_PayGold"));
                 p.Click(DailyRoom + "/btn_Back");
                 Assert.True(p.Until(() => p.Tree(MatchModel) != null), p.Log);
                 p.Click(MatchModel + "/btn_BigPrizeMatch");
@@ -241,9 +243,13 @@ namespace BuYu.Tests
                 }), p.Log);
                 lock (server.Sync)
                     Assert.Equal(gold, player.Money);
-                // Back in the lobby the gold is as it was (the first attempt costs vigor).
+                // Back in the lobby the gold is as it was (the first attempt costs vigor); the match
+                // select hides the gold, the lobby's mode select shows it again.
                 p.Click(DailyResult + "/btn_exit");
-                Assert.True(p.Until(() => p.Tree(MatchModel) != null && p.Label(PlayerRun.TopBar + "/lab_Gold") == gold.ToString()), p.Log);
+                Assert.True(p.Until(() => p.Tree(MatchModel) != null), p.Log);
+                Assert.DoesNotContain(p.Tree(PlayerRun.TopBar), l => l.Contains("lab_Gold") || l.Contains("btn_PayGold"));
+                p.Click(PlayerRun.TopBar + "/btn_Back");
+                Assert.True(p.Until(() => p.Label(PlayerRun.TopBar + "/tm_Gold/lab_Gold") == gold.ToString()), p.Log);
             }
         }
 

@@ -180,10 +180,10 @@ namespace BuYu.Tests
                 Assert.Equal("第1天", p.Label(LoginGift + "/daily/day1/lab_name"));
                 // The server gave the day's 1000 gold at the log in; the bar holds it back until it is collected,
                 // and the award panel's confirm shows it.
-                Assert.Equal((player.Money - 1000).ToString(), p.Label(PlayerRun.TopBar + "/lab_Gold"));
+                Assert.Equal((player.Money - 1000).ToString(), p.Label(PlayerRun.TopBar + "/tm_Gold/lab_Gold"));
                 p.Click(LoginGift + "/gain_btn");
                 Assert.True(p.ClickUntil(Center + "/UI_ShowAwardUI_More/confirm_btn", () => p.Tree(Center + "/UI_ShowAwardUI_More") == null), p.Log);
-                Assert.Equal(player.Money.ToString(), p.Label(PlayerRun.TopBar + "/lab_Gold"));
+                Assert.Equal(player.Money.ToString(), p.Label(PlayerRun.TopBar + "/tm_Gold/lab_Gold"));
             }
             // The next day: a run of two days reaches the first continuous gift (2000 gold).
             TaskStore t = TaskStore.Of(server, player);
