@@ -132,6 +132,21 @@ namespace BuYu.Tests
         }
 
         [Fact]
+        public void TheRecommendTabHidesTheNearbyTabsBar()
+        {
+            using (PlayerRun p = new PlayerRun(home))
+            {
+                Assert.True(p.QQLogIn(), p.Log);
+                Assert.True(OpenFriends(p), p.Log);
+                // The nearby tab shows its bar (location, man, woman, change); the recommend tab hides it.
+                Assert.True(p.ClickUntil(Friend + "/btn_4_nearly", () => p.Tree(Friend + "/tm_bottom/btn_change") != null), p.Log);
+                p.Click(Friend + "/btn_5_recommend");
+                Assert.True(p.Until(() => p.Tree(Friend + "/tm_bottom") == null), p.Log);
+                Assert.DoesNotContain(p.Tree(Friend), l => l.Trim() == "btn_change" || l.Trim() == "tog_position");
+            }
+        }
+
+        [Fact]
         public void SearchingAPlayerByIdSendsThemAFriendApplication()
         {
             using (PlayerRun p = new PlayerRun(home))
