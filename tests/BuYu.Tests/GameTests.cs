@@ -135,6 +135,20 @@ namespace BuYu.Tests
         }
 
         [Fact]
+        public void ANewPlayersCircleGuideShowsNoArrow()
+        {
+            // Level 1 without experience: the room opens with the newcomer's circle guide.
+            player.Level = 1;
+            using (PlayerRun p = new PlayerRun(home))
+            {
+                EnterRoom(p, 10000);
+                Assert.True(p.Until(() => p.Tree(Operation + "/tip_obj/tm_Circle") != null), p.Log);
+                // The hints' arrow and hand sit in tm_Arrow, which the circle guide hides.
+                Assert.DoesNotContain(p.Tree(Operation + "/tip_obj"), l => l.Trim() == "spr_Arrow" || l.Trim() == "spr_yingdao_shou");
+            }
+        }
+
+        [Fact]
         public void ShotAtAFishKillsItAndPaysItsMultipleTimesTheBet()
         {
             using (PlayerRun p = new PlayerRun(home))
