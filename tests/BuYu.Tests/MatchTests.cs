@@ -191,7 +191,12 @@ namespace BuYu.Tests
         void StartDailyChallenge(PlayerRun p, StandInPlayer player)
         {
             p.Click(MatchModel + "/btn_DailyMatch");
-            Assert.True(p.Until(() => p.Tree(DailyRoom + "/table/daily_0/btn_ApplyRank") != null), p.Log);
+            // The vigor is asked for as the match screens show it on the top bar: signing up waits for it.
+            int vigor;
+            lock (server.Sync)
+                vigor = MatchWorld.Of(player).Vigor;
+            Assert.True(p.Until(() => p.Tree(DailyRoom + "/table/daily_0/btn_ApplyRank") != null
+                && p.Label(PlayerRun.TopBar + "/tm_Vigor/lab_Vigor") == vigor.ToString()), p.Log);
             p.Click(DailyRoom + "/table/daily_0/btn_ApplyRank");
             Assert.True(p.Until(() => { lock (server.Sync) return MatchWorld.Of(player).Kind == MatchKind.Daily; }), p.Log);
         }
