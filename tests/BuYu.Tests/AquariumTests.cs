@@ -216,6 +216,57 @@ namespace BuYu.Tests
         }
 
         /// <summary>
+        /// The tank's help, share and invite panels (issue 37): the help turns a page and closes; the share hides
+        /// the tank's bars, closes and shows them again, and a second time takes the picture, which opens the share
+        /// panel; the invite opens from the bottom bar (a friend's id sent) and from the friend bar, and closes.
+        /// </summary>
+        [Fact]
+        public void TheTanksHelpShareAndInviteOpenAndClose()
+        {
+            const string Help = Center + "/AQ_NewHelp";
+            const string Share = Center + "/AQ_Share";
+            const string Invite = Center + "/AQ_InviteFriend";
+            string[] bars = { Top, Bottom, Center + "/AQ_Right", Center + "/AQ_Friend", Center + "/AQ_HelperUI" };
+            using (PlayerRun p = new PlayerRun(home))
+            {
+                Assert.True(p.QQLogIn(), p.Log);
+                ServerPlayer me = server.Players.ById(p.UserId());
+                ServerPlayer friend = FriendOf(me, "阿乙");
+                GiveFish(me, 1001, 600, 600);
+                p.Click(PlayerRun.ModeSelect + "/btn_Mode4");
+                Assert.True(p.Until(() => p.Label(Top + "/lab_FishCoin") == "200"), p.Log);
+
+                p.Click(Top + "/btn_help");
+                Assert.True(p.Until(() => p.Tree(Help + "/texture1") != null), p.Log);
+                p.Click(Help + "/btn_right");
+                Assert.True(p.Until(() => p.Tree(Help + "/texture2") != null && p.Tree(Help + "/texture1") == null), p.Log);
+                p.Click(Help + "/btn_close");
+                Assert.True(p.Until(() => p.Tree(Help) == null), p.Log);
+
+                p.Click(Bottom + "/btn_Share");
+                Assert.True(p.Until(() => p.Tree(Share + "/temp_Spr/spr_Scene") != null && p.Tree(Top) == null), p.Log);
+                p.Click(Share + "/temp_Spr/close_btn");
+                Assert.True(p.Until(() => p.Tree(Share) == null && bars.All(b => p.Tree(b) != null)), p.Log);
+                p.Click(Bottom + "/btn_Share");
+                Assert.True(p.Until(() => p.Tree(Share + "/temp_Spr/spr_Scene") != null), p.Log);
+                p.Click(Share + "/temp_Spr/spr_Scene");
+                Assert.True(p.Until(() => p.Tree(Center + "/UI_GameShare") != null && p.Tree(Share) == null && bars.All(b => p.Tree(b) != null)), p.Log);
+                p.Click(Center + "/UI_GameShare/btn_Close");
+
+                p.Click(Bottom + "/btn_invite");
+                Assert.True(p.Until(() => p.Tree(Invite + "/btn_invite_friend") != null), p.Log);
+                p.Type(Invite + "/input_btn", "11" + friend.UserId);
+                p.Click(Invite + "/btn_add_friend");
+                Assert.True(p.Until(() => p.Tree(Invite) == null), p.Log);
+                p.Click(Center + "/AQ_Friend/add_friend_btn");
+                Assert.True(p.Until(() => p.Tree(Invite + "/btn_invite_friend") != null), p.Log);
+                p.Click(Invite + "/btn_close");
+                Assert.True(p.Until(() => p.Tree(Invite) == null), p.Log);
+                Assert.False(p.Logged("Exception"), p.Log);
+            }
+        }
+
+        /// <summary>
         /// A new player (no fish yet) is guided (issue 24): the first fish bought, then the friend list, whose first
         /// row is the guide NPC (its head a bundled texture), and the NPC's tank; once the guide ends the
         /// player visits a friend's tank and cures its sick fish with one of the player's medicines.
