@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Concurrent;
+using System.Collections.Generic;
 using System.Linq;
 using BuYu.Server;
 using Xunit;
@@ -161,6 +162,20 @@ namespace BuYu.Tests
                 p.Click(DayTask + "/spr_daytask_top/panel_award/tf_award_2");
                 Assert.Equal("活跃度达到40可领取", p.Label(DayTask + "/plane_dt_top_info/lab_alert_dttopinfo"));
                 Assert.Equal(money + 1000, player.Money);
+            }
+        }
+
+        [Fact]
+        public void ANewPlayersFirstDayShowsNoLoginGiftDayTaken()
+        {
+            using (PlayerRun p = new PlayerRun(home))
+            {
+                LogIn(p);
+                Assert.True(p.Until(() => p.Tree(LoginGift + "/gain_btn") != null), p.Log);
+                // The week's seven days show, none collected yet: no day carries the "taken" mark.
+                List<string> days = p.Tree(LoginGift + "/daily");
+                Assert.Equal(7, days.Count(l => l.Trim().StartsWith("lab_name")));
+                Assert.DoesNotContain(days, l => l.Trim() == "have_spr");
             }
         }
 
