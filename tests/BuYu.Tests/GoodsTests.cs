@@ -338,12 +338,12 @@ namespace BuYu.Tests
                     Assert.True(p.Until(() => p.Label(PlayerRun.Alert + "/messageContent") == "不在开放时间内"), p.Log);
                     return;
                 }
-                Assert.True(p.Until(() => p.Label(niudan + "/temp_right/spr_todaybg/lab_todayCount") == "10"), p.Log);
+                Assert.True(p.Until(() => p.Label(niudan + "/temp_right/lab_todayCount") == "10"), p.Log);
                 p.Click(niudan + "/btn_startOne");
                 Assert.True(p.Until(() => p.Tree(Center + "/UI_ShowAwardUI07/itemShow") != null), p.Log);
                 lock (server.Sync)
                     Assert.True(player.Money > gold);
-                Assert.Equal("9", p.Label(niudan + "/temp_right/spr_todaybg/lab_todayCount"));
+                Assert.Equal("9", p.Label(niudan + "/temp_right/lab_todayCount"));
             }
         }
 
@@ -359,7 +359,7 @@ namespace BuYu.Tests
                 p.Click(PlayerRun.BottomBar + "/btn_Niudan");
                 if (DateTime.UtcNow.Hour == 0)
                     return;
-                Assert.True(p.Until(() => p.Label(niudan + "/temp_right/spr_todaybg/lab_todayCount") == "10"), p.Log);
+                Assert.True(p.Until(() => p.Label(niudan + "/temp_right/lab_todayCount") == "10"), p.Log);
                 p.Click(niudan + "/btn_startOne");
                 Assert.True(p.ClickUntil(niudan + "/btn_Active", () => p.Tree(niudan + "/btn_Loto") != null), p.Log);
                 p.Click(niudan + "/btn_startOne");
