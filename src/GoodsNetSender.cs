@@ -40,7 +40,7 @@ public class GoodsNetSender
         BY_LbHttpMsgReq.HttpSendMsg(MSG_GET_GOODS_DATA, req, true, true);
     }
 
-    /// <summary>Forgets what has arrived (leaving the room), so the next look asks the server again.</summary>
+    /// <summary>Forgets what has arrived (leaving the room, logging out), so the next look asks the server again.</summary>
     public static void Clear()
     {
         gotTypes.Clear();
@@ -83,6 +83,11 @@ public class GoodsNetSender
                     player.m_iEquipGunSeatId = prop.iPropID;
                 }
             }
+        }
+        // The list of all goods marks the background equipped, if any: with none marked it is the room's own (0).
+        if (System.Array.IndexOf(types, TYPE_ALL) >= 0)
+        {
+            player.SetEquipFishSceneBgNum(0);
         }
         for (int i = 0; i < res.iEquipmentNum + res.iFishBgNum; i++)
         {

@@ -64,7 +64,8 @@ public class SdkHelper : MonoBehaviour
     /// <summary>
     /// 回到登录: leaves the lobby as for a fishing room (its panels hidden, the top and bottom bars
     /// destroyed so that the next lobby builds them for its player, its mediators let go), forgets
-    /// the log in (the next one asks for its player and opens its log-in panels again) and the
+    /// the log in (the next one asks for its player and opens its log-in panels again), the goods
+    /// that have arrived (the next account's bag asks for its own) and the
     /// account's open id (so a guest log in next is the guest), leaves the platform account and
     /// loads the login scene.
     /// </summary>
@@ -75,6 +76,7 @@ public class SdkHelper : MonoBehaviour
         UIManager.DestroyUI("-202");
         BY_LbCommMethod.LeaveLobby();
         LoginGameOpenUI.Clear();
+        GoodsNetSender.Clear();
         BY_GlobalData.g_bAuthenSuccess = false;
         BY_GlobalData.g_openId = string.Empty;
         BY_GlobalData.g_openKey = string.Empty;

@@ -118,6 +118,28 @@ namespace BuYu.Tests
         }
 
         [Fact]
+        public void TheNextAccountAfterALogOutShowsItsOwnBackgroundInTheBag()
+        {
+            // A guest who puts on the background 海底世界 in the bag, then the QQ account, which has it off.
+            BuYu.Server.Player guest = server.Players.Login(string.Empty, 0);
+            guest.Level = 2;
+            File.WriteAllText(PrefsFile, "{\"GuestId\":" + guest.GuestId + "}");
+            server.Players.Login(QQAccount(), 0).Level = 2;
+            using (PlayerRun p = new PlayerRun(home))
+            {
+                Assert.True(p.GuestLogIn(), p.Log);
+                Assert.True(GoodsTests.SelectInBag(p, "海底世界"), p.Log);
+                p.Click(GoodsTests.Info + "/BtnEquip");
+                Assert.True(p.Until(() => p.Tree(GoodsTests.Info + "/BtnUnEquip") != null), p.Log);
+                p.Click(PlayerRun.BottomBar + "/btn_Bag");
+                LogOut(p);
+                Assert.True(p.QQLogIn(), p.Log);
+                Assert.True(GoodsTests.SelectInBag(p, "海底世界"), p.Log);
+                Assert.NotNull(p.Tree(GoodsTests.Info + "/BtnEquip"));
+            }
+        }
+
+        [Fact]
         public void RefusedLogInShowsAlertAndCountsFailure()
         {
             // A guest id the stand-in never gave out: the log in is refused. Two failures are on
