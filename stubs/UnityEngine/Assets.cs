@@ -18,7 +18,9 @@
 // property of its component of that class (int, float, bool, string, enum, Vector2/3 as `x,y,z`; a GameObject or
 // component as its path from the view's root; a texture, material or other asset as its Resources path). The
 // class may be namespace-qualified (class and member split at the last '.' before '='). A `!` token marks an object
-// that starts inactive, as a prefab keeps an object hidden until the code shows it. Example:
+// that starts inactive, as a prefab keeps an object hidden until the code shows it. A `=` token marks an object whose
+// components are only those its line lists (and those the code adds): asking it for another finds none, as on a
+// prefab that lacks it. Example:
 //   .               UIPanel UI_Bag
 //   Anchor/btn_close UIButton UISprite @0,-300,0 UISprite.spriteName=btn_close
 //   Anchor/spr_tip   UISprite !
@@ -214,6 +216,11 @@ namespace UnityEngine
                     if (cls == "!")
                     {
                         t.gameObject.SetActive(false);
+                        continue;
+                    }
+                    if (cls == "=")
+                    {
+                        t.gameObject.componentsListed = true;
                         continue;
                     }
                     if (cls.StartsWith("@"))

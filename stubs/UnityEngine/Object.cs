@@ -2,7 +2,8 @@
 // A destroyed Object compares equal to null, as in Unity. Objects loaded as assets (Resources, bundles)
 // are outside the scene: their scripts get no messages until Instantiate makes a live copy.
 // A "blank" object stands for a prefab whose art is not written: Transform.Find makes its missing
-// children and GetComponent adds the asked component, as if the prefab held them.
+// children and GetComponent adds the asked component, as if the prefab held them (unless its view
+// lists all its components, see `=` in Assets.cs).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -94,6 +95,7 @@ namespace UnityEngine
         internal readonly List<Component> components = new List<Component>();
         internal bool activeSelfFlag = true;
         internal bool blank;   // stands for a prefab whose art is not written (see the top of this file)
+        internal bool componentsListed;   // its view lists all its components: GetComponent adds none
         internal bool asset;   // a loaded asset root, outside the scene
         internal bool kept;    // DontDestroyOnLoad
         public int layer;
@@ -169,7 +171,7 @@ namespace UnityEngine
             foreach (Component c in components)
                 if (type.IsInstanceOfType(c) && !c.destroyed)
                     return c;
-            if (!blank)
+            if (!blank || componentsListed)
                 return null;
             Type make = EngineHost.Concrete(type);
             return make == null ? null : AddComponent(make);
@@ -336,6 +338,7 @@ namespace UnityEngine
             GameObject go = new GameObject(src.name);
             go.activeSelfFlag = src.activeSelfFlag;
             go.blank = src.blank;
+            go.componentsListed = src.componentsListed;
             go.layer = src.layer;
             go.tag = src.tag;
             Transform st = src.transform, t = go.transform;
