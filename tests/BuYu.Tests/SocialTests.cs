@@ -422,7 +422,9 @@ namespace BuYu.Tests
                 p.Click(PlayerRun.BottomBar + "/btn_Rank");
                 string row = Center + "/UI_Rank/table/spr_Clone/tm";
                 Assert.True(p.Until(() => p.Label(row + "/lab_Name") == "首富"), p.Log);
-                Assert.Equal("1", p.Label(row + "/spr_tag/lab_rank"));
+                // The first three places show their medal (spr_tag), the number's label hidden.
+                Assert.NotNull(p.Tree(row + "/spr_tag"));
+                Assert.Null(p.Tree(row + "/spr_tag/lab_rank"));
             }
         }
 
