@@ -20,7 +20,8 @@
 // class may be namespace-qualified (class and member split at the last '.' before '='). A `!` token marks an object
 // that starts inactive, as a prefab keeps an object hidden until the code shows it. A `=` token marks an object whose
 // components are only those its line lists (and those the code adds): asking it for another finds none, as on a
-// prefab that lacks it. Example:
+// prefab that lacks it; a `/` token marks one whose children are only those the view lists (and those the code
+// adds): looking up another finds none, as under a prefab's empty grid. Example:
 //   .               UIPanel UI_Bag
 //   Anchor/btn_close UIButton UISprite @0,-300,0 UISprite.spriteName=btn_close
 //   Anchor/spr_tip   UISprite !
@@ -202,6 +203,7 @@ namespace UnityEngine
 
         static void Build(GameObject root, string[] lines)
         {
+            List<GameObject> listingChildren = new List<GameObject>();
             foreach (string line in lines)
             {
                 if (line.Trim().Length == 0 || line.TrimStart().StartsWith("#"))
@@ -221,6 +223,11 @@ namespace UnityEngine
                     if (cls == "=")
                     {
                         t.gameObject.componentsListed = true;
+                        continue;
+                    }
+                    if (cls == "/")
+                    {
+                        listingChildren.Add(t.gameObject);
                         continue;
                     }
                     if (cls.StartsWith("@"))
@@ -245,6 +252,9 @@ namespace UnityEngine
                         t.gameObject.AddComponent(type);
                 }
             }
+            // Marked last, as the lines below such an object make its children.
+            foreach (GameObject go in listingChildren)
+                go.childrenListed = true;
         }
     }
 

@@ -3,7 +3,7 @@
 // are outside the scene: their scripts get no messages until Instantiate makes a live copy.
 // A "blank" object stands for a prefab whose art is not written: Transform.Find makes its missing
 // children and GetComponent adds the asked component, as if the prefab held them (unless its view
-// lists all its components, see `=` in Assets.cs).
+// lists all its components or children, see `=` and `/` in Assets.cs).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -96,6 +96,7 @@ namespace UnityEngine
         internal bool activeSelfFlag = true;
         internal bool blank;   // stands for a prefab whose art is not written (see the top of this file)
         internal bool componentsListed;   // its view lists all its components: GetComponent adds none
+        internal bool childrenListed;   // its view lists all its children: Transform.Find makes none
         internal bool asset;   // a loaded asset root, outside the scene
         internal bool kept;    // DontDestroyOnLoad
         public int layer;
@@ -339,6 +340,7 @@ namespace UnityEngine
             go.activeSelfFlag = src.activeSelfFlag;
             go.blank = src.blank;
             go.componentsListed = src.componentsListed;
+            go.childrenListed = src.childrenListed;
             go.layer = src.layer;
             go.tag = src.tag;
             Transform st = src.transform, t = go.transform;

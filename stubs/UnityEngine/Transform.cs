@@ -139,7 +139,7 @@ namespace UnityEngine
         }
 
         /// <summary>The descendant at a path such as "A/B/C" (each part a direct child's name), or null.
-        /// Under a blank object the missing parts are made, blank too.</summary>
+        /// Under a blank object the missing parts are made, blank too (unless its view lists all its children).</summary>
         public Transform Find(string path)
         {
             Transform t = this;
@@ -154,7 +154,7 @@ namespace UnityEngine
                         next = c;
                         break;
                     }
-                if (next == null && t.go.blank)
+                if (next == null && t.go.blank && !t.go.childrenListed)
                 {
                     GameObject made = new GameObject(part);
                     made.blank = true;

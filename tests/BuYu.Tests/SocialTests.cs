@@ -225,15 +225,20 @@ namespace BuYu.Tests
                 ServerPlayer other = Other("阿戊");
                 Club club = NewClub(other, "鱼塘", me);
                 lock (server.Sync)
+                {
                     world.Say(club, other, "大家好");
+                    world.Say(club, other, "欢迎");
+                }
                 Assert.True(OpenClub(p), p.Log);
                 string board = Center + "/UI_FactionChat";
                 Assert.True(OpenFromClub(p, "btn_chat", board), p.Log);
-                Assert.True(p.Until(() => p.Tree(board + "/chat_grid/chat_0_L") != null), p.Log);
+                Assert.True(p.Until(() => p.Tree(board + "/chat_grid/chat_1_L") != null), p.Log);
                 p.Type(board + "/chat_Input", "你好");
                 p.Click(board + "/send_btn");
                 Assert.True(p.Until(() => club.Chat.Any(l => l.From == me && l.Content == "你好")), p.Log);
-                Assert.True(p.Until(() => p.Tree(board + "/chat_grid/chat_1_R") != null), p.Log);
+                Assert.True(p.Until(() => p.Tree(board + "/chat_grid/chat_2_R") != null), p.Log);
+                // Each line has its bubble, and no empty bubble stands beside them.
+                Assert.DoesNotContain(p.Tree(board + "/chat_grid"), l => l.Trim() == "chat_L" || l.Trim() == "chat_R");
             }
         }
 
