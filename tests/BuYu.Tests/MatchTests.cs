@@ -379,8 +379,8 @@ namespace BuYu.Tests
                 Assert.Null(p.Tree(GrandPrix + "/btn_ConChallenge/spr_Daimond"));
                 p.Click(GrandPrix + "/btn_ConChallenge");
                 // Room 8: the grand prix bar (the room's UI_GrandPrixMain) shows the first award's points.
-                Assert.True(p.Until(() => p.Tree(GrandPrixBar) != null), p.Log);
-                Assert.Equal("1000", p.Label(GrandPrixBar + "/Spr_Target/lab_needIntegral"));
+                // (The bar is made shown and hides itself at its Start until the room shows it: its label is waited for.)
+                Assert.True(p.Until(() => p.Label(GrandPrixBar + "/Spr_Target/lab_needIntegral") == "1000"), p.Log);
                 const string windUp = Center + "/UI_GrandPrix_WindUp";
                 Assert.True(ShootUntil(p, () => p.Tree(windUp) != null), p.Log);
                 lock (server.Sync)
