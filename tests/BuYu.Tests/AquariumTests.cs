@@ -101,7 +101,7 @@ namespace BuYu.Tests
                 ServerPlayer me = Enter(p, hungryIn: -1, sickIn: 15);
                 AquaFish fish = AquariumOf(me).Fish[0];
                 // Fed once the tank shows the fish hungry (the game's clock may reach the hungry time a moment later).
-                Assert.True(p.Until(() => (p.Tree(Tank) ?? new System.Collections.Generic.List<string>()).Any(l => l.Trim().StartsWith("aq_state_hunger"))), p.Log);
+                Assert.True(p.Until(() => FishShown(p, "aq_state_hunger")), p.Log);
                 p.Click(Bottom + "/btn_feed");
                 Assert.True(p.Until(() => fish.FeedCount == 1), p.Log);
                 Assert.Equal(9, AquariumOf(me).Item(2201));
