@@ -126,6 +126,15 @@ public class UI_LoginBase : BY_BasePanel, BundleResInterface
         base.Start(); 
     }
 
+    void Update()
+    {
+        // The back key asks whether to quit once the login panel is ready to log in (EscapeKeyOperation).
+        if (stateLogin == State_Login.State_Login && Input.GetKeyDown(KeyCode.Escape))
+        {
+            EscapeKeyOperation.OnClickEscape();
+        }
+    }
+
     /// <summary>
     ///  按钮事件
     /// </summary>

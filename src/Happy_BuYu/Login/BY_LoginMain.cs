@@ -76,15 +76,6 @@ namespace Happy_BuYu.Login
             return sceneMainInitInfo;
         }
 
-        void Update()
-        {
-            // The back key at login asks whether to quit, as the lobby's does (EscapeKeyOperation).
-            if (Input.GetKeyDown(KeyCode.Escape))
-            {
-                EscapeKeyOperation.OnClickEscape();
-            }
-        }
-
         protected override void InitFinal()
         {
             if (CPrint.isPrint)
