@@ -65,7 +65,7 @@ public class AO_SkillUI : AO_LevelPanel
     protected override void OnClick(GameObject go)
     {
         if (go == btn_reset.gameObject)
-            BY_AlertPanel.m_instance.Display(string.Format("花费{0}钻石重置技能点?", AO_Param.skillWashSpendDiamond), null, SendReset);
+            BY_AlertPanel.m_instance.Display(string.Format("花费{0}钻石重置技能点?", AO_Param.skillWashSpendDiamond), null, SendReset, true, null, -1, null, true);
         else
             base.OnClick(go);
     }

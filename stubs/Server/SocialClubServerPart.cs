@@ -77,6 +77,13 @@ namespace BuYu.Server
             r.Http(325, Mine((req, w, me, club) => req.Reply(0)));
             r.Http(326, Mine((req, w, me, club) =>
             {
+                int cost = w.Tables.extendPrices[club.ExtendNum];
+                if (me.Player.Coupon < cost)
+                {
+                    req.Error(9, "奖券不足");
+                    return;
+                }
+                me.Player.Coupon -= cost;
                 club.ExtendNum++;
                 req.Reply(0);
             }));
