@@ -406,6 +406,28 @@ namespace BuYu.Tests
             }
         }
 
+        /// <summary>A fish tapped in the tank shows its details (UI 199), which close by their close button (issue 41).</summary>
+        [Fact]
+        public void AFishsDetailsCloseByTheirCloseButton()
+        {
+            const string Info = Center + "/AQ_FishInfo";
+            using (PlayerRun p = new PlayerRun(home))
+            {
+                Enter(p);
+                Assert.True(p.Until(() => FishShown(p, "31")), p.Log);
+                // Taps across the tank, as one looks for the swimming fish, until its details show.
+                int tap = 0;
+                Assert.True(p.Until(() =>
+                {
+                    for (int i = 0; i < 6 && p.Tree(Info) == null; i++, tap++)
+                        RoomAim.ClickAt(p, new UnityEngine.Vector2(180 + 115 * (tap % 9), 100 + 80 * (tap / 9 % 6)));
+                    return p.Tree(Info) != null;
+                }), p.Log);
+                p.Click(Info + "/close_btn");
+                Assert.True(p.Until(() => p.Tree(Info) == null), p.Log);
+            }
+        }
+
         [Fact]
         public void LeaveAndTheLobbyShowsTheReminder()
         {

@@ -846,7 +846,7 @@ namespace Happy_BuYu.UITool
         /// </summary>
         /// <param name="type">0：打开ui动画，1：关闭ui动画</param>
         /// <param name="callBackName">type为1时这个值有效，表示动画结束后调用这个方法</param>
-        public void PlayUIOpenVClose(int type = 0, string callBackName = null)
+        public void PlayUIOpenVClose(int type = 0, string callBackName = "HideUI")
         {
             GameObject temp = this.gameObject;
             if (temp != null)
