@@ -246,6 +246,9 @@ namespace BuYu.Server
             /// <summary>Pairs the player with the stand-in opponent: the obstacles, one fish a point, the seats.</summary>
             void Begin()
             {
+                fish.Clear();
+                points[0] = points[1] = 0;
+                ended = false;
                 List<Fish> obstacles = tables.DoubleObstacles.Select(r => new Fish { Id = nextId++, Breed = 2, Num = int.Parse(r[0]), Score = int.Parse(r[6]) }).ToList();
                 obstacles.ForEach(o => fish[o.Id] = o);
                 List<int[]> rows = tables.DoublePoints.Select(_ => NewFish()).ToList();

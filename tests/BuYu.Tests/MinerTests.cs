@@ -107,6 +107,8 @@ namespace BuYu.Tests
         const string Result = Game + "/panel_Second";
         const string Energy = PlayerRun.TopBar + "/tm_TiLi";
         const string Double = Info + "UI_MinerDouble";
+        const string DoubleFail = Double + "/panel_Second/UI_MinerDoubleFail";
+        const string DoubleWin = Double + "/panel_Second/UI_MinerDoubleWin";
         const string ChooseScene = Info + "BY_LbChooseScenePanel";
         const string MiniGames = "HappyUI_li/UICamera/TopLeftAnchor/UI_GameTypeChoose";
         const string Mourre = Info + "UI_Mourre";
@@ -300,8 +302,11 @@ namespace BuYu.Tests
             }
         }
 
-        [Fact]
-        public void ADoubleMatchPairsThePlayerWithAnOpponentAndEnds()
+        /// <summary>
+        /// Guest log in, the miner's double mode, paired with the stand-in's opponent, then `play`; the
+        /// stand-in's matches last 10 s meanwhile.
+        /// </summary>
+        void PlayDouble(Action<PlayerRun> play)
         {
             int seconds = MinerMatchServer.GameSeconds;
             MinerMatchServer.GameSeconds = 10;
@@ -314,14 +319,43 @@ namespace BuYu.Tests
                     Assert.True(p.Until(() => p.Tree(MinerSelect + "/btn_Double") != null), p.Log);
                     p.Click(MinerSelect + "/btn_Double");
                     Assert.True(p.Until(() => (p.Label(Double + "/Obj_PlayHead/Right_PlayHead/lb_Name") ?? "").StartsWith("Robot")), p.Log);
-                    // The match ends with the player's win or loss.
-                    Assert.True(p.Until(() => p.Tree(Double + "/panel_Second/UI_MinerDoubleFail") != null || p.Tree(Double + "/panel_Second/UI_MinerDoubleWin") != null), p.Label(Double + "/lb_GameTime"));
+                    play(p);
                 }
             }
             finally
             {
                 MinerMatchServer.GameSeconds = seconds;
             }
+        }
+
+        /// <summary>The match ends with the player's win or loss.</summary>
+        static bool DoubleEnded(PlayerRun p)
+        {
+            return p.Until(() => p.Tree(DoubleFail) != null || p.Tree(DoubleWin) != null);
+        }
+
+        [Fact]
+        public void ADoubleMatchPairsThePlayerWithAnOpponentAndEnds()
+        {
+            PlayDouble(p => Assert.True(DoubleEnded(p), p.Label(Double + "/lb_GameTime")));
+        }
+
+        [Fact]
+        public void ADoubleMatchTriedAgainEndsWithItsResult()
+        {
+            PlayDouble(p =>
+            {
+                Assert.True(DoubleEnded(p), p.Label(Double + "/lb_GameTime"));
+                // A loss's try-again is on its panel, a win's on the award panel its Ok opens.
+                if (p.Tree(DoubleWin) != null)
+                {
+                    Assert.True(p.ClickUntil(DoubleWin + "/btn_Ok", () => p.Tree(Award) != null), p.Log);
+                    Assert.True(p.ClickUntil(Award + "/btn_TryAgain", () => p.Tree(Award) == null), p.Log);
+                }
+                else
+                    Assert.True(p.ClickUntil(DoubleFail + "/btn_TryAgain", () => p.Tree(DoubleFail) == null), p.Log);
+                Assert.True(DoubleEnded(p), p.Label(Double + "/lb_GameTime"));
+            });
         }
 
         /// <summary>One guess of the guessing game (rock), and the state it shows, the only one shown.</summary>
