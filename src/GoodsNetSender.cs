@@ -63,6 +63,13 @@ public class GoodsNetSender
             return;
         }
         BY_LbPlayerNode player = GDUtil.myPlay as BY_LbPlayerNode;
+        // The list of all goods marks the gun seat in use and the background equipped, if any: with none
+        // marked no seat is in use (0) and the background is the room's own (0).
+        if (System.Array.IndexOf(types, TYPE_ALL) >= 0)
+        {
+            player.m_iEquipGunSeatId = 0;
+            player.SetEquipFishSceneBgNum(0);
+        }
         for (int i = 0; i < res.iPropNum; i++)
         {
             PropInfoDef prop = XConvert.ToObject<PropInfoDef>(pMsg, ref offset);
@@ -83,11 +90,6 @@ public class GoodsNetSender
                     player.m_iEquipGunSeatId = prop.iPropID;
                 }
             }
-        }
-        // The list of all goods marks the background equipped, if any: with none marked it is the room's own (0).
-        if (System.Array.IndexOf(types, TYPE_ALL) >= 0)
-        {
-            player.SetEquipFishSceneBgNum(0);
         }
         for (int i = 0; i < res.iEquipmentNum + res.iFishBgNum; i++)
         {

@@ -65,7 +65,8 @@ public class SdkHelper : MonoBehaviour
     /// 回到登录: leaves the lobby as for a fishing room (its panels hidden, the top and bottom bars
     /// destroyed so that the next lobby builds them for its player, its mediators let go), forgets
     /// the log in (the next one asks for its player and opens its log-in panels again), the goods
-    /// that have arrived (the next account's bag asks for its own) and the
+    /// that have arrived (the next account's bag asks for its own), the gun equipped (0: the next
+    /// account's room fires with the gun the server seats it with) and the
     /// account's open id (so a guest log in next is the guest), leaves the platform account and
     /// loads the login scene.
     /// </summary>
@@ -80,6 +81,7 @@ public class SdkHelper : MonoBehaviour
         BY_GlobalData.g_bAuthenSuccess = false;
         BY_GlobalData.g_openId = string.Empty;
         BY_GlobalData.g_openKey = string.Empty;
+        BY_GlobalData.currentGunNum = 0;
         MsdkBaseModule.Logout();
         Application.LoadLevel(BY_GlobalData.unitySceneNameArr[0]);
     }

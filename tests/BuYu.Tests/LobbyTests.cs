@@ -117,10 +117,10 @@ namespace BuYu.Tests
             }
         }
 
-        [Fact]
-        public void TheNextAccountAfterALogOutShowsItsOwnBackgroundInTheBag()
+        /// <summary>A guest who puts on the item in the bag and logs out, then the QQ account, which has it off,
+        /// logged in; then the check.</summary>
+        void NextAccountAfterEquipping(string item, Action<PlayerRun> check)
         {
-            // A guest who puts on the background 海底世界 in the bag, then the QQ account, which has it off.
             BuYu.Server.Player guest = server.Players.Login(string.Empty, 0);
             guest.Level = 2;
             File.WriteAllText(PrefsFile, "{\"GuestId\":" + guest.GuestId + "}");
@@ -128,15 +128,39 @@ namespace BuYu.Tests
             using (PlayerRun p = new PlayerRun(home))
             {
                 Assert.True(p.GuestLogIn(), p.Log);
-                Assert.True(GoodsTests.SelectInBag(p, "海底世界"), p.Log);
+                Assert.True(GoodsTests.SelectInBag(p, item), p.Log);
                 p.Click(GoodsTests.Info + "/BtnEquip");
-                Assert.True(p.Until(() => p.Tree(GoodsTests.Info + "/BtnUnEquip") != null), p.Log);
+                Assert.True(p.Until(() => p.Tree(GoodsTests.Info + "/spr_haveEquip_r") != null), p.Log);
                 p.Click(PlayerRun.BottomBar + "/btn_Bag");
                 LogOut(p);
                 Assert.True(p.QQLogIn(), p.Log);
+                check(p);
+            }
+        }
+
+        [Fact]
+        public void TheNextAccountAfterALogOutShowsItsOwnBackgroundInTheBag()
+        {
+            NextAccountAfterEquipping("海底世界", p =>
+            {
                 Assert.True(GoodsTests.SelectInBag(p, "海底世界"), p.Log);
                 Assert.NotNull(p.Tree(GoodsTests.Info + "/BtnEquip"));
-            }
+            });
+        }
+
+        [Fact]
+        public void TheNextAccountAfterALogOutFiresWithItsOwnGun()
+        {
+            // The guest's gun skin 海浪炮台 is 1001; the QQ account's gun is the stand-in's plain 1000.
+            NextAccountAfterEquipping("海浪炮台", p =>
+            {
+                p.Click(PlayerRun.ModeSelect + "/btn_Mode1");
+                Assert.True(p.Until(() => p.Tree(ChooseScene + "/SceneInfo_1/scene_tex") != null), p.Log);
+                p.Click(ChooseScene + "/btn_ChooseRoom/BtnStart");
+                string barrel = null;
+                Assert.True(p.Until(() => (barrel = p.Tree("gunContain/Gun_0")?.Select(l => l.Trim()).FirstOrDefault(l => l.StartsWith("gun_barrel_"))) != null), p.Log);
+                Assert.Equal("gun_barrel_1000(Clone)", barrel);
+            });
         }
 
         [Fact]
