@@ -138,8 +138,9 @@ namespace BuYu.Tests
         static void Next(PlayerRun p, List<string> steps)
         {
             string last = steps.LastOrDefault();
-            Assert.True(p.Until(() => !string.IsNullOrEmpty(p.Label(Content)) && p.Label(Content) != last), p.Log);
-            steps.Add(p.Label(Content));
+            string seen = null;
+            Assert.True(p.Until(() => !string.IsNullOrEmpty(seen = p.Label(Content)) && seen != last), p.Log);
+            steps.Add(seen);
         }
 
         /// <summary>A tap on the finger: the panel's click and the touch the guns read.</summary>
