@@ -154,9 +154,7 @@ namespace BuYu.Tests
             // The guest's gun skin 海浪炮台 is 1001; the QQ account's gun is the stand-in's plain 1000.
             NextAccountAfterEquipping("海浪炮台", p =>
             {
-                p.Click(PlayerRun.ModeSelect + "/btn_Mode1");
-                Assert.True(p.Until(() => p.Tree(ChooseScene + "/SceneInfo_1/scene_tex") != null), p.Log);
-                p.Click(ChooseScene + "/btn_ChooseRoom/BtnStart");
+                TaskTests.EnterRoom(p);
                 string barrel = null;
                 Assert.True(p.Until(() => (barrel = p.Tree("gunContain/Gun_0")?.Select(l => l.Trim()).FirstOrDefault(l => l.StartsWith("gun_barrel_"))) != null), p.Log);
                 Assert.Equal("gun_barrel_1000(Clone)", barrel);

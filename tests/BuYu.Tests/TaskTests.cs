@@ -49,7 +49,7 @@ namespace BuYu.Tests
         }
 
         /// <summary>The first room, from the lobby's first mode and its first island.</summary>
-        static void EnterRoom(PlayerRun p)
+        internal static void EnterRoom(PlayerRun p)
         {
             p.Click(PlayerRun.ModeSelect + "/btn_Mode1");
             Assert.True(p.Until(() => p.Tree("God/LbIsland/island_1") != null), p.Log);
