@@ -269,7 +269,7 @@ namespace BuYu.Server
                     {
                         cPos = (byte)i, cDisplayPos = (byte)i, cCurExpLevel = (byte)p.Level, cVipType = (byte)p.Vip, sexType = p.Sex,
                         iUserID = p.UserId, iGoldNum = (uint)p.Money, iCurExpValue = (uint)p.Exp, cBetValue = (uint)p.RoomBet,
-                        m_iCurMaxBetValue = p.Bet,
+                        m_iCurMaxBetValue = p.Bet, sGunSeatPropId = (ushort)GoodsStore.Of(p).GunSeat,
                     },
                 });
                 room.Broadcast(RoomPort.Child, (int)BY_GameUdpMsgType.UDP_USE_EQUIPMENT_NOTICE, new object[]

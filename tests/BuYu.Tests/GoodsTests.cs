@@ -397,6 +397,24 @@ namespace BuYu.Tests
             }
         }
 
+        [Fact]
+        public void AGunSeatEquippedInTheBagIsTheRoomsSeat()
+        {
+            StandInPlayer player = Guest();
+            using (PlayerRun p = new PlayerRun(home))
+            {
+                Assert.True(p.GuestLogIn(), p.Log);
+                Assert.True(SelectInBag(p, "青铜炮座"), p.Log);
+                p.Click(Info + "/BtnEquipGunSeat");
+                Assert.True(p.Until(() => { lock (server.Sync) return GoodsStore.Of(player).GunSeat == 606; }), p.Log);
+                p.Click(PlayerRun.BottomBar + "/btn_Bag");
+                TaskTests.EnterRoom(p);
+                string seat = null;
+                Assert.True(p.Until(() => (seat = p.Tree("gunContain/Gun_0")?.Select(l => l.Trim()).FirstOrDefault(l => l.StartsWith("gunBase_"))) != null), p.Log);
+                Assert.Equal("gunBase_606(Clone)", seat);
+            }
+        }
+
         /// <summary>The game run in this process, for the panel no lobby button opens.</summary>
         static Transform Shown(string path)
         {
