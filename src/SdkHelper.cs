@@ -66,7 +66,9 @@ public class SdkHelper : MonoBehaviour
     /// destroyed so that the next lobby builds them for its player, its mediators let go), forgets
     /// the log in (the next one asks for its player and opens its log-in panels again), the goods
     /// that have arrived (the next account's bag asks for its own), the gun equipped (0: the next
-    /// account's room fires with the gun the server seats it with) and the
+    /// account's room fires with the gun the server seats it with), the background and gun seat
+    /// the lobby's player (the next account's too) has put on (0: the next account's room shows
+    /// the room's own background until its bag marks its own) and the
     /// account's open id (so a guest log in next is the guest), leaves the platform account and
     /// loads the login scene.
     /// </summary>
@@ -82,6 +84,9 @@ public class SdkHelper : MonoBehaviour
         BY_GlobalData.g_openId = string.Empty;
         BY_GlobalData.g_openKey = string.Empty;
         BY_GlobalData.currentGunNum = 0;
+        BY_LbPlayerNode player = GDUtil.myPlay as BY_LbPlayerNode;
+        player.SetEquipFishSceneBgNum(0);
+        player.m_iEquipGunSeatId = 0;
         MsdkBaseModule.Logout();
         Application.LoadLevel(BY_GlobalData.unitySceneNameArr[0]);
     }

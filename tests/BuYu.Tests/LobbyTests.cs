@@ -162,6 +162,19 @@ namespace BuYu.Tests
         }
 
         [Fact]
+        public void TheNextAccountAfterALogOutShowsItsOwnBackgroundInTheRoom()
+        {
+            // The guest's 海底世界 is bg_2001; the QQ account's room, its bag not opened, shows the room's own bg_1.
+            NextAccountAfterEquipping("海底世界", p =>
+            {
+                TaskTests.EnterRoom(p);
+                string bg = null;
+                Assert.True(p.Until(() => (bg = p.Tree("bgContain")?.Select(l => l.Trim()).FirstOrDefault(l => l.StartsWith("bg_"))) != null), p.Log);
+                Assert.Equal("bg_1(Clone)", bg);
+            });
+        }
+
+        [Fact]
         public void RefusedLogInShowsAlertAndCountsFailure()
         {
             // A guest id the stand-in never gave out: the log in is refused. Two failures are on
