@@ -64,11 +64,13 @@ public class GoodsNetSender
         }
         BY_LbPlayerNode player = GDUtil.myPlay as BY_LbPlayerNode;
         // The list of all goods marks the gun seat in use and the background equipped, if any: with none
-        // marked no seat is in use (0) and the background is the room's own (0).
+        // marked no seat is in use (0) and the background is the room's own (0). It holds all the
+        // account's gift packs.
         if (System.Array.IndexOf(types, TYPE_ALL) >= 0)
         {
             player.m_iEquipGunSeatId = 0;
             player.SetEquipFishSceneBgNum(0);
+            player.bagGiftList.Clear();
         }
         for (int i = 0; i < res.iPropNum; i++)
         {

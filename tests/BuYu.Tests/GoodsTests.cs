@@ -144,6 +144,24 @@ namespace BuYu.Tests
         }
 
         [Fact]
+        public void AfterALogOutTheBagListsOnlyTheNextAccountsGiftPacks()
+        {
+            // A QQ account with the starter packs, then on the same device a guest who has opened its 新手礼包.
+            Account();
+            Guest(pl => GoodsStore.Of(pl).Gifts.RemoveAll(g => g.num == 3002));
+            using (PlayerRun p = new PlayerRun(home))
+            {
+                Assert.True(p.QQLogIn(), p.Log);
+                Assert.True(SelectInBag(p, "新手礼包"), p.Log);
+                p.Click(PlayerRun.BottomBar + "/btn_Bag");
+                LobbyTests.LogOut(p);
+                Assert.True(p.GuestLogIn(), p.Log);
+                Assert.True(SelectInBag(p, "每日礼包"), p.Log);
+                Assert.False(SelectInBag(p, "新手礼包"), p.Log);
+            }
+        }
+
+        [Fact]
         public void GivingAnItemToAPlayerFoundByIdMovesIt()
         {
             // VIP 2 (30 yuan paid): the first level that may give items.

@@ -62,7 +62,7 @@ namespace BuYu.Tests
         }
 
         /// <summary>Logs out from the lobby's settings and waits for the login panel.</summary>
-        static void LogOut(PlayerRun p)
+        internal static void LogOut(PlayerRun p)
         {
             p.Click(PlayerRun.BottomBar + "/btn_Up");
             Assert.True(p.Until(() => p.Tree(Settings + "/btn_logout") != null), p.Log);
