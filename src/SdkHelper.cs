@@ -66,8 +66,8 @@ public class SdkHelper : MonoBehaviour
     /// destroyed so that the next lobby builds them for its player, its mediators let go), forgets
     /// the log in (the next one asks for its player and opens its log-in panels again), the goods
     /// that have arrived (the next account's bag asks for its own), the gun equipped (0: the next
-    /// account's room fires with the gun the server seats it with), the background and gun seat
-    /// the lobby's player (the next account's too) has put on (0: the next account's room shows
+    /// account's room fires with the gun the server seats it with), the background, gun seat and
+    /// gift packs of the lobby's player (the next account's too; 0: the next account's room shows
     /// the room's own background until its bag marks its own) and the
     /// account's open id (so a guest log in next is the guest), leaves the platform account and
     /// loads the login scene.
@@ -87,6 +87,7 @@ public class SdkHelper : MonoBehaviour
         BY_LbPlayerNode player = GDUtil.myPlay as BY_LbPlayerNode;
         player.SetEquipFishSceneBgNum(0);
         player.m_iEquipGunSeatId = 0;
+        player.bagGiftList.Clear();
         MsdkBaseModule.Logout();
         Application.LoadLevel(BY_GlobalData.unitySceneNameArr[0]);
     }
