@@ -67,7 +67,7 @@ namespace BuYu.Tests
         }
 
         /// <summary>The full path of the first child of PARENT whose name starts with the prefix, or null.</summary>
-        static string Child(PlayerRun p, string parent, string prefix)
+        internal static string Child(PlayerRun p, string parent, string prefix)
         {
             string line = (p.Tree(parent) ?? new List<string>()).Select(l => l.Trim()).FirstOrDefault(l => l.StartsWith(prefix));
             return line == null ? null : parent + "/" + line.Split(new[] { "  " }, StringSplitOptions.None)[0];
@@ -428,8 +428,8 @@ namespace BuYu.Tests
                 p.Click(PlayerRun.BottomBar + "/btn_Bag");
                 TaskTests.EnterRoom(p);
                 string seat = null;
-                Assert.True(p.Until(() => (seat = p.Tree("gunContain/Gun_0")?.Select(l => l.Trim()).FirstOrDefault(l => l.StartsWith("gunBase_"))) != null), p.Log);
-                Assert.Equal("gunBase_606(Clone)", seat);
+                Assert.True(p.Until(() => (seat = Child(p, "gunContain/Gun_0", "gunBase_")) != null), p.Log);
+                Assert.Equal("gunContain/Gun_0/gunBase_606(Clone)", seat);
             }
         }
 

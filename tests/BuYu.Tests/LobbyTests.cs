@@ -156,8 +156,8 @@ namespace BuYu.Tests
             {
                 TaskTests.EnterRoom(p);
                 string barrel = null;
-                Assert.True(p.Until(() => (barrel = p.Tree("gunContain/Gun_0")?.Select(l => l.Trim()).FirstOrDefault(l => l.StartsWith("gun_barrel_"))) != null), p.Log);
-                Assert.Equal("gun_barrel_1000(Clone)", barrel);
+                Assert.True(p.Until(() => (barrel = GoodsTests.Child(p, "gunContain/Gun_0", "gun_barrel_")) != null), p.Log);
+                Assert.Equal("gunContain/Gun_0/gun_barrel_1000(Clone)", barrel);
             });
         }
 
@@ -169,8 +169,8 @@ namespace BuYu.Tests
             {
                 TaskTests.EnterRoom(p);
                 string bg = null;
-                Assert.True(p.Until(() => (bg = p.Tree("bgContain")?.Select(l => l.Trim()).FirstOrDefault(l => l.StartsWith("bg_"))) != null), p.Log);
-                Assert.Equal("bg_1(Clone)", bg);
+                Assert.True(p.Until(() => (bg = GoodsTests.Child(p, "bgContain", "bg_")) != null), p.Log);
+                Assert.Equal("bgContain/bg_1(Clone)", bg);
             });
         }
 
