@@ -135,7 +135,7 @@ namespace BuYu.Tests
                 p.Click(Info + "/BtnUse");
                 // The pack's first opening: 1000 gold and 5 diamonds, shown by the award panel and by the bag's frame.
                 Assert.True(p.Until(() => Shows(p, Center + "/UI_ShowAwardUI_More", "goods_num_lab", "1000")), p.Log);
-                Assert.True(Shows(p, Center + "/UI_ShowAwardUI_More", "goods_num_lab", "5"), p.Log);
+                Assert.True(p.Until(() => Shows(p, Center + "/UI_ShowAwardUI_More", "goods_num_lab", "5")), p.Log);
                 lock (server.Sync)
                     Assert.Equal(gold + 1000, player.Money);
                 Assert.Equal((gold + 1000).ToString(), p.Label(BagFrame + "/lab_moneyNumber"));
