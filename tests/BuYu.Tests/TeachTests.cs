@@ -9,8 +9,11 @@ namespace BuYu.Tests
     /// <summary>
     /// The new player's tutorial (issue 13), played as a person plays it: the Player starts, the login's
     /// first-run question offers the tutorial (UI_LoginBase.AlertNewPlayerTeach), and the tutorial room runs
-    /// its steps (UI_NewPlayerTeach, panel 215) against the server stand-in.
+    /// its steps (UI_NewPlayerTeach, panel 215) against the server stand-in. The tutorial room steps its
+    /// fish and shots on the wall clock (Teach_GameContain.FixedUpdate), so under the load of the other
+    /// Players the scripted step-two shot can miss the fish that ends the step: the class runs alone.
     /// </summary>
+    [Collection("tutorial")]
     public class TeachTests : IDisposable, IClassFixture<StandInFixture>
     {
         const string Teach = "MyRoot/UI_Root/Camera_UI_Info/CenterAnchor/UI_NewPlayerTeach";
@@ -150,5 +153,10 @@ namespace BuYu.Tests
             p.Command("mouse 640 360 down");
             p.Command("mouse 640 360 up");
         }
+    }
+
+    [CollectionDefinition("tutorial", DisableParallelization = true)]
+    public class TutorialCollection
+    {
     }
 }
