@@ -115,7 +115,7 @@ public class GoodsNetSender
                 continue;
             }
             gift.id = info.id;
-            gift.lastOpenTime = info.lastOpenTime;
+            gift.lastOpenTime = Sdk.Tools.JavaTimeToUnityTime(info.lastOpenTime);
             gift.haveOpenTimes = info.haveOpenTimes;
             player.bagGiftList.RemoveAll(g => g.id == info.id);
             player.bagGiftList.Add(gift);

@@ -318,7 +318,7 @@ namespace BuYu.Server
                 req.Reply(USE_EQUIPMENT, res);
         }
 
-        /// <summary>337: opens a gift pack of the bag: its awards for this opening (giftBagCof.xml) are given.</summary>
+        /// <summary>337: opens a gift pack of the bag: its awards for this opening (giftBagCof.xml) are given; a daily pack opens once a day.</summary>
         static void OpenGift(HttpRequest req, GoodsStore g)
         {
             int giftId = req.ReadInts<LBMsgHeadDef>(1)[0];
@@ -333,6 +333,11 @@ namespace BuYu.Server
             int[] limit = row[3].Split(',').Select(int.Parse).ToArray();
             string[] claims = row[4].Split('-');
             bool daily = limit[0] == (int)BagGiftType.day_gift;
+            if (daily && DateTimeOffset.FromUnixTimeMilliseconds(gift.lastOpenTime).LocalDateTime.Date == DateTime.Today)
+            {
+                req.Error(2, "今天已经领取过了，明天再来吧");
+                return;
+            }
             gift.haveOpenTimes++;
             gift.lastOpenTime = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
             g.Add(claims[daily ? gift.haveOpenTimes - 1 : 0].Split('|').Select(a => a.Split(',').Select(int.Parse).ToArray()).ToArray());

@@ -144,6 +144,31 @@ namespace BuYu.Tests
         }
 
         [Fact]
+        public void TheDailyPackIsRefusedAgainAfterTheBagsGoodsAreFetchedAgain()
+        {
+            StandInPlayer player = Guest();
+            using (PlayerRun p = new PlayerRun(home))
+            {
+                Assert.True(p.GuestLogIn(), p.Log);
+                Assert.True(SelectInBag(p, "每日礼包"), p.Log);
+                p.Click(Info + "/BtnUse");
+                Assert.True(p.Until(() => Shows(p, Center + "/UI_ShowAwardUI_More", "goods_num_lab", "1000")), p.Log);
+                int gold;
+                lock (server.Sync)
+                    gold = player.Money;
+                // A log out and in fetches the bag's goods again; the pack opened today is refused by the bag.
+                p.Click(PlayerRun.BottomBar + "/btn_Bag");
+                LobbyTests.LogOut(p);
+                Assert.True(p.GuestLogIn(), p.Log);
+                Assert.True(SelectInBag(p, "每日礼包"), p.Log);
+                p.Click(Info + "/BtnUse");
+                Assert.True(p.Until(() => p.Label("MyRoot/UI_Root/Camera_UI_Top/CenterAnchor/BY_LbTipsPanel/tipsContent") == "今天已经领取过了，明天再来吧"), p.Log);
+                lock (server.Sync)
+                    Assert.Equal(gold, player.Money);
+            }
+        }
+
+        [Fact]
         public void AfterALogOutTheBagListsOnlyTheNextAccountsGiftPacks()
         {
             // A QQ account with the starter packs, then on the same device a guest who has opened its 新手礼包.
