@@ -51,9 +51,14 @@ public class AQ_Aquarium
     /// <summary>The scene (background item) in use, 0 the default.</summary>
     public int sceneNum;
     public int dilatationTimes;
-    /// <summary>The player's level and experience as the aquarium counts them, and its upgrade row.</summary>
-    public int curLevel;
-    public int curExp;
+    /// <summary>
+    /// The player's level and experience as the aquarium counts them, and its upgrade row. The lobby's
+    /// player keeps them as they change (its top bar shows them, and entering again reads them).
+    /// </summary>
+    public int curLevel { get { return (int)(GDUtil.myPlay as BY_LbPlayerNode).m_iBuYuLevel; } set { (GDUtil.myPlay as BY_LbPlayerNode).m_iBuYuLevel = value; } }
+    public int curExp { get { return (int)(GDUtil.myPlay as BY_LbPlayerNode).m_iBuYuExperience; } set { (GDUtil.myPlay as BY_LbPlayerNode).m_iBuYuExperience = value; } }
+    /// <summary>The level the tank's capacity was last counted at (UpLevelAquarium announces a bigger tank).</summary>
+    private int capacityLevel = (int)(GDUtil.myPlay as BY_LbPlayerNode).m_iBuYuLevel;
     public AQ_Upgrade aq_upgrade;
     public long enterTime;
     /// <summary>The tank glass is dirty and waits to be wiped (AQ_FishGuideUI.aquariumTankStain).</summary>
@@ -202,15 +207,13 @@ public class AQ_Aquarium
     }
 
     /// <summary>
-    /// The level rose (AQ_Top.SetAquariumExpLv): the player takes it, the shop's level locks are
-    /// looked at again, and a bigger tank is announced.
+    /// The level rose (AQ_Top.SetAquariumExpLv): the shop's level locks are looked at again, and a
+    /// bigger tank is announced.
     /// </summary>
     public void UpLevelAquarium()
     {
-        BY_LbPlayerNode node = GDUtil.myPlay as BY_LbPlayerNode;
-        int oldMax = AQ_UpgradeData.GetPopulationMax(dilatationTimes, (int)node.m_iBuYuLevel);
-        node.m_iBuYuLevel = curLevel;
-        node.m_iBuYuExperience = curExp;
+        int oldMax = AQ_UpgradeData.GetPopulationMax(dilatationTimes, capacityLevel);
+        capacityLevel = curLevel;
         AQ_ShopData.FilterShopCof();
         SetSpaceLabel();
         if (GetTankMaxCapacity() > oldMax)
@@ -321,10 +324,7 @@ public class AQ_Aquarium
         bool isEnter = aquarium == null;
         if (isEnter)
         {
-            BY_LbPlayerNode node = GDUtil.myPlay as BY_LbPlayerNode;
             aquarium = new AQ_Aquarium();
-            aquarium.curLevel = (int)node.m_iBuYuLevel;
-            aquarium.curExp = (int)node.m_iBuYuExperience;
             aquarium.aq_upgrade = AQ_UpgradeData.GetCurUpgrade(aquarium.curLevel);
             aquarium.enterTime = BY_GlobalData.GetServerTime();
         }

@@ -268,7 +268,10 @@ public class AQ_Tank
         return near;
     }
 
-    /// <summary>The fish reached the grain: it is eaten and the server is told (reply 163).</summary>
+    /// <summary>
+    /// The fish reached the grain: it is eaten and the server is told (reply 163), forced as the steal
+    /// is, since each fish waits for its own reply while another fish's may still be on its way.
+    /// </summary>
     public void FishEatFood(AQ_Fish fish, FishFood food)
     {
         if (!food.isAlive || fish.isReqSending)
@@ -276,7 +279,7 @@ public class AQ_Tank
         ResourceManager.PlayEffectGameObject(clones[11], fish.go_FishBody_tm, Vector3.zero, 1f);
         food.Eaten();
         fish.isReqSending = true;
-        BY_LbHttpMsgReq.HttpSendMsg(163, new sendFishEat { fishId = fish.id }, false);
+        BY_LbHttpMsgReq.HttpSendMsg(163, new sendFishEat { fishId = fish.id }, true, false);
     }
 
     /// <summary>
