@@ -480,7 +480,7 @@ namespace BuYu.Server
                 aq.FishCoin += fish.Cof.productionFishCoin;
                 me.Money += fish.Cof.moneyRange[0];
                 exp = fish.Cof.productionExp;
-                me.Exp += exp;
+                me.AddExp(req.Server, exp);
             }
             req.Reply(Wire.Le(x =>
             {

@@ -596,26 +596,13 @@ namespace BuYu.Server
             Earn(req, exp);
         }
 
-        static List<int> levelNeeds;
-
-        /// <summary>
-        /// The experience kills earn (the fish's multiples): past the level's need (the client's levelCof.xml) it carries into the
-        /// next level, and at the top level it stops; the room sees the player's level and experience (0x2a).
-        /// </summary>
+        /// <summary>The experience kills earn (the fish's multiples); the room sees the player's level and experience (0x2a).</summary>
         static void Earn(SocketRequest req, int exp)
         {
             if (exp <= 0)
                 return;
-            levelNeeds ??= GoodsStore.Rows(req.Session.Server, "levelCof.xml").Select(f => int.Parse(f[0])).ToList();
             Player p = req.Player;
-            p.Exp += exp;
-            while (p.Level - 1 < levelNeeds.Count && p.Exp > levelNeeds[p.Level - 1])
-            {
-                p.Exp -= levelNeeds[p.Level - 1];
-                p.Level++;
-            }
-            if (p.Level - 1 >= levelNeeds.Count)
-                p.Exp = 0;
+            p.AddExp(req.Session.Server, exp);
             req.Broadcast(PLAYER_LEVEL, new CurrentPlayerLevel { cPlayerPos = Seat(req), iPlayerLevel = p.Level, iPlayerExp = p.Exp });
         }
 

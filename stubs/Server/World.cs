@@ -39,6 +39,25 @@ namespace BuYu.Server
         public DateTime LastLogin;
         /// <summary>Prop id -> count.</summary>
         public readonly Dictionary<int, int> Props = new Dictionary<int, int>();
+
+        static List<int> levelNeeds;
+
+        /// <summary>
+        /// Experience earned: past the level's need (the client's levelCof.xml) it carries into the next level,
+        /// and at the top level it stops.
+        /// </summary>
+        public void AddExp(GameServer server, int exp)
+        {
+            levelNeeds ??= GoodsStore.Rows(server, "levelCof.xml").Select(f => int.Parse(f[0])).ToList();
+            Exp += exp;
+            while (Level - 1 < levelNeeds.Count && Exp > levelNeeds[Level - 1])
+            {
+                Exp -= levelNeeds[Level - 1];
+                Level++;
+            }
+            if (Level - 1 >= levelNeeds.Count)
+                Exp = 0;
+        }
     }
 
     public class PlayerStore
