@@ -426,7 +426,9 @@ namespace Fishery
         }
         public void ClearingBtnLose()
         {
-            Invoke("DestroyUI", 0.5f);
+            // The static flag that leads here outlives its round, so a later round still running can
+            // be settled here too: it gives up (SendApplyGiveUp acts only in a round) as the others do.
+            Invoke("CloseGiveUp", 0.5f);
         }
         /// <summary>
         /// Slides the top bar from y 284 to 480 and the bottom bar from -284 to -480, moving both
