@@ -3,7 +3,8 @@
 // player who joins is paired at once with a stand-in opponent that the client plays as a robot seat
 // (it reports its own catches, actions 19 and 15); the server lays out the fish, accepts each catch
 // whose check string names a live fish, scores it, brings a new fish in, and ends the match after
-// GameSeconds with the winner, the gold reward and the match points (minerDouble* tables).
+// GameSeconds with the winner, the reward (the win's, with each reward row the points reach) and the match
+// points (minerDouble* tables).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -272,8 +273,10 @@ namespace BuYu.Server
             }
 
             /// <summary>
-            /// The result: the winner's id, each seat's gold reward and match points, the reward's
-            /// currency (0 gold); the player's record and gold change with it.
+            /// The result: the winner's id, each seat's reward and match points, the reward's currency
+            /// (the client's BY_MinerDoubleData.GetCurCurrency: 0 gold on goldCycle's days, 6 fish coin on
+            /// fishCycle's only); the player's reward adds each reward row (minerDoubleRewardsPayment)
+            /// whose points the match's reach, once; the player's record and purse change with it.
             /// </summary>
             void End()
             {
@@ -284,12 +287,21 @@ namespace BuYu.Server
                 MinerState s = MinerServerPart.State(player, tables);
                 List<string> streak = tables.Streak.LastOrDefault(r => int.Parse(r[0]) <= s.PvpStreak);
                 int add = streak == null ? 0 : int.Parse(streak[won ? 1 : 2]);
-                int reward = won ? tables.MatchReward : 0;
+                int day = (int)DateTime.Now.DayOfWeek;
+                int currency = !tables.GoldCycle.Contains(day) && tables.FishCycle.Contains(day) ? 6 : 0;
+                int reward = (won ? tables.MatchReward : 0) + tables.Rewards.Where(r => s.PvpScore < int.Parse(r[0]) && int.Parse(r[0]) <= s.PvpScore + add)
+                    .Sum(r => int.Parse(r[currency == 6 ? 2 : 1]));
                 s.PvpCount++;
                 s.PvpScore += add;
                 s.PvpStreak = won ? s.PvpStreak + 1 : 0;
                 s.PvpWins += won ? 1 : 0;
-                player.Money += reward;
+                lock (owner.server.Sync)
+                {
+                    if (currency == 6)
+                        AquariumStore.Of(owner.server).Of(player).FishCoin += reward;
+                    else
+                        player.Money += reward;
+                }
                 Send(END, w =>
                 {
                     w.writeInt(won ? player.UserId : player.UserId + RobotIdOffset);
@@ -297,7 +309,7 @@ namespace BuYu.Server
                     w.writeInt(won ? 0 : tables.MatchReward);
                     w.writeInt(add);
                     w.writeInt(0);
-                    w.writeByte(0);
+                    w.writeByte((byte)currency);
                 });
             }
         }

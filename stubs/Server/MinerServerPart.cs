@@ -36,8 +36,10 @@ namespace BuYu.Server
     /// <summary>The miner tables the server needs, read with the client's ConfFileReader.</summary>
     public class MinerTables
     {
-        public readonly List<List<string>> Levels, Store, AddTime, DoubleFish, DoublePoints, DoubleObstacles, Streak;
+        public readonly List<List<string>> Levels, Store, AddTime, DoubleFish, DoublePoints, DoubleObstacles, Streak, Rewards;
         public readonly int MaxEnergy, RecoverMinutes, MatchReward;
+        /// <summary>The week days (0 Sunday) the double match pays gold on, and fish coin on.</summary>
+        public readonly int[] GoldCycle, FishCycle;
 
         public MinerTables(string dataPath)
         {
@@ -48,6 +50,10 @@ namespace BuYu.Server
             DoublePoints = Rows(dataPath, "minerDoubleFishPointCof.xml", "info");
             DoubleObstacles = Rows(dataPath, "minerDoubleObstacleCof.xml", "info");
             Streak = Rows(dataPath, "minerDoubleWinningStreakIntegral.xml", "info");
+            Rewards = Rows(dataPath, "minerDoubleRewardsPayment.xml", "info");
+            ConfFileReader rewards = Reader(dataPath, "minerDoubleRewardsPayment.xml");
+            GoldCycle = Ints(rewards.GetString("param", "goldCycle", string.Empty));
+            FishCycle = Ints(rewards.GetString("param", "fishCycle", string.Empty));
             ConfFileReader other = Reader(dataPath, "minerOtherCof.xml");
             MaxEnergy = other.GetInt("minerOtherCof", "maxEnergy", 30);
             RecoverMinutes = other.GetInt("minerOtherCof", "recoverEnergy", 10);

@@ -358,6 +358,32 @@ namespace BuYu.Tests
             });
         }
 
+        /// <summary>
+        /// A reward row (minerDoubleRewardsPayment.xml) is paid, in the day's currency (gold every day), by
+        /// the match whose points reach it: from 198 points any result (a loss gives 2) reaches the
+        /// 200-point row's 5000 gold, which the award panel shows with the win's reward; the next match
+        /// pays only its win.
+        /// </summary>
+        [Fact]
+        public void ARewardRowIsPaidOnceWhenTheDoubleMatchsPointsReachIt()
+        {
+            PlayDouble(p =>
+            {
+                // The player's id from its seat's name (Guest<id>); the top bar is hidden in the match.
+                BuYu.Server.Player player = server.Players.ById(int.Parse(p.Label(Double + "/Obj_PlayHead/Left_PlayHead/lb_Name").Substring(5)));
+                MinerServerPart.State(player, MinerServerPart.Tables(server)).PvpScore = 198;
+                int gold = player.Money, win = MinerServerPart.Tables(server).MatchReward;
+                Assert.True(DoubleEnded(p), p.Label(Double + "/lb_GameTime"));
+                int pay = 5000 + (p.Tree(DoubleWin) != null ? win : 0);
+                Assert.True(p.ClickUntil(pay > 5000 ? DoubleWin + "/btn_Ok" : DoubleFail + "/btn_Exit", () => p.Tree(Award) != null), p.Log);
+                Assert.True(p.Until(() => p.Label(Award + "/itemShow/item_Clone/lb_Count") == pay.ToString()), p.Log);
+                Assert.Equal(gold + pay, player.Money);
+                Assert.True(p.ClickUntil(Award + "/btn_TryAgain", () => p.Tree(Award) == null), p.Log);
+                Assert.True(DoubleEnded(p), p.Label(Double + "/lb_GameTime"));
+                Assert.True(p.Until(() => player.Money == gold + pay + (p.Tree(DoubleWin) != null ? win : 0)), p.Log);
+            });
+        }
+
         /// <summary>One guess of the guessing game (rock), and the state it shows, the only one shown.</summary>
         static bool Guess(PlayerRun p, string state)
         {
