@@ -128,6 +128,12 @@ namespace BuYu.Tests
             Assert.True(p.Until(() => shotCosts.Count > shots && nets.Count > netsBefore), p.Log);
         }
 
+        /// <summary>The bullets on the client's screen (the shot layer's active shots).</summary>
+        static int Bullets(PlayerRun p)
+        {
+            return (p.Tree("shotContain") ?? new List<string>()).Count(l => l.StartsWith("  shot_"));
+        }
+
         [Fact]
         public void EnteringARoomSeatsThePlayerAndFishAppear()
         {
@@ -320,6 +326,35 @@ namespace BuYu.Tests
                 int shots = shotCosts.Count;
                 p.Wait(2);
                 Assert.Equal(shots, shotCosts.Count);
+            }
+        }
+
+        [Fact]
+        public void TheGunFiresAfterARealignThatCleared20Bullets()
+        {
+            using (PlayerRun p = new PlayerRun(home))
+            {
+                EnterRoom(p, 100000);
+                p.Command("mouse 640 700 down");
+                Assert.True(p.Until(() => Bullets(p) >= 10), p.Log);
+                // A mini-game's stake moves the gold outside the room: the room's next shot is refused to realign it
+                // (0x04 SHOT_FAIL_REALIGN) and the client clears all its bullets at once. The server answers that shot
+                // once the held gun has its 20 bullets out, so the refusal clears 20.
+                lock (server.Sync)
+                {
+                    GameServerPart.GoldChanged(player);
+                    Assert.True(p.Until(() => Bullets(p) == 20), p.Log);
+                }
+                p.Command("mouse 640 700 up");
+                Assert.True(p.Until(() => Bullets(p) == 0), p.Log);
+                // No bullet is out: a tap fires.
+                Assert.True(p.Until(() =>
+                {
+                    if (Bullets(p) > 0)
+                        return true;
+                    ClickAt(p, new Vector2(640, 700));
+                    return false;
+                }), p.Log);
             }
         }
 

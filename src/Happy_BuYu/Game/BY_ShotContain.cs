@@ -141,11 +141,10 @@ namespace Happy_BuYu.Game
                     //重新进行子弹数量的计数
                     if (iShotPos >= 0 && iShotPos < 4)
                         m_playerShotNumArr[iShotPos]++;
-                    // The counts are copied into the table item on each live shot; when no shot is
-                    // alive, the table keeps the previous frame's counts.
-                    m_playerShotNumArr.CopyTo(tableItem.m_playerShotNumArr, 0);
                 }
             }
+            // The counts reach the table every frame, live shots or none.
+            m_playerShotNumArr.CopyTo(tableItem.m_playerShotNumArr, 0);
 
             //一网打尽产生特效维持的时间，超过时间,就清理掉
             if (m_effContainObj.activeSelf)
