@@ -325,9 +325,9 @@ public class AQ_Aquarium
         if (isEnter)
         {
             aquarium = new AQ_Aquarium();
-            aquarium.aq_upgrade = AQ_UpgradeData.GetCurUpgrade(aquarium.curLevel);
             aquarium.enterTime = BY_GlobalData.GetServerTime();
         }
+        aquarium.aq_upgrade = AQ_UpgradeData.GetCurUpgrade(aquarium.curLevel);
         aquarium.fishCoin = dis.ReadInt();
         aquarium.dilatationTimes = dis.ReadInt();
         aquarium.sceneNum = dis.ReadInt();

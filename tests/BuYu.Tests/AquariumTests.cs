@@ -134,6 +134,35 @@ namespace BuYu.Tests
             }
         }
 
+        /// <summary>A friend's tank opened from the lobby (the friend's profile), then home: the shop still buys.</summary>
+        [Fact]
+        public void TheShopBuysAfterAFriendsTankOpenedFromTheLobby()
+        {
+            using (PlayerRun p = new PlayerRun(home))
+            {
+                Assert.True(p.QQLogIn(), p.Log);
+                ServerPlayer me = server.Players.ById(p.UserId());
+                FriendOf(me, "阿丁");
+                GiveFish(me, 1001, 600, 600);
+                p.Click(PlayerRun.BottomBar + "/btn_Friend");
+                string row = Center + "/UI_Friend/listView/table/spr_Game(Clone)";
+                Assert.True(p.ClickUntil(Center + "/UI_Friend/btn_2_game", () => p.Label(row + "/name_lab") == "阿丁"), p.Log);
+                p.Click(row + "/head_sprBg");
+                Assert.True(p.Until(() => p.Label(Center + "/UI_RoleInfo/lab_up_name") == "阿丁"), p.Log);
+                p.Click(Center + "/UI_RoleInfo/btn_OpenAQ");
+                Assert.True(p.Until(() => p.Label(Top + "/friend_container/fri_lab_Name") == "阿丁"), p.Log);
+                p.Click(Bottom + "/btn_home");
+                Assert.True(p.Until(() => p.Label(Top + "/lab_FishCoin") == "200"), p.Log);
+                p.Click(Bottom + "/btn_Shop");
+                Assert.True(p.Until(() => p.Tree(Center + "/AQ_Shop") != null), p.Log);
+                p.Click(Center + "/AQ_Shop/tab_btn_item");
+                p.Click(Center + "/AQ_Shop/buy_btn");
+                Assert.True(p.Until(() => p.Tree(PlayerRun.Alert + "/alert_confirm_btn") != null), p.Log);
+                p.Click(PlayerRun.Alert + "/alert_confirm_btn");
+                Assert.True(p.Until(() => AquariumOf(me).Funitures.Any(f => f.Num == 3001 && f.InTank)), p.Log);
+            }
+        }
+
         [Fact]
         public void ExpandTheTank()
         {
