@@ -120,7 +120,7 @@ namespace BuYu.Server
             return player.Props.Select(p => (object)new PropInfoDef { iPropID = p.Key, iPropNum = p.Value }).ToArray();
         }
 
-        /// <summary>0x1b: the player's record and props, with what the log in gave (GoodsStore.LogInAwards).</summary>
+        /// <summary>0x1b: the player's record (with the club dice and the aquarium's fish coin) and props, with what the log in gave (GoodsStore.LogInAwards).</summary>
         static void UserAuthen(HttpRequest req)
         {
             Player p = req.Player;
@@ -128,6 +128,7 @@ namespace BuYu.Server
             // the VIP gold, the day's login gift) are given: the reply's money and props hold them.
             bool vipGold = GoodsStore.Of(p).LogInAwards(req.Server);
             TaskGiftServerPart.CountLogin(req.Server, p);
+            Person me = SocialWorld.Of(req.Server).Of(p);
             List<object> parts = new List<object>
             {
                 new UserAuthenInsideResDef
@@ -136,6 +137,9 @@ namespace BuYu.Server
                     iLevel = p.Level, iExp = p.Exp, iVipLevel = p.Vip, cSex = p.Sex, lServerTime = Now(), iGunBetValue = p.Bet,
                     iTotalInfullNum = p.TotalInfull, iMonthCardRemainDays = p.MonthCardDays, cTodayFirstLogin = (byte)(p.TodayFirstLogin ? 1 : 0),
                     cVipSupplementGold = (byte)(vipGold ? 1 : 0),
+                    iRollTime = me.Rolls, iDiceLen = me.Dice == null ? 0 : 6, arrDiceNum = me.Dice, iChangeThisTime = me.RoundChanges,
+                    iChangeTotleTime = me.Changes, lNextResetTime = new DateTimeOffset(me.Day.AddDays(1)).ToUnixTimeMilliseconds(),
+                    iFishCoin = AquariumStore.Of(req.Server).Of(p).FishCoin,
                     iPropNum = p.Props.Count,
                 },
             };

@@ -16,7 +16,6 @@ namespace BuYu.Server
     class SocialClubServerPart : IServerPart
     {
         const int PAGE = 10;
-        const int FISH_COIN = 6;
         public void Register(HandlerRegistry r)
         {
             r.Http(Faction.MSG_GET_SELF_CLUB, Of(SelfClub));
@@ -460,6 +459,7 @@ namespace BuYu.Server
                 }
                 me.Player.Diamond -= cost;
                 me.Changes++;
+                me.RoundChanges++;
             }
             for (int i = 0; i < 6; i++)
                 if (roll || me.Dice[i] != 6)
@@ -483,7 +483,7 @@ namespace BuYu.Server
             return cost;
         }
 
-        /// <summary>323: the dice's fish coins (by the sixes shown) credited; the dice are put away.</summary>
+        /// <summary>323: the dice's fish coins (by the sixes shown) credited to the aquarium's purse; the dice are put away.</summary>
         static void Claim(HttpRequest req, SocialWorld w, Person me, Club club)
         {
             if (me.Dice == null)
@@ -494,8 +494,9 @@ namespace BuYu.Server
             int sixes = me.Dice.Count(d => d == 6);
             ClubDiceInfo award = w.Tables.m_listClubDiceInfo.FirstOrDefault(a => a.actCount == sixes);
             int coins = award == null ? 0 : award.awardArr[1];
-            me.Player.Props[FISH_COIN] = (me.Player.Props.TryGetValue(FISH_COIN, out int n) ? n : 0) + coins;
+            AquariumStore.Of(req.Server).Of(me.Player).FishCoin += coins;
             me.Dice = null;
+            me.RoundChanges = 0;
             req.Reply(0, coins);
         }
 

@@ -31,7 +31,7 @@ namespace BuYu.Server
         public bool SharePacket;
         public int BirthDay = -1, Star, Marriage;
         public string Sign = string.Empty;
-        public int Rolls, Changes;
+        public int Rolls, Changes, RoundChanges;
         public int[] Dice;
 
         public Person(Player player)

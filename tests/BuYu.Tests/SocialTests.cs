@@ -339,11 +339,32 @@ namespace BuYu.Tests
                 p.Click(dice + "/temp_DiceBtn/btn_Roll");
                 Assert.True(p.Until(() => Look(() => world.Of(me).Rolls == 1 && world.Of(me).Dice != null)), p.Log);
                 int sixes = Look(() => world.Of(me).Dice.Count(d => d == 6));
+                int purse = Look(() => AquariumStore.Of(server).Of(me).FishCoin);
                 p.Wait(6);
                 p.Click(dice + "/temp_DiceBtn/btn_Get");
                 Assert.True(p.Until(() => Look(() => world.Of(me).Dice == null)), p.Log);
                 int coins = world.Tables.m_listClubDiceInfo.First(a => a.actCount == sixes).awardArr[1];
-                Assert.Equal(coins, me.Props.TryGetValue(6, out int n) ? n : 0);
+                Assert.Equal(purse + coins, Look(() => AquariumStore.Of(server).Of(me).FishCoin));
+            }
+        }
+
+        /// <summary>A new log in brings the dice's state from the server: a roll used today leaves one roll fewer, and the
+        /// fish coin is the aquarium's.</summary>
+        [Fact]
+        public void TheClubDiceShowTheRollsLeftAfterANewLogIn()
+        {
+            ServerPlayer me = Account(home);
+            NewClub(Other("阿投"), "掷骰会", me);
+            lock (server.Sync)
+                world.Of(me).Rolls = 1;
+            using (PlayerRun p = new PlayerRun(home))
+            {
+                Assert.True(p.QQLogIn(), p.Log);
+                Assert.True(OpenClub(p), p.Log);
+                string dice = Center + "/UI_FactionDice";
+                Assert.True(OpenFromClub(p, "btn_Task", dice), p.Log);
+                Assert.Equal((world.Tables.restRollCount - 1).ToString(), p.Label(dice + "/temp_Diceinfo/lab_Today/lab_rollTime"));
+                Assert.Equal(Look(() => AquariumStore.Of(server).Of(me).FishCoin).ToString(), p.Label(dice + "/lab_FishCoin"));
             }
         }
 

@@ -67,6 +67,14 @@ namespace Happy_BuYu.Lobby
         public int iMonthCardRemainDays;                    // 月卡剩余天数
         public byte cTodayFirstLogin;                       // 1 今日首次登录
         public byte cVipSupplementGold;                     // 1 今日已发VIP金币补助 (UI 244)
+        public int iRollTime;                               // 俱乐部骰子: 已投次数
+        public int iDiceLen;                                // 手中骰子数 (0 或 6)
+        [MyAttribute(6)]
+        public int[] arrDiceNum = new int[6];               // 手中骰子点数
+        public int iChangeThisTime;                         // 本轮换骰次数
+        public int iChangeTotleTime;                        // 今日换骰次数
+        public long lNextResetTime;                         // 下次重置(java毫秒)
+        public int iFishCoin;                               // 水族馆鱼币
         public int iPropNum;                                // 后面的道具个数
     }
 

@@ -155,6 +155,13 @@ namespace Happy_BuYu.Lobby
                 player.m_iMonthCardRemainDays = res.iMonthCardRemainDays;
                 player.m_iTodayFirstLogin = res.cTodayFirstLogin;
                 player.isVipSupplementGold = res.cVipSupplementGold == 1;
+                player.rollTime = res.iRollTime;
+                player.diceLen = res.iDiceLen;
+                player.list_DiceNum = new List<int>(res.arrDiceNum);
+                player.changeThisTime = res.iChangeThisTime;
+                player.changetotleTime = res.iChangeTotleTime;
+                player.nextResetTime = res.lNextResetTime;
+                player.fishCoin = res.iFishCoin;
                 player.m_dicUserProp.Clear();
                 for (int i = 0; i < res.iPropNum; i++)
                 {
