@@ -82,8 +82,20 @@ namespace BuYu.Server
         /// <summary>Each room's award fish (roomCof.xml), by room id.</summary>
         static readonly Dictionary<int, int[]> awardFish = new Dictionary<int, int[]>();
 
-        /// <summary>When each room's toll gate began: its frames count from there.</summary>
-        readonly Dictionary<Room, DateTime> tollGateStart = new Dictionary<Room, DateTime>();
+        /// <summary>
+        /// A room's toll gate (a row of the client's toll_gate.asset), and when it began: its frames count from there. Its time
+        /// (iTollGateConTime) up, the gate passes (0x08, step InField: the client's fish school comes, its fish swim off) and the
+        /// room's fish are gone; none come until, the client's change of background done (BY_BackGroundContain.CHANGE_TOLLGATE_END_TIME
+        /// frames), the next gate (iNextTollGateID) begins (0x08, step 1) with its frames from 0. The room's timer turns it.
+        /// </summary>
+        public class TollGate
+        {
+            public int Id = 1;
+            public DateTime Start = DateTime.UtcNow;
+            public bool Passing;
+        }
+        static readonly Dictionary<Room, TollGate> tollGates = new Dictionary<Room, TollGate>();
+        static Dictionary<int, TollGateInfoDef> tollGateRows;
         /// <summary>The bet of each shot in flight, by player and shot id, for its net's pay.</summary>
         readonly Dictionary<(Player, int), int> shotBets = new Dictionary<(Player, int), int>();
         readonly Dictionary<Player, int> reliefTaken = new Dictionary<Player, int>();
@@ -107,8 +119,14 @@ namespace BuYu.Server
         {
             r.RoomCreated += room =>
             {
-                tollGateStart[room] = DateTime.UtcNow;
-                room.FishBorn += fish => room.Broadcast(RoomPort.Child, BY_UDPConst.SPE_FISH_CREATE_NOTICE_MSG, new object[] { FishNotice(room, fish) });
+                tollGates[room] = new TollGate();
+                room.FishBorn += fish =>
+                {
+                    if (TurnTollGate(room))
+                        room.Fish.Remove(fish.Uid);
+                    else
+                        room.Broadcast(RoomPort.Child, BY_UDPConst.SPE_FISH_CREATE_NOTICE_MSG, new object[] { FishNotice(room, fish) });
+                };
             };
             r.Socket(RoomPort.Main, AUTHEN_REQ, AfterAuthen);
             r.Socket(RoomPort.Child, LOGIN, Login);
@@ -169,7 +187,45 @@ namespace BuYu.Server
 
         int Frame(Room room)
         {
-            return (int)((DateTime.UtcNow - tollGateStart[room]).TotalMilliseconds / FrameMs);
+            return (int)((DateTime.UtcNow - tollGates[room].Start).TotalMilliseconds / FrameMs);
+        }
+
+        public static TollGate TollGateOf(Room room)
+        {
+            return tollGates[room];
+        }
+
+        /// <summary>Passes the room's toll gate, or begins the next, when its time is up (see TollGate); true while it passes.</summary>
+        static bool TurnTollGate(Room room)
+        {
+            if (tollGateRows == null)
+            {
+                tollGateRows = new Dictionary<int, TollGateInfoDef>();
+                (UnityEngine.Resources.Load("BY/" + FishTollGateUtil.TOLL_GATE_DATA_PATH) as Happy_BuYu.Data.BY_FishTollGateData).Decompression(ref tollGateRows);
+            }
+            TollGate gate = tollGates[room];
+            TollGateInfoDef row = tollGateRows[gate.Id];
+            double seconds = (DateTime.UtcNow - gate.Start).TotalSeconds;
+            if (!gate.Passing && seconds >= row.iTollGateConTime)
+            {
+                gate.Passing = true;
+                room.Fish.Clear();
+            }
+            else if (gate.Passing && seconds >= row.iTollGateConTime + BY_BackGroundContain.CHANGE_TOLLGATE_END_TIME * FrameMs / 1000.0)
+            {
+                gate.Passing = false;
+                gate.Id = row.iNextTollGateID;
+                gate.Start = DateTime.UtcNow;
+            }
+            else
+                return gate.Passing;
+            TollGateInfoDef next = tollGateRows[row.iNextTollGateID];
+            room.Broadcast(RoomPort.Child, BY_UDPConst.UDP_TOLL_GATE_NOTICE_MSG, new object[] { new UdpTollGateNoticeDef
+            {
+                cShowEffect = (byte)(row.iNextTollGateID << 2 | (gate.Passing ? (int)PokerCommon.NMTable.Model.Define.FieldStep.InField : 1)),
+                cTGSwatchAndLineup = (ushort)(next.iFishRandSwatchID | next.iFishFixedLinupID << 8),
+            } });
+            return gate.Passing;
         }
 
         /// <summary>The track a fish swims (the room's tables' track id), or a formation fish's place.</summary>
@@ -244,7 +300,7 @@ namespace BuYu.Server
             int len = XConvert.GetObjectSize<UdpLoginResDef>() + fish.Count * XConvert.GetObjectSize<UdpFishInTollGateDef>();
             parts.Insert(0, new UdpLoginResDef
             {
-                cResutAndTGID = 1 << 2 | 1,
+                cResutAndTGID = (byte)(tollGates[room].Id << 2 | 1),
                 cFishNumDataLen = (ushort)(fish.Count | len << 6),
                 iTGNowFrameIndex = Frame(room),
             });

@@ -30,6 +30,8 @@ namespace BuYu.Tests
         const string AwardPool = Room + "/TopLeftAnchor/BY_AwardPoolPanel";
         const string Lottery = "MyRoot/UI_Root/Camera_UI_Info/CenterAnchor/UI_Lottery";
         const string LotteryCards = "MyRoot/UI_Root/Camera_UI_Info/CenterAnchor/UI_ChooseLotteryPanel";
+        const string FishSchool = "MyRoot/UI_Root/Camera_UI_Info/CenterAnchor/UI_FishSchool";
+        const string BullMask = Room + "/BottomAnchor/BY_BullPanel/mask_collider";
         const int Shoot = 0x05, Net = 0x06;
 
         readonly GameServer server;
@@ -355,6 +357,25 @@ namespace BuYu.Tests
                     ClickAt(p, new Vector2(640, 700));
                     return false;
                 }), p.Log);
+            }
+        }
+
+        [Fact]
+        public void TheFishSchoolComesWhenTheRoomsTollGatePasses()
+        {
+            using (PlayerRun p = new PlayerRun(home))
+            {
+                EnterRoom(p, 10000);
+                // The room's toll gate lasts 600 s (toll_gate.asset): its time made up, it passes at the room timer's next fish.
+                lock (server.Sync)
+                    GameServerPart.TollGateOf(MyRoom()).Start -= TimeSpan.FromSeconds(600);
+                // The fish school's panel (UI 5002) shows and the bulletin is masked; the gate's fish are gone.
+                Assert.True(p.Until(() => p.Tree(FishSchool) != null), p.Log);
+                Assert.NotNull(p.Tree(BullMask));
+                lock (server.Sync)
+                    Assert.Empty(MyRoom().Fish);
+                // The next gate begins: the mask goes and fish come again.
+                Assert.True(p.Until(() => p.Tree(BullMask) == null && InView(server, player) != null), p.Log);
             }
         }
 
