@@ -104,6 +104,9 @@ namespace BuYu.Tests
         const string Props = Info + "UI_MinerChoiceProp";
         const string Game = Info + "UI_GoldenMiner";
         const string Teach = Info + "UI_MinerTeach";
+        const string ClassicTeach = Info + "UI_ClassicMinerTeach";
+        const string Finger = ClassicTeach + "/Obj_Finger/Obj_Effect";
+        const string StarAlert = Info + "UI_MinerStarAlert";
         const string Result = Game + "/panel_Second";
         const string Energy = PlayerRun.TopBar + "/tm_TiLi";
         const string Double = Info + "UI_MinerDouble";
@@ -145,19 +148,21 @@ namespace BuYu.Tests
             return p.Until(() => p.Tree(Points + "0/go_Point") != null);
         }
 
-        /// <summary>The map's level `index` (0: level 1), its entry alert and its prop choice.</summary>
+        /// <summary>
+        /// The map's level `index` (0: level 1), its entry alert and its prop choice; where the classic mode's
+        /// teach shows (level 1, the first time), through its finger, which takes no tap while it speaks.
+        /// </summary>
         static bool OpenProps(PlayerRun p, int index)
         {
             p.Click(Points + index + "/go_Point");
             if (!p.Until(() => p.Tree(Entry + "/btn_start") != null))
                 return false;
-            p.Click(Entry + "/btn_start");
-            return p.Until(() => p.Tree(Props + "/btn_start") != null);
+            return p.ClickUntil(p.Tree(Finger) != null ? Finger : Entry + "/btn_start", () => p.Tree(Props + "/btn_start") != null);
         }
 
         static bool StartLevel(PlayerRun p)
         {
-            p.Click(Props + "/btn_start");
+            p.Click(p.Tree(Finger) != null ? Finger : Props + "/btn_start");
             return p.Until(() => p.Tree(Game + "/lb_Score") != null);
         }
 
@@ -187,6 +192,17 @@ namespace BuYu.Tests
                 p.Command("mouse 849 321 up");
                 return false;
             });
+        }
+
+        [Fact]
+        public void TheClassicTeachShowsOnTheFirstLevel()
+        {
+            using (PlayerRun p = new PlayerRun(home))
+            {
+                Assert.True(OpenMap(p), p.Log);
+                p.Click(Points + "0/go_Point");
+                Assert.True(p.Until(() => p.Tree(Entry + "/btn_start") != null && p.Tree(Finger) != null), p.Log);
+            }
         }
 
         [Fact]
@@ -281,6 +297,23 @@ namespace BuYu.Tests
                 p.Click(PlayerRun.Alert + "/alert_confirm_btn");
                 Assert.True(p.Until(() => p.Label(Energy + "/lab_TiLi") == "13"), p.Log);
                 Assert.Equal("90", p.Label(PlayerRun.TopBar + "/tm_Diamond/lab_Diamond"));
+            }
+        }
+
+        [Fact]
+        public void ALevelWithoutItsStarsShowsTheStarAlert()
+        {
+            using (PlayerRun p = new PlayerRun(home))
+            {
+                Assert.True(p.GuestLogIn(), p.Log);
+                // Levels 1 and 2 passed with a star each (10 and 20 points); level 3 needs 4.
+                MinerState state = State(p);
+                state.MaxRound = state.MaxEnter = 2;
+                state.Scores[1] = 10;
+                state.Scores[2] = 20;
+                Assert.True(OpenClassic(p), p.Log);
+                Assert.True(p.ClickUntil(Points + "2/go_Point", () => p.Label(StarAlert + "/lb_CondStar") == "4"), p.Log);
+                Assert.Null(p.Tree(Entry + "/btn_start"));
             }
         }
 
