@@ -6,7 +6,7 @@
 // Its http side also serves the download server's files from its www folder (www/conf/... under /conf/:
 // the resource bundles, each bundle folder's list files.zz made from the bundles in it), each player's
 // head picture (/head/<userId>/<size>: the blank www/head.png) and the pictures the lobby downloads
-// (/image/<name>: the same blank picture).
+// (/image/<name>: the same blank picture), and the web pages the game opens (www/page/... under /page/).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -196,7 +196,7 @@ namespace BuYu.Server
         void Answer(HttpListenerContext context)
         {
             string[] parts = context.Request.Url.AbsolutePath.Split(new[] { '/' }, StringSplitOptions.RemoveEmptyEntries).Select(Uri.UnescapeDataString).ToArray();
-            if (parts.Length > 0 && (parts[0] == "conf" || parts[0] == "head" || parts[0] == "image"))
+            if (parts.Length > 0 && (parts[0] == "conf" || parts[0] == "head" || parts[0] == "image" || parts[0] == "page"))
             {
                 ServeFile(context, parts);
                 return;
@@ -228,7 +228,8 @@ namespace BuYu.Server
         /// <summary>
         /// A file of the download server: /conf/PATH from www/conf/PATH (a bundle folder's files.zz listing its
         /// bundles when the folder holds none), /head/USERID/SIZE the blank head picture of a known player,
-        /// /image/NAME a blank picture (the daily match cards', the login gift's, the activities').
+        /// /image/NAME a blank picture (the daily match cards', the login gift's, the activities'), /page/NAME a web
+        /// page from www/page/NAME (the lobby's forum and customer service).
         /// </summary>
         void ServeFile(HttpListenerContext context, string[] parts)
         {
@@ -241,9 +242,11 @@ namespace BuYu.Server
                 body = File.ReadAllBytes(Path.Combine(WwwPath, "head.png"));
                 type = "image/png";
             }
-            else if (parts[0] == "conf" && !parts.Contains("..") && !parts.Contains("."))
+            else if ((parts[0] == "conf" || parts[0] == "page") && !parts.Contains("..") && !parts.Contains("."))
             {
                 string file = Path.Combine(WwwPath, Path.Combine(parts));
+                if (parts[0] == "page")
+                    type = "text/html; charset=utf-8";
                 if (File.Exists(file))
                     body = File.ReadAllBytes(file);
                 else if (Path.GetFileName(file) == "files.zz" && Directory.Exists(Path.GetDirectoryName(file)))
