@@ -90,7 +90,7 @@ namespace BuYu.Server
         /// <summary>The props dropped to each player and not yet picked, by click id; the blasts each player's used drops may set off.</summary>
         static readonly Dictionary<(Player, int), int> drops = new Dictionary<(Player, int), int>();
         static readonly Dictionary<Player, int> blasts = new Dictionary<Player, int>();
-        /// <summary>The players whose gold changed outside the room's own answers (the mini-games' stakes and awards).</summary>
+        /// <summary>The players whose gold changed outside the room's own answers in this stay (a stay starts from the server's gold).</summary>
         static readonly HashSet<Player> realign = new HashSet<Player>();
 
         /// <summary>
@@ -229,6 +229,7 @@ namespace BuYu.Server
             req.Session.Player = player;
             req.Session.Room = room;
             player.RoomBet = player.Bet;
+            realign.Remove(player);
 
             List<LiveFish> fish = room.Fish.Values.Take(0x3F).ToList();
             List<object> parts = new List<object>();

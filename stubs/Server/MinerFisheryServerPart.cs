@@ -9,7 +9,8 @@
 // ...), and in seek-treasure the first chest (the client's choice 1) is the bomb while every other
 // chest adds ChestRate% of the base per chest opened so far. A lost round keeps its pool (the client shows
 // base + pool, what was lost) and pays nothing. The client takes the stake off at act 1 and adds the award at
-// act 7; the room's next shot is also realigned with the server's gold (GameServerPart.GoldChanged).
+// act 7 after a give-up (the client's or the stand-in's act 6), or else when the game's panel closes: the room's
+// gold follows the server's without a realign.
 using System;
 using System.Collections.Generic;
 using Happy_BuYu.GlobalVO;
@@ -99,7 +100,6 @@ namespace BuYu.Server
         {
             Round round = new Round { Game = game, Left = Picks, Session = session };
             player.Money -= BaseMoney;
-            GameServerPart.GoldChanged(player);
             rounds[player] = round;
             Send(round, FEE_TAKEN, leftSecond: leftSecond);
             return round;
@@ -147,8 +147,6 @@ namespace BuYu.Server
                 return;
             round.Over = true;
             player.Money += award;
-            if (award != 0)
-                GameServerPart.GoldChanged(player);
             Send(round, END, award: award);
         }
 

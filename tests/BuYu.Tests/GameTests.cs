@@ -330,6 +330,35 @@ namespace BuYu.Tests
         }
 
         [Fact]
+        public void ALockFiresAfterAGuessingRoundsStake()
+        {
+            const string miniGames = Room + "/TopLeftAnchor/UI_GameTypeChoose";
+            const string mourre = "MyRoot/UI_Root/Camera_UI_Info/CenterAnchor/UI_Mourre";
+            using (PlayerRun p = new PlayerRun(home))
+            {
+                EnterRoom(p, 100000);
+                // The round takes the 1000 stake (act 1), which the room takes off; closed at once, it gives the stake back.
+                p.Click(miniGames + "/btn_Add");
+                Assert.True(p.Until(() =>
+                {
+                    if (p.Tree(mourre) == null)
+                        p.Click(miniGames + "/btn_Obj_0");
+                    return p.Label(mourre + "/lab_Pond_num") == "1000+0";
+                }), p.Log);
+                p.Click(mourre + "/btn_Close");
+                p.Click(PlayerRun.Alert + "/alert_confirm_btn");
+                Assert.True(p.ClickUntil("MyRoot/UI_Root/Camera_UI_Info/CenterAnchor/UI_ShowAwardUI04/btn_Ok", () => p.Tree(mourre) == null), p.Log);
+                Assert.True(p.Until(() => p.Label(MyGold) == "100000" && player.Money == 100000), p.Log);
+                // The gold agrees: the lock's shots are not refused as out of line, and it fires at the fish.
+                p.Click(Operation + "/prop_1_btn");
+                Assert.True(p.Until(() => p.Tree(LockStatus) != null), p.Log);
+                ClickAt(p, OnScreen(FishAt(AFish(p), 0.2)));
+                p.Wait(3);
+                Assert.True(shotCosts.Count > 3, p.Log);
+            }
+        }
+
+        [Fact]
         public void TheGunFiresAfterARealignThatCleared20Bullets()
         {
             using (PlayerRun p = new PlayerRun(home))
@@ -337,7 +366,7 @@ namespace BuYu.Tests
                 EnterRoom(p, 100000);
                 p.Command("mouse 640 700 down");
                 Assert.True(p.Until(() => Bullets(p) >= 10), p.Log);
-                // A mini-game's stake moves the gold outside the room: the room's next shot is refused to realign it
+                // Gold moved outside the room's answers (GoldChanged): the room's next shot is refused to realign it
                 // (0x04 SHOT_FAIL_REALIGN) and the client clears all its bullets at once. The server answers that shot
                 // once the held gun has its 20 bullets out, so the refusal clears 20.
                 lock (server.Sync)

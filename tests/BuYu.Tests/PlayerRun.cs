@@ -263,11 +263,12 @@ namespace BuYu.Tests
             return GameRuleTests.PointAt(track, Math.Min(frame, track.GetTrackPointSize() - 1));
         }
 
-        /// <summary>A live fish of the player's room (of that type, or any) well inside the screen, or null.</summary>
+        /// <summary>A live fish of the player's room (of that type, or any) swimming a track well inside the screen, or null.</summary>
         internal static LiveFish InView(GameServer server, BuYu.Server.Player player, int fishType = -1)
         {
             lock (server.Sync)
-                return RoomOf(server, player)?.Fish.Values.FirstOrDefault(f => (fishType < 0 || f.FishType == fishType) && Math.Abs(FishAt(f, 0).x) < 7);
+                return RoomOf(server, player)?.Fish.Values.FirstOrDefault(f => (fishType < 0 || f.FishType == fishType)
+                    && !GameServerPart.FormationPlaces.ContainsKey(f.FishType) && Math.Abs(FishAt(f, 0).x) < 7);
         }
 
         /// <summary>Where to shoot at a fish: where it will be when the shot arrives (from seat 0's gun at the
