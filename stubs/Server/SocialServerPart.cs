@@ -196,7 +196,7 @@ namespace BuYu.Server
             req.Reply(0);
         }
 
-        /// <summary>114: gold to a friend, once a day each; the answer says whether they can be sent a blessing (they have an open id).</summary>
+        /// <summary>114: gold to a friend, once a day each (a room they sit in realigns to it); the answer says whether they can be sent a blessing (they have an open id).</summary>
         static void Give(HttpRequest req, SocialWorld w, Person me)
         {
             Player friend = req.Server.Players.ById(Int(req, 0));
@@ -206,6 +206,7 @@ namespace BuYu.Server
                 return;
             }
             friend.Money += GIVE_GOLD;
+            GameServerPart.GoldChanged(friend);
             w.Of(friend).Gifts.Insert(0, new Gift { Time = Wire.Ms(DateTime.Now), PropId = 0, Count = GIVE_GOLD, From = me.Player });
             bool blessing = !string.IsNullOrEmpty(friend.OpenId);
             req.Reply(Wire.Le(x =>

@@ -368,7 +368,7 @@ namespace BuYu.Tests
                 EnterRoom(p, 100000);
                 p.Command("mouse 640 700 down");
                 Assert.True(p.Until(() => Bullets(p) >= 10), p.Log);
-                // Gold moved outside the room's answers (GoldChanged): the room's next shot is refused to realign it
+                // Gold moved outside the room's answers (GoldChanged, as a friend's gift does): the room's next shot is refused to realign it
                 // (0x04 SHOT_FAIL_REALIGN) and the client clears all its bullets at once. The server answers that shot
                 // once the held gun has its 20 bullets out, so the refusal clears 20.
                 lock (server.Sync)
