@@ -30,6 +30,7 @@ namespace BuYu.Tests
         const string AwardPool = Room + "/TopLeftAnchor/BY_AwardPoolPanel";
         const string Lottery = "MyRoot/UI_Root/Camera_UI_Info/CenterAnchor/UI_Lottery";
         const string LotteryCards = "MyRoot/UI_Root/Camera_UI_Info/CenterAnchor/UI_ChooseLotteryPanel";
+        const string MatchAlert = "MyRoot/UI_Root/Camera_UI_Info/CenterAnchor/UI_ShowLeftDownBtnAlertUI";
         const int Shoot = 0x05, Net = 0x06;
 
         readonly GameServer server;
@@ -386,6 +387,22 @@ namespace BuYu.Tests
                 // The lobby's top bar shows the gold the room ended with, not that of the log in.
                 Assert.True(p.Until(() => MySeat() < 0 && p.Tree(PlayerRun.ModeSelect) != null), p.Log);
                 Assert.True(p.Until(() => p.Label(PlayerRun.TopBar + "/tm_Gold/lab_Gold") == player.Money.ToString()), p.Log);
+            }
+        }
+
+        [Fact]
+        public void TheMatchButtonOpensTheMatchAlert()
+        {
+            // From a gun of 30 the pool's match button shows while a match is open (speedMatch.xml: the fast match all day);
+            // it opens the alert on the fast match (tm_1).
+            player.Bet = 30;
+            using (PlayerRun p = new PlayerRun(home))
+            {
+                EnterRoom(p, 10000);
+                Assert.True(p.Until(() => p.Tree(AwardPool + "/match_spr") != null), p.Log);
+                p.Click(AwardPool + "/match_spr");
+                Assert.True(p.Until(() => p.Tree(MatchAlert + "/tm_1") != null), p.Log);
+                Assert.Null(p.Tree(MatchAlert + "/tm_2"));
             }
         }
 
