@@ -270,7 +270,8 @@ namespace BuYu.Server
             }
         }
 
-        /// <summary>Settles the round: the props used and found, and a best score when it earns a star.</summary>
+        /// <summary>Settles the round: the props used and found, a best score when it earns a star, and on a first pass the
+        /// award of the level it reaches (its row's column 22, the chest's goods: id,count|...), paid and sent for the map.</summary>
         static void Pass(HttpRequest req, MinerTables t, MinerState s)
         {
             Fields f = new Fields(req);
@@ -287,8 +288,16 @@ namespace BuYu.Server
                 s.Props[p[0]] = Math.Max(0, (s.Props.TryGetValue(p[0], out int n) ? n : 0) - p[1]);
             foreach (int[] p in Pairs(found))
                 s.Props[p[0]] = (s.Props.TryGetValue(p[0], out int n) ? n : 0) + p[1];
+            string award = string.Empty;
             if (t.StarsOf(s.InRound, score) > 0)
             {
+                List<string> reached = s.InRound > s.MaxRound ? t.Level(s.InRound + 1) : null;
+                if (reached != null && reached.Count > 22 && reached[22] != "0")
+                {
+                    award = reached[22];
+                    foreach (int[] p in Pairs(award))
+                        GoodsStore.Of(req.Player).Add(p[0], p[1]);
+                }
                 s.MaxRound = Math.Max(s.MaxRound, s.InRound);
                 s.Scores[s.InRound] = Math.Max(score, s.Scores.TryGetValue(s.InRound, out int best) ? best : 0);
             }
@@ -298,7 +307,7 @@ namespace BuYu.Server
                 w.Write(0);
                 w.Write((byte)0);
                 Fixed(w, string.Empty, ConstLen.LEN_256);
-                Fixed(w, string.Empty, ConstLen.LEN_64);
+                Fixed(w, award, ConstLen.LEN_64);
             }));
         }
 
