@@ -211,8 +211,8 @@ namespace BuYu.Server
 
         /// <summary>
         /// 0x01: the child port's log in (the user and token of the main port's player in that room): the
-        /// toll gate and the fish now in the room (0x02), the player's gun parameters (0x14), and each
-        /// seated player's record and gun to everyone (0x13, 0x6a).
+        /// toll gate (0x02) and the fish now in the room (their notices), the player's gun parameters (0x14),
+        /// and each seated player's record and gun to everyone (0x13, 0x6a).
         /// </summary>
         void Login(SocketRequest req)
         {
@@ -230,25 +230,15 @@ namespace BuYu.Server
             req.Session.Room = room;
             player.RoomBet = player.Bet;
 
-            List<LiveFish> fish = room.Fish.Values.Take(0x3F).ToList();
-            List<object> parts = new List<object>();
-            foreach (LiveFish f in fish)
-            {
-                SpeFishCreateNoticeDef notice = FishNotice(room, f);
-                parts.Add(new UdpFishInTollGateDef
-                {
-                    iMainIDAndFishType = (uint)(f.Uid << 12 | f.FishType),
-                    iTrackAndExtra = (notice.iTrackOrScript << 15) | (notice.iCreateFrame & 0x7FFF),
-                });
-            }
-            int len = XConvert.GetObjectSize<UdpLoginResDef>() + fish.Count * XConvert.GetObjectSize<UdpFishInTollGateDef>();
-            parts.Insert(0, new UdpLoginResDef
+            req.Reply(LOGIN + 1, new UdpLoginResDef
             {
                 cResutAndTGID = 1 << 2 | 1,
-                cFishNumDataLen = (ushort)(fish.Count | len << 6),
+                cFishNumDataLen = (ushort)(XConvert.GetObjectSize<UdpLoginResDef>() << 6),
                 iTGNowFrameIndex = Frame(room),
             });
-            req.Reply(LOGIN + 1, parts.ToArray());
+            // The fish already there come as they came to the others, with their life, which a formation fish needs.
+            foreach (LiveFish f in room.Fish.Values)
+                req.Reply(BY_UDPConst.SPE_FISH_CREATE_NOTICE_MSG, FishNotice(room, f));
             AwardPool pool = PoolOf(server, player);
             req.Reply((int)BY_GameUdpMsgType.UDP_SHOT_EXTRA_PARAM, new MyselfExtraRes
             {

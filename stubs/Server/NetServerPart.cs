@@ -143,16 +143,16 @@ namespace BuYu.Server
             req.Reply(parts.ToArray());
         }
 
-        /// <summary>0x19: the open rooms of the room table (type 0: all), all served by this stand-in's room ports.</summary>
+        /// <summary>0x19: the open rooms of the room table (type 0: all) by lobby type, all served by this stand-in's room ports.</summary>
         static void RoomList(HttpRequest req)
         {
             GetRoomListInfoReqDef msg = req.Read<GetRoomListInfoReqDef>();
             ServerSettings s = req.Server.Settings;
             List<object> parts = new List<object>();
-            foreach (RoomRow row in req.Server.Rooms.Rows.Where(r => r.Open && (msg.iType == 0 || r.RoomId == msg.iType)))
+            foreach (RoomRow row in req.Server.Rooms.Rows.Where(r => r.Open && (msg.iType == 0 || ChooseRoomServerPart.LobbyType(r) == msg.iType)))
                 parts.Add(new RoomListInfoDef
                 {
-                    iGameType = row.RoomId, iServerId = row.RoomId, iRoomId = row.RoomId,
+                    iGameType = ChooseRoomServerPart.LobbyType(row), iServerId = row.RoomId, iRoomId = row.RoomId,
                     szServerIp = s.Ip, iServerPort = req.Server.PortOf(row), szIntranetIp = s.Ip, iIntranetPort = req.Server.PortOf(row),
                     iMinMoneyLimit = row.GoldMin, iMaxMoneyLimit = row.GoldMax, sChecked = 1, iBasePoint = row.MinBet, iEndTime = 24,
                     sRoomOnLineNum = (short)req.Server.AllSessions().Count(x => x.Port == RoomPort.Main && x.Room != null && x.Room.Row == row),
@@ -221,11 +221,16 @@ namespace BuYu.Server
             }
         }
 
-        /// <summary>0xE2: a seat in the authenticated room (0xE9), then everyone's seats to the room (0xD0).</summary>
+        /// <summary>
+        /// 0xE2: a seat in the authenticated room (0xE9), at the table chosen on the room list (its number, from 1)
+        /// with the players there, or at the player's own (0); then everyone's seats to the table (0xD0).
+        /// </summary>
         static void SitDown(SocketRequest req)
         {
             SitDownReqDef msg = req.Read<SitDownReqDef>();
             Room room = req.Room;
+            if (room != null && msg.iTableNum > 0)
+                room = req.Session.Server.Rooms.Get(req.Session.Server, room.Row.RoomId, msg.iTableNum);
             int seat = room == null ? -1 : room.Seat(req.Session, -1);
             req.Reply(SITDOWN_RES, new SitDownResDef
             {

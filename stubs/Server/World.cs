@@ -150,6 +150,8 @@ namespace BuYu.Server
         public static TimeSpan FishLife = TimeSpan.FromSeconds(30);
 
         public readonly RoomRow Row;
+        /// <summary>The table chosen on the room list (from 1), which players share; 0 a table of one's own.</summary>
+        public int Table;
         public readonly Session[] Seats = new Session[MaxSeats];
         public readonly Dictionary<int, LiveFish> Fish = new Dictionary<int, LiveFish>();
         readonly GameServer server;
@@ -301,11 +303,12 @@ namespace BuYu.Server
         }
 
         /// <summary>
-        /// A new table of the room of that id for a player coming in (its timer started): each player plays at a
-        /// table of their own, so players in the same room never share seats or fish. The tables no session is at
-        /// any more close. Null when the table has no such room.
+        /// A table of the room of that id for a player coming in: the chosen table (from 1) that is open, where
+        /// the players who chose it sit together; else (table 0) a new one (its timer started) of the player's
+        /// own, so players in the same room who did not choose a table never share seats or fish. The tables no
+        /// session is at any more close. Null when the table has no such room.
         /// </summary>
-        internal Room Get(GameServer server, int roomId)
+        internal Room Get(GameServer server, int roomId, int table = 0)
         {
             RoomRow row = Rows.FirstOrDefault(r => r.RoomId == roomId);
             if (row == null)
@@ -316,11 +319,20 @@ namespace BuYu.Server
                 idle.StopTimer();
                 rooms.Remove(idle);
             }
-            Room room = new Room(server, row, Multiples);
+            Room room = table > 0 ? rooms.FirstOrDefault(r => r.Row == row && r.Table == table) : null;
+            if (room != null)
+                return room;
+            room = new Room(server, row, Multiples) { Table = table };
             rooms.Add(room);
             server.Handlers.OnRoomCreated(room);
             room.StartTimer();
             return room;
+        }
+
+        /// <summary>The players seated at that chosen table (from 1) of the room of that id.</summary>
+        internal int Seated(int roomId, int table)
+        {
+            return rooms.Where(r => r.Row.RoomId == roomId && r.Table == table).Sum(r => r.Seats.Count(s => s != null));
         }
 
         internal void StopAll()

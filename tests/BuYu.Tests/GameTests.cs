@@ -20,6 +20,8 @@ namespace BuYu.Tests
     public class GameTests : IDisposable, IClassFixture<StandInFixture>
     {
         const string ChooseScene = "MyRoot/UI_Root/Camera_UI_Info/CenterAnchor/BY_LbChooseScenePanel";
+        /// <summary>The choose-room panel's first table (its rows share a name; a path finds the first).</summary>
+        const string FirstTable = "MyRoot/UI_Root/Camera_UI_Info/CenterAnchor/UI_ChooseRoomPanel/roomTable/roomInfo(Clone)";
         const string Room = "HappyUI_li/UICamera";
         const string MyGold = Room + "/Anchor/BY_PlayMainPanel/widge1/gold_num_lab";
         const string PlaneInfo = Room + "/CenterAnchor/BY_PlaneInfoPanel";
@@ -386,6 +388,48 @@ namespace BuYu.Tests
                 // The lobby's top bar shows the gold the room ended with, not that of the log in.
                 Assert.True(p.Until(() => MySeat() < 0 && p.Tree(PlayerRun.ModeSelect) != null), p.Log);
                 Assert.True(p.Until(() => p.Label(PlayerRun.TopBar + "/tm_Gold/lab_Gold") == player.Money.ToString()), p.Log);
+            }
+        }
+
+        /// <summary>From the lobby through 自选房 (UI 167) to its first table, once the table shows the players seated there.</summary>
+        void ChooseTheFirstTable(PlayerRun p, int seated)
+        {
+            p.Click(PlayerRun.ModeSelect + "/btn_Mode1");
+            Assert.True(p.Until(() => p.Tree(ChooseScene + "/SceneInfo_1/scene_tex") != null), p.Log);
+            p.Click(ChooseScene + "/btn_ChooseRoom");
+            Assert.True(p.Until(() => p.Label(FirstTable + "/lab_personCount") == "[0A2E03]" + seated + "/4[-]"), p.Log);
+            p.Click(FirstTable);
+        }
+
+        [Fact]
+        public void TwoPlayersSitAtAChosenTableTogether()
+        {
+            BuYu.Server.Player other = server.Players.Login(string.Empty, 0);
+            string otherHome = PlayerRun.NewHome();
+            File.WriteAllText(Path.Combine(otherHome, "BuYu", "PlayerPrefs.json"), "{\"GuestId\":" + other.GuestId + "}");
+            try
+            {
+                using (PlayerRun p = new PlayerRun(home))
+                using (PlayerRun q = new PlayerRun(otherHome))
+                {
+                    Assert.True(p.GuestLogIn(), p.Log);
+                    Assert.True(q.GuestLogIn(), q.Log);
+                    ChooseTheFirstTable(p, 0);
+                    Assert.True(p.Until(() => MySeat() >= 0), p.Log);
+                    // The other sees the first seated there, chooses the same table and sits at it (the room whose table is chosen, 4).
+                    ChooseTheFirstTable(q, 1);
+                    Assert.True(q.Until(() => RoomOf(server, other) != null), q.Log);
+                    Assert.Same(MyRoom(), RoomOf(server, other));
+                    Assert.Equal(4, MyRoom().Row.RoomId);
+                    // Each sees the other's place and gun beside their own.
+                    foreach ((PlayerRun me, BuYu.Server.Player them) in new[] { (p, other), (q, player) })
+                        Assert.True(me.Until(() => (me.Tree(Room + "/Anchor/BY_PlayMainPanel") ?? new List<string>()).Any(l => l.Contains(them.NickName))
+                            && (me.Tree("gunContain") ?? new List<string>()).Count(l => l.Trim().StartsWith("gun_barrel_")) == 2), me.Log);
+                }
+            }
+            finally
+            {
+                PlayerRun.DeleteHome(otherHome);
             }
         }
 

@@ -175,7 +175,7 @@ namespace Happy_BuYu.Lobby
 
         /// <summary>
         /// Keeps the rooms of the reply by room type (a reply for all types replaces the whole list)
-        /// and their online counts; false when the server refused.
+        /// and their online counts (the choose-room panel reads sRoomOnLineNum_new); false when the server refused.
         /// </summary>
         private static bool ReadRoomList(byte[] pMsg)
         {
@@ -209,6 +209,7 @@ namespace Happy_BuYu.Lobby
                     iBegineTime = room.iBegineTime,
                     iEndTime = room.iEndTime,
                     sRoomOnLineNum = room.sRoomOnLineNum,
+                    sRoomOnLineNum_new = room.sRoomOnLineNum,
                 });
             }
 

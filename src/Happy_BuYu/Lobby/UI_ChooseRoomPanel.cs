@@ -176,8 +176,9 @@ namespace Happy_BuYu.Lobby
 			if(DispatcherUtil.GetDispatcher(BY_LBGlobalParam.m_strRoomListKey)==null)
 			{
 				// If there is no room-list dispatcher yet, a new connection is started and the
-				// rest of the setup waits for a later show.
+				// rest of the setup waits for a later show (the tables' answer, OpenUI), hidden till then.
 				BY_LbMainCommand.ConnectRoomServer(0);
+				gameObject.SetActive(false);
 				return;
 			}
 			if(CPrint.isPrint)

@@ -809,7 +809,9 @@ namespace PokerCommon.Net
 
 
             }
-            catch (ObjectDisposedException)
+            // A receive ended by closing the socket here (Close, ChangeConnect) is no broken link: the runtime
+            // reports it as disposed or as aborted.
+            catch (Exception e) when (e is ObjectDisposedException || e is SocketException && ((SocketException)e).SocketErrorCode == SocketError.OperationAborted)
             {
                 if (CPrint.isPrint)
                 {
