@@ -366,7 +366,15 @@ namespace BuYu.Tests
             using (PlayerRun p = new PlayerRun(home))
             {
                 EnterRoom(p, 100000);
-                p.Command("mouse 640 700 down");
+                // A press while the gun still takes the room's bet (CHANGE_GUN, as the room opens) is ignored: press again until it fires, then hold.
+                Assert.True(p.Until(() =>
+                {
+                    if (Bullets(p) > 0)
+                        return true;
+                    p.Command("mouse 640 700 up");
+                    p.Command("mouse 640 700 down");
+                    return false;
+                }), p.Log);
                 Assert.True(p.Until(() => Bullets(p) >= 10), p.Log);
                 // Gold moved outside the room's answers (GoldChanged, as a friend's gift does): the room's next shot is refused to realign it
                 // (0x04 SHOT_FAIL_REALIGN) and the client clears all its bullets at once. The server answers that shot
