@@ -196,8 +196,14 @@ namespace BuYu.Tests
                 p.Click(PlaneInfo + "/minus_btn");
                 Assert.True(p.Until(() => player.RoomBet < 50), p.Log);
                 int bet = player.RoomBet;
-                ClickAt(p, new Vector2(640, 600));
-                Assert.True(p.Until(() => shotCosts.Count > 0), p.Log);
+                // A tap while the gun still takes the new bet (CHANGE_GUN) is dropped: tap again.
+                Assert.True(p.Until(() =>
+                {
+                    if (shotCosts.Count > 0)
+                        return true;
+                    ClickAt(p, new Vector2(640, 600));
+                    return false;
+                }), p.Log);
                 Assert.Equal(bet, shotCosts[0]);
             }
         }

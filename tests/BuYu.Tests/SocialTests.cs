@@ -493,8 +493,8 @@ namespace BuYu.Tests
                     Assert.True(p.QQLogIn(), p.Log);
                     // The club panel tells the game the player's club and post, which the profile's invitation needs.
                     Assert.True(OpenClub(p), p.Log);
-                    p.Click(ClubPanel + "/btn_close");
-                    Assert.True(p.Until(() => p.Tree(ClubPanel) == null), p.Log);
+                    // The panel drops clicks while its lists come in (UI_Faction.OnClick): close until it is gone.
+                    Assert.True(p.ClickUntil(ClubPanel + "/btn_close", () => p.Tree(ClubPanel) == null), p.Log);
                     Assert.True(OpenFriends(p), p.Log);
                     string row = Friend + "/listView/table/spr_Game(Clone)";
                     Assert.True(FriendTab(p, "btn_2_game", row, friend.NickName), p.Log);
