@@ -103,6 +103,9 @@ namespace BuYu.Server
         const int GET_INFO = 99, RECOVER_ENERGY = 100, ENTER_ROUND = 101, PASS_ROUND = 102, EXIT_ROUND = 103, BUY_PROPS = 104,
             GET_FRIEND_RANK = 176, GET_ROUNDINFO = 177, ADD_TIME = 178, GET_FRIEND = 179, MATCH_SERVERINFO = 288, DOUBLE_DATA = 291;
         const int TOKEN_EXPIRY = 97, REFUSED = 1;
+        /// <summary>A new player's prop: one add-time (minerPropCof's one prop used by a tap in the level), the prop the classic
+        /// teach has it choose and use on level 2 (UI_ClassicMinerTeach steps 6 and 9); the client takes props from GET_INFO only.</summary>
+        const int FIRST_PROP = 902;
 
         static readonly Dictionary<GameServer, MinerTables> tables = new Dictionary<GameServer, MinerTables>();
         static readonly Dictionary<Player, MinerState> states = new Dictionary<Player, MinerState>();
@@ -144,7 +147,7 @@ namespace BuYu.Server
             lock (states)
             {
                 if (!states.TryGetValue(player, out MinerState s))
-                    states[player] = s = new MinerState { Energy = t.MaxEnergy, EnergyStart = Now() };
+                    states[player] = s = new MinerState { Energy = t.MaxEnergy, EnergyStart = Now(), Props = { [FIRST_PROP] = 1 } };
                 long step = t.RecoverMinutes * 60000L;
                 if (s.Energy >= t.MaxEnergy)
                     s.EnergyStart = Now();

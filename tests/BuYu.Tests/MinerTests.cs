@@ -118,6 +118,7 @@ namespace BuYu.Tests
         const string Seek = Info + "UI_SeekTreasure";
         const string Chest = Seek + "/BackGround/BaoXiang_Group/btn_Treasure_";
         const string Award = Info + "UI_ShowAwardUI04";
+        const string MapAward = Info + "UI_ShowBoxAward/LbFirstPackage";
 
         readonly GameServer server;
         readonly string home = PlayerRun.NewHome();
@@ -225,11 +226,14 @@ namespace BuYu.Tests
         }
 
         [Fact]
-        public void PassingALevelShowsItsStarsAndOpensTheNextOnTheMap()
+        public void PassingALevelShowsItsStarsOpensTheNextAndGivesItsChestOnTheMap()
         {
             using (PlayerRun p = new PlayerRun(home))
             {
-                Assert.True(OpenMap(p) && OpenProps(p, 0) && StartLevel(p) && PassTutorialPage(p) && CatchFirstFish(p), p.Log);
+                Assert.True(p.GuestLogIn(), p.Log);
+                BuYu.Server.Player player = server.Players.ById(p.UserId());
+                int gold = player.Money;
+                Assert.True(OpenClassic(p) && OpenProps(p, 0) && StartLevel(p) && PassTutorialPage(p) && CatchFirstFish(p), p.Log);
                 // The time left is added to the score; level 1's first star needs 10.
                 Assert.True(p.Until(() => p.Tree(Result + "/UI_MinerWin/root_PassRound/UI_btn_Next") != null), p.Log);
                 // The button takes clicks once the stars have been counted.
@@ -238,8 +242,31 @@ namespace BuYu.Tests
                     p.Click(Result + "/UI_MinerWin/root_PassRound/UI_btn_Next");
                     return p.Tree(Points + "0/go_Point/spr_star01") != null;
                 }), p.Log);
-                // The player's figure stands on level 2, now open.
+                // The player's figure stands on level 2, now open, and takes its chest: its row's 1000 gold, paid by the server.
                 Assert.True(p.Until(() => p.Tree(Points + "1/role_CT") != null), p.Log);
+                Assert.True(p.Until(() => p.Label(MapAward + "/SingleGoods/lab_Count") == "1000"), p.Log);
+                lock (server.Sync)
+                    Assert.Equal(gold + 1000, player.Money);
+            }
+        }
+
+        /// <summary>Level 1 passed, the map's teach leads into level 2: its prop step picks the new player's prop (902),
+        /// which the game's teach then uses (the prop's bar shows it in use).</summary>
+        [Fact]
+        public void TheSecondLevelsTeachChoosesAndUsesAProp()
+        {
+            using (PlayerRun p = new PlayerRun(home))
+            {
+                Assert.True(p.GuestLogIn(), p.Log);
+                MinerState state = State(p);
+                state.MaxRound = state.MaxEnter = 1;
+                state.Scores[1] = 10;
+                Assert.True(OpenClassic(p), p.Log);
+                // Steps 4-8 through the finger: level 2's point, its start, the prop (one taken), its note, the start.
+                Assert.True(p.ClickUntil(Finger, () => p.Label(Props + "/trans_propList/choiceProp_0/lb_count") == "0"), p.Log);
+                Assert.True(p.ClickUntil(Finger, () => p.Tree(Game + "/lb_Score") != null), p.Log);
+                // Steps 9-10 in the level: the prop is used (its bar counts its 10 s), and the teach ends.
+                Assert.True(p.ClickUntil(Finger, () => p.Tree(ClassicTeach) == null && (p.Tree(Game + "/trans_Normal/OperationProp") ?? new List<string>()).Any(l => l.Contains("lab_validTime"))), p.Log);
             }
         }
 
@@ -263,13 +290,13 @@ namespace BuYu.Tests
             using (PlayerRun p = new PlayerRun(home))
             {
                 Assert.True(OpenMap(p) && OpenProps(p, 0), p.Log);
-                // Store row 3: the sight (903), 8 diamonds; a new player has 100.
+                // Store row 3: the sight (903), 8 diamonds; a new player has 100, and an add-time prop (902).
                 p.Click(Props + "/trans_propList/storeProp_1");
                 p.Click(Props + "/panel_buyConfirm/btn_Buy");
-                Assert.True(p.Until(() => p.Label(Props + "/trans_propList/choiceProp_0/lb_count") == "1"), p.Log);
+                Assert.True(p.Until(() => p.Label(Props + "/trans_propList/choiceProp_1/lb_count") == "1"), p.Log);
                 Assert.Equal("92", p.Label(PlayerRun.TopBar + "/tm_Diamond/lab_Diamond"));
-                p.Click(Props + "/trans_propList/choiceProp_0");
-                Assert.True(p.Until(() => p.Label(Props + "/trans_propList/choiceProp_0/lb_count") == "0"), p.Log);
+                p.Click(Props + "/trans_propList/choiceProp_1");
+                Assert.True(p.Until(() => p.Label(Props + "/trans_propList/choiceProp_1/lb_count") == "0"), p.Log);
                 // The prop flies into its slot; the panel takes no click before it lands.
                 p.Wait(2);
                 Assert.True(StartLevel(p) && PassTutorialPage(p), p.Log);
