@@ -628,7 +628,7 @@ namespace Happy_BuYu.Miner
                         // shown), or showType[0] is 2 and the current level is past showType[1].
                         if (list_Store[i].showType[0] == 1 || list_Store[i].showType[0] == 2 && UI_MinerModeSelect.self.levelManage.curLevel.levelNum > list_Store[i].showType[1])
                         {
-                            if (i < list_storeProp.Count)
+                            if (maxStoreCount < list_storeProp.Count)
                             {
                                 // Store entries are placed after the owned props in the same grid,
                                 // continuing from maxCount.
