@@ -74,6 +74,18 @@ namespace BuYu.Tests
             return me;
         }
 
+        /// <summary>The shop's 装饰 tab, its first goods (furniture 3001) bought and confirmed: it stands in the tank.</summary>
+        void BuyFurniture(PlayerRun p, ServerPlayer me)
+        {
+            p.Click(Bottom + "/btn_Shop");
+            Assert.True(p.Until(() => p.Tree(Center + "/AQ_Shop") != null), p.Log);
+            p.Click(Center + "/AQ_Shop/tab_btn_item");
+            p.Click(Center + "/AQ_Shop/buy_btn");
+            Assert.True(p.Until(() => p.Tree(PlayerRun.Alert + "/alert_confirm_btn") != null), p.Log);
+            p.Click(PlayerRun.Alert + "/alert_confirm_btn");
+            Assert.True(p.Until(() => AquariumOf(me).Funitures.Any(f => f.Num == 3001 && f.InTank)), p.Log);
+        }
+
         bool FishShown(PlayerRun p, string fishNum)
         {
             return (p.Tree(Tank) ?? new System.Collections.Generic.List<string>()).Any(l => l.Trim() == fishNum);
@@ -122,13 +134,7 @@ namespace BuYu.Tests
             using (PlayerRun p = new PlayerRun(home))
             {
                 ServerPlayer me = Enter(p);
-                p.Click(Bottom + "/btn_Shop");
-                Assert.True(p.Until(() => p.Tree(Center + "/AQ_Shop") != null), p.Log);
-                p.Click(Center + "/AQ_Shop/tab_btn_item");
-                p.Click(Center + "/AQ_Shop/buy_btn");
-                Assert.True(p.Until(() => p.Tree(PlayerRun.Alert + "/alert_confirm_btn") != null), p.Log);
-                p.Click(PlayerRun.Alert + "/alert_confirm_btn");
-                Assert.True(p.Until(() => AquariumOf(me).Funitures.Any(f => f.Num == 3001 && f.InTank)), p.Log);
+                BuyFurniture(p, me);
                 Assert.Equal(170, AquariumOf(me).FishCoin);
                 Assert.True(p.Until(() => FishShown(p, "3001")), p.Log);
             }
@@ -153,13 +159,7 @@ namespace BuYu.Tests
                 Assert.True(p.Until(() => p.Label(Top + "/friend_container/fri_lab_Name") == "阿丁"), p.Log);
                 p.Click(Bottom + "/btn_home");
                 Assert.True(p.Until(() => p.Label(Top + "/lab_FishCoin") == "200"), p.Log);
-                p.Click(Bottom + "/btn_Shop");
-                Assert.True(p.Until(() => p.Tree(Center + "/AQ_Shop") != null), p.Log);
-                p.Click(Center + "/AQ_Shop/tab_btn_item");
-                p.Click(Center + "/AQ_Shop/buy_btn");
-                Assert.True(p.Until(() => p.Tree(PlayerRun.Alert + "/alert_confirm_btn") != null), p.Log);
-                p.Click(PlayerRun.Alert + "/alert_confirm_btn");
-                Assert.True(p.Until(() => AquariumOf(me).Funitures.Any(f => f.Num == 3001 && f.InTank)), p.Log);
+                BuyFurniture(p, me);
             }
         }
 

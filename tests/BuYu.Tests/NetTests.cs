@@ -258,8 +258,8 @@ namespace BuYu.Tests
             center.AddCommand(new BY_GameLogicCommand());
             center.StartAction(false);
 
-            Assert.True(RunUntil(() => server.AllSessions().Count(x => x.Port == RoomPort.Main) > before, 15), "no reconnect");
-            Assert.True(down.isUnableToConnect);
+            // Other tests' players link rooms meanwhile: the new link counts once the first server is marked.
+            Assert.True(RunUntil(() => down.isUnableToConnect && server.AllSessions().Count(x => x.Port == RoomPort.Main) > before, 15), "no reconnect");
             DispatcherUtil.DestorySocketDispatcher(info.m_dispatcherKey);
         }
 
