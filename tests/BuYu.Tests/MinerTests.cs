@@ -225,6 +225,18 @@ namespace BuYu.Tests
             return MinerServerPart.State(server.Players.ById(p.UserId()), MinerServerPart.Tables(server));
         }
 
+        /// <summary>A guest who has passed the first levels with those scores (level 1's first) opens the classic map.</summary>
+        bool OpenClassicPassed(PlayerRun p, params int[] scores)
+        {
+            if (!p.GuestLogIn())
+                return false;
+            MinerState state = State(p);
+            state.MaxRound = state.MaxEnter = scores.Length;
+            for (int i = 0; i < scores.Length; i++)
+                state.Scores[i + 1] = scores[i];
+            return OpenClassic(p);
+        }
+
         [Fact]
         public void PassingALevelShowsItsStarsOpensTheNextAndGivesItsChestOnTheMap()
         {
@@ -257,11 +269,7 @@ namespace BuYu.Tests
         {
             using (PlayerRun p = new PlayerRun(home))
             {
-                Assert.True(p.GuestLogIn(), p.Log);
-                MinerState state = State(p);
-                state.MaxRound = state.MaxEnter = 1;
-                state.Scores[1] = 10;
-                Assert.True(OpenClassic(p), p.Log);
+                Assert.True(OpenClassicPassed(p, 10), p.Log);
                 // Steps 4-8 through the finger: level 2's point, its start, the prop (one taken), its note, the start.
                 Assert.True(p.ClickUntil(Finger, () => p.Label(Props + "/trans_propList/choiceProp_0/lb_count") == "0"), p.Log);
                 Assert.True(p.ClickUntil(Finger, () => p.Tree(Game + "/lb_Score") != null), p.Log);
@@ -332,13 +340,8 @@ namespace BuYu.Tests
         {
             using (PlayerRun p = new PlayerRun(home))
             {
-                Assert.True(p.GuestLogIn(), p.Log);
                 // Levels 1 and 2 passed with a star each (10 and 20 points); level 3 needs 4.
-                MinerState state = State(p);
-                state.MaxRound = state.MaxEnter = 2;
-                state.Scores[1] = 10;
-                state.Scores[2] = 20;
-                Assert.True(OpenClassic(p), p.Log);
+                Assert.True(OpenClassicPassed(p, 10, 20), p.Log);
                 Assert.True(p.ClickUntil(Points + "2/go_Point", () => p.Label(StarAlert + "/lb_CondStar") == "4"), p.Log);
                 Assert.Null(p.Tree(Entry + "/btn_start"));
             }
