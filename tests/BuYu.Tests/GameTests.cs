@@ -387,11 +387,29 @@ namespace BuYu.Tests
                 Assert.True(p.Until(() => Bullets(p) >= 10), p.Log);
                 // Gold moved outside the room's answers (GoldChanged, as a friend's gift does): the room's next shot is refused to realign it
                 // (0x04 SHOT_FAIL_REALIGN) and the client clears all its bullets at once. The server answers that shot
-                // once the held gun has its 20 bullets out, so the refusal clears 20.
+                // once the held gun has its 20 bullets out, so the refusal clears 20: this player's next shot waits here,
+                // letting go of the server's lock meanwhile (Monitor.Wait), so that the other players' requests go on.
+                bool hold = true, held = false;
+                server.Handlers.Socket(RoomPort.Child, Shoot, req =>
+                {
+                    if (req.Player != player || !hold)
+                        return;
+                    held = true;
+                    GameServerPart.GoldChanged(player);
+                    while (hold)
+                        System.Threading.Monitor.Wait(server.Sync);
+                });
+                Assert.True(p.Until(() =>
+                {
+                    lock (server.Sync)
+                        if (!held)
+                            return false;
+                    return Bullets(p) == 20;
+                }), p.Log);
                 lock (server.Sync)
                 {
-                    GameServerPart.GoldChanged(player);
-                    Assert.True(p.Until(() => Bullets(p) == 20), p.Log);
+                    hold = false;
+                    System.Threading.Monitor.PulseAll(server.Sync);
                 }
                 p.Command("mouse 640 700 up");
                 Assert.True(p.Until(() => Bullets(p) == 0), p.Log);

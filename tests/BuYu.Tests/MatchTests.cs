@@ -383,16 +383,19 @@ namespace BuYu.Tests
                 Assert.True(p.Until(() => p.Label(GrandPrixBar + "/Spr_Target/lab_needIntegral") == "1000"), p.Log);
                 const string windUp = Center + "/UI_GrandPrix_WindUp";
                 Assert.True(ShootUntil(p, () => p.Tree(windUp) != null), p.Log);
+                int score, rank;
                 lock (server.Sync)
                 {
                     MatchPlayer m = MatchWorld.Of(player);
                     Assert.Equal(1, m.GrandTimes);
                     Assert.Equal(0, m.GrandShots);
                     // The attempt's score (lab_Score) adds to the day's 500.
-                    Assert.Equal((m.GrandToday - 500).ToString(), p.Label(windUp + "/lab_Score"));
-                    Assert.Equal(MatchWorld.Of(server).GrandDay.RankOf(player).ToString(), p.Label(windUp + "/lab_Rank"));
+                    score = m.GrandToday - 500;
+                    rank = MatchWorld.Of(server).GrandDay.RankOf(player);
                     Assert.True(player.Diamond >= diamonds);
                 }
+                Assert.Equal(score.ToString(), p.Label(windUp + "/lab_Score"));
+                Assert.Equal(rank.ToString(), p.Label(windUp + "/lab_Rank"));
                 Assert.Equal("1", p.Label(windUp + "/lab_Times"));
             }
         }
