@@ -145,7 +145,7 @@ public class GoodsNetSender
     /// awardFrom tells the log where the award came from (0 tasks and sign-in, 1 packs, shop and
     /// costs, 2 sign-in without the member bonus).
     /// </summary>
-    public static void AddAward(int[][] awardArr, byte awardFrom = 0, bool isRefreshUI = false)
+    public static void AddAward(int[][] awardArr, byte awardFrom = 0, bool isRefreshUI = true)
     {
         BY_LbPlayerNode player = GDUtil.myPlay as BY_LbPlayerNode;
         if (awardArr == null || player == null)
