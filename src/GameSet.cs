@@ -305,6 +305,7 @@ public class GameSet
         m_ConfGameData.forumUrl = m_pConfReader.GetString("forum_set", "forumURL", string.Empty);
 
         m_ConfGameData.serviceUrl = m_pConfReader.GetString("service_set", "serviceUrl", string.Empty);
+        Happy_BuYu.GlobalVO.BY_GlobalData.buluoURL = m_pConfReader.GetString("buluo_set", "buluoURL", string.Empty);
 
         m_ConfGameData.shareAwardOpen = m_pConfReader.GetInt("shareAward_set", "shareAwardOpen", 1);
         m_ConfGameData.isSendShareAward = m_pConfReader.GetInt("shareAward_set", "isSendShareAward", 0);

@@ -229,7 +229,7 @@ namespace BuYu.Server
         /// A file of the download server: /conf/PATH from www/conf/PATH (a bundle folder's files.zz listing its
         /// bundles when the folder holds none), /head/USERID/SIZE the blank head picture of a known player,
         /// /image/NAME a blank picture (the daily match cards', the login gift's, the activities'), /page/NAME a web
-        /// page from www/page/NAME (the lobby's forum and customer service).
+        /// page from www/page/NAME (the lobby's forum, customer service and QQ tribe).
         /// </summary>
         void ServeFile(HttpListenerContext context, string[] parts)
         {

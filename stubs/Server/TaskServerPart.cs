@@ -269,14 +269,17 @@ namespace BuYu.Server
             req.Reply(w.Bytes());
         }
 
-        /// <summary>87: collects a finished task's award (a daily task's activity points, a growth or novice task's stage); result 1 when it cannot.</summary>
+        /// <summary>
+        /// 87: collects a finished task's award (a daily task's activity points, a growth or novice task's stage). One it
+        /// cannot pay (not finished, or its last stage taken) is refused (COMMON_ERROR), as the client pays on any reply.
+        /// </summary>
         static void Collect(HttpRequest req, TaskStore t)
         {
             int num = req.ReadInts<LBMsgHeadDef>(1)[0];
             TaskRow row = TaskRow.All(req.Server).FirstOrDefault(x => x.Num == num);
             if (row == null || !t.CanCollect(row))
             {
-                req.Reply(1);
+                req.Error(CommonError, "不能领取");
                 return;
             }
             int[][] award = row.Awards[row.Kind <= 2 ? 0 : t.Stage(row) - 1];
