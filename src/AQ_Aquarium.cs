@@ -262,13 +262,11 @@ public class AQ_Aquarium
         updateAquariumInfo(friend, tankFishes, friend == null ? sceneNum : AQ_Friend.curSceneNum);
     }
 
-    /// <summary>Drops every fish and furniture object of the scene (on leaving).</summary>
+    /// <summary>Drops every fish object of the scene and the lists (on leaving; AQ_Tank.clear put the furniture shown away).</summary>
     public void clear()
     {
         foreach (AQ_Fish fish in fishTankList)
             fish.DestroyFishBody();
-        foreach (AQ_Funiture funiture in funiTankList)
-            funiture.HideFuniture();
         fishTankList.Clear();
         fishStorageList.Clear();
         funiTankList.Clear();

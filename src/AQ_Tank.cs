@@ -489,12 +489,15 @@ public class AQ_Tank
 
     //---------------------------------- 家具 ----------------------------------
 
-    /// <summary>Shows these furniture in the tank in place of the ones shown.</summary>
+    /// <summary>
+    /// Shows these furniture in the tank in place of the ones shown. The list itself is kept: at home it is
+    /// the aquarium's funiTankList, to which the shop and the storage add and from which they take.
+    /// </summary>
     public void updateTankFunitures(List<AQ_Funiture> funitures)
     {
         foreach (AQ_Funiture funiture in tankFunitures)
             funiture.HideFuniture();
-        tankFunitures = new List<AQ_Funiture>(funitures);
+        tankFunitures = funitures;
         foreach (AQ_Funiture funiture in tankFunitures)
             funiture.Init(funiture.position);
     }

@@ -246,6 +246,35 @@ namespace BuYu.Tests
             }
         }
 
+        /// <summary>A furniture bought stands once in the player's tank, not in a friend's, and once back home (issue 57).</summary>
+        [Fact]
+        public void ABoughtFurnitureStandsOnceAtHomeAndNotInAFriendsTank()
+        {
+            using (PlayerRun p = new PlayerRun(home))
+            {
+                Assert.True(p.QQLogIn(), p.Log);
+                ServerPlayer me = server.Players.ById(p.UserId());
+                ServerPlayer friend = FriendOf(me, "阿戊");
+                GiveFish(me, 1001, 600, 600);
+                GiveFish(friend, 2001, 600, 600);
+                Func<int> pieces = () => (p.Tree(Tank) ?? new System.Collections.Generic.List<string>()).Count(l => l == "  3001");
+                p.Click(PlayerRun.ModeSelect + "/btn_Mode4");
+                Assert.True(p.Until(() => p.Label(Top + "/lab_FishCoin") == "200"), p.Log);
+                BuyFurniture(p, me);
+                Assert.True(p.Until(() => pieces() == 1), p.Log);
+
+                p.Click(Center + "/AQ_Friend/rank_anim_btn_small");
+                string row = Center + "/AQ_Friend/rank_panel/rankUI/rankPanel/rankTable/friend_0";
+                Assert.True(p.Until(() => p.Tree(row) != null), p.Log);
+                p.Click(row);
+                Assert.True(p.Until(() => p.Label(Top + "/friend_container/fri_lab_Name") == "阿戊" && FishShown(p, "32")), p.Log);
+                Assert.Equal(0, pieces());
+                p.Click(Bottom + "/btn_home");
+                Assert.True(p.Until(() => FishShown(p, "31") && !FishShown(p, "32")), p.Log);
+                Assert.Equal(1, pieces());
+            }
+        }
+
         /// <summary>
         /// The tank's help, share and invite panels (issue 37): the help turns a page and closes; the share hides
         /// the tank's bars, closes and shows them again, and a second time takes the picture, which opens the share
