@@ -21,7 +21,7 @@ namespace BuYu.Server
     public class GameServerPart : IServerPart
     {
         // Room main port.
-        const int AUTHEN_REQ = 0xE1, SERVER_EXTRA_INFO = 0x05, PROP_INFO = 0x25, FISH_MAIN = 0x4f;
+        const int AUTHEN_REQ = 0xE1, SERVER_UDP_INFO = 0x04, SERVER_EXTRA_INFO = 0x05, PROP_INFO = 0x25, FISH_MAIN = 0x4f;
 
         // Fish child port, client to server.
         const int LOGIN = BY_UDPConst.UDP_LOGIN_REQUEST_MSG, SHOOT = (int)MessageIdTable.eID_FISH_CLIENT_SHOOT, NET = 0x06,
@@ -245,11 +245,16 @@ namespace BuYu.Server
             };
         }
 
-        /// <summary>After the net part's 0xE8: the room's type (0x05), the player's props (0x25), the gun (0x4f/0x0c), then the go-ahead to sit down (0x4f/0x0f).</summary>
+        /// <summary>
+        /// After the net part's 0xE8: the child port's tables (0x04: the one fish child port serves every table of the room
+        /// list, so the client's child port for a table, main + 1 + (table - 1) / iMaxTableForOnePort, is main + 1), the room's
+        /// type (0x05), the player's props (0x25), the gun (0x4f/0x0c), then the go-ahead to sit down (0x4f/0x0f).
+        /// </summary>
         static void AfterAuthen(SocketRequest req)
         {
             if (req.Player == null || req.Room == null)
                 return;
+            req.Reply(SERVER_UDP_INFO, new ServerUdpInfoRes { iMaxTableForOnePort = Happy_BuYu.Lobby.BY_LBGlobalParam.m_iRoomDetailTables });
             req.Reply(SERVER_EXTRA_INFO, new ServerExtraInfoResDef { iGameRoomType = req.Room.Row.RoomId });
             List<object> props = new List<object> { new BuYuUserPropInfoResDef { iAllPropNum = req.Player.Props.Count } };
             props.AddRange(req.Player.Props.Select(kv => (object)new PokerCommon.Model.Msg.PropInfoDef { iPropID = kv.Key, iPropNum = kv.Value }));

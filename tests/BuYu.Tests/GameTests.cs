@@ -2,9 +2,12 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Net;
 using BuYu.Server;
 using Happy_BuYu.Data;
 using Happy_BuYu.Game;
+using PokerCommon.Model.Msg;
+using PokerCommon.Net;
 using PokerCommon.Util;
 using PokerUtil;
 using UnityEngine;
@@ -495,6 +498,45 @@ namespace BuYu.Tests
             finally
             {
                 PlayerRun.DeleteHome(otherHome);
+            }
+        }
+
+        [Fact]
+        public void APlayerAtTheSecondTablePlaysInTheRoom()
+        {
+            // Four others sit at table 1 of room 4 over the client's own socket stack, so the panel's quick join takes table 2.
+            RoomRow row = server.Rooms.Rows.First(r => r.RoomId == 4);
+            List<SocketDispatcher> links = new List<SocketDispatcher>();
+            try
+            {
+                for (int i = 0; i < 4; i++)
+                {
+                    BuYu.Server.Player other = server.Players.Login(string.Empty, 0);
+                    SocketDispatcher link = new SocketDispatcher("table-test-" + i, new AesDecDefault(), new DataPackDefault(), new LogicDataPackDefault());
+                    links.Add(link);
+                    Assert.True(link.Connect(server.Settings.Ip, (uint)server.PortOf(row), null));
+                    link.SendMsg(new AuthenReqDef { iUserID = IPAddress.HostToNetworkOrder(other.UserId), szUserToken = other.Token }, 0xE1);
+                    link.SendMsg(new SitDownReqDef { iTableNum = 1 }, 0xE2);
+                }
+                using (PlayerRun p = new PlayerRun(home))
+                {
+                    // The lobby's loading screen gone (the panel drops the tables' answer under it), the gold is set.
+                    Assert.True(p.GuestLogIn() && p.Until(() => p.Tree("UILoadRoot") == null), p.Log);
+                    player.Money = lastMoney = 100000;
+                    p.Click(PlayerRun.ModeSelect + "/btn_Mode1");
+                    Assert.True(p.Until(() => p.Tree(ChooseScene + "/SceneInfo_1/scene_tex") != null), p.Log);
+                    p.Click(ChooseScene + "/btn_ChooseRoom");
+                    Assert.True(p.Until(() => p.Label(FirstTable + "/lab_personCount") == "[92080E]4/4[-]"), p.Log);
+                    p.Click("MyRoot/UI_Root/Camera_UI_Info/CenterAnchor/UI_ChooseRoomPanel/btn_fastEnterm");
+                    // The room loads on the fish child port: the player's gold shows, a shot at a fish is paid as at any table.
+                    Assert.True(p.Until(() => MyRoom()?.Table == 2 && p.Label(MyGold) == "100000"), p.Log);
+                    ShootAtAFish(p);
+                    Assert.True(p.Until(() => p.Label(MyGold) == player.Money.ToString()), p.Log);
+                }
+            }
+            finally
+            {
+                links.ForEach(link => link.Close());
             }
         }
 
