@@ -201,8 +201,12 @@ namespace BuYu.Tests
                 Assert.True(p.QQLogIn(), p.Log);
                 Assert.True(SelectInBag(p, "医疗卡"), p.Log);
                 p.Click(Info + "/BtnPresent");
-                Assert.True(p.Until(() => p.Tree(give + "/tm_main/btn_id") != null), p.Log);
-                p.Click(give + "/tm_main/btn_id");
+                // The panel opens on the friends' tab and takes no tab tap until their list has come (isSending_getData): tapped again until the id tab opens.
+                Assert.True(p.Until(() =>
+                {
+                    p.Click(give + "/tm_main/btn_id");
+                    return p.Tree(give + "/Obj_Search/Obj_Find/Input_ID") != null;
+                }), p.Log);
                 // An id is shown and searched with the platform's prefix: QQ ("1") on Android ("1").
                 p.Type(give + "/Obj_Search/Obj_Find/Input_ID", "11" + friend.UserId);
                 p.Click(give + "/Obj_Search/Obj_Find/btn_Search");
