@@ -218,6 +218,16 @@ namespace BuYu.Tests
             return friend;
         }
 
+        /// <summary>From the player's tank to the first friend of the rank list, whose tank (its fish 32) shows.</summary>
+        void VisitFriend(PlayerRun p, string nickName)
+        {
+            p.Click(Center + "/AQ_Friend/rank_anim_btn_small");
+            string row = Center + "/AQ_Friend/rank_panel/rankUI/rankPanel/rankTable/friend_0";
+            Assert.True(p.Until(() => p.Tree(row) != null), p.Log);
+            p.Click(row);
+            Assert.True(p.Until(() => p.Label(Top + "/friend_container/fri_lab_Name") == nickName && FishShown(p, "32")), p.Log);
+        }
+
         [Fact]
         public void VisitAFriendsTankAndCureItsSickFish()
         {
@@ -231,11 +241,7 @@ namespace BuYu.Tests
 
                 p.Click(PlayerRun.ModeSelect + "/btn_Mode4");
                 Assert.True(p.Until(() => p.Label(Top + "/lab_FishCoin") == "200"), p.Log);
-                p.Click(Center + "/AQ_Friend/rank_anim_btn_small");
-                string row = Center + "/AQ_Friend/rank_panel/rankUI/rankPanel/rankTable/friend_0";
-                Assert.True(p.Until(() => p.Tree(row) != null), p.Log);
-                p.Click(row);
-                Assert.True(p.Until(() => p.Label(Top + "/friend_container/fri_lab_Name") == "阿鱼" && FishShown(p, "32")), p.Log);
+                VisitFriend(p, "阿鱼");
 
                 p.Click(Bottom + "/btn_cure");
                 Assert.True(p.Until(() => sick.Sick > Now()), p.Log);
@@ -263,11 +269,7 @@ namespace BuYu.Tests
                 BuyFurniture(p, me);
                 Assert.True(p.Until(() => pieces() == 1), p.Log);
 
-                p.Click(Center + "/AQ_Friend/rank_anim_btn_small");
-                string row = Center + "/AQ_Friend/rank_panel/rankUI/rankPanel/rankTable/friend_0";
-                Assert.True(p.Until(() => p.Tree(row) != null), p.Log);
-                p.Click(row);
-                Assert.True(p.Until(() => p.Label(Top + "/friend_container/fri_lab_Name") == "阿戊" && FishShown(p, "32")), p.Log);
+                VisitFriend(p, "阿戊");
                 Assert.Equal(0, pieces());
                 p.Click(Bottom + "/btn_home");
                 Assert.True(p.Until(() => FishShown(p, "31") && !FishShown(p, "32")), p.Log);
