@@ -451,7 +451,7 @@ namespace BuYu.Server
             }
             else
             {
-                int cost = FactionCost(w, me.Changes + 1);
+                int cost = FactionCost(w, me);
                 if (me.Player.Diamond < cost)
                 {
                     req.Error(12, "钻石不足");
@@ -472,13 +472,17 @@ namespace BuYu.Server
             }));
         }
 
-        static int FactionCost(SocialWorld w, int change)
+        /// <summary>The next change's diamonds by the panel's rule (UI_FactionDice): free while the day's free changes last;
+        /// when they were gone before this roll began, its place in the cost table is this roll's count, else the day's
+        /// count past the free ones.</summary>
+        static int FactionCost(SocialWorld w, Person me)
         {
-            if (change <= w.Tables.freeChangeTime)
+            if (me.Changes < w.Tables.freeChangeTime)
                 return 0;
+            int place = (me.Changes - me.RoundChanges >= w.Tables.freeChangeTime ? me.RoundChanges : me.Changes - w.Tables.freeChangeTime) + 1;
             int cost = 0;
             foreach (ClubDiceCostInfo c in w.Tables.m_listClubDiceCostInfo)
-                if (change - w.Tables.freeChangeTime >= c.min && change - w.Tables.freeChangeTime <= c.max)
+                if (place >= c.min && place <= c.max)
                     cost = c.moneycost;
             return cost;
         }

@@ -349,14 +349,18 @@ namespace BuYu.Tests
         }
 
         /// <summary>A new log in brings the dice's state from the server: a roll used today leaves one roll fewer, and the
-        /// fish coin is the aquarium's.</summary>
+        /// fish coin is the aquarium's. The day's free changes were used up before the next roll, so its changes are
+        /// priced by the roll's count, as the panel shows and takes off.</summary>
         [Fact]
         public void TheClubDiceShowTheRollsLeftAfterANewLogIn()
         {
             ServerPlayer me = Account(home);
             NewClub(Other("阿投"), "掷骰会", me);
             lock (server.Sync)
+            {
                 world.Of(me).Rolls = 1;
+                world.Of(me).Changes = world.Tables.freeChangeTime + 5;
+            }
             using (PlayerRun p = new PlayerRun(home))
             {
                 Assert.True(p.QQLogIn(), p.Log);
@@ -365,6 +369,12 @@ namespace BuYu.Tests
                 Assert.True(OpenFromClub(p, "btn_Task", dice), p.Log);
                 Assert.Equal((world.Tables.restRollCount - 1).ToString(), p.Label(dice + "/temp_Diceinfo/lab_Today/lab_rollTime"));
                 Assert.Equal(Look(() => AquariumStore.Of(server).Of(me).FishCoin).ToString(), p.Label(dice + "/lab_FishCoin"));
+                p.Click(dice + "/temp_DiceBtn/btn_Roll");
+                Assert.True(p.Until(() => Look(() => world.Of(me).Dice != null)), p.Log);
+                p.Wait(6);
+                p.Click(dice + "/temp_DiceBtn/btn_Change");
+                Assert.True(p.Until(() => Look(() => world.Of(me).RoundChanges == 1)), p.Log);
+                Assert.True(p.Until(() => p.Label(dice + "/lab_Diamond") == Look(() => me.Diamond).ToString()), p.Log);
             }
         }
 
