@@ -141,6 +141,14 @@ namespace BuYu.Server
             }
         }
 
+        /// <summary>A new log in of the account ends the level it was in: a quit during a level sends no EXIT_ROUND.</summary>
+        public static void EndRound(Player player)
+        {
+            lock (states)
+                if (states.TryGetValue(player, out MinerState s))
+                    s.InRound = 0;
+        }
+
         /// <summary>The player's miner record, with the energy recovered since its start time.</summary>
         public static MinerState State(Player player, MinerTables t)
         {

@@ -103,6 +103,7 @@ namespace BuYu.Server
                 return;
             }
             player.Pid = msg.iPid;
+            MinerServerPart.EndRound(player);
             req.Reply(new UserLoginResDef
             {
                 iUserID = player.UserId,
