@@ -347,6 +347,33 @@ namespace BuYu.Tests
             }
         }
 
+        /// <summary>A friend who has passed level 1 stands on its point with the default head (the map swaps a friend's
+        /// picture in only over it) beside the player, who has passed levels 1 and 2.</summary>
+        [Fact]
+        public void AFriendsHeadStandsOnTheLevelTheFriendHasPassed()
+        {
+            using (PlayerRun p = new PlayerRun(home))
+            {
+                // A QQ player: the map asks for the friends' ranks for accounts, not for guests.
+                Assert.True(p.QQLogIn(), p.Log);
+                BuYu.Server.Player me = server.Players.ById(p.UserId());
+                BuYu.Server.Player friend = server.Players.Login("miner-" + Guid.NewGuid().ToString("N"), 0);
+                lock (server.Sync)
+                {
+                    SocialWorld.Of(server).Of(me).Friends.Add(friend.UserId);
+                    SocialWorld.Of(server).Of(friend).Friends.Add(me.UserId);
+                }
+                MinerState mine = State(p), friends = MinerServerPart.State(friend, MinerServerPart.Tables(server));
+                mine.MaxRound = mine.MaxEnter = 2;
+                mine.Scores[1] = 10;
+                mine.Scores[2] = 20;
+                friends.MaxRound = friends.MaxEnter = 1;
+                friends.Scores[1] = 10;
+                Assert.True(OpenClassic(p), p.Log);
+                Assert.True(p.Until(() => p.Tree(Points + "0/role_CT/role_tex") != null), p.Log);
+            }
+        }
+
         [Fact]
         public void ALevelIsNotEnteredWithoutItsEnergy()
         {
