@@ -230,11 +230,16 @@ namespace BuYu.Tests
         {
             if (!p.GuestLogIn())
                 return false;
-            MinerState state = State(p);
+            Passed(State(p), scores);
+            return OpenClassic(p);
+        }
+
+        /// <summary>Records the first levels as passed with those scores (level 1's first).</summary>
+        static void Passed(MinerState state, params int[] scores)
+        {
             state.MaxRound = state.MaxEnter = scores.Length;
             for (int i = 0; i < scores.Length; i++)
                 state.Scores[i + 1] = scores[i];
-            return OpenClassic(p);
         }
 
         [Fact]
@@ -363,12 +368,8 @@ namespace BuYu.Tests
                     SocialWorld.Of(server).Of(me).Friends.Add(friend.UserId);
                     SocialWorld.Of(server).Of(friend).Friends.Add(me.UserId);
                 }
-                MinerState mine = State(p), friends = MinerServerPart.State(friend, MinerServerPart.Tables(server));
-                mine.MaxRound = mine.MaxEnter = 2;
-                mine.Scores[1] = 10;
-                mine.Scores[2] = 20;
-                friends.MaxRound = friends.MaxEnter = 1;
-                friends.Scores[1] = 10;
+                Passed(State(p), 10, 20);
+                Passed(MinerServerPart.State(friend, MinerServerPart.Tables(server)), 10);
                 Assert.True(OpenClassic(p), p.Log);
                 Assert.True(p.Until(() => p.Tree(Points + "0/role_CT/role_tex") != null), p.Log);
             }
