@@ -306,7 +306,7 @@ public class AO_Fish
        
         // A fish whose screen x drops below 40 pixels is also treated as reaching the gun, even
         // before its track ends.
-        if (AO_GameMain.self.CameraFish.WorldToScreenPoint(go_FishBody.transform.localPosition).x < 40)
+        if (!isDead && AO_GameMain.self.CameraFish.WorldToScreenPoint(go_FishBody.transform.localPosition).x < 40)
         {
 			fishHitGun();
         }
