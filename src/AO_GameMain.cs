@@ -151,6 +151,9 @@ public class AO_GameMain : MonoBehaviour {
 			fish.AddFrame();
 			fish.NormalUpdate();
 			fish.WorldToScreenPoint();
+			if (fish.isDead) {
+				continue;
+			}
 			//////////////////////////////////////////
 			//碰撞
 			for (int j = BulletManager.self.bulletStoreList.Count -1; j >=0; j--) { //从下标大的写起，遍历的时候可能bullet里就remove,j就-1了
