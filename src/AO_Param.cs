@@ -132,7 +132,7 @@ public class AO_Param {
 			}
 			// The second test recovers the pre-change value, so the countdown starts only when
 			// stamina drops from the cap or above to below it.
-			if(tiliValueCur < tiliLimitMax && tiliValueCur - value >= tiliLimitMax) {
+			if(tiliValueCur < tiliLimitMax && tiliValueCur - value >= tiliLimitMax && AO_TiLi.self != null) {
 				//开始计时倒计时
 				AO_TiLi.self.StartTiLiTime();
 			}
