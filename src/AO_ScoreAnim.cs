@@ -53,8 +53,8 @@ public class AO_ScoreAnim : MonoBehaviour {
 		transform.GetComponent<Delay>().delayTime = delayTime;
 
 		gameObject.SetActive(true);
-		// Scheduled from now for the tween duration plus 0.1 s. The Delay value is not added.
-		Invoke( "Finish", tweenPos.duration + 0.1f );
+		// Scheduled from now for the Delay value plus the tween duration plus 0.1 s.
+		Invoke( "Finish", delayTime + tweenPos.duration + 0.1f );
 	}
 	private void Finish(){
 		DestroyImmediate( gameObject );
