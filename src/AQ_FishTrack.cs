@@ -103,7 +103,7 @@ public class AQ_FishTrack : AQ_FishTrackBase
             float radianY = Mathf.Abs(endQ.eulerAngles.y - go.localEulerAngles.y);
             if (radianY > 5)
             {
-                go.rotation = Quaternion.Slerp(go.rotation, endQ, getSpeed() * Time.fixedDeltaTime);
+                go.rotation = Quaternion.Slerp(go.rotation, endQ, getSpeed() * Time.deltaTime);
 
                 //约束z只让他朝前滑
                 go.localEulerAngles = new Vector3(go.localEulerAngles.x, go.localEulerAngles.y, 0);
@@ -122,7 +122,7 @@ public class AQ_FishTrack : AQ_FishTrackBase
                 }
                 else
                 {
-                    go.position += go.forward * 1 * Time.fixedDeltaTime;//以前的鱼方向，z，朝前
+                    go.position += go.forward * 1 * Time.deltaTime;//以前的鱼方向，z，朝前
                     return false;
                 }
             }
@@ -144,7 +144,7 @@ public class AQ_FishTrack : AQ_FishTrackBase
         }
 
         // mFactor is clamped to 0..1, so the position never overshoots targetPos.
-        mFactor += mAmountPerDelta * Time.fixedDeltaTime;
+        mFactor += mAmountPerDelta * Time.deltaTime;
         mFactor = Mathf.Clamp01(mFactor);
         Vector3 nextTarget = startPos * (1 - mFactor) + targetPos * (mFactor);
 
@@ -154,7 +154,7 @@ public class AQ_FishTrack : AQ_FishTrackBase
         }
         else
         {
-            go.rotation = Quaternion.Slerp(go.rotation, endQ, getSpeed() * Time.fixedDeltaTime);
+            go.rotation = Quaternion.Slerp(go.rotation, endQ, getSpeed() * Time.deltaTime);
         }
         //约束z只让他朝前滑
         go.localEulerAngles = new Vector3(go.localEulerAngles.x, go.localEulerAngles.y, 0);
@@ -191,7 +191,7 @@ public class AQ_FishTrack : AQ_FishTrackBase
                 //约束z只让他朝前滑
                 go.localEulerAngles = new Vector3(go.localEulerAngles.x, go.localEulerAngles.y, 0);
 
-                go.position += go.forward * 1 * Time.fixedDeltaTime;//以前的鱼方向，z，朝前
+                go.position += go.forward * 1 * Time.deltaTime;//以前的鱼方向，z，朝前
                 return false;
             }
             else
@@ -208,7 +208,7 @@ public class AQ_FishTrack : AQ_FishTrackBase
 
         // Movement toward food has no lerp and always uses the boosted speed, addSpeedRate ×
         // speed.
-        go.position += go.forward * (fish.fishCof.addSpeedRate * fish.fishCof.speed) * Time.fixedDeltaTime;
+        go.position += go.forward * (fish.fishCof.addSpeedRate * fish.fishCof.speed) * Time.deltaTime;
         return false;
     }
 
