@@ -132,8 +132,8 @@ public class ConfInfo_RestTips
         }
 
         this.num = int.Parse(list_Info[0]);
-        // Parsed with the current culture, so a comma-decimal locale would read "1.5" differently.
-        this.hour = float.Parse(list_Info[1]);
+        // Parsed with the invariant culture, so a comma-decimal locale reads "1.5" the same way.
+        this.hour = float.Parse(list_Info[1], System.Globalization.CultureInfo.InvariantCulture);
         this.type = int.Parse(list_Info[2]);
         this.content = list_Info[3];
     }
