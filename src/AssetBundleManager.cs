@@ -123,6 +123,14 @@ public class AssetBundleManager
 		if(autoUnloadBundle)
 		{
 			AddRef(name, -1);
+			string[] depends = (string[])dependsTable[name];
+			if(depends != null)
+			{
+				for(int i=0; i<depends.Length; ++i)
+				{
+					AddRef(depends[i], -1);
+				}
+			}
 		}
 	}
 	
