@@ -119,6 +119,9 @@ namespace AssetComm
             // Walking backwards keeps RemoveAt(i) from shifting entries not yet visited.
             for (int i = m_sBundlePending.Count - 1; i >= 0; --i)
             {
+                if (m_sBundleLoading.Count >= m_iConcurrentCount)
+                    break;
+
                 AssetContent content = GenAssetContent();
                 content.SetReqPath(m_sBundlePending[i]);
                 content.SetModifiedPath(Utilities.PathTool.ConcatDir(m_strBasePath, AddExtName(m_sBundlePending[i])));//CONCAT path
