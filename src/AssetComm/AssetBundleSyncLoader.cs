@@ -15,12 +15,12 @@ namespace AssetComm {
 			strPath = Utilities.PathTool.ConcatDir(m_strBasePath, AddExtName(strPath));//concat path
 
 			if (IsAssetBundle(strPath)) {
-				if (m_sBundleLoaded.ContainsKey(strPath)) {
+				if (m_sBundleLoaded.ContainsKey(strPath) && m_sBundleLoaded[strPath].bytes != null) {
 					return m_sBundleLoaded[strPath].bytes;
 				}
 				else {
 					//yes we used it as textasset
-					TextAsset tx = this.LoadAssetSync(strPath) as TextAsset;
+					TextAsset tx = this.LoadAssetSyncFullPath(strPath) as TextAsset;
 
 					if (tx == null)
 						return null;
