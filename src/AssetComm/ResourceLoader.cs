@@ -59,6 +59,9 @@ namespace AssetComm {
 
 		public void UnloadAsset(string strPath) {
 			strPath = Utilities.PathTool.ConcatDir(m_strBasePath, strPath);
+			if ( System.IO.Path.HasExtension(strPath) ) {
+				strPath = Utilities.PathTool.ConcatDir(System.IO.Path.GetDirectoryName(strPath), System.IO.Path.GetFileNameWithoutExtension(strPath));
+			}
 			if (m_sResources.ContainsKey(strPath)) {
 				m_sResources.Remove(strPath);
 			}
