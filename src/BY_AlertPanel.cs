@@ -112,14 +112,14 @@ public class BY_AlertPanel : BY_BasePanel
             // Close runs before confirmFun, so a callback that opens a new alert finds this panel
             // inactive and is not turned away.
             Close();
-            confirmFun();
             CancelInvoke();
+            confirmFun();
         }
         else if (go == alert_cancel_btn.gameObject || go == alert_cancel2_btn.gameObject)
         {
             Close();
-            cancelFun();
             CancelInvoke();
+            cancelFun();
         }
         else if (go == noTipAgain_box_spr.gameObject || go == noTipAgain_click_spr.gameObject)
         {
@@ -127,14 +127,15 @@ public class BY_AlertPanel : BY_BasePanel
         }
     }
     /// <summary>
-    /// The hardware back key acts like cancel even when no cancel button is shown, so cancelFun
-    /// holds whatever the last Display that set it left there.
+    /// The hardware back key closes the dialog, and acts like cancel only while a cancel button is
+    /// shown.
     /// </summary>
     public void PhysicalKeyReturn()
     {
         Close();
-        cancelFun();
         CancelInvoke();
+        if (alert_cancel_btn.gameObject.activeSelf || alert_cancel2_btn.gameObject.activeSelf)
+            cancelFun();
     }
     public void Display(string content, string strConfirmLabel = null, MessageCallBack confirm = null, bool isCancelBtn = false, 
                         MessageCallBack cancel = null, int time = 0, MessageCallBack timeFinal = null, int iEnForce = 0, ShowType type = ShowType.type_Common)
@@ -157,8 +158,8 @@ public class BY_AlertPanel : BY_BasePanel
                 return;
             }
         }
-        // m_bCurIsForce is never reset in this class, so after one forced dialog no later forced
-        // dialog can cover an open one.
+        // m_bCurIsForce is reset by Close, so it blocks covering only while a forced dialog is
+        // open.
         if (iEnForce == 1)
         {
             m_bCurIsForce = true;
@@ -222,8 +223,8 @@ public class BY_AlertPanel : BY_BasePanel
 
         alert_cancel_btn.gameObject.SetActive(isCancelBtn);
 
-        // cancelFun is left unchanged when isCancelBtn is false, so PhysicalKeyReturn calls the
-        // previous dialog's cancel, or null if none was set.
+        // cancelFun is left unchanged when isCancelBtn is false; PhysicalKeyReturn then does not
+        // call it.
         if (isCancelBtn && cancel == null)
             cancelFun = defaultFun;
 
@@ -281,6 +282,8 @@ public class BY_AlertPanel : BY_BasePanel
         }
         else
         {
+            if (this.gameObject.activeSelf)
+                return;
             // A no-tip dialog never has a countdown, since the time and timeFinal passed in are
             // ignored.
             Display(content, strConfirmLabel, confirm, isCancelBtn, cancel, 0, null);
@@ -302,6 +305,8 @@ public class BY_AlertPanel : BY_BasePanel
     public void Display(string content, string strConfirmLabel, MessageCallBack confirm, bool isCancelBtn,
                 MessageCallBack cancel, int time, MessageCallBack timeFinal, bool isCancelBtnDown, ShowType type = ShowType.type_Common)
     {
+        if (this.gameObject.activeSelf)
+            return;
         Display(content, strConfirmLabel, confirm, isCancelBtn, cancel, time, timeFinal, 0, type);
         // Swaps the layout so the second cancel button is shown and the confirm button sits at
         // (125, -151); the mirrored position set above is overwritten.
@@ -376,6 +381,7 @@ public class BY_AlertPanel : BY_BasePanel
         spr_MessPay.gameObject.SetActive(false);
         messageContent.transform.localPosition = Tools.GetVector3(0f, 56f, 0f);
         gameObject.SetActive(false);
+        m_bCurIsForce = false;
 
         m_status = PanelStatus.ALREADY_LEAVE_SCREEN;
     }
@@ -390,12 +396,12 @@ public class BY_AlertPanel : BY_BasePanel
             CancelInvoke();
 
             timeDelay.text = string.Empty;
-            if (timeFun != null)
-                timeFun();
-
             gameObject.SetActive(false);
 
             Close();
+
+            if (timeFun != null)
+                timeFun();
         }
         else
         {
