@@ -153,6 +153,7 @@ public class BY_GaintAttackFish : BY_FishBase {
 
         m_iAttackTimes = 0;
         m_iShotID = iShotId;
+        m_iShotType = iShotType;
     }
 
     protected override void AttackUpdate()
