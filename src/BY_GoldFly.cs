@@ -547,7 +547,7 @@ public class BY_GoldFly : MonoBehaviour
         else if (vec_end.x > 0 && vec_end.y > 0)
         {
             //prop  在右下角区域飞 右下
-            if (obj.transform.localPosition.x <= vec_end.x - 100)
+            if (obj.transform.localPosition.x >= vec_end.x + 100)
             {
                 tempType = 1;
             }
