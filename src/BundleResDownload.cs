@@ -296,10 +296,23 @@ using UnityEngine;
                 url = Uri.EscapeUriString(url);
                 url = url.Replace("#", "%23");
                 
-                HttpWebRequest request = (HttpWebRequest)WebRequest.Create(url);
-                request.AllowAutoRedirect = true;
                 yield return null;
-                HttpWebResponse response = (HttpWebResponse)request.GetResponse();
+                HttpWebResponse response = null;
+                try
+                {
+                    HttpWebRequest request = (HttpWebRequest)WebRequest.Create(url);
+                    request.AllowAutoRedirect = true;
+                    response = (HttpWebResponse)request.GetResponse();
+                }
+                catch (Exception e)
+                {
+                    CPrint.printException(e);
+                }
+                if (response == null)
+                {
+                    bundles_DownloadFail.Add(bundleStr);
+                    break;
+                }
                 HttpStatusCode statusCode = response.StatusCode;
                 if ((int)statusCode == 200)
                 {
