@@ -287,7 +287,7 @@ public class BundleResManage
             Debug.Log("BundleResManage 开始卸载bundleId=" + bundleId + ",resPath=" + resPath);
         }
 
-        // Dependencies are unloaded even when another loaded bundle also lists them.
+        // Dependencies are unloaded unless another loaded bundle also lists them.
         if (null != dependencies_Dic && dependencies_Dic.ContainsKey(bundleId))
         {
             string[] deps = dependencies_Dic[bundleId].Split(new char[1] { ',' }, System.StringSplitOptions.RemoveEmptyEntries);
@@ -300,7 +300,7 @@ public class BundleResManage
                 for (int i = 0, length = deps.Length; i < length; i++)
                 {
                     string depedBundleId = deps[i];
-                    if (null != bundles_Dir && bundles_Dir.ContainsKey(depedBundleId))
+                    if (null != bundles_Dir && bundles_Dir.ContainsKey(depedBundleId) && !IsDepUsedByOther(bundleId, depedBundleId))
                     {
                         if (null != bundles_Dir[depedBundleId].bundle)
                         {
@@ -320,6 +320,19 @@ public class BundleResManage
             bundles_Dir.Remove(bundleId);
         }
         PrintBundles();
+    }
+
+    private static bool IsDepUsedByOther(string bundleId, string depId)
+    {
+        foreach (KeyValuePair<string, BundlePfb> kv in bundles_Dir)
+        {
+            if (kv.Key == bundleId || null == kv.Value.bundle || !dependencies_Dic.ContainsKey(kv.Key))
+                continue;
+            string[] others = dependencies_Dic[kv.Key].Split(new char[1] { ',' }, System.StringSplitOptions.RemoveEmptyEntries);
+            if (System.Array.IndexOf(others, depId) >= 0)
+                return true;
+        }
+        return false;
     }
 
     public static void PrintBundles()
