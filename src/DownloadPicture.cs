@@ -31,6 +31,7 @@ public class DownloadPicture : MonoBehaviour
     /// is still set.
     /// </summary>
     private bool isWaitWwwResult = false;
+    private int waitSerialCount = 0;
     private string url_CurDownload="";
     private Callback<string, byte[]> callBack_CurDownload=null;
 
@@ -175,12 +176,18 @@ public class DownloadPicture : MonoBehaviour
             WWW www = new WWW(url_Https);
 
             isWaitWwwResult = true;
+            int waitSerial = ++waitSerialCount;
             CancelInvoke("InvokeWaitWwwResult");
             // If the request has not returned within 5 seconds, InvokeWaitWwwResult reports
             // failure and moves the queue on without waiting for it.
             Invoke("InvokeWaitWwwResult", 5);
             
             yield return www;
+            if (waitSerial != waitSerialCount)
+            {
+                www.Dispose();
+                yield break;
+            }
             // The timer is cancelled as soon as the request returns, so a late result does not
             // trigger a second failure report.
             CancelInvoke("InvokeWaitWwwResult");
@@ -332,7 +339,8 @@ public class DownloadPicture : MonoBehaviour
             }
             
             // Advancing here removes the head item while its request may still be running; the
-            // coroutine for that request can still reach its own DownloadNextPic call later.
+            // coroutine for that request sees the changed serial and stops without advancing.
+            waitSerialCount++;
             DownloadNextPic();
         }
     }
