@@ -17,6 +17,10 @@ public class FileLog
 		{
 			Debug.Log (e.ToString ());
 		}
+		catch (System.UnauthorizedAccessException e)
+		{
+			Debug.Log (e.ToString ());
+		}
 	}
 	
 	public static void CleanLog ()
