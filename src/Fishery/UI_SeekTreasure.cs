@@ -279,9 +279,9 @@ namespace Fishery
                     string[] str = Sdk.Tools.splitStr(go.name, "_", false);
                     if (go.name == "btn_Treasure_" + str[2])
                     {
-                        // The "+ 1" joins the strings before parsing, so chest "3" becomes "31"
-                        // and is sent as byte 31, not 4.
-                        UI_SeekTreasureSender.SendSeekTreasure((byte)(int.Parse(str[2] + 1)));
+                        // The chest index is parsed first and then raised by one, so chest "3"
+                        // is sent as byte 4.
+                        UI_SeekTreasureSender.SendSeekTreasure((byte)(int.Parse(str[2]) + 1));
                         // Held until isPlayFinishedAward or a bomb result clears it, so a lost
                         // reply leaves every chest unclickable.
                         isSending = true;
@@ -413,9 +413,9 @@ namespace Fishery
         {
             if (isInvokeAddMoney)
             {
-                // BaseMoney is the gain and is different from baseMoney, the stake. Integer
-                // division makes the step 0 for gains under 200, so those gains never count up.
-                BaseMoney += (TotalMoney - baseMoney) / 200;
+                // BaseMoney is the gain and is different from baseMoney, the stake. The step is
+                // at least 1, so gains under 200 still count up.
+                BaseMoney += Mathf.Max(1, (TotalMoney - baseMoney) / 200);
                 // The gain is clamped so the count ends exactly on the total and the pool sound
                 // stops.
                 if (BaseMoney >= (TotalMoney - baseMoney))
