@@ -326,7 +326,7 @@ public class GameTools
     /// <param name="disable"></param>
     public static void ButtonIsDisable(UIButton btn, bool disable, string[] excludeName)
     {
-        Color disVec = new Color(0.5f, 0.5f, 0.5f, 1);
+        Color disVec = disable ? new Color(0.5f, 0.5f, 0.5f, 1) : Color.white;
         UISprite[] sprArr = btn.GetComponentsInChildren<UISprite>(true);
         if (sprArr != null)
         {
@@ -365,7 +365,7 @@ public class GameTools
             }
         }
 
-        btn.enabled = false;
+        btn.enabled = !disable;
     }
     /// <summary> IPAD适配Y轴方向移动 </summary>
     /// <param name="tm">对象Transform</param>
