@@ -67,7 +67,7 @@ public class Goods
         {
             // The expiry is Unix seconds, calculated as server seconds plus duration. A time of 0
             // or less means the item never expires, stored as 0.
-            item.iEndTimeStamp = (int)(BY_GlobalData.GetServerTime() / 1000) + time;
+            item.iEndTimeStamp = (int)(Tools.UnityTimeToJavaTime(BY_GlobalData.GetServerTime()) / 1000) + time;
         }
         else
         {
