@@ -118,7 +118,7 @@ namespace Happy_BuYu.BigPrize
             btn_Left.gameObject.SetActive(curIndex<0);
             // Page count rounds up at 3 entries per page: 8 entries gives 3 pages.
             int max = rankObjArr.Length / 3 + (rankObjArr.Length % 3 == 0 ? 0 : 1);
-            btn_Right.gameObject.SetActive(curIndex > -max);
+            btn_Right.gameObject.SetActive(curIndex > -(max - 1));
         }
 
         void MoveFinish()
