@@ -468,6 +468,7 @@ namespace Happy_BuYu.CustomActivity {
                                         UI_CustomizeActivity.self.SetActivityPropCountShow();
                                     }
       
+                                    getActivityAwardStatusCount = 0;
                                     CustomizeActivityManage.self.UpdateBillExChangeState(activity.mType);
                                     CustomizeActivityManage.self.isSendBill = false;
                                     UI_CustomizeActivity.self.panel_Loading.gameObject.SetActive(false);
