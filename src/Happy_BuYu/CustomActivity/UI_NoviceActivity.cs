@@ -159,6 +159,7 @@ namespace Happy_BuYu.CustomActivity
                         Task task = Task.GetTaskByIndex(i);
                         if (i < list_Quota.Count)
                         {
+                            list_Quota[i].SetActive(true);
                             SetQuota(list_Quota[i], task);
                             continue;
                         }
@@ -186,8 +187,9 @@ namespace Happy_BuYu.CustomActivity
                     {
                         if (j < count)
                         {
-                            // Rows hidden earlier are not reactivated here; SetQuota does not call
+                            // Rows hidden earlier are reactivated here; SetQuota does not call
                             // SetActive on the row.
+                            list_Quota[j].SetActive(true);
                             SetQuota(list_Quota[j], Task.GetTaskByIndex(j));
                         }
                         else
