@@ -50,11 +50,13 @@ namespace Happy_BuYu.Data
         }
 
         /// <summary>
-        /// Consumes the lists from the front by RemoveAt(0), so the asset's lists are emptied and a
-        /// second call yields empty lineups; a key already in lineUpData throws.
+        /// Reads the lists in order without modifying them, so the asset's data stays intact for
+        /// later calls; a key already in lineUpData throws.
         /// </summary>
         public bool Decompression(ref Dictionary<int, List<LineupInfoDef>> lineUpData)
         {
+            int lineUpPos = 0;
+            int fishPos = 0;
             for (int ii = 0; ii < m_lisIndex.Count; ++ii)
             {
                 List<LineupInfoDef> myLineUpInfo = new List<LineupInfoDef>();
@@ -63,23 +65,19 @@ namespace Happy_BuYu.Data
                 for (int jj = 0; jj != lineUpNum; ++jj)
                 {
                     LineupInfoDef mineLineUp = new LineupInfoDef();
-                    mineLineUp.iStartFrame = m_lisStarFrame[0];
-                    mineLineUp.iEndFrame = m_lisEndFrame[0];
-                    m_lisStarFrame.RemoveAt(0);
-                    m_lisEndFrame.RemoveAt(0);
+                    mineLineUp.iStartFrame = m_lisStarFrame[lineUpPos];
+                    mineLineUp.iEndFrame = m_lisEndFrame[lineUpPos];
                     mineLineUp.vcFishLineup = new List<FishInLineupDef>();
-                    int lineUpFishNum = m_lisFishInLineupNum[0];
-                    m_lisFishInLineupNum.RemoveAt(0);
+                    int lineUpFishNum = m_lisFishInLineupNum[lineUpPos];
+                    lineUpPos++;
                     myLineUpInfo.Add(mineLineUp);
                     for (int kk = 0; kk != lineUpFishNum; ++kk)
                     {
                         FishInLineupDef fishLineInfo = new FishInLineupDef();
-                        fishLineInfo.iScriptID = m_lisFishInLineupContent[0];
-                        fishLineInfo.iActFrame = m_lisFishInLineupContent[1];
-                        fishLineInfo.iMainID = m_lisFishInLineupContent[2];
-                        m_lisFishInLineupContent.RemoveAt(0);
-                        m_lisFishInLineupContent.RemoveAt(0);
-                        m_lisFishInLineupContent.RemoveAt(0);
+                        fishLineInfo.iScriptID = m_lisFishInLineupContent[fishPos];
+                        fishLineInfo.iActFrame = m_lisFishInLineupContent[fishPos + 1];
+                        fishLineInfo.iMainID = m_lisFishInLineupContent[fishPos + 2];
+                        fishPos += 3;
                         mineLineUp.vcFishLineup.Add(fishLineInfo);
                     }
                 }
