@@ -164,6 +164,9 @@ namespace Happy_BuYu.Game
 				AO_FishAnimInfo fanim=GetFishAnimInfo(fish);
 				int index=m_dicFishAnimData[fish.fishNum].animNames.IndexOf(animName);
 				fanim.m_lisAnimInteral[index]=(int)interval;
+				if(fanim.m_curAnimName==animName){
+					fanim.m_curAnimInteral=(int)interval;
+				}
 			}
 		}
 	
