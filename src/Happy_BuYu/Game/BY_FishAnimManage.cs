@@ -221,6 +221,8 @@ namespace Happy_BuYu.Game
 				return;
 			}
 			BY_FishAnimInfo fishAniInfo = Get_FishAniInfo(fishObj);
+			if (fishAniInfo == null)
+				return;
 			fishAniInfo.isStop = true;
             if (isReset)
             {
@@ -388,7 +390,8 @@ namespace Happy_BuYu.Game
 			{
 				return Get_FishAni(fishObj).isStop;				
 			}
-			return  Get_FishAniInfo(fishObj).isStop;
+			BY_FishAnimInfo fishAniInfo = Get_FishAniInfo(fishObj);
+			return  fishAniInfo == null || fishAniInfo.isStop;
 		}
 		
 		//–––––––––––––––––––––––––––––––––––––
