@@ -129,7 +129,7 @@ namespace Happy_BuYu.Game
 			int iCircleBeginX = 0;
 			int iCircleBeginY = 0;
 			int iCircleBeginZ = 0;
-			int iCircleLeftAdd = 0;
+			float iCircleLeftAdd = 0;
 			float fSqrtValue = 0;
 
 			float fCrossX2 = 0;
@@ -169,7 +169,7 @@ namespace Happy_BuYu.Game
 				if (vPtObject[iEndIndex].x - vPtObject[iStartIndex].x == 0)
 				{  
 					// 垂直线判断   2倍圆半径宽度
-					fCrossX2 = iRound * iRound - (fDistance - ptCircle.x) * (fDistance - ptCircle.x);
+					fCrossX2 = iRound * iRound - fDistance * fDistance;
 
 					if (fCrossX2 >= 0)
 					{
@@ -196,17 +196,17 @@ namespace Happy_BuYu.Game
 					}
 				}
 
-				fMidWhileY = (vPtObject[iEndIndex].y - vPtObject[iStartIndex].y) / (vPtObject[iEndIndex].x - vPtObject[iStartIndex].x);
+				fMidWhileY = (float)(vPtObject[iEndIndex].y - vPtObject[iStartIndex].y) / (vPtObject[iEndIndex].x - vPtObject[iStartIndex].x);
 
 				// Substitutes y = m·x + b into the circle equation, giving a quadratic in x whose
 				// roots are the crossing x values.
-				iCircleBeginX = vPtObject[iEndIndex].y - (int)fMidWhileY * vPtObject[iEndIndex].x;
+				iCircleBeginX = (int)(vPtObject[iEndIndex].y - fMidWhileY * vPtObject[iEndIndex].x);
 
 				iCircleBeginY = ptCircle.x * ptCircle.x + (iCircleBeginX - ptCircle.y) * (iCircleBeginX - ptCircle.y) - iRound * iRound;
 
 				iCircleBeginZ = (int)(2 * ptCircle.x - 2 * fMidWhileY * (iCircleBeginX - ptCircle.y));
 
-				iCircleLeftAdd = (int)(1 + fMidWhileY * fMidWhileY);
+				iCircleLeftAdd = 1 + fMidWhileY * fMidWhileY;
 
 				fSqrtValue = iCircleBeginZ * iCircleBeginZ - 4 * iCircleLeftAdd * iCircleBeginY;
 
