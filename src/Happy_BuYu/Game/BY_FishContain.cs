@@ -176,10 +176,8 @@ namespace Happy_BuYu.Game{
                 }
                 return;
             }
-            // This guard compares the type against the dictionary's entry count, not its keys. It
-            // passes only for types lower than the number of loaded animation entries. With 90
-            // entries, type 95 is skipped with a warning while type 42 goes on to the lookup.
-            if (iFishType >= BY_FishAnimManage.m_dicFishAnimData.Count)
+            // This guard skips, with a warning, any type that has no loaded animation entry.
+            if (!BY_FishAnimManage.m_dicFishAnimData.ContainsKey(iFishType))
             {
                 if (CPrint.isPrint)
                 {
@@ -362,6 +360,7 @@ namespace Happy_BuYu.Game{
                     // m_dicIdleFishBase to already hold that type, which InitResource or
                     // AddFishBase guarantees.
                     m_dicIdleFishBase[m_lisFishs[i].m_iFishType].Add(m_lisFishs[i]);
+                    m_lisFishShouldOut.Remove(m_lisFishs[i]);
                     if (m_lisFishs[i].m_bGaintFish)
                     {
                         InsideMsgUtil.SendInsideMsg(REMOVE_GAINT_FISH, m_lisFishs[i].m_iFishType, ((GDUtil.globalParams as BY_GameGlobalParam).m_strFishChildKey));
