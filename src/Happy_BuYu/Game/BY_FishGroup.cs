@@ -113,6 +113,11 @@ namespace Happy_BuYu.Game
 
                     if (m_cSubLiveFlag[m_iNowSubFishID - 1] == 1)
                     {
+                        if ((m_iFishNumInScript <= MAX_SUB_NUM && m_iNowSubFishID == m_iFishNumInScript) || m_iNowSubFishID >= MAX_SUB_NUM)
+                        {
+                            m_bAllFishCreate = true;
+                            break;
+                        }
                         continue;
                     }
 
