@@ -23,16 +23,18 @@ namespace Happy_BuYu.Game
             this.fishBase = fishBase;
 
             anim_beHit = this.gameObject.GetComponent<Animation>();
-            // The hit clip is loaded and registered only when the object has no Animation yet;
-            // animState_beHit is set only on this path.
+            // The hit clip is loaded and registered only when the Animation does not have it yet.
             if (anim_beHit == null)
             {
                 anim_beHit = this.gameObject.AddComponent<Animation>();
+            }
+            if (anim_beHit["BombBeHitAnim"] == null)
+            {
                 AnimationClip clip = GameObject.Instantiate(AssetUtil.GetAsset((int)GameGlobal.GameId.BUYU_GAME, "Game/effect/fish/prefab/BombBeHitAnim", true)) as AnimationClip;
                 anim_beHit.AddClip(clip, "BombBeHitAnim");
                 anim_beHit.enabled = false;
-                animState_beHit = anim_beHit["BombBeHitAnim"];
             }
+            animState_beHit = anim_beHit["BombBeHitAnim"];
                 
 
             tm_child = this.transform.FindChild(fishBase.m_iFishType.ToString());
