@@ -81,7 +81,7 @@ namespace Happy_BuYu.Game
 			else
 			{
 				// FISH_OCT_BIG_GUN, or any type not listed, leaves fishShot null, and the
-				// following SetShotInfo call throws.
+				// request is skipped.
 				switch (tmpType)
 				{
 					case BY_GameGlobalParam.FishShotClassType.FISH_SHOT_NORMAL:       
@@ -99,6 +99,10 @@ namespace Happy_BuYu.Game
 					case BY_GameGlobalParam.FishShotClassType.FISH_OCT_BIG_GUN:
 					break;
 				}
+			}
+			if (fishShot == null)
+			{
+				return;
 			}
 			fishShot.SetShotInfo(fishShotGeneral, m_fishShotContain);
 			m_fishShots.Add(fishShot);
