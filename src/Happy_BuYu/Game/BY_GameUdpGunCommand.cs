@@ -876,7 +876,7 @@ namespace Happy_BuYu.Game
                         int iRemain = 0;
                         if (bIsFloat)
                         {
-                            iRemain = msgReq.cContinuedTime & 7620;
+                            iRemain = (msgReq.cContinuedTime & 0x7f) * 60;
                         }
                         else
                         {
@@ -1036,6 +1036,10 @@ namespace Happy_BuYu.Game
                             {
                                 Debug.LogError("BY_GameUdpGunCommand  没有装备equipmentNum =" + iEqN + ",act-BY_GameUdpMsgType.UDP_USE_EQUIPMENT_NOTICE:" + (int)BY_GameUdpMsgType.UDP_USE_EQUIPMENT_NOTICE);
                             }
+                        }
+                        if (myPlayerNode == null)
+                        {
+                            break;
                         }
                         bool bisSiteDown = false;
                         // Players with an experience level are treated as seated. Their entry
