@@ -148,6 +148,7 @@ namespace Happy_BuYu.Game
 
             m_iAttackTimes = 0;
             m_iShotID = iShotId;
+            m_iShotType = iShotType;
         }
 
         protected override void AttackUpdate()
