@@ -138,6 +138,8 @@ namespace Happy_BuYu.Game
                 m_iGoldType = 2;
             }
             m_iExtraData = 0;
+            m_iGlodJumpMaxTime = 15;
+            m_iDelayCount = 1;
             if (generalInfo.m_iExtraData == BY_UIMediator.CreateInstance().m_lockBetPanel.m_iExtraData)
             {
                 m_iGoldType = 3;
@@ -153,7 +155,7 @@ namespace Happy_BuYu.Game
                 if (BY_GameGlobalParam.IsRedPacketFish(generalInfo.iFishType))
                 {
                     //这个地方开始扣除
-                    m_iGoldVal -= (m_iGoldVal * BY_FishProfiles.GetRedFishTaxPercentNum(generalInfo.iFishType) / 100);
+                    m_iGoldVal -= (m_iGoldVal * BY_FishProfiles.GetRedFishTaxPercentNum(BY_FishProfiles.GetFishGoldNumWithoutTax(generalInfo.iFishType)) / 100);
                 }
 
                 InsideMsgUtil.SendInsideMsg(BY_Gold.GOLD_READY_APPEAR, new object[] { m_iGoldVal, m_iBetValue, m_vAppearPos, m_iPos, generalInfo.m_iGlodNumWithoutTax, generalInfo.iFishType }, by_params.m_strFishChildKey);
@@ -357,7 +359,7 @@ namespace Happy_BuYu.Game
                 }
                 int begin = bOdd ? 0 : 1;
                 m_iGoldNumV = Vector3.zero;
-                for (int i = begin; i < half; i++)
+                for (int i = begin; i < half + begin; i++)
                 {
                     goldParam = GetReadyCreateGoldInfo();
                     m_iGoldNumV.x = i * num;
