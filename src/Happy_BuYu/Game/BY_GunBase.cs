@@ -1196,7 +1196,7 @@ namespace Happy_BuYu.Game
 
         protected bool CheckNeedLockFish()
         {
-            if (m_bLockFishStatus && !m_bLockFishStatus)
+            if (m_bLockFishStatus && !m_bAlreadyLockFish)
             {
                 return true;
             }
