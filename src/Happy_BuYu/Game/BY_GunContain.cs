@@ -209,7 +209,7 @@ namespace Happy_BuYu.Game
         }
         public void ChangeSeat(int iPos, int iDisplayPos)
         {
-            OperationGunArr(iPos, gunArr_changeSeat);
+            OperationGunArr(iPos, gunArr_changeSeat, iDisplayPos);
         }
 
         public void ChangeToSpeGun(int iBetValue,bool bSelf, int iPos, int iDisplayPos, int iPropId)
@@ -297,13 +297,14 @@ namespace Happy_BuYu.Game
             }
             splitControl.enabled = true;
 
-            splitControl.SetNoumenon(m_arrGun[iPos] as BY_AdvanceGun);
+            BY_GunBase normalGun = (m_arrGun[iPos] == splitControl) ? m_arrOldBackGun[iPos] : m_arrGun[iPos];
+            splitControl.SetNoumenon(normalGun as BY_AdvanceGun);
             splitControl.SetGunNum(iGunNum);
             splitControl.Init(iBetValue, bSelf, iPos, iDisplayPos, m_gunContain);
             splitControl.SetAssetGunPool(m_gunPool);
-            // If the seat is already split, this backup would store the split control itself, and
-            // restoring would then bring back the split gun.
-            m_arrOldBackGun[iPos] = m_arrGun[iPos];
+            // If the seat is already split, the earlier normal gun backup is kept, so restoring
+            // brings back the normal gun.
+            m_arrOldBackGun[iPos] = normalGun;
             m_arrGun[iPos] = splitControl;
 
             OperationGunArr(iPos, gunArr_show);
@@ -386,9 +387,8 @@ namespace Happy_BuYu.Game
         public void ChangeSelfGunSeat()
         {
             BY_GamePlayerNode my_self = GDUtil.myPlay as BY_GamePlayerNode;
-            // The index passed here is the display position, while other callers index by seat
-            // number, so this only hits the right gun when the two are equal.
-            OperationGunArr(my_self.m_iDisplayPos, gunArr_refreshSeat);
+            // The index passed here is the seat number, as with other callers.
+            OperationGunArr(my_self.m_iTableNumExtra, gunArr_refreshSeat);
         }
 
 
