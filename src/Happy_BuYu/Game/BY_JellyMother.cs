@@ -94,11 +94,16 @@ namespace Happy_BuYu.Game
                     int iTarget = _itemT.m_lastFishShotInfo.cAttackPos;
                     int iShotID = _itemT.m_lastFishShotInfo.cShotID;
 
-                    // Same shot: only the target changes, and the urchin not yet fired will use
-                    // it.
+                    // Same shot: the target changes; an urchin not yet fired will use it, and one
+                    // already fired is re-aimed through a message.
                     if (m_iShotID == iShotID)
                     {
                         m_iTarget = (_itemT.m_ArrSPlayers[iTarget] as BY_GamePlayerNode).m_iDisplayPos;
+                        if (m_lisShottedID.Contains(iShotID))
+                        {
+                            InsideMsgUtil.SendInsideMsg(URCHIN_TRACK, new object[] { iShotID, m_iTarget },
+                                (GDUtil.globalParams as BY_GameGlobalParam).m_strFishChildKey);
+                        }
                     }
                     else if (m_lisShottedID.Contains(iShotID))
                     {                        
