@@ -14,7 +14,7 @@ public class BY_Mejillon : BY_FishBase {
 	}
 
 	/// <summary>
-	/// Formation slot positions indexed by track ID minus one; entry 0 is a placeholder so IDs 1 to
+	/// Formation slot positions indexed by track ID; entry 0 is a placeholder so IDs 1 to
 	/// 3 map to the three real slots.
 	/// </summary>
 	public static Vector3[] m_position = new Vector3[] { Vector3.zero,
@@ -35,9 +35,9 @@ public class BY_Mejillon : BY_FishBase {
 		base.SetFishInfo(fishGeneralInfo);
 		
 		m_bCycle = true;
-		// m_iPos comes from the track ID and indexes m_position with an offset of one, so track
+		// m_iPos comes from the track ID and indexes m_position directly, so track
 		// IDs must be 1 to 3; index 0 of both tables is never read here.
-		m_pFishBodyInfo.transform.localPosition = m_position[m_iPos - 1];
+		m_pFishBodyInfo.transform.localPosition = m_position[m_iPos];
 		m_pFishBodyInfo.transform.rotation = Quaternion.Euler(Vector3.zero);
 
 		BY_GameTableItem tableItem = (BY_GameTableItem) PokerCommon.Util.GDUtil.tableItem;
