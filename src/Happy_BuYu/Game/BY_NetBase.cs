@@ -161,8 +161,8 @@ namespace Happy_BuYu.Game
                     fishInfo.cExtraInfo = 0;
                     listMsg.Add(fishInfo);
                 }
-                // When a related fish was hit, cFishNum becomes only the related count, so the
-                // plain fish added earlier are not counted in it.
+                // When a related fish was hit, cFishNum becomes the count of all entries, the
+                // plain fish added earlier and the related fish added below.
                 if (m_bIsNetRelated)
                 {
                     int relateNum = 0;
@@ -190,7 +190,7 @@ namespace Happy_BuYu.Game
                             relateNum++;
                         }
                     }
-                    netReqSmall.cFishNum = (byte)relateNum;
+                    netReqSmall.cFishNum = (byte)(listMsg.Count - 1);
                 }
                 if (GameSet.isPrint_Frequent && CPrint.isPrint)
                 {
