@@ -111,8 +111,8 @@ public class BY_NumbFish : BY_FishBase {
 		int diffPixel = m_iRadius * BY_GlobalData.w_Screen / 1200;
 		int diffPixelNoElectric = m_iRadiusNoElectric * BY_GlobalData.w_Screen / 1200;
 		for (int i = 0; i < listFish.Count; i++) { // 遍历鱼池可查到的所有鱼
-			// Stops after more than 30 hits; the send loop below trims the list to 30.
-			if (listSkillFishs.Count > m_iMaxElectricNum) {
+			// Stops once 30 hits are collected; the send loop below also caps the list at 30.
+			if (listSkillFishs.Count >= m_iMaxElectricNum) {
 				break;
 			}
 			BY_FishBase fish = listFish[i];
