@@ -1587,9 +1587,12 @@ namespace Happy_BuYu.Game
                 player.m_strNickName = new string(charStr.ToArray());
                 int StrLength = player.m_strNickName.Length;
                 // Other players' names are masked to their first two and last two characters, so
-                // "abcdef" shows as "ab**ef". Substring needs at least two characters left after
-                // stripping; a shorter name throws ArgumentOutOfRangeException here.
-                name = player.m_strNickName.Substring(0, 2) +"**"+ player.m_strNickName.Substring(StrLength - 2, 2);
+                // "abcdef" shows as "ab**ef". A name with fewer than two characters left after
+                // stripping is shown as it is, followed by "**".
+                if (StrLength < 2)
+                    name = player.m_strNickName + "**";
+                else
+                    name = player.m_strNickName.Substring(0, 2) +"**"+ player.m_strNickName.Substring(StrLength - 2, 2);
             }
             playerInfo_nameLab.text = name;
             GameTools.SetLabText_LimitW(playerInfo_nameLab, 154, 138);
