@@ -969,10 +969,10 @@ namespace Happy_BuYu.Game
             // Message type 85 is used both in the header and in the send call.
             request.cMsgType = 85;
             // The shot ID, seat and fish count are sent as bytes, so values above 255 wrap.
-            // cFishNum counts all caught fish, including type 6, which gets no fish record.
+            // cFishNum counts only caught fish that get a fish record, so type 6 is left out.
             request.cShotID = (byte)this.m_iShotID;
             request.cPos = (byte)GDUtil.myPlay.m_iTableNumExtra;
-            request.cFishNum = (byte)hitFishes.Count;
+            request.cFishNum = (byte)hitFishes.FindAll(f => f.m_iFishType != 6).Count;
             List<object> messages = new List<object>();
             messages.Add(request);
             for (int m = 0; m < hitFishes.Count; m++)
