@@ -545,9 +545,9 @@ namespace Happy_BuYu.Game
                 GameObject goSrc = m_lisRelateEff[i];
                 if (goSrc.name == "eff_point")
                 {
-                    // Objects are returned under keys that differ from the "eff_relate_point" and
+                    // Objects are returned under the same "eff_relate_point" and
                     // "eff_relate_line" paths they were taken from.
-                    BY_GameContain.Instance().ReturnGameObject("Game/effect/yiwangdajin/net_tou", goSrc, true);
+                    BY_GameContain.Instance().ReturnGameObject("Game/effect/yiwangdajin/eff_relate_point", goSrc, true);
                 }
                 else if (goSrc.name == "eff_boom")
                 {
@@ -555,7 +555,7 @@ namespace Happy_BuYu.Game
                 }
                 else if (goSrc.name == "eff_line")
                 {
-                    BY_GameContain.Instance().ReturnGameObject("Game/effect/yiwangdajin/net_wei", goSrc, true);
+                    BY_GameContain.Instance().ReturnGameObject("Game/effect/yiwangdajin/eff_relate_line", goSrc, true);
                 }
                 else
                 {
