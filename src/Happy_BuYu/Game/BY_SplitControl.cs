@@ -83,9 +83,13 @@ namespace Happy_BuYu.Game
 
         public override void Hide()
         {
-            // Cancels a pending PlayChangeEffOver so a hidden gun is not unpaused after it has
-            // been hidden.
+            // Cancels a pending PlayChangeEffOver and applies it at once, so the guns do not stay
+            // paused in the split status after being hidden.
             base.CancelInvoke();
+            if (this.m_status == GunStatus.SPLIT)
+            {
+                this.PlayChangeEffOver();
+            }
             this.m_leftGun.Hide();
             this.m_rightGun.Hide();
             this.m_noumenon.SetUnreal(false);
