@@ -61,9 +61,12 @@ namespace Happy_BuYu.Game
             // Frees this gun's lock slot in the player node, indexed by virtual position 0 or 2,
             // so the panel stops showing it as locked.
             this.m_fishBase = null;
-            myPlay.m_iLockFishMainId[this.m_iVirtualPos] = 0;
-            myPlay.m_iLockFishSubId[this.m_iVirtualPos] = 0;
-            myPlay.isWaitClickLockFishArr[this.m_iVirtualPos] = false;
+            if (this.m_bSelf)
+            {
+                myPlay.m_iLockFishMainId[this.m_iVirtualPos] = 0;
+                myPlay.m_iLockFishSubId[this.m_iVirtualPos] = 0;
+                myPlay.isWaitClickLockFishArr[this.m_iVirtualPos] = false;
+            }
             BY_PlaneInfoPanel.instance.AlertGun_AtLockFish();
         }
 
