@@ -151,7 +151,10 @@ namespace Happy_BuYu.Game
 					}
 					m_lisBombs.Clear();
 					this.fighterStatus = FighterStatus.EXPLOSION;
-					m_body.SetActive(true);
+					if (m_body != null)
+					{
+						m_body.SetActive(true);
+					}
 					if (m_bSelf){
 						PokerCommon.Music.MusicManage.PlayMusicByNum("by_flight");
 					}
