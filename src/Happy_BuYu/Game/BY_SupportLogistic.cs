@@ -53,9 +53,8 @@ namespace Happy_BuYu.Game
 		public override void Update ()
 		{
 			base.Update();
-			// Exact equality: the switch happens only on the frame whose count equals the
-			// threshold.
-			if (this.m_iCurFrame == BY_SupportLogistic.m_iTotalDeadTimes && this.m_logisticStatus == LogisticStatus.DROPED)
+			// The switch happens on the first frame whose count reaches the threshold.
+			if (this.m_iCurFrame >= BY_SupportLogistic.m_iTotalDeadTimes && this.m_logisticStatus == LogisticStatus.DROPED)
 			{
 				this.m_logisticStatus = LogisticStatus.MEETED;
 				this.m_lisLogisticEff = GetLogisticEff();
