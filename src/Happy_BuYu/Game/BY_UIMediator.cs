@@ -402,8 +402,8 @@ namespace Happy_BuYu.Game
                             m_playMainPanel.SetGrandPrixShotNum((int)objPublicinstance.m_iGrandPrixShotNum, objPublicinstance.m_iDisplayPos);
 
                             // In grand prix, gold is deducted only when the last recorded shot's
-                            // iPos equals the local display position.
-                            if(objPublicinstance.m_iDisplayPos == objPublicGlobal.m_lastBaseShot.iPos){
+                            // iPos equals the local seat index.
+                            if(objPublicinstance.m_iTableNumExtra == objPublicGlobal.m_lastBaseShot.iPos){
                                 m_playMainPanel.ReductionMoney((int)fShotScore, objPublicinstance.m_iDisplayPos);
                             }
                         }else{
