@@ -150,8 +150,8 @@ namespace Happy_BuYu.Game
                 }
                 int fishLineupID = -1;
                 // The lineup ID is the file name without ".dat", for example "12.dat" gives 12.
-                // Only '/' is treated as a path separator.
-                string[] szFid = filesName[index].Split('/');
+                // Both '/' and '\\' are treated as path separators.
+                string[] szFid = filesName[index].Split('/', '\\');
                 for (int i = 0; i < szFid.Length; i++)
                 {
                     if (szFid[i].Contains(".dat"))
@@ -624,7 +624,7 @@ namespace Happy_BuYu.Game
                     return;
                 }
                 int fishSwatchID = -1;
-                string[] szFid = filesName[index].Split('/');
+                string[] szFid = filesName[index].Split('/', '\\');
                 for (int i = 0; i < szFid.Length; i++ )
                 {
                     if (szFid[i].Contains(".dat"))
