@@ -221,8 +221,8 @@ namespace Happy_BuYu.Game
                     return;
                 }
                 int iScriptID = -1;
-                // Splitting on '/' only works for paths that use forward slashes.
-                string[] tempPath = theFileList[i].Split('/');
+                // The path is split on both '/' and '\\' separators.
+                string[] tempPath = theFileList[i].Split('/', '\\');
                 for (int j = 0; j < tempPath.Length; j++)
                 {
                     if (tempPath[j].Contains(".dat"))
@@ -448,9 +448,8 @@ namespace Happy_BuYu.Game
                                     defFrame.iY = short.Parse(tempContents[suoYin]) * 0.012499999f;
                                     suoYin++;
                                     // A '@' straight after ')' is a separator that the parser
-                                    // steps over. This read goes past the buffer if ')' is the
-                                    // last byte.
-                                    sbyte fuHao = System.Convert.ToSByte(gData[j1 + 1]);
+                                    // steps over. Nothing is read if ')' is the last byte.
+                                    sbyte fuHao = j1 + 1 < lLen ? System.Convert.ToSByte(gData[j1 + 1]) : (sbyte)0;
                                     if (fuHao == 64)
                                     {
                                         bFuHao = true;
