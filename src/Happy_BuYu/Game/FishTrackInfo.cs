@@ -203,10 +203,9 @@ namespace Happy_BuYu.Game
                 byte[] pDecBuff = iSrcBuff;
 
                 int iFishTrackID = -1;
-                // The id is the file name without ".dat", found by splitting on '/', so a path
-                // using only '\\' separators leaves the whole path in one piece and int.Parse
-                // fails; e.g. ".../12.dat" gives id 12.
-                string[] trackID = fileList[k].Split('/');
+                // The id is the file name without ".dat", found by splitting on '/' or '\\';
+                // e.g. ".../12.dat" gives id 12.
+                string[] trackID = fileList[k].Split('/', '\\');
                 for (int i = 0; i < trackID.Length; i++)
                 {
                     if (trackID[i].Contains(".dat"))
@@ -416,9 +415,9 @@ namespace Happy_BuYu.Game
                                     iIndex++;
                                 }
 
-                                // An '@' right after ')' is skipped as a separator. Reading j + 1
-                                // throws when ')' is the last byte.
-                                sbyte byt = Convert.ToSByte(pDecBuff[j + 1]);
+                                // An '@' right after ')' is skipped as a separator. When ')' is
+                                // the last byte there is nothing after it to skip.
+                                sbyte byt = j + 1 < iSrcLen ? Convert.ToSByte(pDecBuff[j + 1]) : (sbyte)0;
                                 if (byt == 0x40)
                                 {
                                     bBackFlag = true;
