@@ -101,8 +101,8 @@ namespace Happy_BuYu.Game
             m_gemScaleEnd = m_gemNumEffect.to;
             m_gemPos = gem_num_lab.transform.localPosition;
 
-            // The alpha tween is read from the plain pop-up label only, so for other seats the
-            // gray label is shown while this tween animates a label that is still hidden.
+            // The alpha tween starts on the plain pop-up label; Init re-reads it from whichever
+            // pop-up label it picks for the seat.
             m_addGoldLableEffect = gold_add_lab.gameObject.GetComponent<TweenAlpha>();
         }
 
@@ -134,6 +134,7 @@ namespace Happy_BuYu.Game
                 gold_add_lab_gray.gameObject.SetActive(true);
                 gold_add_lab = gold_add_lab_gray;
             }
+            m_addGoldLableEffect = gold_add_lab.gameObject.GetComponent<TweenAlpha>();
 
             BY_GameGlobalParam roomParam = GDUtil.globalParams as BY_GameGlobalParam;
             // Name and gender are hidden in all three match-room types, and the player node at
