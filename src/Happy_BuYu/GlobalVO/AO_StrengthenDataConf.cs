@@ -243,7 +243,7 @@ namespace Happy_BuYu.GlobalVO
             lv = int.Parse(list_Info[0]);
             type = (Type_AO_Strengthen)int.Parse(list_Info[1]);
             need_LvUp = int.Parse(list_Info[2]);
-            addValue = float.Parse(list_Info[3]);
+            addValue = float.Parse(list_Info[3], System.Globalization.CultureInfo.InvariantCulture);
         }
     }
 }
