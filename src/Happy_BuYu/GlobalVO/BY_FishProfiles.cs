@@ -68,7 +68,7 @@ namespace Happy_BuYu.GlobalVO
                     {
                         // Integer math with a 10 percent base tax plus the red fish percent. For
                         // example, 1000 gold at 20 percent gives 1000 - 100 - 200 = 700.
-                        iGoldNum = iGoldNum - (iGoldNum / 10) - iGoldNum * GetRedFishTaxPercentNum(iFishType) / 100;
+                        iGoldNum = iGoldNum - (iGoldNum / 10) - iGoldNum * GetRedFishTaxPercentNum(m_dicFishAttri[iFishType].m_iGoldNum) / 100;
                     }
                     else
                     {
@@ -101,7 +101,7 @@ namespace Happy_BuYu.GlobalVO
                 //红包鱼的税收直接纳入鱼配置表
 				if (BY_GameGlobalParam.IsRedPacketFish(iFishType))
                 {
-					return m_dicFishAttri[iFishType].m_iGoldNum - m_dicFishAttri[iFishType].m_iGoldNum * GetRedFishTaxPercentNum(iFishType) / 100;
+					return m_dicFishAttri[iFishType].m_iGoldNum - m_dicFishAttri[iFishType].m_iGoldNum * GetRedFishTaxPercentNum(m_dicFishAttri[iFishType].m_iGoldNum) / 100;
                 }
 				else
 				{
@@ -213,8 +213,8 @@ namespace Happy_BuYu.GlobalVO
 		}
 
 		/// <summary>
-		/// The lookup key is compared against the fish type passed by callers, though the field
-		/// holds the fish's level or amount. Returns 0 when nothing matches, which means no extra
+		/// The lookup key is compared against the fish gold amount passed by callers, which the
+		/// field holds. Returns 0 when nothing matches, which means no extra
 		/// tax.
 		/// </summary>
 		public static int GetRedFishTaxPercentNum(int fishNum)
