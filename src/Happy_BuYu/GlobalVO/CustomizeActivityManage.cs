@@ -155,19 +155,19 @@ namespace Happy_BuYu.GlobalVO
         }
 
         /// <summary>
-        /// Uses DateTime.Now, the local device clock, and not curDT; the result is in milliseconds
+        /// Counts from curDT, the server time passed in; the result is in milliseconds
         /// from DateTime ticks.
         /// </summary>
         private long GetRegisterZero(DateTime curDT, int day)
         {
-            DateTime dt = DateTime.Now.AddDays(day);
+            DateTime dt = curDT.AddDays(day);
 
             return new DateTime(dt.Year, dt.Month, dt.Day, 0, 0, 0).Ticks / TimeSpan.TicksPerMillisecond;
         }
 
         private long GetEnd24(DateTime curDT, int day)
         {
-            DateTime dt = DateTime.Now.AddDays(day);
+            DateTime dt = curDT.AddDays(day);
 
             return new DateTime(dt.Year, dt.Month, dt.Day, 23, 59, 59).Ticks / TimeSpan.TicksPerMillisecond;
         }
