@@ -253,6 +253,9 @@ public class UI_Dianjing : Happy_BuYu.UITool.BY_BasePanel
         CancelInvoke("UpDateSayContent");
         Sdk.Tools.DestroyChild(this.log_grid.transform);
         m_listSayContent.Clear();
+        m_ListChatContent.Clear();
+        m_iLogNum = 0;
+        len_Listbefore = 0;
         h_labTotle = 0.0f;
         base.HideUI();
         this.gameObject.SetActive(false);
