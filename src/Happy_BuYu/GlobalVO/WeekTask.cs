@@ -105,12 +105,13 @@ namespace Happy_BuYu.GlobalVO
         }
         /// <summary>
         /// SetProgress(0) falls back to defaultProgress. A task whose default already meets its
-        /// target is therefore marked finished again. isGain is left as it is.
+        /// target is therefore marked finished again. isFinish and isGain are cleared first.
         /// </summary>
         public static void ResetByWeekZero()
         {
             for (int i = 0; i < m_listWeekTask.Count; i++)
             {
+                m_listWeekTask[i].Clear();
                 m_listWeekTask[i].SetProgress(0);
             }
         }
