@@ -196,6 +196,7 @@ namespace Happy_BuYu.Lobby
                 today_obtain.gameObject.SetActive(true);
 
                 btn_addfriend.gameObject.SetActive(false);
+                btn_invite.gameObject.SetActive(true);
                 btn_home.gameObject.SetActive(false);
             }
             else
