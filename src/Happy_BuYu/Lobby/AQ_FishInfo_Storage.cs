@@ -126,6 +126,7 @@ namespace Happy_BuYu.Lobby
 				btn_reback.gameObject.SetActive( true );
 				btn_release.gameObject.SetActive( true );
 				lab_hunger_time.text = getProduceTimeDesc( fish.getProduceTime() );
+				lab_uptime_value.text = getGrowTimeDesc( fish.fishCof.GetGrowNeedTime() * 60 );
 				int breakPrice = fish.fishCof.getGrowPrice();
 				// A grow price of -1 means the fish cannot be upgraded. The upgrade row is hidden
 				// and the other two buttons move closer to fill the gap.
