@@ -266,10 +266,18 @@ namespace Happy_BuYu.Lobby
             if (fish.fishCof.growPhase == 5 && hasHintFishIds.ContainsKey (fish.id))
             {
                 // RemoveAt shifts later list entries down, so their stored indexes in the
-                // Hashtable no longer match after this.
+                // Hashtable are shifted down with them.
                 int index = (int)hasHintFishIds [fish.id];
                 hasHintFishIds.Remove (fish.id);
                 hasHintFishIdList.RemoveAt (index);
+                foreach (object key in new ArrayList (hasHintFishIds.Keys))
+                {
+                    int storedIndex = (int)hasHintFishIds [key];
+                    if (storedIndex > index)
+                    {
+                        hasHintFishIds [key] = storedIndex - 1;
+                    }
+                }
             }
         }
         
