@@ -942,11 +942,15 @@ namespace Happy_BuYu.Lobby
         public void prefabFishFinish(GameObject cacheObj) {
             Link link = curGridObj.GetComponent<Link>();
 
+            AQ_FishCof fishCof = null;
             if (link.LinkObject is AQ_Fish) {
+                fishCof = ((AQ_Fish)link.LinkObject).fishCof;
+            } else if (link.LinkObject is AQ_ShopCof) {
+                fishCof = AQ_FishData.GetAQ_FishCofByNum(((AQ_ShopCof)link.LinkObject).itemNum);
+            }
+            if (fishCof != null) {
 
-                AQ_Fish fish = (AQ_Fish)link.LinkObject;
-
-                if (fish.fishCof.fishNum.ToString().Equals(cacheObj.name) == false) {
+                if (fishCof.fishNum.ToString().Equals(cacheObj.name) == false) {
                     return;
                 }
 
@@ -958,8 +962,8 @@ namespace Happy_BuYu.Lobby
                 // Instantiated copies get "(Clone)" appended to their name. Stripping it keeps the
                 // name equal to the number, which the name check above relies on.
                 curModelObj.name = curModelObj.name.Replace("(Clone)", string.Empty);
-                curModelObj.transform.localRotation = Quaternion.Euler(0, fish.fishCof.showAngle, 0);
-                curModelObj.transform.localScale = Vector3.one * fish.fishCof.showScale * 100;
+                curModelObj.transform.localRotation = Quaternion.Euler(0, fishCof.showAngle, 0);
+                curModelObj.transform.localScale = Vector3.one * fishCof.showScale * 100;
 
                 //---直接修改层级，防止布景得Bug
                 Sdk.Tools.setLayerRecursively(curModelObj, modelPosTrans.gameObject.layer);
