@@ -396,7 +396,7 @@ namespace Happy_BuYu.Lobby
 			}else{
 				for (int i = 0; i < operateBtnList.Count; i++) {
 					if (go == operateBtnList[i].gameObject) {
-						enterAquariumTank(operateRecordList[i]);
+						enterAquariumTank(operateRecordList[operateRecordList.Count - 1 - i]);
 						PlayUIOpenVClose(1, "HideUI");
 						return;
 					}
