@@ -604,10 +604,10 @@ namespace Happy_BuYu.Lobby
                 return;
             }
             m_bIsMoving = true;
-            // The scene that wraps around is refilled with the one before the old previous scene,
+            // The scene that wraps around is refilled with the one after the old next scene,
             // so the three slots stay in ring order. Slot references rotate so that next becomes
             // current.
-            m_BeforeScene.MoveToLeft(GetBeforeScene(m_BeforeScene.DataSceneInfo));
+            m_BeforeScene.MoveToLeft(GetNextScene(m_NextScene.DataSceneInfo));
             m_CurScene.MoveToLeft();
             m_NextScene.MoveToLeft();
             ShowSceneInfo temp = m_BeforeScene;
@@ -628,9 +628,9 @@ namespace Happy_BuYu.Lobby
             m_bIsMoving = true;
             m_BeforeScene.MoveToRight();
             m_CurScene.MoveToRight();
-            // This mirrors MoveSceneLeft. The wrapping slot takes the one after the old next
+            // This mirrors MoveSceneLeft. The wrapping slot takes the one before the old previous
             // scene.
-            m_NextScene.MoveToRight(GetNextScene(m_NextScene.DataSceneInfo));
+            m_NextScene.MoveToRight(GetBeforeScene(m_BeforeScene.DataSceneInfo));
             ShowSceneInfo temp = m_NextScene;
             m_NextScene = m_CurScene;
             m_CurScene = m_BeforeScene;
@@ -956,19 +956,19 @@ namespace Happy_BuYu.Lobby
                     continue;
                 }
                 // A window whose start hour is not after its end hour is accepted while the hour
-                // is between the start and start+end. For example, 10 and 12 accept hours 10
-                // through 22. A window whose start is after its end wraps past midnight. For
-                // example, 22 and 2 accept hours 22 and 23, and every hour below 24.
+                // is between the start and the end. For example, 10 and 12 accept hours 10
+                // through 12. A window whose start is after its end wraps past midnight. For
+                // example, 22 and 2 accept hours 22 and 23, and every hour below 2.
                 if (info.iBegineTime <= info.iEndTime)
                 {
-                    if (iHour >= info.iBegineTime && iHour <= (info.iBegineTime + info.iEndTime))
+                    if (iHour >= info.iBegineTime && iHour <= info.iEndTime)
                     {
                         lisFishLobbyRoom.Add(info);
                     }
                 }
                 else
                 {
-                    if (iHour >= info.iBegineTime || iHour < (info.iBegineTime + info.iEndTime))
+                    if (iHour >= info.iBegineTime || iHour < info.iEndTime)
                     {
                         lisFishLobbyRoom.Add(info);
                     }
