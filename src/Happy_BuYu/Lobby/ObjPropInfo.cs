@@ -261,6 +261,10 @@ namespace Happy_BuYu.Lobby
 					}
 					this.equip_spr.gameObject.SetActive(true);
 				}
+				else
+				{
+					this.equip_spr.gameObject.SetActive(false);
+				}
 			}
 			else
 			{
