@@ -139,6 +139,7 @@ namespace Happy_BuYu.Lobby
                         break;
                     }
                     obj = UnityEngine.Object.Instantiate(tf_clone) as GameObject;
+                    obj.SetActive(true);
                     list.Add(obj);
                 }
                 int fishType = listAwardFishID[i];
@@ -211,6 +212,10 @@ namespace Happy_BuYu.Lobby
         {
             int scoreA = BY_FishProfiles.GetFishGoldNumWithoutTax(a);
             int scoreB = BY_FishProfiles.GetFishGoldNumWithoutTax(b);
+            if (scoreA == scoreB)
+            {
+                return 0;
+            }
             if (scoreA <= scoreB)
             {
                 return 1;
