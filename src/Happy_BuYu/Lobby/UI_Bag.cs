@@ -329,7 +329,7 @@ namespace Happy_BuYu.Lobby
         {
             ObjPropInfo objPropInfo = new ObjPropInfo(this);
             // Stops when every grid cell already has an entry, so slots never outnumber cells.
-            if (gridList.Count <= m_listObjPropInfo.Count - 1)
+            if (gridList.Count <= m_listObjPropInfo.Count)
             {
                 return;
             }
@@ -414,13 +414,12 @@ namespace Happy_BuYu.Lobby
                 int num2 = maxGridCount % 4;
                 maxGridCount += 4 - num2;
             }
-            // Grid cells are built only once per panel instance; if the entry count later grows
-            // past the cells made here, CreateOneObjGoodsInfo stops adding slots rather than
-            // growing the grid.
-            if (gridList.Count <= 0)
+            // Grid cells are built on first open and extended when the entry count later grows
+            // past the cells already made.
+            if (gridList.Count < maxGridCount)
             {
                 Vector3 localPosition = Vector3.zero;
-                for (int j = 0; j < maxGridCount; j++)
+                for (int j = gridList.Count; j < maxGridCount; j++)
                 {
                     // Column is j % 4 and row j / 4, so cell 5 sits at x = -197 + 140, y = 223 -
                     // 140.
