@@ -207,6 +207,10 @@ namespace Happy_BuYu.Lobby
                     prop_num_lab.text = "10";
                     m_iCurPropNum = m_iMinProp;
                     minCount = m_iMinProp;
+                    if (m_iCurPropNum > maxCount)
+                    {
+                        m_iCurPropNum = maxCount;
+                    }
                 }
 
                 // 最大道具数目
@@ -240,9 +244,13 @@ namespace Happy_BuYu.Lobby
             {
                 int count = int.Parse(input_count.value);
 
-                // The clamps run in a set order: max, then 1, then the special item, then
-                // minCount. minCount runs last, so it can raise the count above maxCount or above
-                // 1 for item 606. For example, a maxCount of 5 with a minCount of 10 gives 10.
+                // The clamps run in a set order: minCount, then max, then 1, then the special
+                // item, so maxCount and item 606 take priority over minCount.
+                if (count < minCount)
+                {
+                    count = minCount;
+                    PokerCommon.Util.InsideMsgUtil.SendInsideMsg("-206", TextLib.GetText("alert_652", minCount));
+                }
                 if (count > maxCount)
                 {
                     count = maxCount;
@@ -257,11 +265,6 @@ namespace Happy_BuYu.Lobby
                     count = 1;
                 }
 
-                if (count < minCount)
-                {
-                    count = minCount;
-                    PokerCommon.Util.InsideMsgUtil.SendInsideMsg("-206", TextLib.GetText("alert_652", minCount));
-                }
                 m_iCurPropNum = count;
                 lab_count_give_ui.text = m_iCurPropNum.ToString();   // 手动输入数量，赠送数量就会改变
                 input_count.value = m_iCurPropNum.ToString();
