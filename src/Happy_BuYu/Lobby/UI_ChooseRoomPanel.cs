@@ -238,6 +238,10 @@ namespace Happy_BuYu.Lobby
 	            {  
 	                DestoryOneObjServerInfo();  
 	            }  
+	            if(m_iChooseServerIndex >= m_listChooseRoomServer.Count)
+	            {
+	                m_iChooseServerIndex = Mathf.Max(0, m_listChooseRoomServer.Count - 1);
+	            }
 	        }  
 	
 	        for (int index = 0; index < m_listChooseRoomServer.Count; index++)  
@@ -432,8 +436,8 @@ namespace Happy_BuYu.Lobby
 			else if(go == btn_fastEnterm.gameObject)
 			{
 				// Quick join takes the first table with fewer than 4 players and room status not
-				// equal to 1, and returns after sending. Here the unlock timer is not started
-				// after a send, only after the alert that shows when no table is free.
+				// equal to 1, and returns after sending. The unlock timer is started after a
+				// send, and also after the alert that shows when no table is free.
 				if(!isSendEnterRoom)  
 				{  
 					BY_LBGlobalParam globalParam = PokerCommon.Util.GDUtil.globalParams as BY_LBGlobalParam; 
@@ -466,6 +470,8 @@ namespace Happy_BuYu.Lobby
 	                        {  
 	                            BY_AlertPanel.m_instance.Display(TextLib.GetText("alert_047")+",code=4",null,null, false, null,10, null, 0,BY_AlertPanel.ShowType.type_Common);  
 	                        } 
+							CancelInvoke("SetIsSendEnterRoomAtFalseByInvoke");
+							Invoke("SetIsSendEnterRoomAtFalseByInvoke",10);
 	                    }  
 						return;  
 		            }
