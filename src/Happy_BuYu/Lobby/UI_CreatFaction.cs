@@ -69,7 +69,7 @@ namespace Happy_BuYu.Lobby
         }
         /// <summary>
         /// These fields are static, so they keep their values after the panel closes and are shared
-        /// by every instance. ShowUI resets index; flagNum keeps the last chosen badge.
+        /// by every instance. ShowUI resets index and flagNum.
         /// </summary>
         private static int index = -1;//加入方式
         private static int flagNum =1;//图标序号
@@ -510,6 +510,7 @@ namespace Happy_BuYu.Lobby
             nameinput.transform.FindChild("Label").GetComponent<UILabel>().text = TextLib.GetText("alert_463");
             GlobalVO.FactionFlagData select = GlobalVO.FactionData.GetFactionFlagByNum(1);
             PicLib.SetUISpriteByNum(spr_flag,select.icon_flag);
+            flagNum = select.num;
             lab_way.text=TextLib.GetText("alert_451");
             lab_Chooselv.text = TextLib.GetText("alert_544");
             index = 0;
