@@ -532,7 +532,7 @@ namespace Happy_BuYu.Lobby
                 maxVal = 0.1f;
             }
 
-            spr_bar_daytask_panel.baseClipRegion = new Vector4(0, 0, maxVal, 0);
+            spr_bar_daytask_panel.baseClipRegion = new Vector4(0, 0, maxVal, 50);
 
             for (int i = 0; i < tm_awardArr.Length; i++)
             {
@@ -672,7 +672,7 @@ namespace Happy_BuYu.Lobby
 
                     // 刷新任务
                     GlobalVO.NewActivity.SortNewActivity();
-                    if (GlobalVO.CustomizeActivityManage.self != null)
+                    if (GlobalVO.CustomizeActivityManage.self != null && UI_CustomizeActivity.self != null)
                     {
                         CustomizeActivity newbieActivityData = GlobalVO.CustomizeActivityManage.self.GetActivityByType(BY_CustomizeActivityData.ActivityType.CA_NoviceActivity);
                         UI_CustomizeActivity.self.RefreshSingleActivityRedDot(newbieActivityData);
