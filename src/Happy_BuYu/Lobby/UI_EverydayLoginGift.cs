@@ -411,6 +411,7 @@ namespace Happy_BuYu.Lobby
                 UISprite checkDaySpr = (barGoodsArr[i].FindChild("spr_day")).GetComponent<UISprite>();
 
             }
+            hhhh = hhhh - preDay;
             if (hhhh >= subDay)
             {
                 spr_bar.width = spr_barW;
