@@ -1170,13 +1170,26 @@ namespace Happy_BuYu.Lobby
 				else if (byMsgType == 0x9d)
 				{
 					// The upgrade is charged on the client from self.upCost and self.nextMaxCount,
-					// as set by SetUpLvUI. Both, and the activeness check further down, rely on
-					// self: it is dereferenced here before that check.
+					// as set by SetUpLvUI. When the panel is gone, the same tier is looked up from
+					// the current limit, as SetUpLvUI does.
+					int cost;
+					int newMaxCount;
+					if (self != null)
+					{
+						cost = self.upCost;
+						newMaxCount = self.nextMaxCount;
+					}
+					else
+					{
+						ClubUpLvInfo info = FactionData.GetUpLvData(BY_GlobalData.club_Self.maxCount);
+						cost = info.costCount;
+						newMaxCount = info.upmemberCount;
+					}
 					BY_LbPlayerNode playerNode = PokerCommon.Util.GDUtil.myPlay as BY_LbPlayerNode;
 					// Resource type 2 is the one compared against coupon when confirming the
 					// upgrade.
-					playerNode.AddMoneyOrPropEtc(2, -self.upCost, true);
-					BY_GlobalData.club_Self.maxCount = self.nextMaxCount;
+					playerNode.AddMoneyOrPropEtc(2, -cost, true);
+					BY_GlobalData.club_Self.maxCount = newMaxCount;
 					if ((self != null) && (self.gameObject != null) && self.gameObject.activeSelf)
 					{
 						self.RefreshClubInfo();
