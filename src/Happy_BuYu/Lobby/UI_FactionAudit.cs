@@ -444,13 +444,14 @@ namespace Happy_BuYu.Lobby
                 {
                     index -= 3;
                 }
+                int joinWay = index;
                 if (tog_isAdjust.value)
                 {
                     CPrint.printString("已勾选自由加入");
-                    index += 3;
+                    joinWay += 3;
                 }
-                CPrint.printString("UI_Faction.clubID = " + UI_Faction.clubID + ",flagNum =" + flagNum + ",index=" + index + "lvlimit = " + lvlimit+"BY_GlobalData.clubId_Self = "+BY_GlobalData.clubId_Self);
-                Send_Set(UI_Faction.clubID, flagNum, index, lvlimit);
+                CPrint.printString("UI_Faction.clubID = " + UI_Faction.clubID + ",flagNum =" + flagNum + ",index=" + joinWay + "lvlimit = " + lvlimit+"BY_GlobalData.clubId_Self = "+BY_GlobalData.clubId_Self);
+                Send_Set(UI_Faction.clubID, flagNum, joinWay, lvlimit);
             }
             else if (go == btn_JieBang.gameObject)
             {
@@ -618,9 +619,9 @@ namespace Happy_BuYu.Lobby
             // When a single accept or decline has shrunk the list, the surplus trailing children
             // are moved out of the table. They are reparented rather than destroyed, so the loop
             // below only visits rows that still have a matching request.
-            if (table.transform.childCount > BY_GlobalData.club_Self.proposers.Count)
+            if (table.transform.childCount > BY_GlobalData.club_Self.proposers.Count - loadTime * 10)
             {
-                int num = table.transform.childCount - BY_GlobalData.club_Self.proposers.Count;
+                int num = table.transform.childCount - (BY_GlobalData.club_Self.proposers.Count - loadTime * 10);
                 for (int i = 0; i < num; i++)
                 {
                     Transform tr = table.transform.GetChild(table.transform.childCount - 1 - i);
@@ -649,13 +650,13 @@ namespace Happy_BuYu.Lobby
             {
                 SpringPanel.Begin(listView.gameObject, new Vector3(-50, 0, 0), 100f);
             }
-            // Row i is rebound to proposers[i], counting from the start of the list and not from
-            // the current page's offset. The remaining rows move up by one after a removal.
+            // Row i is rebound to proposers[loadTime * 10 + i], counting from the current page's
+            // offset. The remaining rows move up by one after a removal.
             for (int i = 0; i < table.transform.childCount; i++)
             {
                 GameObject go = table.transform.GetChild(i).gameObject;
                 Transform m = go.transform;
-                Propose p = BY_GlobalData.club_Self.proposers[i];
+                Propose p = BY_GlobalData.club_Self.proposers[loadTime * 10 + i];
                 UIButton btn_agree = m.FindChild("btn_agree").GetComponent<UIButton>();
                 UIButton btn_refuse = m.FindChild("btn_refuse").GetComponent<UIButton>();
                 UITexture tex_head = m.FindChild("head_sprBg/head_tex").GetComponent<UITexture>();
@@ -1233,10 +1234,9 @@ namespace Happy_BuYu.Lobby
                 // the newer values.
                 BY_GlobalData.club_Self.num_Flag = flagNum;
                 BY_GlobalData.club_Self.lvlimit = self.lvlimit;
-                // The stored join type takes the static index as it was after Send_Set: 0..2, or
-                // 3..5 when the toggle was on. This assumes nothing changed index between sending
-                // and this reply.
-                BY_GlobalData.club_Self.joinType = UI_FactionAudit.index;
+                // The stored join type takes the static base index 0..2, plus 3 when the toggle is
+                // on. This assumes nothing changed index between sending and this reply.
+                BY_GlobalData.club_Self.joinType = UI_FactionAudit.index + (self.tog_isAdjust.value ? 3 : 0);
             }
         }
         #endregion
