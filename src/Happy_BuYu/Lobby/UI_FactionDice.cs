@@ -1101,7 +1101,7 @@ namespace Happy_BuYu.Lobby
             }
             else if (msgType == 323)//领取奖励
             {
-                int num = self.GetActNum();
+                int num = self != null ? self.GetActNum() : lobbyPlayerNode.list_DiceNum.FindAll(d => d == 6).Count;
                 CPrint.printString(TAG + "标志数量：" + num);
                 // The payout depends on the sixes currently showing, which are read before the
                 // dice are cleared below.
@@ -1115,6 +1115,14 @@ namespace Happy_BuYu.Lobby
                 exParam.fromType = UI_ShowAwardUI07.FromType.FromType_Dice;
                 UIManager.OpenUI("221", exParam);
 
+                // The panel may already be closed, so only the stored dice state is cleared.
+                if (self == null)
+                {
+                    lobbyPlayerNode.list_DiceNum.Clear();
+                    lobbyPlayerNode.diceLen = 0;
+                    lobbyPlayerNode.changeThisTime = 0;
+                    return;
+                }
                 self.ani_dragon.Play("shengli");
                 self.Invoke("PlayDragonAni", 2.267f);
                 // A claim that crossed a reset point also clears the daily counters.
