@@ -310,7 +310,7 @@ namespace Happy_BuYu.Lobby {
             checkId = club.id_Admin;
             // "Already applied" is checked first, so it wins over the level and gun-bet limits.
             if (!string.IsNullOrEmpty (BY_GlobalData.applyClubIdArrStr)) {
-                if (BY_GlobalData.applyClubIdArrStr.Contains (club.id.ToString ())) {
+                if (("," + BY_GlobalData.applyClubIdArrStr + ",").Contains ("," + club.id.ToString () + ",")) {
                     btn_apply.gameObject.SetActive (false);
                     lab_HaveApply.text = TextLib.GetText ("alert_545");
                     lab_HaveApply.gameObject.SetActive (true);
@@ -482,9 +482,11 @@ namespace Happy_BuYu.Lobby {
             isShowSearchListState = false;
             int isArrLength = tempList2_ClubList.Count;
             for (int i = 0; i < tempList2_ClubList.Count; i++) {
+                tempList_ClubList.Remove (tempList2_ClubList[i]);
                 tempList2_ClubList[i].transform.parent = table.transform;
                 tempList2_ClubList[i].transform.FindChild ("spr_select").gameObject.SetActive (false);
             }
+            tempList2_ClubList.Clear ();
             if (table.transform.childCount == 0) {
                 lab_Tishi.text =  TextLib.GetText ("alert_378");
                 lab_Tishi.gameObject.SetActive (true);
