@@ -1318,11 +1318,14 @@ namespace Happy_BuYu.Lobby
                             self.RefreshClubInfo();
                         }
                         string _idStr = string.Empty;
-                        // All member ids are joined into one comma-separated string with no
-                        // trailing comma, and the request field is declared with a length of 128.
-                        for (int _index = 0; _index < BY_GlobalData.club_Self.homeboys.Count; _index++)
+                        // Only the first page of member ids, in position order, is joined into one
+                        // comma-separated string with no trailing comma, because the request field
+                        // is declared with a length of 128. Later pages are requested when paging.
+                        BY_GlobalData.club_Self.homeboys.Sort(HomeBoy.CompareByPosition);
+                        int _count2 = Math.Min(10, BY_GlobalData.club_Self.homeboys.Count);
+                        for (int _index = 0; _index < _count2; _index++)
                         {
-                            if (_index < BY_GlobalData.club_Self.homeboys.Count - 1)
+                            if (_index < _count2 - 1)
                             {
                                 _idStr += BY_GlobalData.club_Self.homeboys[_index].userID + ",";
                             }
