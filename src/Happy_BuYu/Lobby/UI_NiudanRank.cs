@@ -1223,19 +1223,15 @@ namespace Happy_BuYu.Lobby
                     }
                     // Joins the draw result with the extra award using "|". If either side is
                     // empty, only the other one is used, so no stray separator appears.
-                    if (string.IsNullOrEmpty(awardArrStr))
+                    if (string.IsNullOrEmpty(str_Award))
                     {
                         str_Award = coinAwardStr;
                     }
                     else
                     {
-                        if (string.IsNullOrEmpty(coinAwardStr))
+                        if (!string.IsNullOrEmpty(coinAwardStr))
                         {
-                            str_Award = awardArrStr;
-                        }
-                        else
-                        {
-                            str_Award = awardArrStr + "|" + coinAwardStr;
+                            str_Award = str_Award + "|" + coinAwardStr;
                         }
                         
                     }
