@@ -49,6 +49,7 @@ namespace Happy_BuYu.Lobby
         public static bool isInAwardUI = false;//UI_Award UI是否正在显示
 
         public static UI_Niudanji self = null;
+        private static GameObject activeNiudanji = null;
         void Awake()
         {
             // Static handle used by LoadUI. Only the last instance to run Awake is reachable
@@ -89,7 +90,7 @@ namespace Happy_BuYu.Lobby
             // scale. Its parts are found by child name, so renaming "niudanji01", "qiu",
             // "eff_niudan", "eff_niudan_yanhua" or "eff_wait_2" in the prefab gives a null
             // reference here.
-            if (UI_NiudanRank.IsOpenNiudanActive())
+            if (UI_NiudanRank.IsOpenNiudanActive() && activeNiudanji == null)
             {
                 GameObject tp = Sdk.Tools.makeInstance(
                     "BY/UIPrefab/Niudanji/ActiveNiudanji",
@@ -97,6 +98,7 @@ namespace Happy_BuYu.Lobby
                     new Vector3(212, -50, -292),
                     Quaternion.identity,
                     Vector3.one * 0.8f);
+                activeNiudanji = tp;
 
                 self.tm_Niudanji_Active = tp;
                 self.niudanji_Active = tp.transform.FindChild("niudanji01").gameObject;
