@@ -703,14 +703,16 @@ namespace Happy_BuYu.Lobby
 
             var info = new sendRank();
             info.page = page;
-            // sendPage is written here but not read in this class.
+            // sendPage and sendSelect record the request in flight for HandleInfoRes.
             sendPage = page;
+            sendSelect = select;
 
             act = actArr[select];
             BY_LbHttpMsgReq.HttpSendMsg((short)act, info, true);
         }
 
         private static int sendPage;
+        private static int sendSelect;
 
         public void UpdateListToEnd(int add = 1)
         {
@@ -736,10 +738,11 @@ namespace Happy_BuYu.Lobby
             // buttons.
             isloadOver = true;
 
-            List<Ranking> rankList = GetRankList(select);
+            int resSelect = sendSelect;
+            List<Ranking> rankList = GetRankList(resSelect);
             // Page 1 starts a new list, and SetRankList stores it below. Later pages append to the
             // cached list object itself.
-            if (curPage <= 1)
+            if (sendPage <= 1)
             {
                 rankList = new List<Ranking>();
             }
@@ -823,7 +826,7 @@ namespace Happy_BuYu.Lobby
 
                 if (self != null)
                 {
-                    if (curPage != 1)
+                    if (sendPage != 1)
                     {
                         // RemoveLoad uses this count to redraw only the newly appended rows.
                         addCount = rankMsg.mCount;
@@ -836,19 +839,22 @@ namespace Happy_BuYu.Lobby
                     }
                     else
                     {
-                        self.SetRankList(select, rankList);
-                        //先隐藏
-                        for (int i = 0; i < self.oList.Count; i++)
+                        self.SetRankList(resSelect, rankList);
+                        if (resSelect == select)
                         {
-                            self.oList[i].SetActive(false);
+                            //先隐藏
+                            for (int i = 0; i < self.oList.Count; i++)
+                            {
+                                self.oList[i].SetActive(false);
+                            }
+                            self.RefreshList(0);
+                            Vector3 listPos;
+                            listPos.x = 5;
+                            listPos.y = -12;
+                            listPos.z = 0;
+                            // Scrolls back to the top position used by SendAndUpdateRankList.
+                            SpringPanel.Begin(self.listView.gameObject, listPos, 100F);
                         }
-                        self.RefreshList(0);
-                        Vector3 listPos;
-                        listPos.x = 5;
-                        listPos.y = -12;
-                        listPos.z = 0;
-                        // Scrolls back to the top position used by SendAndUpdateRankList.
-                        SpringPanel.Begin(self.listView.gameObject, listPos, 100F);
                     }
                     if (!self.gameObject.activeSelf)
                     {
