@@ -359,8 +359,17 @@ namespace Happy_BuYu.Lobby
                 //播放弹出物品播放声音
                 MusicManage.PlayMusicByNum("goldbag1");
             }
+            else if (curExParam.fromType == UI_ShowAwardUI04.FromType.FromType_CustomizeActivity)
+            {
+                finishPlay();
+            }
+            else
+            {
+                Invoke("finishPlay", 2.0f);
+            }
 
-            // list_Award must be non-null here, because its Length positions the score icon. The
+            int awardLength = curExParam.list_Award != null ? curExParam.list_Award.Length : 0;
+            // The award array's Length (0 when there is none) positions the score icon. The
             // score icon goes after the awards actually shown.
             if (curExParam.addScore > 0)
             {
@@ -370,12 +379,12 @@ namespace Happy_BuYu.Lobby
                     dif = 0;
                 }
                 Vector3 pos = Vector3.zero;
-                pos.x = (-90) * (curExParam.list_Award.Length - dif) + 180 * awardCount;
+                pos.x = (-90) * (awardLength - dif) + 180 * awardCount;
                 pos.y = 10;
                 // The score icon always uses pool slot Length, right after the award slots.
-                if (list_Item.Count > curExParam.list_Award.Length)
+                if (list_Item.Count > awardLength)
                 {
-                    SetScoreIcon(list_Item[curExParam.list_Award.Length], curExParam.addScore, pos, awardCount);
+                    SetScoreIcon(list_Item[awardLength], curExParam.addScore, pos, awardCount);
                 }
                 else
                 {
@@ -393,9 +402,9 @@ namespace Happy_BuYu.Lobby
             {
                 count = 1;
             }
-            if (list_Item.Count > curExParam.list_Award.Length + count)
+            if (list_Item.Count > awardLength + count)
             {
-                for (int i = curExParam.list_Award.Length + count; i < list_Item.Count; i++)
+                for (int i = awardLength + count; i < list_Item.Count; i++)
                 {
                     list_Item[i].SetActive(false);
                 }
