@@ -127,12 +127,18 @@ namespace Happy_BuYu.Lobby
             else if (go == BtnEquipGunSeat.gameObject)
             {
                 //预装备炮底記錄
-                PlayerPrefs.SetString(name_Record_EquipSeat + gamePlayerNode.m_iUserID, "606");
+                if (gamePlayerNode != null)
+                    PlayerPrefs.SetString(name_Record_EquipSeat + gamePlayerNode.m_iUserID, "606");
+                else
+                    PlayerPrefs.SetString(name_Record_EquipSeat + BY_GlobalData.m_iUserId, "606");
                 PlayerPrefs.Save();
 
                 //直接装备炮底
-                gamePlayerNode.m_iGunBasePropId = 606;
-                PokerCommon.Util.InsideMsgUtil.SendInsideMsg("ChangeSelfGunSeat", string.Empty, (GDUtil.globalParams as BY_GameGlobalParam).m_strFishChildKey);
+                if (gamePlayerNode != null)
+                {
+                    gamePlayerNode.m_iGunBasePropId = 606;
+                    PokerCommon.Util.InsideMsgUtil.SendInsideMsg("ChangeSelfGunSeat", string.Empty, (GDUtil.globalParams as BY_GameGlobalParam).m_strFishChildKey);
+                }
                
                 HideUI();
             }
