@@ -113,12 +113,12 @@ namespace Happy_BuYu.Miner
         {
             // Adopts the loaded list by reference rather than copying it.
             list_MinerDoubleFishData = data.m_listMinerDoubleFish;
-            angleSpeed = data.Miner_angleSpeed;
-            angleValue = data.Miner_angleValue;
-            dragSpeed = data.Miner_dragSpeed;
-            graspSpeed = data.Miner_graspSpeed;
-            obstacleDistance = data.Miner_obstacleDistance;
-            borderDistance = data.Miner_borderDistance;
+            angleSpeed = data.MinerDouble_angleSpeed;
+            angleValue = data.MinerDouble_angleValue;
+            dragSpeed = data.MinerDouble_dragSpeed;
+            graspSpeed = data.MinerDouble_graspSpeed;
+            obstacleDistance = data.MinerDouble_obstacleDistance;
+            borderDistance = data.MinerDouble_borderDistance;
             // The config holds "HH:mm", so ":00" is appended to make a full time string. The
             // parsed value is multiplied by 1000 so it is in the same units as the midnight value
             // it is added to in GetMinerDoubleIsOpen. For example, if "10:30:00" parses to 37800,
