@@ -558,7 +558,7 @@ namespace  Happy_BuYu.Miner
 		/// </summary>
 		public override void HandleRemoveFreezeStatus()
 		{
-			if (m_fishStatus == TYPE_MinerFishStatus.TYPE_Caught_STATUS || m_fishStatus == TYPE_MinerFishStatus.TYPE_Death_STATUS)
+			if (m_fishStatus == TYPE_MinerFishStatus.TYPE_Caught_STATUS || m_fishStatus == TYPE_MinerFishStatus.TYPE_Death_STATUS || m_fishStatus == TYPE_MinerFishStatus.TYPE_explodeDeath_STATUS)
 			{
 				return;
 			}
@@ -567,7 +567,7 @@ namespace  Happy_BuYu.Miner
 		}
 		public override void HandleAddFreezeStatus()
 		{
-			if (m_fishStatus == TYPE_MinerFishStatus.TYPE_Caught_STATUS || m_fishStatus == TYPE_MinerFishStatus.TYPE_Death_STATUS)
+			if (m_fishStatus == TYPE_MinerFishStatus.TYPE_Caught_STATUS || m_fishStatus == TYPE_MinerFishStatus.TYPE_Death_STATUS || m_fishStatus == TYPE_MinerFishStatus.TYPE_explodeDeath_STATUS)
 			{
 				return;
 			}
