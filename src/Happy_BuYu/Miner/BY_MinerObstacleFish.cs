@@ -152,8 +152,10 @@ namespace Happy_BuYu.Miner
             }
 
             if (m_pAnimation == null)
+                m_pAnimation = m_pFishBodyInfo.transform.GetComponent<Animation>();
+            if (m_pAnimation == null && m_pFishBodyInfo.transform.FindChild(obstacleNum.ToString() + "") != null)
                 m_pAnimation = m_pFishBodyInfo.transform.FindChild(obstacleNum.ToString() + "").GetComponent<Animation>();
-            if (m_pAnimation == null)
+            if (m_pAnimation == null && m_pFishBodyInfo.transform.FindChild(obstacleNum + "/" + obstacleNum) != null)
                 m_pAnimation = m_pFishBodyInfo.transform.FindChild(obstacleNum + "/" + obstacleNum).GetComponent<Animation>();
 
             // The lookup is cached: it runs only while tweenRotation is still null, so a later
@@ -164,11 +166,11 @@ namespace Happy_BuYu.Miner
                 tweenPosition = m_pFishBodyInfo.transform.GetComponent<TweenPosition>();
             }
             
-            if (tweenRotation == null)
+            if (tweenRotation == null && m_pFishBodyInfo.transform.FindChild(obstacleNum + "") != null)
 			{
                 tweenRotation = m_pFishBodyInfo.transform.FindChild(obstacleNum + "").GetComponent<TweenRotation>();
 			}
-            if (tweenPosition == null)
+            if (tweenPosition == null && m_pFishBodyInfo.transform.FindChild(obstacleNum + "") != null)
             {
                 tweenPosition = m_pFishBodyInfo.transform.FindChild(obstacleNum + "").GetComponent<TweenPosition>();
             }
