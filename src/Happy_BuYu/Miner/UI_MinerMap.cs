@@ -495,7 +495,7 @@ namespace Happy_BuYu.Miner
                 // their previous state.
                 if(i >= BY_GoldenMinerData.GetAllLevelData().Count)
                 {
-                    if(pointObjListIndex < startIndexOffx)
+                    if(pointObjListIndex < startIndexOffx && pointObjListIndex < pointObjList.Count)
                     {
                         // The name "point_-1" marks an unused slot. The "point_N" form is parsed
                         // back into a level index by OpenMapEntryAlert and GetPointObjByNum, so
