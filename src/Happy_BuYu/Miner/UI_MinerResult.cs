@@ -310,10 +310,19 @@ namespace Happy_BuYu.Miner
             // away one share per ray. For example, 30 seconds left with 3 fish gives 10 per ray.
             float time = ((UI_GoldenMiner)UI_MinerBase.GetInstance()).GetCurTime();
             this.reduceStopOrTime = time / this.effectData.Length;
+            List<BY_MinerFishBase> listFish = new List<BY_MinerFishBase>();
             for (int i = 0; i < this.effectData.Length; i++)
             {
-                // A fish without a body object gets no ray, mark or stars. Its slot index is still
-                // skipped, so the pooled arrays no longer line up with effectData indices.
+                if (this.effectData[i].m_pFishBodyInfo != null)
+                {
+                    listFish.Add(this.effectData[i]);
+                }
+            }
+            this.effectData = listFish.ToArray();
+            for (int i = 0; i < this.effectData.Length; i++)
+            {
+                // A fish without a body object gets no ray, mark or stars. Such fish are removed
+                // from effectData above, so the pooled arrays line up with effectData indices.
                 if (this.effectData[i].m_pFishBodyInfo == null)
                 {
                     continue;
