@@ -106,10 +106,8 @@ namespace Happy_BuYu.NewComerTeach
                 // A sub-fish whose flag is already 1 is skipped but still uses up its sub ID, so
                 // sub IDs always match the fish's position in the script even when some are
                 // filtered out.
-                if (m_cSubLiveFlag[m_iNowSubFishID - 1] == 1)
+                if (m_cSubLiveFlag[m_iNowSubFishID - 1] != 1)
                 {
-                    continue;
-                }
                     FishGeneralInfo fishGeneralInfo = Teach_GameContain.Instance().GetIdleFishGeneral();
                     fishGeneralInfo.iFishType = scriptFrameDef[i].iFishType;
                     if (BY_LoginMain.fishNum_ForcedDisplay2 > 0)
@@ -127,6 +125,7 @@ namespace Happy_BuYu.NewComerTeach
                     fishGeneralInfo.bCycle = false;
                     this.m_queFishGenerals.Enqueue(fishGeneralInfo);
                     m_cSubLiveFlag[m_iNowSubFishID - 1] = 1;
+                }
 
 
                 // The group counts as finished when every fish in the script has been handed out,
