@@ -102,15 +102,15 @@ namespace Happy_BuYu.NewComerTeach
         /// <summary>
         /// Returns the hit rate of the first band where min &lt; value &lt;= max, divided by 10
         /// with integer division. For example, a band of (10, 50] with m_iHitRate 85 gives 8 for a
-        /// value of 20. When no band matches, the first band's rate is returned without the
-        /// division. An empty list gives 0.
+        /// value of 20. When no band matches, the first band's rate is returned, also divided by
+        /// 10. An empty list gives 0.
         /// </summary>
         public static int GetHitRateByValue(int value)
         {
             int hitRate = 0;
             if (m_lisHitRateData.Count > 0)
             {
-                hitRate = m_lisHitRateData[0].m_iHitRate;
+                hitRate = m_lisHitRateData[0].m_iHitRate/10;
                 for (int i = 0; i < m_lisHitRateData.Count; ++i)
                 {
                     if (value > m_lisHitRateData[i].m_iMinValue && value <= m_lisHitRateData[i].m_iMaxValue)
