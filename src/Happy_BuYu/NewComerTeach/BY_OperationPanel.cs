@@ -924,9 +924,9 @@ namespace Happy_BuYu.NewComerTeach
                             // The fill is remaining time divided by full cooldown. For example,
                             // 1500 out of 3000 ms gives 0.5 and the mask is half full.
                             m_lisMask[i].fillAmount = (float)m_arrPropCdTime[i] / (float)BY_PropManage.GetPropUseCDTime(310);
-                            // The gun status is removed only when the fill equals exactly 0.02 as
-                            // a float, which most cooldown lengths never produce.
-                            if (m_lisMask[i].fillAmount == 0.02f)
+                            // The gun status is removed once the fill falls to 0.02 or less, or
+                            // when only the last tick of the cooldown remains.
+                            if (m_lisMask[i].fillAmount <= 0.02f || m_arrPropCdTime[i] <= propCdTime_Change)
                             {
                                 Teach_GunMediator.m_Instance.m_gunContain.RemoveGunStatus(0, 6);
                                 playerNode.m_dicLogicGunStatus.Remove(6);
