@@ -638,8 +638,11 @@ namespace Happy_BuYu.NewComerTeach
                 m_iGemNum += gemNum;
                 gem_num_lab.transform.localPosition = m_gemPos;
                 gem_num_lab.text = m_iGemNum + string.Empty;
-                m_gemLianEffect.ResetToBeginning();
-                m_gemLianEffect.PlayForward();
+                if (m_gemLianEffect != null)
+                {
+                    m_gemLianEffect.ResetToBeginning();
+                    m_gemLianEffect.PlayForward();
+                }
                 m_gemNumEffect.PlayForward();
             }
 
