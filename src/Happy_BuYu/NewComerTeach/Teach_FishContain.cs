@@ -385,6 +385,7 @@ namespace Happy_BuYu.NewComerTeach
                     // Assumes a pool list exists for the type. InitResource or AddFishBase creates
                     // it.
                     m_dicIdleFishBase[m_lisFishs[i].m_iFishType].Add(m_lisFishs[i]);
+                    m_lisFishShouldOut.Remove(m_lisFishs[i]);
                     if (m_lisFishs[i].m_bGaintFish)
                     {
                         // Giant fish announce their removal so listeners can undo what
