@@ -102,6 +102,10 @@ namespace Happy_BuYu.NewComerTeach
                 fishShot = m_dicIdleFishShots[shotType][0];
                 m_dicIdleFishShots[shotType].RemoveAt(0);
             }
+            if (fishShot == null)
+            {
+                return;
+            }
             fishShot.SetShotInfo(fishShotGeneral, m_fishShotContain);
             m_fishShots.Add(fishShot);
         }
