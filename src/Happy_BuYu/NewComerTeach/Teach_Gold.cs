@@ -284,7 +284,7 @@ namespace Happy_BuYu.NewComerTeach
 				m_readyCreateGold.Enqueue(generalGoldInfo);
 			}
 			//for middle
-			for (int i = b1 ? 0 : 1; i < iNumOne / 2; i++) {
+			for (int i = b1 ? 0 : 1; i < (iNumOne + 1) / 2; i++) {
 				generalGoldInfo = GetReadyCreateGoldInfo();
 				UnityEngine.Vector3 pos = new UnityEngine.Vector3(i * moveD,0,0);
 				generalGoldInfo.Init(m_iGoldType,m_parent,m_vAppearPos + pos,2f);
@@ -312,7 +312,7 @@ namespace Happy_BuYu.NewComerTeach
 					m_readyCreateGold.Enqueue(generalGoldInfo);
 				}
 				//for middle
-				for (int i = b1 ? 0 : 1; i <= iNumOne/2 ; i++)
+				for (int i = b1 ? 0 : 1; i < (iNumOne + 1) / 2 ; i++)
 				{
 					generalGoldInfo = GetReadyCreateGoldInfo();
 					UnityEngine.Vector3 pos = new UnityEngine.Vector3(i * moveD,0,0);
