@@ -153,11 +153,12 @@ namespace Happy_BuYu.NewComerTeach
 					int iShotPos = m_lisShots[i].GetPlayPos();
 					if (0 <= iShotPos && iShotPos < 4)
 						m_playerShotNumArr[iShotPos]++;
-
-					//update shot info to table item
-					m_playerShotNumArr.CopyTo(tableItem.m_playerShotNumArr, 0);
 				}
 			}
+
+			//update shot info to table item
+			if (tableItem != null)
+				m_playerShotNumArr.CopyTo(tableItem.m_playerShotNumArr, 0);
 
 			if (m_effContainObj.activeSelf)
 			{
