@@ -283,10 +283,16 @@ namespace Happy_BuYu.UITool
             }
 
             // With no tweens the panel counts as already entered. Otherwise it stays
-            // ALREADY_LEAVE_SCREEN, which is the only state EnterScene accepts.
+            // ALREADY_LEAVE_SCREEN, which is the only state EnterScene accepts, unless EnterScene
+            // already ran before Start, in which case the entry tweens are played now.
             if (m_tweenPosition == null && m_tweenScale == null && fe == null)
             {
                 m_status = PanelStatus.ALREADY_ENTER_SCREEN;
+            }
+            else if (m_status == PanelStatus.ALREADY_ENTER_SCREEN)
+            {
+                m_status = PanelStatus.ALREADY_LEAVE_SCREEN;
+                EnterScene();
             }
 
         }
