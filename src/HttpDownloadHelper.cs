@@ -130,6 +130,8 @@ public class HttpDownloadHelper : MonoBehaviour
             lock (m_objLock)
             {
                 m_bConnect = false;
+                m_iTotalSize = 0;
+                m_iDownLoadSize = 0;
             }
             // Cancels a previous request that is still in flight before the field is replaced.
             AbortDownload();
