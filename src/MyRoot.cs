@@ -89,9 +89,8 @@ public class MyRoot : UnityEngine.MonoBehaviour
 
 
 		camera_UI_Top = TransforUtil.GetBone("Camera_UI_Top", this.transform).GetComponent<Camera>();
-		// This anchor is looked up under the info camera rather than the top camera, so it is the
-		// same transform as anchor_Center_UI_Info.
-		anchor_Center_UI_Top = camera_UI_Info.transform.Find("CenterAnchor");
+		// This anchor is looked up under the top camera.
+		anchor_Center_UI_Top = camera_UI_Top.transform.Find("CenterAnchor");
 
        
 
