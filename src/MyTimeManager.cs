@@ -154,8 +154,7 @@ public class MyTimeManager : MonoBehaviour
     {
         if(null != myTime)
         {
-            // This only sets a flag. The next Update still calls UpdateTime once more before
-            // removing it, so the callback can still fire in that pass.
+            // This only sets a flag. The next Update removes it without firing its callback.
             myTime.IsDelete = true;
         }
     }
@@ -205,10 +204,9 @@ public class MyTimeManager : MonoBehaviour
                     {
                         myTime.UpdateTime();
 
-                        // A timer leaves the list only when it is null or its IsDelete flag is
-                        // set. After timing out it stays in the list, skipped by the IsTimeOut
-                        // check.
-                        if(myTime.IsDelete)
+                        // A timer leaves the list when it is null, its IsDelete flag is set, or
+                        // it has timed out.
+                        if(myTime.IsDelete || myTime.IsTimeOut)
                         {
                             list_MyTimes.RemoveAt(i);
                         }
@@ -428,8 +426,8 @@ public class MyTimeManager : MonoBehaviour
         {
             try
             {
-                // Once timed out, no callbacks fire again, sub-ticks included.
-                if(IsTimeOut)
+                // Once timed out or removed, no callbacks fire again, sub-ticks included.
+                if(IsTimeOut || IsDelete)
                 {
                     return;
                 }
