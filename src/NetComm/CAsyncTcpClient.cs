@@ -13,6 +13,8 @@ namespace NetComm
 
         private static bool m_bConnectOk = false;
         private static ManualResetEvent m_sTimeEvent = new ManualResetEvent(false);
+        private static readonly object m_sLock = new object();
+        private static TcpClient m_sCurrentClient = null;
 
 
         public static string getHostIp( string ip )
@@ -47,10 +49,14 @@ namespace NetComm
 
         public static  TcpClient Connect(string ip, int port, int timeoutMSec)
         {
-            m_sTimeEvent.Reset();
-            m_sExceptCatched = null;
-            
             TcpClient ss_TcpClient = new TcpClient();
+            lock (m_sLock)
+            {
+                m_sTimeEvent.Reset();
+                m_sExceptCatched = null;
+                m_bConnectOk = false;
+                m_sCurrentClient = ss_TcpClient;
+            }
 
             ss_TcpClient.BeginConnect(CAsyncTcpClient.getHostIp(ip), port, 
 				new AsyncCallback(ConnectCallback), ss_TcpClient);
@@ -76,24 +82,31 @@ namespace NetComm
 
         private static void ConnectCallback(IAsyncResult asyncresult)
         {
-            try
+            lock (m_sLock)
             {
-                m_bConnectOk = false;
-                TcpClient tcpclient = asyncresult.AsyncState as TcpClient;
-                if (tcpclient.Client != null)
+                if (asyncresult.AsyncState != m_sCurrentClient)
                 {
-                    tcpclient.EndConnect(asyncresult);
-                    m_bConnectOk = true;
+                    return;
                 }
-            }
-            catch (Exception e)
-            {
-                m_bConnectOk = false;
-                m_sExceptCatched = e;
-            }
-            finally
-            {
-                m_sTimeEvent.Set();
+                try
+                {
+                    m_bConnectOk = false;
+                    TcpClient tcpclient = asyncresult.AsyncState as TcpClient;
+                    if (tcpclient.Client != null)
+                    {
+                        tcpclient.EndConnect(asyncresult);
+                        m_bConnectOk = true;
+                    }
+                }
+                catch (Exception e)
+                {
+                    m_bConnectOk = false;
+                    m_sExceptCatched = e;
+                }
+                finally
+                {
+                    m_sTimeEvent.Set();
+                }
             }
         }
     }
