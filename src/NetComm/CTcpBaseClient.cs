@@ -326,7 +326,7 @@ namespace NetComm
 		protected new Packet readNoLockData()
 		{
 			Packet packet = null;
-			this.m_cNoLockEvent.WaitOne(1);
+			this.m_cNoLockEvent.WaitOne();
 			if (this.m_cNoLockPackList.Count > 0)
 			{
 				packet = (Packet)this.m_cNoLockPackList[0];
@@ -339,14 +339,14 @@ namespace NetComm
 
 		protected void pushNoLockPkg(Packet pkg)
 		{
-			this.m_cNoLockEvent.WaitOne(1);
+			this.m_cNoLockEvent.WaitOne();
 			this.m_cNoLockPackList.Add(pkg);
 			this.m_cNoLockEvent.Set();
 		}
 
 		protected void clearNoLockPkg()
 		{
-			this.m_cNoLockEvent.WaitOne(1);
+			this.m_cNoLockEvent.WaitOne();
 			this.m_cNoLockPackList.Clear();
 			this.m_cNoLockEvent.Set();
 		}
