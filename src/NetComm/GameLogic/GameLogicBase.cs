@@ -239,7 +239,7 @@ namespace NetComm.GameLogic
 			else
 			{
 				int iFreeRoom = RoomInfo.GetIfFreeRoomByServerId(iCentServerID);
-				if (CallWillEnterOtherRoom(iFreeRoom, iCentServerID, msgRes.iServerID))
+				if (CallWillEnterOtherRoom(iFreeRoom, iCentServerID, iServerID))
 				{
 					m_sConnector.SetPlayServerID(msgRes.iServerID);
 
