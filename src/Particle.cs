@@ -36,10 +36,9 @@ public class Particle:MonoBehaviour {
 		changeUV ();
 	}
 	void changeUV() {
-		// The row is found by dividing by vSplit, not hSplit, so on sheets that are not square the
-		// row order differs from row-major: with 4 by 2 and index 5, the row is 1 minus 2.5, which
-		// truncates to -1.
-		int _rowIndex = (int)(vSplit-1 - uvIndex/vSplit);
+		// The row is found by dividing by hSplit and flooring, so tiles are read in row-major order
+		// from the top row down: with 4 by 2 and index 5, the row is 1 minus 1, which is 0.
+		int _rowIndex = (int)(vSplit-1 - Mathf.Floor(uvIndex/hSplit));
 		int _colIndex = (int)(uvIndex%hSplit);
 		
 		float _uOffset = 1.0f/hSplit;
