@@ -19,6 +19,7 @@ namespace PokerCommon.Net
         /// at a time.
         /// </summary>
         private static ManualResetEvent m_sTimeEvent = new ManualResetEvent(false);
+        private static volatile TcpClient m_sCurrentClient;
 
         public static TcpClient Connect(string host, int port, int timeoutMSec)
         {
@@ -31,6 +32,7 @@ namespace PokerCommon.Net
             // socket.
             IPv6Support.getIPType(host, string.Empty + port, out host, out familyType);
             TcpClient client = new TcpClient(familyType);
+            m_sCurrentClient = client;
             client.BeginConnect(host, port, new AsyncCallback(CAsyncTcpClient.ConnectCallback), client);
             if (m_sTimeEvent.WaitOne(timeoutMSec, false))
             {
@@ -42,18 +44,22 @@ namespace PokerCommon.Net
                 // so this throws a null value.
                 throw m_sExceptCatched;
             }
-            // On timeout the client is closed, so a late callback ends in EndConnect failing and
-            // is only recorded.
+            // On timeout the client is closed and no longer current, so a late callback is ignored.
+            m_sCurrentClient = null;
             client.Close();
             throw new TimeoutException("Connection TimeOut");
         }
 
         private static void ConnectCallback(IAsyncResult asyncresult)
         {
+            TcpClient asyncState = asyncresult.AsyncState as TcpClient;
+            if (asyncState != m_sCurrentClient)
+            {
+                return;
+            }
             try
             {
                 m_bConnectOk = false;
-                TcpClient asyncState = asyncresult.AsyncState as TcpClient;
                 if (asyncState.Client != null)
                 {
                     asyncState.EndConnect(asyncresult);
