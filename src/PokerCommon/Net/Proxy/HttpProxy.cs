@@ -46,7 +46,7 @@ namespace PokerCommon.Net.Proxy
 			{
 				return 2;
 			}
-			if (text.Contains("HTTP/1.0 200 Connection established"))
+			if (text.Contains("HTTP/1.0 200") || text.Contains("HTTP/1.1 200"))
 			{
 				m_bSuccess = true;
 				return 1;
