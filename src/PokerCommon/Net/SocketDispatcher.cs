@@ -190,6 +190,7 @@ namespace PokerCommon.Net
                 // reported through the catch block as failure 2.
                 System.Net.IPAddress[] ips = System.Net.Dns.GetHostAddresses(newIpStr);
                 System.Net.IPEndPoint ipEndPoint = new System.Net.IPEndPoint(ips[0], (int)m_iPort);
+                fm = ips[0].AddressFamily;
                 s += ",ips[0]=" + ips[0].ToString() + ",remoteEP=" + ipEndPoint.ToString();
                 #endregion
 
@@ -197,7 +198,7 @@ namespace PokerCommon.Net
                 // The event is reset before the connect starts so that a signal left over from an
                 // earlier attempt cannot end the wait early.
                 connectDone.Reset();
-                if (m_socket != null && m_socket.Connected)
+                if (m_socket != null)
                 {
                     m_socket.Close();
                 }
@@ -338,10 +339,10 @@ namespace PokerCommon.Net
         //连接回调函数
         private void ConnectCallback(IAsyncResult ar)
         {
+            // Retrieve the socket from the state object.
+            Socket client = (Socket)ar.AsyncState;
             try
             {
-                // Retrieve the socket from the state object.
-                Socket client = (Socket)ar.AsyncState;
 
                 // Complete the connection.
                 client.EndConnect(ar);
@@ -360,7 +361,15 @@ namespace PokerCommon.Net
             finally
             {
                 // Signal that the connection has been made.
-                connectDone.Set();
+                if (client == m_socket)
+                {
+                    connectDone.Set();
+                }
+            }
+
+            if (client != m_socket)
+            {
+                return;
             }
 
 
@@ -628,6 +637,8 @@ namespace PokerCommon.Net
             // The existing proxy list is kept and only the intranet target changes;
             // SetProxy(false) after it resets the proxy index so failover starts again from the
             // first proxy.
+            m_strIp = Sdk.Tools.HttpToHttps(strHost);
+            m_iPort = iPort;
             SetProxyServerInfo(ipArr_Proxp, portArr_Proxy, strIntranetHost, (int)iIntranetPort);
 
             SetProxy(false, string.Empty, 0);
@@ -720,6 +731,7 @@ namespace PokerCommon.Net
                 }
                 m_bAlreadyClose = true;
                 m_socket.Close();
+                m_bConnect = false;
             }
             catch (System.Exception e)
             {
@@ -916,6 +928,7 @@ namespace PokerCommon.Net
 
                 m_socket.Close();
                 m_bAlreadyClose = true;
+                m_bConnect = false;
             }
         }
 
