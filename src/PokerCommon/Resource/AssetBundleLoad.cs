@@ -137,7 +137,7 @@ namespace PokerCommon.Resource
                 // file_game.dat sits beside the "data/" folder; for ".../data/x/" this gives
                 // ".../file_game.dat".
                 string fileGamePath = m_strAssetBundlePath.Substring(0, m_strAssetBundlePath.LastIndexOf("data/")) + "file_game.dat";
-                fileGamePath = fileGamePath.Replace("/", "\\");
+                fileGamePath = fileGamePath.Replace("/", Path.DirectorySeparatorChar.ToString());
                 fileGamePath = fileGamePath.Replace("file:\\\\", "file://");
                 string content = File.ReadAllText(fileGamePath);
                 string[] infos = content.Split(new char[] { '\r', '\n' }, StringSplitOptions.RemoveEmptyEntries);
@@ -190,10 +190,15 @@ namespace PokerCommon.Resource
         /// </summary>
         private void LoadAsset()
         {
-            // An empty path list would throw here, because index 0 is read before any count check.
+            // An empty path list finishes the load straight away instead of reading index 0.
+            if (m_iCurLoadIndex >= m_lisLoadAssetPath.Count)
+            {
+                Next();
+                return;
+            }
             string str = this.m_strAssetBundlePath + m_lisLoadAssetPath[m_iCurLoadIndex] + ".dat";
 
-            str = str.Replace("/", "\\");
+            str = str.Replace("/", Path.DirectorySeparatorChar.ToString());
             str = str.Replace("file:\\\\", "file://");
 
             // A missing bundle file is skipped without reporting progress.
