@@ -54,6 +54,22 @@ namespace PokerCommon.Resource
 
         private IEnumerator StarLoadAsset()
         {
+            if (m_lisLoadAssetPath.Count == 0)
+            {
+                Resources.UnloadUnusedAssets();
+                if (m_assetScanMode is Object)
+                {
+                    Destroy(m_assetScanMode as Object);
+                }
+                else
+                {
+                    m_assetScanMode = null;
+                }
+
+                Destroy(this as Object);
+                m_assetLoadEvent.LoadAssetFinal();
+                yield break;
+            }
             for (int i = 0; i < m_lisLoadAssetPath.Count; i++)
             {
                 LoadAsset(m_lisLoadAssetPath[i]);
