@@ -20,7 +20,7 @@ namespace PokerCommon.Resource
             // Built like a bundle path: "Resources/" plus resRelativeDir, with a ".dat" extension.
             this.m_strFileName = AssetUtil.GetAssetPath() + "Resources/" + AssetUtil.resRelativeDir + strFileName + ".dat";
             this.m_strSceneName = strSceneName;
-            this.m_strFileName = this.m_strFileName.Replace("/", "\\");
+            this.m_strFileName = this.m_strFileName.Replace("/", System.IO.Path.DirectorySeparatorChar.ToString());
             this.m_strFileName = this.m_strFileName.Replace("file:\\\\", "file://");
         }
         public void ScanningAssert()
