@@ -37,9 +37,8 @@ namespace PokerCommon.Util
                 for (int i = 0; i < System.Math.Abs(off); i++)
                 {
                     iServerSeat--;
-                    // Reaching 0 jumps to the last seat, so stepping down never lands on seat 0
-                    // here.
-                    if (iServerSeat == 0)
+                    // Stepping below seat 0 wraps to the last seat.
+                    if (iServerSeat < 0)
                     {
                         iServerSeat = GDUtil.tableItem.GetMaxPlayerNum() - 1;
                     }
