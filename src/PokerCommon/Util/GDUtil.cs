@@ -107,6 +107,10 @@ namespace PokerCommon.Util
         public static void ResetMyPlay()
         {
             string strSceneName = Application.loadedLevelName;
+            if (strSceneName.Equals("BY_AOSGame"))
+            {
+                strSceneName = Happy_BuYu.GlobalVO.BY_GlobalData.unitySceneNameArr[1];
+            }
             _dicPlayerNode[strSceneName] = Activator.CreateInstance(playerClass) as FactoryPlayerNode;
         }
 
