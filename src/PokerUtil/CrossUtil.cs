@@ -86,13 +86,26 @@ namespace PokerUtil
             }
 
 
+            if (vecPoint1.x == vecPoint2.x)
+            {
+                vRt.x = vecPoint1.x;
+                vRt.y = k2 * (vRt.x - vecPoint3.x) + vecPoint3.y;
+                return vRt;
+            }
+            if (vecPoint3.x == vecPoint4.x)
+            {
+                vRt.x = vecPoint3.x;
+                vRt.y = k1 * (vRt.x - vecPoint1.x) + vecPoint1.y;
+                return vRt;
+            }
+
             b1 = vecPoint1.y - vecPoint1.x * k1; //变量。一个y直线移动了的距离。假设从原点移动到了1，那么1就是这个变量的值。假设从原点移动到了-1，那么-1就是这个变量的值
             b2 = vecPoint3.y - vecPoint3.x * k2; //变量
             // Solves k1*x+b1 = k2*x+b2 for y. For example, y=x and y=-x+4 (k1=1, b1=0, k2=-1,
             // b2=4) give y=(0*-1-4*1)/(-1-1)=2.
             vRt.y = (b1 * k2 - b2 * k1) / (k2 - k1);
-            // Gets x back from the first line. For the same example, x=(2-0)/1=2.
-            vRt.x = (vRt.y - b1) / k1;
+            // Solves k1*x+b1 = k2*x+b2 for x. For the same example, x=(4-0)/(1-(-1))=2.
+            vRt.x = (b2 - b1) / (k1 - k2);
 			
             return vRt;
 
