@@ -326,6 +326,10 @@ namespace PokerUtil
                         SetCapture(hWnd);
                         Marshal.FreeHGlobal(ptPoint);
                     }
+                    else
+                    {
+                        return CallWindowProc(oldWndProc, hWnd, msg, wParam, lParam);
+                    }
                     break;
                 case WM_NCMOUSEMOVE:
                     if (mouse_down == MOUSE_STATUS.CAPTION)
