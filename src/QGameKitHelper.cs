@@ -509,8 +509,9 @@ public class QGameKitHelper : MonoBehaviour
         if (comments.Count <= 0)
             return;
 
-        //取一条评论
-        QGameKit.LiveComment liveComment = comments[0];
+        //逐条处理评论
+        foreach (QGameKit.LiveComment liveComment in comments)
+        {
         string log = TAG + "收到主播评论 type=" + liveComment.type + ",content=" + liveComment.content + ",nick=" + liveComment.nick;
         Sdk.Tools.writeLog(GameSet.resFullPath, GameLog.GetLogFileName(LOG_FILE), log, true);
         if (CPrint.isPrint)
@@ -558,6 +559,7 @@ public class QGameKitHelper : MonoBehaviour
                 // only and no role label.
                 UI_Dianjing.self.m_listSayContent.Add("[00ff00]" + liveComment.nick + "：[-]" + liveComment.content);
             }
+        }
         }
     }
 
