@@ -74,8 +74,8 @@ namespace Happy_BuYu.Miner
 			// have been recorded before this call.
 			dic_GameParam.Add("1", Sdk.Tools.UnityTimeToJavaTime(Sdk.Tools.GetTime_Local()));
 			dic_GameParam.Add("9", (Sdk.Tools.GetTime_Local() - lGameStartTime)/1000);
-			dic_GameParam.Add("11", GetAccumulativePauseTime(true)/1000);
-			dic_GameParam.Add("12", GetAccumulativePauseTime(false)/1000);
+			dic_GameParam.Add("11", GetAccumulativePauseTime(true));
+			dic_GameParam.Add("12", GetAccumulativePauseTime(false));
 			// The pause lists are joined with commas and wrapped in quotes, so the server receives
 			// a JSON string, for example "3,5".
 			dic_GameParam.Add("13", "\"" + GetStrByIntList(list_GamePausePointOfTime) + "\"");
