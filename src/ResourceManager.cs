@@ -116,7 +116,7 @@ public class ResourceManager : MonoBehaviour
 			//填加异步加载回调
             //将每个人的回调以链表的形式保存，加载完成后直接回调链表就好了
 			OnPrefabFinishLoading.Add(resourceName, OnPrefabFinish);
-            ResourceManager.Instance().StartCoroutine(CreatePrefabPoolAsyncImpl(dir, resourceName, OnPrefabFinish));
+            ResourceManager.Instance().StartCoroutine(CreatePrefabPoolAsyncImpl(dir, resourceName, null));
         }
     }
 
