@@ -40,28 +40,26 @@ public class HomeBoy
 	/// 
 	public static int CompareByGongixian(HomeBoy x, HomeBoy y)
 	{
-		// Descending by weekly contribution. Never returns 0, even for equal values or x==y, so
-		// List.Sort may throw or order ties inconsistently.
+		// Descending by weekly contribution. Equal values, including x==y, return 0.
 		if(x.weekContribution > y.weekContribution)
 		{
 			return -1;
 		}
 
-		return 1;
+		return x.weekContribution < y.weekContribution ? 1 : 0;
     }
 
     /// /排序算法 根据活跃值排序
     /// </summary>
     public static int CompareByWeekLiveness(HomeBoy x, HomeBoy y)
     {
-        // Descending by weekly liveness. Ties return -1, so the comparison is inconsistent for
-        // equal items.
+        // Descending by weekly liveness. Ties return 0.
         if (x.weekLiveness < y.weekLiveness)
         {
             return 1;
         }
 
-        return -1;
+        return x.weekLiveness > y.weekLiveness ? -1 : 0;
     }
 
     /// /排序算法 根据职位
@@ -77,7 +75,7 @@ public class HomeBoy
 		}else{
 
 
-			return 1;
+			return GetSortValue(x) < GetSortValue(y) ? 1 : 0;
 		}
 	}
     /// /排序算法 根据红包数排序
@@ -89,7 +87,7 @@ public class HomeBoy
             return -1;
         }
 
-        return 1;
+        return x.redPacketAwardMoney < y.redPacketAwardMoney ? 1 : 0;
     }
 
 
