@@ -141,7 +141,7 @@ namespace SoundComm
 	                    	while(i >= end-start) 
 	                    	{  
 	                    		i += step*Time.deltaTime;  
-	                    		m_pSource.volume = Mathf.Lerp(start,end,-i);
+	                    		m_pSource.volume = Mathf.Lerp(start,end,i/(end-start));
 							Debug.Log("volume down: " + m_pSource.volume);
 							yield return i;  
 						}  
@@ -159,7 +159,7 @@ namespace SoundComm
 				while(i <= end-start) 
 				{  
 					i += step*Time.deltaTime;  
-					m_pSource.volume = Mathf.Lerp(start,end,i);
+					m_pSource.volume = Mathf.Lerp(start,end,i/(end-start));
 					Debug.Log("volume up: " + m_pSource.volume);
 					yield return i;  
 				}  
