@@ -164,6 +164,7 @@ public class Teach_GaintAttackFish : Teach_FishBase
         Teach_FishContain.m_animManage.Play(this, Teach_FishAnimManage.actNameArr_FishAniAct[(int)Teach_FishAnimManage.EN_ACINAME.ATTACK]);//狂暴播攻击
         m_iAttackTimes = 0;
         m_iShotID = iShotId;
+        m_iShotType = iShotType;
     }
 
     protected override void AttackUpdate()
