@@ -100,9 +100,11 @@ public class UI_BossFishCome : BY_BasePanel
 	{
 
 		int iGoldRate =  BY_GlobalData.Instance.FishProfiles.GetFishAttri(iFishType).m_iGoldNum;
-		// Fish worth under 300 skip the effect and the base ShowUI still runs, so the panel shows
-		// with stale digits.
+		// Fish worth under 300 skip the effect; the base ShowUI still runs, so the panel is hidden
+		// again on the next frame.
 		if (iGoldRate < 300) {
+			CancelInvoke ("PlayCancel");
+			Invoke ("PlayCancel", 0f);
 			return;
 		}
 		// Gold value in hundreds becomes the multiplier: 1500 gives 15, a ones digit of 5 and a
