@@ -128,10 +128,9 @@ public class UI_Bottom_Settings : Happy_BuYu.UITool.BY_BasePanel {
     /// </summary>
     /// <returns></returns>
     public static bool GetShakeOnOff() {
-        // With no default given, GetInt returns 0 for a missing key, so a fresh install reads as
-        // "off" here. The -1 check only triggers if -1 was actually stored, and then the default
-        // of 1 is never used because the key exists.
-        BY_GlobalData.key_isv = UnityEngine.PlayerPrefs.GetInt(BY_GlobalData.KEY_ISVIBRATE);
+        // A missing key reads as -1 here, and the -1 check then falls back to the default of 1,
+        // so a fresh install reads as "on".
+        BY_GlobalData.key_isv = UnityEngine.PlayerPrefs.GetInt(BY_GlobalData.KEY_ISVIBRATE, -1);
         if (BY_GlobalData.key_isv == -1) {
             BY_GlobalData.key_isv = UnityEngine.PlayerPrefs.GetInt(BY_GlobalData.KEY_ISVIBRATE, 1);
         }
