@@ -163,7 +163,7 @@ public class UI_Chat : BY_BasePanel
         GameObject objChatContent = null;
         // Once thirty lines exist, the oldest label is taken from the queue and reused instead of
         // creating a new one, so the list never grows past thirty.
-        if (m_iLogNum >= m_iLogItemMaxCount)
+        if (m_queChatContent.Count >= m_iLogItemMaxCount)
         {
             objChatContent = m_queChatContent.Dequeue();
         }
@@ -201,7 +201,7 @@ public class UI_Chat : BY_BasePanel
             // Keeps the first two and last two characters of the nickname after spaces and '\0'
             // are removed, e.g. "abcdef" becomes "ab**ef". The stripped name is also written back
             // to the node.
-            sTempName = node.m_strNickName.Substring(0, 2) + "**" + node.m_strNickName.Substring(len - 2, 2);
+            sTempName = len < 2 ? node.m_strNickName + "**" : node.m_strNickName.Substring(0, 2) + "**" + node.m_strNickName.Substring(len - 2, 2);
 
         }
 
@@ -319,6 +319,15 @@ public class UI_Chat : BY_BasePanel
 
         // Matches are collected first and destroyed afterwards, because destroying inside the
         // child loop would shift the indices.
+        Queue<GameObject> kept = new Queue<GameObject>();
+        foreach (GameObject q in m_queChatContent)
+        {
+            if (!goss.Contains(q))
+            {
+                kept.Enqueue(q);
+            }
+        }
+        m_queChatContent = kept;
         for (int i = 0; i < goss.Count; i++)
         {
             DestroyImmediate(goss[i]);
