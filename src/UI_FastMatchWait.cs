@@ -174,6 +174,7 @@ public class UI_FastMatchWait : BY_BasePanel
 	void InvokeShowUI()
 	{
 		base.ShowUI (null);
+        CancelInvoke ("InvokeShowExitBtn");
         Invoke ("InvokeShowExitBtn", 1f);
 	}
 
