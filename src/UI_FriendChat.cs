@@ -229,11 +229,11 @@ public class FText
         {
             String str = srcStr;
             int i = 0;
-            while (true)
+            while (str.Length > 0)
             {
                 i++;
-                // When even a single character won't fit, this keeps shortening until Substring
-                // throws on an empty string.
+                // When even a single character won't fit, this shortens to an empty string and the
+                // whole run goes on the next line.
                 str = str.Substring(0, str.Length - 1);
                 lab.text = str;
                 labW = Tools.GetUILabelW(lab);
@@ -272,6 +272,7 @@ public class FText
         }
         else
         {
+            lab.name = "lab_" + index;
             v.x = x + this.w;
             v.y = y;
             lab.transform.localPosition = v;
@@ -342,6 +343,11 @@ public class FText
             {
 				if(type == 0)
 				{
+					if(subStr.Length < 4)
+					{
+						arrArr = AddStrToArr2(arrArr, new string[]{"1", subStr, subColor});
+						break;
+					}
 					arrArr = AddStrToArr2(arrArr, new string[]{"2", subStr.Substring(minIndex+1, 3)});
 
 
@@ -585,9 +591,8 @@ public class UI_FriendChat : BY_BasePanel
         this.chat_Input.value = string.Empty;
         this.chat_Input.label.text = TextLib.GetText("alert_128");
 
-        // Ten placeholder friends are added on every show and never removed in this class, so the
-        // list grows with each show.
-        for (int fi = 0; fi < 10; fi++)
+        // Ten placeholder friends are added on the first show and kept for later shows.
+        for (int fi = 0; fi < 10 && this.cfList.Count < 10; fi++)
         {
             CFriend cFriend = new CFriend();
             cFriend.friend = new BYGameFriend();
@@ -684,7 +689,7 @@ public class UI_FriendChat : BY_BasePanel
 
     /// <summary>
     /// Scrolls the chat view so the newest bubble shows. Up to 4 bubbles fit; e.g. 6 bubbles give y
-    /// = 70*2-25 = 115.
+    /// = 90*2-25 = 155.
     /// </summary>
     public void UpdateRightList()
     {
@@ -692,7 +697,7 @@ public class UI_FriendChat : BY_BasePanel
         int num = this.curCFriend.fTextList.Count;
         if(num > 4)
         {
-            y = 70 * (num - 4) - 25;
+            y = FText.rowH * (num - 4) - 25;
         }
 
         Vector3 v;
