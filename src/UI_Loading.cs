@@ -62,14 +62,14 @@ public class UI_LoadPanel:MonoBehaviour
     int count;
 
     /// <summary>
-    /// Only counts while returning from the fish scene and the label reads exactly "50".
-    /// SetProgress writes "50%", so this comparison only matches if the text is set elsewhere.
+    /// Only counts while returning from the fish scene and the label reads exactly "50%",
+    /// as SetProgress writes it.
     /// </summary>
     void CheckIsShowAlert()
     {
         if (UI_GameFriendBeInvite.isBackFormFishScene)
         {
-            if (percent.text.Equals("50"))//服务器开始返回了进入场景之后的数据，显示50%了
+            if (percent.text.Equals("50%"))//服务器开始返回了进入场景之后的数据，显示50%了
             {
                 count++;
 
@@ -394,8 +394,7 @@ public class UI_Loading
 
             if (UI_LoadPanel.self != null)
             {
-                // Cancels pending hides before scheduling one, so only one fires 0.8 s later;
-                // HideLoading schedules its own at 1 s without cancelling.
+                // Cancels pending hides before scheduling one, so only one fires 0.8 s later.
                 UI_LoadPanel.self.CancelInvoke("Invoke_HideUI");
                 UI_LoadPanel.self.Invoke("Invoke_HideUI", 0.8f);
             }
@@ -497,11 +496,6 @@ public class UI_Loading
 
         //鱼
         PlayLoadAnim(1);
-
-        if (UI_LoadPanel.self != null)
-        {
-            UI_LoadPanel.self.Invoke("Invoke_HideUI", 1f);
-        }
     }
 
     public static void HideLoading_invoke()
