@@ -613,7 +613,7 @@ public class AQ_Fish : BY_FishBase
 		   showState == SHOW_STATE_ACTIVE)
 		{
 			//使象朝屏幕
-			go_FishBody_tm.rotation = Quaternion.Slerp(go_FishBody_tm.rotation, Quaternion.LookRotation(-Vector3.forward), 2f * Time.fixedDeltaTime);
+			go_FishBody_tm.rotation = Quaternion.Slerp(go_FishBody_tm.rotation, Quaternion.LookRotation(-Vector3.forward), 2f * Time.deltaTime);
 		}
 		else
 		{
