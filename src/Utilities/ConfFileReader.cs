@@ -186,7 +186,7 @@ namespace Utilities
       if (m_mapLines != null && m_mapLines.ContainsKey(section) && m_mapLines[section].ContainsKey(k))
       {
         float val = 0f;
-        if (float.TryParse(m_mapLines[section][k], NumberStyles.AllowExponent | NumberStyles.AllowLeadingSign | NumberStyles.AllowTrailingSign | NumberStyles.AllowDecimalPoint | NumberStyles.AllowLeadingWhite | NumberStyles.AllowTrailingWhite, null, out val))
+        if (float.TryParse(m_mapLines[section][k], NumberStyles.AllowExponent | NumberStyles.AllowLeadingSign | NumberStyles.AllowTrailingSign | NumberStyles.AllowDecimalPoint | NumberStyles.AllowLeadingWhite | NumberStyles.AllowTrailingWhite, CultureInfo.InvariantCulture, out val))
         {
           return val;
         }

@@ -150,7 +150,7 @@ namespace Happy_BuYu.Daily
                 // minutes.
                 persistTime = int.Parse(persistTimeStr) * 60 * 1000;
                 // lastTimeStr is in hours and may be fractional: "1.5" gives 5,400,000 ms.
-                lastTime = (long)(float.Parse(lastTimeStr) * 60 * 60 * 1000);
+                lastTime = (long)(float.Parse(lastTimeStr, System.Globalization.CultureInfo.InvariantCulture) * 60 * 60 * 1000);
                 // DateTime ticks are 100 ns, so dividing by 10000 gives milliseconds counted from
                 // year 1. dayTime is compared against this value, so both must be on that same
                 // scale.

@@ -184,7 +184,7 @@ namespace Happy_BuYu.GlobalVO
 
             num = int.Parse(list_Info[0]);
             fishNum = int.Parse(list_Info[1]);
-            modelScale = float.Parse(list_Info[2]);
+            modelScale = float.Parse(list_Info[2], System.Globalization.CultureInfo.InvariantCulture);
             score = int.Parse(list_Info[3]);
             hpValue = int.Parse(list_Info[4]);
 

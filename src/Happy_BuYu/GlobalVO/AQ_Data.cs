@@ -106,7 +106,7 @@ namespace Happy_BuYu.GlobalVO
       m_ConfGameData.aq_initialCapacity = int.Parse(m_pConfReader.GetString("basedata", "initialCapacity", string.Empty));
       m_ConfGameData.aq_assistCeiling = int.Parse(m_pConfReader.GetString("basedata", "assistCeiling", string.Empty));
       m_ConfGameData.aq_assistedCeiling = int.Parse(m_pConfReader.GetString("basedata", "assistedCeiling", string.Empty));
-      m_ConfGameData.aq_illSpeedRate = float.Parse(m_pConfReader.GetString("basedata", "illSpeedRate", string.Empty));
+      m_ConfGameData.aq_illSpeedRate = float.Parse(m_pConfReader.GetString("basedata", "illSpeedRate", string.Empty), System.Globalization.CultureInfo.InvariantCulture);
       m_ConfGameData.aq_gold_Levels = Tools.splitStrToIntArr(m_pConfReader.GetString("basedata", "goldLevel", string.Empty), ",", false);
       m_ConfGameData.aq_exp_Levels = Tools.splitStrToIntArr(m_pConfReader.GetString("basedata", "expLevel", string.Empty), ",", false);
       m_ConfGameData.aq_fishMoney_Levels = Tools.splitStrToIntArr(m_pConfReader.GetString("basedata", "fishcoinLevel", string.Empty), ",", false);

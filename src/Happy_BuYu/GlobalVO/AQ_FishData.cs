@@ -148,7 +148,7 @@ namespace Happy_BuYu.GlobalVO
       depthRange = new float[2];
       num = int.Parse(list_Info[0]);
       fishNum = int.Parse(list_Info[1]);
-      scale = float.Parse(list_Info[2]);
+      scale = float.Parse(list_Info[2], System.Globalization.CultureInfo.InvariantCulture);
       population = int.Parse(list_Info[3]);
       int[] growNeed = Tools.splitStrToIntArr(list_Info[4], ",", false);
       
@@ -184,8 +184,8 @@ namespace Happy_BuYu.GlobalVO
         sellPriceArr.Add(sellPrice[i]);
       }
       growPhase = int.Parse(list_Info[14]);
-      speed = float.Parse(list_Info[15]);
-      addSpeedRate = float.Parse(list_Info[16]);
+      speed = float.Parse(list_Info[15], System.Globalization.CultureInfo.InvariantCulture);
+      addSpeedRate = float.Parse(list_Info[16], System.Globalization.CultureInfo.InvariantCulture);
       // More than two depth values would overflow depthRange and throw.
       float[] depth = Tools.splitStrToFloatArr(list_Info[17], ",", false);
       for (int i = 0; i < depth.Length; i++)
@@ -198,8 +198,8 @@ namespace Happy_BuYu.GlobalVO
       radius = stereoscopic[0];
       height = stereoscopic[1];
       moneyRange = Tools.splitStrToIntArr(list_Info[20], ",", false);
-      showScale = float.Parse(list_Info[21]);
-      showAngle = float.Parse(list_Info[22]);
+      showScale = float.Parse(list_Info[21], System.Globalization.CultureInfo.InvariantCulture);
+      showAngle = float.Parse(list_Info[22], System.Globalization.CultureInfo.InvariantCulture);
       desc = list_Info[23];
     }
     //获取鱼的名字

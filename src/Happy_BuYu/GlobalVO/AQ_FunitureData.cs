@@ -91,12 +91,12 @@ namespace Happy_BuYu.GlobalVO
       num = int.Parse(list_Info[0]);
       name = list_Info[1];
       icon = list_Info[2];
-      scale = float.Parse(list_Info[3]);
+      scale = float.Parse(list_Info[3], System.Globalization.CultureInfo.InvariantCulture);
       desc = list_Info[4];
       interName = list_Info[5];
       sellPrices = Tools.splitStrToIntArr(list_Info[6], ",", false);
-      showScale = float.Parse(list_Info[7]);
-      showAngle = float.Parse(list_Info[8]);
+      showScale = float.Parse(list_Info[7], System.Globalization.CultureInfo.InvariantCulture);
+      showAngle = float.Parse(list_Info[8], System.Globalization.CultureInfo.InvariantCulture);
     }
 
     public string getFunitureDesc()

@@ -394,8 +394,8 @@ namespace Happy_BuYu.GlobalVO
 			//传送门配置
 			if(list_Info.Count > 20) 
 			{
-				chuansong_Scale = float.Parse(list_Info[19]);
-				chuansong_OffX = float.Parse(list_Info[20]);
+				chuansong_Scale = float.Parse(list_Info[19], System.Globalization.CultureInfo.InvariantCulture);
+				chuansong_OffX = float.Parse(list_Info[20], System.Globalization.CultureInfo.InvariantCulture);
 			}
 			if(list_Info.Count > 21)
 			{

@@ -439,7 +439,7 @@ namespace Happy_BuYu.GlobalVO
         public float redScale;
         /// <summary>
         /// Needs six fields. Note the column order: max comes before min for the red amounts.
-        /// float.Parse uses the current culture.
+        /// float.Parse uses the invariant culture.
         /// </summary>
         public void Init(List<string> list_Info)
         {
@@ -451,9 +451,9 @@ namespace Happy_BuYu.GlobalVO
             this.num = int.Parse(list_Info[0]);
             this.memNumMin = int.Parse(list_Info[1]);
             this.memNumMax = int.Parse(list_Info[2]);
-            this.RedMax = float.Parse(list_Info[3]);
-            this.RedMin = float.Parse(list_Info[4]);
-            this.redScale = float.Parse(list_Info[5]);
+            this.RedMax = float.Parse(list_Info[3], System.Globalization.CultureInfo.InvariantCulture);
+            this.RedMin = float.Parse(list_Info[4], System.Globalization.CultureInfo.InvariantCulture);
+            this.redScale = float.Parse(list_Info[5], System.Globalization.CultureInfo.InvariantCulture);
         }
     }
 

@@ -802,13 +802,13 @@ namespace Happy_BuYu.Lobby
 			if (birthday.Month == 1) {
 				// Days are padded to two digits so that, for example, 4.05 sorts before 4.2
 				// (4.20).
-				birth = float.Parse (String.Format ("13.{0:D2}", birthday.Day));
+				birth = float.Parse (String.Format ("13.{0:D2}", birthday.Day), System.Globalization.CultureInfo.InvariantCulture);
 			} else if (birthday.Month == 2) {
-				birth = float.Parse (String.Format ("14.{0:D2}", birthday.Day));
+				birth = float.Parse (String.Format ("14.{0:D2}", birthday.Day), System.Globalization.CultureInfo.InvariantCulture);
 			} else if (birthday.Month == 3 && birthday.Day < 21 ) {  // 3月21日开始 为白羊座
-				birth = float.Parse (String.Format ("15.{0:D2}",birthday.Day));
+				birth = float.Parse (String.Format ("15.{0:D2}",birthday.Day), System.Globalization.CultureInfo.InvariantCulture);
 			} else {
-				birth = float.Parse (String.Format ("{0}.{1:D2}",birthday.Month, birthday.Day));
+				birth = float.Parse (String.Format ("{0}.{1:D2}",birthday.Month, birthday.Day), System.Globalization.CultureInfo.InvariantCulture);
 			}
 
 			// A date at or after starStamp[i] and before starStamp[i+1] gets starSigns[i]. A date

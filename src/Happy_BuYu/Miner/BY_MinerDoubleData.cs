@@ -171,18 +171,18 @@ namespace Happy_BuYu.Miner
             m_pConfReader.LoadStr(data);
             // float.Parse throws on a missing key because the default is an empty string. Every
             // numeric setting here is required.
-            m_ConfGameData.MinerDouble_angleSpeed = float.Parse(m_pConfReader.GetString("minerDoubleOtherCof", "angleSpeed", string.Empty));
-            m_ConfGameData.MinerDouble_angleValue = float.Parse(m_pConfReader.GetString("minerDoubleOtherCof", "angleValue", string.Empty));
-            m_ConfGameData.MinerDouble_dragSpeed = float.Parse(m_pConfReader.GetString("minerDoubleOtherCof", "dragSpeed", string.Empty));
-            m_ConfGameData.MinerDouble_graspSpeed = float.Parse(m_pConfReader.GetString("minerDoubleOtherCof", "graspSpeed", string.Empty));
-            m_ConfGameData.MinerDouble_obstacleDistance = float.Parse(m_pConfReader.GetString("minerDoubleOtherCof", "obstacleDistance", string.Empty));
-            m_ConfGameData.MinerDouble_borderDistance = float.Parse(m_pConfReader.GetString("minerDoubleOtherCof", "borderDistance", string.Empty));
+            m_ConfGameData.MinerDouble_angleSpeed = float.Parse(m_pConfReader.GetString("minerDoubleOtherCof", "angleSpeed", string.Empty), System.Globalization.CultureInfo.InvariantCulture);
+            m_ConfGameData.MinerDouble_angleValue = float.Parse(m_pConfReader.GetString("minerDoubleOtherCof", "angleValue", string.Empty), System.Globalization.CultureInfo.InvariantCulture);
+            m_ConfGameData.MinerDouble_dragSpeed = float.Parse(m_pConfReader.GetString("minerDoubleOtherCof", "dragSpeed", string.Empty), System.Globalization.CultureInfo.InvariantCulture);
+            m_ConfGameData.MinerDouble_graspSpeed = float.Parse(m_pConfReader.GetString("minerDoubleOtherCof", "graspSpeed", string.Empty), System.Globalization.CultureInfo.InvariantCulture);
+            m_ConfGameData.MinerDouble_obstacleDistance = float.Parse(m_pConfReader.GetString("minerDoubleOtherCof", "obstacleDistance", string.Empty), System.Globalization.CultureInfo.InvariantCulture);
+            m_ConfGameData.MinerDouble_borderDistance = float.Parse(m_pConfReader.GetString("minerDoubleOtherCof", "borderDistance", string.Empty), System.Globalization.CultureInfo.InvariantCulture);
             // The times are kept as raw text here and converted only in ParseConfig.
             m_ConfGameData.MinerDouble_startMatchTime = m_pConfReader.GetString("minerDoubleOtherCof", "startMatchTime", string.Empty);
             m_ConfGameData.MinerDouble_endMatchTime = m_pConfReader.GetString("minerDoubleOtherCof", "endMatchTime", string.Empty);
-            m_ConfGameData.MinerDouble_specialBorderDistance = float.Parse(m_pConfReader.GetString("minerDoubleOtherCof", "specialBorderDistance", string.Empty));
+            m_ConfGameData.MinerDouble_specialBorderDistance = float.Parse(m_pConfReader.GetString("minerDoubleOtherCof", "specialBorderDistance", string.Empty), System.Globalization.CultureInfo.InvariantCulture);
             m_ConfGameData.statementOdds = int.Parse(m_pConfReader.GetString("minerDoubleOtherCof", "StatementOdds", string.Empty));
-            m_ConfGameData.MinerDouble_buffDisappearTime = float.Parse(m_pConfReader.GetString("minerDoubleOtherCof", "buffDisappearTime", string.Empty));
+            m_ConfGameData.MinerDouble_buffDisappearTime = float.Parse(m_pConfReader.GetString("minerDoubleOtherCof", "buffDisappearTime", string.Empty), System.Globalization.CultureInfo.InvariantCulture);
             // The "|" split here produces the segments that ParseConfig later splits by "#" and
             // ",".
             m_ConfGameData.inkPosArr = Tools.splitStr(m_pConfReader.GetString("minerDoubleOtherCof", "inkPos", string.Empty), "|", false);
@@ -665,9 +665,9 @@ namespace Happy_BuYu.Miner
             // stall, matches.
             num = int.Parse(list_Info[0]);
             fishType = int.Parse(list_Info[1]);
-            bodyScale = float.Parse(list_Info[2]);
-            swimSpeed = float.Parse(list_Info[3]);
-            dragSpeedScale = float.Parse(list_Info[4]);
+            bodyScale = float.Parse(list_Info[2], System.Globalization.CultureInfo.InvariantCulture);
+            swimSpeed = float.Parse(list_Info[3], System.Globalization.CultureInfo.InvariantCulture);
+            dragSpeedScale = float.Parse(list_Info[4], System.Globalization.CultureInfo.InvariantCulture);
             collisionSize = Tools.splitStrToIntArr(list_Info[5], ",", false);
             score = int.Parse(list_Info[6]);
             scoreStall = int.Parse(list_Info[7]);
@@ -738,8 +738,8 @@ namespace Happy_BuYu.Miner
             // Column 4 holds the position and is read after the collision size and score.
             serialNumber = int.Parse(list_Info[0]);
             num = int.Parse(list_Info[1]);
-            bodyScale = float.Parse(list_Info[2]);
-            dragSpeedScale = float.Parse(list_Info[3]);
+            bodyScale = float.Parse(list_Info[2], System.Globalization.CultureInfo.InvariantCulture);
+            dragSpeedScale = float.Parse(list_Info[3], System.Globalization.CultureInfo.InvariantCulture);
             collisionSize = Tools.splitStrToIntArr(list_Info[5], ",", false);
             score = int.Parse(list_Info[6]);
 
@@ -807,8 +807,8 @@ namespace Happy_BuYu.Miner
 
             num = int.Parse(list_Info[0]);
             propNum = int.Parse(list_Info[1]);
-            bodyScale = float.Parse(list_Info[2]);
-            dragSpeedScale = float.Parse(list_Info[3]);
+            bodyScale = float.Parse(list_Info[2], System.Globalization.CultureInfo.InvariantCulture);
+            dragSpeedScale = float.Parse(list_Info[3], System.Globalization.CultureInfo.InvariantCulture);
             modelNum = int.Parse(list_Info[4]);
             collisionSize = Tools.splitStrToIntArr(list_Info[5], ",", false);
         }

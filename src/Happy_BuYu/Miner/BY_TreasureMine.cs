@@ -297,18 +297,18 @@ namespace Happy_BuYu.Miner
 
             // Every key in minerOtherCof is required: a missing key yields an empty string and
             // float.Parse or int.Parse throws.
-            m_ConfGameData.Miner_angleSpeed = float.Parse(m_pConfReader.GetString("minerOtherCof", "angleSpeed", string.Empty));
-            m_ConfGameData.Miner_angleValue = float.Parse(m_pConfReader.GetString("minerOtherCof", "angleValue", string.Empty));
-            m_ConfGameData.Miner_dragSpeed = float.Parse(m_pConfReader.GetString("minerOtherCof", "dragSpeed", string.Empty));
-            m_ConfGameData.Miner_graspSpeed = float.Parse(m_pConfReader.GetString("minerOtherCof", "graspSpeed", string.Empty));
-            m_ConfGameData.Miner_obstacleDistance = float.Parse(m_pConfReader.GetString("minerOtherCof", "obstacleDistance", string.Empty));
-            m_ConfGameData.Miner_borderDistance = float.Parse(m_pConfReader.GetString("minerOtherCof", "borderDistance", string.Empty));
-            m_ConfGameData.Miner_timeParam = float.Parse(m_pConfReader.GetString("minerOtherCof", "timeParam", string.Empty));
+            m_ConfGameData.Miner_angleSpeed = float.Parse(m_pConfReader.GetString("minerOtherCof", "angleSpeed", string.Empty), System.Globalization.CultureInfo.InvariantCulture);
+            m_ConfGameData.Miner_angleValue = float.Parse(m_pConfReader.GetString("minerOtherCof", "angleValue", string.Empty), System.Globalization.CultureInfo.InvariantCulture);
+            m_ConfGameData.Miner_dragSpeed = float.Parse(m_pConfReader.GetString("minerOtherCof", "dragSpeed", string.Empty), System.Globalization.CultureInfo.InvariantCulture);
+            m_ConfGameData.Miner_graspSpeed = float.Parse(m_pConfReader.GetString("minerOtherCof", "graspSpeed", string.Empty), System.Globalization.CultureInfo.InvariantCulture);
+            m_ConfGameData.Miner_obstacleDistance = float.Parse(m_pConfReader.GetString("minerOtherCof", "obstacleDistance", string.Empty), System.Globalization.CultureInfo.InvariantCulture);
+            m_ConfGameData.Miner_borderDistance = float.Parse(m_pConfReader.GetString("minerOtherCof", "borderDistance", string.Empty), System.Globalization.CultureInfo.InvariantCulture);
+            m_ConfGameData.Miner_timeParam = float.Parse(m_pConfReader.GetString("minerOtherCof", "timeParam", string.Empty), System.Globalization.CultureInfo.InvariantCulture);
             // secondToScore and stepToScore are parsed as int although the fields they feed are
             // float, so fractional values in the file fail to parse.
             m_ConfGameData.Miner_secondToScore = int.Parse(m_pConfReader.GetString("minerOtherCof", "secondToScore", string.Empty));
             m_ConfGameData.Miner_stepToScore = int.Parse(m_pConfReader.GetString("minerOtherCof", "stepToScore", string.Empty));
-            m_ConfGameData.Miner_stepParam = float.Parse(m_pConfReader.GetString("minerOtherCof", "stepParam", string.Empty));
+            m_ConfGameData.Miner_stepParam = float.Parse(m_pConfReader.GetString("minerOtherCof", "stepParam", string.Empty), System.Globalization.CultureInfo.InvariantCulture);
             m_ConfGameData.Miner_extrPoint= int.Parse(m_pConfReader.GetString("minerOtherCof", "extrPoint", string.Empty));
             m_ConfGameData.Miner_pointXArrStr = m_pConfReader.GetString("minerOtherCof", "pointxarr", string.Empty);
             m_ConfGameData.Miner_pointYArrStr = m_pConfReader.GetString("minerOtherCof", "pointyarr", string.Empty);
@@ -692,9 +692,9 @@ namespace Happy_BuYu.Miner
             num = int.Parse(list_Info[0]);
             fishType = int.Parse(list_Info[1]);
             awardNum = int.Parse(list_Info[2]);
-            bodyScale = float.Parse(list_Info[3]);
-            swimSpeed = float.Parse(list_Info[4]);
-            dragSpeedScale = float.Parse(list_Info[5]);
+            bodyScale = float.Parse(list_Info[3], System.Globalization.CultureInfo.InvariantCulture);
+            swimSpeed = float.Parse(list_Info[4], System.Globalization.CultureInfo.InvariantCulture);
+            dragSpeedScale = float.Parse(list_Info[5], System.Globalization.CultureInfo.InvariantCulture);
             fishDebrisOdds = int.Parse(list_Info[6]);
             fishDebrisAmount = Sdk.Tools.splitStrToIntArr(list_Info[7], ",");
             // Column 8 and column 10 are skipped; column 9 must hold at least three
@@ -704,7 +704,7 @@ namespace Happy_BuYu.Miner
             v3_PropScale = Sdk.Tools.GetVector3(v3Change[0], v3Change[1], v3Change[2]);
             collisionSize = Sdk.Tools.splitStrToIntArr(list_Info[11], ",");
             score = int.Parse(list_Info[12]);
-            markBodyScale = float.Parse(list_Info[13]);
+            markBodyScale = float.Parse(list_Info[13], System.Globalization.CultureInfo.InvariantCulture);
             fishDebrisNum = int.Parse(list_Info[14]);
         }
     }
@@ -729,8 +729,8 @@ namespace Happy_BuYu.Miner
 
             index = int.Parse(list_Info[0]);
             num = int.Parse(list_Info[1]);
-            bodyScale = float.Parse(list_Info[2]);
-            dragSpeedScale = float.Parse(list_Info[3]);
+            bodyScale = float.Parse(list_Info[2], System.Globalization.CultureInfo.InvariantCulture);
+            dragSpeedScale = float.Parse(list_Info[3], System.Globalization.CultureInfo.InvariantCulture);
             float[] v3Change = Sdk.Tools.splitStrToFloatArr(list_Info[4], ",");
             StartPos_2D = Sdk.Tools.GetVector3(v3Change[0], v3Change[1], v3Change[2]);
             // The world position is the 2D position scaled by CHANGE_SCALE. Example: 200,100,0
