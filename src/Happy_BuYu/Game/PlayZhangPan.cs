@@ -95,7 +95,7 @@ namespace Happy_BuYu.Game
                         {
                             // Integer math multiplies first, so the product must fit in an int,
                             // and the result is rounded toward zero.
-                            goldNumLabel.text = (iGoldNum * (100 - BY_FishProfiles.GetRedFishTaxPercentNum(iGunBaseID)) / 100).ToString();
+                            goldNumLabel.text = (iGoldNum * (100 - BY_FishProfiles.GetRedFishTaxPercentNum(BY_FishProfiles.GetFishGoldNumWithoutTax(iGunBaseID))) / 100).ToString();
                         }
                         else
                         {
@@ -111,7 +111,7 @@ namespace Happy_BuYu.Game
                             // Outside the free-tax case the pay-out base is 90 percent instead of
                             // 100, and the red-packet tax is taken off that base, e.g. 1000 coins
                             // with a 5 percent tax shows 1000 * 85 / 100 = 850.
-                            goldNumLabel.text = (iGoldNum * (90 - BY_FishProfiles.GetRedFishTaxPercentNum(iGunBaseID)) / 100).ToString();
+                            goldNumLabel.text = (iGoldNum * (90 - BY_FishProfiles.GetRedFishTaxPercentNum(BY_FishProfiles.GetFishGoldNumWithoutTax(iGunBaseID))) / 100).ToString();
                         }
                         else
                         {

@@ -73,7 +73,7 @@ namespace Happy_BuYu.NewComerTeach
                         // For example, 1000 coins with a 10 percent tax shows 1000*80/100 = 800.
                         // Integer division drops the remainder, and the multiply comes first, so a
                         // very large iGoldNum could overflow int.
-                        num.text = (iGoldNum * (90 - BY_FishProfiles.GetRedFishTaxPercentNum(iGunBaseID)) / 100).ToString();
+                        num.text = (iGoldNum * (90 - BY_FishProfiles.GetRedFishTaxPercentNum(BY_FishProfiles.GetFishGoldNumWithoutTax(iGunBaseID))) / 100).ToString();
                     }
                     else
                     {
