@@ -274,6 +274,8 @@ namespace BuYu.Tests
                 p.Click(Bottom + "/btn_home");
                 Assert.True(p.Until(() => FishShown(p, "31") && !FishShown(p, "32")), p.Log);
                 Assert.Equal(1, pieces());
+                // Home again, the bottom bar offers the invite (hidden on the friend's tank).
+                Assert.NotNull(p.Tree(Bottom + "/btn_invite"));
             }
         }
 

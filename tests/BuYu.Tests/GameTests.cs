@@ -711,6 +711,17 @@ namespace BuYu.Tests
             Assert.False(BY_FishCollision.PtInCircle(fish, new CollisionPoint(640, 600), 50));
         }
 
+        [Fact]
+        public void AnAimCircleMeetsAFishsUprightAndSlopingSidesOnlyWhereTheyComeNear()
+        {
+            // A fish with an upright side at x = 400 and a side of slope 1/2 from (400, 300) to (800, 500).
+            List<CollisionPoint> fish = new List<CollisionPoint> { new CollisionPoint(400, 300), new CollisionPoint(800, 500), new CollisionPoint(400, 500) };
+            Assert.True(BY_FishCollision.PtInCircle(fish, new CollisionPoint(370, 400), 50));
+            Assert.True(BY_FishCollision.PtInCircle(fish, new CollisionPoint(600, 380), 30));
+            // Beyond the sloping side's end: 27 from its line, but 128 from the fish.
+            Assert.False(BY_FishCollision.PtInCircle(fish, new CollisionPoint(300, 220), 30));
+        }
+
         /// <summary>A fish status notice as the room's child port sends it (0x37): status, stop bit, seconds.</summary>
         static FishStatusAppearNoticeDef Status(uint iMainID, BY_GameGlobalParam.FishSpeStatus status, bool bStop, int iSeconds)
         {

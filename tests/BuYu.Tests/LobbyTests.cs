@@ -267,6 +267,26 @@ namespace BuYu.Tests
             }
         }
 
+        [Fact]
+        public void MovingTheRoomCarouselToTheNextRoomKeepsItsRoomsInRingOrder()
+        {
+            using (PlayerRun p = new PlayerRun(home))
+            {
+                Assert.True(p.GuestLogIn(), p.Log);
+                // The classic mode's rooms go round in id order (1, 2, 3, 5, ... 11): 11 | 1 | 2 at the start.
+                p.Click(PlayerRun.ModeSelect + "/btn_Mode1");
+                Assert.True(p.Until(() => p.Tree(ChooseScene + "/SceneInfo_2/scene_tex_5") != null), p.Log);
+                // Twice to the next room (a move takes 0.2 s): 1 | 2 | 3, then 2 | 3 | 5; the slot that wraps
+                // round takes the room after the new middle one, so room 5's picture shows in it.
+                p.Click(ChooseScene + "/SceneInfo_2");
+                Assert.True(p.Until(() => p.Tree(ChooseScene + "/SceneInfo_2/eff") != null), p.Log);
+                p.Wait(1);
+                p.Click(ChooseScene + "/SceneInfo_0");
+                Assert.True(p.Until(() => p.Tree(ChooseScene + "/SceneInfo_0/eff") != null), p.Log);
+                Assert.NotNull(p.Tree(ChooseScene + "/SceneInfo_1/scene_tex_9"));
+            }
+        }
+
         /// <summary>A new player's first package: the day's login gift hands it over (UI 120), whose goods go
         /// to the bar; the bar then shows the stand-in's gold, which holds them since the log in.</summary>
         void CollectFirstPackage(PlayerRun p)

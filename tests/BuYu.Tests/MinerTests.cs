@@ -532,8 +532,8 @@ namespace BuYu.Tests
         /// Seek-treasure from its fish: room 3 (中级场, where a gun of 100 and 200000 gold go) brings the
         /// seek-treasure fish (26, use type 4) first. Its kill takes the 1000 stake and flies the game's
         /// button into the mini-game bar; the button opens the game. The stand-in's chest 0 is the bomb and
-        /// the others add 10% of the base for each chest opened (100, then 200; the pool counts up once a
-        /// gain reaches 200); giving up puts the base and the pool on the award panel and pays them.
+        /// the others add 10% of the base for each chest opened (100, then 200, each counted up on the pool; chest 1
+        /// is sent as the client's choice 2); giving up puts the base and the pool on the award panel and pays them.
         /// </summary>
         [Fact]
         public void TheSeekTreasureFishOpensAGameWhoseChestsRaiseThePool()
@@ -547,6 +547,8 @@ namespace BuYu.Tests
             int shots = 0, nets = 0;
             server.Handlers.Socket(RoomPort.Child, 0x05, req => { if (req.Player == player) shots++; });
             server.Handlers.Socket(RoomPort.Child, 0x06, req => { if (req.Player == player) nets++; });
+            List<byte> picks = new List<byte>();
+            server.Handlers.Socket(RoomPort.Child, 130, req => { if (req.Player == player && req.Body[1] == 4) lock (picks) picks.Add(req.Body[3]); });
             using (PlayerRun p = new PlayerRun(home))
             {
                 Assert.True(p.GuestLogIn(), p.Log);
@@ -572,6 +574,8 @@ namespace BuYu.Tests
                 Assert.DoesNotContain(p.Tree(Seek), l => new[] { "btn_seekTre_Lose", "btn_Win_OK", "btn_Win_Cancel" }.Contains(l.Trim()));
                 // The chests take clicks once they have flown out, and again once the last one's rate shows.
                 Assert.True(p.ClickUntil(Chest + "1", () => p.Label(Chest + "1/Award/lab_Award") == "10%"), p.Log);
+                Assert.True(p.Until(() => p.Label(Seek + "/lab_Pond_Num") == "1000+100"), p.Log);
+                Assert.Equal(2, picks[0]);
                 Assert.True(p.ClickUntil(Chest + "2", () => p.Label(Chest + "2/Award/lab_Award") == "20%"), p.Log);
                 Assert.True(p.Until(() => p.Label(Seek + "/lab_Pond_Num") == "1000+300"), p.Log);
                 Assert.True(p.Until(() => { lock (server.Sync) return nets >= shots; }), p.Log);

@@ -310,6 +310,27 @@ namespace BuYu.Tests
             Assert.Equal(kept, bundles.Select(b => File.GetLastWriteTimeUtc(Path.Combine(bd, b + ".dat"))).ToArray());
         }
 
+        /// <summary>A bundle the server does not have (404): the download tries three times, then reports
+        /// the failure to the login panel and keeps the bundle it got.</summary>
+        [Fact]
+        public void MissingBundleReportsTheDownloadFailure()
+        {
+            byte[] shaders = Encoding.UTF8.GetBytes("shader bundle");
+            string list = "<files>\r\nshaders:" + SimpleMD5.md5(shaders) + ":" + shaders.Length + "\r\nui`main:00:5\r\n</files>\r\n";
+            web.Put("/bundleRes/5/android/server/files.zz", Zip("files.txt", list));
+            web.Put("/bundleRes/5/android/server/shaders.zz", shaders);
+            BundleResManage.bundleResVer = 5;
+
+            BundleCaller caller = new BundleCaller();
+            caller.download = new GameObject("UI_Login").AddComponent<BundleResDownload>();
+            caller.download.Init(caller, web.Url + "bundleRes/5/android/server/");
+            caller.download.GetServerBundleListFile();
+
+            Assert.True(RunUntil(() => caller.results.Count > 0));
+            Assert.Equal(new[] { BundleResDownload.ErrorCode_BundleRes.Code_DownloadBdFileFail }, caller.results);
+            Assert.Equal(shaders, File.ReadAllBytes(dir + "/bdResFiles/shaders.dat"));
+        }
+
         [Fact]
         public void MissingBundleListTakesTheNotFoundPath()
         {
