@@ -56,18 +56,7 @@ namespace PokerCommon.Resource
         {
             if (m_lisLoadAssetPath.Count == 0)
             {
-                Resources.UnloadUnusedAssets();
-                if (m_assetScanMode is Object)
-                {
-                    Destroy(m_assetScanMode as Object);
-                }
-                else
-                {
-                    m_assetScanMode = null;
-                }
-
-                Destroy(this as Object);
-                m_assetLoadEvent.LoadAssetFinal();
+                LoadFinish();
                 yield break;
             }
             for (int i = 0; i < m_lisLoadAssetPath.Count; i++)
@@ -109,20 +98,29 @@ namespace PokerCommon.Resource
             // pending.
             if (m_iCurLoadIndex >= m_lisLoadAssetPath.Count)
             {
-                Resources.UnloadUnusedAssets();
-                CancelInvoke();
-                if (m_assetScanMode is Object)
-                {
-                    Destroy(m_assetScanMode as Object);
-                }
-                else
-                {
-                    m_assetScanMode = null;
-                }
-
-                Destroy(this as Object);
-                m_assetLoadEvent.LoadAssetFinal();
+                LoadFinish();
             }
+        }
+
+        /// <summary>
+        /// Ends the load, after the last asset or at once when there is none: frees the scan mode and
+        /// this loader, then tells the caller.
+        /// </summary>
+        private void LoadFinish()
+        {
+            Resources.UnloadUnusedAssets();
+            CancelInvoke();
+            if (m_assetScanMode is Object)
+            {
+                Destroy(m_assetScanMode as Object);
+            }
+            else
+            {
+                m_assetScanMode = null;
+            }
+
+            Destroy(this as Object);
+            m_assetLoadEvent.LoadAssetFinal();
         }
         #endregion
 
