@@ -156,6 +156,16 @@ namespace BuYu.Tests
             Directory.Delete(home, true);
         }
 
+        /// <summary>Starts the login panel's bundle download from the test server's version folder.</summary>
+        BundleCaller StartDownload(int version)
+        {
+            BundleCaller caller = new BundleCaller();
+            caller.download = new GameObject("UI_Login").AddComponent<BundleResDownload>();
+            caller.download.Init(caller, web.Url + "bundleRes/" + version + "/android/server/");
+            caller.download.GetServerBundleListFile();
+            return caller;
+        }
+
         /// <summary>Runs frames (the downloads run on other threads) until done, for at most 10 s.</summary>
         static bool RunUntil(Func<bool> done)
         {
@@ -264,10 +274,7 @@ namespace BuYu.Tests
             web.Put("/bundleRes/3/android/server/ui`main.zz", main);
             BundleResManage.bundleResVer = 3;
 
-            BundleCaller caller = new BundleCaller();
-            caller.download = new GameObject("UI_Login").AddComponent<BundleResDownload>();
-            caller.download.Init(caller, web.Url + "bundleRes/3/android/server/");
-            caller.download.GetServerBundleListFile();
+            BundleCaller caller = StartDownload(3);
 
             Assert.True(RunUntil(() => caller.ready != null));
             Assert.Equal(new[] { BundleResDownload.ErrorCode_BundleRes.Code_OK }, caller.results);
@@ -321,10 +328,7 @@ namespace BuYu.Tests
             web.Put("/bundleRes/5/android/server/shaders.zz", shaders);
             BundleResManage.bundleResVer = 5;
 
-            BundleCaller caller = new BundleCaller();
-            caller.download = new GameObject("UI_Login").AddComponent<BundleResDownload>();
-            caller.download.Init(caller, web.Url + "bundleRes/5/android/server/");
-            caller.download.GetServerBundleListFile();
+            BundleCaller caller = StartDownload(5);
 
             Assert.True(RunUntil(() => caller.results.Count > 0));
             Assert.Equal(new[] { BundleResDownload.ErrorCode_BundleRes.Code_DownloadBdFileFail }, caller.results);
@@ -334,10 +338,7 @@ namespace BuYu.Tests
         [Fact]
         public void MissingBundleListTakesTheNotFoundPath()
         {
-            BundleCaller caller = new BundleCaller();
-            caller.download = new GameObject("UI_Login").AddComponent<BundleResDownload>();
-            caller.download.Init(caller, web.Url + "bundleRes/4/android/server/");
-            caller.download.GetServerBundleListFile();
+            BundleCaller caller = StartDownload(4);
 
             Assert.Equal(new[] { BundleResDownload.ErrorCode_BundleRes.Code_ServerBdListFileNotFound }, caller.results);
             Assert.False(Directory.EnumerateFiles(dir + "/bdResFiles/", "*.dat").Any());
