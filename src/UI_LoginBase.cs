@@ -91,8 +91,7 @@ public class UI_LoginBase : BY_BasePanel, BundleResInterface
         spr_Btn.gameObject.SetActive(false);
 
         // loadNetSuccess is created only outside the in-game download package. ListernStartUdp
-        // reads loadNetSuccess.activeSelf, so in the download package that path would hit a null
-        // reference if m_bLoginSucess were set.
+        // reads loadNetSuccess.activeSelf only when it exists; in the download package it does not wait on it.
         if (!BY_LoginMainMediator.isInGameDownloadPackage)
         {
             loadNetSuccess = new GameObject();
@@ -381,8 +380,8 @@ public class UI_LoginBase : BY_BasePanel, BundleResInterface
             circle_spr.gameObject.SetActive (true);
 
             CancelInvoke("ListernStartUdp");
-            // The send is polled every 0.1 s until both m_bLoginSucess is set and loadNetSuccess
-            // is active. Cancelling first keeps a repeated call from starting two polls at once.
+            // The send is polled every 0.1 s until both m_bLoginSucess is set and loadNetSuccess,
+            // where it exists, is active. Cancelling first keeps a repeated call from starting two polls at once.
             InvokeRepeating("ListernStartUdp", 0.1f, 0.1f);
 
         }
@@ -405,11 +404,11 @@ public class UI_LoginBase : BY_BasePanel, BundleResInterface
     void ListernStartUdp()
     {
         if (CPrint.isPrint)
-            Debug.LogWarning("UI_LoginBase ListernStartUdp() m_bLoginSucess=" + m_bLoginSucess + ",loadNetSuccess.activeSelf=" + loadNetSuccess.activeSelf);
+            Debug.LogWarning("UI_LoginBase ListernStartUdp() m_bLoginSucess=" + m_bLoginSucess + ",loadNetSuccess.activeSelf=" + (loadNetSuccess != null && loadNetSuccess.activeSelf));
 
         if (m_bLoginSucess)
         {
-            if (loadNetSuccess.activeSelf)
+            if (loadNetSuccess == null || loadNetSuccess.activeSelf)
             {
                 BY_LbHttpMsgReq.SendUserLoginReq(BY_GlobalData.g_openId, BY_GlobalData.g_openKey, Tools.str2int(BY_GlobalData.g_pid), BY_GlobalData.g_guestId);
 
