@@ -44,6 +44,7 @@ public class UI_LvUp : BY_BasePanel, IMyTweenCallBack
     private int m_iCurPlayIndex = 0;                    //计数器,用于判定领取的道具是否播放完成  
     private GameObject[] goArr_PropTm;                  //领取的道具
     private Vector3[] vc3Arr_PropTm;                    //道具的初始位置
+    private Vector3[] vc3Arr_PropTmScale;               //道具的初始缩放
     /// <summary>
     /// Guards DoTweenCallBack: each of the three ScaleTo tweens reports completion, but rewards
     /// must be credited and the panel hidden only once.
@@ -78,12 +79,14 @@ public class UI_LvUp : BY_BasePanel, IMyTweenCallBack
         // awardProp_spr_0..2.
         goArr_PropTm = new GameObject[3];
         vc3Arr_PropTm = new Vector3[goArr_PropTm.Length];
+        vc3Arr_PropTmScale = new Vector3[goArr_PropTm.Length];
         for (int i = 0; i < goArr_PropTm.Length; i++)
         {
             goArr_PropTm[i] = PokerUtil.TransforUtil.GetBone("awardProp_spr_" + i, transform).gameObject;
-            // Start positions are cached so Display can put the icons back after a previous
-            // fly-out moved them.
+            // Start positions and scales are cached so Display can put the icons back after a
+            // previous fly-out moved and shrank them.
             vc3Arr_PropTm[i] = goArr_PropTm[i].transform.localPosition;
+            vc3Arr_PropTmScale[i] = goArr_PropTm[i].transform.localScale;
         }
 
         go_UI_levelup_par = PokerUtil.TransforUtil.GetBone("UI_levelup_par", transform).gameObject;
@@ -164,7 +167,10 @@ public class UI_LvUp : BY_BasePanel, IMyTweenCallBack
     {
         // Also restores state from a previous showing, since the panel object is reused.
         for (int i = 0; i < goArr_PropTm.Length; i++)//重置道具显示位置
+        {
             goArr_PropTm[i].transform.localPosition = vc3Arr_PropTm[i];
+            goArr_PropTm[i].transform.localScale = vc3Arr_PropTmScale[i];
+        }
         this.isEffEnd_PropGet = false;                                     //道具领取特效是否结束
         this.m_iCurPlayIndex = 0;
         
@@ -246,6 +252,14 @@ public class UI_LvUp : BY_BasePanel, IMyTweenCallBack
                     break;
             }
             index++;
+        }
+
+        UISprite[] wupins = { wupin_0, wupin_1, wupin_2 };
+        UILabel[] numLabs = { prop_num_lab_0, prop_num_lab_1, prop_num_lab_2 };
+        for (int i = 0; i < wupins.Length; i++)
+        {
+            wupins[i].enabled = i < index;
+            numLabs[i].enabled = i < index;
         }
     }
 
