@@ -20,7 +20,8 @@ namespace UnityNewBase_obdelor.Utilities
 		/// <param name="mIPType">返回转换后的ip类型</param>
         public static void getIPType(string serverIp, string serverPorts, out string newServerIp, out AddressFamily mIPType)
         {
-            // The type is never changed from IPv4 here, even when an IPv6 address comes back.
+            // The type defaults to IPv4 and follows the returned address's family when it is an IP
+            // literal; a host name keeps IPv4.
             mIPType = AddressFamily.InterNetwork;
             newServerIp = serverIp;
             #region Updatge IPv6
@@ -28,6 +29,11 @@ namespace UnityNewBase_obdelor.Utilities
             {
                 // If the platform call throws, the original address is returned.
                 newServerIp = PlatformAPI.getIPv6(serverIp, serverPorts);
+                System.Net.IPAddress parsedAddress;
+                if (System.Net.IPAddress.TryParse(newServerIp, out parsedAddress))
+                {
+                    mIPType = parsedAddress.AddressFamily;
+                }
             }
             catch (System.Exception e)
             {
