@@ -11,7 +11,7 @@ namespace Utilities
     public bool HandleMsg(int iClientID, int iMsgType, object oMsgContent, int iMsgLen)
     {
       bool ret = false;
-      foreach (IMsgListener listener in mListeners.Keys)
+      foreach (IMsgListener listener in new List<IMsgListener>(mListeners.Keys))
       {
         if (listener != null)
         {
