@@ -37,7 +37,7 @@ public class SocketClient : MonoBehaviour {
         }
        
         IPAddress[] ips = System.Net.Dns.GetHostAddresses(ip);
-        m_socket = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
+        m_socket = new Socket(ips[0].AddressFamily, SocketType.Stream, ProtocolType.Tcp);
         try {
             IPEndPoint ipEndPoint = new IPEndPoint(ips[0], port);
             if(CPrint.isPrint) {
