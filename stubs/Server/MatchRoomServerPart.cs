@@ -1,4 +1,4 @@
-// Stand-in for the game's servers: the matches in the fishing room (issue 10) through the handler registry
+// Stand-in for the game's servers: the matches in the fishing room through the handler registry
 // (see HandlerRegistry.cs). Entering a match room (5 daily, 8 grand prix, 9-12 quick match) starts a
 // challenge: the daily match's cost (vigor, tickets or diamonds by its table) is paid on entering (0xE8
 // carries what is left), the grand prix's attempt costs diamonds (0x16) and brings its point tiers (0xFE/5);

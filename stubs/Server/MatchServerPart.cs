@@ -1,4 +1,4 @@
-// Stand-in for the game's servers: the matches' lobby requests (issue 10) through the handler registry (see
+// Stand-in for the game's servers: the matches' lobby requests through the handler registry (see
 // HandlerRegistry.cs): the quick match sign-up (its fee), the daily match's vigor, tickets, challenges and
 // rank list (DailyNetSender), the grand prix's attempts and rank lists (GrandPrixNetSender). Replies are
 // little-endian as DataInputStream reads them.

@@ -1,4 +1,4 @@
-// Stand-in for the game's servers: the matches' memory (issue 10): each player's vigor, daily tickets and
+// Stand-in for the game's servers: the matches' memory: each player's vigor, daily tickets and
 // challenges, the grand prix's attempts, shots and points, the day's and week's scores of every match,
 // one world a server. The tables are the client's own (DailyData, DailyMatchTimeData, GrandPrixData and
 // BY_SpeedMatchProfile loaders).

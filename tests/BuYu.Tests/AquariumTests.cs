@@ -11,10 +11,10 @@ using ServerPlayer = BuYu.Server.Player;
 namespace BuYu.Tests
 {
     /// <summary>
-    /// The aquarium (issue 12): entering from the lobby's mode select, feeding and curing, the shop and a
+    /// The aquarium: entering from the lobby's mode select, feeding and curing, the shop and a
     /// furniture placed, expanding the tank, renaming a fish, helping a friend's tank, leaving with the
     /// reminders set; a new player's first guides up to a friend's tank, the storage's other actions and the
-    /// visit panel (issue 24); each played through the Player against the server stand-in, whose aquarium memory
+    /// visit panel; each played through the Player against the server stand-in, whose aquarium memory
     /// (AquariumStore) the tests read and, for a job's fish and friends, arrange. Also the two level-mode
     /// panels the lobby's bottom bar opens: strengthening the gun and the skills.
     /// </summary>
@@ -252,7 +252,7 @@ namespace BuYu.Tests
             }
         }
 
-        /// <summary>A furniture bought stands once in the player's tank, not in a friend's, and once back home (issue 57).</summary>
+        /// <summary>A furniture bought stands once in the player's tank, not in a friend's, and once back home.</summary>
         [Fact]
         public void ABoughtFurnitureStandsOnceAtHomeAndNotInAFriendsTank()
         {
@@ -280,7 +280,7 @@ namespace BuYu.Tests
         }
 
         /// <summary>
-        /// The tank's help, share and invite panels (issue 37): the help turns a page and closes; the share hides
+        /// The tank's help, share and invite panels: the help turns a page and closes; the share hides
         /// the tank's bars, closes and shows them again, and a second time takes the picture, which opens the share
         /// panel; the invite opens from the bottom bar (a friend's id sent) and from the friend bar, and closes.
         /// </summary>
@@ -331,7 +331,7 @@ namespace BuYu.Tests
         }
 
         /// <summary>
-        /// A new player (no fish yet) is guided (issue 24): the first fish bought, then the friend list, whose first
+        /// A new player (no fish yet) is guided: the first fish bought, then the friend list, whose first
         /// row is the guide NPC (its head a bundled texture), and the NPC's tank; once the guide ends the
         /// player visits a friend's tank and cures its sick fish with one of the player's medicines.
         /// </summary>
@@ -374,7 +374,7 @@ namespace BuYu.Tests
         }
 
         /// <summary>
-        /// The storage's actions and the visit panel (issue 24), for a player with blue crystals (the card of
+        /// The storage's actions and the visit panel, for a player with blue crystals (the card of
         /// shop row 102: five for a pufferfish), a clownfish fry (grows into its adult for 20 fish coin), the
         /// seabed scene and a coral in the tank, and whom a friend visited: the crystals exchanged for a
         /// pufferfish; the fry grown, put in storage and back, released for 40; the scene used and taken off,
@@ -468,7 +468,7 @@ namespace BuYu.Tests
             }
         }
 
-        /// <summary>A fish tapped in the tank shows its details (UI 199), which close by their close button (issue 41).</summary>
+        /// <summary>A fish tapped in the tank shows its details (UI 199), which close by their close button.</summary>
         [Fact]
         public void AFishsDetailsCloseByTheirCloseButton()
         {

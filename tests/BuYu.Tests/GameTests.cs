@@ -17,7 +17,7 @@ using static BuYu.Tests.RoomAim;
 namespace BuYu.Tests
 {
     /// <summary>
-    /// The fishing room (issue 6), played as a person plays it: the Player logs in, enters the classic
+    /// The fishing room, played as a person plays it: the Player logs in, enters the classic
     /// room from the lobby and shoots with the mouse, against the server stand-in (GameServerPart).
     /// </summary>
     public class GameTests : IDisposable, IClassFixture<StandInFixture>

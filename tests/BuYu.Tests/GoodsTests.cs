@@ -11,7 +11,7 @@ using StandInPlayer = BuYu.Server.Player;
 namespace BuYu.Tests
 {
     /// <summary>
-    /// The lobby's goods (issue 7) played as a person plays them: the StandInPlayer from its first scene, the
+    /// The lobby's goods played as a person plays them: the StandInPlayer from its first scene, the
     /// lobby's buttons, the panels answered by the server stand-in (a new player's starter goods: 30
     /// medical cards, 20 of each crystal, 100 essence, a daily gift pack...) and by the billing
     /// stand-in, which leaves every payment unpaid.

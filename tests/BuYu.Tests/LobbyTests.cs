@@ -10,7 +10,7 @@ using Xunit;
 namespace BuYu.Tests
 {
     /// <summary>
-    /// The start, the log in and the lobby (issue 5), played as a person plays them: each test runs the
+    /// The start, the log in and the lobby, played as a person plays them: each test runs the
     /// Player (PlayerRun), types its commands and reads its `tree`, against the server stand-in.
     /// </summary>
     public class LobbyTests : IDisposable, IClassFixture<StandInFixture>

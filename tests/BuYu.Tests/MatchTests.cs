@@ -14,7 +14,7 @@ using StandInPlayer = BuYu.Server.Player;
 namespace BuYu.Tests
 {
     /// <summary>
-    /// The matches (issue 10) played as a person plays them: the Player (PlayerRun) from its first scene, the
+    /// The matches played as a person plays them: the Player (PlayerRun) from its first scene, the
     /// lobby's match select, the match panels, the challenge in the fishing room, against the server stand-in
     /// (its match part: costs, shots, points, results and rank lists).
     /// </summary>

@@ -13,7 +13,7 @@ using static BuYu.Tests.RoomAim;
 namespace BuYu.Tests
 {
     /// <summary>
-    /// The rules the gold-miner's jobs rest on (issue 11), through the game's own classes and its
+    /// The rules the gold-miner's jobs rest on, through the game's own classes and its
     /// tables under Assets/ as the game loads them (BY_LoadNetConf runs the same LoadConfig calls).
     /// </summary>
     [Collection("stand-in")]
@@ -89,7 +89,7 @@ namespace BuYu.Tests
     }
 
     /// <summary>
-    /// The gold-miner's jobs (issue 11), played as a person plays them: the Player from its first scene
+    /// The gold-miner's jobs, played as a person plays them: the Player from its first scene
     /// against the server stand-in. Level 1 is the miner's tutorial, a fixed-aim level: its first fish
     /// waits where the finger points, at (209, -39) of the 1200x720 layout, and a touch throws the hook
     /// at the touched point (a layout point is on the screen at x + 640, y + 360).

@@ -122,7 +122,7 @@ namespace BuYu.Tests
     }
 
     /// <summary>
-    /// Resource loading, updates and the platform SDKs (issue 14): the start's version check through the
+    /// Resource loading, updates and the platform SDKs: the start's version check through the
     /// update stand-in, the MSDK log-in answer, the resource list compare, the bundle and picture
     /// downloads and a failed download, each through the first commit's code; the files come from
     /// this test over http on 127.0.0.1.

@@ -9,7 +9,7 @@ using ServerPlayer = BuYu.Server.Player;
 namespace BuYu.Tests
 {
     /// <summary>
-    /// The lobby's social panels (issue 8): friends, club, ranks, mail, share, profile, feedback and the
+    /// The lobby's social panels: friends, club, ranks, mail, share, profile, feedback and the
     /// level-up panel, each played through the ServerPlayer (PlayerRun) against the server stand-in, whose
     /// social memory (SocialWorld) the tests read and, for the other players of a job, arrange.
     /// </summary>

@@ -8,7 +8,7 @@ using Xunit;
 namespace BuYu.Tests
 {
     /// <summary>
-    /// Tasks, activities, gifts and red points (issue 9), played through the Player (PlayerRun) against the
+    /// Tasks, activities, gifts and red points, played through the Player (PlayerRun) against the
     /// server stand-in: each test logs in, opens a panel from the lobby button the code wires to it, and reads
     /// the panel's `tree`.
     /// </summary>

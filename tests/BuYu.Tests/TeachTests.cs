@@ -7,7 +7,7 @@ using Xunit;
 namespace BuYu.Tests
 {
     /// <summary>
-    /// The new player's tutorial (issue 13), played as a person plays it: the Player starts, the login's
+    /// The new player's tutorial, played as a person plays it: the Player starts, the login's
     /// first-run question offers the tutorial (UI_LoginBase.AlertNewPlayerTeach), and the tutorial room runs
     /// its steps (UI_NewPlayerTeach, panel 215) against the server stand-in. The tutorial room steps its
     /// fish and shots on the wall clock (Teach_GameContain.FixedUpdate), so under the load of the other
