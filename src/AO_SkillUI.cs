@@ -90,12 +90,12 @@ public class AO_SkillUI : AO_LevelPanel
     public static void NetResultDo_Skill(byte[] pMsg)
     {
         DataInputStream dis = new DataInputStream(pMsg, 4);
-        int num = dis.ReadInt();
+        int skillNum = dis.ReadInt();
         int lv = dis.ReadInt();
         AO_Param.skillPoint = dis.ReadInt();
         foreach (AO_Skill skill in Skills())
         {
-            if (skill.num == num)
+            if (skill.num == skillNum)
                 skill.curLv = lv;
         }
         if (self != null)

@@ -120,14 +120,14 @@ public class AO_SpecialUse {
 			return;
 		}
 		// A fish already held with the same id is ignored.
-		bool tag = false;
+		bool isAlreadyLocked = false;
 		for( int i = 0; i < lockFish_List.Count; ++ i ){
 			if(fish.id ==  lockFish_List[i].id){
-				tag = true;
+				isAlreadyLocked = true;
 				break;
 			}
 		}
-		if(!tag){
+		if(!isAlreadyLocked){
 			if(lockFish_List.Count >= moreGun_count){
 
 

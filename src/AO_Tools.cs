@@ -28,10 +28,10 @@ public class AO_Tools
             {
                 screenGunPointY = screenGunPointY - heightOfHalf;
                 float angleOri = Mathf.Atan(screenGunPointY / screenGunPointX);
-                // Dividing by 0.017453292 (pi/180) turns radians into degrees, truncated toward
+                // Dividing by Mathf.Deg2Rad (pi/180) turns radians into degrees, truncated toward
                 // zero. With dx=100 and dy=100 from mid-height, atan gives 45 degrees, so this
                 // yields -45 (then 45).
-                resultAngle = -(int)(angleOri / 0.017453292f);
+                resultAngle = -(int)(angleOri / Mathf.Deg2Rad);
             }  
         }
         else
@@ -44,7 +44,7 @@ public class AO_Tools
             {
                 screenGunPointY = heightOfHalf - screenGunPointY;
                 float angleOri = Mathf.Atan(screenGunPointY / screenGunPointX);
-                resultAngle = (int)(angleOri / 0.017453292f);
+                resultAngle = (int)(angleOri / Mathf.Deg2Rad);
             }
         }
         // The shift maps the -90..90 range onto 0..180.

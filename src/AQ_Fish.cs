@@ -788,8 +788,7 @@ public class AQ_Fish : BY_FishBase
 		int feedConut = fishCof.GetFeedNeedCount();
 		if(feedConut > 0)
 		{
-			float rate = (feedCount * 1f) / feedConut;
-			return rate;
+			return (feedCount * 1f) / feedConut;
 		}
 		return 1f;
 	}
@@ -822,8 +821,7 @@ public class AQ_Fish : BY_FishBase
 		int logic_time = getProduceTime();
 		if(logic_time > 0)
 		{
-			float rate = (fishCof.productionTime * 60 - logic_time) * 1f / (fishCof.productionTime * 60);
-			return rate;
+			return (fishCof.productionTime * 60 - logic_time) * 1f / (fishCof.productionTime * 60);
 		}
 		return 1f;
 	}

@@ -34,18 +34,18 @@ public class AQ_FishManager
 	public void LoadFishBodyToList(int fishNum)
 	{
 		string name = fishNum.ToString();
-		bool exit = false;
+		bool exists = false;
 		// Templates are matched by GameObject name, so the name must stay equal to
 		// fishNum.ToString() or the duplicate check and GetFishPrefabByFishNum both miss it.
 		for (int i = 0; i < allFishBodyList.Count; i++)
 		{
 			if (allFishBodyList[i].name.Equals(name))
 			{
-				exit = true;
+				exists = true;
 				break;
 			}
 		}
-		if (!exit)
+		if (!exists)
 		{
 			GameObject fish = null;
 			// The aquarium prefab path is tried first; the fish prefab path is only a fallback

@@ -94,27 +94,27 @@ public class AQ_FishTrack : AQ_FishTrackBase
     /// </summary>
     public bool UpdateSlerpTargetPosMove(Vector3 targetPos)
     {
-        Transform go = fish.go_FishBody_tm;
+        Transform fishBody = fish.go_FishBody_tm;
 
-        Quaternion endQ = Quaternion.LookRotation(targetPos - go.position);
+        Quaternion endQ = Quaternion.LookRotation(targetPos - fishBody.position);
         if (isRotation)//转向
         {
-            float startY = go.localEulerAngles.y;
-            float radianY = Mathf.Abs(endQ.eulerAngles.y - go.localEulerAngles.y);
+            float startY = fishBody.localEulerAngles.y;
+            float radianY = Mathf.Abs(endQ.eulerAngles.y - fishBody.localEulerAngles.y);
             if (radianY > 5)
             {
-                go.rotation = Quaternion.Slerp(go.rotation, endQ, getSpeed() * Time.deltaTime);
+                fishBody.rotation = Quaternion.Slerp(fishBody.rotation, endQ, getSpeed() * Time.deltaTime);
 
                 //约束z只让他朝前滑
-                go.localEulerAngles = new Vector3(go.localEulerAngles.x, go.localEulerAngles.y, 0);
+                fishBody.localEulerAngles = new Vector3(fishBody.localEulerAngles.x, fishBody.localEulerAngles.y, 0);
 
-                float curY = Mathf.Abs(go.localEulerAngles.y - startY);
+                float curY = Mathf.Abs(fishBody.localEulerAngles.y - startY);
                 // A yaw change across the 0/360 wrap, such as 350 to 10, counts as 20 degrees and
                 // not 340.
                 if (curY > 180)
                     curY = Mathf.Abs(curY - 360);
                 totalRotation += curY;
-                float distance = Vector3.Distance(go.position, targetPos);
+                float distance = Vector3.Distance(fishBody.position, targetPos);
 
                 if (totalRotation >= 360)
                 {
@@ -122,13 +122,13 @@ public class AQ_FishTrack : AQ_FishTrackBase
                 }
                 else
                 {
-                    go.position += go.forward * 1 * Time.deltaTime;//以前的鱼方向，z，朝前
+                    fishBody.position += fishBody.forward * 1 * Time.deltaTime;//以前的鱼方向，z，朝前
                     return false;
                 }
             }
             else
             {
-                startPos = go.position;
+                startPos = fishBody.position;
 
                 float distance = Vector3.Distance(startPos, targetPos);
                 // mAmountPerDelta is the fraction of the path covered per second, speed/distance.
@@ -150,15 +150,15 @@ public class AQ_FishTrack : AQ_FishTrackBase
 
         if (mFactor >= 1)
         {
-            go.LookAt(nextTarget);
+            fishBody.LookAt(nextTarget);
         }
         else
         {
-            go.rotation = Quaternion.Slerp(go.rotation, endQ, getSpeed() * Time.deltaTime);
+            fishBody.rotation = Quaternion.Slerp(fishBody.rotation, endQ, getSpeed() * Time.deltaTime);
         }
         //约束z只让他朝前滑
-        go.localEulerAngles = new Vector3(go.localEulerAngles.x, go.localEulerAngles.y, 0);
-        go.position = nextTarget;
+        fishBody.localEulerAngles = new Vector3(fishBody.localEulerAngles.x, fishBody.localEulerAngles.y, 0);
+        fishBody.position = nextTarget;
         if (mFactor >= 1)
         {
             return true;
@@ -169,9 +169,9 @@ public class AQ_FishTrack : AQ_FishTrackBase
     public bool UpdateSlerpToFishFood(AQ_Tank.FishFood fishFood)
     {
         Vector3 targetPos = fishFood.trans.position;
-        Transform go = fish.go_FishBody_tm;
+        Transform fishBody = fish.go_FishBody_tm;
 
-        float distance = Vector3.Distance(go.position, targetPos);
+        float distance = Vector3.Distance(fishBody.position, targetPos);
         // Within 0.2 units counts as reaching the food; the caller then eats it.
         if (distance < 0.2)
             return true;
@@ -179,19 +179,19 @@ public class AQ_FishTrack : AQ_FishTrackBase
         targetPos = fishFood.getNextPosition();
 
 
-        Quaternion endQ = Quaternion.LookRotation(targetPos - go.position);
+        Quaternion endQ = Quaternion.LookRotation(targetPos - fishBody.position);
         if (isRotation)//转向
         {
-            float startY = go.localEulerAngles.y;
-            float radianY = Mathf.Abs(endQ.eulerAngles.y - go.localEulerAngles.y);
+            float startY = fishBody.localEulerAngles.y;
+            float radianY = Mathf.Abs(endQ.eulerAngles.y - fishBody.localEulerAngles.y);
             if (radianY > 5)
             {
-                go.rotation = Quaternion.Slerp(go.rotation, endQ, 5);
+                fishBody.rotation = Quaternion.Slerp(fishBody.rotation, endQ, 5);
 
                 //约束z只让他朝前滑
-                go.localEulerAngles = new Vector3(go.localEulerAngles.x, go.localEulerAngles.y, 0);
+                fishBody.localEulerAngles = new Vector3(fishBody.localEulerAngles.x, fishBody.localEulerAngles.y, 0);
 
-                go.position += go.forward * 1 * Time.deltaTime;//以前的鱼方向，z，朝前
+                fishBody.position += fishBody.forward * 1 * Time.deltaTime;//以前的鱼方向，z，朝前
                 return false;
             }
             else
@@ -201,14 +201,14 @@ public class AQ_FishTrack : AQ_FishTrackBase
                 AQ_GameMain.self.fishAnimManage.ChangeSpeed(fish, fish.fishCof.addSpeedRate * fish.fishCof.speed);
             }
         }
-        go.rotation = Quaternion.Slerp(go.rotation, endQ, 5);
+        fishBody.rotation = Quaternion.Slerp(fishBody.rotation, endQ, 5);
 
         //约束z只让他朝前滑
-        go.localEulerAngles = new Vector3(go.localEulerAngles.x, go.localEulerAngles.y, 0);
+        fishBody.localEulerAngles = new Vector3(fishBody.localEulerAngles.x, fishBody.localEulerAngles.y, 0);
 
         // Movement toward food has no lerp and always uses the boosted speed, addSpeedRate ×
         // speed.
-        go.position += go.forward * (fish.fishCof.addSpeedRate * fish.fishCof.speed) * Time.deltaTime;
+        fishBody.position += fishBody.forward * (fish.fishCof.addSpeedRate * fish.fishCof.speed) * Time.deltaTime;
         return false;
     }
 

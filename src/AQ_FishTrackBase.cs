@@ -55,17 +55,17 @@ public class AQ_FishTrackBase
 
     public static int GetRandomAreaType(int areaType)
     {
-        // num is 0..9. With four candidates, index = num/2.5 gives 0..3. With two, num/5 gives
-        // 0..1. With three, num/3.333 gives 0..2.
-        int num = (int)(ran.NextDouble() * 10);
+        // randomNum is 0..9. With four candidates, index = randomNum/2.5 gives 0..3. With two,
+        // randomNum/5 gives 0..1. With three, randomNum/3.333 gives 0..2.
+        int randomNum = (int)(ran.NextDouble() * 10);
         int index = 0;
         if (areaType == -1)
-            index = (int)(num / 2.5f);
+            index = (int)(randomNum / 2.5f);
         else
             if (areaType == AT_UP || areaType == AT_DOWN)
-            index = (int)(num / 5f);
+            index = (int)(randomNum / 5f);
         else
-            index = (int)(num / 3.333f);
+            index = (int)(randomNum / 3.333f);
         int[] result = null;
         // From up or down only left or right can follow. From left or right the other three types
         // remain, and -1 allows all four.

@@ -35,8 +35,7 @@ public class AgentConf : StreamingAssetConf {
         // Keys are read from the derived section, e.g. use_section "test" gives
         // "server_conf_test"; absent URLs stay empty.
         m_strServerConfSec = "server_conf_"+use_section;
-        string http_url = GetString(m_strServerConfSec, "http_url", string.Empty);
-        m_strHttpUrl = http_url;
+        m_strHttpUrl = GetString(m_strServerConfSec, "http_url", string.Empty);
         m_strBullUrl = GetString(m_strServerConfSec, "bull_url", string.Empty);
         // The key is spelled "norml_act_url" and must match the file as written.
         m_strNormalActUrl = GetString(m_strServerConfSec, "norml_act_url", string.Empty);

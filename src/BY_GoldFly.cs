@@ -255,14 +255,14 @@ public class BY_GoldFly : MonoBehaviour
 
         // Takes the shorter way around the circle when the raw angle gap exceeds pi. The walk
         // starts at the larger angle and wraps past 2*pi back toward the smaller one.
-        if (isSelectShort && cutHuDu > 3.14159266f)
+        if (isSelectShort && cutHuDu > Mathf.PI)
         {
-            float num = (6.28318548f - cutHuDu) * r;
+            float arcLength = (6.28318548f - cutHuDu) * r;
 
             // Point count is arc length over speedRadian. For example, r = 240 and a gap of 1
             // radian gives 240 / 35, which is 6 steps and 7 points. A count of 0 is raised to 2 so
-            // that num2 is never a division by zero.
-            totalNum = (int)(num / speedRadian);
+            // that stepHuDu is never a division by zero.
+            totalNum = (int)(arcLength / speedRadian);
 
             if (totalNum <= 0)
             {
@@ -271,11 +271,11 @@ public class BY_GoldFly : MonoBehaviour
 
             //创建点
             float addTempHuDu = point1HuDu > point2HuDu ? point1HuDu : point2HuDu;
-            float num2 = (6.28318548f - cutHuDu) / totalNum;
+            float stepHuDu = (6.28318548f - cutHuDu) / totalNum;
 
             for (int index = 0; index < totalNum + 1; ++index)
             {
-                float currHuDu = addTempHuDu + num2 * index;
+                float currHuDu = addTempHuDu + stepHuDu * index;
                 // A single subtraction is enough because start < 2*pi and the added span is under
                 // pi.
                 if (currHuDu >= 6.28318548f)
@@ -291,9 +291,9 @@ public class BY_GoldFly : MonoBehaviour
         }
         else
         {
-            float num = cutHuDu * r;
+            float arcLength = cutHuDu * r;
 
-            totalNum = (int)(num / speedRadian);
+            totalNum = (int)(arcLength / speedRadian);
 
             if (totalNum <= 0)
             {
@@ -301,14 +301,14 @@ public class BY_GoldFly : MonoBehaviour
             }
 
             //创建点
-            float num2 = cutHuDu / totalNum;
+            float stepHuDu = cutHuDu / totalNum;
             // Points are generated from the smaller angle upward, which may run from target to
             // start. The reversal below fixes the direction.
             float tempCenter = point1HuDu > point2HuDu ? point2HuDu : point1HuDu;
 
             for (int index = 0; index < totalNum + 1; ++index)
             {
-                float currHuDu = tempCenter + num2 * index;
+                float currHuDu = tempCenter + stepHuDu * index;
                 float currX = r * Mathf.Cos(currHuDu);
                 float currY = r * Mathf.Sin(currHuDu);
                 this.listItem_vec.x = (center.x + currX);
@@ -375,11 +375,11 @@ public class BY_GoldFly : MonoBehaviour
         }
         else if (tempPoint.x <= 0 && tempPoint.y >= 0)
         {
-            huDu = 3.14159266f - huDu;
+            huDu = Mathf.PI - huDu;
         }
         else if (tempPoint.x <= 0 && tempPoint.y <= 0)
         {
-            huDu = 3.14159266f + huDu;
+            huDu = Mathf.PI + huDu;
         }
         else if (tempPoint.x >= 0 && tempPoint.y <= 0)
         {

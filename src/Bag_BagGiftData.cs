@@ -70,16 +70,16 @@ public class Bag_BagGiftData
     /// <summary>
     /// 创建礼包
     /// </summary>
-    /// <param name="num"></param>
+    /// <param name="giftNum"></param>
     /// <returns></returns>
-    public static Bag_BagGift CreateBag_BagGift(int num)
+    public static Bag_BagGift CreateBag_BagGift(int giftNum)
     {
         // Returns a new object so the player's per-copy fields (id, open time, open count) stay
         // off the shared template; arrays are shared by reference.
         Bag_BagGift mBagGift = new Bag_BagGift();
         for (int i = 0; i < m_listBagGift.Count; i++)
         {
-            if (m_listBagGift[i].num == num)
+            if (m_listBagGift[i].num == giftNum)
             {
                 mBagGift.SetData(m_listBagGift[i]);
                 return mBagGift;
@@ -90,14 +90,14 @@ public class Bag_BagGiftData
     /// <summary>
     /// 通过礼包编号查找礼包
     /// </summary>
-    /// <param name="num"></param>
+    /// <param name="giftNum"></param>
     /// <returns></returns>
-    public static Bag_BagGift GetBagGiftByNum(int num)
+    public static Bag_BagGift GetBagGiftByNum(int giftNum)
     {
         for (int i = 0; i < m_listBagGift.Count; i++)
         {
             var bagGift = m_listBagGift[i];
-            if (bagGift.num == num)
+            if (bagGift.num == giftNum)
             {
                 return bagGift;
             }

@@ -328,7 +328,7 @@ using UnityEngine;
                                 fs.Write(buffer, 0, len);
                             }
                             reader.Close();
-                            if ((int)bundleSize == fs.Length)
+                            if (bundleSize == fs.Length)
                             {
                                 bundles_DownloadOk.Add(bundleStr);
                                 curSize_NeedDownloadBds += bundleSize;

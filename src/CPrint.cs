@@ -135,44 +135,44 @@ public class CPrint
         str += name + "={\n";
         for (int i = 0; i < a.Length; i++)
         {
-            string str2 = "  {\n";
-            str += str2;
+            string outerBrace = "  {\n";
+            str += outerBrace;
             // The null test sits in the loop condition, so a null row simply yields zero
             // iterations.
             for (int j = 0; null != a[i] && j < a[i].Length; j++)
             {
-                string str3 = "    {\n";
-                str += str3;
+                string middleBrace = "    {\n";
+                str += middleBrace;
                 for (int k = 0; null != a[i][j] && k < a[i][j].Length; k++)
                 {
-                    string str4 = "      {\n";
+                    string innerBlock = "      {\n";
                     for (int l = 0; null != a[i][j][k] && l < a[i][j][k].Length; l++)
                     {
                         if (l < a[i][j][k].Length - 1)
-                            str4 += string.Empty + a[i][j][k][l] + ",\n";
+                            innerBlock += string.Empty + a[i][j][k][l] + ",\n";
                         else
-                            str4 += string.Empty + a[i][j][k][l] + "\n";
+                            innerBlock += string.Empty + a[i][j][k][l] + "\n";
                     }
-                    str4 += "}\n";
+                    innerBlock += "}\n";
                     // The null test is repeated here as well as in the loop condition, so the
                     // separator choice never reads Length on a null row.
                     if (null != a[i][j] && k < a[i][j].Length - 1)
-                        str += str4 + ",\n";
+                        str += innerBlock + ",\n";
                     else
-                        str += str4 + "\n";
+                        str += innerBlock + "\n";
                 }
-                str3 = "    }\n";
+                middleBrace = "    }\n";
                 // a[i] cannot be null here, since this loop only runs when a[i] is non-null.
                 if (j < a[i].Length - 1)
-                    str += str3 + ",\n";
+                    str += middleBrace + ",\n";
                 else
-                    str += str3 + "\n";
+                    str += middleBrace + "\n";
             }
-            str2 = "  }\n";
+            outerBrace = "  }\n";
             if (i < a.Length - 1)
-                str += str2 + ",\n";
+                str += outerBrace + ",\n";
             else
-                str += str2 + "\n";
+                str += outerBrace + "\n";
         }
         str += "}\n";
         // Length counts only the outermost dimension; inner sizes show only as the number of
@@ -193,31 +193,31 @@ public class CPrint
         str += name + "={\n";
         for (int i = 0; i < a.Length; i++)
         {
-            string str2 = "  {\n";
-            str += str2;
+            string outerBrace = "  {\n";
+            str += outerBrace;
             for (int j = 0; null != a[i] && j < a[i].Length; j++)
             {
-                string str3 = "    {\n";
+                string innerBlock = "    {\n";
                 for (int k = 0; null != a[i][j] && k < a[i][j].Length; k++)
                 {
                     if (k < a[i][j].Length - 1)
-                        str3 += string.Empty + a[i][j][k] + ",\n";
+                        innerBlock += string.Empty + a[i][j][k] + ",\n";
                     else
-                        str3 += string.Empty + a[i][j][k] + "\n";
+                        innerBlock += string.Empty + a[i][j][k] + "\n";
                 }
                 // The leading space in front of the closing brace differs from the two-level
                 // methods, so output from the two kinds is not aligned alike.
-                str3 += " }\n";
+                innerBlock += " }\n";
                 if (null != a[i] && j < a[i].Length - 1)
-                    str += str3 + ",\n";
+                    str += innerBlock + ",\n";
                 else
-                    str += str3 + "\n";
+                    str += innerBlock + "\n";
             }
-            str2 = "  }\n";
+            outerBrace = "  }\n";
             if (i < a.Length - 1)
-                str += str2 + ",\n";
+                str += outerBrace + ",\n";
             else
-                str += str2 + "\n";
+                str += outerBrace + "\n";
         }
         str += "}\n";
         str += "Length=" + a.Length;
@@ -235,19 +235,19 @@ public class CPrint
         str += name + "={\n";
         for (int i = 0; i < a.Length; i++)
         {
-            string str1 = "  {\n";
+            string innerBlock = "  {\n";
             for (int j = 0; null != a[i] && j < a[i].Length; j++)
             {
                 if (j < a[i].Length - 1)
-                    str1 += string.Empty + a[i][j] + ",\n";
+                    innerBlock += string.Empty + a[i][j] + ",\n";
                 else
-                    str1 += string.Empty + a[i][j] + "\n";
+                    innerBlock += string.Empty + a[i][j] + "\n";
             }
-            str1 += "}\n";
+            innerBlock += "}\n";
             if (i < a.Length - 1)
-                str += str1 + ",\n";
+                str += innerBlock + ",\n";
             else
-                str += str1 + "\n";
+                str += innerBlock + "\n";
         }
         str += "}\n";
         str += "Length=" + a.Length;
@@ -265,19 +265,19 @@ public class CPrint
         str += name + "={\n";
         for (int i = 0; i < a.Length; i++)
         {
-            string str1 = "  {\n";
+            string innerBlock = "  {\n";
             for (int j = 0; null != a[i] && j < a[i].Length; j++)
             {
                 if (j < a[i].Length - 1)
-                    str1 += string.Empty + a[i][j] + ",\n";
+                    innerBlock += string.Empty + a[i][j] + ",\n";
                 else
-                    str1 += string.Empty + a[i][j] + "\n";
+                    innerBlock += string.Empty + a[i][j] + "\n";
             }
-            str1 += "}\n";
+            innerBlock += "}\n";
             if (i < a.Length - 1)
-                str += str1 + ",\n";
+                str += innerBlock + ",\n";
             else
-                str += str1 + "\n";
+                str += innerBlock + "\n";
         }
         str += "}\n";
         str += "Length=" + a.Length;
@@ -295,19 +295,19 @@ public class CPrint
         str += name + "={\n";
         for (int i = 0; i < a.Length; i++)
         {
-            string str1 = "  {\n";
+            string innerBlock = "  {\n";
             for (int j = 0; null != a[i] && j < a[i].Length; j++)
             {
                 if (j < a[i].Length - 1)
-                    str1 += string.Empty + a[i][j] + ",\n";
+                    innerBlock += string.Empty + a[i][j] + ",\n";
                 else
-                    str1 += string.Empty + a[i][j] + "\n";
+                    innerBlock += string.Empty + a[i][j] + "\n";
             }
-            str1 += "}\n";
+            innerBlock += "}\n";
             if (i < a.Length - 1)
-                str += str1 + ",\n";
+                str += innerBlock + ",\n";
             else
-                str += str1 + "\n";
+                str += innerBlock + "\n";
         }
         str += "}\n";
         str += "Length=" + a.Length;
@@ -325,19 +325,19 @@ public class CPrint
         str += name + "={\n";
         for (int i = 0; i < a.Length; i++)
         {
-            string str1 = "  {\n";
+            string innerBlock = "  {\n";
             for (int j = 0; null != a[i] && j < a[i].Length; j++)
             {
                 if (j < a[i].Length - 1)
-                    str1 += string.Empty + a[i][j] + ",\n";
+                    innerBlock += string.Empty + a[i][j] + ",\n";
                 else
-                    str1 += string.Empty + a[i][j] + "\n";
+                    innerBlock += string.Empty + a[i][j] + "\n";
             }
-            str1 += "}\n";
+            innerBlock += "}\n";
             if (i < a.Length - 1)
-                str += str1 + ",\n";
+                str += innerBlock + ",\n";
             else
-                str += str1 + "\n";
+                str += innerBlock + "\n";
         }
         str += "}\n";
         str += "Length=" + a.Length;
@@ -355,39 +355,39 @@ public class CPrint
         str += name + "={\n";
         for (int i = 0; i < a.Length; i++)
         {
-            string str2 = "  {\n";
-            str += str2;
+            string outerBrace = "  {\n";
+            str += outerBrace;
             for (int j = 0; null != a[i] && j < a[i].Length; j++)
             {
-                string str3 = "    {\n";
-                str += str3;
+                string middleBrace = "    {\n";
+                str += middleBrace;
                 for (int k = 0; null != a[i][j] && k < a[i][j].Length; k++)
                 {
-                    string str4 = "      {\n";
+                    string innerBlock = "      {\n";
                     for (int l = 0; null != a[i][j][k] && l < a[i][j][k].Length; l++)
                     {
                         if (l < a[i][j][k].Length - 1)
-                            str4 += string.Empty + a[i][j][k][l] + ",\n";
+                            innerBlock += string.Empty + a[i][j][k][l] + ",\n";
                         else
-                            str4 += string.Empty + a[i][j][k][l] + "\n";
+                            innerBlock += string.Empty + a[i][j][k][l] + "\n";
                     }
-                    str4 += "}\n";
+                    innerBlock += "}\n";
                     if (null != a[i][j] && k < a[i][j].Length - 1)
-                        str += str4 + ",\n";
+                        str += innerBlock + ",\n";
                     else
-                        str += str4 + "\n";
+                        str += innerBlock + "\n";
                 }
-                str3 = "    }\n";
+                middleBrace = "    }\n";
                 if (j < a[i].Length - 1)
-                    str += str3 + ",\n";
+                    str += middleBrace + ",\n";
                 else
-                    str += str3 + "\n";
+                    str += middleBrace + "\n";
             }
-            str2 = "  }\n";
+            outerBrace = "  }\n";
             if (i < a.Length - 1)
-                str += str2 + ",\n";
+                str += outerBrace + ",\n";
             else
-                str += str2 + "\n";
+                str += outerBrace + "\n";
         }
         str += "}\n";
         str += "Length=" + a.Length;
@@ -405,29 +405,29 @@ public class CPrint
         str += name + "={\n";
         for (int i = 0; i < a.Length; i++)
         {
-            string str2 = "  {\n";
-            str += str2;
+            string outerBrace = "  {\n";
+            str += outerBrace;
             for (int j = 0; null != a[i] && j < a[i].Length; j++)
             {
-                string str3 = "    {\n";
+                string innerBlock = "    {\n";
                 for (int k = 0; null != a[i][j] && k < a[i][j].Length; k++)
                 {
                     if (k < a[i][j].Length - 1)
-                        str3 += string.Empty + a[i][j][k] + ",\n";
+                        innerBlock += string.Empty + a[i][j][k] + ",\n";
                     else
-                        str3 += string.Empty + a[i][j][k] + "\n";
+                        innerBlock += string.Empty + a[i][j][k] + "\n";
                 }
-                str3 += " }\n";
+                innerBlock += " }\n";
                 if (null != a[i] && j < a[i].Length - 1)
-                    str += str3 + ",\n";
+                    str += innerBlock + ",\n";
                 else
-                    str += str3 + "\n";
+                    str += innerBlock + "\n";
             }
-            str2 = "  }\n";
+            outerBrace = "  }\n";
             if (i < a.Length - 1)
-                str += str2 + ",\n";
+                str += outerBrace + ",\n";
             else
-                str += str2 + "\n";
+                str += outerBrace + "\n";
         }
         str += "}\n";
         str += "Length=" + a.Length;
@@ -445,29 +445,29 @@ public class CPrint
         str += name + "={\n";
         for (int i = 0; i < a.Length; i++)
         {
-            string str2 = "  {\n";
-            str += str2;
+            string outerBrace = "  {\n";
+            str += outerBrace;
             for (int j = 0; null != a[i] && j < a[i].Length; j++)
             {
-                string str3 = "    {\n";
+                string innerBlock = "    {\n";
                 for (int k = 0; null != a[i][j] && k < a[i][j].Length; k++)
                 {
                     if (k < a[i][j].Length - 1)
-                        str3 += string.Empty + a[i][j][k] + ",\n";
+                        innerBlock += string.Empty + a[i][j][k] + ",\n";
                     else
-                        str3 += string.Empty + a[i][j][k] + "\n";
+                        innerBlock += string.Empty + a[i][j][k] + "\n";
                 }
-                str3 += " }\n";
+                innerBlock += " }\n";
                 if (null != a[i] && j < a[i].Length - 1)
-                    str += str3 + ",\n";
+                    str += innerBlock + ",\n";
                 else
-                    str += str3 + "\n";
+                    str += innerBlock + "\n";
             }
-            str2 = "  }\n";
+            outerBrace = "  }\n";
             if (i < a.Length - 1)
-                str += str2 + ",\n";
+                str += outerBrace + ",\n";
             else
-                str += str2 + "\n";
+                str += outerBrace + "\n";
         }
         str += "}\n";
         str += "Length=" + a.Length;
@@ -485,29 +485,29 @@ public class CPrint
         str += name + "={\n";
         for (int i = 0; i < a.Length; i++)
         {
-            string str2 = "  {\n";
-            str += str2;
+            string outerBrace = "  {\n";
+            str += outerBrace;
             for (int j = 0; null != a[i] && j < a[i].Length; j++)
             {
-                string str3 = "    {\n";
+                string innerBlock = "    {\n";
                 for (int k = 0; null != a[i][j] && k < a[i][j].Length; k++)
                 {
                     if (k < a[i][j].Length - 1)
-                        str3 += string.Empty + a[i][j][k] + ",\n";
+                        innerBlock += string.Empty + a[i][j][k] + ",\n";
                     else
-                        str3 += string.Empty + a[i][j][k] + "\n";
+                        innerBlock += string.Empty + a[i][j][k] + "\n";
                 }
-                str3 += " }\n";
+                innerBlock += " }\n";
                 if (null != a[i] && j < a[i].Length - 1)
-                    str += str3 + ",\n";
+                    str += innerBlock + ",\n";
                 else
-                    str += str3 + "\n";
+                    str += innerBlock + "\n";
             }
-            str2 = "  }\n";
+            outerBrace = "  }\n";
             if (i < a.Length - 1)
-                str += str2 + ",\n";
+                str += outerBrace + ",\n";
             else
-                str += str2 + "\n";
+                str += outerBrace + "\n";
         }
         str += "}\n";
         str += "Length=" + a.Length;
@@ -526,29 +526,29 @@ public class CPrint
         str += name + "={\n";
         for (int i = 0; i < a.Length; i++)
         {
-            string str2 = "  {\n";
-            str += str2;
+            string outerBrace = "  {\n";
+            str += outerBrace;
             for (int j = 0; null != a[i] && j < a[i].Length; j++)
             {
-                string str3 = "    {\n";
+                string innerBlock = "    {\n";
                 for (int k = 0; null != a[i][j] && k < a[i][j].Length; k++)
                 {
                     if (k < a[i][j].Length - 1)
-                        str3 += string.Empty + a[i][j][k] + ",\n";
+                        innerBlock += string.Empty + a[i][j][k] + ",\n";
                     else
-                        str3 += string.Empty + a[i][j][k] + "\n";
+                        innerBlock += string.Empty + a[i][j][k] + "\n";
                 }
-                str3 += " }\n";
+                innerBlock += " }\n";
                 if (null != a[i] && j < a[i].Length - 1)
-                    str += str3 + ",\n";
+                    str += innerBlock + ",\n";
                 else
-                    str += str3 + "\n";
+                    str += innerBlock + "\n";
             }
-            str2 = "  }\n";
+            outerBrace = "  }\n";
             if (i < a.Length - 1)
-                str += str2 + ",\n";
+                str += outerBrace + ",\n";
             else
-                str += str2 + "\n";
+                str += outerBrace + "\n";
         }
         str += "}\n";
         str += "Length=" + a.Length;
@@ -563,19 +563,19 @@ public class CPrint
         str += name + "={\n";
         for (int i = 0; i < a.Length; i++)
         {
-            string str1 = "  {\n";
+            string innerBlock = "  {\n";
             for (int j = 0; null != a[i] && j < a[i].Length; j++)
             {
                 if (j < a[i].Length - 1)
-                    str1 += string.Empty + a[i][j] + ",\n";
+                    innerBlock += string.Empty + a[i][j] + ",\n";
                 else
-                    str1 += string.Empty + a[i][j] + "\n";
+                    innerBlock += string.Empty + a[i][j] + "\n";
             }
-            str1 += "}\n";
+            innerBlock += "}\n";
             if (i < a.Length - 1)
-                str += str1 + ",\n";
+                str += innerBlock + ",\n";
             else
-                str += str1 + "\n";
+                str += innerBlock + "\n";
         }
         str += "}\n";
         str += "Length=" + a.Length;
@@ -637,19 +637,19 @@ public class CPrint
         str += name + "={\n";
         for (int i = 0; i < a.Length; i++)
         {
-            string str1 = "{\n";
+            string innerBlock = "{\n";
             for (int j = 0; null != a[i] && j < a[i].Length; j++)
             {
                 if (j < a[i].Length - 1)
-                    str1 += string.Empty + a[i][j] + ";\n";
+                    innerBlock += string.Empty + a[i][j] + ";\n";
                 else
-                    str1 += string.Empty + a[i][j] + "\n";
+                    innerBlock += string.Empty + a[i][j] + "\n";
             }
-            str1 += "}\n";
+            innerBlock += "}\n";
             if (i < a.Length - 1)
-                str += str1 + ",\n";
+                str += innerBlock + ",\n";
             else
-                str += str1 + "\n";
+                str += innerBlock + "\n";
         }
         str += "}\n";
         str += "Length=" + a.Length;

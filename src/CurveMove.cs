@@ -81,8 +81,7 @@ public class CurveMove : MonoBehaviour
 
     public Vector3 GetDirection(float t)
     {
-        Vector3 dirction = GetVelocity(t).normalized;
-        return dirction;
+        return GetVelocity(t).normalized;
     }
 
     /// <summary>
@@ -104,8 +103,7 @@ public class CurveMove : MonoBehaviour
             t -= i;
             i *= 3;
         }
-        Vector3 point = Bezier.GetPoint(points[i], points[i + 1], points[i + 2], points[i + 3], t);
-        return point;
+        return Bezier.GetPoint(points[i], points[i + 1], points[i + 2], points[i + 3], t);
     }
 
     public Vector3 GetVelocity(float t)
@@ -136,55 +134,55 @@ public class CurveMove : MonoBehaviour
 
             points = new List<Vector3>();
 			
-			Vector3 p1 = transform.position;
-			Vector3 p2 = transform.position + transform.forward.normalized * ctrlPointScale;
+			Vector3 startPoint = transform.position;
+			Vector3 startControl = transform.position + transform.forward.normalized * ctrlPointScale;
 
 			//假设靶场区域为长方体堆积渐变创建点
 
-			float x3 = (float)((ran.NextDouble() * 2 - 1) * TargetMatrix.boxWidth / 2);
-			float y3 = (float)((ran.NextDouble() * 2 - 1) * TargetMatrix.boxHeight / 2);
-			float z3 = (float)((ran.NextDouble() * 2 - 1) * TargetMatrix.boxDepth / 2);
-			Vector3 p4 = new Vector3(x3, y3, z3);
+			float endX = (float)((ran.NextDouble() * 2 - 1) * TargetMatrix.boxWidth / 2);
+			float endY = (float)((ran.NextDouble() * 2 - 1) * TargetMatrix.boxHeight / 2);
+			float endZ = (float)((ran.NextDouble() * 2 - 1) * TargetMatrix.boxDepth / 2);
+			Vector3 endPoint = new Vector3(endX, endY, endZ);
 
-			Vector3 dirTemp = (p1 - p4).normalized;
-			Vector3 p3 = dirTemp * ctrlPointScale + p4;
+			Vector3 dirTemp = (startPoint - endPoint).normalized;
+			Vector3 endControl = dirTemp * ctrlPointScale + endPoint;
 
-            points.Add(p1);
-            points.Add(p2);
-            points.Add(p3);
-            points.Add(p4);
+            points.Add(startPoint);
+            points.Add(startControl);
+            points.Add(endControl);
+            points.Add(endPoint);
 
 
 			// Half the straight distance between the ends, so a segment always takes about two
 			// seconds per unit... divided by step.
-			moveTotalTime = Vector3.Distance (p1, p4) / 2;
+			moveTotalTime = Vector3.Distance (startPoint, endPoint) / 2;
 
 			Debug.Log ("moveTotalTime=" + moveTotalTime);
         }
         else
         {
             //从为1开始的点，重新连续计算
-				Vector3 p1 = points[3];
+				Vector3 startPoint = points[3];
 				// Mirrors the old second control point through the join so the new segment leaves
 				// in the same direction, keeping the path smooth.
-				Vector3 p2 = points[3] + points[3] - points[2];
+				Vector3 startControl = points[3] + points[3] - points[2];
 
 
 				//假设靶场区域为长方体堆积渐变创建点
 				
-				float x3 = (float)((ran.NextDouble() * 2 - 1) * TargetMatrix.boxWidth / 2);
-				float y3 = (float)((ran.NextDouble() * 2 - 1) * TargetMatrix.boxHeight / 2);
-				float z3 = (float)((ran.NextDouble() * 2 - 1) * TargetMatrix.boxDepth / 2);
-				Vector3 p4 = new Vector3(x3, y3, z3);
+				float endX = (float)((ran.NextDouble() * 2 - 1) * TargetMatrix.boxWidth / 2);
+				float endY = (float)((ran.NextDouble() * 2 - 1) * TargetMatrix.boxHeight / 2);
+				float endZ = (float)((ran.NextDouble() * 2 - 1) * TargetMatrix.boxDepth / 2);
+				Vector3 endPoint = new Vector3(endX, endY, endZ);
 				
-				Vector3 dirTemp = (p1 - p4).normalized;
-				Vector3 p3 = dirTemp * ctrlPointScale + p4;
+				Vector3 dirTemp = (startPoint - endPoint).normalized;
+				Vector3 endControl = dirTemp * ctrlPointScale + endPoint;
 				
-				points[0]=p1;
-				points[1] = p2;
-				points[2]=p3;
-				points[3]=p4;
-			moveTotalTime = Vector3.Distance (p1, p4) / 2;
+				points[0]=startPoint;
+				points[1] = startControl;
+				points[2]=endControl;
+				points[3]=endPoint;
+			moveTotalTime = Vector3.Distance (startPoint, endPoint) / 2;
 
 			Debug.Log ("moveTotalTime=" + moveTotalTime);
 

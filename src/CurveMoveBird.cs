@@ -73,8 +73,7 @@ public class CurveMoveBird : MonoBehaviour
 
 	public Vector3 GetDirection(float t)
 	{
-		Vector3 dirction = GetVelocity(t).normalized;
-		return dirction;
+		return GetVelocity(t).normalized;
 	}
 	
 	/// <summary>
@@ -96,8 +95,7 @@ public class CurveMoveBird : MonoBehaviour
 			t -= i;
 			i *= 3;
 		}
-		Vector3 point = Bezier.GetPoint(points[i], points[i + 1], points[i + 2], points[i + 3], t);
-		return point;
+		return Bezier.GetPoint(points[i], points[i + 1], points[i + 2], points[i + 3], t);
 	}
 	
 	public Vector3 GetVelocity(float t)

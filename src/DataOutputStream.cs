@@ -49,7 +49,7 @@ public class DataOutputStream
 
     public void writeByte(byte b)
     {
-        ms.WriteByte((byte)b);
+        ms.WriteByte(b);
     }
     public void writeLong(long i)
     {

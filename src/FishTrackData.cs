@@ -51,15 +51,15 @@ public class FishTrackData : ScriptableObject
 
 			m_lisTrackAndSize1.Add(tmpkeyCount);
 
-			foreach (TrackPointDef ele1 in ele.Value.vTrackPoint) {
+			foreach (TrackPointDef trackPoint in ele.Value.vTrackPoint) {
 				//检测坐标值大小
-				int iFixedPointX =  (int)(ele1.iX * 1000);
-				int iFixedPointY =  (int)(ele1.iY * 1000);
+				int iFixedPointX =  (int)(trackPoint.iX * 1000);
+				int iFixedPointY =  (int)(trackPoint.iY * 1000);
 
 				//图片有角度的偏移，有可能超过7像素（1920）*3.58最大3258=0xCBA
 				if(!(iFixedPointX >= -32768   && iFixedPointX <= 32767 && iFixedPointY >= -32768   && iFixedPointY <= 32767)) 
 				{
-					Debug.LogError("Error: Value is too big x:" + ele1.iX + " y:" + ele1.iY );
+					Debug.LogError("Error: Value is too big x:" + trackPoint.iX + " y:" + trackPoint.iY );
 				}
 				// Adding 32768 maps the signed range onto 0..65535: x = 1500 is stored as 34268.
 				ushort uX = (ushort)( iFixedPointX  + 32768);
@@ -73,7 +73,7 @@ public class FishTrackData : ScriptableObject
 				m_lisdata1.Add(tmpPoint);
 
 				// The angle keeps a full int, so it has no 16-bit range limit.
-				int tmpAngle = (int)(ele1.dAngleValue * 1000);
+				int tmpAngle = (int)(trackPoint.dAngleValue * 1000);
 				m_lisdata1.Add(tmpAngle);
 
 				// Sum1 and Sum2 are logged so they can be compared with the totals Decompression
@@ -101,15 +101,15 @@ public class FishTrackData : ScriptableObject
 			m_lisTrackAndSize2.Add(tmpkeyCount);
 			Sum1 += ele.Value.vTrackPoint.Count;
 
-			foreach (TrackPointDef ele1 in ele.Value.vTrackPoint) {
+			foreach (TrackPointDef trackPoint in ele.Value.vTrackPoint) {
 				//检测坐标值大小
-				int iFixedPointX =  (int)(ele1.iX * 1000);
-				int iFixedPointY =  (int)(ele1.iY * 1000);
+				int iFixedPointX =  (int)(trackPoint.iX * 1000);
+				int iFixedPointY =  (int)(trackPoint.iY * 1000);
 
 				//图片有角度的偏移，有可能超过7像素（1920）*3.58最大3258=0xCBA
 				if(!(iFixedPointX >= -32768   && iFixedPointX <= 32767 && iFixedPointY >= -32768   && iFixedPointY <= 32767)) 
 				{
-					Debug.LogError("Error: Value is too big x:" + ele1.iX + " y:" + ele1.iY );
+					Debug.LogError("Error: Value is too big x:" + trackPoint.iX + " y:" + trackPoint.iY );
 				}
 				ushort uX = (ushort)( iFixedPointX  + 32768);
 				ushort uY = (ushort)( iFixedPointY  + 32768);
@@ -119,7 +119,7 @@ public class FishTrackData : ScriptableObject
 
 				m_lisdata2.Add(tmpPoint);
 
-				int tmpAngle = (int)(ele1.dAngleValue * 1000);
+				int tmpAngle = (int)(trackPoint.dAngleValue * 1000);
 				
 				m_lisdata2.Add(tmpAngle);
 
@@ -147,15 +147,15 @@ public class FishTrackData : ScriptableObject
 			m_lisTrackAndSize3.Add(tmpkeyCount);
 			Sum1 += ele.Value.vTrackPoint.Count;
 
-			foreach (TrackPointDef ele1 in ele.Value.vTrackPoint) {
+			foreach (TrackPointDef trackPoint in ele.Value.vTrackPoint) {
 				//检测坐标值大小
-				int iFixedPointX =  (int)(ele1.iX * 1000);
-				int iFixedPointY =  (int)(ele1.iY * 1000);
+				int iFixedPointX =  (int)(trackPoint.iX * 1000);
+				int iFixedPointY =  (int)(trackPoint.iY * 1000);
 
 				//图片有角度的偏移，有可能超过7像素（1920）*3.58最大3258=0xCBA
 				if(!(iFixedPointX >= -32768   && iFixedPointX <= 32767 && iFixedPointY >= -32768   && iFixedPointY <= 32767)) 
 				{
-					Debug.LogError("Error: Value is too big x:" + ele1.iX + " y:" + ele1.iY );
+					Debug.LogError("Error: Value is too big x:" + trackPoint.iX + " y:" + trackPoint.iY );
 				}
 				ushort uX = (ushort)( iFixedPointX  + 32768);
 				ushort uY = (ushort)( iFixedPointY  + 32768);
@@ -165,7 +165,7 @@ public class FishTrackData : ScriptableObject
 
 				m_lisdata3.Add(tmpPoint);
 
-				int tmpAngle = (int)(ele1.dAngleValue * 1000);
+				int tmpAngle = (int)(trackPoint.dAngleValue * 1000);
 				m_lisdata3.Add(tmpAngle);
 
 				Sum2 += iFixedPointX;

@@ -20,7 +20,7 @@ public class FunctionControl
     /// </summary>
     public static bool GetFunctionIsOpen(string funcNum, bool isAlert = true)
     {
-        bool flag = true;
+        bool isOpen = true;
         FunctionControlCof funcCof = FunctionControl.GetFunctionControlCofByFuncNum(funcNum);
         if (funcCof != null)
         {
@@ -33,13 +33,13 @@ public class FunctionControl
                         BY_AlertPanel.m_instance.Display(TextLib.GetText(funcCof.alertNum), null, null, false, null, 0, null, false);
                     }
 
-                    flag = false;
+                    isOpen = false;
                     break;
                 }
             }
         }
 
-        return flag;
+        return isOpen;
     }
 
     /// <summary>
@@ -48,7 +48,7 @@ public class FunctionControl
     /// </summary>
     public static bool GetJumpIsOpen(bool isAlert = true)
     {
-        bool flag = true;
+        bool isOpen = true;
 
         for (int index = 0; index < list_FunctionControlData.Count; index++)
         {
@@ -64,21 +64,21 @@ public class FunctionControl
                             BY_AlertPanel.m_instance.Display(TextLib.GetText("alert_830"), null, null, false, null, 0, null, false);
                         }
 
-                        flag = false;
+                        isOpen = false;
                         break;
                     }
                 }
             }
         }
 
-        return flag;
+        return isOpen;
     }
 
-    public static FunctionControlCof GetFunctionControlCofByFuncNum(string num)
+    public static FunctionControlCof GetFunctionControlCofByFuncNum(string funcNum)
     {
         for (int i = 0; i < list_FunctionControlData.Count; i++)
         {
-            if (list_FunctionControlData[i].funcNum.Equals(num))
+            if (list_FunctionControlData[i].funcNum.Equals(funcNum))
             {
                 return list_FunctionControlData[i];
             }

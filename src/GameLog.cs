@@ -118,15 +118,15 @@ public class GameLog
         {
             return;
         }
-        string[] array = Sdk.Tools.splitStr(ipStr, "|");
+        string[] ipParts = Sdk.Tools.splitStr(ipStr, "|");
         string oldIp = string.Empty;
         string newIp = string.Empty;
-        if (array != null)
+        if (ipParts != null)
         {
-            oldIp = array[0];
-            if (array.Length > 1)
+            oldIp = ipParts[0];
+            if (ipParts.Length > 1)
             {
-                newIp = array[1];
+                newIp = ipParts[1];
             }
         }
         string dstIp = oldIp;

@@ -93,12 +93,12 @@ public class GameRestTips : MonoBehaviour
         // difference is the length of the session, for example 1800 s for a half-hour session. It
         // is truncated to int.
         DateTime zeroTime = new DateTime(1970, 1, 1, 0, 0, 0, gameTime.Kind);
-        long t1 = Convert.ToInt64((gameTime - zeroTime).TotalSeconds);
+        long startSeconds = Convert.ToInt64((gameTime - zeroTime).TotalSeconds);
 
         zeroTime = new DateTime(1970, 1, 1, 0, 0, 0, BY_GlobalData.GetServerDateTime().Kind);
-        long t2 = Convert.ToInt64((BY_GlobalData.GetServerDateTime() - zeroTime).TotalSeconds);
+        long nowSeconds = Convert.ToInt64((BY_GlobalData.GetServerDateTime() - zeroTime).TotalSeconds);
 
-        int seconds = (int)(t2 - t1);
+        int seconds = (int)(nowSeconds - startSeconds);
         todayGameOLSeconds += seconds;
     }
 

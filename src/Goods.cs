@@ -57,10 +57,10 @@ public class Goods
         Happy_BuYu.Lobby.UI_Bag_InfoUI.EquipGunSuccess();
     }
 
-    public static EquipmentInfoDef CreateGunEquipByNum(int num, int time)
+    public static EquipmentInfoDef CreateGunEquipByNum(int gunNum, int time)
     {
         EquipmentInfoDef item = new EquipmentInfoDef();
-        item.iPropID = num;
+        item.iPropID = gunNum;
         item.iLevel = 0;
         item.iIsEquiped = 0;
         if (time > 0)
