@@ -4,7 +4,7 @@ using System.Collections;
 
 public class Delay : MonoBehaviour {
     public float delayTime = 1.0f;
-    private bool m_bFlag = false;
+    private bool m_bHasShown = false;
     
     // Use this for initialization
 	void Start () {
@@ -14,10 +14,10 @@ public class Delay : MonoBehaviour {
 
     void OnEnable()
     {
-        if (m_bFlag)
+        if (m_bHasShown)
         {
             Invoke("InvokeDelayFunc1", 0);
-            m_bFlag = false;
+            m_bHasShown = false;
         }
     }
     void InvokeDelayFunc1()
@@ -36,6 +36,6 @@ public class Delay : MonoBehaviour {
     void DelayFunc()
 	{
 		gameObject.SetActive(true);
-        m_bFlag = true;
+        m_bHasShown = true;
     }
 }
