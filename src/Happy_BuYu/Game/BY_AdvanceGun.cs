@@ -507,7 +507,7 @@ namespace Happy_BuYu.Game
             // fire-speed values compared below.
             long curTime = DateTime.UtcNow.Ticks / 10000L;
 
-            long fireSpeed = (long)globalParam.m_iFireSpeed;
+            long fireSpeed = globalParam.m_iFireSpeed;
 
             long changeFireSpeed = player.iChangeFireFreq();
             long realShotSpeed = curTime - player.GetShotReqTime(m_iVirtualPos);

@@ -174,7 +174,7 @@ namespace Happy_BuYu.Game
                 deadFish.iFishMainID = (uint)lisExFishBase[i].m_iMainID;
                 deadFish.cFishSubID = (byte)lisExFishBase[i].m_iSubID;
                 //不需要处理这个字段
-                deadFish.cExtraInfo = (byte)0;
+                deadFish.cExtraInfo = 0;
 
                 objList.Add(deadFish);
             }

@@ -147,8 +147,8 @@ namespace Happy_BuYu.Game{
             btn_Faction.gameObject.SetActive(false);
             // Saves the button's layout spot as the end point of the slide-in move.
             vec_taget = btn_Faction.transform.localPosition;
-            string b = PlayerPrefs.GetString("FirstKillRedPacketFish_UI"+BY_GlobalData.m_iUserId, string.Empty);
-            isShowFirstKillRedPacket = !string.IsNullOrEmpty(b)&&b.Equals("1");
+            string savedFlag = PlayerPrefs.GetString("FirstKillRedPacketFish_UI"+BY_GlobalData.m_iUserId, string.Empty);
+            isShowFirstKillRedPacket = !string.IsNullOrEmpty(savedFlag)&&savedFlag.Equals("1");
 
             m_iCurGoldNumInLab = m_myPlayerNode.m_iCurAwardPoolGoldNum;
             if(m_myPlayerNode.m_iCurAwardFishNum >= m_myPlayerNode.m_iNeedAwardFishNum)
@@ -639,24 +639,24 @@ namespace Happy_BuYu.Game{
 
         void SetMatch_spr(bool isShow)
         {
-            Vector3 vector3;
+            Vector3 noMoneyPos;
             // Only x changes; the low-balance prompt moves right to x 210 to make room when the
             // match button shows and back to 100 when it hides.
-            vector3.y = spr_noMoney.transform.localPosition.y;
-            vector3.z = spr_noMoney.transform.localPosition.z;
+            noMoneyPos.y = spr_noMoney.transform.localPosition.y;
+            noMoneyPos.z = spr_noMoney.transform.localPosition.z;
 
             if (isShow){
 
                 match_spr.gameObject.SetActive (true);
 
-                vector3.x = 210;
-                spr_noMoney.transform.localPosition = vector3;
+                noMoneyPos.x = 210;
+                spr_noMoney.transform.localPosition = noMoneyPos;
                 btn_Faction.gameObject.SetActive(false);
             } else {
                 match_spr.gameObject.SetActive (false);
 
-                vector3.x = 100;
-                spr_noMoney.transform.localPosition = vector3;
+                noMoneyPos.x = 100;
+                spr_noMoney.transform.localPosition = noMoneyPos;
                 ShowBtn_Faction(false);
             }
         }
@@ -688,8 +688,8 @@ namespace Happy_BuYu.Game{
             {
                 if(!isShowFirstKillRedPacket)
                 {
-                    string b = PlayerPrefs.GetString("FirstKillRedPacketFish_UI"+BY_GlobalData.m_iUserId, string.Empty);
-                    if(string.IsNullOrEmpty(b)||!b.Equals("1"))
+                    string savedFlag = PlayerPrefs.GetString("FirstKillRedPacketFish_UI"+BY_GlobalData.m_iUserId, string.Empty);
+                    if(string.IsNullOrEmpty(savedFlag)||!savedFlag.Equals("1"))
                     {
                         return;
                     }

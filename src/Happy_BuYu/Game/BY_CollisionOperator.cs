@@ -36,7 +36,7 @@ namespace Happy_BuYu.Game
             List<BY_IBumped> beBumps = new List<BY_IBumped>();
             for (i = 0; i < m_fishContains.m_lisFishs.Count; i++)
             {
-                beBumps.Add(m_fishContains.m_lisFishs[i] as BY_IBumped);
+                beBumps.Add(m_fishContains.m_lisFishs[i]);
             }
             //更新碰撞检测目标列表
             for (i = 0; i < m_shotContains.m_lisShots.Count; i++)

@@ -126,12 +126,12 @@ namespace Happy_BuYu.Game
             // templates stay inactive and are only cloned.
             for (int i = 0; i < 10; i++)
             {
-                t_Go = Instantiate(coin_num_lab.gameObject) as GameObject;
+                t_Go = Instantiate(coin_num_lab.gameObject);
                 t_Go.transform.parent = coin_num_lab.gameObject.transform.parent;
 
                 m_lisGoldNumPool.Add(t_Go);
 
-                t_Go = Instantiate(coin_num_lab_gray.gameObject) as GameObject;
+                t_Go = Instantiate(coin_num_lab_gray.gameObject);
                 t_Go.transform.parent = coin_num_lab_gray.gameObject.transform.parent;
 
                 m_lisGoldNumPoolGray.Add(t_Go);
@@ -139,7 +139,7 @@ namespace Happy_BuYu.Game
 
             for (int i = 0; i < 5; i++)
             {
-                t_Go = Instantiate(miss.gameObject) as GameObject;
+                t_Go = Instantiate(miss.gameObject);
                 t_Go.transform.parent = miss.gameObject.transform.parent;
                 m_lisMissPool.Add(t_Go);
             }
@@ -173,13 +173,13 @@ namespace Happy_BuYu.Game
 			
 			if(!m_dicTips[iMainId].ContainsKey(iSubId))
 			{
-				m_dicTips[iMainId][iSubId] = (Instantiate(tips.gameObject) as GameObject).GetComponent<UISprite>();
+				m_dicTips[iMainId][iSubId] = Instantiate(tips.gameObject).GetComponent<UISprite>();
 				
 				m_dicTips[iMainId][iSubId].transform.parent = tips.transform.parent;
 				m_dicTips[iMainId][iSubId].transform.localScale = tips.transform.localScale;
 				m_dicTips[iMainId][iSubId].gameObject.SetActive(true);
 				
-				TweenScale tween = m_dicTips[iMainId][iSubId].gameObject.GetComponent<TweenScale>() as TweenScale;
+				TweenScale tween = m_dicTips[iMainId][iSubId].gameObject.GetComponent<TweenScale>();
 				tween.ResetToBeginning();
 				tween.PlayForward();
 				
@@ -231,8 +231,8 @@ namespace Happy_BuYu.Game
         /// </summary>
         public void AddGoldNum(int iGoldVal, int iBetValue, Vector3 position, int iPos)
         {
-            BY_GamePlayerNode tmp = PokerCommon.Util.GDUtil.myPlay as BY_GamePlayerNode;
-            bool bIsMain = iPos == tmp.m_iTableNumExtra ? true : false;
+            BY_GamePlayerNode myPlayer = PokerCommon.Util.GDUtil.myPlay as BY_GamePlayerNode;
+            bool bIsMain = iPos == myPlayer.m_iTableNumExtra ? true : false;
             position += new Vector3(0.0f, 20.0f, 0.0f);
             GameObject goldNum = GetGoldNum(bIsMain);
 
@@ -348,15 +348,15 @@ namespace Happy_BuYu.Game
         /// </summary>
         public void AddBaoJiEff(Vector3 vPos, Vector3 vScale)
         {
-            BY_GamePlayerNode tmp = PokerCommon.Util.GDUtil.myPlay as BY_GamePlayerNode;
+            BY_GamePlayerNode myPlayer = PokerCommon.Util.GDUtil.myPlay as BY_GamePlayerNode;
 
             int iLevel = 1;
 
-            if (tmp.m_dicLogicGunStatus.ContainsKey(9))
+            if (myPlayer.m_dicLogicGunStatus.ContainsKey(9))
             {
                 iLevel = 2;
             }
-            else if (tmp.m_dicLogicGunStatus.ContainsKey(10))
+            else if (myPlayer.m_dicLogicGunStatus.ContainsKey(10))
             {
                 iLevel = 3;
             }
@@ -395,7 +395,7 @@ namespace Happy_BuYu.Game
                 }
                 else
                 {
-                    nextGoldNum = Instantiate(coin_num_lab.gameObject) as GameObject;
+                    nextGoldNum = Instantiate(coin_num_lab.gameObject);
                 }
             }
             else
@@ -407,7 +407,7 @@ namespace Happy_BuYu.Game
                 }
                 else
                 {
-                    nextGoldNum = Instantiate(coin_num_lab_gray.gameObject) as GameObject;
+                    nextGoldNum = Instantiate(coin_num_lab_gray.gameObject);
                 }
             }
 
@@ -443,7 +443,7 @@ namespace Happy_BuYu.Game
             }
             else
             {
-                nextMiss = Instantiate(miss.gameObject) as GameObject;
+                nextMiss = Instantiate(miss.gameObject);
             }
 
             return nextMiss;

@@ -219,7 +219,7 @@ namespace Happy_BuYu.Game{
             BY_GameGlobalParam globalParams = GDUtil.globalParams as BY_GameGlobalParam;
 
             int iFishType = 0;
-            int num = 0;
+            int preloadCount = 0;
             string key = string.Empty;
             List<GameObject> lisObj = new List<GameObject>();
             Dictionary<int, FishAttribute> dicAllFishAttri = BY_FishProfiles.GetAllFishAttri();
@@ -235,21 +235,21 @@ namespace Happy_BuYu.Game{
                     continue;
                 }
                 m_dicIdleFishBase[iFishType] = new List<BY_FishBase>();
-                num = 4;
+                preloadCount = 4;
                 key = "Game/fish/prefab/" + iFishType;
                 if (globalParams.IsFishShoal(iFishType))
                 {
-                    num = 24;
+                    preloadCount = 24;
                 }
                 if (globalParams.IsFishBoss(iFishType))
                 {
-                    num = 0;
+                    preloadCount = 0;
                 }
                 if (globalParams.IsFishGroup(iFishType))
                 {
-                    num = 0;
+                    preloadCount = 0;
                 }
-                for (int i = 0; i < num; i++)
+                for (int i = 0; i < preloadCount; i++)
                 {
                     // The logic object is added before the scene object is fetched. If the fetch
                     // returns null, the loop stops, and the idle list may hold one more logic
@@ -264,7 +264,7 @@ namespace Happy_BuYu.Game{
                     lisObj.Add(obj);
                 }
                 // Scene objects are fetched all at once and only then returned. This forces the
-                // pool to hold num separate instances instead of handing the same one back each
+                // pool to hold preloadCount separate instances instead of handing the same one back each
                 // time.
                 for (int i = 0; i < lisObj.Count; i++)
                 {

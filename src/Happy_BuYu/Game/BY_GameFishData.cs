@@ -150,7 +150,7 @@ namespace Happy_BuYu.Game
             // The sub ID comes from cSubID. This must match how ResolveLogicStatus builds keys, or
             // the lookup will never match.
             int iMainID = (int)disappearNotice.iMainID;
-            int iSubID = (int)disappearNotice.cSubID;
+            int iSubID = disappearNotice.cSubID;
             BY_GameGlobalParam.FishSpeStatus removeFishSpeStatus = (BY_GameGlobalParam.FishSpeStatus)disappearNotice.cRemoveFishSpeStatus;
 
             for (int i = 0; i < m_lisLogicFishs.Count; i++)
@@ -332,7 +332,7 @@ namespace Happy_BuYu.Game
         {
             LogicFishSpeStatusInfo logicFishSpeStatus = new LogicFishSpeStatusInfo();
             logicFishSpeStatus.iMainID = (int)fishStatus.iMainID;
-            logicFishSpeStatus.iSubID = (int)fishStatus.cSubID;
+            logicFishSpeStatus.iSubID = fishStatus.cSubID;
 
             int timeFlag = fishStatus.cContinuedTime >> 7;
             if (timeFlag == 0)

@@ -108,10 +108,9 @@ namespace Happy_BuYu.Game
         public const int FISH_YIN = 90;                         //小金币
 
         /// <summary>
-        /// Despite its name, this is degrees per radian (180/π), used to convert radians to
-        /// degrees.
+        /// Degrees per radian (180/π), used to convert radians to degrees.
         /// </summary>
-        public const double PI = 57.29577951308238;
+        public const double RAD_TO_DEG = 57.29577951308238;
         /// <summary>
         /// One frame lasts 50 ms, which is 20 frames per second. This matches the 20 ticks per
         /// second used for status durations in BY_GameFishData.

@@ -381,7 +381,7 @@ namespace Happy_BuYu.Game
                     // nickname. In that case the head icon URL is also left unchanged.
                     if (arrChar.Length > 3 && arrChar[0] == 'N' && arrChar[1] == 0)
                     {
-                        GDUtil.tableItem.m_ArrSPlayers[(int)playerInfo.cPos].m_strNickName2 = string.Empty;
+                        GDUtil.tableItem.m_ArrSPlayers[playerInfo.cPos].m_strNickName2 = string.Empty;
                     }
                     else
                     {
@@ -397,8 +397,8 @@ namespace Happy_BuYu.Game
                             listChar.Add(arrChar[i]);
                         }
                         string strValue = new string(listChar.ToArray());
-                        GDUtil.tableItem.m_ArrSPlayers[(int)playerInfo.cPos].m_strNickName2 = strValue;
-                        GDUtil.tableItem.m_ArrSPlayers[(int)playerInfo.cPos].headIconUrl = playerInfo.headIconUrl;
+                        GDUtil.tableItem.m_ArrSPlayers[playerInfo.cPos].m_strNickName2 = strValue;
+                        GDUtil.tableItem.m_ArrSPlayers[playerInfo.cPos].headIconUrl = playerInfo.headIconUrl;
                     }
                     break;
 

@@ -1343,13 +1343,13 @@ namespace Happy_BuYu.Game
 		{
 		}
 
-		public bool JudgeContain(List<UserWeapon> array, List<int> equipmentIds)
+		public bool JudgeContain(List<UserWeapon> weapons, List<int> equipmentIds)
 		{
-			for (int i = 0; i < array.Count; i++)
+			for (int i = 0; i < weapons.Count; i++)
 			{
 				for (int j = 0; j < equipmentIds.Count; j++)
 				{
-					if (array[i].sPropID == equipmentIds[j])
+					if (weapons[i].sPropID == equipmentIds[j])
 					{
 						return true;
 					}

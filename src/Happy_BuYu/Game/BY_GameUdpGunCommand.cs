@@ -251,7 +251,7 @@ namespace Happy_BuYu.Game
                         // The bet index and seat both come off the wire. They are bounds-checked
                         // before any array access, and an out-of-range message is dropped whole
                         // with no state changed.
-                        if (!IsInRange(BY_GlobalData.m_allBet, (int)msgShotReq.usBetValue) || !IsInRange(tableItem.m_ArrSPlayers, iPlayerPos))
+                        if (!IsInRange(BY_GlobalData.m_allBet, msgShotReq.usBetValue) || !IsInRange(tableItem.m_ArrSPlayers, iPlayerPos))
                         {
                             return;
                         }
@@ -356,7 +356,7 @@ namespace Happy_BuYu.Game
                         // Freeze shots carry no angle, level or bet. Those fields are zeroed so
                         // values from the previous shot do not leak into this one.
                         UdpFreezeReqDef msgFreezeReq = PokerUtil.XConvert.ToObject<UdpFreezeReqDef>(pMsg);
-                        if (!IsInRange(tableItem.m_ArrSPlayers, (int)msgFreezeReq.cPos))
+                        if (!IsInRange(tableItem.m_ArrSPlayers, msgFreezeReq.cPos))
                         {
                             return;
                         }
@@ -414,7 +414,7 @@ namespace Happy_BuYu.Game
                         // Bit 5 of extraData flags a match-mode shot. Bits 7-6 carry the seat, as
                         // in the shot response.
                         int isMatchShot = (msgShotRes.extraData >> 5) & 0x01;
-                        if (!IsInRange(BY_GlobalData.m_allBet, (int)msgShotRes.usBetIndex) || !IsInRange(tableItem.m_ArrSPlayers, iPlayerPos))
+                        if (!IsInRange(BY_GlobalData.m_allBet, msgShotRes.usBetIndex) || !IsInRange(tableItem.m_ArrSPlayers, iPlayerPos))
                         {
                             return;
                         }
@@ -717,7 +717,7 @@ namespace Happy_BuYu.Game
                                 {
                                     // 是有添加捕鱼比赛的捕鱼击杀数量
                                     BY_GamePlayerNode player = myPlay;
-                                    player.m_iCurAwardFishNum += (int)msgShotRes.cPhoneAwardFishNumAdd;
+                                    player.m_iCurAwardFishNum += msgShotRes.cPhoneAwardFishNumAdd;
                                     player.m_iCurAwardPoolGoldNum += (int)msgShotRes.uiPhoneAwardPoolAdd;
 
                                     InsideMsgUtil.SendInsideMsg(AWARD_FISH, null, param.m_strFishChildKey);
@@ -816,7 +816,7 @@ namespace Happy_BuYu.Game
                             }
                             else
                             {
-                                if (!IsInRange(PokerCommon.Util.GDUtil.tableItem.m_ArrSPlayers, (int)msg.cPos))
+                                if (!IsInRange(PokerCommon.Util.GDUtil.tableItem.m_ArrSPlayers, msg.cPos))
                                 {
                                     return;
                                 }
@@ -885,7 +885,7 @@ namespace Happy_BuYu.Game
 
                         // Seconds are converted to 50 ms ticks to match UpdateFiftyMs. For example
                         // 3 seconds gives 60 ticks.
-                        gunStatus.iCurRemainFrame = iRemain * 1000 / 50;
+                        gunStatus.iCurRemainFrame = iRemain * 1000 / BY_GameGlobalParam.FRAME_TIME;
 
                         // A status that is already active is replaced, not stacked. A remove
                         // notice goes out first so listeners tear down the old effect before the
@@ -904,7 +904,7 @@ namespace Happy_BuYu.Game
                 case (int)BY_GameUdpMsgType.UDP_DISAPPEAR_GUNSTATUS_NOTICE:
                     {
                         GunStatusDisappearNoticeDef msgReq = PokerUtil.XConvert.ToObject<GunStatusDisappearNoticeDef>(pMsg);
-                        if (!IsInRange(tableItem.m_ArrSPlayers, (int)msgReq.cPos))
+                        if (!IsInRange(tableItem.m_ArrSPlayers, msgReq.cPos))
                         {
                             return;
                         }
@@ -943,7 +943,7 @@ namespace Happy_BuYu.Game
                         if (tableItem.m_ArrSPlayers[playPos] == null)//首次初始化
                         {
                             BY_GamePlayerNode tempGamePlayer = new BY_GamePlayerNode();
-                            tempGamePlayer.m_iUserID = (int)msgReq.iUserID;
+                            tempGamePlayer.m_iUserID = msgReq.iUserID;
                             tempGamePlayer.m_iTableNumExtra = playPos;
                             tableItem.m_ArrSPlayers[playPos] = tempGamePlayer;
                             tableItem.m_ArrCPlayers[DealPlayerDataUtil.SChangeC(playPos)] = tempGamePlayer;
@@ -961,7 +961,7 @@ namespace Happy_BuYu.Game
 
                         playerNode.m_iOnlineGiftValue = msgReq.cOnlineGiftValue;
                         playerNode.m_iCurGlodNum = (int)msgReq.iGoldNum;
-                        playerNode.m_iCurExpLevel = (int)msgReq.cCurExpLevel;
+                        playerNode.m_iCurExpLevel = msgReq.cCurExpLevel;
                         playerNode.m_iCurExpValue = (int)msgReq.iCurExpValue;
                         playerNode.m_iCurBetValue = (int)msgReq.cBetValue;
                         playerNode.m_iDisplayPos = msgReq.cDisplayPos;		//专门为捕鱼大师的位置为0设置的
@@ -1005,7 +1005,7 @@ namespace Happy_BuYu.Game
                             break;
                         }
                         int iEqN = msgUseEquip.usEquipmentNum; 
-                        if (!IsInRange(tableItem.m_ArrSPlayers, (int)msgUseEquip.cPos))
+                        if (!IsInRange(tableItem.m_ArrSPlayers, msgUseEquip.cPos))
                         {
                             return;
                         }
@@ -1067,7 +1067,7 @@ namespace Happy_BuYu.Game
                 case (int)BY_GameUdpMsgType.UDP_CHANGE_BET_NOTICE:
                     {
                         ChangeBetReq changeBetReq = PokerUtil.XConvert.ToObject<ChangeBetReq>(pMsg);
-                        if (!IsInRange(tableItem.m_ArrSPlayers, (int)changeBetReq.cPos))
+                        if (!IsInRange(tableItem.m_ArrSPlayers, changeBetReq.cPos))
                         {
                             return;
                         }
@@ -1085,7 +1085,7 @@ namespace Happy_BuYu.Game
                 case (int)BY_GameUdpMsgType.UDP_USE_EQUIPMENT_RESPONSE:
                     {
                         UseEquipmentReq changeGunReq = PokerUtil.XConvert.ToObject<UseEquipmentReq>(pMsg);
-                        if (!IsInRange(tableItem.m_ArrSPlayers, (int)changeGunReq.cPos))
+                        if (!IsInRange(tableItem.m_ArrSPlayers, changeGunReq.cPos))
                         {
                             return;
                         }
@@ -1102,7 +1102,7 @@ namespace Happy_BuYu.Game
                 case (int)BY_GameUdpMsgType.UDP_SELECT_SEAT_REQ:
                     {
                         SelectSeatReq selectSeatReq = PokerUtil.XConvert.ToObject<SelectSeatReq>(pMsg);
-                        if (!IsInRange(tableItem.m_ArrSPlayers, (int)selectSeatReq.cPos))
+                        if (!IsInRange(tableItem.m_ArrSPlayers, selectSeatReq.cPos))
                         {
                             return;
                         }
@@ -1177,7 +1177,7 @@ namespace Happy_BuYu.Game
                 case (int)BY_GameUdpMsgType.UDP_BUY_PROP_RESPONSE:
                     {
                         BuyPropReq buyPropReq = PokerUtil.XConvert.ToObject<BuyPropReq>(pMsg);
-                        if (!IsInRange(tableItem.m_ArrSPlayers, (int)buyPropReq.cPos))
+                        if (!IsInRange(tableItem.m_ArrSPlayers, buyPropReq.cPos))
                         {
                             return;
                         }
@@ -1258,7 +1258,7 @@ namespace Happy_BuYu.Game
                                         // The refund looks up the charge by shot ID. The ID must
                                         // have been recorded when the shot was sent, or the
                                         // indexer throws.
-                                        myPlay.AddGold(myPlay.m_dicShotMoneyHistroy[(int)udpShotResponse.cShotID]);
+                                        myPlay.AddGold(myPlay.m_dicShotMoneyHistroy[udpShotResponse.cShotID]);
                                         if (udpShotResponse.cFailType == (int)BY_GameGlobalParam.ShotFailType.SHOT_FAIL_NOMONEY)
                                         {
                                             myPlay.ChangeMinBet();
@@ -1268,7 +1268,7 @@ namespace Happy_BuYu.Game
                                 else
                                 {
                                     //子弹不够了，钱加回去
-                                    myPlay.AddGold(myPlay.m_dicShotMoneyHistroy[(int)udpShotResponse.cShotID]);
+                                    myPlay.AddGold(myPlay.m_dicShotMoneyHistroy[udpShotResponse.cShotID]);
                                     if (udpShotResponse.cFailType == (int)BY_GameGlobalParam.ShotFailType.SHOT_FAIL_NOMONEY)
                                     {
                                         myPlay.ChangeMinBet();
@@ -1282,7 +1282,7 @@ namespace Happy_BuYu.Game
 
                                 // This reads the same history entry after the refund, so the
                                 // failed-shot log records the amount returned.
-                                int curShotConsumeGoldNum = myPlay.m_dicShotMoneyHistroy[(int)udpShotResponse.cShotID];
+                                int curShotConsumeGoldNum = myPlay.m_dicShotMoneyHistroy[udpShotResponse.cShotID];
                                 //add for shotFail
                                 myPlay.m_iAddMoneyShotFailTotal += curShotConsumeGoldNum;
                                 if (!myPlay.m_addMoneyFailShotLog.ContainsKey(curShotConsumeGoldNum))
@@ -1300,7 +1300,7 @@ namespace Happy_BuYu.Game
                 case (int)BY_GameUdpMsgType.UDP_BET_UNLOCK_RESPONSE:
                     {
                         NextUnlockBetRes msg = PokerUtil.XConvert.ToObject<NextUnlockBetRes>(pMsg);
-                        if (!IsInRange(tableItem.m_ArrSPlayers, (int)msg.cPos))
+                        if (!IsInRange(tableItem.m_ArrSPlayers, msg.cPos))
                         {
                             return;
                         }
@@ -1429,7 +1429,7 @@ namespace Happy_BuYu.Game
                         {
                             return;
                         }
-                        if (!IsInRange(PokerCommon.Util.GDUtil.tableItem.m_ArrSPlayers, (int)virtualNet.cPos))
+                        if (!IsInRange(PokerCommon.Util.GDUtil.tableItem.m_ArrSPlayers, virtualNet.cPos))
                         {
                             return;
                         }
@@ -1449,7 +1449,7 @@ namespace Happy_BuYu.Game
                         ReliefRes msg = PokerUtil.XConvert.ToObject<ReliefRes>(pMsg);
                         // Only relief type 2 is applied here, and other types are ignored.
                         if (msg.cReliefType != 2) break;
-                        if (!IsInRange(tableItem.m_ArrSPlayers, (int)msg.cPos))
+                        if (!IsInRange(tableItem.m_ArrSPlayers, msg.cPos))
                         {
                             return;
                         }
@@ -1504,7 +1504,7 @@ namespace Happy_BuYu.Game
                 case (int)BY_GameUdpMsgType.UDP_MATCH_SIGNUP_RESPONSE:
                     {
 						MatchSignUp msgRes = PokerUtil.XConvert.ToObject<MatchSignUp>(pMsg);
-                        if (!IsInRange(tableItem.m_ArrSPlayers, (int)msgRes.cPos))
+                        if (!IsInRange(tableItem.m_ArrSPlayers, msgRes.cPos))
                         {
                             return;
                         }
@@ -1551,7 +1551,7 @@ namespace Happy_BuYu.Game
                 case (int)BY_GameUdpMsgType.UDP_QUICK_MATCH_INFO_NOTICE:
                     {
                         QuickMatchExtraInfoNotice msgTmp = PokerUtil.XConvert.ToObject<QuickMatchExtraInfoNotice>(pMsg);
-                        if (!IsInRange(tableItem.m_ArrSPlayers, (int)msgTmp.cPos))
+                        if (!IsInRange(tableItem.m_ArrSPlayers, msgTmp.cPos))
                         {
                             return;
                         }
@@ -1559,12 +1559,12 @@ namespace Happy_BuYu.Game
 
                         if (param.m_bIsFastMatchRoom)
                         {
-                            player.m_iFastMatchLeftShotNum = (int)msgTmp.usQuickMatchShotNum;
+                            player.m_iFastMatchLeftShotNum = msgTmp.usQuickMatchShotNum;
                             player.m_iFastMatchPoint = (int)msgTmp.uiQuickMatchPoint;
                         }
                         else if (param.m_bIsDailyRoom)
                         {
-                            player.m_iDailyShotNum = (int)msgTmp.usQuickMatchShotNum;
+                            player.m_iDailyShotNum = msgTmp.usQuickMatchShotNum;
                             player.m_iDailyIntegral = (int)msgTmp.uiQuickMatchPoint;
 
                             if (player.m_iDisplayPos == (PokerCommon.Util.GDUtil.myPlay as BY_GamePlayerNode).m_iDisplayPos)
@@ -1574,7 +1574,7 @@ namespace Happy_BuYu.Game
                         }
                         else if (param.m_bIsGrandPrixRoom)
                         {
-                            player.m_iGrandPrixShotNum = (int)msgTmp.usQuickMatchShotNum;
+                            player.m_iGrandPrixShotNum = msgTmp.usQuickMatchShotNum;
                             player.m_iGrandPrixIntegral = (int)msgTmp.uiQuickMatchPoint;
 
                         }

@@ -172,7 +172,7 @@ namespace Happy_BuYu.Game
 						// Back-dates the stage start so local time lines up with the server frame
 						// count at 50 ms per frame; with frame 200 the start moves 10,000 ms into
 						// the past.
-						tableItem.m_iTollGateStartTime -= (int)rsp.iTGNowFrameIndex * 50;
+						tableItem.m_iTollGateStartTime -= rsp.iTGNowFrameIndex * BY_GameGlobalParam.FRAME_TIME;
 
 						BY_GlobalData.g_bLoginSuccess = true;
 
@@ -192,7 +192,7 @@ namespace Happy_BuYu.Game
 						//给服务器发送0X2A查询经验值
 						CurrentPlayerLevel req = new CurrentPlayerLevel ();
 						req.cMsgType = 0x2a;
-						DispatcherUtil.SendMsg ((int)0x2a, req, globalParam.m_strFishChildKey);
+						DispatcherUtil.SendMsg (0x2a, req, globalParam.m_strFishChildKey);
 						break;
 						
 				case BY_UDPConst.UDP_TOLL_GATE_NOTICE_MSG: 
@@ -289,18 +289,18 @@ namespace Happy_BuYu.Game
 						
 				case 0x24:
 						UdpMeleeAttackDef udpMeleeAttack = XConvert.ToObject<UdpMeleeAttackDef> (pMsg);
-						LogicMeleeFishAttack info1 = new LogicMeleeFishAttack ();
-						info1.sMainID = udpMeleeAttack.sMainID;
-						info1.cIntervalTime = udpMeleeAttack.cIntervalTime;
-						info1.cFishType = udpMeleeAttack.usFishType;
-						info1.cFishNum = udpMeleeAttack.cFishNum;
-						info1.cChangeNum = udpMeleeAttack.cChangeNum;
-						int iMeleePos = (int)udpMeleeAttack.cPos;
+						LogicMeleeFishAttack meleeAttack = new LogicMeleeFishAttack ();
+						meleeAttack.sMainID = udpMeleeAttack.sMainID;
+						meleeAttack.cIntervalTime = udpMeleeAttack.cIntervalTime;
+						meleeAttack.cFishType = udpMeleeAttack.usFishType;
+						meleeAttack.cFishNum = udpMeleeAttack.cFishNum;
+						meleeAttack.cChangeNum = udpMeleeAttack.cChangeNum;
+						int iMeleePos = udpMeleeAttack.cPos;
 						// Seat indices from the packet are range-checked against the seat array
 						// before use, and out-of-range messages are dropped.
 						if (iMeleePos < 0 || iMeleePos >= tableItem.m_ArrSPlayers.Length)
 								break;
-						((BY_GamePlayerNode)(tableItem.m_ArrSPlayers[iMeleePos])).m_lisMeleeAttack.Add (info1);
+						((BY_GamePlayerNode)(tableItem.m_ArrSPlayers[iMeleePos])).m_lisMeleeAttack.Add (meleeAttack);
 						break;
 						
 				case 0x18: 
@@ -318,14 +318,14 @@ namespace Happy_BuYu.Game
 								// Seat 0 is where the prop is consumed and its cooldown started.
 								if (iPlayerPos == 0) {
 										playerNode.UseProp (udpusePropReq.iPropID, 1);
-										playerNode.m_dicPropCDTime [(int)udpusePropReq.iPropID] = BY_PropManage.GetPropUseCDTime (udpusePropReq.iPropID);
+										playerNode.m_dicPropCDTime [udpusePropReq.iPropID] = BY_PropManage.GetPropUseCDTime (udpusePropReq.iPropID);
 								}
 						}
 						break;
 						
 				case BY_UDPConst.CURRENT_PLAYER_LEVEL_MSG:  //收到 0x2A 当前玩家的经验
 						CurrentPlayerLevel level = XConvert.ToObject<CurrentPlayerLevel> (pMsg);
-						int iLevelPos = (int)level.cPlayerPos;
+						int iLevelPos = level.cPlayerPos;
 						if (iLevelPos < 0 || iLevelPos >= tableItem.m_ArrSPlayers.Length)
 								break;
 						BY_GamePlayerNode player = (BY_GamePlayerNode)tableItem.m_ArrSPlayers [iLevelPos];
@@ -340,15 +340,15 @@ namespace Happy_BuYu.Game
 										uint tempType = level.sPresentPropID[tt];
 										// Id 0 is gold and id 1 is gems; every other id is added
 										// as a prop.
-										if (tempType == (uint)0) { //金币
+										if (tempType == 0) { //金币
 												player.AddGold(level.sPresentPropNum [tt]);
 												if (level.sPresentPropNum [tt] > 0) {
-														player.m_queExtraAddMoney.Enqueue ((int)level.sPresentPropNum [tt]);
+														player.m_queExtraAddMoney.Enqueue (level.sPresentPropNum [tt]);
 												}
 												if (player.m_iTableNumExtra == playerNode.m_iTableNumExtra) {
 														playerNode.m_iAddMoneyUpgradTotal += level.sPresentPropNum [tt];
 												}
-										} else if (tempType == (uint)1) {//钻石1
+										} else if (tempType == 1) {//钻石1
 												player.AddGem(level.sPresentPropNum [tt]);
 												Debug.LogWarning("BY_GameUdpTollGateCommand level.sPresentPropNum[tt]:" + level.sPresentPropNum[tt]);
 										} else {
@@ -366,7 +366,7 @@ namespace Happy_BuYu.Game
 						player.m_iCurExpValue = level.iPlayerExp;
 						
 						if (iCurExp > iCurLevel) {
-								InsideMsgUtil.SendInsideMsg (PLAY_UPGRADE, new object[] { (int)level.cPlayerPos, Array.ConvertAll(level.sPresentPropID, id => (ushort)id), (ushort[])level.sPresentPropNum }, globalParam.m_strFishChildKey);
+								InsideMsgUtil.SendInsideMsg (PLAY_UPGRADE, new object[] { (int)level.cPlayerPos, Array.ConvertAll(level.sPresentPropID, id => (ushort)id), level.sPresentPropNum }, globalParam.m_strFishChildKey);
 						}
 						break;
 
@@ -409,18 +409,18 @@ namespace Happy_BuYu.Game
 					int iInfulenceSize = XConvert.GetObjectSize<InfulenceFishDataInfo> ();
 					for (int i=0; i<infulenceFish.usFishTypeNum && offset1 + iInfulenceSize <= pMsg.Length; i++) {
 							InfulenceFishDataInfo fishInfo = XConvert.ToObject<InfulenceFishDataInfo> (pMsg, ref offset1);
-						tableItem.m_lisGlobalPlayerNumFishType.Add ((int)fishInfo.cFishType);
+						tableItem.m_lisGlobalPlayerNumFishType.Add (fishInfo.cFishType);
 					}
 						break;
 						
 				case 0x09:  //喊话花钻石
 						ShoutReq shoutReq = XConvert.ToObject<ShoutReq> (pMsg);
-						int iShoutPos = (int)shoutReq.cPos;
+						int iShoutPos = shoutReq.cPos;
 						if (iShoutPos < 0 || iShoutPos >= tableItem.m_ArrSPlayers.Length)
 								break;
-						BY_GamePlayerNode m = (BY_GamePlayerNode)tableItem.m_ArrSPlayers [iShoutPos];
+						BY_GamePlayerNode shoutPlayer = (BY_GamePlayerNode)tableItem.m_ArrSPlayers [iShoutPos];
 						// The pending gem flag is cleared for the seat whatever the result.
-						m.m_bSpendingRedGem = false;
+						shoutPlayer.m_bSpendingRedGem = false;
 						// Failure tips are shown only to the own seat: result 1 means too few gems
 						// and any other nonzero result means muted. Gems are deducted only on
 						// result 0.
@@ -433,7 +433,7 @@ namespace Happy_BuYu.Game
 							}
 							InsideMsgUtil.SendInsideMsg ("tipsShow", msg, globalParam.m_strFishChildKey);
 						} else if (shoutReq.cResult == 0) {
-							m.ReduceGem (globalParam.m_iBuyShoutSecondMoney); //减钻石
+							shoutPlayer.ReduceGem (globalParam.m_iBuyShoutSecondMoney); //减钻石
 						}
 						break;
 				default:

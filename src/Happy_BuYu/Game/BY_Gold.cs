@@ -331,38 +331,38 @@ namespace Happy_BuYu.Game
             {
                 ReadyCreateGoldInfo goldParam = null;
                 int total = m_iGoldNum;
-                // Despite its name, bOdd is true when the count is even; an even count leaves out
+                // bEven is true when the count is even; an even count leaves out
                 // the center coin.
-                bool bOdd = total % 2 == 0;
+                bool bEven = total % 2 == 0;
                 if (m_iGoldNum > 5)
                 {
                     total = 5;
-                    bOdd = total % 2 == 0;
+                    bEven = total % 2 == 0;
                 }
                 // Coins are spaced 50 units apart around the appear point. Example: 3 coins sit at
                 // -50, 0 and +50 along x.
-                int num = 50;
+                int spacing = 50;
                 int half = total / 2;
                 m_iGoldNumV = Vector3.zero;
                 for (int i = half; i > 0; i--)
                 {
-                    m_iGoldNumV.x = i * num;
+                    m_iGoldNumV.x = i * spacing;
                     goldParam = GetReadyCreateGoldInfo();
                     goldParam.Init(m_iGoldType, m_parent, m_vAppearPos - m_iGoldNumV, 2f);
                     m_readyCreateGold.Enqueue(goldParam);
                 }
-                if (!bOdd)
+                if (!bEven)
                 {
                     goldParam = GetReadyCreateGoldInfo();
                     goldParam.Init(m_iGoldType, m_parent, m_vAppearPos, 2f);
                     m_readyCreateGold.Enqueue(goldParam);
                 }
-                int begin = bOdd ? 0 : 1;
+                int begin = bEven ? 0 : 1;
                 m_iGoldNumV = Vector3.zero;
                 for (int i = begin; i < half + begin; i++)
                 {
                     goldParam = GetReadyCreateGoldInfo();
-                    m_iGoldNumV.x = i * num;
+                    m_iGoldNumV.x = i * spacing;
                     goldParam.Init(m_iGoldType, m_parent, m_vAppearPos + m_iGoldNumV, 2f);
                     m_readyCreateGold.Enqueue(goldParam);
                 }
@@ -372,30 +372,30 @@ namespace Happy_BuYu.Game
                 if (m_iGoldNum > 5)
                 {
                     total = m_iGoldNum - 5;//还剩余下来的
-                    bOdd = total % 2 == 0;
+                    bEven = total % 2 == 0;
                     m_iGoldNumV = Vector3.zero;
-                    m_iGoldNumV.y = -num;//换行显示
+                    m_iGoldNumV.y = -spacing;//换行显示
                     Vector3 extraY = m_iGoldNumV;
                     m_iGoldNumV = Vector3.zero;
                     for (int i = half; i > 0; i--)
                     {
                         goldParam = GetReadyCreateGoldInfo();
-                        m_iGoldNumV.x = i * num;
+                        m_iGoldNumV.x = i * spacing;
                         goldParam.Init(m_iGoldType, m_parent, m_vAppearPos - m_iGoldNumV + extraY, 2f);
                         m_readyCreateGold.Enqueue(goldParam);
                     }
-                    if (!bOdd)
+                    if (!bEven)
                     {
                         goldParam = GetReadyCreateGoldInfo();
                         goldParam.Init(m_iGoldType, m_parent, m_vAppearPos + extraY, 2f);
                         m_readyCreateGold.Enqueue(goldParam);
                     }
-                    begin = bOdd ? 0 : 1;
+                    begin = bEven ? 0 : 1;
                     m_iGoldNumV = Vector3.zero;
                     for (int i = begin; i <= half; i++)
                     {
                         goldParam = GetReadyCreateGoldInfo();
-                        m_iGoldNumV.x = i * num;
+                        m_iGoldNumV.x = i * spacing;
                         goldParam.Init(m_iGoldType, m_parent, m_vAppearPos + m_iGoldNumV + extraY, 2f);
                         m_readyCreateGold.Enqueue(goldParam);
                     }

@@ -1179,10 +1179,10 @@ namespace Happy_BuYu.Game
                     fishBase = fishBases[i];
                 }
             }
-            BY_GameGlobalParam temp1 = GDUtil.globalParams as BY_GameGlobalParam;
+            BY_GameGlobalParam globalParams = GDUtil.globalParams as BY_GameGlobalParam;
             // If the best fish is a small fish type, nothing is targeted at all. Lower-value large
             // fish are not picked instead.
-            if (temp1.m_dicSmalllFish.ContainsKey(fishBase.m_iFishType))
+            if (globalParams.m_dicSmalllFish.ContainsKey(fishBase.m_iFishType))
             {
                 return null;
             }

@@ -36,7 +36,7 @@ namespace Happy_BuYu.Game
             // changing the shared material.
             if (!m_fishRender.material.name.Contains("Clone"))
             {
-          		m_fishRender.material = UnityEngine.Object.Instantiate(m_fishRender.material) as Material;
+          		m_fishRender.material = UnityEngine.Object.Instantiate(m_fishRender.material);
                 m_orginMaterial = m_fishRender.material;
             }
 			// The crab starts fully transparent; NormalUpdate raises alpha by 0.1 each frame, so

@@ -49,7 +49,7 @@ public class BY_Mejillon : BY_FishBase {
 		// Instance the shared material once, so the alpha fade below changes only this fish and
 		// not every renderer sharing the asset.
 		if (!m_fishRender.material.name.Contains("Clone")) { // 本来的材质当中不含“（Clone）”则是第一次设置此种鱼，所以应该为其设置新的材质来阻挡原材质的改变
-			m_fishRender.material = Material.Instantiate(m_fishRender.material) as Material;
+			m_fishRender.material = Material.Instantiate(m_fishRender.material);
 			m_orginMaterial = m_fishRender.material;
 		}
 		// Start fully transparent; NormalUpdate raises alpha by 0.1 per frame, so the fish is

@@ -50,7 +50,7 @@ namespace Happy_BuYu.Game
 
                     // Fish worth under 300 gold before tax, or any fish after a fast match has
                     // started, never switch the music.
-                    if ((int)BY_FishProfiles.GetFishGoldNumWithoutTax((int)msgContent) < 300 || m_bIsFastMatchEnd)
+                    if (BY_FishProfiles.GetFishGoldNumWithoutTax((int)msgContent) < 300 || m_bIsFastMatchEnd)
                         break;
                     
                     // The attack theme starts only for the first giant fish, and only while no
@@ -200,7 +200,7 @@ namespace Happy_BuYu.Game
             {
                 if (deadIn[n].iFishType == 29)
                     isDouble = true;
-                iPrice = (int)BY_FishProfiles.GetFishGoldNum(deadIn[n].iFishType);
+                iPrice = BY_FishProfiles.GetFishGoldNum(deadIn[n].iFishType);
                 if (deadIn[n].iFishType == 27)  //狂暴虎鲸
                     iPrice = 150;
                 

@@ -232,7 +232,7 @@ namespace Happy_BuYu.Game
             {
                 // Each of the four seats gets its own copy of the card template. The template
                 // itself stays hidden.
-                PlayerInfoPanelArr[i] = Instantiate(PlayerInfoPanel.gameObject) as GameObject;
+                PlayerInfoPanelArr[i] = Instantiate(PlayerInfoPanel.gameObject);
                 PlayerInfoPanelArr[i].transform.parent = PlayerInfoPanel.transform.parent;
                 PlayerInfoPanelArr[i].transform.localPosition = PlayerInfoPanel.transform.localPosition;
                 PlayerInfoPanelArr[i].transform.localScale = PlayerInfoPanel.transform.localScale;

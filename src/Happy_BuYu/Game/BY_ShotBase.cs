@@ -312,8 +312,8 @@ namespace Happy_BuYu.Game
             idleNetGeneral.iNetBodyType = this.m_iShotBodyType;
             // One frame of travel along the heading. Angle 0 moves along +z, and 90 moves along
             // +x.
-            float offsetX = (float)((double)this.m_fCurSpeed * (double)Time.deltaTime * Math.Sin((double)this.m_fSelfAngle / 180.0 * 3.1415926535897931));
-            float offsetZ = (float)((double)this.m_fCurSpeed * (double)Time.deltaTime * Math.Cos((double)this.m_fSelfAngle / 180.0 * 3.1415926535897931));
+            float offsetX = (float)((double)this.m_fCurSpeed * (double)Time.deltaTime * Math.Sin((double)this.m_fSelfAngle / 180.0 * Math.PI));
+            float offsetZ = (float)((double)this.m_fCurSpeed * (double)Time.deltaTime * Math.Cos((double)this.m_fSelfAngle / 180.0 * Math.PI));
             if (fishBase != null)
             {
                 if ((GDUtil.globalParams as BY_GameGlobalParam).IsloseToGunFish(fishBase.m_iFishType))
@@ -415,7 +415,7 @@ namespace Happy_BuYu.Game
                 this.m_aimPos = BY_GameContain.Instance().m_uiCamera.WorldToScreenPoint(this.m_aimPos);
                 this.m_selfPos = this.m_shotObj.transform.position;
                 this.m_selfPos = BY_GameContain.Instance().m_gunCamera.WorldToScreenPoint(this.m_selfPos);
-                double angle = Math.Atan2((double)(this.m_aimPos.x - this.m_selfPos.x), (double)(this.m_aimPos.y - this.m_selfPos.y)) * 57.295779513082323;
+                double angle = Math.Atan2((double)(this.m_aimPos.x - this.m_selfPos.x), (double)(this.m_aimPos.y - this.m_selfPos.y)) * (180.0 / Math.PI);
                 BY_GamePlayerNode owner = GDUtil.tableItem.m_ArrSPlayers[this.m_iPos] as BY_GamePlayerNode;
                 // Seats shown on the far side see the scene rotated, so the heading is flipped by
                 // 180°.
@@ -428,8 +428,8 @@ namespace Happy_BuYu.Game
                 // bounce and range checks in Antimissile.
                 this.m_fSelfAngle = this.m_shotObj.transform.localRotation.eulerAngles.y;
             }
-            float offsetX = (float)((double)this.m_fCurSpeed * (double)Time.deltaTime * Math.Sin((double)this.m_fSelfAngle / 180.0 * 3.1415926535897931));
-            float offsetZ = (float)((double)this.m_fCurSpeed * (double)Time.deltaTime * Math.Cos((double)this.m_fSelfAngle / 180.0 * 3.1415926535897931));
+            float offsetX = (float)((double)this.m_fCurSpeed * (double)Time.deltaTime * Math.Sin((double)this.m_fSelfAngle / 180.0 * Math.PI));
+            float offsetZ = (float)((double)this.m_fCurSpeed * (double)Time.deltaTime * Math.Cos((double)this.m_fSelfAngle / 180.0 * Math.PI));
             // Sets localPosition from a world position. This only matches if the parent has no
             // offset, rotation or scale.
             this.m_shotObj.transform.localPosition = new Vector3(this.m_shotObj.transform.position.x + offsetX, this.m_shotObj.transform.position.y, this.m_shotObj.transform.transform.position.z + offsetZ);

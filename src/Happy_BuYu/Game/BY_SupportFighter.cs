@@ -205,9 +205,9 @@ namespace Happy_BuYu.Game
 			shot.cPosAndcNum = (byte)((GDUtil.myPlay.m_iTableNumExtra << 5) | iCount);
 			shot.sPropId = (ushort)this.m_iPropId;
 			shot.cShotId = (byte)(GDUtil.myPlay as BY_GamePlayerNode).GetShotMainID();
-			List<object> array = new List<object>();
+			List<object> msgList = new List<object>();
 			
-			array.Add(shot);
+			msgList.Add(shot);
 			for (int i = 0; i < iCount; i++)
 			{
 				UdpShotDeadFishInfoDef deadFishInfo = new UdpShotDeadFishInfoDef();
@@ -216,10 +216,10 @@ namespace Happy_BuYu.Game
 				deadFishInfo.iFishMainID = (uint)(fish).m_iMainID;
 				deadFishInfo.cFishSubID = (byte)(fish).m_iSubID;
 				deadFishInfo.cExtraInfo = 0;
-				array.Add(deadFishInfo);
+				msgList.Add(deadFishInfo);
 			}
             (GDUtil.myPlay as BY_GamePlayerNode).m_iCurExistsShot++;
-            DispatcherUtil.SendMsg((int)MessageDefine.UdpMsgC2S_BombFishReq, array,
+            DispatcherUtil.SendMsg((int)MessageDefine.UdpMsgC2S_BombFishReq, msgList,
                 (GDUtil.globalParams as BY_GameGlobalParam).m_strFishChildKey);
 			fighterStatus = FighterStatus.COLLISIONED;
 			if (m_bSelf){

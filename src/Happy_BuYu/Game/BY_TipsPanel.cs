@@ -69,7 +69,7 @@ namespace Happy_BuYu.Game
 			// showing.
 			if(m_queSubTips.Count>0 && m_queSubTips.Peek().GetComponent<UILabel>().text.Substring(0, 2).Equals(content.Substring(0,2))) return ;
 			
-			GameObject tipsObj = GameObject.Instantiate(tipsContent2.gameObject) as GameObject;
+			GameObject tipsObj = GameObject.Instantiate(tipsContent2.gameObject);
 			tipsObj.SetActive(true);
 			tipsObj.transform.parent = tipsContent2.gameObject.transform.parent;
 			tipsObj.transform.localPosition = position;
@@ -123,7 +123,7 @@ namespace Happy_BuYu.Game
 			{
 				return ;
 			}
-			GameObject tipsObj = GameObject.Instantiate(tipsContent3) as GameObject;
+			GameObject tipsObj = GameObject.Instantiate(tipsContent3);
 			tipsObj.SetActive(true);
 			tipsObj.transform.parent = tipsContent3.transform.parent;
 			tipsObj.transform.localPosition = tipsPositon;

@@ -160,7 +160,7 @@ namespace Happy_BuYu.Game
                         // Per-player HUD setup runs for every joining seat, local or remote, after
                         // any local-only initialisation above.
                         m_planeInfoPanel.AddPlayer(iTablePos);
-                        m_playMainPanel.AddPlay((int)objSPlayer.m_iTableNumExtra, objSPlayer.m_iDisplayPos);
+                        m_playMainPanel.AddPlay(objSPlayer.m_iTableNumExtra, objSPlayer.m_iDisplayPos);
                         // Gold is truncated to int for display; the panel never sees values beyond
                         // Int32.
                         m_playMainPanel.AddMoney((int)objSPlayer.m_iCurGlodNum, objSPlayer.m_iDisplayPos);
@@ -240,7 +240,7 @@ namespace Happy_BuYu.Game
                         // seat is not null-checked here, so the seat must be occupied.
                         int[] iArrInfo = msgContent as int[];
                         UnityEngine.Debug.LogWarning("MAKE_UP_FISH_GOLD:" + iArrInfo[1] + " pos:" +iArrInfo[0]);
-                        BY_GamePlayerNode objSPlayer = GDUtil.tableItem.m_ArrSPlayers[(int)iArrInfo[0]] as BY_GamePlayerNode;
+                        BY_GamePlayerNode objSPlayer = GDUtil.tableItem.m_ArrSPlayers[iArrInfo[0]] as BY_GamePlayerNode;
                         m_playMainPanel.AddMoney(iArrInfo[1], objSPlayer.m_iDisplayPos);
                         if (objSPlayer.m_iTableNumExtra == objPublicinstance.m_iTableNumExtra)
                         {
@@ -340,7 +340,7 @@ namespace Happy_BuYu.Game
                         {
                             if (iOpType == 1)
                             {
-                                m_playMainPanel.AddGem((int)iNum, (objPublicGlobal.m_ArrSPlayers[iPos] as BY_GamePlayerNode).m_iDisplayPos);
+                                m_playMainPanel.AddGem(iNum, (objPublicGlobal.m_ArrSPlayers[iPos] as BY_GamePlayerNode).m_iDisplayPos);
                             }else if(iPos==objPublicinstance.m_iTableNumExtra && iOpType == 606){
                                 PropInfoDef objInfo = objPublicinstance.GetPropIDInfo(364);
                                 if (objInfo == null || objInfo.iPropNum == 0)
@@ -585,7 +585,7 @@ namespace Happy_BuYu.Game
             if (strSocketDispatcherKey != objPublicInstallation.m_strFishChildKey)
             {
                 CPrint.printWarning("BY_UIMediator HandleNetMsg()2 收到网络消息iMsgType=" + Tools.IntTo0xStr(iMsgType));
-                switch ((int)iMsgType)
+                switch (iMsgType)
                 {
                     case (int)BY_MarketDefine.PFEnum.WECHAT_PAY_GET_PARAMETERS_RES:
                     case (int)BY_MarketDefine.PFEnum.KUAIQIAN_PAY_GET_ORDERNO_RES:
@@ -610,17 +610,17 @@ namespace Happy_BuYu.Game
                         CHeart.NetResultDo_Heart(pMsg);
                         break;
                     case (int)LbMsgType.friend_info:
-                        Happy_BuYu.Lobby.UI_GameFriend.HandleInfoRes((int)iMsgType, pMsg);
+                        Happy_BuYu.Lobby.UI_GameFriend.HandleInfoRes(iMsgType, pMsg);
                         break;
                     case (int)LbMsgType.gameGuild_joinGuild://猜测用户信息
                         UI_RoleInfo.HandleInfo(pMsg);
                         UI_GiveNew.HandSearchRes(pMsg);
                         break;
                     case (int)LbMsgType.guild_info://猜测战队信息
-                        Happy_BuYu.Lobby.UI_Faction.HandleInfoRes((int)iMsgType, pMsg);
+                        Happy_BuYu.Lobby.UI_Faction.HandleInfoRes(iMsgType, pMsg);
                         break;
 					case (int)LbMsgType.gameGuild_notice://厅主信息
-						UI_GameShare.HandleInfoRes(pMsg, (int)iMsgType);
+						UI_GameShare.HandleInfoRes(pMsg, iMsgType);
 						break;
 
 					case (int)BY_MarketInterface.OperationType.gameInfoRes: //渔场里面请求全局 获取服务器列表
@@ -670,7 +670,7 @@ namespace Happy_BuYu.Game
             else
             {
                 //渔场内的请求返回
-                switch ((int)(iMsgType))
+                switch (iMsgType)
                 {
                     // 登陆回应和鱼的回应
                     case (int)LbMsgType.SOCKET_GAME_RES:
@@ -686,7 +686,7 @@ namespace Happy_BuYu.Game
                     case (int)LbMsgType.RUN_LASER2:
                         // Checks the last actor's seat. After a release, laser or laser-2 by the
                         // local player, zero shots left in flight triggers the broke check.
-                        if (objPublicGlobal.m_iLastPos == (int)objPublicinstance.m_iTableNumExtra)
+                        if (objPublicGlobal.m_iLastPos == objPublicinstance.m_iTableNumExtra)
                         {
                             if (objPublicinstance.m_iCurExistsShot <= 0)
                             {
@@ -709,7 +709,7 @@ namespace Happy_BuYu.Game
                             // A successful use shows the skill label for every seat; the rest only
                             // applies to the local seat.
                             if(iResult == 0){
-                                m_planeInfoPanel.ShowSkillLab((int)useprop.iPropID, iPos);
+                                m_planeInfoPanel.ShowSkillLab(useprop.iPropID, iPos);
                             }
 
                             if (iPos != objPublicinstance.m_iTableNumExtra)
@@ -720,7 +720,7 @@ namespace Happy_BuYu.Game
                             switch (iResult)
                             {
                                 case 0://使用成功
-                                    m_operationPanel.UpdatePropCdTime((int)useprop.iPropID);
+                                    m_operationPanel.UpdatePropCdTime(useprop.iPropID);
                                     m_operationPanel.UpdatePropNum();
 
                                     // Daily rooms do not advance the skill-use tasks. Prop 368
@@ -781,10 +781,10 @@ namespace Happy_BuYu.Game
                             {
                                 if (bposrc.cPos == objPublicinstance.m_iTableNumExtra)
                                 {
-                                    m_operationPanel.HandleOperationProp((int)bposrc.usBuyPropID);
+                                    m_operationPanel.HandleOperationProp(bposrc.usBuyPropID);
                                     m_operationPanel.UpdatePropNum();
                                 }
-                                BY_GamePlayerNode objSPlayer = GDUtil.tableItem.m_ArrSPlayers[(int)bposrc.cPos] as BY_GamePlayerNode;
+                                BY_GamePlayerNode objSPlayer = GDUtil.tableItem.m_ArrSPlayers[bposrc.cPos] as BY_GamePlayerNode;
                                 m_playMainPanel.ReductionGem(bposrc.usCostMoney, objSPlayer.m_iDisplayPos);
                             }
                         }
@@ -896,7 +896,7 @@ namespace Happy_BuYu.Game
                             {
                                 break;
                             }
-                            BY_GamePlayerNode objSPlayer = objPublicGlobal.m_ArrSPlayers[(int)shoutReq.cPos] as BY_GamePlayerNode;
+                            BY_GamePlayerNode objSPlayer = objPublicGlobal.m_ArrSPlayers[shoutReq.cPos] as BY_GamePlayerNode;
                             m_playMainPanel.ReductionGem(objPublicInstallation.m_iBuyShoutSecondMoney, objSPlayer.m_iDisplayPos);
                             if (shoutReq.cPos == objPublicinstance.m_iTableNumExtra)
                             {
@@ -906,7 +906,7 @@ namespace Happy_BuYu.Game
                     case (int)LbMsgType.LOCK_BETSERVER://解锁倍率
                         {
                             NextUnlockBetRes resObj = XConvert.ToObject<NextUnlockBetRes>(pMsg);
-                            BY_GamePlayerNode objSPlayer = GDUtil.tableItem.m_ArrSPlayers[(int)resObj.cPos] as BY_GamePlayerNode;
+                            BY_GamePlayerNode objSPlayer = GDUtil.tableItem.m_ArrSPlayers[resObj.cPos] as BY_GamePlayerNode;
 
                             // Failure codes are only shown to the local seat. Results of 0 or
                             // below are successes and apply to any seat.
@@ -949,7 +949,7 @@ namespace Happy_BuYu.Game
                                 break;
                             }
                             
-                            BY_GamePlayerNode objSPlayer = GDUtil.tableItem.m_ArrSPlayers[(int)resObj.cPos] as BY_GamePlayerNode;
+                            BY_GamePlayerNode objSPlayer = GDUtil.tableItem.m_ArrSPlayers[resObj.cPos] as BY_GamePlayerNode;
                             
                             if (resObj.cPos == objPublicinstance.m_iTableNumExtra)
                             {
@@ -977,8 +977,8 @@ namespace Happy_BuYu.Game
 
                                 if (iSkillStatus == 1)
                                 {
-                                    BY_GamePlayerNode objSPlayer = GDUtil.tableItem.m_ArrSPlayers[(int)resObj.cPos] as BY_GamePlayerNode;
-                                    m_playMainPanel.ReductionGem((int)GlobalVO.BY_SkillProfiles.GetActiveSkillAttri(resObj.SkillId).m_iPrice, objSPlayer.m_iDisplayPos);
+                                    BY_GamePlayerNode objSPlayer = GDUtil.tableItem.m_ArrSPlayers[resObj.cPos] as BY_GamePlayerNode;
+                                    m_playMainPanel.ReductionGem(GlobalVO.BY_SkillProfiles.GetActiveSkillAttri(resObj.SkillId).m_iPrice, objSPlayer.m_iDisplayPos);
                                     m_planeInfoPanel.ShowSkillLab(resObj.SkillId, resObj.cPos);
                                 }
 
@@ -1007,7 +1007,7 @@ namespace Happy_BuYu.Game
                             // lottery types are not in it.
                             if (lotteryReady.cPos != objPublicinstance.m_iTableNumExtra)
                             {
-                                m_planeInfoPanel.SetLotteryStatus((int)lotteryReady.cPos, true);
+                                m_planeInfoPanel.SetLotteryStatus(lotteryReady.cPos, true);
                                 return;
                             }
                             GlobalVO.UIManager.OpenUI("139", new object[] { lotteryReady.usAwardID, lotteryReady.uiAwardNum });
@@ -1064,7 +1064,7 @@ namespace Happy_BuYu.Game
 			
                 // Second fish-room switch. It runs after the first one for every fish message,
                 // including types already handled above.
-                switch ((int)iMsgType)
+                switch (iMsgType)
                 {
                         case (int)LbMsgType.CHANGE_BET:
                             m_planeInfoPanel.OnChangeBet();
@@ -1072,7 +1072,7 @@ namespace Happy_BuYu.Game
 
                     case (int)LbMsgType.BREAK://广播破产消息
                         BrokeReq objBroke = XConvert.ToObject<BrokeReq>(pMsg);
-                        BY_GamePlayerNode objSPlayer = GDUtil.tableItem.m_ArrSPlayers[(int)objBroke.cPos] as BY_GamePlayerNode;
+                        BY_GamePlayerNode objSPlayer = GDUtil.tableItem.m_ArrSPlayers[objBroke.cPos] as BY_GamePlayerNode;
                         // The local player's own bankruptcy is handled by NOT_MONEY. Only other
                         // seats get their gold cleared and the bankruptcy mark here.
                         if (objSPlayer.m_iTableNumExtra == objPublicinstance.m_iTableNumExtra)
@@ -1127,7 +1127,7 @@ namespace Happy_BuYu.Game
                         #region 大奖赛-开局费用减免消息
                     case (int)BY_MarketInterface.OperationType.matchcheckRes://收到开局费用减免消息
                         MatchSignUp matchsinup = XConvert.ToObject<MatchSignUp>(pMsg);
-                        BY_GamePlayerNode MatchsignObj = GDUtil.tableItem.m_ArrSPlayers[(int)matchsinup.cPos] as BY_GamePlayerNode;
+                        BY_GamePlayerNode MatchsignObj = GDUtil.tableItem.m_ArrSPlayers[matchsinup.cPos] as BY_GamePlayerNode;
                         if (MatchsignObj == null)
                         {
                             break;
@@ -1165,7 +1165,7 @@ namespace Happy_BuYu.Game
                         {
                             if (mrobj.sGemAwardNum > 0)
                             {
-                                m_playMainPanel.AddGem(mrobj.sGemAwardNum, (objPublicGlobal.m_ArrSPlayers[(int)mrobj.cPos] as BY_GamePlayerNode).m_iDisplayPos);
+                                m_playMainPanel.AddGem(mrobj.sGemAwardNum, (objPublicGlobal.m_ArrSPlayers[mrobj.cPos] as BY_GamePlayerNode).m_iDisplayPos);
                             }
                         }
                         break;
@@ -1199,8 +1199,8 @@ namespace Happy_BuYu.Game
                         DataInputStream fdataInput = new DataInputStream(pMsg,0);
                         fdataInput.ReadByte();
                         fdataInput.ReadByte();
-                        int inextGateExpelledMessage = (int)fdataInput.ReadByte();//下一场次所需炮弹，等于零则快速赛结束
-                        int isubsequentRuleValue = (int)fdataInput.ReadByte();//淘汰详情
+                        int inextGateExpelledMessage = fdataInput.ReadByte();//下一场次所需炮弹，等于零则快速赛结束
+                        int isubsequentRuleValue = fdataInput.ReadByte();//淘汰详情
                             if (isubsequentRuleValue > 0)//淘汰
                             {
                                 UI_FastMatchResult.self.ShowResult(inextGateExpelledMessage, isubsequentRuleValue);
@@ -1223,9 +1223,9 @@ namespace Happy_BuYu.Game
                         // activity.
                         DataInputStream fdataInputw = new DataInputStream(pMsg, 0);
                         fdataInputw.ReadByte();
-                        int iallWaterArmyType = (int)fdataInputw.ReadByte();//总轮数
-                        int iarrivedAtThePoint = (int)fdataInputw.ReadByte();//淘汰详情
-                        int itotalClearanceComplete = (int)fdataInputw.ReadByte();//总场次
+                        int iallWaterArmyType = fdataInputw.ReadByte();//总轮数
+                        int iarrivedAtThePoint = fdataInputw.ReadByte();//淘汰详情
+                        int itotalClearanceComplete = fdataInputw.ReadByte();//总场次
                         UI_FastMatchResult.self.ShowResult(iarrivedAtThePoint, itotalClearanceComplete);
                         if (iarrivedAtThePoint == 1)
                         {
@@ -1238,11 +1238,11 @@ namespace Happy_BuYu.Game
                         #endregion
 					case (int)LbMsgType.FactionMatchPractice_rank:
 						case (int)LbMsgType.FactionMatchPractice_result:
-                                Fishery.UI_MourreSender.HandleInfoRes(pMsg, (int)iMsgType);
+                                Fishery.UI_MourreSender.HandleInfoRes(pMsg, iMsgType);
                             break;
                         case (int)LbMsgType.FactionMatchPractice_lotteryResult:
                             //客户端提前领取奖品
-                                Fishery.UI_SeekTreasureSender.HandleInfoRes(pMsg, (int)iMsgType);
+                                Fishery.UI_SeekTreasureSender.HandleInfoRes(pMsg, iMsgType);
                             break;
                 }
             }

@@ -188,7 +188,7 @@ namespace Happy_BuYu.Game
             {
                 // Stage length in seconds, changed to 50 ms frames. For example, 600 s gives 12000
                 // frames.
-                m_iNowTollGateMaxFrame = defTollGate.iTollGateConTime * 1000 / 50;
+                m_iNowTollGateMaxFrame = defTollGate.iTollGateConTime * 1000 / BY_GameGlobalParam.FRAME_TIME;
             }
             if (CPrint.isPrint)
                 Debug.Log("BY_FishTollGate vcMainID.Count=" + vcMainID.Count);
@@ -334,14 +334,12 @@ namespace Happy_BuYu.Game
         {
             // Whole seconds, truncated. The value goes negative once the clock passes the stage
             // length.
-            int iTimeS = ((m_iNowTollGateMaxFrame - m_iNowTollGateFrameIndex) * 50 / 1000);
-            return iTimeS;
+            return (m_iNowTollGateMaxFrame - m_iNowTollGateFrameIndex) * BY_GameGlobalParam.FRAME_TIME / 1000;
         }
 
         public int GetTollGateNowTime()
         {
-            int iTimeS = ((m_iNowTollGateFrameIndex) * 50 / 1000);
-            return iTimeS;
+            return m_iNowTollGateFrameIndex * BY_GameGlobalParam.FRAME_TIME / 1000;
         }
         protected void JudgeIfNeedCreatSwatchFish(bool bNeedCreate, List<FishInSwatchDef> vcNeedCreateFish)
         {

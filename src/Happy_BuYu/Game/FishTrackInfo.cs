@@ -238,21 +238,21 @@ namespace Happy_BuYu.Game
                         {
                             str = str.Replace("(", string.Empty);
                             str = str.Replace(")", string.Empty);
-                            string[] array = str.Split(',');
-                            if (array.Length < 6)
+                            string[] values = str.Split(',');
+                            if (values.Length < 6)
                             {
                                 continue;
                             }
                             TrackPointDef point = new TrackPointDef();
-                            point.iX = float.Parse(array[0]);
-                            point.iY = float.Parse(array[1]);
-                            point.iZ = float.Parse(array[2]);
-                            point.eulerAngleX = float.Parse(array[3]);
-                            point.eulerAngleY = float.Parse(array[4]);
-                            point.eulerAngleZ = float.Parse(array[5]);
-                            if (array.Length > 6)
+                            point.iX = float.Parse(values[0]);
+                            point.iY = float.Parse(values[1]);
+                            point.iZ = float.Parse(values[2]);
+                            point.eulerAngleX = float.Parse(values[3]);
+                            point.eulerAngleY = float.Parse(values[4]);
+                            point.eulerAngleZ = float.Parse(values[5]);
+                            if (values.Length > 6)
                             {
-                                point.animation = int.Parse(array[6]);
+                                point.animation = int.Parse(values[6]);
                             }
                             pTrackInfo.vTrackPoint.Add(point);
                         }

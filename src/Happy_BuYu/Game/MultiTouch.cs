@@ -251,15 +251,15 @@ namespace Happy_BuYu.Game
             this.TouchCommon();
             // Needs at least three touches. Touch 1 aims the left gun and touch 0 aims the main
             // gun, so the first finger stays on the centre gun.
-            Vector2 vector = Input.GetTouch(0).position;
-            Vector2 vector2 = Input.GetTouch(1).position;
-            Vector2 vector3 = Input.GetTouch(2).position;
-            this.m_vecOneMousePosition.x = vector2.x;
-            this.m_vecOneMousePosition.y = vector2.y;
-            this.m_vecTwoMousePosition.x = vector.x;
-            this.m_vecTwoMousePosition.y = vector.y;
-            this.m_vecThreeMousePosition.x = vector3.x;
-            this.m_vecThreeMousePosition.y = vector3.y;
+            Vector2 touch0Pos = Input.GetTouch(0).position;
+            Vector2 touch1Pos = Input.GetTouch(1).position;
+            Vector2 touch2Pos = Input.GetTouch(2).position;
+            this.m_vecOneMousePosition.x = touch1Pos.x;
+            this.m_vecOneMousePosition.y = touch1Pos.y;
+            this.m_vecTwoMousePosition.x = touch0Pos.x;
+            this.m_vecTwoMousePosition.y = touch0Pos.y;
+            this.m_vecThreeMousePosition.x = touch2Pos.x;
+            this.m_vecThreeMousePosition.y = touch2Pos.y;
         }
 
         private void TwoTouch()
@@ -267,14 +267,14 @@ namespace Happy_BuYu.Game
             this.TouchCommon();
             // Needs at least two touches. The right gun follows the second touch, as the main gun
             // does.
-            Vector2 vector = Input.GetTouch(0).position;
-            Vector2 vector2 = Input.GetTouch(1).position;
-            this.m_vecOneMousePosition.x = vector.x;
-            this.m_vecOneMousePosition.y = vector.y;
-            this.m_vecTwoMousePosition.x = vector2.x;
-            this.m_vecTwoMousePosition.y = vector2.y;
-            this.m_vecThreeMousePosition.x = vector2.x;
-            this.m_vecThreeMousePosition.y = vector2.y;
+            Vector2 touch0Pos = Input.GetTouch(0).position;
+            Vector2 touch1Pos = Input.GetTouch(1).position;
+            this.m_vecOneMousePosition.x = touch0Pos.x;
+            this.m_vecOneMousePosition.y = touch0Pos.y;
+            this.m_vecTwoMousePosition.x = touch1Pos.x;
+            this.m_vecTwoMousePosition.y = touch1Pos.y;
+            this.m_vecThreeMousePosition.x = touch1Pos.x;
+            this.m_vecThreeMousePosition.y = touch1Pos.y;
         }
 
         public void Update()

@@ -289,12 +289,12 @@ namespace Happy_BuYu.Game
         /// </summary>
         private static GameObject CopyGameObject(GameObject go)
         {
-            GameObject go1 = UnityEngine.Object.Instantiate(go) as GameObject;
-            go1.transform.parent = go.transform.parent;
-            go1.transform.localScale = go.transform.localScale;
-            go1.transform.localRotation = go.transform.localRotation;
-            go1.SetActive(false);
-            return go1;
+            GameObject copy = UnityEngine.Object.Instantiate(go);
+            copy.transform.parent = go.transform.parent;
+            copy.transform.localScale = go.transform.localScale;
+            copy.transform.localRotation = go.transform.localRotation;
+            copy.SetActive(false);
+            return copy;
         }
     }
 }

@@ -68,16 +68,16 @@ namespace Happy_BuYu.NewComerTeach
             // only for cloning.
             for (int i = 0; i < 10; i++)
 			{
-                GameObject obj = Instantiate(coin_num_lab.gameObject) as GameObject;
+                GameObject obj = Instantiate(coin_num_lab.gameObject);
 				obj.transform.parent = coin_num_lab.gameObject.transform.parent;
 				m_lisGoldNumPool.Add(obj);
-                obj = Instantiate(coin_num_lab_gray.gameObject) as GameObject;
+                obj = Instantiate(coin_num_lab_gray.gameObject);
                 obj.transform.parent = coin_num_lab_gray.gameObject.transform.parent;
                 m_lisGoldNumPoolGray.Add(obj);
 			}
 			for(int i=0;i<5;i++)
 			{
-				GameObject obj = Instantiate(miss.gameObject) as GameObject;
+				GameObject obj = Instantiate(miss.gameObject);
 				obj.transform.parent = miss.gameObject.transform.parent;
 				m_lisMissPool.Add(obj);
 			}
@@ -113,7 +113,7 @@ namespace Happy_BuYu.NewComerTeach
 			}
             if (!m_dicTips[iMainId].ContainsKey(iSubId))
             {
-                GameObject tips_go = Instantiate(tips.gameObject) as GameObject;
+                GameObject tips_go = Instantiate(tips.gameObject);
                 m_dicTips[iMainId][iSubId] = tips_go.GetComponent<UISprite>();
                 m_dicTips[iMainId][iSubId].transform.parent = tips.transform.parent;
                 m_dicTips[iMainId][iSubId].transform.localScale = tips.transform.localScale;
@@ -127,7 +127,7 @@ namespace Happy_BuYu.NewComerTeach
                 m_curTotalTipsNum++;
             }
             // The bubble prefab has to contain a child named "tips_lab" with a UILabel on it.
-            UILabel tips_lab = m_dicTips[iMainId][iSubId].transform.FindChild("tips_lab").GetComponent<UILabel>() as UILabel;
+            UILabel tips_lab = m_dicTips[iMainId][iSubId].transform.FindChild("tips_lab").GetComponent<UILabel>();
             tips_lab.text = content;
 
             UpdateFishSpeakInfo(iMainId, iSubId, speakPos);
@@ -313,7 +313,7 @@ namespace Happy_BuYu.NewComerTeach
                 }
                 else
                 {
-                    go = Instantiate(coin_num_lab.gameObject) as GameObject;
+                    go = Instantiate(coin_num_lab.gameObject);
                 }
             }
             else
@@ -325,7 +325,7 @@ namespace Happy_BuYu.NewComerTeach
                 }
                 else
                 {
-                    go = Instantiate(coin_num_lab_gray.gameObject) as GameObject;
+                    go = Instantiate(coin_num_lab_gray.gameObject);
                 }
             }
             return go;
@@ -357,7 +357,7 @@ namespace Happy_BuYu.NewComerTeach
             }
             else
             {
-                go = Instantiate(miss.gameObject) as GameObject;
+                go = Instantiate(miss.gameObject);
             }
             return go;
         }

@@ -343,7 +343,7 @@ namespace Happy_BuYu.NewComerTeach
 			{
 				// Stage length in seconds is converted to 50 ms frames. For example, 600 s gives
 				// 600 * 1000 / 50 = 12000 frames.
-				this.m_iNowTollGateMaxFrame = tollGateInfoDef.iTollGateConTime * 1000 / 50;
+				this.m_iNowTollGateMaxFrame = tollGateInfoDef.iTollGateConTime * 1000 / BY_GameGlobalParam.FRAME_TIME;
 			}
 
 			CPrint.printWarning ("Teach_FishTollGate vcMainID.Count=" + vcMainID.Count);
@@ -522,14 +522,12 @@ namespace Happy_BuYu.NewComerTeach
 			// Remaining seconds at 50 ms per frame. For example, (12000 - 2000) * 50 / 1000 = 500.
 			// This goes negative once the frame index passes the maximum, and the integer division
 			// drops any partial second.
-			int num = (this.m_iNowTollGateMaxFrame - this.m_iNowTollGateFrameIndex) * 50 / 1000;
-			return num;
+			return (this.m_iNowTollGateMaxFrame - this.m_iNowTollGateFrameIndex) * BY_GameGlobalParam.FRAME_TIME / 1000;
 		}
 
 		public int GetTollGateNowTime ()
 		{
-			int num = this.m_iNowTollGateFrameIndex * 50 / 1000;
-			return num;
+			return this.m_iNowTollGateFrameIndex * BY_GameGlobalParam.FRAME_TIME / 1000;
 		}
 
 		protected void JudgeIfNeedCreatSwatchFish (bool bNeedCreate, List<FishInSwatchDef> vcNeedCreateFish)
@@ -613,17 +611,17 @@ namespace Happy_BuYu.NewComerTeach
 		{
 			// Only a sum of the key and the main fields is logged, for comparing loaded data by
 			// eye. Nothing is validated.
-			long num = 0;
+			long sum = 0;
 			foreach (var item in m_mapTollGate)
 			{
-				num += item.Key;
-				num += item.Value.iTollGateBackID;
-				num += item.Value.iTollGateConTime;
-				num += item.Value.iNextTollGateID;
-				num += item.Value.iFishRandSwatchID;
-				num += item.Value.iFishFixedLinupID;
+				sum += item.Key;
+				sum += item.Value.iTollGateBackID;
+				sum += item.Value.iTollGateConTime;
+				sum += item.Value.iNextTollGateID;
+				sum += item.Value.iFishRandSwatchID;
+				sum += item.Value.iFishFixedLinupID;
 			}
-			UnityEngine.Debug.Log("Data check6" + " size:" + FishTollGateUtil.m_mapTollGate.Count + " sum:" + num);
+			UnityEngine.Debug.Log("Data check6" + " size:" + FishTollGateUtil.m_mapTollGate.Count + " sum:" + sum);
         }
 
 		/*

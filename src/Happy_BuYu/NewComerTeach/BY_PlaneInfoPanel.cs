@@ -233,7 +233,7 @@ namespace Happy_BuYu.NewComerTeach
             m_playerInfoAlphaArr = new TweenAlpha[4];
             for (int i = 0; i < PlayerInfoPanelArr.Length; i++)
             {
-                PlayerInfoPanelArr[i] = GameObject.Instantiate(PlayerInfoPanel.gameObject) as GameObject;
+                PlayerInfoPanelArr[i] = GameObject.Instantiate(PlayerInfoPanel.gameObject);
                 PlayerInfoPanelArr[i].transform.parent = PlayerInfoPanel.transform.parent;
                 PlayerInfoPanelArr[i].transform.localPosition = PlayerInfoPanel.transform.localPosition;
                 PlayerInfoPanelArr[i].transform.localScale = PlayerInfoPanel.transform.localScale;

@@ -591,22 +591,22 @@ namespace Happy_BuYu.NewComerTeach
             Teach_PlayerNode playerNode = Teach_PlayerNode.m_instance;
             // One queued "+N" is taken per call, shot gains before extra gains. An empty queue or
             // a 0 value shows no label.
-            int num = 0;
+            int addMoney = 0;
             if (playerNode.m_queShotAddMoney.Count > 0)
             {
-                num = playerNode.m_queShotAddMoney.Dequeue();
+                addMoney = playerNode.m_queShotAddMoney.Dequeue();
             }
             else if (playerNode.m_queExtraAddMoney.Count > 0)
             {
-                num = playerNode.m_queExtraAddMoney.Dequeue();
+                addMoney = playerNode.m_queExtraAddMoney.Dequeue();
             }
 
-            if (num == 0)
+            if (addMoney == 0)
             {
                 return;
             }
             gold_add_lab.text = "+";
-            gold_add_lab.text += num;
+            gold_add_lab.text += addMoney;
             gold_add_lab.gameObject.SetActive(true);
             m_addGoldLableEffect.ResetToBeginning();
             m_addGoldLableEffect.PlayForward();

@@ -114,7 +114,7 @@ namespace Happy_BuYu.NewComerTeach
                     return;
                 }
             }
-            GameObject tipObj = Object.Instantiate(tipsContent2.gameObject) as GameObject;
+            GameObject tipObj = Object.Instantiate(tipsContent2.gameObject);
 
             tipObj.SetActive(true);
             tipObj.transform.parent = tipsContent2.gameObject.transform.parent;
@@ -184,7 +184,7 @@ namespace Happy_BuYu.NewComerTeach
                 return;
             }
 
-            GameObject tipObj = Object.Instantiate(tipsContent3) as GameObject;
+            GameObject tipObj = Object.Instantiate(tipsContent3);
 
             tipObj.SetActive(true);
             tipObj.transform.parent = tipsContent3.transform.parent;

@@ -47,14 +47,14 @@ namespace Happy_BuYu.NewComerTeach
             m_go = GetGameObject(bSelf);
             m_go.transform.localPosition = m_pos[iDisplayPos];
             m_bSelf = bSelf;
-            UILabel num = PokerUtil.TransforUtil.GetBone("moneyNum", m_go.transform).GetComponent<UILabel>();
+            UILabel moneyNumLab = PokerUtil.TransforUtil.GetBone("moneyNum", m_go.transform).GetComponent<UILabel>();
             UITexture zp = PokerUtil.TransforUtil.GetBone("zp", m_go.transform).GetComponent<UITexture>();
             GameObject gunBase = PokerUtil.TransforUtil.GetBone("gunBase", m_go.transform).gameObject;
             UISprite gunBase_spr = PokerUtil.TransforUtil.GetBone("gunBase_spr", gunBase.transform).GetComponent<UISprite>();
             UILabel gunBaseLab = PokerUtil.TransforUtil.GetBone("gunBaseLabel_lab", gunBase.transform).GetComponent<UILabel>();
             UISprite spr_icon = PokerUtil.TransforUtil.GetBone("spr_icon", m_go.transform).GetComponent<UISprite>();
             gunBaseLab.gameObject.SetActive(false);
-            num.gameObject.SetActive(false);
+            moneyNumLab.gameObject.SetActive(false);
             spr_icon.gameObject.SetActive(true);
 
             GameTools.SetPicUISprite(spr_icon, BY_FishProfiles.GetFishHeadCodeByFishType_zhuanpan(iGunBaseID), true);
@@ -63,7 +63,7 @@ namespace Happy_BuYu.NewComerTeach
             if (iGoldNum != 0)
             {
 
-                num.gameObject.SetActive(true);
+                moneyNumLab.gameObject.SetActive(true);
                 zp.transform.localScale = new Vector3(0.88F, 0.88F, 0.88F);
                 if (!(PokerCommon.Util.GDUtil.globalParams as BY_GameGlobalParam).m_bIsFastMatchRoom)
                 {
@@ -73,18 +73,18 @@ namespace Happy_BuYu.NewComerTeach
                         // For example, 1000 coins with a 10 percent tax shows 1000*80/100 = 800.
                         // Integer division drops the remainder, and the multiply comes first, so a
                         // very large iGoldNum could overflow int.
-                        num.text = (iGoldNum * (90 - BY_FishProfiles.GetRedFishTaxPercentNum(BY_FishProfiles.GetFishGoldNumWithoutTax(iGunBaseID))) / 100).ToString();
+                        moneyNumLab.text = (iGoldNum * (90 - BY_FishProfiles.GetRedFishTaxPercentNum(BY_FishProfiles.GetFishGoldNumWithoutTax(iGunBaseID))) / 100).ToString();
                     }
                     else
                     {
                         // A regular fish keeps 90 percent. For example, 1000 shows as 900.
-                        num.text = (iGoldNum * 90 / 100).ToString();
+                        moneyNumLab.text = (iGoldNum * 90 / 100).ToString();
                     }
                 }
                 else
                 {
                     // Speed match rooms show the raw amount, with no cut.
-                    num.text = iGoldNum.ToString();
+                    moneyNumLab.text = iGoldNum.ToString();
                 }
                 gunBase.SetActive(true);
                 m_delay_dispaly = 0;
@@ -96,7 +96,7 @@ namespace Happy_BuYu.NewComerTeach
             {
                 gunBaseLab.gameObject.SetActive(true);
                 zp.transform.localScale = new Vector3(1f, 1f, 1f);
-                num.gameObject.SetActive(false);
+                moneyNumLab.gameObject.SetActive(false);
 
                 // Negating turns the stored id back into a positive prop id, used for both the
                 // sprite name and the prop lookup.
@@ -226,7 +226,7 @@ namespace Happy_BuYu.NewComerTeach
         /// </summary>
         static GameObject CopyGameObject(GameObject go)
         {
-            GameObject ret = UnityEngine.Object.Instantiate(go) as GameObject;
+            GameObject ret = UnityEngine.Object.Instantiate(go);
             ret.transform.parent = go.transform.parent;
             ret.transform.localScale = go.transform.localScale;
             ret.transform.localRotation = go.transform.localRotation;

@@ -144,13 +144,13 @@ namespace Happy_BuYu.NewComerTeach
             objLst.Add(tmp);
             for (int i = 0; i < deadFishes.Count; i++)
             {
-                UdpShotDeadFishInfoDef tmp1 = new UdpShotDeadFishInfoDef();
-                tmp1.sFishType = (ushort)deadFishes[i].m_iFishType;
-                tmp1.iFishMainID = (uint)deadFishes[i].m_iMainID;
-                tmp1.cFishSubID = (byte)deadFishes[i].m_iSubID;
-                tmp1.cExtraInfo = 0;
+                UdpShotDeadFishInfoDef deadFishInfo = new UdpShotDeadFishInfoDef();
+                deadFishInfo.sFishType = (ushort)deadFishes[i].m_iFishType;
+                deadFishInfo.iFishMainID = (uint)deadFishes[i].m_iMainID;
+                deadFishInfo.cFishSubID = (byte)deadFishes[i].m_iSubID;
+                deadFishInfo.cExtraInfo = 0;
 
-                objLst.Add(tmp1);
+                objLst.Add(deadFishInfo);
             }
         }
 

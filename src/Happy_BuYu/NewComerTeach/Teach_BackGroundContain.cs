@@ -188,7 +188,7 @@ namespace Happy_BuYu.NewComerTeach
             // The freeze effect is created once and reused on later freezes.
             if (m_screenFreezeEffect == null)
             {
-                m_screenFreezeEffect = UnityEngine.Object.Instantiate(AssetUtil.GetAsset((int)AssetType.ASSET_TYPE_TXT, "Game/effect/playerSkill/prefab/skill_eff_bingdong", true)) as GameObject; //冰冻动效 
+                m_screenFreezeEffect = UnityEngine.Object.Instantiate(AssetUtil.GetAsset(AssetType.ASSET_TYPE_TXT, "Game/effect/playerSkill/prefab/skill_eff_bingdong", true)) as GameObject; //冰冻动效 
                 m_screenFreezeEffect.transform.position = Vector3.zero;
                 m_screenFreezeEffect.transform.rotation = Quaternion.identity;
                 m_screenFreezeEffect.transform.parent = m_bgContain.transform;
@@ -227,7 +227,7 @@ namespace Happy_BuYu.NewComerTeach
             // This starts the change timeline driven by m_iUpdateCount in Update.
             m_bStart = true;
             m_iUpdateCount = 0;
-            m_changeEffect = UnityEngine.Object.Instantiate(AssetUtil.GetAsset((int)AssetType.ASSET_TYPE_TXT, "Game/bg/prefab/xiuyuqi", true)) as GameObject;
+            m_changeEffect = UnityEngine.Object.Instantiate(AssetUtil.GetAsset(AssetType.ASSET_TYPE_TXT, "Game/bg/prefab/xiuyuqi", true)) as GameObject;
             m_changeEffect.SetActive(true);
             m_changeEffect.transform.parent = m_curBg.transform.parent;
             m_changeEffect.transform.localPosition = m_waveStartPos;
@@ -354,7 +354,7 @@ namespace Happy_BuYu.NewComerTeach
             // A remembered equipped background overrides the room-type choice.
             if (BY_GlobalData.rememberEquipFishSceneBgNum > 0)
             {
-                bgPrefab = UnityEngine.Object.Instantiate(AssetUtil.GetAsset((int)AssetType.ASSET_TYPE_TXT, "Game/bg/prefab/bg_" + BY_GlobalData.rememberEquipFishSceneBgNum, true)) as GameObject;
+                bgPrefab = UnityEngine.Object.Instantiate(AssetUtil.GetAsset(AssetType.ASSET_TYPE_TXT, "Game/bg/prefab/bg_" + BY_GlobalData.rememberEquipFishSceneBgNum, true)) as GameObject;
                 curBgNum = BY_GlobalData.rememberEquipFishSceneBgNum;
             }
             else
@@ -362,26 +362,26 @@ namespace Happy_BuYu.NewComerTeach
                 switch ((GDUtil.globalParams as BY_GameGlobalParam).m_iRoomType)
                 {
                     case BY_GlobalData.ROOM_ID.ROOM_ID_XINSHOU:
-                        bgPrefab = UnityEngine.Object.Instantiate(AssetUtil.GetAsset((int)AssetType.ASSET_TYPE_TXT, "Game/bg/prefab/bg_1", true)) as GameObject;
+                        bgPrefab = UnityEngine.Object.Instantiate(AssetUtil.GetAsset(AssetType.ASSET_TYPE_TXT, "Game/bg/prefab/bg_1", true)) as GameObject;
                         curBgNum = 1;
                         break;
                     case BY_GlobalData.ROOM_ID.ROOM_ID_CHUJI:
-                        bgPrefab = UnityEngine.Object.Instantiate(AssetUtil.GetAsset((int)AssetType.ASSET_TYPE_TXT, "Game/bg/prefab/bg_2", true)) as GameObject;
+                        bgPrefab = UnityEngine.Object.Instantiate(AssetUtil.GetAsset(AssetType.ASSET_TYPE_TXT, "Game/bg/prefab/bg_2", true)) as GameObject;
                         curBgNum = 2;
                         break;
                     case BY_GlobalData.ROOM_ID.ROOM_ID_ZHONGJI:
                     case BY_GlobalData.ROOM_ID.ROOM_ID_ZHONGJIZIXUAN:
-                        bgPrefab = UnityEngine.Object.Instantiate(AssetUtil.GetAsset((int)AssetType.ASSET_TYPE_TXT, "Game/bg/prefab/bg_3", true)) as GameObject;
+                        bgPrefab = UnityEngine.Object.Instantiate(AssetUtil.GetAsset(AssetType.ASSET_TYPE_TXT, "Game/bg/prefab/bg_3", true)) as GameObject;
                         curBgNum = 3;
                         break;
                     case BY_GlobalData.ROOM_ID.ROOM_ID_GAOJI:
                     case BY_GlobalData.ROOM_ID.ROOM_ID_DAYMATCH:
-                        bgPrefab = UnityEngine.Object.Instantiate(AssetUtil.GetAsset((int)AssetType.ASSET_TYPE_TXT, "Game/bg/prefab/bg_4", true)) as GameObject;
+                        bgPrefab = UnityEngine.Object.Instantiate(AssetUtil.GetAsset(AssetType.ASSET_TYPE_TXT, "Game/bg/prefab/bg_4", true)) as GameObject;
                         curBgNum = 4;
                         break;
                     // Unlisted room types fall back to background 2.
                     default:
-                        bgPrefab = UnityEngine.Object.Instantiate(AssetUtil.GetAsset((int)AssetType.ASSET_TYPE_TXT, "Game/bg/prefab/bg_2", true)) as GameObject;
+                        bgPrefab = UnityEngine.Object.Instantiate(AssetUtil.GetAsset(AssetType.ASSET_TYPE_TXT, "Game/bg/prefab/bg_2", true)) as GameObject;
                         curBgNum = 2;
                         break;
                 }
@@ -412,7 +412,7 @@ namespace Happy_BuYu.NewComerTeach
             int index = backGroundArr[UnityEngine.Random.Range(0, backGroundArr.Length)];
             // curBgNum is updated here, before the swap happens at the end of the timeline.
             curBgNum = index;
-            GameObject bgPrefab = UnityEngine.Object.Instantiate(AssetUtil.GetAsset((int)AssetType.ASSET_TYPE_TXT, "Game/bg/prefab/bg_" + curBgNum, true)) as GameObject;
+            GameObject bgPrefab = UnityEngine.Object.Instantiate(AssetUtil.GetAsset(AssetType.ASSET_TYPE_TXT, "Game/bg/prefab/bg_" + curBgNum, true)) as GameObject;
             bgPrefab.transform.parent = m_bgContain.transform;
             bgPrefab.SetActive(true);
             bgPrefab.transform.localPosition = m_bgPosition;
@@ -460,9 +460,9 @@ namespace Happy_BuYu.NewComerTeach
             // finds them ready.
             for (int i = 1; i < 6; i++)
             {
-               AssetUtil.GetAsset((int)AssetType.ASSET_TYPE_TXT, "Game/bg/prefab/bg_" + i, true);
+               AssetUtil.GetAsset(AssetType.ASSET_TYPE_TXT, "Game/bg/prefab/bg_" + i, true);
             }         
-            AssetUtil.GetAsset((int)AssetType.ASSET_TYPE_TXT, "Game/bg/prefab/xiuyuqi", true);      
+            AssetUtil.GetAsset(AssetType.ASSET_TYPE_TXT, "Game/bg/prefab/xiuyuqi", true);      
         }
     }
 }

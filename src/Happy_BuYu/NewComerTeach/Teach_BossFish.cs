@@ -63,7 +63,7 @@ namespace Happy_BuYu.NewComerTeach
         }
         protected override GameObject GetFishBody()
         {
-            return UnityEngine.Object.Instantiate(AssetUtil.GetAsset((int)AssetType.ASSET_TYPE_TXT, m_key, true)) as GameObject;
+            return UnityEngine.Object.Instantiate(AssetUtil.GetAsset(AssetType.ASSET_TYPE_TXT, m_key, true)) as GameObject;
         }
 
         protected override void DisplayAppearEffect()

@@ -268,17 +268,17 @@ namespace Happy_BuYu.NewComerTeach
                 // result never below 1. Speed 0.5 gives 2, so the frame advances every second
                 // step. Speed 0.3 gives 3.33, truncated to 3. Any speed of 1 or more gives 1, so
                 // baked animation can be slowed but never sped up.
-                float num = 1.0f / speed;
-                if (num < 1.0f)
+                float interval = 1.0f / speed;
+                if (interval < 1.0f)
                 {
-                    num = 1.0f;
+                    interval = 1.0f;
                 }
 
                 BY_FishAnimInfo info = Get_FishAniInfo(fishObj);
                 // IndexOf returns -1 for a name this fish type lacks. Callers must pass a name
                 // from its animNames, or the indexer throws.
                 int index = m_dicFishAnimData[fishObj.m_iFishType].animNames.IndexOf(actName);
-                info.interalArr_AllAct[index] = (int)num;
+                info.interalArr_AllAct[index] = (int)interval;
             }
 
 
@@ -641,28 +641,28 @@ namespace Happy_BuYu.NewComerTeach
             //--------------------------------------------
             //-----------编辑器里做好的动画-------------
             //--------------------------------------------
-            BY_FishAnimation info1;
+            BY_FishAnimation fishAni;
             for (int i = 0; i < arr_FishAni.Count; i++)
             {
-                info1 = arr_FishAni[i];
-                if (info1.curActName == string.Empty)
+                fishAni = arr_FishAni[i];
+                if (fishAni.curActName == string.Empty)
                 {
                     continue;
                 }
-                if (info1.isStop)
+                if (fishAni.isStop)
                 {
                     continue;
                 }
                 // Editor clips are checked only for completion. Unity advances them itself, and a
                 // non-looping clip counts as finished once it is no longer playing.
-                if (info1.fishObj.m_pAnimation[info1.curActName].wrapMode != UnityEngine.WrapMode.Loop
-                && !info1.fishObj.m_pAnimation.IsPlaying(info1.curActName))
+                if (fishAni.fishObj.m_pAnimation[fishAni.curActName].wrapMode != UnityEngine.WrapMode.Loop
+                && !fishAni.fishObj.m_pAnimation.IsPlaying(fishAni.curActName))
                 {
-                    info1.isStop = true;
-                    info1.fishObj.Do_ShowActEnd();
-                    if (info1.onPlayed_Delegate_FishAni != null)
+                    fishAni.isStop = true;
+                    fishAni.fishObj.Do_ShowActEnd();
+                    if (fishAni.onPlayed_Delegate_FishAni != null)
                     {
-                        info1.onPlayed_Delegate_FishAni(info1.curActName);
+                        fishAni.onPlayed_Delegate_FishAni(fishAni.curActName);
                     }
                 }
             }

@@ -1094,7 +1094,7 @@ namespace Happy_BuYu.NewComerTeach
             var fishDataDef = new FishStatusDisappearNoticeDef();
             fishDataDef.iMainID = (uint)m_iMainID;
             fishDataDef.cSubID = (byte)m_iSubID;
-            fishDataDef.cRemoveFishSpeStatus = (byte)6;
+            fishDataDef.cRemoveFishSpeStatus = 6;
             tableItem.m_fishSpeStatusData.RemoveFishSpeStatus(fishDataDef);
 			if(tm_eff_show_1!=null)
 			{

@@ -416,19 +416,19 @@ namespace Happy_BuYu.NewComerTeach
         /// </summary>
         public void FishDead(int iMainID, int iSubID, int iFishType, int iExtraMoney, bool bDoubleMatchScore = false, int iDeadDelay = 0)
         {
-            // Despite its name, bFind is true while the fish is still unfound.
-            bool bFind = true;
+            // bNotFound is true while the fish is still unfound.
+            bool bNotFound = true;
             for (int i = 0; i < m_lisFishs.Count; i++)
             {
                 if (m_lisFishs[i].m_iMainID == iMainID && m_lisFishs[i].m_iSubID == iSubID)
                 {
                     m_lisFishs[i].Dead(true, iExtraMoney, iDeadDelay);
-                    bFind = false;
+                    bNotFound = false;
                     break;
                 }
             }
 
-            if (bFind)
+            if (bNotFound)
             {
                 BY_GameTableItem tableItem = GDUtil.tableItem as BY_GameTableItem;
                 int iFishFinalGet = 0;

@@ -135,7 +135,7 @@ namespace Happy_BuYu.NewComerTeach
 
 			// The status lookup matches the enum value to the notice's removal code directly.
 			int iMainID = (int)disappearNotice.iMainID;
-			int iSubID = (int)disappearNotice.cSubID;
+			int iSubID = disappearNotice.cSubID;
 			BY_GameGlobalParam.FishSpeStatus speStatus = (BY_GameGlobalParam.FishSpeStatus)disappearNotice.cRemoveFishSpeStatus;
 			
 			

@@ -116,7 +116,7 @@ namespace Happy_BuYu.NewComerTeach
 				m_iDelayCount = Teach_UIMediator.CreateInstance().m_lockBetPanel.m_iDelayCount;
 			}
 			if (generalInfo.m_bDisplayGoldNum == true) {
-				Teach_UIMediator.CreateInstance ().GoldReadyAppear ((int)m_iGoldVal, m_iBetValue, m_vAppearPos, m_iPos, generalInfo.m_iGlodNumWithoutTax, generalInfo.iFishType);
+				Teach_UIMediator.CreateInstance ().GoldReadyAppear (m_iGoldVal, m_iBetValue, m_vAppearPos, m_iPos, generalInfo.m_iGlodNumWithoutTax, generalInfo.iFishType);
 			}
 			else {
 				// With no number popup, this puts the wait one frame short of its end, so the next
@@ -216,7 +216,7 @@ namespace Happy_BuYu.NewComerTeach
 						m_iCurGoldJumpFinalNum++;
 					}
 				}
-				int flag = 1;
+				int batchNum = 1;
 				while (listCurGold.Count > 0) {
 					// Collected coins are picked at random in groups of three; each group gets the
 					// next number, which ChangeGold turns into a longer delay.
@@ -224,7 +224,7 @@ namespace Happy_BuYu.NewComerTeach
 					{
 						int random = UnityEngine.Random.Range(0,listCurGold.Count);
 						UnityEngine.GameObject goldTemp = listCurGold[random];
-						goldTemp.name = "baochu_gold_" + flag;
+						goldTemp.name = "baochu_gold_" + batchNum;
 						ChangeGold(goldTemp);
 						m_iCurGoldJumpFinalNum++;
 						listCurGold.RemoveAt(random);
@@ -232,9 +232,9 @@ namespace Happy_BuYu.NewComerTeach
 							break;
 						}
 					}
-					flag++;
+					batchNum++;
 					// Caps the batch number at 300 so this loop always ends.
-					if(flag > 300) {
+					if(batchNum > 300) {
 						break;
 					}
 				}
@@ -250,17 +250,17 @@ namespace Happy_BuYu.NewComerTeach
 			int iNumOne = m_iGoldNum;
 			// Lays out the coins in a centred row of up to 5, 50 apart, with the rest in a second
 			// row 50 lower. Example: 7 coins give 5 in the first row and 2 in the second.
-			bool b1 = iNumOne % 2 == 0;
+			bool bEven = iNumOne % 2 == 0;
 			if(m_iExtraData == Teach_UIMediator.CreateInstance().m_lockBetPanel.m_iExtraData) {
 				if(m_iGoldNum > Teach_UIMediator.CreateInstance().m_lockBetPanel.iMax) {
 					iNumOne = Teach_UIMediator.CreateInstance().m_lockBetPanel.iMax;
-					b1 = iNumOne % 2 == 0;
+					bEven = iNumOne % 2 == 0;
 				}
 			}
 			else {
 				if (m_iGoldNum > 5) {
 					iNumOne = 5;
-					b1 = iNumOne % 2 == 0;
+					bEven = iNumOne % 2 == 0;
 				}
 			}
 			
@@ -277,14 +277,14 @@ namespace Happy_BuYu.NewComerTeach
 				m_readyCreateGold.Enqueue(generalGoldInfo);
 			}
 			
-			if (!b1) {
+			if (!bEven) {
 				//单数
 				generalGoldInfo = GetReadyCreateGoldInfo();
 				generalGoldInfo.Init(m_iGoldType,m_parent,m_vAppearPos,2f);
 				m_readyCreateGold.Enqueue(generalGoldInfo);
 			}
 			//for middle
-			for (int i = b1 ? 0 : 1; i < (iNumOne + 1) / 2; i++) {
+			for (int i = bEven ? 0 : 1; i < (iNumOne + 1) / 2; i++) {
 				generalGoldInfo = GetReadyCreateGoldInfo();
 				UnityEngine.Vector3 pos = new UnityEngine.Vector3(i * moveD,0,0);
 				generalGoldInfo.Init(m_iGoldType,m_parent,m_vAppearPos + pos,2f);
@@ -295,7 +295,7 @@ namespace Happy_BuYu.NewComerTeach
 			if (m_iGoldNum > 5)
 			{
 				iNumOne = m_iGoldNum - 5;
-				b1 = iNumOne % 2 == 0;
+				bEven = iNumOne % 2 == 0;
 				UnityEngine.Vector3 offsetUp = new UnityEngine.Vector3(0 , -moveD ,0 );
 				for (int i = iNumOne/2 ; i > 0; i--)
 				{
@@ -304,7 +304,7 @@ namespace Happy_BuYu.NewComerTeach
 					generalGoldInfo.Init(m_iGoldType,m_parent,m_vAppearPos - pos + offsetUp,2f);
 					m_readyCreateGold.Enqueue(generalGoldInfo);
 				}
-				if (!b1)
+				if (!bEven)
 				{
 					//单数
 					generalGoldInfo = GetReadyCreateGoldInfo();
@@ -312,7 +312,7 @@ namespace Happy_BuYu.NewComerTeach
 					m_readyCreateGold.Enqueue(generalGoldInfo);
 				}
 				//for middle
-				for (int i = b1 ? 0 : 1; i < (iNumOne + 1) / 2 ; i++)
+				for (int i = bEven ? 0 : 1; i < (iNumOne + 1) / 2 ; i++)
 				{
 					generalGoldInfo = GetReadyCreateGoldInfo();
 					UnityEngine.Vector3 pos = new UnityEngine.Vector3(i * moveD,0,0);
@@ -346,10 +346,10 @@ namespace Happy_BuYu.NewComerTeach
 				//获取name数字 延长时间
 				int lastIndex = gold.name.LastIndexOf("_");
 				
-				string num = gold.name.Substring(lastIndex+1,gold.name.Length - lastIndex-1);
+				string batchText = gold.name.Substring(lastIndex+1,gold.name.Length - lastIndex-1);
 				// The number after the last underscore is the batch number; each batch waits 0.1 s
 				// more (0.13 s for lock-bet), e.g. batch 3 waits 0.3 s.
-				lastIndex = int.Parse(num);
+				lastIndex = int.Parse(batchText);
 				float delayTime = lastIndex*0.1f;
 				if(m_iExtraData == Teach_UIMediator.CreateInstance().m_lockBetPanel.m_iExtraData && lastIndex > 0) {
 					delayTime = lastIndex*0.13f;

@@ -116,7 +116,7 @@ namespace Happy_BuYu.NewComerTeach
                     }
                     else if (cShowEffect == 1)
                     {
-                        m_fishTollGate.SetNowTollGateInfo((int)tableItem.m_iTollGateId, (int)tableItem.m_iRandSwatchId, (int)tableItem.m_iLineupId, tableItem.m_iServerFrameIndex,
+                        m_fishTollGate.SetNowTollGateInfo(tableItem.m_iTollGateId, tableItem.m_iRandSwatchId, tableItem.m_iLineupId, tableItem.m_iServerFrameIndex,
                                 tableItem.m_iEnterMainIDs, tableItem.m_iEnterSubIDs);
                         m_fishContain.TollGateEnd();
                     }
@@ -160,7 +160,7 @@ namespace Happy_BuYu.NewComerTeach
         /// </summary>
         public void UpdateFiftyMs()
         {
-            long iCur = (long)DateTime.UtcNow.Ticks / 10000;
+            long iCur = DateTime.UtcNow.Ticks / 10000;
             if (tableItem == null)
                 tableItem = GDUtil.tableItem as BY_GameTableItem;
             if (tableItem.m_iDelayInfluenceTime <= 0)

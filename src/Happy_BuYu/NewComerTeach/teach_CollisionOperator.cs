@@ -32,7 +32,7 @@ namespace Happy_BuYu.NewComerTeach
 			List<BY_IBumped> bumpedObjs = new List<BY_IBumped>();
 			for( i = 0; i < m_fishContains.m_lisFishs.Count; i++ )
 			{
-				bumpedObjs.Add( m_fishContains.m_lisFishs[i] as BY_IBumped );
+				bumpedObjs.Add( m_fishContains.m_lisFishs[i] );
 			}
 
 			//鱼碰撞子弹

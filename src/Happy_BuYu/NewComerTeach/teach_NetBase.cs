@@ -172,11 +172,11 @@ namespace Happy_BuYu.NewComerTeach
                 fishDeadInfo.iPropTwoId = 0;
                 fishDeadInfo.iPropTwoNum = 0;
 
-                fishDeadInfo.iPropOneClickId = (short)0;
-                fishDeadInfo.iPropTwoClickId = (short)0;
+                fishDeadInfo.iPropOneClickId = 0;
+                fishDeadInfo.iPropTwoClickId = 0;
 
                 fishDeadInfo.iEquipmentID = 0;
-                fishDeadInfo.iEquipClickID = (short)0;
+                fishDeadInfo.iEquipClickID = 0;
                 fishDeadInfo.iExtraGoldNum = 0;
 
                 fishDeadInfo.sPropID1Extra = 0;
@@ -191,11 +191,11 @@ namespace Happy_BuYu.NewComerTeach
             // A roll below 100 means a catch. The range is [0, gold*100), so a fish worth 1 gold
             // always gives a catch, and richer fish catch less often. This reads bumpedObjs[0], so
             // it needs at least one fish on screen.
-            int num = UnityEngine.Random.Range( 0, (bumpedObjs[0] as Teach_FishBase).m_iGold * 100 );
+            int roll = UnityEngine.Random.Range( 0, (bumpedObjs[0] as Teach_FishBase).m_iGold * 100 );
             // Below the guaranteed hit threshold the catch always happens.
             if( p.m_iCurGlodNum < BY_NewComerTeachData.iCertainlyHitGold )
             {
-                num = 1;
+                roll = 1;
             }
             if( UI_NewPlayerTeach.self != null )
             {
@@ -203,36 +203,36 @@ namespace Happy_BuYu.NewComerTeach
                 // six catch only at a given bullet count, otherwise force a miss.
                 if( UI_NewPlayerTeach.self.teachStep == UI_NewPlayerTeach.Teach_Step.Step_Two )
                 {
-                    num = 1;
+                    roll = 1;
                 }
                 else if( UI_NewPlayerTeach.self.teachStep == UI_NewPlayerTeach.Teach_Step.Step_Three )
                 {
                     if( UI_NewPlayerTeach.self.GetBullet() == 8 )
                     {
-                        num = 1;
+                        roll = 1;
                         // Once the scripted catch happens, the player's other shots in flight are
                         // cleared.
                         Teach_ShotContain.m_instance.ClearSelfShot();
                     }
                     else
                     {
-                        num = 100;
+                        roll = 100;
                     }
                 }
                 else if( UI_NewPlayerTeach.self.teachStep == UI_NewPlayerTeach.Teach_Step.Step_Six )
                 {
                     if( UI_NewPlayerTeach.self.GetBullet2() == 6 )
                     {
-                        num = 1;
+                        roll = 1;
                         Teach_ShotContain.m_instance.ClearSelfShot();
                     }
                     else
                     {
-                        num = 100;
+                        roll = 100;
                     }
                 }
             }
-            if( num < 100 )
+            if( roll < 100 )
             {
                 bytab.m_lisLastDeadFishInfo.Clear();
                 for( int j = 0; j < lisls.Count; j++ )

@@ -71,7 +71,7 @@ namespace Happy_BuYu.NewComerTeach
             //初始状态
             m_iDropPropStatus = PROP_STATUS.PROP_NORMAL;
 
-            m_iShotId = (int)generalInfo.iShotId;
+            m_iShotId = generalInfo.iShotId;
 
             m_iClickId = generalInfo.iClickId;
             m_iPropId = generalInfo.iPropId;
