@@ -245,10 +245,10 @@ namespace Happy_BuYu.Lobby
         /// </summary>
         public void SetDrugNum()
         {
-            int num = AQ_Aquarium.aquarium.GetItemCount(2211);
-            if (num > 0)
+            int drugCount = AQ_Aquarium.aquarium.GetItemCount(2211);
+            if (drugCount > 0)
             {
-                this.drug_num_lab.text = num.ToString();
+                this.drug_num_lab.text = drugCount.ToString();
                 this.drug_num_lab.gameObject.SetActive(true);
                 this.spr_font_cure.gameObject.SetActive(false);
             }
@@ -261,10 +261,10 @@ namespace Happy_BuYu.Lobby
 
         public void SetFoodNum()
         {
-            int num = AQ_Aquarium.aquarium.GetItemCount(2201);
-            if (num > 0)
+            int foodCount = AQ_Aquarium.aquarium.GetItemCount(2201);
+            if (foodCount > 0)
             {
-                this.food_num_lab.text = num.ToString();
+                this.food_num_lab.text = foodCount.ToString();
                 this.food_num_lab.gameObject.SetActive(true);
                 this.spr_font_feed.gameObject.SetActive(false);
             }
@@ -619,8 +619,8 @@ namespace Happy_BuYu.Lobby
 
 
             // 更改对应id的状态
-            int num = dataInput.ReadByte();
-            for (int i = 0; i < num; ++i)
+            int curedCount = dataInput.ReadByte();
+            for (int i = 0; i < curedCount; ++i)
             {
                 int id = dataInput.ReadInt();
                 AQ_Fish tempFish = AQ_Tank.self.GetTrankFishById(id);
@@ -630,7 +630,7 @@ namespace Happy_BuYu.Lobby
                 tempFish.CheckFishState();
             }
             // Task progress advances by the number of fish cured in the reply.
-            Task.AddTaskTimes(26, num, null);
+            Task.AddTaskTimes(26, curedCount, null);
             
             // 创建完毕之后刷新药水数量
             self.SetDrugNum();

@@ -295,7 +295,7 @@ namespace Happy_BuYu.Lobby
 
 			ReqFreeFish freeFish = new ReqFreeFish();
 			freeFish.fishId = fish.id;
-			BY_LbHttpMsgReq.HttpSendMsg((short)170, freeFish, true);
+			BY_LbHttpMsgReq.HttpSendMsg(170, freeFish, true);
 		}
 
 		/// <summary>

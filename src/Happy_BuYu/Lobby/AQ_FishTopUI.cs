@@ -599,9 +599,9 @@ namespace Happy_BuYu.Lobby
 			fishEffectHash.Remove(effect.actionObj.GetInstanceID());
 			fishEffects.Remove(effect);
 
-			GameObject obj1 = effect.effectObj;
+			GameObject effectObj = effect.effectObj;
 			
-			PoolManager.DestroyAddPool(obj1, 10);
+			PoolManager.DestroyAddPool(effectObj, 10);
 
 			if(effect.type == TYPE_FISH_COIN)
 			{
@@ -638,26 +638,26 @@ namespace Happy_BuYu.Lobby
 				AQ_Top.self.showMoneyScale();
 			}
 
-			GameObject obj2 = ResourceManager.PlayEffectGameObject(flyEndEffectClone, transform, Vector3.zero, 1.5f);
+			GameObject flyEndEffect = ResourceManager.PlayEffectGameObject(flyEndEffectClone, transform, Vector3.zero, 1.5f);
 
 			if(AQ_Aquarium.aquarium.friend == null)
 			{
 				if(effect.type == TYPE_FISH_COIN)
 				{
-					obj2.transform.position = AQ_Top.self.spr_FishCoin.transform.position;
+					flyEndEffect.transform.position = AQ_Top.self.spr_FishCoin.transform.position;
 				}
 				else if(effect.type == TYPE_GOLD)
 				{
-					obj2.transform.position = AQ_Top.self.btn_PayMoney.transform.position;
+					flyEndEffect.transform.position = AQ_Top.self.btn_PayMoney.transform.position;
 				}
 				else
 				{
-					obj2.transform.position = AQ_Top.self.aq_tex_RoleHead.transform.position;
+					flyEndEffect.transform.position = AQ_Top.self.aq_tex_RoleHead.transform.position;
 				}
 			}
 			else
 			{
-				obj2.transform.position = AQ_Bottom.self.btn_home.transform.position;
+				flyEndEffect.transform.position = AQ_Bottom.self.btn_home.transform.position;
 			}
 		}
 

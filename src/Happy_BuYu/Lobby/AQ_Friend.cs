@@ -189,9 +189,9 @@ namespace Happy_BuYu.Lobby
 		    base.gameObject.GetComponent<UIPanel>().depth = depth;
 		    rank_panel.depth = depth + 1;
 		    Transform transform = rankUI.transform.FindChild("rankPanel");
-		    Transform transform2 = rankUI2.transform.FindChild("rankPanel2");
+		    Transform rankPanel2 = rankUI2.transform.FindChild("rankPanel2");
 		    rankTable = transform.FindChild("rankTable");
-		    visitTable = transform2.FindChild("visitTable");
+		    visitTable = rankPanel2.FindChild("visitTable");
 		    sv_rank = transform.GetComponent<UIScrollView>();
 		    scrollRect = transform.GetComponent<UI_MyScrollRect>();
 		    sv_rank.onRestrictWithinBounds = new UIScrollView.OnRestrictWithinBounds(OnRestrictWithinBounds);
@@ -285,7 +285,7 @@ namespace Happy_BuYu.Lobby
 	    }
 
 	    /// <summary>
-	    /// Rows are pooled children named "friend_N". All are hidden first and only the first num
+	    /// Rows are pooled children named "friend_N". All are hidden first and only the first rowCount
 	    /// are shown again, so a shorter list leaves no stale rows.
 	    /// </summary>
 	    private void RefreshFriendList(int byMsgType)
@@ -297,92 +297,92 @@ namespace Happy_BuYu.Lobby
 		    {
 			    rankTable.gameObject.transform.GetChild(i).gameObject.SetActive(false);
 		    }
-		    int num = FriendManage.friendArr_BYGameFriend.Count;
+		    int rowCount = FriendManage.friendArr_BYGameFriend.Count;
 		    // While guide step 3 is active, an extra guide-character row is put at index 0 and
 		    // friends shift down by one. setFriendByIndex uses the same mapping.
 		    if (AQ_FishGuideUI.self.IsCurGuide(3))
 		    {
-			    num++;
+			    rowCount++;
 		    }
-		    bool flag = false;
-		    int num2 = 80;
-		    lab_NoFriend.gameObject.SetActive(num <= 0);
+		    bool isFocusShown = false;
+		    int rowSpacing = 80;
+		    lab_NoFriend.gameObject.SetActive(rowCount <= 0);
 		    btnRArr.Clear();
-		    for (int j = 0; j < num; j++)
+		    for (int j = 0; j < rowCount; j++)
 		    {
-			    int num3 = 0;
+			    int userId = 0;
 			    string text = string.Empty;
-			    string text2 = string.Empty;
-			    int num4 = 1;
-			    bool flag2 = false;
+			    string headIconUrl = string.Empty;
+			    int level = 1;
+			    bool isGuideRow = false;
 			    if (AQ_FishGuideUI.self.IsCurGuide(3))
 			    {
 				    if (j == 0)
 				    {
 					    AQ_NpcCof m_npcCofAttri = AQ_NpcData.m_npcCofAttri;
 					    text = m_npcCofAttri.name;
-					    num4 = m_npcCofAttri.level;
-					    flag2 = true;
+					    level = m_npcCofAttri.level;
+					    isGuideRow = true;
 					    // -1 marks the guide character; it never matches a real userID.
-					    num3 = -1;
+					    userId = -1;
 				    }
 				    else
 				    {
 					    BYGameFriend bYGameFriend = FriendManage.friendArr_BYGameFriend[j - 1];
 					    text = bYGameFriend.nickName;
-					    text2 = bYGameFriend.headIconUrl;
-					    num4 = bYGameFriend.lv;
-					    num3 = bYGameFriend.userID;
+					    headIconUrl = bYGameFriend.headIconUrl;
+					    level = bYGameFriend.lv;
+					    userId = bYGameFriend.userID;
 				    }
 			    }
 			    else
 			    {
-				    BYGameFriend bYGameFriend2 = FriendManage.friendArr_BYGameFriend[j];
-				    text = bYGameFriend2.nickName;
-				    text2 = bYGameFriend2.headIconUrl;
-				    num4 = bYGameFriend2.lv;
-				    num3 = bYGameFriend2.userID;
+				    BYGameFriend bYGameFriend = FriendManage.friendArr_BYGameFriend[j];
+				    text = bYGameFriend.nickName;
+				    headIconUrl = bYGameFriend.headIconUrl;
+				    level = bYGameFriend.lv;
+				    userId = bYGameFriend.userID;
 			    }
 			    Transform transform = rankTable.gameObject.transform.FindChild("friend_" + j);
 			    if (transform == null)
 			    {
 				    transform = Sdk.Tools.Instantiate(item_clone, rankTable.gameObject.transform, Vector3.zero, Vector3.one).transform;
 			    }
-			    // Puts the focus icon on the row of the friend whose tank is showing. flag records
+			    // Puts the focus icon on the row of the friend whose tank is showing. isFocusShown records
 			    // whether any row matched.
-			    if (AQ_Aquarium.aquarium != null && AQ_Aquarium.aquarium.friend != null && AQ_Aquarium.aquarium.friend.userID == num3)
+			    if (AQ_Aquarium.aquarium != null && AQ_Aquarium.aquarium.friend != null && AQ_Aquarium.aquarium.friend.userID == userId)
 			    {
 				    focusIconTrans.parent = transform.transform;
 				    focusIconTrans.localPosition = new Vector3(8f, 3f, 0f);
 				    focusIconTrans.gameObject.SetActive(true);
-				    flag = true;
+				    isFocusShown = true;
 			    }
 			    transform.gameObject.SetActive(true);
 			    transform.name = "friend_" + j;
 			    transform.parent = rankTable.gameObject.transform;
 			    // Rows step down 80 units from -20; row 2 sits at -20 - 160 = -180.
-			    transform.localPosition = new Vector3(0f, -20 - num2 * j, 0f);
+			    transform.localPosition = new Vector3(0f, -20 - rowSpacing * j, 0f);
 			    transform.localScale = Vector3.one;
-			    UITexture component = transform.FindChild("head_sprBg/head_tex").GetComponent<UITexture>();
-			    if (flag2)
+			    UITexture headTex = transform.FindChild("head_sprBg/head_tex").GetComponent<UITexture>();
+			    if (isGuideRow)
 			    {
 					// The guide character uses a bundled texture instead of a downloaded head.
-					component.mainTexture = (UnityEngine.Texture)(UnityEngine.Object) PokerCommon.Util.AssetUtil.GetAsset(0, "Common/texture/by_szx_mry", true);
+					headTex.mainTexture = (UnityEngine.Texture)(UnityEngine.Object) PokerCommon.Util.AssetUtil.GetAsset(0, "Common/texture/by_szx_mry", true);
 			    }
 			    else
 			    {
-				    FriendManage.DownloadFriendHead(text2, null, component, null, false);
+				    FriendManage.DownloadFriendHead(headIconUrl, null, headTex, null, false);
 			    }
-			    UILabel component2 = transform.FindChild("name_lab").GetComponent<UILabel>();
-			    component2.text = text;
-			    GameTools.SetLabText_LimitW(component2, 120f, 106f);
-			    UILabel component3 = transform.FindChild("Lv_spr/lv_lab").GetComponent<UILabel>();
-			    component3.text = num4.ToString();
+			    UILabel nameLab = transform.FindChild("name_lab").GetComponent<UILabel>();
+			    nameLab.text = text;
+			    GameTools.SetLabText_LimitW(nameLab, 120f, 106f);
+			    UILabel lvLab = transform.FindChild("Lv_spr/lv_lab").GetComponent<UILabel>();
+			    lvLab.text = level.ToString();
 			    btnRArr.Add(transform.gameObject);
 			    AddClick(transform.gameObject);
 		    }
 		    // No row matches, so the icon is hidden instead of staying on a reused row.
-		    if (!flag)
+		    if (!isFocusShown)
 		    {
 			    focusIconTrans.gameObject.SetActive(false);
 		    }
@@ -414,46 +414,46 @@ namespace Happy_BuYu.Lobby
 		    {
 			    visitTable.gameObject.transform.GetChild(i).gameObject.SetActive(false);
 		    }
-		    int num = 80;
+		    int rowSpacing = 80;
 		    btnRArr.Clear();
-		    int num2 = 0;
+		    int rowIndex = 0;
 		    // Walks the records from last to first, so the last one received is drawn at the top.
-		    for (int num3 = recordList.Count - 1; num3 >= 0; num3--)
+		    for (int recordIndex = recordList.Count - 1; recordIndex >= 0; recordIndex--)
 		    {
-			    AquariumVisitRecord aquariumVisitRecord = recordList[num3];
-			    Transform transform = visitTable.gameObject.transform.FindChild("visit_" + num2);
+			    AquariumVisitRecord aquariumVisitRecord = recordList[recordIndex];
+			    Transform transform = visitTable.gameObject.transform.FindChild("visit_" + rowIndex);
 			    if (transform == null)
 			    {
 				    transform = Sdk.Tools.Instantiate(visit_clone, visitTable.gameObject.transform, Vector3.zero, Vector3.one).transform;
 			    }
-			    UILabel component = transform.FindChild("time_lab").GetComponent<UILabel>();
-			    UILabel component2 = transform.FindChild("name_lab").GetComponent<UILabel>();
-			    UILabel component3 = transform.FindChild("value_lab").GetComponent<UILabel>();
-			    component.text = lastTimeDesc(aquariumVisitRecord.giveTime);
+			    UILabel timeLab = transform.FindChild("time_lab").GetComponent<UILabel>();
+			    UILabel nameLab = transform.FindChild("name_lab").GetComponent<UILabel>();
+			    UILabel valueLab = transform.FindChild("value_lab").GetComponent<UILabel>();
+			    timeLab.text = lastTimeDesc(aquariumVisitRecord.giveTime);
 			    if (aquariumVisitRecord.helpWay == 1)
 			    {
-				    component2.text = $"[fff000]{aquariumVisitRecord.nickName}[-]帮你获取了";
-				    component3.text = $"{aquariumVisitRecord.addFishMoney}鱼币,{aquariumVisitRecord.addExp}经验";
+				    nameLab.text = $"[fff000]{aquariumVisitRecord.nickName}[-]帮你获取了";
+				    valueLab.text = $"{aquariumVisitRecord.addFishMoney}鱼币,{aquariumVisitRecord.addExp}经验";
 			    }
 			    else if (aquariumVisitRecord.helpWay == 2)
 			    {
-				    component2.text = $"[fff000]{aquariumVisitRecord.nickName}[-]帮你";
-				    component3.text = "治疗了鱼";
+				    nameLab.text = $"[fff000]{aquariumVisitRecord.nickName}[-]帮你";
+				    valueLab.text = "治疗了鱼";
 			    }
 			    else if (aquariumVisitRecord.helpWay == 3)
 			    {
-				    component2.text = $"[fff000]{aquariumVisitRecord.nickName}[-]帮你";
-				    component3.text = "喂食了鱼";
+				    nameLab.text = $"[fff000]{aquariumVisitRecord.nickName}[-]帮你";
+				    valueLab.text = "喂食了鱼";
 			    }
-			    transform.name = "visit_" + num2;
+			    transform.name = "visit_" + rowIndex;
 			    transform.parent = visitTable.gameObject.transform;
 			    // Rows step down 80 units from 10; row 1 sits at -70.
-			    transform.localPosition = new Vector3(0f, (float)(10 - num * num2), 0f);
+			    transform.localPosition = new Vector3(0f, (float)(10 - rowSpacing * rowIndex), 0f);
 			    transform.localScale = Vector3.one;
 			    transform.gameObject.SetActive(true);
 			    btnRArr.Add(transform.gameObject);
 			    AddClick(transform.gameObject);
-			    num2++;
+			    rowIndex++;
 		    }
 	    }
 
@@ -464,28 +464,28 @@ namespace Happy_BuYu.Lobby
 	    public string lastTimeDesc(long time)
 	    {
 		    long serverTime = BY_GlobalData.GetServerTime();
-		    long num = (serverTime - time) / 1000;
-		    if (num < 60)
+		    long seconds = (serverTime - time) / 1000;
+		    if (seconds < 60)
 		    {
-			    return $"{num}秒前";
+			    return $"{seconds}秒前";
 		    }
-		    int num2 = (int)(num / 60);
-		    if (num2 < 60)
+		    int minutes = (int)(seconds / 60);
+		    if (minutes < 60)
 		    {
-			    return $"{num2}分钟前";
+			    return $"{minutes}分钟前";
 		    }
-		    int num3 = num2 / 60;
-		    if (num3 < 24)
+		    int hours = minutes / 60;
+		    if (hours < 24)
 		    {
-			    return $"{num3}小时前";
+			    return $"{hours}小时前";
 		    }
-		    int num4 = num3 / 24;
-		    if (num4 < 30)
+		    int days = hours / 24;
+		    if (days < 30)
 		    {
-			    return $"{num4}天前";
+			    return $"{days}天前";
 		    }
-		    int num5 = num4 / 30;
-		    return $"{num5}个月前";
+		    int months = days / 30;
+		    return $"{months}个月前";
 	    }
 
 	    /// <summary>
@@ -498,19 +498,19 @@ namespace Happy_BuYu.Lobby
 		    {
 			    return;
 		    }
-		    int num = curFriendIndex + addIndex;
+		    int newIndex = curFriendIndex + addIndex;
 		    int count = btnRArr.Count;
-		    if (num >= count)
+		    if (newIndex >= count)
 		    {
-			    num = 0;
+			    newIndex = 0;
 		    }
-		    else if (num < 0)
+		    else if (newIndex < 0)
 		    {
-			    num = count - 1;
+			    newIndex = count - 1;
 		    }
-		    if (num != curFriendIndex)
+		    if (newIndex != curFriendIndex)
 		    {
-			    setFriendByIndex(num);
+			    setFriendByIndex(newIndex);
 		    }
 	    }
 
@@ -547,14 +547,14 @@ namespace Happy_BuYu.Lobby
 		    }
 		    else
 		    {
-			    BYGameFriend bYGameFriend2 = FriendManage.friendArr_BYGameFriend[index];
-			    sendFriend.userID = bYGameFriend2.userID;
-			    sendFriend.nickName = bYGameFriend2.nickName;
-			    sendFriend.lv_vip = bYGameFriend2.lv_vip;
-			    sendFriend.friendType = bYGameFriend2.friendType;
-			    sendFriend.headIconUrl = bYGameFriend2.headIconUrl;
-			    sendFriend.sex = bYGameFriend2.sex;
-			    sendFriend.lv = bYGameFriend2.lv;
+			    BYGameFriend bYGameFriend = FriendManage.friendArr_BYGameFriend[index];
+			    sendFriend.userID = bYGameFriend.userID;
+			    sendFriend.nickName = bYGameFriend.nickName;
+			    sendFriend.lv_vip = bYGameFriend.lv_vip;
+			    sendFriend.friendType = bYGameFriend.friendType;
+			    sendFriend.headIconUrl = bYGameFriend.headIconUrl;
+			    sendFriend.sex = bYGameFriend.sex;
+			    sendFriend.lv = bYGameFriend.lv;
 		    }
 		    curFriendIndex = index;
 		    focusIconTrans.parent = btnRArr[index].transform;
@@ -734,12 +734,11 @@ namespace Happy_BuYu.Lobby
 		    {
 			    AQ_FunitureCof funitureCof = AQ_FunitureData.getFunitureCof(m_npcCofAttri.funitureIds[i]);
 			    AQ_Funiture aQ_Funiture = new AQ_Funiture(i, m_npcCofAttri.funitureIds[i]);
-			    Vector3 position = aQ_Funiture.GetPosition(funiturePos[i][0], funiturePos[i][1]);
-			    aQ_Funiture.position = position;
+			    aQ_Funiture.position = aQ_Funiture.GetPosition(funiturePos[i][0], funiturePos[i][1]);
 			    list.Add(aQ_Funiture);
 		    }
 		    funitureTankList = list;
-		    List<AQ_Fish> list2 = new List<AQ_Fish>();
+		    List<AQ_Fish> fishList = new List<AQ_Fish>();
 		    for (int j = 0; j < m_npcCofAttri.fishIds.Length; j++)
 		    {
 			    int fishCofId = m_npcCofAttri.fishIds[j];
@@ -749,11 +748,11 @@ namespace Happy_BuYu.Lobby
 			    aQ_Fish.enterTime = BY_GlobalData.GetServerTime();
 			    aQ_Fish.nextProduceTime = aQ_Fish.enterTime + 60000;
 			    aQ_Fish.nextSickTime = aQ_Fish.enterTime + 60000;
-			    list2.Add(aQ_Fish);
+			    fishList.Add(aQ_Fish);
 			    // Fish_MainID is a global counter, so every fish made anywhere gets a new main id.
 			    aQ_Fish.m_iMainID = AQ_Tank.Fish_MainID++;
 		    }
-		    fishTankList = list2;
+		    fishTankList = fishList;
 	    }
 
 	    public static void SendGetFriendInfo(int friendId)
@@ -779,8 +778,8 @@ namespace Happy_BuYu.Lobby
 		    }
 		    DataInputStream dataInputStream = new DataInputStream(pMsg, 4);
 		    List<AQ_Fish> list = new List<AQ_Fish>();
-		    int num = dataInputStream.ReadInt();
-		    for (int i = 0; i < num; i++)
+		    int fishCount = dataInputStream.ReadInt();
+		    for (int i = 0; i < fishCount; i++)
 		    {
 			    int iid = dataInputStream.ReadInt();
 			    int cof = dataInputStream.ReadInt();
@@ -789,13 +788,13 @@ namespace Happy_BuYu.Lobby
 			    aQ_Fish.id = iid;
 			    aQ_Fish.fishName = dataInputStream.ReadString(32);
 			    aQ_Fish.feedCount = dataInputStream.ReadInt();
-			    long num2 = (int)dataInputStream.ReadInt();
-			    aQ_Fish.enterTime = Sdk.Tools.JavaTimeToUnityTime(num2 * 1000L);
-			    long num3 = (int)dataInputStream.ReadInt();
-			    aQ_Fish.nextProduceTime = Sdk.Tools.JavaTimeToUnityTime(num3 * 1000L);
-			    long num4 = (int)dataInputStream.ReadInt();
-			    aQ_Fish.nextSickTime = Sdk.Tools.JavaTimeToUnityTime(num4 * 1000L);
-			    aQ_Fish.nextStrealTime = Sdk.Tools.JavaTimeToUnityTime((int)dataInputStream.ReadInt() * 1000L);
+			    long enterTime = dataInputStream.ReadInt();
+			    aQ_Fish.enterTime = Sdk.Tools.JavaTimeToUnityTime(enterTime * 1000L);
+			    long nextProduceTime = dataInputStream.ReadInt();
+			    aQ_Fish.nextProduceTime = Sdk.Tools.JavaTimeToUnityTime(nextProduceTime * 1000L);
+			    long nextSickTime = dataInputStream.ReadInt();
+			    aQ_Fish.nextSickTime = Sdk.Tools.JavaTimeToUnityTime(nextSickTime * 1000L);
+			    aQ_Fish.nextStrealTime = Sdk.Tools.JavaTimeToUnityTime(dataInputStream.ReadInt() * 1000L);
 			    aQ_Fish.stealCount = dataInputStream.ReadByte();
 			    list.Add(aQ_Fish);
 			    aQ_Fish.m_iMainID = AQ_Tank.Fish_MainID++;
@@ -847,18 +846,17 @@ namespace Happy_BuYu.Lobby
 		    }
 		    DataInputStream dataInputStream = new DataInputStream(pMsg, 4);
 		    List<AQ_Funiture> list = new List<AQ_Funiture>();
-		    int num = dataInputStream.ReadInt();
-		    for (int i = 0; i < num; i++)
+		    int funitureCount = dataInputStream.ReadInt();
+		    for (int i = 0; i < funitureCount; i++)
 		    {
 			    int id = dataInputStream.ReadInt();
 			    int cof = dataInputStream.ReadInt();
 			    AQ_Funiture aQ_Funiture = new AQ_Funiture(id, cof);
-			    float num2 = dataInputStream.ReadFloat();
-			    float num3 = dataInputStream.ReadFloat();
+			    float posX = dataInputStream.ReadFloat();
+			    float posY = dataInputStream.ReadFloat();
 			    aQ_Funiture.scaleRate = dataInputStream.ReadFloat();
 			    aQ_Funiture.isHorizontalTurn = (dataInputStream.ReadByte() == 1);
-			    Vector3 position = aQ_Funiture.GetPosition(num2, num3);
-			    aQ_Funiture.position = position;
+			    aQ_Funiture.position = aQ_Funiture.GetPosition(posX, posY);
 			    list.Add(aQ_Funiture);
 		    }
 		    // During the night effect the list is only stored, and NightEffectFinished applies it.
@@ -888,12 +886,12 @@ namespace Happy_BuYu.Lobby
 	    {
 		    DataInputStream dataInputStream = new DataInputStream(pMsg, 4);
 		    visitRecordList.Clear();
-		    int num = dataInputStream.ReadInt();
-		    for (int i = 0; i < num; i++)
+		    int recordCount = dataInputStream.ReadInt();
+		    for (int i = 0; i < recordCount; i++)
 		    {
 			    AquariumVisitRecord aquariumVisitRecord = new AquariumVisitRecord();
 			    aquariumVisitRecord.nickName = dataInputStream.ReadString(32);
-			    aquariumVisitRecord.giveTime = Sdk.Tools.JavaTimeToUnityTime((int)dataInputStream.ReadInt() * 1000L);
+			    aquariumVisitRecord.giveTime = Sdk.Tools.JavaTimeToUnityTime(dataInputStream.ReadInt() * 1000L);
 			    aquariumVisitRecord.helpWay = dataInputStream.ReadInt();
 			    if (aquariumVisitRecord.helpWay == 1 || aquariumVisitRecord.helpWay == 2)
 			    {
@@ -924,8 +922,8 @@ namespace Happy_BuYu.Lobby
 		    }
 		    DataInputStream dataInputStream = new DataInputStream(pMsg, 4);
 		    List<AQ_Fish> list = new List<AQ_Fish>();
-		    int num = dataInputStream.ReadInt();
-		    for (int i = 0; i < num; i++)
+		    int fishCount = dataInputStream.ReadInt();
+		    for (int i = 0; i < fishCount; i++)
 		    {
 			    int iid = dataInputStream.ReadInt();
 			    int cof = dataInputStream.ReadInt();
@@ -933,9 +931,9 @@ namespace Happy_BuYu.Lobby
 			    aQ_Fish.id = iid;
 			    aQ_Fish.fishName = dataInputStream.ReadString(32);
 			    aQ_Fish.feedCount = dataInputStream.ReadInt();
-			    aQ_Fish.enterTime = Sdk.Tools.JavaTimeToUnityTime((int)dataInputStream.ReadInt() * 1000L);
-			    aQ_Fish.nextProduceTime = Sdk.Tools.JavaTimeToUnityTime((int)dataInputStream.ReadInt() * 1000L);
-			    aQ_Fish.nextSickTime = Sdk.Tools.JavaTimeToUnityTime((int)dataInputStream.ReadInt() * 1000L);
+			    aQ_Fish.enterTime = Sdk.Tools.JavaTimeToUnityTime(dataInputStream.ReadInt() * 1000L);
+			    aQ_Fish.nextProduceTime = Sdk.Tools.JavaTimeToUnityTime(dataInputStream.ReadInt() * 1000L);
+			    aQ_Fish.nextSickTime = Sdk.Tools.JavaTimeToUnityTime(dataInputStream.ReadInt() * 1000L);
 			    list.Add(aQ_Fish);
 			    aQ_Fish.m_iMainID = AQ_Tank.Fish_MainID++;
 		    }

@@ -1212,9 +1212,9 @@ namespace Happy_BuYu.Lobby
                 for (int i = 0; i < fishCount; i++)			//产出for:
                 {
                     int roomFishid = dis.ReadInt(); //产出:Id
-                    int num = dis.ReadInt(); //产出:fishNum
+                    int fishNum = dis.ReadInt(); //产出:fishNum
 
-                    AQ_Fish fish = new AQ_Fish(num);
+                    AQ_Fish fish = new AQ_Fish(fishNum);
                     fish.id = roomFishid;
                     fish.fishNum = fish.fishCof.fishNum;
                     fish.fishPos_Type = dis.ReadByte(); //产出:fishPos_Type
@@ -1272,9 +1272,9 @@ namespace Happy_BuYu.Lobby
                 for (int i = 0; i < funitureCount; i++)			//产出for:
                 {
                     int roomFunitureid = dis.ReadInt(); //产出:Id
-                    int num = dis.ReadInt(); //产出:funitureNum
+                    int funitureNum = dis.ReadInt(); //产出:funitureNum
 
-                    AQ_Funiture funiture = new AQ_Funiture(roomFunitureid, num);
+                    AQ_Funiture funiture = new AQ_Funiture(roomFunitureid, funitureNum);
                     funiture.posType = dis.ReadByte();
                     // A furniture position type of 1 means the reply also carries two floats for
                     // its place in the tank. Any other value has no coordinates and goes to
@@ -1374,8 +1374,8 @@ namespace Happy_BuYu.Lobby
             DataInputStream dis = new DataInputStream(pMsg, index);
 
             int fishId = dis.ReadInt();
-            int num = dis.ReadInt();
-            AQ_Fish fish = new AQ_Fish(num);
+            int fishNum = dis.ReadInt();
+            AQ_Fish fish = new AQ_Fish(fishNum);
             fish.id = fishId;
             fish.fishNum = fish.fishCof.fishNum;
             fish.fishPos_Type = dis.ReadByte(); //产出:fishPos_Type

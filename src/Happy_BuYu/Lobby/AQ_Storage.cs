@@ -542,8 +542,8 @@ namespace Happy_BuYu.Lobby
 					// With the show-all flag off, entries whose fragment count is below the
 					// requirement are skipped.
 					if (isShowAllPokedex == false) {
-						int num = play.GetPropCount(shopProp.cardList[0]);
-						if (num < shopProp.cardList[1]) {
+						int ownedCount = play.GetPropCount(shopProp.cardList[0]);
+						if (ownedCount < shopProp.cardList[1]) {
 							continue;
 						}
 					}
@@ -1482,7 +1482,7 @@ namespace Happy_BuYu.Lobby
             msg.id = fish.id;
             msg.type = type;
             msg.pos = pos;
-            BY_LbHttpMsgReq.HttpSendMsg((short)168, msg, true);
+            BY_LbHttpMsgReq.HttpSendMsg(168, msg, true);
         }
         //鱼成长解锁请求数据
         public static void HandleInfoRes_Uplv(byte[] pMsg) {
@@ -1568,7 +1568,7 @@ namespace Happy_BuYu.Lobby
             sendChangeFishPos msg = new sendChangeFishPos();
             msg.fishId = fish.id;
             msg.pos = pos;
-            BY_LbHttpMsgReq.HttpSendMsg((short)162, msg, true);
+            BY_LbHttpMsgReq.HttpSendMsg(162, msg, true);
         }
 
         public static void HandleInfoRes (byte[] pMsg) {
@@ -1613,7 +1613,7 @@ namespace Happy_BuYu.Lobby
             UpdateFishNameHandle msg = new UpdateFishNameHandle();
             msg.fishId = fishId;
             msg.fishName = fishName;
-            BY_LbHttpMsgReq.HttpSendMsg((short)173, msg, true);
+            BY_LbHttpMsgReq.HttpSendMsg(173, msg, true);
         }
 
         public static void HandleInfoRes_UpdateFishName(byte[] pMsg) {
@@ -1640,7 +1640,7 @@ namespace Happy_BuYu.Lobby
             sendChangeFuniturePos msg = new sendChangeFuniturePos();
             msg.funitureId = funiture.id;
             msg.pos = pos;
-            BY_LbHttpMsgReq.HttpSendMsg((short)256, msg, true, true);
+            BY_LbHttpMsgReq.HttpSendMsg(256, msg, true, true);
         }
 
         public static void HandleInfoRes_funiPos (byte[] pMsg) {
@@ -1692,7 +1692,7 @@ namespace Happy_BuYu.Lobby
 
             ReqSellFuniture msg = new ReqSellFuniture();
             msg.funitureId = funiture.id;
-            BY_LbHttpMsgReq.HttpSendMsg((short)262, msg, true);
+            BY_LbHttpMsgReq.HttpSendMsg(262, msg, true);
         }
 
         public static void HandleInfoRes_SellFuni (byte[] pMsg) {
@@ -1718,7 +1718,7 @@ namespace Happy_BuYu.Lobby
             ReqSellItem msg = new ReqSellItem();
             msg.itemNum = item.itemCof.num;
             msg.itemCount = count;
-            BY_LbHttpMsgReq.HttpSendMsg((short)264, msg, true);
+            BY_LbHttpMsgReq.HttpSendMsg(264, msg, true);
         }
 
         public static void HandleInfoRes_SellItem(byte[] pMsg) {
@@ -1753,7 +1753,7 @@ namespace Happy_BuYu.Lobby
 
             ReqUseItem msg = new ReqUseItem();
             msg.itemNum = item.itemCof.num;
-            BY_LbHttpMsgReq.HttpSendMsg((short)306, msg, true);
+            BY_LbHttpMsgReq.HttpSendMsg(306, msg, true);
         }
 
         public static void HandleInfoRes_UseItem(byte[] pMsg) {
@@ -1779,7 +1779,7 @@ namespace Happy_BuYu.Lobby
             isSending = true;
 
             ReqResetBg msg = new ReqResetBg();
-            BY_LbHttpMsgReq.HttpSendMsg((short)307, msg, true);
+            BY_LbHttpMsgReq.HttpSendMsg(307, msg, true);
         }
 
         /// <summary>

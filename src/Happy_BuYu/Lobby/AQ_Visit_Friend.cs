@@ -506,7 +506,7 @@ namespace Happy_BuYu.Lobby
 			IsReqVisitInfo = true;
 			CPrint.printString(TAG + "SendGetVisitInfo --- 获取水族箱-来访纪录");
 			sendGetVisitInfo sendMsg = new sendGetVisitInfo();
-			BY_LbHttpMsgReq.HttpSendMsg((short)171, sendMsg, true);
+			BY_LbHttpMsgReq.HttpSendMsg(171, sendMsg, true);
 		}
 
 		public static void HandleInfoRes_Visit(byte[] pMsg) {
@@ -586,7 +586,7 @@ namespace Happy_BuYu.Lobby
 			CPrint.printString("SendMsg_Recommen aq");
 			sendGetRecommenInfo data = new sendGetRecommenInfo();
 			data.iRunType = iRunType;
-			BY_LbHttpMsgReq.HttpSendMsg((short)172, data, true);
+			BY_LbHttpMsgReq.HttpSendMsg(172, data, true);
 		}
 
 		public static void HandleInfoResRecommed(byte[] pMsg) {

@@ -333,7 +333,7 @@ namespace Happy_BuYu.Lobby
             {
                 // 25 is 0x19. In any state other than lobby or game, nothing is sent, but
                 // sendGetScene Data_from may already have been set above.
-                HttpSendMsg((short)25, reqDef);
+                HttpSendMsg(25, reqDef);
             }
             else if (gameState == Happy_BuYu.GlobalVO.BY_GlobalData.State_Game.State_Game)
             {
@@ -371,7 +371,7 @@ namespace Happy_BuYu.Lobby
             // and nothing is sent.
             if (Happy_BuYu.GlobalVO.BY_GlobalData.GetGameState() == Happy_BuYu.GlobalVO.BY_GlobalData.State_Game.State_Lobby)
             {
-                HttpSendMsg((short)196, reqDef);
+                HttpSendMsg(196, reqDef);
             }
             else if( Happy_BuYu.GlobalVO.BY_GlobalData.GetGameState() == Happy_BuYu.GlobalVO.BY_GlobalData.State_Game.State_Game)
             {
@@ -567,7 +567,7 @@ namespace Happy_BuYu.Lobby
             {
                 // 45 is 0x2d. In any state other than lobby or game, the guard stays set and
                 // nothing is sent.
-                HttpSendMsg((short)45, reqDef);
+                HttpSendMsg(45, reqDef);
             }
             else if (gameState == Happy_BuYu.GlobalVO.BY_GlobalData.State_Game.State_Game)
             {

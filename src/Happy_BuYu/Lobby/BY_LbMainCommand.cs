@@ -79,11 +79,11 @@ namespace Happy_BuYu.Lobby
         {
             if (BY_CenterServerManage.onlineNums != null)
             {
-                foreach (OnlineNumDef num in BY_CenterServerManage.onlineNums)
+                foreach (OnlineNumDef onlineNum in BY_CenterServerManage.onlineNums)
                 {
-                    if (num.iRoomType == iRoomType)
+                    if (onlineNum.iRoomType == iRoomType)
                     {
-                        return num.iOnlineNum;
+                        return onlineNum.iOnlineNum;
                     }
                 }
             }

@@ -292,22 +292,22 @@ namespace Happy_BuYu.Lobby
 			// The end timestamp is in seconds and is scaled to milliseconds. Example: 3,600,001 ms
 			// left falls past the one-hour case and gives 3,600,001 / 3,600,000 = 1 hour.
 			// 90,000,000 ms left gives 1 day, with the remainder cut off.
-			long num = Tools.JavaTimeToUnityTime((long)this.iEndTimeStamp * 1000L) - GlobalVO.BY_GlobalData.GetServerTime();
-			if (num <= 0L)
+			long timeLeft = Tools.JavaTimeToUnityTime((long)this.iEndTimeStamp * 1000L) - GlobalVO.BY_GlobalData.GetServerTime();
+			if (timeLeft <= 0L)
 			{
 				this.lab_limit_time.text = "已过期";
 			}
-			else if (num <= 3600000L)
+			else if (timeLeft <= 3600000L)
 			{
 				this.lab_limit_time.text = "1小时";
 			}
-			else if (num < 86400000L)
+			else if (timeLeft < 86400000L)
 			{
-				this.lab_limit_time.text = num / 3600000L + "小时";
+				this.lab_limit_time.text = timeLeft / 3600000L + "小时";
 			}
 			else
 			{
-				this.lab_limit_time.text = num / 86400000L + "天";
+				this.lab_limit_time.text = timeLeft / 86400000L + "天";
 			}
 			// Matching is by UUID, so several copies of the same goods do not overwrite each
 			// other's time on the info panel.

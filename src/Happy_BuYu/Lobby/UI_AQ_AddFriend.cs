@@ -133,11 +133,11 @@ namespace Happy_BuYu.Lobby
             isSending = false;
             lab_yanzheng.text = randomMessage();
             //获得数据
-            var array = (string[]) objEx;
+            var userInfo = (string[]) objEx;
             // objEx must be a string array with the user ID at index 0 and the name at index 1;
             // int.Parse throws on a non-numeric ID.
-            userID = int.Parse(array[0]);
-            userName = array[1];
+            userID = int.Parse(userInfo[0]);
+            userName = userInfo[1];
             // Names over 7 characters are cut to 7 plus "...", so "abcdefghij" shows as
             // "abcdefg...".
             if (userName.Length > 7)

@@ -405,14 +405,14 @@ namespace Happy_BuYu.Lobby
             // One slot per displayed entry: the optional special slot, pack props, kept cannons,
             // scene backgrounds and gifts. Expired backgrounds are counted here but skipped below,
             // so this can exceed the slots actually filled; the trailing loop trims the surplus.
-            int num = specialGoodsCount + m_listPropID.Count + m_listEquipment.Count + pLBPlayerNode.fishBgTexList.Count + pLBPlayerNode.bagGiftList.Count;
-            if (num > maxGridCount)
+            int entryCount = specialGoodsCount + m_listPropID.Count + m_listEquipment.Count + pLBPlayerNode.fishBgTexList.Count + pLBPlayerNode.bagGiftList.Count;
+            if (entryCount > maxGridCount)
             {
-                maxGridCount = num;
+                maxGridCount = entryCount;
                 // Rounds up to a full row of 4. Example: 33 entries gives 33 % 4 = 1, so 36 cells.
                 // An exact multiple still adds a whole row, 36 becomes 40.
-                int num2 = maxGridCount % 4;
-                maxGridCount += 4 - num2;
+                int remainder = maxGridCount % 4;
+                maxGridCount += 4 - remainder;
             }
             // Grid cells are built on first open and extended when the entry count later grows
             // past the cells already made.
@@ -433,9 +433,9 @@ namespace Happy_BuYu.Lobby
                 }
                 singleGoods.SetActive(false);
             }
-            if (num > m_listObjPropInfo.Count)
+            if (entryCount > m_listObjPropInfo.Count)
             {
-                for (int k = m_listObjPropInfo.Count; k < num; k++)
+                for (int k = m_listObjPropInfo.Count; k < entryCount; k++)
                 {
                     CreateOneObjGoodsInfo();
                 }
@@ -444,7 +444,7 @@ namespace Happy_BuYu.Lobby
             {
                 // Never shrinks below one page of 15 slots here; the final loop after filling
                 // removes whatever stays unused anyway.
-                for (int l = m_listObjPropInfo.Count; l > num && l > GetOnePagePropNum(); l--)
+                for (int l = m_listObjPropInfo.Count; l > entryCount && l > GetOnePagePropNum(); l--)
                 {
                     DestoryOneObjGoodsInfo();
                 }
@@ -475,28 +475,28 @@ namespace Happy_BuYu.Lobby
                 m_listObjPropInfo[m].SetShowPropInfo(pLBPlayerNode.bagGiftList[n].num, (uint)pLBPlayerNode.bagGiftList[n].id, 0);
                 m++;
             }
-            for (int num3 = 0; num3 < m_listEquipment.Count; num3++)
+            for (int equipIndex = 0; equipIndex < m_listEquipment.Count; equipIndex++)
             {
-                int iPropID = m_listEquipment[num3].iPropID;
-                m_listObjPropInfo[m].SetShowPropInfo(iPropID, 0u, m_listEquipment[num3].iEndTimeStamp);
+                int iPropID = m_listEquipment[equipIndex].iPropID;
+                m_listObjPropInfo[m].SetShowPropInfo(iPropID, 0u, m_listEquipment[equipIndex].iEndTimeStamp);
                 m++;
             }
-            for (int num4 = 0; num4 < pLBPlayerNode.fishBgTexList.Count; num4++)
+            for (int bgIndex = 0; bgIndex < pLBPlayerNode.fishBgTexList.Count; bgIndex++)
             {
-                EquipmentInfoDef equipmentInfoDef2 = pLBPlayerNode.fishBgTexList[num4];
+                EquipmentInfoDef fishBg = pLBPlayerNode.fishBgTexList[bgIndex];
                 // Keeps backgrounds with no end time, not yet expired, or currently equipped.
-                if (equipmentInfoDef2.iEndTimeStamp <= 0 || !(Tools.JavaTimeToUnityTime(equipmentInfoDef2.iEndTimeStamp * 1000L) <= BY_GlobalData.GetServerTime()) || equipmentInfoDef2.iPropID == pLBPlayerNode.GetEquipFishSceneBgNum())
+                if (fishBg.iEndTimeStamp <= 0 || !(Tools.JavaTimeToUnityTime(fishBg.iEndTimeStamp * 1000L) <= BY_GlobalData.GetServerTime()) || fishBg.iPropID == pLBPlayerNode.GetEquipFishSceneBgNum())
                 {
-                    m_listObjPropInfo[m].SetShowPropInfo(equipmentInfoDef2.iPropID, 0u, equipmentInfoDef2.iEndTimeStamp);
+                    m_listObjPropInfo[m].SetShowPropInfo(fishBg.iPropID, 0u, fishBg.iEndTimeStamp);
                     m++;
                 }
             }
-            for (int num5 = 0; num5 < m_listPropID.Count; num5++)
+            for (int propIndex = 0; propIndex < m_listPropID.Count; propIndex++)
             {
                 // Skips the guide item already placed above so it is not listed twice.
-                if (pLBPlayerNode.m_iGunSeatGuideId != m_listPropID[num5])
+                if (pLBPlayerNode.m_iGunSeatGuideId != m_listPropID[propIndex])
                 {
-                    m_listObjPropInfo[m].SetShowPropInfo(m_listPropID[num5], 0u, 0);
+                    m_listObjPropInfo[m].SetShowPropInfo(m_listPropID[propIndex], 0u, 0);
                     m++;
                 }
             }
@@ -616,8 +616,8 @@ namespace Happy_BuYu.Lobby
                 }
                 else if (m_iSelectPropID == 606 || m_iSelectPropID == 607 || m_iSelectPropID == 608)
                 {
-                    int num = CheckIsAllowSellSeat(m_iSelectPropID, sellCount);
-                    if (num > 0)
+                    int allowedCount = CheckIsAllowSellSeat(m_iSelectPropID, sellCount);
+                    if (allowedCount > 0)
                     {
                         sellCount--;
                     }
@@ -646,23 +646,23 @@ namespace Happy_BuYu.Lobby
             try
             {
                 // Non-numeric text throws and is caught below, leaving sellCount unchanged.
-                int num = int.Parse(input_count.value);
-                if (num > maxCount)
+                int inputCount = int.Parse(input_count.value);
+                if (inputCount > maxCount)
                 {
-                    num = maxCount;
+                    inputCount = maxCount;
                 }
-                if (num < 1)
+                if (inputCount < 1)
                 {
-                    num = 1;
+                    inputCount = 1;
                 }
                 // Unlike the add button, typed counts are capped for every prop, and replaced by
                 // the largest count that fits.
-                int num2 = CheckIsAllowSellSeat(m_iSelectPropID, num);
-                if (num2 > 0)
+                int allowedCount = CheckIsAllowSellSeat(m_iSelectPropID, inputCount);
+                if (allowedCount > 0)
                 {
-                    num = num2;
+                    inputCount = allowedCount;
                 }
-                sellCount = num;
+                sellCount = inputCount;
                 lab_count_sell_ui.text = sellCount.ToString();
                 input_count.value = sellCount.ToString();
             }
@@ -738,19 +738,19 @@ namespace Happy_BuYu.Lobby
             int propSellPrice = BY_PropManage.GetPropSellPrice(seatNum);
             // The product is int and is not checked for overflow; with maxCount at 100000 a large
             // price can wrap negative and slip under the cap test.
-            int num = BY_PropManage.GetPropSellPrice(seatNum) * count;
+            int sellMoney = BY_PropManage.GetPropSellPrice(seatNum) * count;
             int curSellGunSeatMoneyMax = AntiAdditionCof.GetCurSellGunSeatMoneyMax();
-            if (BY_GlobalData.everyDayHaveSellSeatMoney + num > curSellGunSeatMoneyMax)
+            if (BY_GlobalData.everyDayHaveSellSeatMoney + sellMoney > curSellGunSeatMoneyMax)
             {
                 // Integer division rounds down, so the returned count never pushes the day's total
                 // past the cap, except when forced up to 1 below.
-                int num2 = (curSellGunSeatMoneyMax - BY_GlobalData.everyDayHaveSellSeatMoney) / propSellPrice;
-                if (num2 <= 0)
+                int allowedCount = (curSellGunSeatMoneyMax - BY_GlobalData.everyDayHaveSellSeatMoney) / propSellPrice;
+                if (allowedCount <= 0)
                 {
-                    num2 = 1;
+                    allowedCount = 1;
                 }
                 BY_AlertPanel.m_instance.Display(TextLib.GetText("policy_sale", BY_GlobalData.GetCurVipLv(), curSellGunSeatMoneyMax), string.Empty, null, false, null, 0, null, false, BY_AlertPanel.ShowType.type_Common);
-                return num2;
+                return allowedCount;
             }
             return -1;
         }
@@ -777,10 +777,10 @@ namespace Happy_BuYu.Lobby
             }
             for (int j = 0; j < bY_LbPlayerNode.fishBgTexList.Count; j++)
             {
-                EquipmentInfoDef equipmentInfoDef2 = bY_LbPlayerNode.fishBgTexList[j];
-                if (equipmentInfoDef2.iEndTimeStamp <= 0 || !(Tools.JavaTimeToUnityTime(equipmentInfoDef2.iEndTimeStamp * 1000L) <= BY_GlobalData.GetServerTime()) || equipmentInfoDef2.iPropID == bY_LbPlayerNode.GetEquipFishSceneBgNum())
+                EquipmentInfoDef fishBg = bY_LbPlayerNode.fishBgTexList[j];
+                if (fishBg.iEndTimeStamp <= 0 || !(Tools.JavaTimeToUnityTime(fishBg.iEndTimeStamp * 1000L) <= BY_GlobalData.GetServerTime()) || fishBg.iPropID == bY_LbPlayerNode.GetEquipFishSceneBgNum())
                 {
-                    if (PlayerPrefs.GetInt("BY_newFishBg_" + equipmentInfoDef2.iPropID + "_" + BY_GlobalData.m_iUserId) != 2)
+                    if (PlayerPrefs.GetInt("BY_newFishBg_" + fishBg.iPropID + "_" + BY_GlobalData.m_iUserId) != 2)
                     {
                         return true;
                     }

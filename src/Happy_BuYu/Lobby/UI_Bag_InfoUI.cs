@@ -463,13 +463,13 @@ namespace Happy_BuYu.Lobby
 		/// Runs on the equip reply. It stores the equipped seat id and then redraws the bag and
 		/// this panel, only while the panel is shown.
 		/// </summary>
-		public static void Refresh_equipGoods(int num)
+		public static void Refresh_equipGoods(int gunSeatId)
 		{
 			//装备成功提示
 			if (BY_BasePanel.CheckIsUIShowState(self))
 			{
 				self.isPlayEquipAnim=true;//播放动画
-				self.pLBPlayerNode.m_iEquipGunSeatId = num;
+				self.pLBPlayerNode.m_iEquipGunSeatId = gunSeatId;
 				UI_Bag.RefrushItemInfo(true);
 				self.SelectProp();
 			}
@@ -485,7 +485,7 @@ namespace Happy_BuYu.Lobby
 			sendEquipFishBgNum=num;
 			sendMsg msg = new sendMsg ();
 			msg.num = num;
-			BY_LbHttpMsgReq.HttpSendMsg((short)86, msg, true);
+			BY_LbHttpMsgReq.HttpSendMsg(86, msg, true);
 			
 		}
 		public static string vip1_giveItemCount_cur_readLocal="vip1_giveItemCount_cur_readLocal";
@@ -648,7 +648,7 @@ namespace Happy_BuYu.Lobby
 			if(CPrint.isPrint)Debug.LogError("UI_Bag_InfoUIopenId=" + msg.openId
 			                                   +",pf="+ msg.pf
 			                                   +",sessionType="+ msg.sessionType+",infullPlatform="+ msg.infullPlatform+",msg.id=" + msg.id);
-			BY_LbHttpMsgReq.HttpSendMsg((short)337, msg,true);
+			BY_LbHttpMsgReq.HttpSendMsg(337, msg,true);
 		}
 		
 		

@@ -355,7 +355,7 @@ namespace Happy_BuYu.Lobby
             else if (go == btn_add.gameObject)
             {
                 GlobalVO.PropDescription pPropDesp = GlobalVO.BY_PropManage.GetPropDes(m_iGoodsID);  // 指定道具信息
-                bool isChangeSucceed = false;
+                bool isAtMax = false;
 
                 if (pPropDesp.iPropType != GlobalVO.PropDescription.PropType.Type_Gun)       // 非炮台道具
                 {
@@ -366,9 +366,9 @@ namespace Happy_BuYu.Lobby
                     if (m_iCurPropNum > maxCount)
                     {
                         m_iCurPropNum -= m_iMinProp;
-                        // Despite its name, this flag is true when the add hit the cap, and it
-                        // triggers the limit message.
-                        isChangeSucceed = true;
+                        // This flag is true when the add hit the cap, and it triggers the limit
+                        // message.
+                        isAtMax = true;
                     }
                 }
                 else
@@ -377,12 +377,12 @@ namespace Happy_BuYu.Lobby
                     if (m_iCurPropNum > maxCount)
                     {
                         m_iCurPropNum = maxCount;
-                        isChangeSucceed = true;
+                        isAtMax = true;
                     }
                 }
 
                 // 按钮操作失败，提示超出最大值
-                if (isChangeSucceed)
+                if (isAtMax)
                 {
                     if (countType == 0)
                     {

@@ -107,7 +107,7 @@ namespace Happy_BuYu.Lobby
             UI_Bag_SecondInfoUI.sendEquipFishBgNum = num;
             UI_Bag_SecondInfoUI.sendMsg sendMsg = new UI_Bag_SecondInfoUI.sendMsg();
             sendMsg.num = num;
-            BY_LbHttpMsgReq.HttpSendMsg((short)86, sendMsg,true);
+            BY_LbHttpMsgReq.HttpSendMsg(86, sendMsg,true);
         }
 
         /// <summary>
@@ -218,24 +218,24 @@ namespace Happy_BuYu.Lobby
             }
             else
             {
-                string text4 = string.Empty;
-                string text5 = string.Empty;
-                // num2 stays 0 when the attribute lookup fails, and then the description is shown
+                string propName = string.Empty;
+                string propInfo = string.Empty;
+                // endTimeStamp stays 0 when the attribute lookup fails, and then the description is shown
                 // with no time line.
-                int num2 = 0;
-                long num3 = 0L;
+                int endTimeStamp = 0;
+                long timeLeft = 0L;
                 if (iPropID > 2000)
                 {
                     SpecialGroundAttribute groundBaseAtt = BY_SpecialGroundProfiles.GetGroundBaseAtt(iPropID);
                     if (groundBaseAtt != null)
                     {
-                        text4 = groundBaseAtt.GetName();
-                        text5 = groundBaseAtt.GetInfo();
+                        propName = groundBaseAtt.GetName();
+                        propInfo = groundBaseAtt.GetInfo();
                         EquipmentInfoDef fishBgById = this.pLBPlayerNode.GetFishBgById(iPropID);
-                        num2 = fishBgById.iEndTimeStamp;
+                        endTimeStamp = fishBgById.iEndTimeStamp;
                         // The end stamp is multiplied by 1000 before conversion, then server time
                         // is subtracted to get the time left.
-                        num3 = Sdk.Tools.JavaTimeToUnityTime((long)fishBgById.iEndTimeStamp * 1000L) - BY_GlobalData.GetServerTime();
+                        timeLeft = Sdk.Tools.JavaTimeToUnityTime((long)fishBgById.iEndTimeStamp * 1000L) - BY_GlobalData.GetServerTime();
                     }
                 }
                 else
@@ -243,49 +243,49 @@ namespace Happy_BuYu.Lobby
                     SpecialGunAttribute equipmentBaseAtt = BY_SpecialGunProfiles.GetEquipmentBaseAtt(iPropID);
                     if (equipmentBaseAtt != null)
                     {
-                        text4 = equipmentBaseAtt.GetName();
-                        text5 = equipmentBaseAtt.GetInfo();
+                        propName = equipmentBaseAtt.GetName();
+                        propInfo = equipmentBaseAtt.GetInfo();
                         EquipmentInfoDef equipById = UI_Bag.self.GetEquipById(iPropID);
-                        num2 = equipById.iEndTimeStamp;
-                        num3 = Sdk.Tools.JavaTimeToUnityTime((long)equipById.iEndTimeStamp * 1000L) - BY_GlobalData.GetServerTime(); ;
+                        endTimeStamp = equipById.iEndTimeStamp;
+                        timeLeft = Sdk.Tools.JavaTimeToUnityTime((long)equipById.iEndTimeStamp * 1000L) - BY_GlobalData.GetServerTime(); ;
                     }
                 }
-                this.goods_name_lab.text = text4;
+                this.goods_name_lab.text = propName;
                 // The thresholds 3600000 and 86400000 match one hour and one day in milliseconds.
                 // Nothing left, or less, shows the expired text. Up to one hour always shows "1"
                 // plus the unit text. Under a day uses format 1, and anything longer uses format
                 // 0.
-                if (num2 == 0)
+                if (endTimeStamp == 0)
                 {
-                    this.goods_des_lab.text = text5;
+                    this.goods_des_lab.text = propInfo;
                 }
-                else if (num3 <= 0)
+                else if (timeLeft <= 0)
                 {
-                    this.goods_des_lab.text = text5 + "\n" + TextLib.GetText("alert_012");
+                    this.goods_des_lab.text = propInfo + "\n" + TextLib.GetText("alert_012");
                 }
-                else if (num3 <= 3600000)
+                else if (timeLeft <= 3600000)
                 {
-                    this.goods_des_lab.text = text5 + "\n" + TextLib.GetText("alert_553")+"1"+TextLib.GetText("alert_579");
+                    this.goods_des_lab.text = propInfo + "\n" + TextLib.GetText("alert_553")+"1"+TextLib.GetText("alert_579");
                 }
-                else if (num3 < 86400000)
+                else if (timeLeft < 86400000)
                 {
                     if (isReadFromLib == false)
                     {
                         // Outside the lib mode, the "时" in the formatted time is swapped for the
                         // alert_579 text.
-                        string strTime = Sdk.Tools.getTimeStr3(num3, 1).Replace("时", TextLib.GetText("alert_579"));
-                        this.goods_des_lab.text = text5 + "\n" + TextLib.GetText("alert_553") + strTime;
+                        string strTime = Sdk.Tools.getTimeStr3(timeLeft, 1).Replace("时", TextLib.GetText("alert_579"));
+                        this.goods_des_lab.text = propInfo + "\n" + TextLib.GetText("alert_553") + strTime;
                     }
                     else
                     {
-                        string strTime = Sdk.Tools.getTimeStr3(num3, 1);
-                        this.goods_des_lab.text = text5 + "\n" + TextLib.GetText("alert_553") + strTime;
+                        string strTime = Sdk.Tools.getTimeStr3(timeLeft, 1);
+                        this.goods_des_lab.text = propInfo + "\n" + TextLib.GetText("alert_553") + strTime;
                     }
                 }
                 else
                 {
-                    string strTime = Sdk.Tools.getTimeStr3(num3, 0);
-                    this.goods_des_lab.text = text5 + "\n" + TextLib.GetText("alert_553") + strTime;
+                    string strTime = Sdk.Tools.getTimeStr3(timeLeft, 0);
+                    this.goods_des_lab.text = propInfo + "\n" + TextLib.GetText("alert_553") + strTime;
                 }
                 PokerCommon.Music.MusicManage.PlayMusicByNum("by_equiped_medal");
             }
@@ -618,10 +618,10 @@ namespace Happy_BuYu.Lobby
         {
             if (this.pLBPlayerNode.haveSendGunCount >= pLBPlayerNode.vip2Up_haveGunPresentCount_max)
             {
-                int num = 0;
-                while (num < BY_LbPlayerNode.havePresentCount_LimitArr.Length)
+                int index = 0;
+                while (index < BY_LbPlayerNode.havePresentCount_LimitArr.Length)
                 {
-                    if (this.m_iSelectPropID == BY_LbPlayerNode.havePresentCount_LimitArr[num])
+                    if (this.m_iSelectPropID == BY_LbPlayerNode.havePresentCount_LimitArr[index])
                     {
                         BY_AlertPanel.m_instance.Display(TextLib.GetText("alert_329", new object[]
                         {
@@ -631,7 +631,7 @@ namespace Happy_BuYu.Lobby
                     }
                     else
                     {
-                        num++;
+                        index++;
                     }
                 }
             }

@@ -267,7 +267,7 @@ namespace Happy_BuYu.Lobby
 	    private void CreateObjRoomInfo(int iIndex)
 	    {  
 	        ShowRoomInfo showRoomInfo = new ShowRoomInfo();  
-	        GameObject temp = (GameObject)(Instantiate(roomInfo));  
+	        GameObject temp = Instantiate(roomInfo);  
 	        if(showRoomInfo == null || temp == null)  
 	        {  
 	            return;  
@@ -283,7 +283,7 @@ namespace Happy_BuYu.Lobby
 	    private void CreateObjServerInfo(int iIndex)
 	    {  
 	        ShowServerInfo showServerInfo = new ShowServerInfo();  
-	        GameObject temp = (GameObject)(Instantiate(serverInfo));  
+	        GameObject temp = Instantiate(serverInfo);  
 	        if(showServerInfo == null || temp == null)  
 	        {  
 	            return;  

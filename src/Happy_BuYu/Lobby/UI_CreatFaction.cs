@@ -375,7 +375,7 @@ namespace Happy_BuYu.Lobby
             for (int i = 0; i < lagData.Count; i++)
             {
                
-                GameObject go=(GameObject)Instantiate(flag_clone.gameObject);
+                GameObject go=Instantiate(flag_clone.gameObject);
                 go.SetActive(true);
                 go.transform.parent = table_flag.transform;
                 go.transform.localScale = Vector3.one;
@@ -424,7 +424,7 @@ namespace Happy_BuYu.Lobby
 
             for (int i = 0; i < count; i++)
             {
-                GameObject go = (GameObject)Instantiate(limit_Clone.gameObject);
+                GameObject go = Instantiate(limit_Clone.gameObject);
                 go.SetActive(true);
                 go.transform.parent = table_limit.transform;
                 // Rows are spaced 45 units apart, going down from y = -20.
@@ -464,15 +464,15 @@ namespace Happy_BuYu.Lobby
                 }
                 // The row number and label are stored as strings. OnClick parses element 0 back to
                 // an int, so it must stay a plain integer string.
-                string[] num = new string[] { i.ToString(), lab.text };
+                string[] linkArgs = new string[] { i.ToString(), lab.text };
                 Link link=go.GetComponent<Link>();
                 if (link == null)
                 {
-                    go.AddComponent<Link>().LinkObject = num;
+                    go.AddComponent<Link>().LinkObject = linkArgs;
                 }
                 else
                 {
-                    link.LinkObject = num;
+                    link.LinkObject = linkArgs;
                 }
             }
         }
@@ -529,17 +529,17 @@ namespace Happy_BuYu.Lobby
         }
 
         //发送创建协会
-        public void SenMsg_Creat(string name, int num, int joinType, int lv)
+        public void SenMsg_Creat(string name, int flagIndex, int joinType, int lv)
         {
             CPrint.printString("SenMsg_Creat");
             sendMsg_Crat sendTemp = new sendMsg_Crat();
             sendTemp.clubName = name;
-            sendTemp.flagindex = num;
+            sendTemp.flagindex = flagIndex;
             sendTemp.joinway = joinType;
             sendTemp.joinlv = lv;
             // Message type 129 is the create request. HandleInfoRes reads the reply under the same
             // number.
-            BY_LbHttpMsgReq.HttpSendMsg((short)129, sendTemp, true);
+            BY_LbHttpMsgReq.HttpSendMsg(129, sendTemp, true);
 
         }
 

@@ -639,7 +639,7 @@ namespace Happy_BuYu.Lobby
             haveGainList.Insert(0, task);
             sendMsg msg = new sendMsg();
             msg.num = task.num;
-            BY_LbHttpMsgReq.HttpSendMsg((short)87, msg, true);
+            BY_LbHttpMsgReq.HttpSendMsg(87, msg, true);
         }
 
         /// <summary>
@@ -740,7 +740,7 @@ namespace Happy_BuYu.Lobby
         {
             CPrint.printString(TAG + "SendMsg---SendMsg_taskProgress");
             sendMsg_progress msg = new sendMsg_progress();
-            BY_LbHttpMsgReq.HttpSendMsg((short)88, msg, true);
+            BY_LbHttpMsgReq.HttpSendMsg(88, msg, true);
             rememberLast_SendProgress = GlobalVO.BY_GlobalData.GetServerTime();
         }
 
@@ -766,11 +766,11 @@ namespace Happy_BuYu.Lobby
             int count = stream_s.ReadInt();
             for (int i = 0; i < count; i++)
             {
-                int num = stream_s.ReadInt();
+                int taskNum = stream_s.ReadInt();
                 int progress = stream_s.ReadInt();
                 for (int j = 0; j < GlobalVO.DayTask.m_listDayTask.Count; j++)
                 {
-                    if (num == GlobalVO.DayTask.m_listDayTask[j].num)
+                    if (taskNum == GlobalVO.DayTask.m_listDayTask[j].num)
                     {
                         GlobalVO.DayTask.m_listDayTask[j].SetProgress(progress);
                         break;
@@ -810,10 +810,10 @@ namespace Happy_BuYu.Lobby
             {
                 // Each id is read as a single byte and widened, so it can only match daily tasks
                 // whose num fits in one byte.
-                short num = stream_s.ReadByte();
+                short taskNum = stream_s.ReadByte();
                 for (int i = 0; i < GlobalVO.DayTask.m_listDayTask.Count; i++)
                 {
-                    if (num == GlobalVO.DayTask.m_listDayTask[i].num)
+                    if (taskNum == GlobalVO.DayTask.m_listDayTask[i].num)
                     {
                         GlobalVO.DayTask.m_listDayTask[i].isGain = true;
                         break;
@@ -824,11 +824,11 @@ namespace Happy_BuYu.Lobby
             count = stream_s.ReadInt();
             for (int j = 0; j < count; j++)
             {
-                int num = stream_s.ReadInt();
+                int taskNum = stream_s.ReadInt();
                 int progress = stream_s.ReadInt();
                 for (int i = 0; i < GlobalVO.WeekTask.m_listWeekTask.Count; i++)
                 {
-                    if (num == GlobalVO.WeekTask.m_listWeekTask[i].num)
+                    if (taskNum == GlobalVO.WeekTask.m_listWeekTask[i].num)
                     {
                         GlobalVO.WeekTask.m_listWeekTask[i].SetProgress(progress);
                         break;
@@ -839,10 +839,10 @@ namespace Happy_BuYu.Lobby
             count = stream_s.ReadByte();
             for (int j = 0; j < count; j++)
             {
-                int num = stream_s.ReadInt();
+                int taskNum = stream_s.ReadInt();
                 for (int i = 0; i < GlobalVO.WeekTask.m_listWeekTask.Count; i++)
                 {
-                    if (num == GlobalVO.WeekTask.m_listWeekTask[i].num)
+                    if (taskNum == GlobalVO.WeekTask.m_listWeekTask[i].num)
                     {
                         GlobalVO.WeekTask.m_listWeekTask[i].isGain = true;
                         break;
@@ -854,11 +854,11 @@ namespace Happy_BuYu.Lobby
             count = stream_s.ReadInt();
             for (int j = 0; j < count; j++)
             {
-                int num = stream_s.ReadInt();
+                int taskNum = stream_s.ReadInt();
                 int progress = stream_s.ReadInt();
                 for (int i = 0; i < GlobalVO.GrowTask.m_listGrowTask.Count; i++)
                 {
-                    if (num == GlobalVO.GrowTask.m_listGrowTask[i].num)
+                    if (taskNum == GlobalVO.GrowTask.m_listGrowTask[i].num)
                     {
                         GlobalVO.GrowTask.m_listGrowTask[i].curMaxProgress = progress;
                         break;
@@ -872,11 +872,11 @@ namespace Happy_BuYu.Lobby
             count = stream_s.ReadByte();
             for (int j = 0; j < count; j++)
             {
-                int num = stream_s.ReadInt();
+                int taskNum = stream_s.ReadInt();
                 int index = stream_s.ReadInt();
                 for (int i = 0; i < GlobalVO.GrowTask.m_listGrowTask.Count; i++)
                 {
-                    if (num == GlobalVO.GrowTask.m_listGrowTask[i].num)
+                    if (taskNum == GlobalVO.GrowTask.m_listGrowTask[i].num)
                     {
                         GlobalVO.GrowTask.m_listGrowTask[i].index = index;
                         if (index >= GlobalVO.GrowTask.m_listGrowTask[i].condition2Arr.Length - 1)
@@ -915,13 +915,13 @@ namespace Happy_BuYu.Lobby
             {
                 bylbPlayerNode.dayTaskActiveValue = stream_s.ReadInt();
                 bylbPlayerNode.weekAcitveValue = stream_s.ReadInt();
-                byte count2 = stream_s.ReadByte();
-                for (int i = 0; i < count2; i++)
+                byte activeCount = stream_s.ReadByte();
+                for (int i = 0; i < activeCount; i++)
                 {
-                    int num = stream_s.ReadInt();
+                    int taskNum = stream_s.ReadInt();
                     for (int j = 0; j < GlobalVO.DayTask.m_listDayTaskActive.Count; j++)
                     {
-                        if (num == GlobalVO.DayTask.m_listDayTaskActive[j].num)
+                        if (taskNum == GlobalVO.DayTask.m_listDayTaskActive[j].num)
                         {
                             GlobalVO.DayTask.m_listDayTaskActive[j].isGain = true;
                             break;
@@ -948,11 +948,11 @@ namespace Happy_BuYu.Lobby
             count = stream_s.ReadInt();
             for (int j = 0; j < count; j++)
             {
-                int num = stream_s.ReadInt();
+                int taskNum = stream_s.ReadInt();
                 int progress = stream_s.ReadInt();
                 for (int i = 0; i < GlobalVO.NewActivity.m_listNewActivity.Count; i++)
                 {
-                    if (num == GlobalVO.NewActivity.m_listNewActivity[i].num)
+                    if (taskNum == GlobalVO.NewActivity.m_listNewActivity[i].num)
                     {
                         GlobalVO.NewActivity.m_listNewActivity[i].curMaxProgress = progress;
                         break;
@@ -963,11 +963,11 @@ namespace Happy_BuYu.Lobby
             count = stream_s.ReadByte();
             for (int j = 0; j < count; j++)
             {
-                int num = stream_s.ReadInt();
+                int taskNum = stream_s.ReadInt();
                 int index = stream_s.ReadInt();
                 for (int i = 0; i < GlobalVO.NewActivity.m_listNewActivity.Count; i++)
                 {
-                    if (num == GlobalVO.NewActivity.m_listNewActivity[i].num)
+                    if (taskNum == GlobalVO.NewActivity.m_listNewActivity[i].num)
                     {
                         GlobalVO.NewActivity.m_listNewActivity[i].index = index;
                         if (index >= GlobalVO.NewActivity.m_listNewActivity[i].condition2Arr.Length - 1)
@@ -1045,7 +1045,7 @@ namespace Happy_BuYu.Lobby
             CPrint.printString(TAG + "SendMsg--获取任务进度-SendMsg_activeAward");
             sendMsg_activeAward msg = new sendMsg_activeAward();
             msg.num = num;
-            BY_LbHttpMsgReq.HttpSendMsg((short)272, msg, true);
+            BY_LbHttpMsgReq.HttpSendMsg(272, msg, true);
         }
 
         public static void HandleInfoRes_activeAward(byte[] pMsg)

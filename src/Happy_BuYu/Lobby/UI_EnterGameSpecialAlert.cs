@@ -133,7 +133,7 @@ namespace Happy_BuYu.Lobby
             send.freeMomery = PlatformAPI.GetFreeMemory();
             send.content = content;
             // Message id 83 (0x53, as noted on sendMsg) carries free memory along with the code.
-            BY_LbHttpMsgReq.HttpSendMsg((short)83, send, true);
+            BY_LbHttpMsgReq.HttpSendMsg(83, send, true);
         }
 
         /// <summary>

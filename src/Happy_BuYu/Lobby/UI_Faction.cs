@@ -589,8 +589,8 @@ namespace Happy_BuYu.Lobby
 			UnityEngine.Transform transform = item.transform;
 			btn_Running.gameObject.SetActive(true);
 			transform.gameObject.SetActive(true);
-			float num = runningPackLlightWList[0];
-			if ((transform.localPosition.x + num) < stopX)
+			float labelWidth = runningPackLlightWList[0];
+			if ((transform.localPosition.x + labelWidth) < stopX)
 			{
 				runningPackLlightLabList.RemoveAt(0);
 				runningPackLlightWList.RemoveAt(0);
@@ -1058,27 +1058,27 @@ namespace Happy_BuYu.Lobby
 					// one int per entry, readPacketRecordArr reads two ints per entry (userID then
 					// money), and fireIDArr reads one int per entry. A count of zero leaves the
 					// list empty.
-					int num = reader.ReadInt();
+					int yesPacketCount = reader.ReadInt();
 					club.yesPacket = new List<int>();
 					club.yesPacket.Clear();
-					for (int i = 0; i < num; i++)
+					for (int i = 0; i < yesPacketCount; i++)
 					{
 						club.yesPacket.Add(reader.ReadInt());
 					}
-					int num3 = reader.ReadInt();
+					int recordCount = reader.ReadInt();
 					club.readPacketRecordArr = new List<Faction.readPacketRecord>();
 					club.readPacketRecordArr.Clear();
-					for (int j = 0; j < num3; j++)
+					for (int j = 0; j < recordCount; j++)
 					{
 						Faction.readPacketRecord item = new Faction.readPacketRecord();
 						item.userID = reader.ReadInt();
 						item.money = reader.ReadInt();
 						club.readPacketRecordArr.Add(item);
 					}
-					int num5 = reader.ReadInt();
+					int fireIdCount = reader.ReadInt();
 					club.fireIDArr = new List<int>();
 					club.fireIDArr.Clear();
-					for (int k = 0; k < num5; k++)
+					for (int k = 0; k < fireIdCount; k++)
 					{
 						club.fireIDArr.Add(reader.ReadInt());
 					}

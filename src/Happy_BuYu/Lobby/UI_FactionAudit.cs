@@ -484,8 +484,8 @@ namespace Happy_BuYu.Lobby
                 Propose p = (Propose)obj;
                 int k=0;
                 // The profile panel receives the user id plus a second argument of 0.
-                System.Int32[] i0 = new int[] { p.userID, k };//请求玩家数据
-                UIManager.OpenUI("208", i0);
+                System.Int32[] openArgs = new int[] { p.userID, k };//请求玩家数据
+                UIManager.OpenUI("208", openArgs);
             }
            
         }
@@ -518,7 +518,7 @@ namespace Happy_BuYu.Lobby
             }
             for (int i = 0; i < length; i++)
             {
-                GameObject go = (GameObject)Instantiate(limit_Clone.gameObject);
+                GameObject go = Instantiate(limit_Clone.gameObject);
                 go.SetActive(true);
                 go.transform.parent = table_limit.transform;
                 go.transform.localPosition = new Vector3(130, -20 - i * 45, 0);
@@ -621,8 +621,8 @@ namespace Happy_BuYu.Lobby
             // below only visits rows that still have a matching request.
             if (table.transform.childCount > BY_GlobalData.club_Self.proposers.Count - loadTime * 10)
             {
-                int num = table.transform.childCount - (BY_GlobalData.club_Self.proposers.Count - loadTime * 10);
-                for (int i = 0; i < num; i++)
+                int surplusCount = table.transform.childCount - (BY_GlobalData.club_Self.proposers.Count - loadTime * 10);
+                for (int i = 0; i < surplusCount; i++)
                 {
                     Transform tr = table.transform.GetChild(table.transform.childCount - 1 - i);
                     if (tr.gameObject.name.Contains("lab_clone"))
@@ -704,7 +704,7 @@ namespace Happy_BuYu.Lobby
             for (int i = 0; i < data.Count; i++)
             {
                 {
-                    GameObject go = (GameObject)Instantiate(flag_clone.gameObject);
+                    GameObject go = Instantiate(flag_clone.gameObject);
                     go.SetActive(true);
                     go.transform.parent = table_flag.transform;
                     go.transform.localScale = Vector3.one;
@@ -1103,12 +1103,12 @@ namespace Happy_BuYu.Lobby
         }
 
         //设置联盟
-        public void Send_Set(int clubID, int num, int joinType, int lv)
+        public void Send_Set(int clubID, int flagIndex, int joinType, int lv)
         {
             CPrint.printString("Send_Set");
             sendMsg_Set data = new sendMsg_Set();
             data.clubID = clubID;
-            data.flagindex = num;
+            data.flagindex = flagIndex;
             data.joinway = joinType;
             data.joinlv = lv;
             BY_LbHttpMsgReq.HttpSendMsg(133, data);

@@ -269,9 +269,9 @@ namespace Happy_BuYu.Lobby
             else if (go == btn_Fen.gameObject || go == btn_Change.gameObject)
             {
                 // 检测是否领取了昨日的奖励
-                int num2 = this.GetActNum();
+                int sixCount = this.GetActNum();
                 //已经是最大奖励，但是客户端没关闭此界面，给出提示不能再次换骰子
-                if (num2 == 6)
+                if (sixCount == 6)
                 {
                     BY_AlertPanel.m_instance.Display("当前奖励已达到最大");
                     return;
@@ -361,8 +361,8 @@ namespace Happy_BuYu.Lobby
         /// </summary>
         private void ShowNumber()
         {
-            int num = 0;
-            bool flag = false;
+            int newSixCount = 0;
+            bool isCuePlayed = false;
             PokerCommon.Music.MusicManage.PlayMusicByNum("dice_roll", -1);
             for (int i = 0; i < 6; i++)
             {
@@ -376,30 +376,30 @@ namespace Happy_BuYu.Lobby
                     if (curNumberArr[i] == 6)
                     {
                         // The sound and victory cues play once per throw, however many sixes land.
-                        if (!flag)
+                        if (!isCuePlayed)
                         {
                             // 播放骰子飞入音效
                             this.Invoke("PlayflyVoice", 1.2f);
                             this.Invoke("Playvictory", 1f);
-                            flag = true;
+                            isCuePlayed = true;
                         }
-                        num++;
+                        newSixCount++;
                         anichangeList.Add(animationArr[i]);
-                        int num2 = anichangeList.Count;
+                        int keptSixCount = anichangeList.Count;
                         flyeffObjArr[i].gameObject.SetActive(true);
                         // Staggers the fly effect. The first new six waits 1.2s and the second
                         // waits 1.4s.
-                        flyeffObjArr[i].transform.GetComponent<Delay>().delayTime = 1f + 0.2f * num;
+                        flyeffObjArr[i].transform.GetComponent<Delay>().delayTime = 1f + 0.2f * newSixCount;
 
-                        // num2 counts all kept sixes, including older ones, so slots fill left to
+                        // keptSixCount counts all kept sixes, including older ones, so slots fill left to
                         // right. The first slot is at x=-279 and the third at -279+2*113=-53.
-                        DoTweenTools.DOLocalMove(flyeffObjArr[i], new Vector3(-279 + (num2 - 1) * 113, -294, 0), 0.8f, 1f + 0.2f * num, Ease.Linear, null);
+                        DoTweenTools.DOLocalMove(flyeffObjArr[i], new Vector3(-279 + (keptSixCount - 1) * 113, -294, 0), 0.8f, 1f + 0.2f * newSixCount, Ease.Linear, null);
                     }
                 }
             }
             // No new six this throw: the dragon plays its miss animation, then returns to idle
             // after 1.533s.
-            if (num == 0)
+            if (newSixCount == 0)
             {
                 ani_dragon.Play("show1");
                 this.Invoke("PlayDragonAni", 1.533f);
@@ -435,13 +435,13 @@ namespace Happy_BuYu.Lobby
 
         private int GetActNum()
         {
-            int num = 0;
+            int sixCount = 0;
             for (int i = 0; i < 6; i++)
             {
                 if (curNumberArr[i] == 6)
-                    num++;
+                    sixCount++;
             }
-            return num;
+            return sixCount;
         }
 
         /// <summary>
@@ -450,13 +450,13 @@ namespace Happy_BuYu.Lobby
         /// </summary>
         private void ShowAwardCount()
         {
-            int num = 0;
+            int sixCount = 0;
             if (curState == 1)
             {
-                num = GetActNum();
+                sixCount = GetActNum();
             }
-            CPrint.printString(TAG + "num = " + num);
-            if (num == 6)
+            CPrint.printString(TAG + "num = " + sixCount);
+            if (sixCount == 6)
             {
                 // All six dice show six, so the maximum reward is claimed automatically after half
                 // a second.
@@ -484,11 +484,11 @@ namespace Happy_BuYu.Lobby
                     spr_MaxAward.gameObject.SetActive(true);
                 }
             }
-            lab_AwardCount.text = string.Empty + FactionData.GetDiceAwadStrByNum(num);
+            lab_AwardCount.text = string.Empty + FactionData.GetDiceAwadStrByNum(sixCount);
             int flyIndex = 0;
             for (int i = 0; i < 6; i++)
             {
-                if (i < num)
+                if (i < sixCount)
                 {
                     // Only slots that were hidden get a new delay, so sixes that are already shown
                     // do not replay their entrance.
@@ -505,7 +505,7 @@ namespace Happy_BuYu.Lobby
                     actSprArr[i].gameObject.SetActive(false);
                 }
             }
-            if (num == 0)
+            if (sixCount == 0)
             {
                 spr_Award.transform.localPosition = new Vector3(-326, -238, 0);
             }
@@ -513,7 +513,7 @@ namespace Happy_BuYu.Lobby
             {
                 // Moves the award marker along with the lit slots. For example, 3 sixes give
                 // x=-326+2*111=-104.
-                spr_Award.transform.localPosition = new Vector3(-326 + (num - 1) * 111, -238, 0);
+                spr_Award.transform.localPosition = new Vector3(-326 + (sixCount - 1) * 111, -238, 0);
             }
             this.ShowDiceInfo();
         }
@@ -537,12 +537,12 @@ namespace Happy_BuYu.Lobby
         /// </summary>
         public void ShowDiceInfo()
         {
-            int num = this.GetActNum();
+            int sixCount = this.GetActNum();
             if (curState == 0)
             {
-                num = 0;
+                sixCount = 0;
             }
-            if (num == 6)
+            if (sixCount == 6)
             {
                 lab_NextInfo.gameObject.SetActive(false);
                 lab_Today.transform.localPosition = new Vector3(-15, -185, 0);
@@ -561,8 +561,8 @@ namespace Happy_BuYu.Lobby
                 }
                 // The next tier is always one more six than the current count. For example, 2
                 // sixes show tier 3.
-                lab_nextNum.text = (num + 1).ToString();
-                lab_NextAward.text = string.Empty + FactionData.GetDiceAwadStrByNum(num + 1);
+                lab_nextNum.text = (sixCount + 1).ToString();
+                lab_NextAward.text = string.Empty + FactionData.GetDiceAwadStrByNum(sixCount + 1);
             }
             // Rolls left this half day is the limit minus the rolls already used.
             lab_rollTime.text = (FactionData.restRollCount - lobbyPlayerNode.rollTime).ToString();
@@ -655,7 +655,7 @@ namespace Happy_BuYu.Lobby
             Sdk.Tools.DestroyChild(tab_Award.transform);
             for (int i = 0; i < tempList.Count; i++)
             {
-                GameObject temp = (GameObject)Instantiate(awardClone);
+                GameObject temp = Instantiate(awardClone);
                 temp.SetActive(true);
                 temp.transform.parent = tab_Award.transform;
                 // Two columns 280 apart and rows 50 apart. For example, entry 3 sits at (280,
@@ -991,21 +991,21 @@ namespace Happy_BuYu.Lobby
             sendMsg_DiceStart m_msg = new sendMsg_DiceStart();
             // The roll, change and claim requests send a header only. The reply type (321, 322 or
             // 323) selects the branch in HandleInfoRes.
-            BY_LbHttpMsgReq.HttpSendMsg((short)321, m_msg, true);
+            BY_LbHttpMsgReq.HttpSendMsg(321, m_msg, true);
         }
 
         public static void SendMsg_DiceChange()
         {
             CPrint.printString(TAG + "SendMsg_DiceChange");
             sendMsg_DiceStart m_msg = new sendMsg_DiceStart();
-            BY_LbHttpMsgReq.HttpSendMsg((short)322, m_msg, true);
+            BY_LbHttpMsgReq.HttpSendMsg(322, m_msg, true);
         }
 
         public static void SendMsg_DiceEnd()
         {
             CPrint.printString(TAG + "SendMsg_DiceEnd");
             sendMsg_DiceStart m_msg = new sendMsg_DiceStart();
-            BY_LbHttpMsgReq.HttpSendMsg((short)323, m_msg, true);
+            BY_LbHttpMsgReq.HttpSendMsg(323, m_msg, true);
         }
 
         [StructLayout(LayoutKind.Sequential)]
@@ -1101,11 +1101,11 @@ namespace Happy_BuYu.Lobby
             }
             else if (msgType == 323)//领取奖励
             {
-                int num = self != null ? self.GetActNum() : lobbyPlayerNode.list_DiceNum.FindAll(d => d == 6).Count;
-                CPrint.printString(TAG + "标志数量：" + num);
+                int sixCount = self != null ? self.GetActNum() : lobbyPlayerNode.list_DiceNum.FindAll(d => d == 6).Count;
+                CPrint.printString(TAG + "标志数量：" + sixCount);
                 // The payout depends on the sixes currently showing, which are read before the
                 // dice are cleared below.
-                int fishCount = FactionData.GetDiceAwadStrByNum(num);
+                int fishCount = FactionData.GetDiceAwadStrByNum(sixCount);
                 //增加游戏内的金币数量
                 lobbyPlayerNode.fishCoin += fishCount;
                 // Builds a prop 6 (fish coin) award in the "id,count" format for the reward panel.

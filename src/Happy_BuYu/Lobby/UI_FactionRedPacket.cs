@@ -269,7 +269,7 @@ namespace Happy_BuYu.Lobby
             table.transform.DestroyChild();
             for (int i = 0; i < redPacketData.Count; i++)
             {
-                GameObject go = (GameObject)GameObject.Instantiate(clone_Red);
+                GameObject go = GameObject.Instantiate(clone_Red);
                 go.SetActive(true);
                 go.transform.parent = table.transform;
                 // Rows are placed 38 units apart starting at -80, so row 2 sits at -156; the table

@@ -746,8 +746,7 @@ namespace Happy_BuYu.Lobby
 				{
 					return;
 				}
-				BYGameFriend time = (BYGameFriend)timeObject;
-				friendHandle = time;
+				friendHandle = (BYGameFriend)timeObject;
 				lab_msg.text = TextLib.GetText("alert_320");
 				// Deleting waits for the alert's OK; OnClickBtnOK_Delete then sends message 108
 				// for friendHandle.
@@ -928,8 +927,7 @@ namespace Happy_BuYu.Lobby
 				// The 123 reply hides this button and records the recall, so it must be kept
 				// before the request goes out.
 				go_btn_Call = go;
-				BYGameFriend recall = (BYGameFriend)recallObject;
-				friendHandle = recall;
+				friendHandle = (BYGameFriend)recallObject;
 
 				//点击召回按钮，分享出去
 				if (BY_GlobalData.g_pid == ((int)PayPfDefine.QQ).ToString())
@@ -1080,7 +1078,7 @@ namespace Happy_BuYu.Lobby
 				}
 				else
 				{
-					obj = ((GameObject)UnityEngine.Object.Instantiate(clone_search));
+					obj = UnityEngine.Object.Instantiate(clone_search);
 					obj.transform.parent = table_search.transform;
 				}
 
@@ -1143,7 +1141,7 @@ namespace Happy_BuYu.Lobby
 				}
 				else
 				{
-					obj = ((GameObject)UnityEngine.Object.Instantiate(limit_Clone));
+					obj = UnityEngine.Object.Instantiate(limit_Clone);
 					obj.transform.parent = table_limit.transform;
 				}
 
@@ -1284,11 +1282,11 @@ namespace Happy_BuYu.Lobby
 			return false;
 		}
 
-		private bool isHaveNum(int num)
+		private bool isHaveNum(int userId)
 		{
 			for (int i = 0; i < GiveIdArr.Count; i++)
 			{
-				if (GiveIdArr[i] == num)
+				if (GiveIdArr[i] == userId)
 					return true;
 			}
 			return false;
@@ -2374,7 +2372,7 @@ namespace Happy_BuYu.Lobby
 				}
 				else
 				{
-					obj = (GameObject)UnityEngine.Object.Instantiate(tab_spr.gameObject);
+					obj = UnityEngine.Object.Instantiate(tab_spr.gameObject);
 				}
 
 				obj.SetActive(true);
@@ -2689,9 +2687,9 @@ namespace Happy_BuYu.Lobby
 
 		public static bool isBYFriend(int memberID)
 		{
-			for (int num = 0; num < BY_GlobalData.friendIDList.Count; num++)
+			for (int i = 0; i < BY_GlobalData.friendIDList.Count; i++)
 			{
-				if (memberID == BY_GlobalData.friendIDList[num])
+				if (memberID == BY_GlobalData.friendIDList[i])
 					return true;
 			}
 			return false;
@@ -2717,7 +2715,7 @@ namespace Happy_BuYu.Lobby
 			UI_Friend.joinWay = way;
 			if (BY_GlobalData.GetGameState() == BY_GlobalData.State_Game.State_Lobby)
 			{
-				BY_LbHttpMsgReq.HttpSendMsg((short)111, send, isForceSend, true);
+				BY_LbHttpMsgReq.HttpSendMsg(111, send, isForceSend, true);
 			}
 			else if (BY_GlobalData.GetGameState() == BY_GlobalData.State_Game.State_Game)
 			{
@@ -2740,7 +2738,7 @@ namespace Happy_BuYu.Lobby
 				FriendManage.friendArr_ChannelGameFriend.Clear();
 			}
 			UI_Friend.isSending = true;
-			BY_LbHttpMsgReq.HttpSendMsg((short)117, send, true);
+			BY_LbHttpMsgReq.HttpSendMsg(117, send, true);
 		}
 
 		public static void SendMsg_GetFriendList(int page, int friendType)
@@ -2765,7 +2763,7 @@ namespace Happy_BuYu.Lobby
 				}
 			}
 			UI_Friend.isSending = true;
-			BY_LbHttpMsgReq.HttpSendMsg((short)118, send, true);
+			BY_LbHttpMsgReq.HttpSendMsg(118, send, true);
 		}
 
 		public static void SendMsg_AddFriend(BYGameFriend friend)
@@ -2774,7 +2772,7 @@ namespace Happy_BuYu.Lobby
 			sendMsg send = new sendMsg();
 			send.pid = friend.userID;
 			UI_Friend.friendHandle = friend;
-			BY_LbHttpMsgReq.HttpSendMsg((short)107, send, true);
+			BY_LbHttpMsgReq.HttpSendMsg(107, send, true);
 		}
 
 		public static void SendMsg_Nearly(int pid, string openIDstr)
@@ -2783,7 +2781,7 @@ namespace Happy_BuYu.Lobby
 			sendMsg_Near send = new sendMsg_Near();
 			send.openIDstr = openIDstr;
 			CPrint.printString("openIDstr = " + openIDstr);
-			BY_LbHttpMsgReq.HttpSendMsg((short)113, send, true);
+			BY_LbHttpMsgReq.HttpSendMsg(113, send, true);
 		}
 
 		public static int userId_Give = 0;
@@ -2799,7 +2797,7 @@ namespace Happy_BuYu.Lobby
 			{
 				isSending = true;
 			}
-			BY_LbHttpMsgReq.HttpSendMsg((short)114, send, true);
+			BY_LbHttpMsgReq.HttpSendMsg(114, send, true);
 		}
 
 		public static void SendMsg_GetFriendId()
@@ -2808,7 +2806,7 @@ namespace Happy_BuYu.Lobby
 			sendMsg_FriendID send = new sendMsg_FriendID();
 			if (BY_GlobalData.GetGameState() == BY_GlobalData.State_Game.State_Lobby)
 			{
-				BY_LbHttpMsgReq.HttpSendMsg((short)116, send, true);
+				BY_LbHttpMsgReq.HttpSendMsg(116, send, true);
 			}
 			else if (BY_GlobalData.GetGameState() == BY_GlobalData.State_Game.State_Game)
 			{
@@ -2821,7 +2819,7 @@ namespace Happy_BuYu.Lobby
 			CPrint.printString("SendMsg_FriendCall friendId = " + friendId);
 			sendMsg send = new sendMsg();
 			send.pid = friendId;
-			BY_LbHttpMsgReq.HttpSendMsg((short)123, send, true);
+			BY_LbHttpMsgReq.HttpSendMsg(123, send, true);
 		}
 
 		/// <summary>
@@ -2855,9 +2853,9 @@ namespace Happy_BuYu.Lobby
 					relationNum = count;
 				}
 				CPrint.printString("totleCount = " + count);
-				int num = resp.ReadInt();
-				CPrint.printString("mCount=" + num);
-				for (int i = 0; i < num; i++)
+				int friendCount = resp.ReadInt();
+				CPrint.printString("mCount=" + friendCount);
+				for (int i = 0; i < friendCount; i++)
 				{
 					BYGameFriend friend = new BYGameFriend();
 					friend.userID = resp.ReadInt();
@@ -2897,10 +2895,10 @@ namespace Happy_BuYu.Lobby
 					return;
 				}
 				DataInputStream resp = new DataInputStream(pMsg, 4);
-				int num = resp.ReadInt();
-				CPrint.printString("len=" + num);
+				int friendCount = resp.ReadInt();
+				CPrint.printString("len=" + friendCount);
 				UI_Friend.nearlyList.Clear();
-				for (int i = 0; i < num; i++)
+				for (int i = 0; i < friendCount; i++)
 				{
 					BYGameFriend friend = new BYGameFriend();
 					friend.userID = resp.ReadInt();
@@ -2944,8 +2942,8 @@ namespace Happy_BuYu.Lobby
 				AQ_Friend.friendCount = count;
 				LocalData.Save("IsHaveFriend_useRanking", "1");
 
-				int num = resp.ReadInt();
-				CPrint.printString("len=" + num);
+				int friendCount = resp.ReadInt();
+				CPrint.printString("len=" + friendCount);
 
 				// A first page of game friends resets the cache and the game friend total used by
 				// the paging check.
@@ -2965,7 +2963,7 @@ namespace Happy_BuYu.Lobby
 				{
 					self.listCount = count;
 				}
-				for (int i = 0; i < num; i++)
+				for (int i = 0; i < friendCount; i++)
 				{
 					BYGameFriend friend = new BYGameFriend();
 					friend.userID = resp.ReadInt();
@@ -3402,14 +3400,14 @@ namespace Happy_BuYu.Lobby
 				DataInputStream resp = new DataInputStream(pMsg, 4);
 				int count = resp.ReadInt();//总人数
 				CPrint.printString("count =" + count);
-				int num = resp.ReadInt();
-				CPrint.printString("len=" + num);
+				int friendCount = resp.ReadInt();
+				CPrint.printString("len=" + friendCount);
 
 				if (self != null)
 				{
 					self.listCount = count;
 				}
-				for (int i = 0; i < num; i++)
+				for (int i = 0; i < friendCount; i++)
 				{
 					BYGameFriend friend = new BYGameFriend();
 					friend.userID = resp.ReadInt();

@@ -179,7 +179,7 @@ namespace Happy_BuYu.Lobby
 
             for (int i = 0; i < recommenlist.Count; i++)
             {
-                GameObject go = (GameObject)GameObject.Instantiate(spr_Apply.gameObject);
+                GameObject go = GameObject.Instantiate(spr_Apply.gameObject);
                 go.SetActive(true);
                 Transform tm = go.transform;
                 tm.parent = table.transform;

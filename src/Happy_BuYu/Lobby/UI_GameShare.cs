@@ -1021,7 +1021,7 @@ namespace Happy_BuYu.Lobby
             reqDef.getAward = getAward;
             if (BY_GlobalData.GetGameState() == BY_GlobalData.State_Game.State_Lobby)
             {
-                BY_LbHttpMsgReq.HttpSendMsg((short)202, reqDef, true);
+                BY_LbHttpMsgReq.HttpSendMsg(202, reqDef, true);
             }
             else if (BY_GlobalData.GetGameState() == BY_GlobalData.State_Game.State_Game)
             {

@@ -104,37 +104,37 @@ namespace Happy_BuYu.Lobby
                 // and 1 are shown.
                 this.spr_bar_list[k].gameObject.SetActive(k < (this.btnList.Count - 1));
             }
-            // num5 starts at the left edge, -500, and advances by each button width, each bar
+            // curX starts at the left edge, -500, and advances by each button width, each bar
             // width and a gap of 20. Example: buttons 100 wide and bars 4 wide put the first
-            // centre at -450 and the second at -306, so num6, the last right edge, is -256.
-            int num3 = 20;
-            int num4 = -500;
-            int num5 = num4;
-            int num6 = 0;
+            // centre at -450 and the second at -306, so lastRightEdge is -256.
+            int gap = 20;
+            int startX = -500;
+            int curX = startX;
+            int lastRightEdge = 0;
             for (int i = 0; i < this.btnList.Count; i++)
             {
                 UIButton button = this.btnList[i];
                 UISprite component = button.transform.FindChild("btn/spr").GetComponent<UISprite>();
-                num5 += component.width / 2;
-                button.transform.localPosition = new Vector3((float) num5, button.transform.localPosition.y, button.transform.localPosition.z);
-                num5 += (component.width / 2) + num3;
+                curX += component.width / 2;
+                button.transform.localPosition = new Vector3((float) curX, button.transform.localPosition.y, button.transform.localPosition.z);
+                curX += (component.width / 2) + gap;
                 // The last button also places its bar and skips past it, even though that bar is
-                // hidden. num6 comes from the button, so the background width is unaffected.
+                // hidden. lastRightEdge comes from the button, so the background width is unaffected.
                 if (i < this.spr_bar_list.Count)
                 {
                     // The bar's x adds a fixed offset to the running position. The offset is not
-                    // fed back into num5, so it moves bars only, not the buttons after them.
-                    this.spr_bar_list[i].transform.localPosition = new Vector3((float) (num5 + 0x21e), this.spr_bar_list[i].transform.localPosition.y, this.spr_bar_list[i].transform.localPosition.z);
-                    num5 += this.spr_bar_list[i].width + num3;
+                    // fed back into curX, so it moves bars only, not the buttons after them.
+                    this.spr_bar_list[i].transform.localPosition = new Vector3((float) (curX + 0x21e), this.spr_bar_list[i].transform.localPosition.y, this.spr_bar_list[i].transform.localPosition.z);
+                    curX += this.spr_bar_list[i].width + gap;
                 }
                 if (i == (this.btnList.Count - 1))
                 {
-                    num6 = (int) (button.transform.localPosition.x + (component.width / 2));
+                    lastRightEdge = (int) (button.transform.localPosition.x + (component.width / 2));
                 }
             }
             // Width spans from the start to the last button's right edge, plus 80. In the example
             // above: -256 + 500 + 80 = 324.
-            this.spr_Bg_2.width = (num6 - num4) + 80;
+            this.spr_Bg_2.width = (lastRightEdge - startX) + 80;
             this.LabReadMoreFormLib();
         }
 
@@ -209,20 +209,20 @@ namespace Happy_BuYu.Lobby
                 }
                 else
                 {
-                    // obj2 is 2 only for btn_TQStart. btn_QQVIP is reached only for a different
+                    // openParam is 2 only for btn_TQStart. btn_QQVIP is reached only for a different
                     // object, so it always receives 0.
-                    object obj2;
+                    object openParam;
                     if (go == this.btn_TQStart.gameObject)
                     {
-                        obj2 = 2;
+                        openParam = 2;
                     }
                     else
                     {
-                        obj2 = 0;
+                        openParam = 0;
                     }
                     if (go == this.btn_TQStart.gameObject)
                     {
-                        Happy_BuYu.GlobalVO.UIManager.OpenUI("246", obj2, 0f, 0f);
+                        Happy_BuYu.GlobalVO.UIManager.OpenUI("246", openParam, 0f, 0f);
                     }
                     else if (go == this.spr_Box.gameObject)
                     {
@@ -230,7 +230,7 @@ namespace Happy_BuYu.Lobby
                     }
                     else if (go == this.btn_QQVIP.gameObject)
                     {
-                        Happy_BuYu.GlobalVO.UIManager.OpenUI("249", obj2, 0f, 0f);
+                        Happy_BuYu.GlobalVO.UIManager.OpenUI("249", openParam, 0f, 0f);
                     }
                     else if (go == this.btn_FreeFlow.gameObject)
                     {

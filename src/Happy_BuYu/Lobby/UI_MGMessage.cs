@@ -1072,10 +1072,10 @@ namespace Happy_BuYu.Lobby
             {
                 // awardId and awardNum are parallel comma lists. Entry i of one pairs with entry i
                 // of the other, so both must have the same length.
-                int[] a1 = Tools.splitStrToIntArr(awardId, ",", false);
-                int[] a2 = Tools.splitStrToIntArr(awardNum, ",", false);
+                int[] awardIds = Tools.splitStrToIntArr(awardId, ",", false);
+                int[] awardNums = Tools.splitStrToIntArr(awardNum, ",", false);
 
-                int numid = a1[0];
+                int numid = awardIds[0];
 
                 // 游戏外虚拟奖励
                 if (BY_PropManage.IsGameOutVirAward(numid) || BY_PropManage.IsGameOutRealAward(numid))
@@ -1098,11 +1098,11 @@ namespace Happy_BuYu.Lobby
 
                 sysObjList[selectIndex].transform.FindChild("spr_redpoint").gameObject.SetActive(true);
 
-                if (a1.Length == 1)
+                if (awardIds.Length == 1)
                 {
                     objAwardArr[1].gameObject.SetActive(true);
 
-                    string[] awardStr = GameTools.GetGoodsInfoStrArrByNumId(a1[0]);
+                    string[] awardStr = GameTools.GetGoodsInfoStrArrByNumId(awardIds[0]);
 
                     UILabel lab_item1_name = objAwardArr[1].transform.FindChild("lab_name").GetComponent<UILabel>();
                     lab_item1_name.text = awardStr[0];
@@ -1112,10 +1112,10 @@ namespace Happy_BuYu.Lobby
                     UILabel lab_time = objAwardArr[1].transform.FindChild("lab_time").GetComponent<UILabel>();
                     UISprite spr_fishFragment = objAwardArr[1].transform.FindChild("spr_fishFragment").GetComponent<UISprite>();
 
-                    GameTools.ShowGoodsCountAndTime(a1[0], a2[0], lab_count, spr_timeUnit, lab_time, spr_fishFragment);
+                    GameTools.ShowGoodsCountAndTime(awardIds[0], awardNums[0], lab_count, spr_timeUnit, lab_time, spr_fishFragment);
 
                     //物品Icon设置
-                    GameTools.SetGoodsIconUISprite(objAwardArr[1].transform.FindChild("spr_icon").GetComponent<UISprite>(), a1[0]);
+                    GameTools.SetGoodsIconUISprite(objAwardArr[1].transform.FindChild("spr_icon").GetComponent<UISprite>(), awardIds[0]);
 
                     int lab_count_w = Tools.GetUILabelW(lab_count);
                     int lab_item1_name_w = Tools.GetUILabelW(lab_item1_name);
@@ -1168,7 +1168,7 @@ namespace Happy_BuYu.Lobby
                     float addY = 150;
 
                     Vector3 pos = Vector3.zero;
-                    for (int i = 0; i < a1.Length; i++)
+                    for (int i = 0; i < awardIds.Length; i++)
                     {
                         pos.x = startX + i % 3 * addX;
                         pos.y = startY - i / 3 * addY;
@@ -1177,7 +1177,7 @@ namespace Happy_BuYu.Lobby
                         goodsObj.SetActive(true);
                         Transform goodsTF = goodsObj.transform;
 
-                        string[] awardStr = GameTools.GetGoodsInfoStrArrByNumId(a1[i]);
+                        string[] awardStr = GameTools.GetGoodsInfoStrArrByNumId(awardIds[i]);
 
                         UILabel lab_item1_name = goodsTF.transform.FindChild("lab_name").GetComponent<UILabel>();
                         lab_item1_name.text = awardStr[0];
@@ -1187,10 +1187,10 @@ namespace Happy_BuYu.Lobby
                         UILabel lab_time = goodsTF.FindChild("lab_time").GetComponent<UILabel>();
                         UISprite spr_fishFragment = goodsTF.FindChild("spr_fishFragment").GetComponent<UISprite>();
 
-                        GameTools.ShowGoodsCountAndTime(a1[i], a2[i], lab_count, spr_timeUnit, lab_time, spr_fishFragment);
+                        GameTools.ShowGoodsCountAndTime(awardIds[i], awardNums[i], lab_count, spr_timeUnit, lab_time, spr_fishFragment);
 
                         //物品Icon设置
-                        GameTools.SetGoodsIconUISprite(goodsTF.FindChild("spr_icon").GetComponent<UISprite>(), a1[i]);
+                        GameTools.SetGoodsIconUISprite(goodsTF.FindChild("spr_icon").GetComponent<UISprite>(), awardIds[i]);
 
                         int lab_count_w = Tools.GetUILabelW(lab_count);
                         int lab_item1_name_w = Tools.GetUILabelW(lab_item1_name);

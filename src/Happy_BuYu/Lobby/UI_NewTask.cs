@@ -367,18 +367,18 @@ namespace Happy_BuYu.Lobby
             else if (awardType == 0)
             {
                 //礼券
-                int num = task.awardArr[1];
+                int awardCount = task.awardArr[1];
 
                 GameTools.SetPicUISprite(this.spr_awardIcon, "prop_" + awardType, false);
-                this.lab_awardCount.text = Sdk.Tools.TranslateValueToStr03(num);
+                this.lab_awardCount.text = Sdk.Tools.TranslateValueToStr03(awardCount);
             }
             else
             {
-                int num = task.awardArr[1];
+                int awardCount = task.awardArr[1];
 
                 GameTools.SetPicUISprite(this.spr_awardIcon, "prop_" + awardType, false);
 
-                this.lab_awardCount.text = num + "";
+                this.lab_awardCount.text = awardCount + "";
             }
 
             if (isPlayAnim)
@@ -393,9 +393,9 @@ namespace Happy_BuYu.Lobby
             RefreshInfo();
         }
 
-        private string GetIconStr(int num)
+        private string GetIconStr(int fishType)
         {
-            return BY_FishProfiles.GetFishHeadCodeByFishType(num);
+            return BY_FishProfiles.GetFishHeadCodeByFishType(fishType);
         }
         /**
          * countdown      结束时回调

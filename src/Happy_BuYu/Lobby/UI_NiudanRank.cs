@@ -537,7 +537,7 @@ namespace Happy_BuYu.Lobby
             GameObject temp_Obj = null;
             if (temp_Rank.childCount <= index)
             {
-                temp_Obj = (GameObject)GameObject.Instantiate(cloneRank);
+                temp_Obj = GameObject.Instantiate(cloneRank);
                 temp_Obj.transform.parent = temp_Rank;
             }
             else
@@ -771,13 +771,13 @@ namespace Happy_BuYu.Lobby
             Sdk.Tools.DestroyChild(temp_Rank);
             HideUI();
         }
-        public string GetAwaradStrByNumAndType(int type,int num)
+        public string GetAwaradStrByNumAndType(int type,int awardNum)
         {
-            CPrint.printString("type = "+type+",num = "+num+",awardDatalist.Count = "+awardDatalist.Count);
+            CPrint.printString("type = "+type+",num = "+awardNum+",awardDatalist.Count = "+awardDatalist.Count);
             string retrunString = null;
             for (int i = 0; i < awardDatalist.Count; i++)
             {
-                if (awardDatalist[i].awardNum == num && awardDatalist[i].awardType == type)
+                if (awardDatalist[i].awardNum == awardNum && awardDatalist[i].awardType == type)
                 {
                     CPrint.printString("UI_NiudanRank i = " + i);
                     CPrint.printString("awardDatalist[i].awardStr = "+ awardDatalist[i].awardStr);
@@ -1003,7 +1003,7 @@ namespace Happy_BuYu.Lobby
         {
             CPrint.printString("UI_NiudanRank 发送获取奖励信息");
             MsgSend_GetRank msg = new MsgSend_GetRank();
-            BY_LbHttpMsgReq.HttpSendMsg((short)240, msg, true);
+            BY_LbHttpMsgReq.HttpSendMsg(240, msg, true);
         }
         [StructLayout(LayoutKind.Sequential)]
         private class MsgSend_Draw
@@ -1016,7 +1016,7 @@ namespace Happy_BuYu.Lobby
             CPrint.printString("UI_NiudanRank 发送抽奖");
             MsgSend_Draw msg = new MsgSend_Draw();
             msg.drawType = type;
-            BY_LbHttpMsgReq.HttpSendMsg((short)241, msg, true);
+            BY_LbHttpMsgReq.HttpSendMsg(241, msg, true);
         }
         /// <summary>
         /// Clears isCheckEnd before sending 242, so PlayGetAward waits for the reply.
@@ -1027,14 +1027,14 @@ namespace Happy_BuYu.Lobby
             isCheckEnd = false;
             MsgSend_GetAwardInfo msg = new MsgSend_GetAwardInfo();
             msg.niudanType = curDrawType;
-            BY_LbHttpMsgReq.HttpSendMsg((short)242, msg, true);
+            BY_LbHttpMsgReq.HttpSendMsg(242, msg, true);
         }
         public void SendMsg_GetAwarderRanl()
         {
             CPrint.printString("UI_NiudanRank 获取扭蛋手气榜");
             MsgSend_GetAwardInfo msg = new MsgSend_GetAwardInfo();
             msg.niudanType = curDrawType;
-            BY_LbHttpMsgReq.HttpSendMsg((short)243, msg, true);
+            BY_LbHttpMsgReq.HttpSendMsg(243, msg, true);
         }
         /// <summary>
         /// The type argument is not sent; code 244 carries only the header.
@@ -1043,7 +1043,7 @@ namespace Happy_BuYu.Lobby
         {
             CPrint.printString("UI_NiudanRank 发送抽奖");
             MsgSend_GetRank msg = new MsgSend_GetRank();
-            BY_LbHttpMsgReq.HttpSendMsg((short)244, msg, true);
+            BY_LbHttpMsgReq.HttpSendMsg(244, msg, true);
         }
         #endregion
         public static void HandleInfoRes(int msgType, byte[] pMsg)

@@ -177,7 +177,7 @@ namespace Happy_BuYu.Lobby
 			msg.memberType = memberType;
 			msg.memberTimeLen = memberLen;
 			// Request id 338 carries the chosen tier and the length in months.
-			BY_LbHttpMsgReq.HttpSendMsg((short)338,msg,true); 
+			BY_LbHttpMsgReq.HttpSendMsg(338,msg,true); 
 		}
 
 		private int[][] awardShowArr;

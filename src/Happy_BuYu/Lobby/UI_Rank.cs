@@ -300,17 +300,17 @@ namespace Happy_BuYu.Lobby
         /// </summary>
         private void RefreshSelectBox()
         {
-            bool st2 = false;
+            bool isForbidden = false;
             for (int i = 0; i < lobbyPlayerNode.forbiddenRankTypeList.Count; i++)
             {
                 // Ranking types in the hidden list are select+1, so they run 1..4 and not 0..3.
                 if (select + 1 == lobbyPlayerNode.forbiddenRankTypeList[i])
                 {
-                    st2 = true;
+                    isForbidden = true;
                     break;
                 }
             }
-            spr_selectBox.gameObject.SetActive(st2);
+            spr_selectBox.gameObject.SetActive(isForbidden);
         }
 
         private void RefreshList_invoke()

@@ -1084,22 +1084,22 @@ public class UI_RankingPanel : BY_BasePanel
 
             Debug.LogError("totalCount =" + sCount + ",rankList.Count=" + rankList.Count);
             // 每页朋友数量
-            int num = reader.ReadInt();
+            int rowCount = reader.ReadInt();
 
             // An empty page means there is no more data. The page counter steps back so a retry
             // asks for the same page.
-            if (num <= 0)
+            if (rowCount <= 0)
             {
                 curPage--;
                 isSendGetRankDataFinish = true;
             }
 
             // 每页最多20条数据
-            if (num > 20)
-                num = 20;
+            if (rowCount > 20)
+                rowCount = 20;
 
             List<Ranking> tempRankList = new List<Ranking>();
-            for (int count = 0; count < num; ++count)
+            for (int count = 0; count < rowCount; ++count)
             {
                 Ranking r = new Ranking();
 
@@ -1142,7 +1142,7 @@ public class UI_RankingPanel : BY_BasePanel
 
             // The membership blocks follow all the rows, in the same order, so they are read in a
             // second pass.
-            for (int i = 0; i < num; i++)
+            for (int i = 0; i < rowCount; i++)
             {
                 if (i < tempRankList.Count)
                 {
@@ -1160,7 +1160,7 @@ public class UI_RankingPanel : BY_BasePanel
 
             // The placeholder is appended only when the last real row is at the end. It is skipped
             // if a placeholder is already there.
-            if (rankList.Count == sCount && num > 0)            // 最后一页加上往右边箭头//总数与剩下的页数必须相等
+            if (rankList.Count == sCount && rowCount > 0)            // 最后一页加上往右边箭头//总数与剩下的页数必须相等
             {
                 if (rankList.Count > 0 && rankList[rankList.Count - 1].userId > 0)                 // 最后一个不能空
                 {

@@ -639,7 +639,7 @@ namespace Happy_BuYu.Lobby
 				if(i<len){
 					item_Go=this.table_star.GetChild(i).gameObject;
 				}else{
-					item_Go=(GameObject)GameObject.Instantiate(clone_star);
+					item_Go=GameObject.Instantiate(clone_star);
 				}
 				item_Go.name="Star_"+i;
 				item_Go.transform.parent=this.table_star.transform;
@@ -684,7 +684,7 @@ namespace Happy_BuYu.Lobby
 				if(i<len){
 					item_Go=this.table_Marriage.GetChild(i).gameObject;
 				}else{
-					item_Go=(GameObject)GameObject.Instantiate(clone_star);
+					item_Go=GameObject.Instantiate(clone_star);
 				}
 				item_Go.name="Marriage_"+i;
 				item_Go.transform.parent=this.table_Marriage.transform;
@@ -729,7 +729,7 @@ namespace Happy_BuYu.Lobby
 				if(i<len){
 					item_Go=this.table_age.GetChild(i).gameObject;
 				}else{
-					item_Go=(GameObject)GameObject.Instantiate(clone_star);
+					item_Go=GameObject.Instantiate(clone_star);
 				}
 				item_Go.name="Age_"+i;
 				item_Go.transform.parent=this.table_age.transform;
@@ -1257,7 +1257,7 @@ namespace Happy_BuYu.Lobby
 			// The request is sent over lobby HTTP in the lobby state, and through the fish game
 			// key in the game state. In any other state nothing is sent.
 			if (BY_GlobalData.GetGameState () == BY_GlobalData.State_Game.State_Lobby) {
-				BY_LbHttpMsgReq.HttpSendMsg ((short)224, req);
+				BY_LbHttpMsgReq.HttpSendMsg (224, req);
 			} else if (BY_GlobalData.GetGameState () == BY_GlobalData.State_Game.State_Game) {
 				DispatcherUtil.SendMsg ((short)224, req, (GDUtil.globalParams as BY_GameGlobalParam).m_strFishHttpKey);
 			}
@@ -1360,7 +1360,7 @@ namespace Happy_BuYu.Lobby
 			req.starIndex = starIndex;
 			req.stateIndex = stateIndex;
 			req.autoStr = autoStr;
-			BY_LbHttpMsgReq.HttpSendMsg((short)225, req);
+			BY_LbHttpMsgReq.HttpSendMsg(225, req);
 		}
 		/// <summary>
 		/// The field order of sendSetInfo is the wire layout of message 225. autoStr is declared

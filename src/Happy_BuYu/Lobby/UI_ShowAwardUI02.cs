@@ -112,12 +112,12 @@ namespace Happy_BuYu.Lobby
                 this.QHLB.SetActive(false);
                 // Offsets are divided by the parent's scale, so the target stays at the same
                 // on-screen place, (74, -320) in parent units, whatever the scale.
-                float num = -320f / ((float) base.transform.parent.localScale.y);
+                float targetY = -320f / ((float) base.transform.parent.localScale.y);
                 for (int i = 0; i < m_iAwardTypeNum; i++)
                 {
                     Hashtable args = new Hashtable();
-                    Vector3 vector = new Vector3(74f / ((float) base.transform.parent.localScale.x), num, 0f);
-                    args.Add("position", vector);
+                    Vector3 targetPos = new Vector3(74f / ((float) base.transform.parent.localScale.x), targetY, 0f);
+                    args.Add("position", targetPos);
                     args.Add("time", 0.6f);
                     args.Add("islocal", true);
                     args.Add("delay", 0.5f + (0.2f * i));

@@ -21,8 +21,8 @@ namespace Happy_BuYu.Lobby
         /// Indexes into btnArr and actionBtnArr: slot 0 is the confirm button, slot 1 the try-again
         /// button.
         /// </summary>
-        private const int t_btn_confirm = (int)0;
-        private const int t_btn_tryagain = (int)1;
+        private const int t_btn_confirm = 0;
+        private const int t_btn_tryagain = 1;
 
         /// <summary>
         /// Points at the live panel while it exists; cleared in DestroyUI so other panels can test
@@ -57,7 +57,7 @@ namespace Happy_BuYu.Lobby
         private int id_shareAward = 0, count_shareAward = 0;
 
         #region UI基本函数方法
-        private static int btnCount = (int)2;
+        private static int btnCount = 2;
 
 
 
