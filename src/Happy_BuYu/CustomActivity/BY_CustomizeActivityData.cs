@@ -115,17 +115,17 @@ namespace Happy_BuYu.CustomActivity
         // 根据activityType判断是不是生效的活动类型
         public static bool GetActivityTypeIsExistByType(int type)
         {
-            bool isExit = false;
+            bool isExist = false;
             // Throws if ParseConfig has not run, because the array is null until then.
             for (int i = 0; i < allTypeActivityArr.Length; i ++)
             {
                if (type == allTypeActivityArr[i])
                 {
-                    isExit = true;
+                    isExist = true;
                     break;
                 }
             }
-            return isExit;
+            return isExist;
         }
         // 根据type判断在游客模式下是否屏蔽活动
         public static bool GetVisitorActivityIsHideByType(int type)

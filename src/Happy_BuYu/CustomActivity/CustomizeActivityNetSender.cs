@@ -696,11 +696,11 @@ namespace Happy_BuYu.CustomActivity {
                             }
 
                             GoodsNetSender.AddAward(temp, 1, true);
-                            UI_ShowAwardUI04.ExParam parma1;
-                            parma1 = new UI_ShowAwardUI04.ExParam();
-                            parma1.list_Award = temp;
-                            parma1.fromType = UI_ShowAwardUI04.FromType.FromType_CustomizeActivity;
-                            UIManager.OpenUI("190", parma1, 0f, 0f);
+                            UI_ShowAwardUI04.ExParam exParam;
+                            exParam = new UI_ShowAwardUI04.ExParam();
+                            exParam.list_Award = temp;
+                            exParam.fromType = UI_ShowAwardUI04.FromType.FromType_CustomizeActivity;
+                            UIManager.OpenUI("190", exParam, 0f, 0f);
 
                         }
                     }

@@ -117,10 +117,10 @@ namespace Happy_BuYu.CustomActivity
 
 		private void SetListShow(int startCount = 0, int showCount = -1)
 		{
-			int num = UI_ActivityCallExchangeInfo.infoList.Count;
-			if (showCount > 0 && num > startCount + showCount)
+			int endIndex = UI_ActivityCallExchangeInfo.infoList.Count;
+			if (showCount > 0 && endIndex > startCount + showCount)
 			{
-				num = startCount + showCount;
+				endIndex = startCount + showCount;
 			}
 			if (startCount > 0)
 			{
@@ -132,40 +132,40 @@ namespace Happy_BuYu.CustomActivity
 					startCount = 0;
 				}
 			}
-			for (int i = startCount; i < num; i++)
+			for (int i = startCount; i < endIndex; i++)
 			{
-				Transform transform;
+				Transform row;
 				if (i < this.list_InfoPfb.Count)
 				{
-					transform = this.list_InfoPfb[i].transform;
+					row = this.list_InfoPfb[i].transform;
 				}
 				else
 				{
-					transform = Tools.Instantiate(this.infoClone, this.table.transform, Vector3.zero, Vector3.one).transform;
-					this.list_InfoPfb.Add(transform.gameObject);
+					row = Tools.Instantiate(this.infoClone, this.table.transform, Vector3.zero, Vector3.one).transform;
+					this.list_InfoPfb.Add(row.gameObject);
 				}
-				Vector3 localPosition = transform.transform.localPosition;
+				Vector3 localPosition = row.transform.localPosition;
 				// Rows sit 60 units apart from y = 20: row 0 at 20, row 2 at -100.
 				localPosition.y = (float)(20 - 60 * i);
-				transform.transform.localPosition = localPosition;
+				row.transform.localPosition = localPosition;
 				CustomizeActivity customizeActivity = null;
 				if (GlobalVO.CustomizeActivityManage.self != null)
 				{
 					customizeActivity = GlobalVO.CustomizeActivityManage.self.GetCallExchangeActivity();
 				}
-				UILabel component = transform.FindChild("lb_PlayerName").GetComponent<UILabel>();
-				component.text = MaskWordNew.MaskWork(UI_ActivityCallExchangeInfo.infoList[i].name);
-				component.text = "[E5F02A]" + component.text + "[-]";
-				GameTools.SetLabText_LimitW(component, 120f, 100f);
-				transform.FindChild("lb_Time").GetComponent<UILabel>().text = Tools.UnityTimeToFormat(UI_ActivityCallExchangeInfo.infoList[i].time, "M" + this.monthStr + "d" + this.dayStr + "HH:mm");
+				UILabel nameLabel = row.FindChild("lb_PlayerName").GetComponent<UILabel>();
+				nameLabel.text = MaskWordNew.MaskWork(UI_ActivityCallExchangeInfo.infoList[i].name);
+				nameLabel.text = "[E5F02A]" + nameLabel.text + "[-]";
+				GameTools.SetLabText_LimitW(nameLabel, 120f, 100f);
+				row.FindChild("lb_Time").GetComponent<UILabel>().text = Tools.UnityTimeToFormat(UI_ActivityCallExchangeInfo.infoList[i].time, "M" + this.monthStr + "d" + this.dayStr + "HH:mm");
 				// Without an exchange activity a reused row keeps its previous prize name.
 				if (customizeActivity != null)
 				{
-					int num2 = ((CustomizeActivity_Ordinary)customizeActivity).list_ActivityItem[UI_ActivityCallExchangeInfo.infoList[i].index].mGainAward[0][0];
-					string[] goodsInfoStrArrByNumId = GameTools.GetGoodsInfoStrArrByNumId(num2);
-					transform.FindChild("lb_GoodsName").GetComponent<UILabel>().text = goodsInfoStrArrByNumId[0];
+					int goodsId = ((CustomizeActivity_Ordinary)customizeActivity).list_ActivityItem[UI_ActivityCallExchangeInfo.infoList[i].index].mGainAward[0][0];
+					string[] goodsInfoStrArrByNumId = GameTools.GetGoodsInfoStrArrByNumId(goodsId);
+					row.FindChild("lb_GoodsName").GetComponent<UILabel>().text = goodsInfoStrArrByNumId[0];
 				}
-				transform.gameObject.SetActive(true);
+				row.gameObject.SetActive(true);
 			}
 		}
 

@@ -126,20 +126,19 @@ namespace Happy_BuYu.CustomActivity
             // opens.
             CustomizeActivity_Ordinary CAO = (CustomizeActivity_Ordinary)CustomizeActivityManage.self.curActivity;
             if (list_RankInfo == null) list_RankInfo = new System.Collections.Generic.List<RankListInfo>();
-            bool isNull = false;
-            // The flag is set when a cache entry for this activity already exists, despite its
-            // name.
+            bool isCached = false;
+            // The flag is set when a cache entry for this activity already exists.
             for (int i = 0; i < list_RankInfo.Count; i++)
             {
                 if (list_RankInfo[i].rankListId == CAO.mId)
                 {
-                    isNull = true;
+                    isCached = true;
                     curRankInfo = list_RankInfo[i];
                     break;
                 }
             }
 
-            if (!isNull)
+            if (!isCached)
             {
                 // RankListInfo is a struct, so curRankInfo is a copy; later changes to its numbers
                 // do not reach the stored entry, though both share the same list_Info list.

@@ -549,8 +549,8 @@ namespace Happy_BuYu.CustomActivity
 					sendActivityItem = exchangeItem.mActivityItem;
 					// The confirm text takes the cost, the reward name joined to its amount with
 					// "×", and the consumed prop name.
-					string sss=TextLib.GetText("alert_082", exchangeItem.mActivityItem.mCondCount, tStr[0] + "×" + (int) exchangeItem.mActivityItem.mGainAward[0][1], curPropStr[0]);
-					BY_AlertPanel.m_instance.Display(sss, null, ActivityPropExchangeCallBack, false, null, 0,null, true);
+					string alertText=TextLib.GetText("alert_082", exchangeItem.mActivityItem.mCondCount, tStr[0] + "×" + (int) exchangeItem.mActivityItem.mGainAward[0][1], curPropStr[0]);
+					BY_AlertPanel.m_instance.Display(alertText, null, ActivityPropExchangeCallBack, false, null, 0,null, true);
 				}
 				else
 				{
@@ -784,17 +784,17 @@ namespace Happy_BuYu.CustomActivity
 				UI_ExchangeShop.leftExAttri = new SysExchangeAttribute();
 				UI_ExchangeShop.leftExAttri.m_iGoodsID = ((CustomizeActivityItemLottery) sendActivityItem).mExChangeId;
 				UI_ExchangeShop.leftExAttri.m_iExPrice = sendActivityItem.mCondCount;
-				UI_ExchangeShop.leftExAttri.m_iExGroupNum = (int) sendActivityItem.mGainAward[0][1];
+				UI_ExchangeShop.leftExAttri.m_iExGroupNum = sendActivityItem.mGainAward[0][1];
 			}
 			else
 			{
 				UI_ExchangeShop.rightExAttri = new SysExchangeAttribute();
 				UI_ExchangeShop.rightExAttri.m_iGoodsID = ((CustomizeActivityItemLottery) sendActivityItem).mExChangeId;
 				UI_ExchangeShop.rightExAttri.m_iExPrice = sendActivityItem.mCondCount;
-				UI_ExchangeShop.rightExAttri.m_iExGroupNum = (int) sendActivityItem.mGainAward[0][1];
+				UI_ExchangeShop.rightExAttri.m_iExGroupNum = sendActivityItem.mGainAward[0][1];
 			}
 			
-			UI_ExchangeShop.sendNums.Add((int) sendActivityItem.mGainAward[0][0]);
+			UI_ExchangeShop.sendNums.Add(sendActivityItem.mGainAward[0][0]);
 			UI_ExchangeShop.SendMsg(((CustomizeActivityItemLottery) sendActivityItem).mExChangeId);
 		}
 		
@@ -1164,7 +1164,7 @@ namespace Happy_BuYu.CustomActivity
 				BY_AlertPanel.m_instance.Display(TextLib.GetText("alert_081", item_lottery.mActivityItem.mCondCount), null, null, true, null);
 				return;
 			}
-			String[] curGoodsStr = GameTools.GetGoodsInfoStrArrByNumId( (int) item_lottery.mActivityItem.mGainAward[0][0]);
+			String[] curGoodsStr = GameTools.GetGoodsInfoStrArrByNumId( item_lottery.mActivityItem.mGainAward[0][0]);
 			String[] curPropStr = GameTools.GetGoodsInfoStrArrByNumId(51);
 			sendActivityItem = item_lottery.mActivityItem;
 			string str=TextLib.GetText("alert_082", item_lottery.mActivityItem.mCondCount, curGoodsStr[0], curPropStr[0]);

@@ -213,7 +213,7 @@ namespace Happy_BuYu.CustomActivity
             Transform Goods = go.transform.FindChild("list_Goods");
             // Rewards are picked by task.index, which is 1-based; index 0 or past the array end
             // throws.
-            string goodStr = ((NActivity)(object)task).multipleAwardArr[task.index - 1];
+            string goodStr = ((NActivity)task).multipleAwardArr[task.index - 1];
             
 
             // Type 20 progress goes through a value-to-text helper, the other types show raw

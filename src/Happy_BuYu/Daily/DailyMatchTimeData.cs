@@ -819,8 +819,7 @@ namespace Happy_BuYu.Daily
                 List<string> list_Info;
                 // Fields are tab-separated. Empty fields are kept by position only if
                 // SplitToStrArr keeps them.
-                List<string> tmp_Info = Sdk.Tools.SplitToStrArr(strInfo, new char[1] { '\t' });
-                list_Info = tmp_Info;
+                list_Info = Sdk.Tools.SplitToStrArr(strInfo, new char[1] { '\t' });
                 if (list_Info != null)
                 {
                     DailyMatchTimeCof dailyMatchTimeCof = new DailyMatchTimeCof();

@@ -149,11 +149,11 @@ namespace Happy_BuYu.Daily
 						}
 
 					}
-					int length1 = msgRes.ReadInt();
+					int roomCount = msgRes.ReadInt();
 					// Cleared before refilling so room types missing from this reply don't keep
 					// stale counts.
 					DailyMatchTimeData.dic_ChallengeTime.Clear ();
-					for(int i = 0; i < length1; i++)
+					for(int i = 0; i < roomCount; i++)
 					{
 						int roomType = msgRes.ReadInt ();
 						int iNum = msgRes.ReadInt ();					

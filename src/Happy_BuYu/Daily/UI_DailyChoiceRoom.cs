@@ -576,17 +576,17 @@ namespace Happy_BuYu.Daily
                 }
             }
         }
-        public void ChoiceNext(int Num, bool flag)
+        public void ChoiceNext(int roomIndex, bool isSelected)
         {
             // isDuoHuoDong
             if (list_Room.Count > 1)
             {
-                TweenScale ts = list_Room[Num].GetComponent<TweenScale>();
+                TweenScale ts = list_Room[roomIndex].GetComponent<TweenScale>();
                 if (ts == null)
                 {
                     return;
                 }
-                if (flag)
+                if (isSelected)
                 {
                     ts.from = Sdk.Tools.GetVector3(0.8f, 0.8f, 0.8f);
                     ts.to = Sdk.Tools.GetVector3(1f, 1f, 1f);
@@ -659,8 +659,8 @@ namespace Happy_BuYu.Daily
 
             if (isShow)
             {
-                int b = UI_Lb_Top.self.transform.childCount;
-                for (int i = 0; i < b; i++)
+                int childCount = UI_Lb_Top.self.transform.childCount;
+                for (int i = 0; i < childCount; i++)
                 {
                     Transform t = UI_Lb_Top.self.transform.GetChild(i);
                     // tm_Coupon's old position is kept in rememberDiamondVPos and tm_Diamond's in

@@ -68,8 +68,8 @@ namespace Happy_BuYu.Daily
 			lab_List_Load.transform.parent = DailyMatchNoticeGroup.transform;
 			// Places the loading label below the last row. For page 2 that is -10*2*125+200 =
 			// -2300, since rows are spaced 125 apart.
-			Vector3 vector = Sdk.Tools.GetVector3 (0, -singlePageNum * CurrentPage * 125 + 200, 0);
-			lab_List_Load.transform.localPosition = vector;
+			Vector3 loadPos = Sdk.Tools.GetVector3 (0, -singlePageNum * CurrentPage * 125 + 200, 0);
+			lab_List_Load.transform.localPosition = loadPos;
 			lab_List_Load.transform.localScale = Vector3.one;
 			lab_List_Load.gameObject.SetActive (true);
 		}

@@ -98,8 +98,8 @@ namespace Happy_BuYu.Daily
 			lab_List_Load.transform.parent = DailyMatchNoticeGroup.transform;
 			
 			// For page 2 this gives -10*2*120 + 2*30 = -2340.
-			Vector3 vector = Sdk.Tools.GetVector3 (0, -10 * CurrentPage * 120 + (4 - CurrentPage) * 30, 0);
-			lab_List_Load.transform.localPosition = vector;
+			Vector3 loadPos = Sdk.Tools.GetVector3 (0, -10 * CurrentPage * 120 + (4 - CurrentPage) * 30, 0);
+			lab_List_Load.transform.localPosition = loadPos;
 			lab_List_Load.transform.localScale = Vector3.one;
 			lab_List_Load.gameObject.SetActive (true);
 		}

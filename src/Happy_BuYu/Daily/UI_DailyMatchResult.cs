@@ -111,28 +111,28 @@ namespace Happy_BuYu.Daily
             {
                 // The displayed rate uses the count before any increment; the increment only
                 // affects which cost band is looked up below.
-                int num = objArr[5];
-                if ((num * DailyData.updateGradeRate) >= DailyData.max_upgradeRate)
+                int challengeCount = objArr[5];
+                if ((challengeCount * DailyData.updateGradeRate) >= DailyData.max_upgradeRate)
                 {
-                    lab_updateRate.text = (num * DailyData.updateGradeRate) + "%";
+                    lab_updateRate.text = (challengeCount * DailyData.updateGradeRate) + "%";
                 }
                 else
                 {
-                    lab_updateRate.text = (num * DailyData.updateGradeRate) + "%";
+                    lab_updateRate.text = (challengeCount * DailyData.updateGradeRate) + "%";
                     // Below the cap the lookup uses the next level, e.g. count 2 shows 2*rate but
                     // picks the band that holds 3.
-                    num += 1;
+                    challengeCount += 1;
                 }
 
 
                 if (curConfig.consumeItem != null)
                 {
                     // Each row is read as [from, to, kind, value, value2]; the first row whose
-                    // inclusive range holds num wins, and if none matches the cost label stays as
-                    // it was.
+                    // inclusive range holds challengeCount wins, and if none matches the cost label
+                    // stays as it was.
                     for (int i = 0; i < curConfig.consumeItem.Length; i++)
                     {
-                        if (num >= curConfig.consumeItem[i][0] && num <= curConfig.consumeItem[i][1])
+                        if (challengeCount >= curConfig.consumeItem[i][0] && challengeCount <= curConfig.consumeItem[i][1])
                         {
                             // Kind 1 shows only an amount, kind 2 sets an item icon from column 3
                             // and shows column 4, kind 3 uses icon id 1 with column 3; other kinds

@@ -355,8 +355,7 @@ namespace Happy_BuYu.GlobalVO
             // The URL must contain "/data/". If it does not, IndexOf returns -1 and Substring
             // throws.
             int n = webUrl.IndexOf("/data/");
-            string str = webUrl.Substring(0, n) + "/data/ut.do";
-            return str;
+            return webUrl.Substring(0, n) + "/data/ut.do";
         }
 
         public static string GetWebMainUrl()

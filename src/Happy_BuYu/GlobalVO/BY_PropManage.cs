@@ -134,16 +134,16 @@ namespace Happy_BuYu.GlobalVO
         {
             m_dicPropDes.Clear();
             m_dicPorpPromptMap.Clear();
-            foreach (var data1 in data.m_lisPropConfData)
+            foreach (var propConf in data.m_lisPropConfData)
             {
-                m_dicPropDes.Add(data1.iPropID, data1);
+                m_dicPropDes.Add(propConf.iPropID, propConf);
 
-                var strKey = data1.GetNote_FirstGet();
+                var strKey = propConf.GetNote_FirstGet();
                 if (!string.IsNullOrEmpty(strKey))
                 {
                     // Only items whose first-time hint resolves to non-empty text get an entry, so
                     // an absent key means no hint to show.
-                    m_dicPorpPromptMap.Add(data1.iPropID, strKey);
+                    m_dicPorpPromptMap.Add(propConf.iPropID, strKey);
                 }
             }
             // Forces the next hint lookup to re-filter against the device record, since the map

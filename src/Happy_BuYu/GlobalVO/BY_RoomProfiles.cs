@@ -17,9 +17,9 @@ namespace Happy_BuYu.GlobalVO
         public static bool ParseConfig(BY_ConfGameData data)
         {
             m_dicRoomAttri.Clear();
-            foreach (var data1 in data.m_lisRoomConfData)
+            foreach (var roomAttri in data.m_lisRoomConfData)
             {
-                m_dicRoomAttri.Add(data1.m_iRoomID, data1);
+                m_dicRoomAttri.Add(roomAttri.m_iRoomID, roomAttri);
             }
             return true;
         }

@@ -33,14 +33,14 @@ namespace Happy_BuYu.GlobalVO
         public static bool ParseConfig(BY_ConfGameData data)
         {
             m_dicActiveSkillAttri.Clear();
-            foreach (var attr1 in data.m_listActiveSkillAttri)
+            foreach (var activeSkill in data.m_listActiveSkillAttri)
             {
-                m_dicActiveSkillAttri.Add(attr1.m_iSkillType, attr1);
+                m_dicActiveSkillAttri.Add(activeSkill.m_iSkillType, activeSkill);
             }
             m_dicPassiveSkillAttri.Clear();
-            foreach (var attr2 in data.m_listPassiveSkillAttri)
+            foreach (var passiveSkill in data.m_listPassiveSkillAttri)
             {
-                m_dicPassiveSkillAttri.Add(attr2.m_iSkillType, attr2);
+                m_dicPassiveSkillAttri.Add(passiveSkill.m_iSkillType, passiveSkill);
             }
             return true;
         }

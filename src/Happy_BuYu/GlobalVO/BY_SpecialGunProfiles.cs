@@ -17,9 +17,9 @@ namespace Happy_BuYu.GlobalVO
         public static bool ParseConfig(BY_ConfGameData data)
         {
             m_dicSpecialGunAttri.Clear();
-            foreach (var data1 in data.m_listSpecialGunAttri)
+            foreach (var gunAttri in data.m_listSpecialGunAttri)
             {
-                m_dicSpecialGunAttri.Add(data1.m_iGunType, data1);
+                m_dicSpecialGunAttri.Add(gunAttri.m_iGunType, gunAttri);
             }
             return true;
         }

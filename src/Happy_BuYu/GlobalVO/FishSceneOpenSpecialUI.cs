@@ -45,8 +45,8 @@ public class FishSceneOpenSpecialUI{
 				return;
 			
 			// The flag "1" is stored per user, so this panel shows only once for each account.
-			string ss = PlayerPrefs.GetString("FirstKillRedPacketFish_UI" + BY_GlobalData.m_iUserId, string.Empty);
-			if(!string.IsNullOrEmpty(ss) && ss.Equals("1"))// 已经弹出的
+			string shownFlag = PlayerPrefs.GetString("FirstKillRedPacketFish_UI" + BY_GlobalData.m_iUserId, string.Empty);
+			if(!string.IsNullOrEmpty(shownFlag) && shownFlag.Equals("1"))// 已经弹出的
 			{
 				return;
 			}

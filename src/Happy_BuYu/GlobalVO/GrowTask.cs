@@ -176,8 +176,7 @@ public class GrowTask
             // Returns two values: the item id from awardArr[0] and the amount for the current
             // stage, awardArr[index]. This assumes index starts at 1 or more, since awardArr[0] is
             // the id.
-            int[] _awardArr = new int[2] { awardArr[0], awardArr[index] };  //道具数值
-            return _awardArr;
+            return new int[2] { awardArr[0], awardArr[index] };  //道具数值
         }
 
         public override string GetInfo()

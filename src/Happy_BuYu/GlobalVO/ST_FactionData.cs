@@ -268,13 +268,13 @@ namespace Happy_BuYu.GlobalVO
         /// <summary>
         /// Returns the first row whose lv matches, or null if no level matches.
         /// </summary>
-        public static FactionLvData GetFactionDataByLv(int num)
+        public static FactionLvData GetFactionDataByLv(int lv)
 		{
 			FactionLvData info = null;
 
 			for(int i = 0 ; i < list_factionData.Count ; i ++)
 			{
-				if(list_factionData[i].lv == num)
+				if(list_factionData[i].lv == lv)
 				{
 					info = list_factionData[i];
 					break;
@@ -307,16 +307,16 @@ namespace Happy_BuYu.GlobalVO
         /// </summary>
         public static float GetYesScaleByNum(int num)
         {
-            float type = 0;
+            float scale = 0;
             for (int i = 0; i < list_ClubRedPacketData.Count; i++)
             {
                 ClubRedPacketData info = list_ClubRedPacketData[i];
                 if(info.memNumMax >= num && info.memNumMin <= num)
                 {
-                    type = info.redScale;
+                    scale = info.redScale;
                 }
             }
-            return type;
+            return scale;
         }
 
         public static FactionFlagData GetFactionFlagByNum(int num)
@@ -336,13 +336,13 @@ namespace Happy_BuYu.GlobalVO
         /// <summary>
         /// Matches on the member count before the upgrade; null if that count has no row.
         /// </summary>
-        public static ClubUpLvInfo GetUpLvData(int num)
+        public static ClubUpLvInfo GetUpLvData(int countBefore)
         {
             ClubUpLvInfo info = null;
 
             for (int i = 0; i < list_clubUpInfo.Count; i++)
             {
-                if (list_clubUpInfo[i].countbefor == num)
+                if (list_clubUpInfo[i].countbefor == countBefore)
                 {
                     info = list_clubUpInfo[i];
                     break;
@@ -357,34 +357,34 @@ namespace Happy_BuYu.GlobalVO
         /// </summary>
         public static int GetDiceAwadStrByNum(int num)
         {
-            int type = 0;
+            int award = 0;
             for (int i = 0; i < list_clubDiceInfo.Count; i++)
             {
                 ClubDiceInfo info = list_clubDiceInfo[i];
                 if (info.actCount == num)
                 {
-                    type =  info.awardArr[1];
+                    award =  info.awardArr[1];
                     break;
                 }
             }
-            return type;
+            return award;
         }
         /// <summary>
         /// Inclusive min..max ranges over the change count. The last matching range wins, and it
         /// returns 0 when none match.
         /// </summary>
-        public static int GetDiceCostByChangTime(int num)
+        public static int GetDiceCostByChangTime(int changeCount)
         {
-            int type = 0;
+            int cost = 0;
             for (int i = 0; i < list_clubDiceCostInfo.Count; i++)
             {
                 ClubDiceCostInfo info = list_clubDiceCostInfo[i];
-                if(num >= info.min && num <= info.max)
+                if(changeCount >= info.min && changeCount <= info.max)
                 {
-                    type = info.moneycost;
+                    cost = info.moneycost;
                 }
             }
-            return type;
+            return cost;
         }
 
     }

@@ -147,7 +147,7 @@ namespace Happy_BuYu.GlobalVO
         
         public static void CheckShopCofRedPoint()
         {
-            bool flag = false;
+            bool hasNewUnlock = false;
             for (int nIndex = 0; nIndex < m_lisShopFish.Count; nIndex++)
             {
                 AQ_ShopCof shopCof = m_lisShopFish[nIndex];
@@ -158,7 +158,7 @@ namespace Happy_BuYu.GlobalVO
                 if (!isLimit && shopCof.isLimit)
                 {
                     shopCof.isRedPoint = true;
-                    flag = true;
+                    hasNewUnlock = true;
                 }
                 shopCof.isLimit = isLimit;
             }
@@ -170,7 +170,7 @@ namespace Happy_BuYu.GlobalVO
                 if (!isLimit && aqShopCof.isLimit)
                 {
                     aqShopCof.isRedPoint = true;
-                    flag = true;
+                    hasNewUnlock = true;
                     // Only item-section unlocks set the shop's item tab flag; fish unlocks light
                     // the bottom bar alone.
                     AQ_Shop.isItemRedPoint = true;
@@ -179,7 +179,7 @@ namespace Happy_BuYu.GlobalVO
             }
             // The bottom bar may not exist yet; the flags on the entries are still updated.
             if (AQ_Bottom.self != null)
-                AQ_Bottom.self.SetShopRedPoint(flag);
+                AQ_Bottom.self.SetShopRedPoint(hasNewUnlock);
         }
 
         public static AQ_ShopCof GetAqShopData(int num)

@@ -241,7 +241,7 @@ namespace Happy_BuYu.GlobalVO
         {
             // Starts empty so that the Remove calls at the end are harmless when num is not a pay
             // screen.
-            string num2 = string.Empty;
+            string siblingNum = string.Empty;
             BY_BasePanel ui = null;
             // A key can map to a destroyed Unity object, which compares equal to null. That entry
             // is then dropped below.
@@ -257,35 +257,35 @@ namespace Happy_BuYu.GlobalVO
                 uiArr.Remove(num);
                 if (num == UI_Id.UIId_PayDiamond)
                 {
-                    num2 = UI_Id.UIId_PayGold;
-                    if (!uiArr.ContainsKey(num2))
+                    siblingNum = UI_Id.UIId_PayGold;
+                    if (!uiArr.ContainsKey(siblingNum))
                     {
-                        num2 = UI_Id.UIId_PayCoupon;
+                        siblingNum = UI_Id.UIId_PayCoupon;
                     }
                 }
                 else if (num == UI_Id.UIId_PayGold)
                 {
-                    num2 = UI_Id.UIId_PayDiamond;
-                    if (!uiArr.ContainsKey(num2))
+                    siblingNum = UI_Id.UIId_PayDiamond;
+                    if (!uiArr.ContainsKey(siblingNum))
                     {
-                        num2 = UI_Id.UIId_PayCoupon;
+                        siblingNum = UI_Id.UIId_PayCoupon;
                     }
                 }
                 else if (num == UI_Id.UIId_PayCoupon)
                 {
-                    num2 = UI_Id.UIId_PayDiamond;
-                    if (!uiArr.ContainsKey(num2))
+                    siblingNum = UI_Id.UIId_PayDiamond;
+                    if (!uiArr.ContainsKey(siblingNum))
                     {
-                        num2 = UI_Id.UIId_PayGold;
+                        siblingNum = UI_Id.UIId_PayGold;
                     }
                 }
-                // If no sibling is open, num2 is the last fallback tried, ContainsKey is false,
-                // and ui stays null.
-                if (uiArr.ContainsKey(num2))
+                // If no sibling is open, siblingNum is the last fallback tried, ContainsKey is
+                // false, and ui stays null.
+                if (uiArr.ContainsKey(siblingNum))
                 {
-                    ui = uiArr[num2];
+                    ui = uiArr[siblingNum];
                     ui.Num = num;
-                    uiArr.Remove(num2);
+                    uiArr.Remove(siblingNum);
                     uiArr.Add(num, ui);
                 }
             }
@@ -293,7 +293,7 @@ namespace Happy_BuYu.GlobalVO
             if (ui == null)
             {
                 uiArr.Remove(num);
-                uiArr.Remove(num2);
+                uiArr.Remove(siblingNum);
             }
             return ui;
         }
