@@ -12,10 +12,9 @@ public class NewActivity
     {
         public static List<NActivity> m_listNewActivity = new List<NActivity>();                //新活动列表
         /// <summary>
-        /// Despite its name, this is the unfiltered snapshot of new activities that SetDayList
-        /// filters from.
+        /// The unfiltered snapshot of new activities that SetDayList filters from.
         /// </summary>
-        public static List<NActivity> m_listGrowTask_init = new List<NActivity>();                //新活动列表
+        public static List<NActivity> m_listNewActivity_init = new List<NActivity>();                //新活动列表
         /// <summary>
         /// 初始化表数据
         /// </summary>
@@ -25,10 +24,10 @@ public class NewActivity
             // This shares the config list object, so SetDayList's Clear also empties
             // data.m_listNewActivityAttri.
             m_listNewActivity = data.m_listNewActivityAttri;
-            m_listGrowTask_init.Clear();
+            m_listNewActivity_init.Clear();
             for (int i = 0; i < m_listNewActivity.Count; i++)
             {
-                m_listGrowTask_init.Add(m_listNewActivity[i]);
+                m_listNewActivity_init.Add(m_listNewActivity[i]);
             }
             for (int i = 0; i < m_listNewActivity.Count; i++)
             {
@@ -55,19 +54,19 @@ public class NewActivity
             m_listNewActivity.Clear();
             if (BY_GlobalData.IsGuest())
             {
-                for (int i = 0; i < m_listGrowTask_init.Count; i++)
+                for (int i = 0; i < m_listNewActivity_init.Count; i++)
                 {
-                    if (!BY_CustomizeActivityData.GetVisitorTaskIsHideByType(m_listGrowTask_init[i].type))
+                    if (!BY_CustomizeActivityData.GetVisitorTaskIsHideByType(m_listNewActivity_init[i].type))
                     {
-                        m_listNewActivity.Add(m_listGrowTask_init[i]);
+                        m_listNewActivity.Add(m_listNewActivity_init[i]);
                     }
                 }
             }
             else
             {
-                for (int i = 0; i < m_listGrowTask_init.Count; i++)
+                for (int i = 0; i < m_listNewActivity_init.Count; i++)
                 {
-                    m_listNewActivity.Add(m_listGrowTask_init[i]);
+                    m_listNewActivity.Add(m_listNewActivity_init[i]);
                 }
             }
         }
