@@ -36,8 +36,7 @@ public class HttpDownloadHelper : MonoBehaviour
     {
         // The static counter gives every helper GameObject a distinct name.
         GameObject tmpGO = new GameObject("HttpDownloadHelper_" + (g_iIndex++));
-        HttpDownloadHelper tmpHelper = tmpGO.AddComponent<HttpDownloadHelper>();
-        return tmpHelper;
+        return tmpGO.AddComponent<HttpDownloadHelper>();
     }
 
     void Awake()
@@ -214,8 +213,7 @@ public class HttpDownloadHelper : MonoBehaviour
                 m_iDownLoadSize = 0;
             }
             Debug.Log("HttpDownloadHelper file_size:" + hwrp.ContentLength);
-            Stream orginalStream = hwrp.GetResponseStream();
-            wrs.m_sOrginalStream = orginalStream;
+            wrs.m_sOrginalStream = hwrp.GetResponseStream();
 
             // Reads to the end on this thread-pool thread, not on the main thread.
             readDataCallback(wrs);

@@ -66,8 +66,7 @@ public class LocalData
 	
 	public static string GetStringNoId(string ld_tag)
     {
-		string retStr = PlayerPrefs.GetString(ld_tag, string.Empty);
-		return retStr;
+		return PlayerPrefs.GetString(ld_tag, string.Empty);
 	}
 
 

@@ -102,44 +102,44 @@ public class MyParticleSystem:MonoBehaviour {
 		float x = (float)((ran.NextDouble () * 2 - 1) * radius);
 		float z = (float)((ran.NextDouble () * 2 - 1) * radius);
 		Transform _parent = this.gameObject.transform;
-		GameObject o = (GameObject) Instantiate (particle, _parent.position + new Vector3 (x, 0, z),Quaternion.Euler(Vector3.zero));
-		o.transform.parent = this.gameObject.transform;
-		o.transform.localScale = Vector3.one;
-		o.layer = particle.layer;
-		Particle g = o.AddComponent<Particle>();
-		g.lifeTime = life;
-		g.speed = speed;
-		g.hSplit = tilesX;
-		g.vSplit = tilesY;
-		o.SetActive (true);
-		list.Add (o);
+		GameObject clone = (GameObject) Instantiate (particle, _parent.position + new Vector3 (x, 0, z),Quaternion.Euler(Vector3.zero));
+		clone.transform.parent = this.gameObject.transform;
+		clone.transform.localScale = Vector3.one;
+		clone.layer = particle.layer;
+		Particle particleComp = clone.AddComponent<Particle>();
+		particleComp.lifeTime = life;
+		particleComp.speed = speed;
+		particleComp.hSplit = tilesX;
+		particleComp.vSplit = tilesY;
+		clone.SetActive (true);
+		list.Add (clone);
 	}
 	/// <summary>
 	/// Builds a size by size quad from the origin in the local XZ plane, facing +Y, with the UVs
 	/// spanning the whole texture.
 	/// </summary>
 	public void CreateQuad (GameObject obj) {
-		Vector3[] v = new Vector3[4];
-		Vector3[] n = new Vector3[4];
+		Vector3[] vertices = new Vector3[4];
+		Vector3[] normals = new Vector3[4];
 		Vector2[] uv = new Vector2[4];
-		v [0] = new Vector3 (0.0f, 0.0f, 0.0f);
+		vertices [0] = new Vector3 (0.0f, 0.0f, 0.0f);
 		uv [0] = new Vector2 (0, 0);
-		n [0] = Vector3.up;
-		v [1] = new Vector3 (0.0f, 0.0f, size);
+		normals [0] = Vector3.up;
+		vertices [1] = new Vector3 (0.0f, 0.0f, size);
 		uv [1] = new Vector2 (0, 1);
-		n [1] = Vector3.up;
-		v [2] = new Vector3 (size, 0.0f, size);
+		normals [1] = Vector3.up;
+		vertices [2] = new Vector3 (size, 0.0f, size);
 		uv [2] = new Vector2 (1, 1);
-		n [2] = Vector3.up;
-		v [3] = new Vector3 (size, 0.0f, 0.0f);
+		normals [2] = Vector3.up;
+		vertices [3] = new Vector3 (size, 0.0f, 0.0f);
 		uv [3] = new Vector2 (1, 0);
-		n [3] = Vector3.up;
+		normals [3] = Vector3.up;
 
 		int[] tri = { 0, 1, 2, 0, 2, 3 };
 
 		Mesh mesh = new Mesh ();
-		mesh.vertices = v;
-		mesh.normals = n;
+		mesh.vertices = vertices;
+		mesh.normals = normals;
 		mesh.uv = uv;
 		mesh.triangles = tri;
 		mesh.RecalculateBounds ();

@@ -508,7 +508,7 @@ public class PlatformAPI
 	/// 3145728 gives 3.0.
 	/// </summary>
 	public static double MB(long bytes) {
-		return (long) bytes / 1024.000000d / 1024.000000d;
+		return bytes / 1024.000000d / 1024.000000d;
 	}
 
 	public static string GetPhoneInfo()

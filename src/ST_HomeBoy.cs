@@ -100,8 +100,7 @@ public class HomeBoy
 		// Position times 100000 plus liveness. For example, a vice with 300 liveness gives
 		// 1*100000+300 = 100300, ahead of any common member as long as liveness stays below
 		// 100000.
-		int sortValue = (int)boy.position * 100000 + boy.weekLiveness ; 
-		return sortValue;
+		return (int)boy.position * 100000 + boy.weekLiveness ; 
 	}
 
 }

@@ -55,8 +55,8 @@ public class SpriteAnim2 : MonoBehaviour
 			float curTime = ani[ aniActName ].time;
 			float totalTime = ani[ aniActName ].length;
 			
-			float curTime2 = curTime % totalTime;
-			_curFrame = (int)( _totalFrame * curTime2 / totalTime );
+			float cycleTime = curTime % totalTime;
+			_curFrame = (int)( _totalFrame * cycleTime / totalTime );
 		}
 		else if( fishAnimInfo != null )
 		{

@@ -167,19 +167,19 @@ public class Task
         }
         if (taskType == t_gTask || taskType == t_NActivity)
         {
-            // This local hides the conditionArr field. It holds the row for the current stage:
+            // stageConditionArr holds the condition2Arr row for the current stage:
             // with two or more entries, [0] is the key exObj must match and [1] is the target;
             // with one entry, [0] is the target.
-            int[] conditionArr = condition2Arr[index];
-            if ((conditionArr.Length > 1) && (exObj != null))
+            int[] stageConditionArr = condition2Arr[index];
+            if ((stageConditionArr.Length > 1) && (exObj != null))
             {
-                if ((int)exObj == conditionArr[0])
+                if ((int)exObj == stageConditionArr[0])
                 {
                     progress = AddProgress_sub(times, progress);
                     //判断任务是否完成
-                    if (progress >= conditionArr[1])
+                    if (progress >= stageConditionArr[1])
                     {
-                        progress = conditionArr[1];
+                        progress = stageConditionArr[1];
                         isFinish = true;
                     }
 
@@ -192,9 +192,9 @@ public class Task
             {
                 progress = AddProgress_sub(times, progress);
                 //判断任务是否完成
-                if (progress >= conditionArr[0])
+                if (progress >= stageConditionArr[0])
                 {
-                    progress = conditionArr[0];
+                    progress = stageConditionArr[0];
                     isFinish = true;
                 }
 
@@ -741,18 +741,18 @@ public class Task
     {
         // Returns the first task with this num, searching daily, then weekly, then grow, then
         // event. If nums repeat across lists, the later lists are never reached.
-        Task s = null;
+        Task foundTask = null;
         //dTask
         for (int i = 0; i < DayTask.m_listDayTask.Count; i++)
         {
             DTask dT = DayTask.m_listDayTask[i];
             if (dT.num == num)
             {
-                s = dT;
+                foundTask = dT;
                 break;
             }
         }
-        if (s == null)
+        if (foundTask == null)
         {
             //wTask
             for (int i = 0; i < WeekTask.m_listWeekTask.Count; i++)
@@ -760,11 +760,11 @@ public class Task
                 WTask wT = WeekTask.m_listWeekTask[i];
                 if (wT.num == num)
                 {
-                    s = wT;
+                    foundTask = wT;
                     break;
                 }
             }
-            if (s == null)
+            if (foundTask == null)
             {
                 //gTask
                 for (int i = 0; i < GrowTask.m_listGrowTask.Count; i++)
@@ -772,11 +772,11 @@ public class Task
                     GTask gT = GrowTask.m_listGrowTask[i];
                     if (gT.num == num)
                     {
-                        s = gT;
+                        foundTask = gT;
                         break;
                     }
                 }
-                if (s == null)
+                if (foundTask == null)
                 {
                     //nTask
                     for (int i = 0; i < NewActivity.m_listNewActivity.Count; i++)
@@ -784,14 +784,14 @@ public class Task
                         NActivity nT = NewActivity.m_listNewActivity[i];
                         if (nT.num == num)
                         {
-                            s = nT;
+                            foundTask = nT;
                             break;
                         }
                     }
                 }
             }
         }
-        return s;
+        return foundTask;
     }
 
     //根据 任务 返回最大进度值;

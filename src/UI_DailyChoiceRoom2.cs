@@ -172,15 +172,15 @@ public class UI_DailyChoiceRoom2 : BY_BasePanel
 		isMoveDrag = false;
 	}
 
-	public void ChoiceNext (int Num, bool flag)
+	public void ChoiceNext (int roomIndex, bool isChosen)
 	{
 		if (list_Room.Count > 1) {
-			// Num indexes list_Room directly, so callers must keep it between 0 and Count - 1.
-			TweenScale tweScale = list_Room [Num].GetComponent<TweenScale> ();
+			// roomIndex indexes list_Room directly, so callers must keep it between 0 and Count - 1.
+			TweenScale tweScale = list_Room [roomIndex].GetComponent<TweenScale> ();
 			if (tweScale == null) {
 				return;
 			}
-			if (flag) {
+			if (isChosen) {
 				tweScale.from = Sdk.Tools.GetVector3 (0.8f, 0.8f, 0.8f); 
 				tweScale.to = Sdk.Tools.GetVector3 (1f, 1f, 1f);
 				tweScale.ResetToBeginning ();

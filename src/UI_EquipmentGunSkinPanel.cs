@@ -102,10 +102,10 @@ public class UI_EquipmentGunSkinPanel : BY_BasePanel
         {
             SpecialGunAttribute specialGunAttr = pair.Value;
 
-            GameObject gunInfo1 = UnityEngine.Object.Instantiate(gunInfo) as GameObject;
+            GameObject gunItem = UnityEngine.Object.Instantiate(gunInfo) as GameObject;
             // A failed clone or a null entry stops the whole build, so later guns are not listed,
             // although the grid is not repositioned and UpdateLevelData is not run.
-            if (null == gunInfo1 || specialGunAttr == null)
+            if (null == gunItem || specialGunAttr == null)
             {
                 return;
             }
@@ -117,36 +117,36 @@ public class UI_EquipmentGunSkinPanel : BY_BasePanel
             {
                 continue;
             }
-            gunInfo1.SetActive(true);
-            gunInfo1.name = "speGun_" + pair.Key;
+            gunItem.SetActive(true);
+            gunItem.name = "speGun_" + pair.Key;
             //名称赋值
-            GameObject gun_name = PokerUtil.TransforUtil.GetBone("gun_name_spr", gunInfo1.transform).gameObject;
+            GameObject gun_name = PokerUtil.TransforUtil.GetBone("gun_name_spr", gunItem.transform).gameObject;
             GameTools.SetPicUISprite(gun_name.GetComponent<UISprite>(), BY_SpecialGunProfiles.GetName_IconName(specialGunAttr.m_iGunType), true);
 
-            Transform gun_showBg = PokerUtil.TransforUtil.GetBone("gun_obj", gunInfo1.transform);
+            Transform gun_showBg = PokerUtil.TransforUtil.GetBone("gun_obj", gunItem.transform);
             UITexture gun = gun_showBg.Find("gun_tex").gameObject.GetComponent<UITexture>();
-            ((UITexture)gun).mainTexture = (Texture)PokerCommon.Util.AssetUtil.GetAsset(0, "Common/texture/qp_gun_" + specialGunAttr.m_iGunType, true);
+            gun.mainTexture = (Texture)PokerCommon.Util.AssetUtil.GetAsset(0, "Common/texture/qp_gun_" + specialGunAttr.m_iGunType, true);
 
             GameObject lock_box = PokerUtil.TransforUtil.GetBone("lock_spr", gun_showBg).gameObject;
 
             m_listGunLockSpr.Add(lock_box);
             //获取确认按钮   "op_btn"
-            m_listConfirmBtn.Add(PokerUtil.TransforUtil.GetBone("op_btn", gunInfo1.transform).gameObject.GetComponent<UIButton>());
+            m_listConfirmBtn.Add(PokerUtil.TransforUtil.GetBone("op_btn", gunItem.transform).gameObject.GetComponent<UIButton>());
             m_listGunID.Add(specialGunAttr.m_iGunType);
 
             // Both the confirm button and the card background are registered; clicks on the
             // background reach OnClick but match no branch.
             AddClick(m_listConfirmBtn[index].gameObject);
 
-            AddClick(PokerUtil.TransforUtil.GetBone("gun_bg_spr", gunInfo1.transform).gameObject);
+            AddClick(PokerUtil.TransforUtil.GetBone("gun_bg_spr", gunItem.transform).gameObject);
 
-            gunInfo1.transform.parent = gunGrid.transform;
+            gunItem.transform.parent = gunGrid.transform;
 
-            gunInfo1.transform.localScale = new Vector3(1, 1, 1);
+            gunItem.transform.localScale = new Vector3(1, 1, 1);
 
             // Every entry turns its arrow on, and after the loop only the last one is turned off,
             // so there is no arrow after the final entry.
-            sprarr = gunInfo1.transform.FindChild("spr_arrow");
+            sprarr = gunItem.transform.FindChild("spr_arrow");
             sprarr.gameObject.SetActive(true);
             index++;
         }

@@ -201,8 +201,8 @@ public class UI_FactionChat : BY_BasePanel
     /// </summary>
     private void UpdateList()
     {
-        int num = curCFriend.fTextList.Count;
-        float y = num > 4 ? FText.rowH * (num - 4) : 0;
+        int bubbleCount = curCFriend.fTextList.Count;
+        float y = bubbleCount > 4 ? FText.rowH * (bubbleCount - 4) : 0;
         SpringPanel.Begin(chat_sw.gameObject, new Vector3(0, y, 0), 100f);
     }
 

@@ -81,9 +81,9 @@ public class UI_FastMatchRanking : BY_BasePanel
 
         // The template container is hidden so only the instantiated copies show; the template
         // itself stays as the source for new rows.
-        Transform t = TransforUtil.GetBone("Clone", transform);
-        t.gameObject.SetActive(false);
-        Clone_RankingItem = t.Find("Clone_RankingItem").gameObject;
+        Transform cloneRoot = TransforUtil.GetBone("Clone", transform);
+        cloneRoot.gameObject.SetActive(false);
+        Clone_RankingItem = cloneRoot.Find("Clone_RankingItem").gameObject;
         tm_RankingItem = TransforUtil.GetBone("tm_RankingItem", transform);
 
         tm_CurRanking = TransforUtil.GetBone("tm_CurRanking", transform).gameObject;

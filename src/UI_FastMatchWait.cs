@@ -139,8 +139,8 @@ public class UI_FastMatchWait : BY_BasePanel
 	{
 		float x = -217;
 		float y = 83;
-		Vector3 v3;
-		v3.z = 0;
+		Vector3 headPos;
+		headPos.z = 0;
 
         int headlen = headArr.Length;
         for (int i = 0; i < headlen; i++)
@@ -155,13 +155,13 @@ public class UI_FastMatchWait : BY_BasePanel
 			
 			Transform transHead = headArr[i].transform;
 			if (i < 4) {
-				v3.x = x + i * 143;
-				v3.y = y;
+				headPos.x = x + i * 143;
+				headPos.y = y;
 			} else {
-				v3.x = x + (i - 4) * 143;
-				v3.y = y - 143;
+				headPos.x = x + (i - 4) * 143;
+				headPos.y = y - 143;
 			}
-			transHead.localPosition = v3;
+			transHead.localPosition = headPos;
 			
 			
 			if (peopleArr [i] == null) {
@@ -203,7 +203,7 @@ public class UI_FastMatchWait : BY_BasePanel
 			return;
 		}
 
-		BY_GlobalData.Instance.UIManager.OpenUI ("159", (object)false);
+		BY_GlobalData.Instance.UIManager.OpenUI ("159", false);
 		BY_GlobalData.Instance.UIManager.HideUI ("159");
 	}
 

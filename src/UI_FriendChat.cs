@@ -694,10 +694,10 @@ public class UI_FriendChat : BY_BasePanel
     public void UpdateRightList()
     {
         int y = 25;
-        int num = this.curCFriend.fTextList.Count;
-        if(num > 4)
+        int bubbleCount = this.curCFriend.fTextList.Count;
+        if(bubbleCount > 4)
         {
-            y = FText.rowH * (num - 4) - 25;
+            y = FText.rowH * (bubbleCount - 4) - 25;
         }
 
         Vector3 v;

@@ -52,8 +52,8 @@ public class UI_GameTypeChoose : BY_BasePanel
             vec.x = 140 + 90 * self.list.Count;
             vec.y = btn_Obj.transform.localPosition.y;
             vec.z = btn_Obj.transform.localPosition.z;
-            float dis1 = Vector3.Distance(UI_GameTypeChoose.vec_Mourre, vec);
-            float dis2 = Vector3.Distance(UI_GameTypeChoose.vec_SeekTreasure, vec);
+            float distMourre = Vector3.Distance(UI_GameTypeChoose.vec_Mourre, vec);
+            float distSeekTreasure = Vector3.Distance(UI_GameTypeChoose.vec_SeekTreasure, vec);
 
             // Speed in units per second. A flight of 600 units takes 600 / 300 = 2 s.
             float time = 300f;
@@ -66,8 +66,8 @@ public class UI_GameTypeChoose : BY_BasePanel
                 btn_Obj.transform.localPosition = UI_GameTypeChoose.vec_Mourre;
                 tp.from = UI_GameTypeChoose.vec_Mourre;
                 // Distances are measured before the parent offset is subtracted.
-                tp.duration = dis1 / time;
-                ts.duration = dis1 / time;
+                tp.duration = distMourre / time;
+                ts.duration = distMourre / time;
             }
             else if (type == 2)
             {
@@ -75,8 +75,8 @@ public class UI_GameTypeChoose : BY_BasePanel
                 UI_GameTypeChoose.vec_SeekTreasure.y -= self.Parent_Vec_y;
                 btn_Obj.transform.localPosition = UI_GameTypeChoose.vec_SeekTreasure;
                 tp.from = UI_GameTypeChoose.vec_SeekTreasure;
-                tp.duration = dis2 / time;
-                ts.duration = dis2 / time;
+                tp.duration = distSeekTreasure / time;
+                ts.duration = distSeekTreasure / time;
             }
 
             tp.to.x = 140 + 90 * self.list.Count;
@@ -130,7 +130,7 @@ public class UI_GameTypeChoose : BY_BasePanel
     protected override void OnClick(GameObject go)
     {
         base.OnClick(go);
-        objob = go;
+        clickedObj = go;
         if (go == btn_Add.gameObject)
         {
             // At most two buttons, one per mini-game type.
@@ -160,21 +160,21 @@ public class UI_GameTypeChoose : BY_BasePanel
     }
     public void MourreInto()
     {
-        bool f = false;
+        bool isFound = false;
         for (int i = 0; i < self.list.Count; i++)
         {
             if (self.list[i].num == 1)
             {
                 Fishery.UI_MourreSender.SendApplyforStartGame();
-                // Removes the button that was clicked (objob), not necessarily the entry that was
+                // Removes the button that was clicked (clickedObj), not necessarily the entry that was
                 // matched.
-                DeleteGameTypeObj(objob);
-                f = true;
+                DeleteGameTypeObj(clickedObj);
+                isFound = true;
                 return;
             }
         }
         // Reached only when no matching entry exists; the loop returns otherwise.
-        if (!f)
+        if (!isFound)
         {
             BY_GameGlobalParam param = GDUtil.globalParams as BY_GameGlobalParam;
             InsideMsgUtil.SendInsideMsg("tipsShow",
@@ -184,18 +184,18 @@ public class UI_GameTypeChoose : BY_BasePanel
     }
     public void SeekTreasureInto()
     {
-        bool f = false;
+        bool isFound = false;
         for (int i = 0; i < self.list.Count; i++)
         {
             if (self.list[i].num == 2)
             {
                 Fishery.UI_SeekTreasureSender.SendApplyforStartGame();
-                DeleteGameTypeObj(objob);
-                f = true;
+                DeleteGameTypeObj(clickedObj);
+                isFound = true;
                 return;
             }
         }
-        if (!f)
+        if (!isFound)
         {
             BY_GameGlobalParam param = GDUtil.globalParams as BY_GameGlobalParam;
             InsideMsgUtil.SendInsideMsg("tipsShow",
@@ -241,8 +241,8 @@ public class UI_GameTypeChoose : BY_BasePanel
 
     void CreateObj(int type, int time)
     {
-        string prop1 = "by_fight_freedom_icon02";
-        string prop2 = "by_fight_freedom_icon01";
+        string mourreIcon = "by_fight_freedom_icon02";
+        string seekTreasureIcon = "by_fight_freedom_icon01";
         CloneGameTypeObj clone = new CloneGameTypeObj();
         clone.CloneGameTypeBtn(type);
         clone.num = type;
@@ -250,11 +250,11 @@ public class UI_GameTypeChoose : BY_BasePanel
         clone.flag = true;
         if (type == 1)
         {
-            clone.prop_prop.spriteName = prop1;
+            clone.prop_prop.spriteName = mourreIcon;
         }
         else
         {
-            clone.prop_prop.spriteName = prop2;
+            clone.prop_prop.spriteName = seekTreasureIcon;
         }
         self.list.Add(clone);
     }
@@ -303,7 +303,7 @@ public class UI_GameTypeChoose : BY_BasePanel
             list[i].btn_Obj.GetComponent<TweenPosition>().to = Tools.GetVector3(140, -192, 0);
         }
     }
-    GameObject objob;
+    GameObject clickedObj;
     public override void ShowUI(object objEx)
     {
         base.ShowUI(objEx);

@@ -94,10 +94,10 @@ public class UI_GrandPrix_ConChallenge : BY_BasePanel
 		//设置大奖赛排行榜奖励信息，如第一名：100000金币，捕炮左等
 		for (int i = 0; i < list.Count; i++)
 		{
-			UISprite spr1 = list[i].transform.Find("DayRank_Title/spr_DayRank_Title").GetComponent<UISprite>();
-			UISprite spr2 = list[i].transform.Find("DayRank_Bg/spr_DayRank_Le").GetComponent<UISprite>();
-			UISprite spr3 = list[i].transform.Find("DayRank_Bg/spr_DayRank_Ri").GetComponent<UISprite>();
-			UILabel lab1 = list[i].transform.Find("DayRank_Title/lab_Ranking").GetComponent<UILabel>();
+			UISprite titleSpr = list[i].transform.Find("DayRank_Title/spr_DayRank_Title").GetComponent<UISprite>();
+			UISprite leftBgSpr = list[i].transform.Find("DayRank_Bg/spr_DayRank_Le").GetComponent<UISprite>();
+			UISprite rightBgSpr = list[i].transform.Find("DayRank_Bg/spr_DayRank_Ri").GetComponent<UISprite>();
+			UILabel rankingLab = list[i].transform.Find("DayRank_Title/lab_Ranking").GetComponent<UILabel>();
 			UISprite spr_Award_Bg = list[i].transform.Find("spr_Award_Bg").GetComponent<UISprite>();
 
 
@@ -105,39 +105,39 @@ public class UI_GrandPrix_ConChallenge : BY_BasePanel
 
 			if (i == 0)
 			{
-				PicLib.SetUISpriteByNum(spr1, "by_bigmatch_1st");
-				PicLib.SetUISpriteByNum(spr2, "by_bigmatch_7");
-				PicLib.SetUISpriteByNum(spr3, "by_bigmatch_7");
+				PicLib.SetUISpriteByNum(titleSpr, "by_bigmatch_1st");
+				PicLib.SetUISpriteByNum(leftBgSpr, "by_bigmatch_7");
+				PicLib.SetUISpriteByNum(rightBgSpr, "by_bigmatch_7");
             }
 			else if (i == 1)
 			{
-				PicLib.SetUISpriteByNum(spr1, "by_bigmatch_2nd");
-				PicLib.SetUISpriteByNum(spr2, "by_bigmatch_9");
-				PicLib.SetUISpriteByNum(spr3, "by_bigmatch_9");
+				PicLib.SetUISpriteByNum(titleSpr, "by_bigmatch_2nd");
+				PicLib.SetUISpriteByNum(leftBgSpr, "by_bigmatch_9");
+				PicLib.SetUISpriteByNum(rightBgSpr, "by_bigmatch_9");
 			}
 			else if (i == 2)
 			{
-				PicLib.SetUISpriteByNum(spr1, "by_bigmatch_3rd");
-				PicLib.SetUISpriteByNum(spr2, "by_bigmatch_10");
-				PicLib.SetUISpriteByNum(spr3, "by_bigmatch_10");
+				PicLib.SetUISpriteByNum(titleSpr, "by_bigmatch_3rd");
+				PicLib.SetUISpriteByNum(leftBgSpr, "by_bigmatch_10");
+				PicLib.SetUISpriteByNum(rightBgSpr, "by_bigmatch_10");
 			}
 			else if (i == 3)
 			{
-				PicLib.SetUISpriteByNum(spr1, "by_bigmatch_4st");
-				lab1.gameObject.SetActive(true);
-				lab1.text = "4-10";
-				PicLib.SetUISpriteByNum(spr2, "by_bigmatch_8");
-				PicLib.SetUISpriteByNum(spr3, "by_bigmatch_8");
-				Vector3 pos3 = Tools.GetVector3(-25f, 3f, 0f);
-				lab1.transform.localPosition = pos3;
+				PicLib.SetUISpriteByNum(titleSpr, "by_bigmatch_4st");
+				rankingLab.gameObject.SetActive(true);
+				rankingLab.text = "4-10";
+				PicLib.SetUISpriteByNum(leftBgSpr, "by_bigmatch_8");
+				PicLib.SetUISpriteByNum(rightBgSpr, "by_bigmatch_8");
+				Vector3 rankingPos = Tools.GetVector3(-25f, 3f, 0f);
+				rankingLab.transform.localPosition = rankingPos;
 			}
 			else if (i >= 4)
 			{
-				spr1.gameObject.SetActive(false);
-				lab1.gameObject.SetActive(true);
-				PicLib.SetUISpriteByNum(spr2, "by_bigmatch_8");
-				PicLib.SetUISpriteByNum(spr3, "by_bigmatch_8");
-				lab1.text = grandPrix_AwardData[i][0][0] + "-" + grandPrix_AwardData[i][0][1];
+				titleSpr.gameObject.SetActive(false);
+				rankingLab.gameObject.SetActive(true);
+				PicLib.SetUISpriteByNum(leftBgSpr, "by_bigmatch_8");
+				PicLib.SetUISpriteByNum(rightBgSpr, "by_bigmatch_8");
+				rankingLab.text = grandPrix_AwardData[i][0][0] + "-" + grandPrix_AwardData[i][0][1];
 			}
 
 			// Item ids 608, 607 and 606 have their own cannon-seat sprites; any other id takes the

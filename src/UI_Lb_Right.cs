@@ -235,11 +235,11 @@ public class UI_Lb_Right : BY_BasePanel
             spr_bar.gameObject.SetActive(false);//操作过多,强行关闭开关;后续改动时一定要考虑到手机分辨率过小时会遇到问题,无法显示全部按钮
             UISprite firstBtnSprite = barBtnList_show[0].transform.FindChild("btn/spr").GetComponent<UISprite>();
             UISprite lastBtnSprite = barBtnList_show[barBtnList_show.Count - 1].transform.FindChild("btn/zi").GetComponent<UISprite>();
-            float a = barBtnList_show[0].transform.localPosition.x + firstBtnSprite.width/2;
-            float b = barBtnList_show[barBtnList_show.Count - 1].transform.localPosition.x - lastBtnSprite.width/2;
+            float firstBtnRight = barBtnList_show[0].transform.localPosition.x + firstBtnSprite.width/2;
+            float lastBtnLeft = barBtnList_show[barBtnList_show.Count - 1].transform.localPosition.x - lastBtnSprite.width/2;
             // The width runs from the first button's right edge to the last label's left edge,
-            // plus a margin of 120. For example, a=-88 and b=-400 give 312+120=432.
-            spr_bar_bg.width = (int)(a - b) +120;
+            // plus a margin of 120. For example, firstBtnRight=-88 and lastBtnLeft=-400 give 312+120=432.
+            spr_bar_bg.width = (int)(firstBtnRight - lastBtnLeft) +120;
         }
         else//如果一个按钮都没有，则伸缩按钮也隐藏掉
         {

@@ -281,18 +281,18 @@ public partial class UI_Lb_Top : BY_BasePanel
         else if (go == btn_QQPrivilege.gameObject)
         {
             MusicManage.PlayMusicByNum("by_lobby_btn_1", -1);
-            int p = 0;
-            // g_pid is compared as a string, so "" + 2 is "2". The panel receives p as 1 for "2",
+            int loginPlatform = 0;
+            // g_pid is compared as a string, so "" + 2 is "2". The panel receives loginPlatform as 1 for "2",
             // 2 for "1" and 0 otherwise.
             if (BY_GlobalData.g_pid == "" + 2)
             {//微信
-                p = 1;
+                loginPlatform = 1;
             }
             else if (BY_GlobalData.g_pid == "" + 1)
             {//QQ
-                p = 2;
+                loginPlatform = 2;
             }
-            UIManager.OpenUI("246", p);
+            UIManager.OpenUI("246", loginPlatform);
         }
         else if (go == btn_Wifi.gameObject)
         {

@@ -277,10 +277,10 @@ public class UI_LvUp : BY_BasePanel, IMyTweenCallBack
 
         // Target is the player's seat position for the current table. It is divided by the parent
         // scale because MoveTo uses islocal.
-        Vector3 vc3 = BY_PlaneInfoPanel.m_arrChangeGunPos[GDUtil.myPlay.m_iTableNumExtra];
+        Vector3 seatPos = BY_PlaneInfoPanel.m_arrChangeGunPos[GDUtil.myPlay.m_iTableNumExtra];
         Vector3 vec3Pos_Tar = new Vector3(
-            vc3.x / transform.parent.localScale.x,
-            vc3.y / transform.parent.localScale.y,
+            seatPos.x / transform.parent.localScale.x,
+            seatPos.y / transform.parent.localScale.y,
             0);
         Hashtable hashParam = null;
         // All three icons are animated even if fewer rewards are shown.

@@ -47,19 +47,19 @@ public class UI_OperationProp : MonoBehaviour
     {
         if (propGoods == null || self == null)
             return false;
-        BY_MinerPropGoods propGoods2 = (BY_MinerPropGoods)propGoods;
+        BY_MinerPropGoods minerPropGoods = (BY_MinerPropGoods)propGoods;
         // A bomb never takes a slot in the bar. It only adds the bomb state to the hook, and the
         // result of that call is returned.
-        if (propGoods2.m_GoodsEffect != null && propGoods2.effectType == BY_MinerPropGoods.PropEffectType.EFFECTTYPE_BOMB)
+        if (minerPropGoods.m_GoodsEffect != null && minerPropGoods.effectType == BY_MinerPropGoods.PropEffectType.EFFECTTYPE_BOMB)
         {
             BY_MinerParamRecord.CreateInstance().DicAddCount("44", 1);
             return BY_MinerGame.GetInstance().minerGunManage.AddGunState(BY_MinerGame.GetInstance().selfPosIndex, BY_HookBase.Effect_TYPE.TYPE_Bomb_STATUS);
         }
         // A second prop with an effect type that is still running is refused, so the same timed
         // effect never runs twice at once.
-        if (PropIsUsing(propGoods2.effectType) != null)
+        if (PropIsUsing(minerPropGoods.effectType) != null)
             return false;
-        AddMinerProp(propGoods2);
+        AddMinerProp(minerPropGoods);
         return true;
     }
 

@@ -61,9 +61,9 @@ public class UI_Pay : BY_BasePanel
 		self = null;
 	}
 
-	public static void OpenUI(string num, MessageCallBack leaveCallFunc = null)
+	public static void OpenUI(string uiId, MessageCallBack leaveCallFunc = null)
 	{
-		UIManager.OpenUI(num, leaveCallFunc, 0f, 0f);
+		UIManager.OpenUI(uiId, leaveCallFunc, 0f, 0f);
 	}
 
 	public override void ShowUI(object objEx)
@@ -131,8 +131,8 @@ public class UI_Pay : BY_BasePanel
 		}
 		if (go == btn_gold.gameObject || go == btn_diamond.gameObject || go == btn_coupon.gameObject)
 		{
-			string num = go == btn_gold.gameObject ? UI_Id.UIId_PayGold : (go == btn_diamond.gameObject ? UI_Id.UIId_PayDiamond : UI_Id.UIId_PayCoupon);
-			UIManager.OpenUI(num, leaveCallFunc, 0f, 0f);
+			string uiId = go == btn_gold.gameObject ? UI_Id.UIId_PayGold : (go == btn_diamond.gameObject ? UI_Id.UIId_PayDiamond : UI_Id.UIId_PayCoupon);
+			UIManager.OpenUI(uiId, leaveCallFunc, 0f, 0f);
 			return;
 		}
 		for (int i = 0; i < list_Item.Count; i++)

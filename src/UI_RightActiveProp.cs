@@ -41,7 +41,7 @@ public class UI_RightActiveProp : MonoBehaviour
             return;
         }
         List<GameObject> list = UI_MinerChoiceProp.self.GetIntoPropList();
-        int temp = 0;
+        int shownCount = 0;
         for (int i = 0; i < self.list_ActiveProp.Count; i++)
         {
             self.list_ActiveProp[i].obj.SetActive(false);
@@ -65,8 +65,8 @@ public class UI_RightActiveProp : MonoBehaviour
                             self.SetActivePropShow(i);
                             // Each shown slot fades in 0.2 s after the previous one: 0, 0.2, 0.4,
                             // 0.6.
-                            self.list_ActiveProp[i].obj.GetComponent<Delay>().delayTime = temp * 0.2f;
-                            temp++;
+                            self.list_ActiveProp[i].obj.GetComponent<Delay>().delayTime = shownCount * 0.2f;
+                            shownCount++;
                         }
                     }
 
@@ -143,27 +143,27 @@ public class UI_RightActiveProp : MonoBehaviour
     }
     public static Vector3 SortMinerProp(int goodsNum)
     {
-        Vector3 resVec3 = Vector3.zero;
+        Vector3 matchPos = Vector3.zero;
         self.list_ActiveProp = self.list_ActiveProp.OrderByDescending<UI_GoldenMiner.Grid, int>((UI_GoldenMiner.Grid a) =>
         {
             return GetSortValue(a);
         }).ToList();       
         for (int i = 0; i < self.list_ActiveProp.Count; i++)
         {
-            Vector3 v3 = Vector3.zero;
-            v3.y = 85+i * -130;
-            v3.x = 515;
-            self.list_ActiveProp[i].obj.transform.localPosition = v3;
+            Vector3 propPos = Vector3.zero;
+            propPos.y = 85+i * -130;
+            propPos.x = 515;
+            self.list_ActiveProp[i].obj.transform.localPosition = propPos;
             if (goodsNum > 0)
             {
                 UILink link = self.list_ActiveProp[i].obj.GetComponent<UILink>();
                 if (link != null && link.BY_MinerGoodsBase != null && link.BY_MinerGoodsBase.m_GoodsNum == goodsNum)
                 {
-                    resVec3 = v3;
+                    matchPos = propPos;
                 }
             }
         }
-        return resVec3;
+        return matchPos;
     }
 
     public void OnClick(GameObject go)
