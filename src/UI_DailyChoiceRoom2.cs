@@ -172,7 +172,7 @@ public class UI_DailyChoiceRoom2 : BY_BasePanel
 		isMoveDrag = false;
 	}
 
-	public void ChoiceNext (int roomIndex, bool isChosen)
+	public void ChoiceNext (int roomIndex, bool isSelected)
 	{
 		if (list_Room.Count > 1) {
 			// roomIndex indexes list_Room directly, so callers must keep it between 0 and Count - 1.
@@ -180,7 +180,7 @@ public class UI_DailyChoiceRoom2 : BY_BasePanel
 			if (tweScale == null) {
 				return;
 			}
-			if (isChosen) {
+			if (isSelected) {
 				tweScale.from = Sdk.Tools.GetVector3 (0.8f, 0.8f, 0.8f); 
 				tweScale.to = Sdk.Tools.GetVector3 (1f, 1f, 1f);
 				tweScale.ResetToBeginning ();
