@@ -59,7 +59,7 @@ public class Teach_GaintAttackFish : Teach_FishBase
 
         // The animation seconds are turned into ticks at 50 ms each. For example, a 1.5 s attack
         // gives 1500 / 50 = 30 ticks.
-        m_iAttackTimeMax[m_iFishType] = (int)(Teach_FishContain.m_animManage.GetAnimTime(this, Teach_FishAnimManage.actNameArr_FishAniAct[(int)Teach_FishAnimManage.EN_ACINAME.ATTACK]) * 1000 / 50);
+        m_iAttackTimeMax[m_iFishType] = (int)(Teach_FishContain.m_animManage.GetAnimTime(this, Teach_FishAnimManage.actNameArr_FishAniAct[(int)Teach_FishAnimManage.EN_ACINAME.ATTACK]) * 1000 / BY_GameGlobalParam.FRAME_TIME);
         // The original texture is saved so that Destory can put it back after the violent texture
         // has been swapped in.
         m_oraignTexture = m_fishRender.material.mainTexture;

@@ -847,7 +847,7 @@ namespace Happy_BuYu.Game
                 // For example, a 1.5 s clip gives 3 s, which is 60 ticks. The value is cached per
                 // fish type in a static map on the first death and reused by every later fish of
                 // that type.
-                m_iTotalDeadTimes[m_iFishType] = (int)(time * 1000 / 50);
+                m_iTotalDeadTimes[m_iFishType] = (int)(time * 1000 / BY_GameGlobalParam.FRAME_TIME);
             }
 
             m_iCurDeadTime = 0;
@@ -1049,14 +1049,14 @@ namespace Happy_BuYu.Game
                     {
                         if (!m_iTotalShow1Times.ContainsKey(m_iFishType))
                         {
-                            m_iTotalShow1Times[m_iFishType] = (int)(time * 1000 / 50);
+                            m_iTotalShow1Times[m_iFishType] = (int)(time * 1000 / BY_GameGlobalParam.FRAME_TIME);
                         }
                     }
                     else if (index == 2)
                     {
                         if (!m_iTotalShow2Times.ContainsKey(m_iFishType))
                         {
-                            m_iTotalShow2Times[m_iFishType] = (int)(time * 1000 / 50);
+                            m_iTotalShow2Times[m_iFishType] = (int)(time * 1000 / BY_GameGlobalParam.FRAME_TIME);
                         }
                     }
 
@@ -1125,7 +1125,7 @@ namespace Happy_BuYu.Game
                             // The hit duration becomes the hit clip length in 50 ms ticks. A 0.8 s
                             // clip gives 16 ticks. This entry is shared by all fish of the same
                             // type.
-                            m_iTotalHitTimes[m_iFishType] = (int)(BY_FishContain.m_animManage.GetAnimTime(this, BY_FishAnimManage.actNameArr_FishAniAct[5]) * 1.0f * 1000 / 50);
+                            m_iTotalHitTimes[m_iFishType] = (int)(BY_FishContain.m_animManage.GetAnimTime(this, BY_FishAnimManage.actNameArr_FishAniAct[5]) * 1.0f * 1000 / BY_GameGlobalParam.FRAME_TIME);
                             m_iCurHitTime = 0;
                             BY_FishContain.m_animManage.Play(this, BY_FishAnimManage.actNameArr_FishAniAct[5]);
                         }

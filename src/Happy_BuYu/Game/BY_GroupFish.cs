@@ -249,7 +249,7 @@ namespace Happy_BuYu.Game
             // Death length is cached per fish type as twice the death clip in 50 ms ticks, e.g.
             // 1.5 s gives 60.
             if (false == BY_FishBase.m_iTotalDeadTimes.ContainsKey(m_iFishType))
-                BY_FishBase.m_iTotalDeadTimes[m_iFishType] = (int)((BY_FishContain.m_animManage.GetAnimTime(m_lisFish[0], BY_FishAnimManage.actNameArr_FishAniAct[1])) * 2 * 1000 / 50);
+                BY_FishBase.m_iTotalDeadTimes[m_iFishType] = (int)((BY_FishContain.m_animManage.GetAnimTime(m_lisFish[0], BY_FishAnimManage.actNameArr_FishAniAct[1])) * 2 * 1000 / BY_GameGlobalParam.FRAME_TIME);
 
             //去掉体间和中心点显示
             m_iCurDeadTime = 0;

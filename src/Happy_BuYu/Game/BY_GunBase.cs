@@ -425,7 +425,7 @@ namespace Happy_BuYu.Game
                     // Frame count for one firing animation, assuming one UpdateGun call per 50 ms:
                     // a 0.6 s clip gives 0.6*1000/50 = 12 ticks. Computed once and shared by every
                     // gun, because it stays nonzero after the first gun that finds the clip.
-                    m_iAttackTime = (int)(m_pAniInfo[aniActName].clip.length * 1000 / 50);
+                    m_iAttackTime = (int)(m_pAniInfo[aniActName].clip.length * 1000 / BY_GameGlobalParam.FRAME_TIME);
                 }
                 m_iCurAttackTime = 0;
             }

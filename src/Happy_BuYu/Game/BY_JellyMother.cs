@@ -73,7 +73,7 @@ namespace Happy_BuYu.Game
             m_iExistFrames = m_iMaxExistFrames;
             // Durations are counted in 50 ms ticks: a 2 s clip gives 40 ticks, and the urchin
             // leaves at 60%, tick 24.
-            m_iEjectMaxTime = (int)(BY_FishContain.m_animManage.GetAnimTime(this, BY_FishAnimManage.actNameArr_FishAniAct[6]) * 1000 / 50);
+            m_iEjectMaxTime = (int)(BY_FishContain.m_animManage.GetAnimTime(this, BY_FishAnimManage.actNameArr_FishAniAct[6]) * 1000 / BY_GameGlobalParam.FRAME_TIME);
             m_iUrchinTime = (int)(m_iEjectMaxTime * 0.6f);
             m_lisShottedID.Clear();
 

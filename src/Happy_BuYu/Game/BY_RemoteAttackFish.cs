@@ -80,7 +80,7 @@ namespace Happy_BuYu.Game
             {
                 // Attack length in update frames: the clip time in seconds, doubled, at 50 ms per
                 // frame. For example, a 1.5 s clip gives 1.5 * 2 * 1000 / 50 = 60 frames.
-                m_iTotalAttackTimes[m_iFishType] = (int)(BY_FishContain.m_animManage.GetAnimTime(this, BY_FishAnimManage.actNameArr_FishAniAct[(int)BY_FishBase.FishAniActID.ATTACK]) * 2 * 1000 / 50);
+                m_iTotalAttackTimes[m_iFishType] = (int)(BY_FishContain.m_animManage.GetAnimTime(this, BY_FishAnimManage.actNameArr_FishAniAct[(int)BY_FishBase.FishAniActID.ATTACK]) * 2 * 1000 / BY_GameGlobalParam.FRAME_TIME);
             }
 
             //播放攻击动画

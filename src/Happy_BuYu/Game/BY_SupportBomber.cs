@@ -342,7 +342,7 @@ namespace Happy_BuYu.Game
             anim["bomb" + index].speed = 1.5f;
             if (!m_iTotalDeadTimes.ContainsKey(index))
             {
-                m_iTotalDeadTimes[index] = (int)(anim["bomb" + index].clip.length * 1000 / 50 / 1.5f);
+                m_iTotalDeadTimes[index] = (int)(anim["bomb" + index].clip.length * 1000 / BY_GameGlobalParam.FRAME_TIME / 1.5f);
             }
             return bomb;
         }

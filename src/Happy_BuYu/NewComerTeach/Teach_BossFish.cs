@@ -54,10 +54,10 @@ namespace Happy_BuYu.NewComerTeach
             // Animation seconds are converted to update ticks: seconds * 2 * 1000 / 50. For
             // example, a 1.5 s clip gives 60 ticks. The values are cached per fish type by the
             // first boss of that type, and later bosses of the same type reuse them.
-            m_iEnterScreenTimeMax[m_iFishType] = (int)(Teach_FishContain.m_animManage.GetAnimTime(this, Teach_FishAnimManage.actNameArr_FishAniAct[9]) * 2 * 1000 / 50.0f);
-            m_iSpeakTimeMax[m_iFishType] = (int)(Teach_FishContain.m_animManage.GetAnimTime(this, Teach_FishAnimManage.actNameArr_FishAniAct[13]) * 2 * 1000 / 50.0f);
-            m_iAttackTimeMax[m_iFishType] = (int)(Teach_FishContain.m_animManage.GetAnimTime(this, Teach_FishAnimManage.actNameArr_FishAniAct[6]) * 2 * 1000 / 50.0f);
-            m_iCallTimeMax[m_iFishType] = (int)(Teach_FishContain.m_animManage.GetAnimTime(this, Teach_FishAnimManage.actNameArr_FishAniAct[14]) * 2 * 1000 / 50.0f);
+            m_iEnterScreenTimeMax[m_iFishType] = (int)(Teach_FishContain.m_animManage.GetAnimTime(this, Teach_FishAnimManage.actNameArr_FishAniAct[9]) * 2 * 1000 / BY_GameGlobalParam.FRAME_TIME);
+            m_iSpeakTimeMax[m_iFishType] = (int)(Teach_FishContain.m_animManage.GetAnimTime(this, Teach_FishAnimManage.actNameArr_FishAniAct[13]) * 2 * 1000 / BY_GameGlobalParam.FRAME_TIME);
+            m_iAttackTimeMax[m_iFishType] = (int)(Teach_FishContain.m_animManage.GetAnimTime(this, Teach_FishAnimManage.actNameArr_FishAniAct[6]) * 2 * 1000 / BY_GameGlobalParam.FRAME_TIME);
+            m_iCallTimeMax[m_iFishType] = (int)(Teach_FishContain.m_animManage.GetAnimTime(this, Teach_FishAnimManage.actNameArr_FishAniAct[14]) * 2 * 1000 / BY_GameGlobalParam.FRAME_TIME);
             }
             return true;
         }

@@ -784,7 +784,7 @@ namespace Happy_BuYu.NewComerTeach
                 // already twice the clip length. Example: a 1.5 s clip gives animTime 3.0 and 3.0
                 // * 1000 / 50 = 60 updates. It is stored once per fish type and shared by every
                 // fish of that type.
-                m_iTotalDeadTimes[m_iFishType] = (int)(animTime * 1000 / 50); 
+                m_iTotalDeadTimes[m_iFishType] = (int)(animTime * 1000 / BY_GameGlobalParam.FRAME_TIME); 
             }
             m_iCurDeadTime = 0;
 			Teach_FishContain.m_animManage.Play(this, Teach_FishAnimManage.actNameArr_FishAniAct[1]);
@@ -980,7 +980,7 @@ namespace Happy_BuYu.NewComerTeach
 						// Clip length in seconds converted to 50 ms updates. Example: 0.8 s gives
 						// 16 updates.
 						m_iTotalHitTimes[m_iFishType] = (int)(Teach_FishContain.m_animManage.GetAnimTime
-							(this,Teach_FishAnimManage.actNameArr_FishAniAct[5])* 1.0f * 1000 / 50f);
+							(this,Teach_FishAnimManage.actNameArr_FishAniAct[5])* 1.0f * 1000 / BY_GameGlobalParam.FRAME_TIME);
 						m_iCurHitTime = 0;
 						Teach_FishContain.m_animManage.Play(this,Teach_FishAnimManage.actNameArr_FishAniAct[5]);
 					}

@@ -342,7 +342,7 @@ namespace Happy_BuYu.NewComerTeach
                     // 0.6 s clip gives 600/50 = 12 ticks. It is computed once into a static field,
                     // so every gun instance shares the value from whichever gun initialized it
                     // first.
-                    m_iAttackTime = (int)(m_pAniInfo["Take 001"].clip.length * 1000 / 50);
+                    m_iAttackTime = (int)(m_pAniInfo["Take 001"].clip.length * 1000 / BY_GameGlobalParam.FRAME_TIME);
                 }
                 m_iCurAttackTime = 0;
             }

@@ -654,7 +654,7 @@ namespace Happy_BuYu.NewComerTeach
                         logicGunStatus.iChangeFireFreq = 0;
                         int iGunSkillLimitTime = 1;
                         // A one-second lock at 50 ms per frame gives 20 frames.
-                        logicGunStatus.iCurRemainFrame = iGunSkillLimitTime * 1000 / 50;
+                        logicGunStatus.iCurRemainFrame = iGunSkillLimitTime * 1000 / BY_GameGlobalParam.FRAME_TIME;
 
                         // Indexing by status overwrites any earlier lock, so using it again
                         // restarts the timer instead of stacking.
