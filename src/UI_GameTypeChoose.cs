@@ -27,8 +27,8 @@ public class UI_GameTypeChoose : BY_BasePanel
         public UIButton btn_Obj;
         public UILabel lab_Time;
         public UISprite prop_prop;
-        public bool flag;
-        public int num;
+        public bool isCounting;
+        public int gameType;
         /// <summary>
         /// Seconds left; a tick every second lowers it and the button is removed at 0.
         /// </summary>
@@ -146,11 +146,11 @@ public class UI_GameTypeChoose : BY_BasePanel
                 // Nothing starts while the operation panel reports that a small game cannot open.
                 if (BY_OperationPanel.instance != null && BY_OperationPanel.instance.CheckIsOpenSmallGame())
                 {
-                    if (list[i].btn_Obj.gameObject == go && list[i].num == 1)
+                    if (list[i].btn_Obj.gameObject == go && list[i].gameType == 1)
                     {
                         MourreInto();
                     }
-                    else if (list[i].btn_Obj.gameObject == go && list[i].num == 2)
+                    else if (list[i].btn_Obj.gameObject == go && list[i].gameType == 2)
                     {
                         SeekTreasureInto();
                     }
@@ -163,7 +163,7 @@ public class UI_GameTypeChoose : BY_BasePanel
         bool isFound = false;
         for (int i = 0; i < self.list.Count; i++)
         {
-            if (self.list[i].num == 1)
+            if (self.list[i].gameType == 1)
             {
                 Fishery.UI_MourreSender.SendApplyforStartGame();
                 // Removes the button that was clicked (clickedObj), not necessarily the entry that was
@@ -187,7 +187,7 @@ public class UI_GameTypeChoose : BY_BasePanel
         bool isFound = false;
         for (int i = 0; i < self.list.Count; i++)
         {
-            if (self.list[i].num == 2)
+            if (self.list[i].gameType == 2)
             {
                 Fishery.UI_SeekTreasureSender.SendApplyforStartGame();
                 DeleteGameTypeObj(clickedObj);
@@ -223,7 +223,7 @@ public class UI_GameTypeChoose : BY_BasePanel
             for (int i = 0; i < self.list.Count; i++)
             {
                 // An existing button of this type gets its timer reset instead of a duplicate.
-                if (self.list[i].num == type)
+                if (self.list[i].gameType == type)
                 {
                     self.list[i].TimeCountDown = time;
                     // Time is passed to getTimeStr6 in milliseconds, seconds times 1000.
@@ -245,9 +245,9 @@ public class UI_GameTypeChoose : BY_BasePanel
         string seekTreasureIcon = "by_fight_freedom_icon01";
         CloneGameTypeObj clone = new CloneGameTypeObj();
         clone.CloneGameTypeBtn(type);
-        clone.num = type;
+        clone.gameType = type;
         clone.TimeCountDown = time;
-        clone.flag = true;
+        clone.isCounting = true;
         if (type == 1)
         {
             clone.prop_prop.spriteName = mourreIcon;
@@ -267,7 +267,7 @@ public class UI_GameTypeChoose : BY_BasePanel
     {
         for (int i = 0; i < list.Count; i++)
         {
-            if (list[i].flag)
+            if (list[i].isCounting)
             {
                 list[i].TimeCountDown--;
                 list[i].lab_Time.text = Tools.getTimeStr6(list[i].TimeCountDown * 1000);
@@ -275,7 +275,7 @@ public class UI_GameTypeChoose : BY_BasePanel
                 // tick.
                 if (list[i].TimeCountDown == 0)
                 {
-                    list[i].flag = false;
+                    list[i].isCounting = false;
                     DeleteGameTypeObj(list[i].btn_Obj.gameObject);
                 }
             }
