@@ -171,7 +171,7 @@ namespace AssetComm
 			
 			byte[] decrypt = Decryt(m_sRemoteData.bytes);
 			
-			if ( decrypt != (byte[])m_sRemoteData.bytes) 
+			if ( decrypt != m_sRemoteData.bytes) 
 			{
 				m_sRawData = decrypt;
 				

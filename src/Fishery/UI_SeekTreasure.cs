@@ -518,15 +518,15 @@ namespace Fishery
             List<QiPao> listMidQiPmo = new List<QiPao>();
             for (int i = 0; i < listQP.Count; i++)
             {
-                bool b = false;
+                bool isShowing = false;
                 for (int j = 0; j < listQP2.Count; j++)
                 {
                     if (listQP[i] == listQP2[j])
                     {
-                        b = true;
+                        isShowing = true;
                     }
                 }
-                if (!b)
+                if (!isShowing)
                 {
                     listMidQiPmo.Add(listQP[i]);
                 }

@@ -59,12 +59,12 @@ namespace NetComm
             //
             // outter envelop.
             //
-            string trueMsg2 = (string)m_pLowerPacker.Pack(trueMsg, 0);
+            string packedMsg = (string)m_pLowerPacker.Pack(trueMsg, 0);
 
             //
             // create new request
             //
-            CHttpRequest aRequest = new CHttpRequest(m_strMainUrl, m_strSlaveUrl, trueMsg2);
+            CHttpRequest aRequest = new CHttpRequest(m_strMainUrl, m_strSlaveUrl, packedMsg);
             aRequest.SetUniqueID(getUniqueID());
             aRequest.SetTimeOut(fTimeOut);
             aRequest.SetMsgType(type);
@@ -72,7 +72,7 @@ namespace NetComm
             this.m_mapAllRequest.Add(aRequest.GetUniqueID(), aRequest);
             aRequest.Send();
 
-            return trueMsg2.Length;
+            return packedMsg.Length;
         }
 
         public int SendRaw(int type, object bytesMsg)
@@ -95,12 +95,12 @@ namespace NetComm
             //
             // outter envelop2.
             //
-            string trueMsg2 = (string)m_pLowerPacker.Pack(trueMsg, 0);
+            string packedMsg = (string)m_pLowerPacker.Pack(trueMsg, 0);
 
             //
             // create new request
             //
-            CHttpRequest aRequest = new CHttpRequest(m_strMainUrl, m_strSlaveUrl, trueMsg2);
+            CHttpRequest aRequest = new CHttpRequest(m_strMainUrl, m_strSlaveUrl, packedMsg);
             aRequest.SetUniqueID(getUniqueID());
             aRequest.SetTimeOut(m_fDefTimeOut);
             aRequest.SetMsgType(type);
@@ -108,7 +108,7 @@ namespace NetComm
             this.m_mapAllRequest.Add(aRequest.GetUniqueID(), aRequest);
             aRequest.Send();
 
-            return trueMsg2.Length;
+            return packedMsg.Length;
         }
 
         public byte[] decodeBytes(string strMsg, out int iType)

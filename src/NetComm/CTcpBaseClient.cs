@@ -13,10 +13,10 @@ namespace NetComm
 
 		public void PutMsg(byte [] msgData)
 		{
-			Packet packet1 = new Packet();
-			packet1.data = msgData;
+			Packet packet = new Packet();
+			packet.data = msgData;
 
-			pushPkgFront(packet1);
+			pushPkgFront(packet);
 		}
 
 		public void DisConnect()
@@ -125,7 +125,7 @@ namespace NetComm
 				}
 			}else{
 
-				m_pMsgListener.HandleMsg (m_iClientID, (int)iMsgType, pMsg, len);
+				m_pMsgListener.HandleMsg (m_iClientID, iMsgType, pMsg, len);
 			}
 		}
 

@@ -15,9 +15,9 @@ namespace Utilities
         public static void SetPCBootInfo(PCCmdline cmdline)
         {
             g_sPCCmdline = cmdline;
-            g_sLoginData.iUserID = (int)g_sPCCmdline.iUserID;
+            g_sLoginData.iUserID = g_sPCCmdline.iUserID;
             g_sLoginData.szUserToken = g_sPCCmdline.strUserToken;
-            AppInfo.SetUserID((int)g_sPCCmdline.iUserID);
+            AppInfo.SetUserID(g_sPCCmdline.iUserID);
             AppInfo.SetToken(g_sPCCmdline.strUserToken);
         }
         public static IosCmdline GetIosCmdline()
@@ -34,7 +34,7 @@ namespace Utilities
 
             g_sPCCmdline.iUserID = g_sLoginData.iUserID;
             g_sPCCmdline.strUserToken = g_sLoginData.szUserToken;
-            AppInfo.SetUserID((int)g_sPCCmdline.iUserID);
+            AppInfo.SetUserID(g_sPCCmdline.iUserID);
             AppInfo.SetToken(g_sPCCmdline.strUserToken);
         }
         public static void ParseCmdline(string strCmdline)

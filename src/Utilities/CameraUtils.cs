@@ -16,8 +16,7 @@ namespace Utilities
       {
         float TARGET_ASPECT = (float)TARGET_WIDTH / (float)TARGET_HEIGHT;
         double HALF_HORIZONTAL = Math.Atan(Math.Tan(TARGET_FOV * Math.PI / 360) * TARGET_ASPECT);
-        float FIX_FOV = (float)(Math.Atan(Math.Tan(HALF_HORIZONTAL) * Screen.height / Screen.width) * 360 / Math.PI);
-        return FIX_FOV;
+        return (float)(Math.Atan(Math.Tan(HALF_HORIZONTAL) * Screen.height / Screen.width) * 360 / Math.PI);
       }
     }
 

@@ -300,9 +300,9 @@ namespace Happy_BuYu.Miner
                 List<string> list = Tools.SplitToStrArr(curStr, new char[] { '\t' });
                 if (null == list)
                     continue;
-                MinerDoubleObstacleData minerDoubleFishPoint = new MinerDoubleObstacleData();
-                minerDoubleFishPoint.Init(list);
-                m_ConfGameData.m_listMinerDoubleObstacle.Add(minerDoubleFishPoint);
+                MinerDoubleObstacleData obstacleData = new MinerDoubleObstacleData();
+                obstacleData.Init(list);
+                m_ConfGameData.m_listMinerDoubleObstacle.Add(obstacleData);
             }
         }
 
@@ -370,9 +370,9 @@ namespace Happy_BuYu.Miner
                 List<string> list = Tools.SplitToStrArr(curStr, new char[] { '\t' });
                 if (null == list)
                     continue;
-                MinerDoubleMatchLevelData minerDoubleFishPoint = new MinerDoubleMatchLevelData();
-                minerDoubleFishPoint.Init(list);
-                m_ConfGameData.m_ListMinerDoubleMatchLevel.Add(minerDoubleFishPoint);
+                MinerDoubleMatchLevelData matchLevelData = new MinerDoubleMatchLevelData();
+                matchLevelData.Init(list);
+                m_ConfGameData.m_ListMinerDoubleMatchLevel.Add(matchLevelData);
             }
 
             // Rows become MinerDoubleWinningStreakIntegralData, whose match areas are parsed later
@@ -389,9 +389,9 @@ namespace Happy_BuYu.Miner
                 List<string> list = Tools.SplitToStrArr(curStr, new char[] { '\t' });
                 if (null == list)
                     continue;
-                MinerDoubleWinningStreakIntegralData data2 = new MinerDoubleWinningStreakIntegralData();
-                data2.Init(list);
-                m_ConfGameData.m_ListMinerDoubleStreakIntegral.Add(data2);
+                MinerDoubleWinningStreakIntegralData streakIntegralData = new MinerDoubleWinningStreakIntegralData();
+                streakIntegralData.Init(list);
+                m_ConfGameData.m_ListMinerDoubleStreakIntegral.Add(streakIntegralData);
             }
 
             // The order of these rows matters to GetRewardPaymentByIntegral, which returns the
@@ -408,9 +408,9 @@ namespace Happy_BuYu.Miner
                 List<string> list = Tools.SplitToStrArr(curStr, new char[] { '\t' });
                 if (null == list)
                     continue;
-                MinerDoubleRewardPaymentData data2 = new MinerDoubleRewardPaymentData();
-                data2.Init(list);
-                m_ConfGameData.m_ListMinerDoubleRewardPayment.Add(data2);
+                MinerDoubleRewardPaymentData rewardPaymentData = new MinerDoubleRewardPaymentData();
+                rewardPaymentData.Init(list);
+                m_ConfGameData.m_ListMinerDoubleRewardPayment.Add(rewardPaymentData);
             }
 
             // This reads the "param" section of the last file loaded, the rewards payment file,
@@ -474,9 +474,9 @@ namespace Happy_BuYu.Miner
                 List<string> list = Tools.SplitToStrArr(curStr, new char[] { '\t' });
                 if (null == list)
                     continue;
-                MinerDoubleSpecialObstaclesData minerDoubleFishPoint = new MinerDoubleSpecialObstaclesData();
-                minerDoubleFishPoint.Init(list);
-                m_ConfGameData.m_ListMinerDoubleSpecialObstacles.Add(minerDoubleFishPoint);
+                MinerDoubleSpecialObstaclesData specialObstaclesData = new MinerDoubleSpecialObstaclesData();
+                specialObstaclesData.Init(list);
+                m_ConfGameData.m_ListMinerDoubleSpecialObstacles.Add(specialObstaclesData);
             }
         }
 
@@ -539,9 +539,9 @@ namespace Happy_BuYu.Miner
                 List<string> list = Tools.SplitToStrArr(curStr, new char[] { '\t' });
                 if (null == list)
                     continue;
-                MinerDoublePopUpStatementData data1 = new MinerDoublePopUpStatementData();
-                data1.Init(list);
-                m_ConfGameData.m_ListMinerDoublePopUpStatement.Add(data1);
+                MinerDoublePopUpStatementData popUpStatementData = new MinerDoublePopUpStatementData();
+                popUpStatementData.Init(list);
+                m_ConfGameData.m_ListMinerDoublePopUpStatement.Add(popUpStatementData);
             }
         }
 

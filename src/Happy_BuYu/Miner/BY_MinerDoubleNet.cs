@@ -80,19 +80,19 @@ namespace Happy_BuYu.Miner
 
         private int FindValidServer()
         {
-            int flag = 60;
+            int maxRatio = 60;
             for (int i = 0; serverInfo != null && i < serverInfo.Length; i++)
             {
                 float val = (float)int.Parse(serverInfo[i][3]) / int.Parse(serverInfo[i][2]);
                 float currentRoomRatio = val * 100;
-                if (currentRoomRatio <= flag)
+                if (currentRoomRatio <= maxRatio)
                 {
                     return i;
                 }
                 if (i == serverInfo.Length - 1)
                 {
-                    flag += 15;
-                    if (flag <= 90)
+                    maxRatio += 15;
+                    if (maxRatio <= 90)
                         i = -1;
                 }
             }

@@ -30,13 +30,13 @@ namespace Happy_BuYu.Miner
         /// </summary>
         protected override void moveFish()
         {
-            float num = Vector3.Distance(m_pFishBodyInfo.transform.position,v3_NextPos);
-            if (num > Time.deltaTime * swimSpeed)
+            float distance = Vector3.Distance(m_pFishBodyInfo.transform.position,v3_NextPos);
+            if (distance > Time.deltaTime * swimSpeed)
             {
-                Vector3 vector = v3_NextPos - m_pFishBodyInfo.transform.position;
-                vector.Normalize();
-                Vector3 vector2 = vector * Time.deltaTime * swimSpeed;
-                m_pFishBodyInfo.transform.position = m_pFishBodyInfo.transform.position + vector2;
+                Vector3 moveDir = v3_NextPos - m_pFishBodyInfo.transform.position;
+                moveDir.Normalize();
+                Vector3 step = moveDir * Time.deltaTime * swimSpeed;
+                m_pFishBodyInfo.transform.position = m_pFishBodyInfo.transform.position + step;
             }
             else
             {

@@ -105,8 +105,8 @@ namespace  Happy_BuYu.Miner
 			}
 			else
 			{
-				float x2 = -(600f + BY_GoldenMinerData.borderDistance * (BY_GlobalData.w_Screen / 1200f));
-				startPos_2D = new Vector3(x2, startPos_2D.y, 0f);
+				float x = -(600f + BY_GoldenMinerData.borderDistance * (BY_GlobalData.w_Screen / 1200f));
+				startPos_2D = new Vector3(x, startPos_2D.y, 0f);
 			}
 			var gameglobalparam = GDUtil.globalParams as BY_GameGlobalParam;
 			m_key = GetKey();
@@ -137,18 +137,18 @@ namespace  Happy_BuYu.Miner
 					return false;
 				}
 			}
-			GameObject gameObject = UnityEngine.Object.Instantiate(fishSource) as GameObject;
-			if (gameObject == null)
+			GameObject fishBody = UnityEngine.Object.Instantiate(fishSource) as GameObject;
+			if (fishBody == null)
 			{
 				Debug.LogError("BY_MinerFishBase 克隆模型失败，路径=" + m_key);
 				return false;
 			}
 			// A 270 degree turn on y is applied before the scale and before the path aims the fish
 			// with LookAt.
-			gameObject.transform.localRotation = UnityEngine.Quaternion.Euler(0f, 270f, 0f);
-			gameObject.transform.localScale = Vector3.one * fishData.bodyScale;
-			gameObject.SetActive(true);
-			m_pFishBodyInfo = gameObject;
+			fishBody.transform.localRotation = UnityEngine.Quaternion.Euler(0f, 270f, 0f);
+			fishBody.transform.localScale = Vector3.one * fishData.bodyScale;
+			fishBody.SetActive(true);
+			m_pFishBodyInfo = fishBody;
 			if (m_pFishBodyInfo == null)
 			{
 				Debug.LogError("BY_MinerFishBase 获得鱼身体模型为null，鱼类型编号=" + m_iFishType + "，模型路径=" + m_key);
@@ -182,8 +182,8 @@ namespace  Happy_BuYu.Miner
 			}
 			else
 			{
-				float x2 = -(600f + BY_GoldenMinerData.borderDistance * (BY_GlobalData.w_Screen / 1200f));
-				startPos_2D = new Vector3(x2, startPos_2D.y, 0f);
+				float x = -(600f + BY_GoldenMinerData.borderDistance * (BY_GlobalData.w_Screen / 1200f));
+				startPos_2D = new Vector3(x, startPos_2D.y, 0f);
 			}
 			var gameglobalparam = GDUtil.globalParams as BY_GameGlobalParam;
 			m_key = GetKey();
@@ -208,16 +208,16 @@ namespace  Happy_BuYu.Miner
 					return false;
 				}
 			}
-			GameObject gameObject = UnityEngine.Object.Instantiate(fishSource) as GameObject;
-			if (gameObject == null)
+			GameObject fishBody = UnityEngine.Object.Instantiate(fishSource) as GameObject;
+			if (fishBody == null)
 			{
 				Debug.LogError("BY_MinerFishBase 克隆模型失败，路径=" + m_key);
 				return false;
 			}
-			gameObject.transform.localRotation = UnityEngine.Quaternion.Euler(0f, 270f, 0f);
-			gameObject.transform.localScale = Vector3.one * fishData.bodyScale;
-			gameObject.SetActive(true);
-			m_pFishBodyInfo = gameObject;
+			fishBody.transform.localRotation = UnityEngine.Quaternion.Euler(0f, 270f, 0f);
+			fishBody.transform.localScale = Vector3.one * fishData.bodyScale;
+			fishBody.SetActive(true);
+			m_pFishBodyInfo = fishBody;
 			if (m_pFishBodyInfo == null)
 			{
 				Debug.LogError("BY_MinerFishBase 获得鱼身体模型为null，鱼类型编号=" + m_iFishType + "，模型路径=" + m_key);
@@ -228,40 +228,40 @@ namespace  Happy_BuYu.Miner
 		}
 		private void InitOther()
 		{
-			Transform transform = null;
-			transform = TransforUtil.GetBone("eff_fish_bingdong", m_pFishBodyInfo.transform);
-			if (transform != null)
+			Transform bone = null;
+			bone = TransforUtil.GetBone("eff_fish_bingdong", m_pFishBodyInfo.transform);
+			if (bone != null)
 			{
-				transform.gameObject.SetActive(false);
-				m_dicSpeStatus[BY_GameGlobalParam.FishSpeStatus.FREEZE_FISH_STATUS] = transform.gameObject;
+				bone.gameObject.SetActive(false);
+				m_dicSpeStatus[BY_GameGlobalParam.FishSpeStatus.FREEZE_FISH_STATUS] = bone.gameObject;
 			}
-			transform = TransforUtil.GetBone("eff_jiansu", m_pFishBodyInfo.transform);
-			if (transform != null)
+			bone = TransforUtil.GetBone("eff_jiansu", m_pFishBodyInfo.transform);
+			if (bone != null)
 			{
-				eff_jiansu = transform.gameObject;
+				eff_jiansu = bone.gameObject;
 				eff_jiansu.SetActive(false);
 			}
-			Transform transform2 = m_pFishBodyInfo.transform.FindChild("eff_special");
-			if (transform2 != null)
+			Transform effSpecial = m_pFishBodyInfo.transform.FindChild("eff_special");
+			if (effSpecial != null)
 			{
-				transform2.gameObject.SetActive(false);
+				effSpecial.gameObject.SetActive(false);
 			}
 			m_lisCollisionPoint.Clear();
 			m_lisCollsion3dPoint.Clear();
-			Transform transform3 = null;
+			Transform pointBone = null;
 			// Collision points are bones Point0, Point1 and so on, up to ten. The scan stops at
 			// the first gap, so Point3 without Point2 is ignored.
 			for (int i = 0; i < 10; i++)
 			{
-				transform3 = TransforUtil.GetBone("Point" + i, m_pFishBodyInfo.transform);
-				if (transform3 == null)
+				pointBone = TransforUtil.GetBone("Point" + i, m_pFishBodyInfo.transform);
+				if (pointBone == null)
 				{
 					break;
 				}
-				m_lisCollsion3dPoint.Add(transform3);
+				m_lisCollsion3dPoint.Add(pointBone);
 			}
-			transform = TransforUtil.GetBone("autofire", m_pFishBodyInfo.transform);
-			if (transform == null)
+			bone = TransforUtil.GetBone("autofire", m_pFishBodyInfo.transform);
+			if (bone == null)
 			{
 				m_pAutoFirePos = new GameObject("autofire");
 				// With no autofire bone this needs at least Point0; an empty list throws here.
@@ -270,10 +270,10 @@ namespace  Happy_BuYu.Miner
 			}
 			else
 			{
-				m_pAutoFirePos = transform.gameObject;
+				m_pAutoFirePos = bone.gameObject;
 			}
-			transform = TransforUtil.GetBone("realyAutofire", m_pFishBodyInfo.transform);
-			if (transform == null)
+			bone = TransforUtil.GetBone("realyAutofire", m_pFishBodyInfo.transform);
+			if (bone == null)
 			{
 				m_pRealyAutoFirePos = new GameObject("realyAutofire");
 				m_pRealyAutoFirePos.transform.parent = m_pAutoFirePos.transform.parent;
@@ -282,7 +282,7 @@ namespace  Happy_BuYu.Miner
 			}
 			else
 			{
-				m_pRealyAutoFirePos = transform.gameObject;
+				m_pRealyAutoFirePos = bone.gameObject;
 			}
 			InitShader();
 			InitAnim();
@@ -313,7 +313,7 @@ namespace  Happy_BuYu.Miner
 					index_Position = 1;
 				}
 				// locusPosition needs one element, or two when index 1 is chosen.
-				v3_NextPos = locusPosition[(int)index_Position];
+				v3_NextPos = locusPosition[index_Position];
 				m_pFishBodyInfo.transform.LookAt(v3_NextPos);
 			}
 		}
@@ -388,17 +388,17 @@ namespace  Happy_BuYu.Miner
 				}
 				// The shrink is not bounded by finalValue; it stops only because the fish reaches
 				// finalPosition and is handed off after about 16 frames.
-				float num = m_pFishBodyInfo.transform.localScale.x - scaleValue;
-				m_pFishBodyInfo.transform.localScale = Vector3.one * num;
-				float num2 = Vector3.Distance(m_pFishBodyInfo.transform.position,finalPosition);
+				float newScale = m_pFishBodyInfo.transform.localScale.x - scaleValue;
+				m_pFishBodyInfo.transform.localScale = Vector3.one * newScale;
+				float distance = Vector3.Distance(m_pFishBodyInfo.transform.position,finalPosition);
 				// moveSpeed was set per frame in HandDeathStatus, so this flight does not use
 				// Time.deltaTime and depends on frame rate.
-				if (num2 > moveSpeed)
+				if (distance > moveSpeed)
 				{
-					Vector3 vector = finalPosition - m_pFishBodyInfo.transform.position;
-					vector.Normalize();
-					Vector3 vector2 = vector * moveSpeed;
-					m_pFishBodyInfo.transform.position = m_pFishBodyInfo.transform.position + vector2;
+					Vector3 moveDir = finalPosition - m_pFishBodyInfo.transform.position;
+					moveDir.Normalize();
+					Vector3 step = moveDir * moveSpeed;
+					m_pFishBodyInfo.transform.position = m_pFishBodyInfo.transform.position + step;
 				}
 				else
 				{
@@ -409,21 +409,21 @@ namespace  Happy_BuYu.Miner
 					{
 						// This cast assumes every common fish in multi mode is a
 						// BY_MinerCommonFish; any other subclass would throw here.
-						var bY_MinerCommonFish = (BY_MinerCommonFish)this;
-						BY_MinerGame.GetInstance().fishManage.AppearFishRule(m_iFishType, bY_MinerCommonFish.fishNum);
+						var commonFish = (BY_MinerCommonFish)this;
+						BY_MinerGame.GetInstance().fishManage.AppearFishRule(m_iFishType, commonFish.fishNum);
 					}
 					return;
 				}
 				// Spin speeds up by 8 degrees each frame and the z angle is held at 240 or more.
 				// After 15 frames, 360 - 128 = 232 is held at 240.
-				float num3 = 360f - rotateion;
-				if (num3 <= 240f)
+				float zAngle = 360f - rotateion;
+				if (zAngle <= 240f)
 				{
-					num3 = 240f;
+					zAngle = 240f;
 				}
 				// Quaternion x and y components are passed where Euler angles are expected, so
 				// this yields a near-zero x and y tilt rather than keeping the current ones.
-				m_pFishBodyInfo.transform.localRotation = UnityEngine.Quaternion.Euler(m_pFishBodyInfo.transform.localRotation.x, m_pFishBodyInfo.transform.localRotation.y, num3);
+				m_pFishBodyInfo.transform.localRotation = UnityEngine.Quaternion.Euler(m_pFishBodyInfo.transform.localRotation.x, m_pFishBodyInfo.transform.localRotation.y, zAngle);
 				rotateion += 8f;
 			}
 			else if (m_fishStatus == TYPE_MinerFishStatus.TYPE_explodeDeath_STATUS && Time.time - dieTime > 0f)
@@ -499,13 +499,13 @@ namespace  Happy_BuYu.Miner
 		}
 		protected virtual void moveFish()
 		{
-			float num = Vector3.Distance(m_pFishBodyInfo.transform.position,v3_NextPos);
-			if (num > Time.deltaTime * swimSpeed)
+			float distance = Vector3.Distance(m_pFishBodyInfo.transform.position,v3_NextPos);
+			if (distance > Time.deltaTime * swimSpeed)
 			{
-				Vector3 vector = v3_NextPos - m_pFishBodyInfo.transform.position;
-				vector.Normalize();
-				Vector3 vector2 = vector * Time.deltaTime * swimSpeed;
-				m_pFishBodyInfo.transform.position = m_pFishBodyInfo.transform.position + vector2;
+				Vector3 moveDir = v3_NextPos - m_pFishBodyInfo.transform.position;
+				moveDir.Normalize();
+				Vector3 step = moveDir * Time.deltaTime * swimSpeed;
+				m_pFishBodyInfo.transform.position = m_pFishBodyInfo.transform.position + step;
 			}
 			else
 			{
@@ -513,22 +513,22 @@ namespace  Happy_BuYu.Miner
 				index_Position += 1;
 				if (index_Position < locusPosition.Length)
 				{
-					v3_NextPos = locusPosition[(int)index_Position];
+					v3_NextPos = locusPosition[index_Position];
 				}
 				else
 				{
 					index_Position = 0;
-					v3_NextPos = locusPosition[(int)index_Position];
+					v3_NextPos = locusPosition[index_Position];
 				}
 				m_pFishBodyInfo.transform.LookAt(v3_NextPos);
 				// The screen edge is checked only when a path point is reached. A fish at or past
 				// either edge then adds to a separate counter.
-				Vector3 vector3 = BY_MinerGame.GetInstance().Camera3D.WorldToScreenPoint(m_pFishBodyInfo.transform.position);
-				if (vector3.x >= 1200f * (BY_GlobalData.w_Screen / 1200f))
+				Vector3 screenPos = BY_MinerGame.GetInstance().Camera3D.WorldToScreenPoint(m_pFishBodyInfo.transform.position);
+				if (screenPos.x >= 1200f * (BY_GlobalData.w_Screen / 1200f))
 				{
 					BY_MinerParamRecord.CreateInstance().DicAddCount("28", 1);
 				}
-				else if (vector3.x <= 0f)
+				else if (screenPos.x <= 0f)
 				{
 					BY_MinerParamRecord.CreateInstance().DicAddCount("25", 1);
 				}
@@ -538,18 +538,18 @@ namespace  Happy_BuYu.Miner
 		{
 			// The first call after a Clear builds the list. Later calls update the entries in
 			// place, so the 2D and 3D lists must keep the same length.
-			bool flag = m_lisCollisionPoint.Count == 0;
+			bool isFirstBuild = m_lisCollisionPoint.Count == 0;
 			for (int i = 0; i < m_lisCollsion3dPoint.Count; i++)
 			{
-				Vector3 vector = BY_MinerGame.GetInstance().Camera3D.WorldToScreenPoint(m_lisCollsion3dPoint[i].position);
-				if (flag)
+				Vector3 screenPoint = BY_MinerGame.GetInstance().Camera3D.WorldToScreenPoint(m_lisCollsion3dPoint[i].position);
+				if (isFirstBuild)
 				{
-					m_lisCollisionPoint.Add(new CollisionPoint((int)vector.x, (int)vector.y));
+					m_lisCollisionPoint.Add(new CollisionPoint((int)screenPoint.x, (int)screenPoint.y));
 				}
 				else
 				{
-					m_lisCollisionPoint[i].x = (int)vector.x;
-					m_lisCollisionPoint[i].y = (int)vector.y;
+					m_lisCollisionPoint[i].x = (int)screenPoint.x;
+					m_lisCollisionPoint[i].y = (int)screenPoint.y;
 				}
 			}
 		}
@@ -605,8 +605,8 @@ namespace  Happy_BuYu.Miner
 		{
 			if (fishBreed == TYPE_MinerFishBreed.TYPE_ObstacleFish)
 			{
-				var bY_MinerObstacleFish = (BY_MinerObstacleFish)this;
-				BY_MinerPropGoods propGoods = bY_MinerObstacleFish.propGoods;
+				var obstacleFish = (BY_MinerObstacleFish)this;
+				BY_MinerPropGoods propGoods = obstacleFish.propGoods;
 				if (propGoods != null && propGoods.m_UseType == BY_MinerPropGoods.PropUseType.USETYPE_MEETUSE && propGoods.m_GoodsEffect != null && propGoods.effectType == BY_MinerPropGoods.PropEffectType.EFFECTTYPE_TORPEDO)
 				{
 					return false;
@@ -620,49 +620,49 @@ namespace  Happy_BuYu.Miner
 		/// </summary>
 		public virtual Vector3[] FindLocusPoint(BY_MinerFishBase[] obstacleFishArr, Vector3 v3Pos)
 		{
-			float[] values = null;
-			float[] values2 = null;
-			float num = v3Pos.y;
-			float num2 = v3Pos.x;
-			float num3 = num + CollisionHeight;
-			float num4 = num - CollisionHeight;
+			float[] leftValues = null;
+			float[] rightValues = null;
+			float posY = v3Pos.y;
+			float posX = v3Pos.x;
+			float topY = posY + CollisionHeight;
+			float bottomY = posY - CollisionHeight;
 			if (obstacleFishArr != null)
 			{
 				for (int i = 0; i < obstacleFishArr.Length; i++)
 				{
-					BY_MinerFishBase bY_MinerFishBase = obstacleFishArr[i];
-					if (bY_MinerFishBase != null)
+					BY_MinerFishBase obstacleFish = obstacleFishArr[i];
+					if (obstacleFish != null)
 					{
-						Vector3 startPos_2D = bY_MinerFishBase.startPos_2D;
+						Vector3 startPos_2D = obstacleFish.startPos_2D;
 						// Checks whether this fish's band (y ± CollisionHeight) overlaps or
 						// contains the obstacle's band.
-						if ((num3 >= startPos_2D.y - (float)bY_MinerFishBase.CollisionHeight && num3 <= startPos_2D.y + (float)bY_MinerFishBase.CollisionHeight) || (num4 >= startPos_2D.y - (float)bY_MinerFishBase.CollisionHeight && num4 <= startPos_2D.y + (float)bY_MinerFishBase.CollisionHeight) || (num3 >= startPos_2D.y + (float)bY_MinerFishBase.CollisionHeight && num4 <= startPos_2D.y + (float)bY_MinerFishBase.CollisionHeight) || (num3 >= startPos_2D.y - (float)bY_MinerFishBase.CollisionHeight && num4 <= startPos_2D.y - (float)bY_MinerFishBase.CollisionHeight))
+						if ((topY >= startPos_2D.y - (float)obstacleFish.CollisionHeight && topY <= startPos_2D.y + (float)obstacleFish.CollisionHeight) || (bottomY >= startPos_2D.y - (float)obstacleFish.CollisionHeight && bottomY <= startPos_2D.y + (float)obstacleFish.CollisionHeight) || (topY >= startPos_2D.y + (float)obstacleFish.CollisionHeight && bottomY <= startPos_2D.y + (float)obstacleFish.CollisionHeight) || (topY >= startPos_2D.y - (float)obstacleFish.CollisionHeight && bottomY <= startPos_2D.y - (float)obstacleFish.CollisionHeight))
 						{
-							if (num2 >= startPos_2D.x)
+							if (posX >= startPos_2D.x)
 							{
 								// For an obstacle to the left, the span starts past the obstacle's
 								// right edge plus the gap and this fish's half-width. The nearest
 								// such bound is kept.
-								float num5 = startPos_2D.x + (float)bY_MinerFishBase.CollisionWidth + BY_GoldenMinerData.obstacleDistance + (float)CollisionWidth;
-								if (values == null || values[0] < num5)
+								float leftBound = startPos_2D.x + (float)obstacleFish.CollisionWidth + BY_GoldenMinerData.obstacleDistance + (float)CollisionWidth;
+								if (leftValues == null || leftValues[0] < leftBound)
 								{
-									values = new float[]
+									leftValues = new float[]
 								{
-									num5,
-									num,
+									leftBound,
+									posY,
 									0f
 								};
 								}
 							}
 							else
 							{
-								float num6 = startPos_2D.x - (float)bY_MinerFishBase.CollisionWidth - BY_GoldenMinerData.obstacleDistance - (float)CollisionWidth;
-								if (values2 == null || values2[0] > num6)
+								float rightBound = startPos_2D.x - (float)obstacleFish.CollisionWidth - BY_GoldenMinerData.obstacleDistance - (float)CollisionWidth;
+								if (rightValues == null || rightValues[0] > rightBound)
 								{
-									values2 = new float[]
+									rightValues = new float[]
 								{
-									num6,
-									num,
+									rightBound,
+									posY,
 									0f
 								};
 								}
@@ -673,40 +673,40 @@ namespace  Happy_BuYu.Miner
 			}
 			// When nothing bounds a side, the screen edge plus the border distance is used,
 			// unscaled by screen width.
-			if (values2 == null)
+			if (rightValues == null)
 			{
-				float num7 = 600f + BY_GoldenMinerData.borderDistance;
-				values2 = new float[]
+				float rightBound = 600f + BY_GoldenMinerData.borderDistance;
+				rightValues = new float[]
 				{
-					num7,
-					num,
+					rightBound,
+					posY,
 					0f
 				};
 			}
-			if (values == null)
+			if (leftValues == null)
 			{
-				float num8 = -(600f + BY_GoldenMinerData.borderDistance);
-				values = new float[]
+				float leftBound = -(600f + BY_GoldenMinerData.borderDistance);
+				leftValues = new float[]
 				{
-					num8,
-					num,
+					leftBound,
+					posY,
 					0f
 				};
 			}
-			Vector3 vector = new Vector3(values[0], values[1]);
-			Vector3 vector2 = new Vector3(values2[0], values2[1]);
+			Vector3 leftPoint = new Vector3(leftValues[0], leftValues[1]);
+			Vector3 rightPoint = new Vector3(rightValues[0], rightValues[1]);
 			if (direction == TYPE_Direction.TYPE_Left)
 			{
 				return new Vector3[]
 				{
-					vector * BY_GoldenMinerData.CHANGE_SCALE,
-					vector2 * BY_GoldenMinerData.CHANGE_SCALE
+					leftPoint * BY_GoldenMinerData.CHANGE_SCALE,
+					rightPoint * BY_GoldenMinerData.CHANGE_SCALE
 				};
 			}
 			return new Vector3[]
 			{
-				vector2 * BY_GoldenMinerData.CHANGE_SCALE,
-				vector * BY_GoldenMinerData.CHANGE_SCALE
+				rightPoint * BY_GoldenMinerData.CHANGE_SCALE,
+				leftPoint * BY_GoldenMinerData.CHANGE_SCALE
 			};
 		}
 	}

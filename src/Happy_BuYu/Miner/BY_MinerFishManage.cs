@@ -82,46 +82,46 @@ namespace Happy_BuYu.Miner
             {
                 // Collision tests run in screen pixels, so the world position is projected through
                 // the 3D camera first.
-                Vector3 vector = BY_MinerGame.GetInstance().Camera3D.WorldToScreenPoint(minerFish.m_pFishBodyInfo.transform.position);
+                Vector3 screenPos = BY_MinerGame.GetInstance().Camera3D.WorldToScreenPoint(minerFish.m_pFishBodyInfo.transform.position);
                 CollisionPoint xPoint = new CollisionPoint();
-                xPoint.x = (int) vector.x;
-                xPoint.y = (int) vector.y;
+                xPoint.x = (int) screenPos.x;
+                xPoint.y = (int) screenPos.y;
                 // Scales the radius by current screen width over a fixed base width, with integer
                 // math. Example: radius 100 on a 1920-wide screen gives 100 * 1920 / 1200 = 160
                 // pixels. The float radius is truncated before scaling.
-                int radius2 = ((int) radius) * BY_GlobalData.w_Screen / 0x4b0;
+                int screenRadius = ((int) radius) * BY_GlobalData.w_Screen / 0x4b0;
                 List<BY_FishBase> fishBaseLstA = new List<BY_FishBase>();
-                List<BY_FishBase> list2 = new List<BY_FishBase>();
+                List<BY_FishBase> torpedoFishes = new List<BY_FishBase>();
                 for (int i = 0; i < this.lisFishs.Count; i++)
                 {
-                    if ((this.lisFishs[i].fishBreed == BY_MinerFishBase.TYPE_MinerFishBreed.TYPE_CommonFish) && BY_FishCollision.PtInCircle(this.lisFishs[i].GetCollision(), xPoint, radius2))
+                    if ((this.lisFishs[i].fishBreed == BY_MinerFishBase.TYPE_MinerFishBreed.TYPE_CommonFish) && BY_FishCollision.PtInCircle(this.lisFishs[i].GetCollision(), xPoint, screenRadius))
                     {
                         fishBaseLstA.Add(this.lisFishs[i]);
                         continue;
                     }
                     // The source obstacle is skipped by id so it is not counted as its own victim.
-                    if (((this.lisFishs[i].fishBreed == BY_MinerFishBase.TYPE_MinerFishBreed.TYPE_ObstacleFish) && (this.lisFishs[i].m_iMainID != minerFish.m_iMainID)) && BY_FishCollision.PtInCircle(this.lisFishs[i].GetCollision(), xPoint, radius2))
+                    if (((this.lisFishs[i].fishBreed == BY_MinerFishBase.TYPE_MinerFishBreed.TYPE_ObstacleFish) && (this.lisFishs[i].m_iMainID != minerFish.m_iMainID)) && BY_FishCollision.PtInCircle(this.lisFishs[i].GetCollision(), xPoint, screenRadius))
                     {
                         BY_MinerObstacleFish fish = (BY_MinerObstacleFish) this.lisFishs[i];
-                        bool flag = false;
+                        bool isTorpedo = false;
                         BY_MinerPropGoods propGoods = fish.propGoods;
                         // Only a meet-use torpedo prop with a live effect object chains into a new
                         // blast. Every other obstacle in range is destroyed like a common fish.
                         if (((propGoods != null) && (propGoods.m_UseType == BY_MinerPropGoods.PropUseType.USETYPE_MEETUSE)) && ((propGoods.m_GoodsEffect != null) && (propGoods.effectType == BY_MinerPropGoods.PropEffectType.EFFECTTYPE_TORPEDO)))
                         {
-                            flag = true;
-                            GameObject obj2 = fish.m_pFishBodyInfo.transform.FindChild("eff_dead_933").gameObject;
-                            GameObject gameObject = Tools.Instantiate(obj2, fish.m_pFishBodyInfo.transform.parent, fish.m_pFishBodyInfo.transform.position, fish.m_pFishBodyInfo.transform.localScale);
-                            gameObject.SetActive(true);
-                            list2.Add(this.lisFishs[i]);
-                            Delay delay = gameObject.AddComponent<Delay>();
+                            isTorpedo = true;
+                            GameObject deadEffect = fish.m_pFishBodyInfo.transform.FindChild("eff_dead_933").gameObject;
+                            GameObject blastEffect = Tools.Instantiate(deadEffect, fish.m_pFishBodyInfo.transform.parent, fish.m_pFishBodyInfo.transform.position, fish.m_pFishBodyInfo.transform.localScale);
+                            blastEffect.SetActive(true);
+                            torpedoFishes.Add(this.lisFishs[i]);
+                            Delay delay = blastEffect.AddComponent<Delay>();
                             // Each further torpedo in this blast waits 0.2 s longer than the one
                             // before, so chained explosions play one after another. The effect
                             // object lasts 1 s past its own delay.
-                            delay.delayTime = list2.Count * 0.2f;
-                            UnityEngine.Object.Destroy(gameObject, 1f + (list2.Count * 0.2f));
+                            delay.delayTime = torpedoFishes.Count * 0.2f;
+                            UnityEngine.Object.Destroy(blastEffect, 1f + (torpedoFishes.Count * 0.2f));
                         }
-                        if (!flag)
+                        if (!isTorpedo)
                         {
                             fishBaseLstA.Add(this.lisFishs[i]);
                         }
@@ -148,10 +148,10 @@ namespace Happy_BuYu.Miner
                 // Each chained torpedo obstacle is blasted in turn with the same radius, then
                 // dropped from the queue by id. The recursive call builds its own queue, so chains
                 // can spread further.
-                while ((list2 != null) && (list2.Count > 0))
+                while ((torpedoFishes != null) && (torpedoFishes.Count > 0))
                 {
-                    this.AddFishMineEffect((BY_MinerFishBase) list2[0], radius);
-                    list2 = this.RemoveFishByList(list2, list2[0].m_iMainID);
+                    this.AddFishMineEffect((BY_MinerFishBase) torpedoFishes[0], radius);
+                    torpedoFishes = this.RemoveFishByList(torpedoFishes, torpedoFishes[0].m_iMainID);
                 }
             }
         }
@@ -172,15 +172,15 @@ namespace Happy_BuYu.Miner
         {
             if ((minerFish != null) && (minerFish.m_pFishBodyInfo != null))
             {
-                Vector3 vector = BY_MinerGame.GetInstance().Camera3D.WorldToScreenPoint(minerFish.m_pFishBodyInfo.transform.position);
+                Vector3 screenPos = BY_MinerGame.GetInstance().Camera3D.WorldToScreenPoint(minerFish.m_pFishBodyInfo.transform.position);
                 CollisionPoint xPoint = new CollisionPoint();
-                xPoint.x = (int) vector.x;
-                xPoint.y = (int) vector.y;
-                int radius2 = ((int) radius) * BY_GlobalData.w_Screen / 0x4b0;
+                xPoint.x = (int) screenPos.x;
+                xPoint.y = (int) screenPos.y;
+                int screenRadius = ((int) radius) * BY_GlobalData.w_Screen / 0x4b0;
                 List<BY_FishBase> fishBaseLstA = new List<BY_FishBase>();
                 for (int i = 0; i < this.lisFishs.Count; i++)
                 {
-                    if ((this.lisFishs[i].fishBreed == BY_MinerFishBase.TYPE_MinerFishBreed.TYPE_CommonFish) && BY_FishCollision.PtInCircle(this.lisFishs[i].GetCollision(), xPoint, radius2))
+                    if ((this.lisFishs[i].fishBreed == BY_MinerFishBase.TYPE_MinerFishBreed.TYPE_CommonFish) && BY_FishCollision.PtInCircle(this.lisFishs[i].GetCollision(), xPoint, screenRadius))
                     {
                         fishBaseLstA.Add(this.lisFishs[i]);
                     }
@@ -259,19 +259,19 @@ namespace Happy_BuYu.Miner
                             // fish is not used. If all are taken, no fish is added.
                             for (int j = 3; j < 20; j++)
                             {
-                                bool flag = true;
+                                bool isLayerFree = true;
                                 if (swimLayerArr != null)
                                 {
                                     for (int n = 0; n < swimLayerArr.Length; n++)
                                     {
                                         if (swimLayerArr[n] == j)
                                         {
-                                            flag = false;
+                                            isLayerFree = false;
                                             break;
                                         }
                                     }
                                 }
-                                if (flag)
+                                if (isLayerFree)
                                 {
                                     swimLayerIndexArr = Tools.addToByteArr(swimLayerIndexArr, (byte) j);
                                 }
@@ -279,8 +279,8 @@ namespace Happy_BuYu.Miner
                             if (swimLayerIndexArr != null)
                             {
                                 int index = UnityEngine.Random.Range(0, swimLayerIndexArr.Length);
-                                Vector3 vector = BY_GoldenMinerData.GetLocusPosition((byte) swimLayerIndexArr[index]);
-                                bool flag3 = false;
+                                Vector3 spawnPos = BY_GoldenMinerData.GetLocusPosition(swimLayerIndexArr[index]);
+                                bool isAdded = false;
                                 // A target fish is refilled only while its count is below the
                                 // level's upper value. Otherwise the first non-target common fish
                                 // in the list is cloned by its table number instead. If none
@@ -289,18 +289,18 @@ namespace Happy_BuYu.Miner
                                 {
                                     if (UI_MinerModeSelect.self.levelManage.curLevel.upperValue > fishCountByType)
                                     {
-                                        flag3 = true;
-                                        this.AddFish(excelNo, vector, swimLayerIndexArr[index]);
+                                        isAdded = true;
+                                        this.AddFish(excelNo, spawnPos, swimLayerIndexArr[index]);
                                     }
                                 }
-                                if (!flag3)
+                                if (!isAdded)
                                 {
                                     for (int k = 0; k < this.lisFishs.Count; k++)
                                     {
                                         if ((this.lisFishs[k].fishBreed == BY_MinerFishBase.TYPE_MinerFishBreed.TYPE_CommonFish) && !((UI_GoldenMiner) UI_MinerBase.GetInstance()).IsTargetFish(this.lisFishs[k].m_iFishType))
                                         {
                                             BY_MinerCommonFish fish = (BY_MinerCommonFish) this.lisFishs[k];
-                                            this.AddFish(fish.fishNum, vector, swimLayerIndexArr[index]);
+                                            this.AddFish(fish.fishNum, spawnPos, swimLayerIndexArr[index]);
                                             break;
                                         }
                                     }
@@ -347,7 +347,7 @@ namespace Happy_BuYu.Miner
         /// </summary>
         public int GetFishCountByType(int fishType)
         {
-            int num = 0;
+            int count = 0;
             byte[] swimLayerArr = null;
             for (int i = 0; i < this.lisFishs.Count; i++)
             {
@@ -357,10 +357,10 @@ namespace Happy_BuYu.Miner
                 }
                 if (fishType == this.lisFishs[i].m_iFishType)
                 {
-                    num++;
+                    count++;
                 }
             }
-            return num;
+            return count;
         }
 
         /// <summary>
@@ -470,8 +470,8 @@ namespace Happy_BuYu.Miner
             lock (this.lisFishs)
             {
                 int[] area = null;
-                int num = 0;
-                int num2 = 0;
+                int obstacleCount = 0;
+                int treasureBoxCount = 0;
                 for (int i = 0; i < minerLevel.obstacleAreaArr.Length; i++)
                 {
                     area = minerLevel.obstacleAreaArr[i];
@@ -494,11 +494,11 @@ namespace Happy_BuYu.Miner
                         item.m_pFishBodyInfo.transform.parent = this.Obj_FishNode.transform;
                         item.m_pFishBodyInfo.transform.position = pData.v3_startPos;
                         this.lisFishs.Add(item);
-                        num++;
+                        obstacleCount++;
                         BY_MinerPropGoods propGoods = item.propGoods;
                         if (((propGoods != null) && (propGoods.effectType == BY_MinerPropGoods.PropEffectType.EFFECTTYPE_TREASUREBOX)) && (propGoods.m_GoodsEffect != null))
                         {
-                            num2++;
+                            treasureBoxCount++;
                         }
                     }
                 }
@@ -506,29 +506,29 @@ namespace Happy_BuYu.Miner
                 {
                     for (int k = 0; k < minerLevel.firstAppearObstacle.Length; k++)
                     {
-                        MinerObstacleData data2 = BY_GoldenMinerData.GetObstacleDataByNum(minerLevel.firstAppearObstacle[k]);
-                        BY_MinerObstacleFish fish2 = new BY_MinerObstacleFish();
-                        if (!fish2.SetObstacleFishData(data2))
+                        MinerObstacleData pData = BY_GoldenMinerData.GetObstacleDataByNum(minerLevel.firstAppearObstacle[k]);
+                        BY_MinerObstacleFish item = new BY_MinerObstacleFish();
+                        if (!item.SetObstacleFishData(pData))
                         {
-                            UnityEngine.Object.Destroy(fish2.m_pFishBodyInfo);
+                            UnityEngine.Object.Destroy(item.m_pFishBodyInfo);
                             continue;
                         }
                         fishIndex++;
-                        fish2.m_iMainID = fishIndex;
-                        fishArray = ext<BY_MinerObstacleFish>.AddOrMake(fishArray, fish2);
-                        fish2.m_pFishBodyInfo.transform.parent = this.Obj_FishNode.transform;
-                        fish2.m_pFishBodyInfo.transform.position = data2.v3_startPos;
-                        this.lisFishs.Add(fish2);
-                        num++;
-                        BY_MinerPropGoods goods2 = fish2.propGoods;
-                        if (((goods2 != null) && (goods2.effectType == BY_MinerPropGoods.PropEffectType.EFFECTTYPE_TREASUREBOX)) && (goods2.m_GoodsEffect != null))
+                        item.m_iMainID = fishIndex;
+                        fishArray = ext<BY_MinerObstacleFish>.AddOrMake(fishArray, item);
+                        item.m_pFishBodyInfo.transform.parent = this.Obj_FishNode.transform;
+                        item.m_pFishBodyInfo.transform.position = pData.v3_startPos;
+                        this.lisFishs.Add(item);
+                        obstacleCount++;
+                        BY_MinerPropGoods propGoods = item.propGoods;
+                        if (((propGoods != null) && (propGoods.effectType == BY_MinerPropGoods.PropEffectType.EFFECTTYPE_TREASUREBOX)) && (propGoods.m_GoodsEffect != null))
                         {
-                            num2++;
+                            treasureBoxCount++;
                         }
                     }
                 }
-                BY_MinerParamRecord.CreateInstance().DicAddCount("24", num);
-                BY_MinerParamRecord.CreateInstance().DicAddCount("26", num2);
+                BY_MinerParamRecord.CreateInstance().DicAddCount("24", obstacleCount);
+                BY_MinerParamRecord.CreateInstance().DicAddCount("26", treasureBoxCount);
             }
             return fishArray;
         }
@@ -574,7 +574,7 @@ namespace Happy_BuYu.Miner
         {
             if (((fishDataArr != null) && (fishTrackArr != null)) && (fishDirectionArr != null))
             {
-                int[] objArray = null;
+                int[] trackArr = null;
                 byte[] locusArr = null;
                 lock (this.lisFishs)
                 {
@@ -582,17 +582,17 @@ namespace Happy_BuYu.Miner
                     for (int i = 0; i < fishDataArr.Length; i++)
                     {
                         MinerFishData pData = BY_GoldenMinerData.GetFishBaseDataByNum(fishDataArr[i][0]);
-                        objArray = fishTrackArr[i];
+                        trackArr = fishTrackArr[i];
                         locusArr = fishDirectionArr[i];
                         for (int j = 0; j < fishDataArr[i][1]; j++)
                         {
                             BY_MinerCommonFish item = new BY_MinerCommonFish();
-                            int index = UnityEngine.Random.Range(0, objArray.Length);
+                            int index = UnityEngine.Random.Range(0, trackArr.Length);
                             fishIndex++;
                             item.m_iMainID = fishIndex;
-                            item.locusNum = objArray[index];
+                            item.locusNum = trackArr[index];
                             item.direction = (BY_MinerFishBase.TYPE_Direction) locusArr[index];
-                            objArray = Tools.removeOneFromIntArr(objArray, index);
+                            trackArr = Tools.removeOneFromIntArr(trackArr, index);
                             locusArr = ext<byte>.RemoveFromArrByIndex(locusArr, index);
                             if (!item.SetFishData(pData))
                             {
@@ -639,10 +639,10 @@ namespace Happy_BuYu.Miner
                             fish = new BY_MinerSpecialObstacles();
                             fish.m_iMainID = fishDataArr[i][0];
                             fish.locusNum = fishDataArr[i][2];
-                            MinerDoubleFishPointData data2 = BY_MinerDoubleData.GetFishPointDataByNum(fishDataArr[i][2]);
-                            fish.direction = (BY_MinerFishBase.TYPE_Direction) data2.direction;
-                            hierarchy = (byte) data2.hierarchy;
-                            if (!((BY_MinerSpecialObstacles) fish).SetObstacleFishData(pData, data2))
+                            MinerDoubleFishPointData pointData = BY_MinerDoubleData.GetFishPointDataByNum(fishDataArr[i][2]);
+                            fish.direction = (BY_MinerFishBase.TYPE_Direction) pointData.direction;
+                            hierarchy = (byte) pointData.hierarchy;
+                            if (!((BY_MinerSpecialObstacles) fish).SetObstacleFishData(pData, pointData))
                             {
                                 UnityEngine.Object.Destroy(fish.m_pFishBodyInfo);
                                 return;
@@ -650,7 +650,7 @@ namespace Happy_BuYu.Miner
                         }
                         else
                         {
-                            MinerDoubleFishData data3 = BY_MinerDoubleData.GetFishBaseDataByNum(fishDataArr[i][1]);
+                            MinerDoubleFishData fishData = BY_MinerDoubleData.GetFishBaseDataByNum(fishDataArr[i][1]);
                             if (fishBreed == 1)
                             {
                                 fish = new BY_MinerCommonFish();
@@ -665,9 +665,9 @@ namespace Happy_BuYu.Miner
                             }
                             fish.m_iMainID = fishDataArr[i][0];
                             fish.locusNum = fishDataArr[i][2];
-                            MinerDoubleFishPointData data4 = BY_MinerDoubleData.GetFishPointDataByNum(fishDataArr[i][2]);
-                            fish.direction = (BY_MinerFishBase.TYPE_Direction) data4.direction;
-                            if (!fish.SetFishData(data3, data4))
+                            MinerDoubleFishPointData pointData = BY_MinerDoubleData.GetFishPointDataByNum(fishDataArr[i][2]);
+                            fish.direction = (BY_MinerFishBase.TYPE_Direction) pointData.direction;
+                            if (!fish.SetFishData(fishData, pointData))
                             {
                                 UnityEngine.Object.Destroy(fish.m_pFishBodyInfo);
                                 return;

@@ -150,9 +150,9 @@ namespace Happy_BuYu.Miner
             // and two UTF strings for the opponent, a robot flag byte and a skin byte.
             DataInputStream dataInputStream = new DataInputStream((byte[])objEx, 0);
             int[][][] arrData = new int[2][][];
-            short num = dataInputStream.ReadShort2();
-            int[][] array = null;
-            for (short num2 = 0; num2 < num; num2 += 1)
+            short pairCount = dataInputStream.ReadShort2();
+            int[][] pairRows = null;
+            for (short rowIndex = 0; rowIndex < pairCount; rowIndex += 1)
             {
                 int[] item = new int[]
                 {
@@ -160,12 +160,12 @@ namespace Happy_BuYu.Miner
                     dataInputStream.ReadShort2()
                 };
                 // addToIntArr2 starts from null, so a zero count leaves this slot null.
-                array = Tools.addToIntArr2(array, item);
+                pairRows = Tools.addToIntArr2(pairRows, item);
             }
-            arrData[0] = array;
-            short num3 = dataInputStream.ReadShort2();
-            int[][] array2 = null;
-            for (short num4 = 0; num4 < num3; num4 += 1)
+            arrData[0] = pairRows;
+            short tripleCount = dataInputStream.ReadShort2();
+            int[][] tripleRows = null;
+            for (short rowIndex = 0; rowIndex < tripleCount; rowIndex += 1)
             {
                 int[] item2 = new int[]
                 {
@@ -173,47 +173,47 @@ namespace Happy_BuYu.Miner
                     dataInputStream.ReadShort2(),
                     dataInputStream.ReadInt2()
                 };
-                array2 = Tools.addToIntArr2(array2, item2);
+                tripleRows = Tools.addToIntArr2(tripleRows, item2);
             }
-            arrData[1] = array2;
-            byte b = dataInputStream.ReadByte();
-            // The seat byte picks which side is local; b is then flipped to the opponent's seat
+            arrData[1] = tripleRows;
+            byte seat = dataInputStream.ReadByte();
+            // The seat byte picks which side is local; seat is then flipped to the opponent's seat
             // index, so it is used below as the opponent's gun and appended to the head data.
-            if (b == 0)
+            if (seat == 0)
             {
                 this.minerGunManage.AddMinerGun(true, this.selfPosIndex);
                 this.minerGunManage.AddMinerGun(false, 1);
                 // selfPosIndex keeps its current value on this branch, so it is only correct if it
                 // is still 0.
-                b = 1;
+                seat = 1;
             }
             else
             {
                 this.selfPosIndex = 1;
                 this.minerGunManage.AddMinerGun(true, this.selfPosIndex);
                 this.minerGunManage.AddMinerGun(false, 0);
-                b = 0;
+                seat = 0;
             }
             string[] initData = new string[]
             {
                 dataInputStream.ReadInt2().ToString(),
                 dataInputStream.readUTF(),
                 dataInputStream.readUTF(),
-                b.ToString()
+                seat.ToString()
             };
             // The robot flag and skin apply to the opponent's gun, not to the local one.
-            BY_HookBase hookBase = this.minerGunManage.m_arrGun[(int)b];
-            bool flag;
+            BY_HookBase hookBase = this.minerGunManage.m_arrGun[seat];
+            bool isRobot;
             if (dataInputStream.ReadByte() == 1)
             {
-                flag = true;
+                isRobot = true;
             }
             else
             {
-                flag = false;
+                isRobot = false;
             }
             byte skinType = dataInputStream.ReadByte();
-            hookBase.SetRobot(flag, skinType);
+            hookBase.SetRobot(isRobot, skinType);
             UI_MinerMatching.self.MatchingSetPlayerHead(initData);
             ((UI_MinerDouble)UI_MinerDouble.GetInstance()).InitPlayerHead(initData);
             this.ShowUI(arrData);
@@ -242,28 +242,28 @@ namespace Happy_BuYu.Miner
     {
         // Screen width over the 1200-unit design width; the background is stretched horizontally
         // by it, never below 1.04.
-        float num = (float)BY_GlobalData.w_Screen / 1200f;
+        float widthRatio = (float)BY_GlobalData.w_Screen / 1200f;
         this.go_GameBg = Tools.makeInstance("BY/GoldenMiner/pref/DY_BG_1");
         // Layer 15 for the background and layer 11 for the sea layer below keep them under
         // separate camera culling masks.
         Tools.setLayerRecursively(this.go_GameBg, 15);
         this.go_GameBg.transform.parent = base.transform;
-        Transform transform = this.go_GameBg.transform.FindChild("BG");
-        Vector3 localScale = transform.localScale;
-        localScale.x *= num;
+        Transform bgTransform = this.go_GameBg.transform.FindChild("BG");
+        Vector3 localScale = bgTransform.localScale;
+        localScale.x *= widthRatio;
         if (localScale.x < 1.04f)
         {
             localScale.x = 1.04f;
         }
-        transform.localScale = localScale;
-        GameObject gameObject = Tools.makeInstance("BY/GoldenMiner/pref/DY_BG_haimian");
-        Tools.setLayerRecursively(gameObject, 11);
-        gameObject.transform.parent = base.transform;
-        gameObject = Tools.makeInstance("BY/GoldenMiner/pref/KG_CJ");
-        gameObject.transform.parent = base.transform;
+        bgTransform.localScale = localScale;
+        GameObject go = Tools.makeInstance("BY/GoldenMiner/pref/DY_BG_haimian");
+        Tools.setLayerRecursively(go, 11);
+        go.transform.parent = base.transform;
+        go = Tools.makeInstance("BY/GoldenMiner/pref/KG_CJ");
+        go.transform.parent = base.transform;
         // The 3D fish camera comes from the KG_CJ prefab; it must contain a child named
         // "Camera_fish", or this throws.
-        this.Camera3D = gameObject.transform.FindChild("Camera_fish").GetComponent<Camera>();
+        this.Camera3D = go.transform.FindChild("Camera_fish").GetComponent<Camera>();
     }
     
     /// <summary>
@@ -443,21 +443,21 @@ namespace Happy_BuYu.Miner
         Ray ray = MyRoot.self.camera_UI_Info.ScreenPointToRay(Input.mousePosition);
         if (Physics.Raycast(ray, out raycastHit))
         {
-            Vector3 vector = Vector3.zero;
-            vector = MyRoot.self.camera_UI_Info.WorldToScreenPoint(raycastHit.point);
+            Vector3 touchPos = Vector3.zero;
+            touchPos = MyRoot.self.camera_UI_Info.WorldToScreenPoint(raycastHit.point);
             // Converts the hit to design coordinates centered on the screen (1200x720, origin at
             // the middle); a tap at the screen's top edge gives y 360.
-            vector = Tools.GetVector3(vector.x * 1200f / (float)BY_GlobalData.w_Screen - 600f, vector.y * 720f / (float)BY_GlobalData.h_Screen - 360f, 0f);
+            touchPos = Tools.GetVector3(touchPos.x * 1200f / (float)BY_GlobalData.w_Screen - 600f, touchPos.y * 720f / (float)BY_GlobalData.h_Screen - 360f, 0f);
             // Taps above y 200 in design space, the top band, never launch.
-            if (vector.y > 200f)
+            if (touchPos.y > 200f)
             {
                 return false;
             }
             if (this.gameModel == BY_MinerGame.MinerGameModel.MODEL_Classic_TYPE && UI_MinerBase.GetInstance() != null)
             {
-                ((UI_GoldenMiner)UI_MinerBase.GetInstance()).ClickEffect(vector);
+                ((UI_GoldenMiner)UI_MinerBase.GetInstance()).ClickEffect(touchPos);
             }
-            if (this.minerGunManage.m_arrGun[(int)this.selfPosIndex].LaunchHook(vector))
+            if (this.minerGunManage.m_arrGun[this.selfPosIndex].LaunchHook(touchPos))
             {
                 return true;
             }
@@ -486,7 +486,7 @@ namespace Happy_BuYu.Miner
         {
             if (catchFishHook != null && !catchFishHook.isSelf && !catchFishHook.robot)
             {
-                this.minerGunManage.m_arrGun[(int)catchFishHook.posIndex].grab_fishBase = null;
+                this.minerGunManage.m_arrGun[catchFishHook.posIndex].grab_fishBase = null;
             }
         }
     }
@@ -498,9 +498,9 @@ namespace Happy_BuYu.Miner
             this.effect_Freeze = (AssetUtil.GetAsset(0, "GoldenMiner/eff_game/eff_KG_bingdong", true) as GameObject);
             this.effect_Freeze.transform.parent = base.transform;
             this.effect_Freeze.transform.position = Tools.GetVector3(0f, -2.613f, 7.69f);
-            float num = (float)BY_GlobalData.w_Screen / 1200f;
+            float widthRatio = (float)BY_GlobalData.w_Screen / 1200f;
             Vector3 localScale = this.effect_Freeze.transform.localScale;
-            localScale.x *= num;
+            localScale.x *= widthRatio;
             if (localScale.x < 1.04f)
             {
                 localScale.x = 1.04f;
@@ -552,12 +552,12 @@ namespace Happy_BuYu.Miner
         if (act == 5)
         {
             DataInputStream dataInputStream = new DataInputStream(data, 0);
-            byte index = dataInputStream.ReadByte();
+            byte seatIndex = dataInputStream.ReadByte();
             float angle = dataInputStream.ReadFloat2();
             // Seat indexes at or past the gun count are ignored for launch pushes.
-            if ((int)index < this.minerGunManage.m_arrGun.Length)
+            if (seatIndex < this.minerGunManage.m_arrGun.Length)
             {
-                this.minerGunManage.m_arrGun[(int)index].OtherLaunchHook(angle, true);
+                this.minerGunManage.m_arrGun[seatIndex].OtherLaunchHook(angle, true);
                 return;
             }
         }
@@ -566,94 +566,94 @@ namespace Happy_BuYu.Miner
             if (act == 6 || act == 19)
             {
                 CPrint.printString("收到捕获时间 = " + Tools.GetTime_Local());
-                DataInputStream dataInputStream2 = new DataInputStream(data, 0);
+                DataInputStream dataInputStream = new DataInputStream(data, 0);
                 // The first byte is skipped; the catch result is the second.
-                dataInputStream2.ReadByte();
-                byte b = dataInputStream2.ReadByte();
-                byte b2 = this.selfPosIndex;
+                dataInputStream.ReadByte();
+                byte catchResult = dataInputStream.ReadByte();
+                byte seatIndex = this.selfPosIndex;
                 // Action 19 always targets seat 1, whatever the local seat is.
                 if (act == 19)
                 {
-                    b2 = 1;
+                    seatIndex = 1;
                 }
                 if (CPrint.isPrint)
                 {
                     CPrint.printString(string.Concat(new object[]
                     {
                         "返回捕获结果 posIndex = ",
-                        b2,
+                        seatIndex,
                         ", catchResult = ",
-                        b
+                        catchResult
                     }));
                 }
                 // Unlike other actions, the seat index is not range-checked here.
-                this.minerGunManage.m_arrGun[(int)b2].ColliderResult(b);
+                this.minerGunManage.m_arrGun[seatIndex].ColliderResult(catchResult);
                 return;
             }
             if (act == 7)
             {
-                DataInputStream dataInputStream3 = new DataInputStream(data, 0);
-                byte index2 = dataInputStream3.ReadByte();
-                int id = dataInputStream3.ReadInt2();
+                DataInputStream dataInputStream = new DataInputStream(data, 0);
+                byte seatIndex = dataInputStream.ReadByte();
+                int id = dataInputStream.ReadInt2();
                 if (CPrint.isPrint)
                 {
                     CPrint.printString(string.Concat(new object[]
                     {
                         "收到对方捕获推送 posIndex = ",
-                        index2,
+                        seatIndex,
                         ", fishMainId = ",
                         id
                     }));
                 }
-                if ((int)index2 < this.minerGunManage.m_arrGun.Length)
+                if (seatIndex < this.minerGunManage.m_arrGun.Length)
                 {
                     // A fish the gun still holds is settled and scored first, so a new grab does
                     // not drop the earlier catch.
-                    if (this.minerGunManage.m_arrGun[(int)index2].grab_fishBase != null)
+                    if (this.minerGunManage.m_arrGun[seatIndex].grab_fishBase != null)
                     {
-                        ((UI_MinerDouble)UI_MinerDouble.GetInstance()).TweenBack(this.minerGunManage.m_arrGun[(int)index2].grab_fishBase.score, index2);
-                        BY_MinerGame.GetInstance().HandleCaughtFish(this.minerGunManage.m_arrGun[(int)index2].grab_fishBase, this.minerGunManage.m_arrGun[(int)index2]);
+                        ((UI_MinerDouble)UI_MinerDouble.GetInstance()).TweenBack(this.minerGunManage.m_arrGun[seatIndex].grab_fishBase.score, seatIndex);
+                        BY_MinerGame.GetInstance().HandleCaughtFish(this.minerGunManage.m_arrGun[seatIndex].grab_fishBase, this.minerGunManage.m_arrGun[seatIndex]);
                     }
-                    this.minerGunManage.m_arrGun[(int)index2].grab_fishBase = this.fishManage.GetFishByMainId(id);
-                    if (this.minerGunManage.m_arrGun[(int)index2].grab_fishBase != null)
+                    this.minerGunManage.m_arrGun[seatIndex].grab_fishBase = this.fishManage.GetFishByMainId(id);
+                    if (this.minerGunManage.m_arrGun[seatIndex].grab_fishBase != null)
                     {
                         // The hit is only replayed when the id resolves to a fish still on the
                         // board.
-                        this.minerGunManage.m_arrGun[(int)index2].ColliderResult(1);
+                        this.minerGunManage.m_arrGun[seatIndex].ColliderResult(1);
                     }
                     return;
                 }
             }
             else if (act == 8)
             {
-                DataInputStream dataInputStream4 = new DataInputStream(data, 0);
+                DataInputStream dataInputStream = new DataInputStream(data, 0);
                 // Fish push counts here are one byte, unlike the short counts in the match
                 // payload.
-                short num = (short)dataInputStream4.ReadByte();
-                int[][] array = null;
-                for (short num2 = 0; num2 < num; num2 += 1)
+                short fishCount = dataInputStream.ReadByte();
+                int[][] fishRows = null;
+                for (short rowIndex = 0; rowIndex < fishCount; rowIndex += 1)
                 {
                     int[] item = new int[]
                     {
-                        dataInputStream4.ReadInt2(),
-                        dataInputStream4.ReadShort2(),
-                        dataInputStream4.ReadInt2()
+                        dataInputStream.ReadInt2(),
+                        dataInputStream.ReadShort2(),
+                        dataInputStream.ReadInt2()
                     };
-                    array = Tools.addToIntArr2(array, item);
+                    fishRows = Tools.addToIntArr2(fishRows, item);
                 }
-                this.fishManage.DoubleAddFish(array, 1);
+                this.fishManage.DoubleAddFish(fishRows, 1);
             }
             else if (act == 12)
             {
-                DataInputStream dataInputStream5 = new DataInputStream(data, 0);
-                int mainId = dataInputStream5.ReadInt2();
-                byte removeType = dataInputStream5.ReadByte();
+                DataInputStream dataInputStream = new DataInputStream(data, 0);
+                int mainId = dataInputStream.ReadInt2();
+                byte removeType = dataInputStream.ReadByte();
                 this.fishManage.RemoveFishById(mainId, true);
                 // Remove type 4 carries an extra byte, the path to reset; other types end after
                 // the type byte.
                 if (removeType == 4)
                 {
-                    byte locusId = dataInputStream5.ReadByte();
+                    byte locusId = dataInputStream.ReadByte();
                     this.fishManage.ResetFishLocus(locusId);
                 }
             }
@@ -666,59 +666,59 @@ namespace Happy_BuYu.Miner
                 }
                 if (act == 9 || act == 16)
                 {
-                    DataInputStream dataInputStream6 = new DataInputStream(data, 0);
-                    short num3 = (short)dataInputStream6.ReadByte();
-                    int[][] array2 = null;
-                    for (short num4 = 0; num4 < num3; num4 += 1)
+                    DataInputStream dataInputStream = new DataInputStream(data, 0);
+                    short fishCount = dataInputStream.ReadByte();
+                    int[][] fishRows = null;
+                    for (short rowIndex = 0; rowIndex < fishCount; rowIndex += 1)
                     {
                         int[] item2 = new int[]
                         {
-                            dataInputStream6.ReadInt2(),
-                            dataInputStream6.ReadShort2(),
-                            dataInputStream6.ReadInt2()
+                            dataInputStream.ReadInt2(),
+                            dataInputStream.ReadShort2(),
+                            dataInputStream.ReadInt2()
                         };
-                        array2 = Tools.addToIntArr2(array2, item2);
+                        fishRows = Tools.addToIntArr2(fishRows, item2);
                     }
                     // Actions 9 and 16 share one row format and differ only in the add mode passed
                     // on.
                     if (act == 9)
                     {
-                        this.fishManage.DoubleAddFish(array2, 3);
+                        this.fishManage.DoubleAddFish(fishRows, 3);
                         return;
                     }
                     if (act == 16)
                     {
-                        this.fishManage.DoubleAddFish(array2, 4);
+                        this.fishManage.DoubleAddFish(fishRows, 4);
                         return;
                     }
                 }
                 else if (act == 14)
                 {
-                    DataInputStream dataInputStream7 = new DataInputStream(data, 0);
-                    float time = dataInputStream7.ReadFloat2();
-                    byte index3 = 0;
+                    DataInputStream dataInputStream = new DataInputStream(data, 0);
+                    float time = dataInputStream.ReadFloat2();
+                    byte seatIndex = 0;
                     // The timer sync always targets the other seat of a two-seat game.
                     if (this.selfPosIndex == 0)
                     {
-                        index3 = 1;
+                        seatIndex = 1;
                     }
                     else
                     {
-                        index3 = 0;
+                        seatIndex = 0;
                     }
-                    if ((int)index3 < this.minerGunManage.m_arrGun.Length)
+                    if (seatIndex < this.minerGunManage.m_arrGun.Length)
                     {
-                        this.minerGunManage.m_arrGun[(int)index3].SyncTimer(time);
+                        this.minerGunManage.m_arrGun[seatIndex].SyncTimer(time);
                         return;
                     }
                 }
                 else if (act == 17)
                 {
-                    DataInputStream dataInputStream8 = new DataInputStream(data, 0);
-                    int iUserId = dataInputStream8.ReadInt2();
-                    int skillId = dataInputStream8.ReadInt2();
-                    byte index4 = 0;
-                    BY_MinerPropGoods bY_MinerPropGoods = new BY_MinerPropGoods(skillId);
+                    DataInputStream dataInputStream = new DataInputStream(data, 0);
+                    int iUserId = dataInputStream.ReadInt2();
+                    int skillId = dataInputStream.ReadInt2();
+                    byte seatIndex = 0;
+                    BY_MinerPropGoods propGoods = new BY_MinerPropGoods(skillId);
                     // When the user id is the local player, the item came from this player, so the
                     // slow-down lands on the opponent's gun; otherwise the effect hits the local
                     // gun.
@@ -726,35 +726,35 @@ namespace Happy_BuYu.Miner
                     {
                         if (this.selfPosIndex == 0)
                         {
-                            index4 = 1;
+                            seatIndex = 1;
                         }
                         else
                         {
-                            index4 = 0;
+                            seatIndex = 0;
                         }
-                        if (bY_MinerPropGoods.effectType == BY_MinerPropGoods.PropEffectType.EFFECTTYPE_REDUCESPEED)
+                        if (propGoods.effectType == BY_MinerPropGoods.PropEffectType.EFFECTTYPE_REDUCESPEED)
                         {
-                            this.minerGunManage.AddGunState(index4, BY_HookBase.Effect_TYPE.TYPE_SlowSpeed2_STATUS, bY_MinerPropGoods);
+                            this.minerGunManage.AddGunState(seatIndex, BY_HookBase.Effect_TYPE.TYPE_SlowSpeed2_STATUS, propGoods);
                         }
                     }
                     else
                     {
-                        index4 = this.selfPosIndex;
-                        if (bY_MinerPropGoods != null && bY_MinerPropGoods.m_GoodsEffect != null)
+                        seatIndex = this.selfPosIndex;
+                        if (propGoods != null && propGoods.m_GoodsEffect != null)
                         {
-                            if (bY_MinerPropGoods.effectType == BY_MinerPropGoods.PropEffectType.EFFECTTYPE_INKBALL)
+                            if (propGoods.effectType == BY_MinerPropGoods.PropEffectType.EFFECTTYPE_INKBALL)
                             {
-                                ((BY_GunsightDouble)this.minerGunManage.m_arrGun[(int)this.selfPosIndex]).HandInkBall(bY_MinerPropGoods);
+                                ((BY_GunsightDouble)this.minerGunManage.m_arrGun[this.selfPosIndex]).HandInkBall(propGoods);
                             }
-                            else if (bY_MinerPropGoods.effectType == BY_MinerPropGoods.PropEffectType.EFFECTTYPE_REDUCESPEED)
+                            else if (propGoods.effectType == BY_MinerPropGoods.PropEffectType.EFFECTTYPE_REDUCESPEED)
                             {
-                                ((BY_GunsightDouble)this.minerGunManage.m_arrGun[(int)this.selfPosIndex]).HandSpeedSlow(bY_MinerPropGoods);
+                                ((BY_GunsightDouble)this.minerGunManage.m_arrGun[this.selfPosIndex]).HandSpeedSlow(propGoods);
                             }
                         }
                     }
                     // UserMinerProp receives the seat that uses or takes the item, as chosen
                     // above.
-                    this.minerGunManage.UserMinerProp(index4, bY_MinerPropGoods);
+                    this.minerGunManage.UserMinerProp(seatIndex, propGoods);
                 }
             }
         }
@@ -837,7 +837,7 @@ namespace Happy_BuYu.Miner
                 // every gun in that mode to be of that type.
                 for (byte b = 0; b < BY_MinerGame.self.minerGunManage.m_arrGun.Length; b += 1)
                 {
-                    ((BY_GunsightDouble)BY_MinerGame.self.minerGunManage.m_arrGun[(int)b]).buffProp.RemoveAllProp();
+                    ((BY_GunsightDouble)BY_MinerGame.self.minerGunManage.m_arrGun[b]).buffProp.RemoveAllProp();
                 }
             }
             BY_MinerGame.self.CleanAllData();

@@ -32,10 +32,10 @@ namespace Happy_BuYu.Miner
         const short HANDLE_SENDMINERDOUBLEDATA = 291;
 
         /// 界面类型
-        const string UI_MINER_ENERGY_INFO = "194";
+        const string UI_MINER_CHOICE_PROP = "194";
         const string UI_MINER_FRIEND_INFO = "207";
-        const string UI_DOUBLE_MINER_LOADING = "219";
-        const string UI_DOUBLE_MINER_GAME = "220";
+        const string UI_MINER_MODE_SELECT = "219";
+        const string UI_MINER_MATCHING = "220";
 
         /// 参数记录键
         const string CLASS_EVENT_TIMER_ADD = "49";
@@ -373,11 +373,11 @@ namespace Happy_BuYu.Miner
                     }
                     else
                     {
-                        // On a failed enter the energy panel is hidden and energy is shown as
+                        // On a failed enter the prop choice panel is hidden and energy is shown as
                         // restored.
                         if (UI_MinerEnergy.self != null)
                         {
-                            UIManager.HideUI(UI_MINER_ENERGY_INFO);
+                            UIManager.HideUI(UI_MINER_CHOICE_PROP);
                             UI_MinerEnergy.self.SetRestoreEnergy();
                         }
                     }
@@ -641,7 +641,7 @@ namespace Happy_BuYu.Miner
                         // Areas are fetched one at a time until the last one. The area count is
                         // levels/100+1, for example 250 levels give 3 areas. Area numbers start at
                         // 1, which is why the array index is curGetAreaNum-1.
-                        if ((int)(BY_GoldenMinerData.GetAllLevelData().Count / 100 + 1) == UI_MinerModeSelect.self.curGetAreaNum)
+                        if ((BY_GoldenMinerData.GetAllLevelData().Count / 100 + 1) == UI_MinerModeSelect.self.curGetAreaNum)
                         {
                             UI_MinerModeSelect.self.InitClassicModelMapLevel();
                         }
@@ -716,8 +716,8 @@ namespace Happy_BuYu.Miner
                             CPrint.printString(TAG + " freeIp = " + BY_MinerDoubleNet.freeFlowServerInfo[i][0]);
                         }
                         //匹配
-                        UIManager.HideUI(UI_DOUBLE_MINER_LOADING);
-                        UIManager.OpenUI(UI_DOUBLE_MINER_GAME, false, 0f, 0f);
+                        UIManager.HideUI(UI_MINER_MODE_SELECT);
+                        UIManager.OpenUI(UI_MINER_MATCHING, false, 0f, 0f);
                     }
                     else
                     {
@@ -853,7 +853,7 @@ namespace Happy_BuYu.Miner
         {
             if (UI_MinerEnergy.self != null)
             {
-                UIManager.HideUI(UI_MINER_ENERGY_INFO);
+                UIManager.HideUI(UI_MINER_CHOICE_PROP);
                 UI_MinerEnergy.self.SetRestoreEnergy();
             }
         }

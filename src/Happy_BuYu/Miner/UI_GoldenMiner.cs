@@ -246,15 +246,15 @@ namespace Happy_BuYu.Miner
             GameObject DebrisClon = Tools.Instantiate(clone_FishDebris, transform, vec3 , new Vector3(1 , 0.6f , 1));
             DebrisClon.SetActive(false);
             DebrisClon.SetActive(true);
-            int[] num = null;
+            int[] shownSlots = null;
 			// Draws fishDebrisNum random slots out of 0 to 5 and skips repeats. Fewer stars than
 			// requested may show, but never more than six.
 			for (byte iFish = 0; iFish < fishDebrisNum; iFish++)
 			{
 				int i = UnityEngine.Random.Range(0 , 6);
-				if (Tools.intArrContain(num, i) == false)
+				if (Tools.intArrContain(shownSlots, i) == false)
 				{
-					num = Tools.addToIntArr(num, i);
+					shownSlots = Tools.addToIntArr(shownSlots, i);
 				}
 			}
             GameObject obj_Star = null;
@@ -272,7 +272,7 @@ namespace Happy_BuYu.Miner
 				{
                     obj_Star = star_cx_2.Find("star_ani0" + (i + 1)).gameObject;
 				}
-				if (Tools.intArrContain(num, i) == false)
+				if (Tools.intArrContain(shownSlots, i) == false)
 				{
                     obj_Star.SetActive(false);
 				}
@@ -559,11 +559,11 @@ namespace Happy_BuYu.Miner
                             Transform countTrans = gridList_TargetFish[i].obj.transform.FindChild("Fish/lb_Count");
                             if (countTrans.GetComponent<Animation>().isPlaying == false)
                             {                            
-                                int i2 = gridList_TargetFish[i].link.BY_MinerTargetFish.TargetTotalCount - gridList_TargetFish[i].link.BY_MinerTargetFish.HaveTargetCount;
-                                if (i2 > 0)
+                                int remainCount = gridList_TargetFish[i].link.BY_MinerTargetFish.TargetTotalCount - gridList_TargetFish[i].link.BY_MinerTargetFish.HaveTargetCount;
+                                if (remainCount > 0)
                                 {
-                                    countTrans.transform.FindChild("2").GetComponent<UILabel>().text = i2.ToString();
-                                    countTrans.transform.FindChild("1").GetComponent<UILabel>().text = i2.ToString();
+                                    countTrans.transform.FindChild("2").GetComponent<UILabel>().text = remainCount.ToString();
+                                    countTrans.transform.FindChild("1").GetComponent<UILabel>().text = remainCount.ToString();
                                 }
                                 gridList_TargetFish[i].link.BY_MinerTargetFish.IsPlayCountAni = false;                            
                             }
@@ -1140,8 +1140,8 @@ namespace Happy_BuYu.Miner
                     GameObject di = frameSpr.transform.FindChild("di").gameObject;
                     TweenScale ts = di.gameObject.GetComponent<TweenScale>();
                     TweenPosition tp = fishTrans.GetComponent<TweenPosition>();
-                    TweenScale ts2 = fishTrans.GetComponent<TweenScale>();
-                    TweenScale ts3 = frameSpr.GetComponent<TweenScale>();
+                    TweenScale tsFish = fishTrans.GetComponent<TweenScale>();
+                    TweenScale tsFrame = frameSpr.GetComponent<TweenScale>();
                     TweenAlpha ta = frameSpr.GetComponent<TweenAlpha>();
 
                     Color color = Color.white;
@@ -1149,9 +1149,9 @@ namespace Happy_BuYu.Miner
                     frameSpr.color = color;
 
                     tp.ResetToBeginning();
-                    ts2.ResetToBeginning();
-                    ts3.ResetToBeginning();
-                    ts3.ResetToBeginning();
+                    tsFish.ResetToBeginning();
+                    tsFrame.ResetToBeginning();
+                    tsFrame.ResetToBeginning();
                     ts.enabled = true;
 
                     lb_CountLabel.text = "0";
@@ -1289,9 +1289,9 @@ namespace Happy_BuYu.Miner
             }
             Transform frameTransform = gridList_TargetFish[index].obj.transform.FindChild("Frame");
             Transform fishTransform = gridList_TargetFish[index].obj.transform.FindChild("Fish");
-            TweenPosition ts = fishTransform.GetComponent<TweenPosition>();
-            TweenScale ts2 = fishTransform.GetComponent<TweenScale>();
-            TweenScale ts3 = frameTransform.GetComponent<TweenScale>();
+            TweenPosition tp = fishTransform.GetComponent<TweenPosition>();
+            TweenScale tsFish = fishTransform.GetComponent<TweenScale>();
+            TweenScale tsFrame = frameTransform.GetComponent<TweenScale>();
             TweenAlpha ta = frameTransform.GetComponent<TweenAlpha>();
             
             Vector3 scale = Vector3.zero;
@@ -1301,13 +1301,13 @@ namespace Happy_BuYu.Miner
             scale.y = -130 + index * 130;
             fishTransform.localPosition = scale;
             
-            ts.from = scale;
-            ts.to = Vector3.zero;
-            ts2.from = Vector3.one;
-            ts2.to = Vector3.zero;
-            ts.PlayForward();
-            ts2.PlayForward();
-            ts3.PlayForward();
+            tp.from = scale;
+            tp.to = Vector3.zero;
+            tsFish.from = Vector3.one;
+            tsFish.to = Vector3.zero;
+            tp.PlayForward();
+            tsFish.PlayForward();
+            tsFrame.PlayForward();
             ta.PlayForward();
 
             gridList_TargetFish[index].link.BY_MinerTargetFish.TargetType = UI_MinerModeSelect.self.levelManage.curLevel.targetFishArr[index][0];
@@ -1329,10 +1329,10 @@ namespace Happy_BuYu.Miner
             PicLib.SetUISpriteByNum(fishIconSpr, headCode, true , 0 ,0);
             fishIconSpr.transform.localScale = scale;
 
-            int i2 = gridList_TargetFish[index].link.BY_MinerTargetFish.TargetTotalCount - gridList_TargetFish[index].link.BY_MinerTargetFish.HaveTargetCount;
-            lb_CountLabel.text = i2.ToString();
-            lb_CountLabel.transform.FindChild("1").GetComponent<UILabel>().text = i2.ToString();
-            lb_CountLabel.transform.FindChild("2").GetComponent<UILabel>().text = i2.ToString();
+            int remainCount = gridList_TargetFish[index].link.BY_MinerTargetFish.TargetTotalCount - gridList_TargetFish[index].link.BY_MinerTargetFish.HaveTargetCount;
+            lb_CountLabel.text = remainCount.ToString();
+            lb_CountLabel.transform.FindChild("1").GetComponent<UILabel>().text = remainCount.ToString();
+            lb_CountLabel.transform.FindChild("2").GetComponent<UILabel>().text = remainCount.ToString();
 
             gridList_TargetFish[index].obj.SetActive(true);
         }

@@ -155,9 +155,9 @@ namespace Happy_BuYu.Miner {
         public void DoTweenCallBack(Hashtable hashParam) {
             UnityEngine.GameObject gameObj = hashParam["gameobject"] as UnityEngine.GameObject;
             gameObj.SetActive(false);
-            string arg = hashParam["score"].ToString();
-            string arg2= hashParam["posIndex"].ToString();
-            TweenBack(int.Parse(arg), byte.Parse(arg2));
+            string scoreStr = hashParam["score"].ToString();
+            string posIndexStr= hashParam["posIndex"].ToString();
+            TweenBack(int.Parse(scoreStr), byte.Parse(posIndexStr));
         }
 
         public virtual void TweenBack(int score, byte posIndex) {}

@@ -665,12 +665,12 @@ namespace Happy_BuYu.Miner
         /// </summary>
         private void SetSingleActiveProp(int index, BY_MinerGoodsBase goods)
         {
-            Vector3 vector3 = Vector3.zero;
+            Vector3 pos = Vector3.zero;
             // Grid with 4 columns, 140 apart horizontally and 130 apart vertically. For example,
             // index 5 goes to (-217+140, 90-130) = (-77, -40).
-            vector3.x = -217 + (index % 4) * 140;
-            vector3.y = 90 + (index / 4) * -130;
-            list_choiceProp[index].transform.localPosition = vector3;
+            pos.x = -217 + (index % 4) * 140;
+            pos.y = 90 + (index / 4) * -130;
+            list_choiceProp[index].transform.localPosition = pos;
             list_choiceProp[index].GetComponent<UILink>().BY_MinerGoodsBase = goods;
             UISprite sp_icon = list_choiceProp[index].transform.FindChild("spr_icon").GetComponent<UISprite>();
             UISprite sp_flyIcon = list_choiceProp[index].transform.FindChild("spr_flyIcon").GetComponent<UISprite>();
@@ -686,10 +686,10 @@ namespace Happy_BuYu.Miner
 
         private void SetSingleStoreProp(int index, int sortIndex, MinerStoreData data)
         {
-            Vector3 vector3 = Vector3.zero;
-            vector3.x = -217 + (sortIndex % 4) * 140;
-            vector3.y = 90 + (sortIndex / 4) * -130;
-            list_storeProp[index].transform.localPosition = vector3;
+            Vector3 pos = Vector3.zero;
+            pos.x = -217 + (sortIndex % 4) * 140;
+            pos.y = 90 + (sortIndex / 4) * -130;
+            list_storeProp[index].transform.localPosition = pos;
             list_storeProp[index].GetComponent<UILink>().BY_MinerStoreProp = data;
             list_storeProp[index].transform.FindChild("spr_tick").gameObject.SetActive(false);
             list_storeProp[index].transform.FindChild("spr_plus").gameObject.SetActive(true);

@@ -103,8 +103,8 @@ namespace Happy_BuYu.Miner{
 					UIManager.DestroyUI(UINum.g220);
 					UIManager.OpenUI(UINum.g219);
 					
-					string str11 = TextLib.GetText("alert_712");
-					InsideMsgUtil.SendInsideMsg("-206", str11);
+					string tipText = TextLib.GetText("alert_712");
+					InsideMsgUtil.SendInsideMsg("-206", tipText);
 				}
 
 				gameObject.SetActive(false);

@@ -304,8 +304,8 @@ namespace Happy_BuYu.Miner
                 y_position = upy;
                 isCanY = false;
             }
-            Vector3 temp1 = trans_CloudBlock1.localPosition;
-            Vector3 temp2 = trans_CloudBlock2.localPosition;
+            Vector3 cloudPos1 = trans_CloudBlock1.localPosition;
+            Vector3 cloudPos2 = trans_CloudBlock2.localPosition;
             if(isHaveMapInertia)
             {
                 float realX = x_position * 0.75f;
@@ -315,21 +315,21 @@ namespace Happy_BuYu.Miner
                 realCloudX = (float)(realCloudX * 0.3);
                 // Each cloud block wraps between -1250 and 1250 so the two blocks scroll
                 // endlessly.
-                if(temp1.x > 1250f)
+                if(cloudPos1.x > 1250f)
                 {
-                    temp1.x = -1250f;
+                    cloudPos1.x = -1250f;
                 }
-                if(temp1.x < -1250f)
+                if(cloudPos1.x < -1250f)
                 {
-                    temp1.x = 1250f;
+                    cloudPos1.x = 1250f;
                 }
-                if(temp2.x > 1250f)
+                if(cloudPos2.x > 1250f)
                 {
-                    temp2.x = -1250f;
+                    cloudPos2.x = -1250f;
                 }
-                if(temp2.x < -1250f)
+                if(cloudPos2.x < -1250f)
                 {
-                    temp2.x = 1250f;
+                    cloudPos2.x = 1250f;
                 }
                 copymapTransformArr[1].localPosition = new Vector3(x_position, y_position, copymapTransformArr[1].localPosition.z);
 
@@ -343,8 +343,8 @@ namespace Happy_BuYu.Miner
                 {
                     SetMiddlePage(2,true,true);
                 }
-                temp1.x += realCloudX;
-                temp2.x += realCloudX;
+                cloudPos1.x += realCloudX;
+                cloudPos2.x += realCloudX;
                 // After any swap, the neighbours are re-anchored one texture width either side of
                 // the middle page.
                 SetPosition();
@@ -354,20 +354,20 @@ namespace Happy_BuYu.Miner
             {
                 float realCloudY = Sdk.Tools.clamp(y_Drag, -8f, 8f);
     
-                float realY = temp1.y + realCloudY;
+                float realY = cloudPos1.y + realCloudY;
                 
                 // Cloud y follows the drag only inside the band -90 to 13. Outside it, the clouds
                 // stay where they are.
                 if(realY > -90 && realY < 13)
                 {
-                    temp1.y = realY;
-                    temp2.y = realY;
+                    cloudPos1.y = realY;
+                    cloudPos2.y = realY;
                 }
             }
             if(isHaveMapInertia || isCanY)
             {
-                trans_CloudBlock1.localPosition = temp1;
-                trans_CloudBlock2.localPosition = temp2;
+                trans_CloudBlock1.localPosition = cloudPos1;
+                trans_CloudBlock2.localPosition = cloudPos2;
             }
             // Inertia stores only real finger deltas. Calls from Update pass false, so the
             // decaying motion never resets its own start.
@@ -547,14 +547,14 @@ namespace Happy_BuYu.Miner
                 GameObject go_MaxLevelAperture = point.FindChild("go_MaxLevelAperture").gameObject;
                 GameObject tm_Finger = point.FindChild("tm_Finger").gameObject;
 
-                BY_MinerLevelBase bY_MinerLevelDes = null;
+                BY_MinerLevelBase levelObj = null;
                 int levelNum = BY_GoldenMinerData.GetLevelNumByIndex(i);
                 if(levelNum > 0)
                 {
-                    bY_MinerLevelDes = UI_MinerModeSelect.self.levelManage.GetLevelObjByNum(levelNum);
+                    levelObj = UI_MinerModeSelect.self.levelManage.GetLevelObjByNum(levelNum);
                 }
                 // Level 1 has no path dots leading into it.
-                if(bY_MinerLevelDes.levelNum == 1)
+                if(levelObj.levelNum == 1)
                 {
                     smallPointTransform.gameObject.SetActive(false);
                 }
@@ -562,7 +562,7 @@ namespace Happy_BuYu.Miner
                 {
                     smallPointTransform.gameObject.SetActive(true);
                 }
-                if (bY_MinerLevelDes != null)
+                if (levelObj != null)
                 {
                     int state;
                     // With isNewPass, state 1 means passed, state 2 means open but not passed (the
@@ -571,11 +571,11 @@ namespace Happy_BuYu.Miner
                     // stands on it.
                     if(isNewPass)
                     {
-                        if(bY_MinerLevelDes.mIsPass > 0)
+                        if(levelObj.mIsPass > 0)
                         {
                             state = 1;
                         }
-                        else if(bY_MinerLevelDes.mIsOpen > 0 && bY_MinerLevelDes.mIsPass == 0)
+                        else if(levelObj.mIsOpen > 0 && levelObj.mIsPass == 0)
                         {
                             state = 2;
                         }
@@ -586,7 +586,7 @@ namespace Happy_BuYu.Miner
                     }
                     else
                     {
-                        if (bY_MinerLevelDes.mIsPass > 0)
+                        if (levelObj.mIsPass > 0)
                         {
                             state = 1;
                         }
@@ -594,7 +594,7 @@ namespace Happy_BuYu.Miner
                         {
                             state = 0;
                         }
-                        if(bY_MinerLevelDes.mIsPass > 0 && i == curLevelIndex)
+                        if(levelObj.mIsPass > 0 && i == curLevelIndex)
                         {
                             state = 2;
                         }
@@ -617,7 +617,7 @@ namespace Happy_BuYu.Miner
                     {
                         PicLib.SetUISpriteByNum(spr_Point, "by_kg_dt_gq", true, 0, 0);
                         Vector3 temp = lb_Num.transform.localPosition;
-                        int smallStar = bY_MinerLevelDes.mLevelPassStar;
+                        int smallStar = levelObj.mLevelPassStar;
                         for(int j = 0 ; j < spr_stars.Length; j++)
                         {
                             if(j < smallStar)
@@ -666,9 +666,9 @@ namespace Happy_BuYu.Miner
                     }
                     else                      //未打过的关卡
                     {
-                        if(!bY_MinerLevelDes.boxIcon.Equals(string.Empty))
+                        if(!levelObj.boxIcon.Equals(string.Empty))
                         {
-                            ((UITexture)baoxiang_spr.transform.FindChild("baoxiang").GetComponent<UITexture>()).mainTexture = PokerCommon.Util.AssetUtil.GetAsset(0, "Common/texture/" + bY_MinerLevelDes.boxIcon, true) as Texture;
+                            baoxiang_spr.transform.FindChild("baoxiang").GetComponent<UITexture>().mainTexture = PokerCommon.Util.AssetUtil.GetAsset(0, "Common/texture/" + levelObj.boxIcon, true) as Texture;
                             baoxiang_spr.SetActive(true);
                         }
 
@@ -745,7 +745,7 @@ namespace Happy_BuYu.Miner
                     {
                         // With a friend on this level, the avatar is shown unless the level still
                         // has an unreached chest.
-                        if(bY_MinerLevelDes.boxIcon.Equals(string.Empty) || (!bY_MinerLevelDes.boxIcon.Equals(string.Empty) && bY_MinerLevelDes != null && bY_MinerLevelDes.levelNum <= BY_GoldenMinerData.m_MinerPassMaxLevelNum) )
+                        if(levelObj.boxIcon.Equals(string.Empty) || (!levelObj.boxIcon.Equals(string.Empty) && levelObj != null && levelObj.levelNum <= BY_GoldenMinerData.m_MinerPassMaxLevelNum) )
                         {
                             if(state == 1 && i == curLevelIndex && i == BY_GoldenMinerData.GetAllLevelData().Count - 1)
                             {
@@ -1130,8 +1130,8 @@ namespace Happy_BuYu.Miner
                 anim.Play("eff_role_chuxian");
                 anim.PlayQueued("eff_role_CT");
                 //播放正常的到下一个关卡动画
-                GameObject role_CT2 = curPointTransform.FindChild("role_CT").gameObject;
-                UITexture role_tex2 = role_CT2.transform.FindChild("role_tex").GetComponent<UITexture>(); 
+                GameObject curRole_CT = curPointTransform.FindChild("role_CT").gameObject;
+                UITexture curRole_tex = curRole_CT.transform.FindChild("role_tex").GetComponent<UITexture>(); 
                 bool isHas = false;
                 // The vacated point shows the first friend, other than the player, whose highest
                 // passed level is this one.
@@ -1143,18 +1143,18 @@ namespace Happy_BuYu.Miner
                         global::Friend ef = global::FriendManage.GetRankFriendById(BY_GoldenMinerData.list_friendData[i][0]);
                         if (ef != null)
                         {
-                                global::FriendManage.DownloadFriendHead(ef.headIconUrl, "MinerFriends" + ef.userID, role_tex2, null, false);
+                                global::FriendManage.DownloadFriendHead(ef.headIconUrl, "MinerFriends" + ef.userID, curRole_tex, null, false);
                         }
                         break;
                     }
                 }
                 if (isHas)
                 {
-                    GameObject role2 = curPointTransform.FindChild("role_CT").gameObject;
-                    role2.GetComponent<UISprite>().alpha = 255;
-                    role2.SetActive(true);
-                    var anim2 = role2.GetComponent<Animation>();
-                    anim2.Play("eff_role_chuxian");
+                    GameObject curRole = curPointTransform.FindChild("role_CT").gameObject;
+                    curRole.GetComponent<UISprite>().alpha = 255;
+                    curRole.SetActive(true);
+                    var curAnim = curRole.GetComponent<Animation>();
+                    curAnim.Play("eff_role_chuxian");
                 }
                 Vector3 temp = Vector3.zero;
                 PicLib.SetUISpriteByNum(nextPoint_spr_Point, "by_xxwf_tt_zztz_pot", true, 0, 0);

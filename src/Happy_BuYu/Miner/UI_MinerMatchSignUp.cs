@@ -205,13 +205,13 @@ namespace Happy_BuYu.Miner {
 			for (int i = 0; i < btnArr_Match.Length; i ++) {
 				if (go == btnArr_Match[i].gameObject) {
 
-                    int num = (int) matchRoomTypeArr[i];
-                    MinerDoubleMatchLevelData itemData = BY_MinerDoubleData.GetMatchLevelDataByNum(num);
+                    int roomType = (int) matchRoomTypeArr[i];
+                    MinerDoubleMatchLevelData itemData = BY_MinerDoubleData.GetMatchLevelDataByNum(roomType);
 					if (itemData.openType == 0) {
 						InsideMsgUtil.SendInsideMsg("-206", TextLib.GetText("alert_161"));
 						break;
 					}
-					roomType_Selected = num;
+					roomType_Selected = roomType;
 					spr_Arrow.transform.localPosition = new Vector3(btnArr_Match[i].transform.localPosition.x, spr_Arrow.transform.localPosition.y, 0);
 					MatchBtnSelectedEff(i, isFirst);
 					

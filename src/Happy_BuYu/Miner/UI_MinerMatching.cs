@@ -257,11 +257,11 @@ namespace Happy_BuYu.Miner {
 			// 0.8, and the result never drops below 1.04.
 			float scale = BY_GlobalData.w_Screen/1200f;
 			
-			GameObject go_1 = Sdk.Tools.makeInstance("BY/GoldenMiner/pref/DY_BG_1");
-			Sdk.Tools.setLayerRecursively(go_1, 15);
-			go_1.transform.parent = this.transform;
+			GameObject go_Bg = Sdk.Tools.makeInstance("BY/GoldenMiner/pref/DY_BG_1");
+			Sdk.Tools.setLayerRecursively(go_Bg, 15);
+			go_Bg.transform.parent = this.transform;
 			
-			Transform bgT = go_1.transform.FindChild("BG");
+			Transform bgT = go_Bg.transform.FindChild("BG");
 			Vector3 s = bgT.localScale;
 			s.x *= scale;
             if (s.x < 1.04f) {

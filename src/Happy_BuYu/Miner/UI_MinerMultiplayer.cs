@@ -181,11 +181,11 @@ namespace Happy_BuYu.Miner
                 for (int i = 0; i < playerInfoArr.Length; i++)
                 {
                     pos.x = scoreArr[i + 1];
-                    GameObject clone2 = Tools.Instantiate(clone_Head, trans_Head, pos, Vector3.one);
-                    MinerMultiplayerHead head2 = clone2.AddComponent<MinerMultiplayerHead>();
-                    BY_MinerPlayerNode node2 = new BY_MinerPlayerNode(playerInfoArr[i]);
-                    head2.Init(node2);
-                    playerHeadArr.Add(head2);
+                    GameObject otherClone = Tools.Instantiate(clone_Head, trans_Head, pos, Vector3.one);
+                    MinerMultiplayerHead otherHead = otherClone.AddComponent<MinerMultiplayerHead>();
+                    BY_MinerPlayerNode otherNode = new BY_MinerPlayerNode(playerInfoArr[i]);
+                    otherHead.Init(otherNode);
+                    playerHeadArr.Add(otherHead);
                 }
             }
             else
@@ -193,8 +193,8 @@ namespace Happy_BuYu.Miner
                 playerHeadArr[0].SetShow(myNode);
                 for (int i = 0; i < playerInfoArr.Length; i++)
                 {
-                    BY_MinerPlayerNode node2 = new BY_MinerPlayerNode(playerInfoArr[i]);
-                    playerHeadArr[i + 1].SetShow(node2);
+                    BY_MinerPlayerNode otherNode = new BY_MinerPlayerNode(playerInfoArr[i]);
+                    playerHeadArr[i + 1].SetShow(otherNode);
                 }
             }
 

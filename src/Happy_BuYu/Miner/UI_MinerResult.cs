@@ -692,7 +692,7 @@ namespace Happy_BuYu.Miner
                 {
                     //单个积分
                     int temp = this.effectData[this.effectIndex].score / this.obj_StarArr[this.effectIndex].Length;
-                    int num = 0;
+                    int givenScore = 0;
                     for (int i = 0; i < this.obj_StarArr[this.effectIndex].Length; i++)
                     {
                         // addScore moves the target forward as each star is added, so
@@ -706,12 +706,12 @@ namespace Happy_BuYu.Miner
                         //最后一个加上余数
                         if (i == (this.obj_StarArr[this.effectIndex].Length - 1))
                         {
-                            temp = this.effectData[this.effectIndex].score - num;
+                            temp = this.effectData[this.effectIndex].score - givenScore;
                         }
 
                         this.StarMove(this.obj_StarArr[this.effectIndex][i], new Vector3(this.obj_StarArr[this.effectIndex][i].transform.localPosition.x, y, z), temp);
                         this.addScore += temp;
-                        num += temp;
+                        givenScore += temp;
                         this.starCount++;
                     }
                 }

@@ -257,10 +257,10 @@ namespace Happy_BuYu.Miner
 
             // Stars below latelyStar are shown and the rest hidden; a value of 0 hides all three
             // and plays no sound.
-            int num = UI_MinerModeSelect.self.levelManage.curLevel.latelyStar;
+            int starCount = UI_MinerModeSelect.self.levelManage.curLevel.latelyStar;
             for (int i = 0; i < spr_starArr.Length; i++)
             {
-                if(i < num){
+                if(i < starCount){
                     if(i == 0)
                     {
                         MusicManage.PlayMusicByNum("goldstar");

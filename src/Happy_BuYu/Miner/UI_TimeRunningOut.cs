@@ -163,14 +163,14 @@ namespace Happy_BuYu.Miner
             go_TimeOver.gameObject.SetActive(false);
             go_TimeOver.gameObject.SetActive(true);
             UISprite spr_di= go_TimeOver.transform.FindChild("di").GetComponent<UISprite>();
-            Color c1 = spr_di.color;
-            c1.a = 255;
-            spr_di.color = c1;
+            Color diColor = spr_di.color;
+            diColor.a = 255;
+            spr_di.color = diColor;
             spr_di.transform.localScale = Vector3.one;
             UISprite spr_time = go_TimeOver.transform.FindChild("time").GetComponent<UISprite>();
-            Color c2 = spr_time.color;
-            c2.a = 255;
-            spr_time.color = c2;
+            Color timeColor = spr_time.color;
+            timeColor.a = 255;
+            spr_time.color = timeColor;
             spr_time.transform.localScale = Vector3.one;
             InvokeRepeating ("UpdateCountDown", 1, 1);
         }

@@ -63,7 +63,7 @@ namespace NetComm.GameLogic
         // CONNECT_OK, CONNECT_FAIL, DISCONNECT_LOCALLY, DISCONNECT_REMOTE
         public void HandleStatus(int iClientID, NetErrorStatus status)
         {
-            switch ((NetErrorStatus)status)
+            switch (status)
             {
                 case NetErrorStatus.NES_CONNECT_OK:
                     HandleConnectResult(true);

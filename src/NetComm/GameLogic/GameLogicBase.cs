@@ -560,7 +560,7 @@ namespace NetComm.GameLogic
 			// Marks the seat as offline and keeps the disconnect type, so it can be shown until a
 			// matching re-login notice clears it.
 			m_sTableItem.m_bOffLine[iClientIndex] = true;
-			m_sTableItem.m_cOffLineType[iClientIndex] = ( sbyte)msgOne.cDisconnectType;
+			m_sTableItem.m_cOffLineType[iClientIndex] = msgOne.cDisconnectType;
 
 			this.CallOnlineStatusChanged(iClientIndex);
 		}

@@ -109,7 +109,7 @@ namespace NetComm.GameLogic
 
                 for (int i = 0; i < obj.iNum; i++)
                 {
-                    ServerInfoDef info = (ServerInfoDef)XConvert.ToObject<ServerInfoDef>(pMsg, ref iStart);
+                    ServerInfoDef info = XConvert.ToObject<ServerInfoDef>(pMsg, ref iStart);
                     this.AddServer(info);
                 }
 

@@ -390,18 +390,18 @@ namespace PokerCommon.BaseBusiness
                     Happy_BuYu.GlobalVO.BY_GlobalData.vigorValue = desInfo.dayMatchEnergy;
                     // The challenge count is keyed by the current raceType, so raceType must be
                     // set before this reply arrives.
-                    Happy_BuYu.Daily.DailyMatchTimeData.dic_ChallengeTime[Happy_BuYu.GlobalVO.BY_GlobalData.raceType] = (int)desInfo.dayMatchTimes;
+                    Happy_BuYu.Daily.DailyMatchTimeData.dic_ChallengeTime[Happy_BuYu.GlobalVO.BY_GlobalData.raceType] = desInfo.dayMatchTimes;
                     if(desInfo.dayMatchUseItem > 0)
                     {
                         // Only item IDs already present in dic_needItem are updated; unknown items
                         // are not added.
-                        if(Happy_BuYu.Daily.DailyMatchTimeData.dic_needItem.ContainsKey((int)desInfo.dayMatchUseItem))
+                        if(Happy_BuYu.Daily.DailyMatchTimeData.dic_needItem.ContainsKey(desInfo.dayMatchUseItem))
                         {
-                            Happy_BuYu.Daily.DailyMatchTimeData.dic_needItem[(int)desInfo.dayMatchUseItem] = (int)desInfo.dayMatchItemLeftAmont;
+                            Happy_BuYu.Daily.DailyMatchTimeData.dic_needItem[desInfo.dayMatchUseItem] = desInfo.dayMatchItemLeftAmont;
                         }
                         if(desInfo.dayMatchUseItem == 511)
                         {
-                            Happy_BuYu.GlobalVO.BY_GlobalData.dailyTicket = (int)desInfo.dayMatchItemLeftAmont;
+                            Happy_BuYu.GlobalVO.BY_GlobalData.dailyTicket = desInfo.dayMatchItemLeftAmont;
                         }
                     }
                 }
@@ -797,7 +797,7 @@ namespace PokerCommon.BaseBusiness
             }
             else
             {
-                UnpackMiddleServerNum(pMsg, (int)desInfo.iSeverNum, ref iOffset);
+                UnpackMiddleServerNum(pMsg, desInfo.iSeverNum, ref iOffset);
             }
         }
 
@@ -897,27 +897,27 @@ namespace PokerCommon.BaseBusiness
             // filled.
             GDUtil.tableItem.m_iPlayerNum = desInfo.cPlayerNum;
 
-            int i2, j2;
+            int i, j;
             // Snapshot of who sits where before this notice, used to detect joins and leaves after
             // the rebuild.
-            for (i2 = 0; i2 < GDUtil.tableItem.m_ArrCPlayers.Length; i2++)
+            for (i = 0; i < GDUtil.tableItem.m_ArrCPlayers.Length; i++)
             {
-                if (GDUtil.tableItem.m_ArrCPlayers[i2] != null)
+                if (GDUtil.tableItem.m_ArrCPlayers[i] != null)
                 {
-                    oldIds[i2] = GDUtil.tableItem.m_ArrCPlayers[i2].m_iUserID;
-                    oldSerIds[i2] = GDUtil.tableItem.m_ArrCPlayers[i2].m_iTableNumExtra;
+                    oldIds[i] = GDUtil.tableItem.m_ArrCPlayers[i].m_iUserID;
+                    oldSerIds[i] = GDUtil.tableItem.m_ArrCPlayers[i].m_iTableNumExtra;
                 }
             }
-            for (j2 = 0; j2 < desInfo.cPlayerNum; j2++)
+            for (j = 0; j < desInfo.cPlayerNum; j++)
             {
-                PlayerInfoResExtraDef playerInfo = players[j2];
+                PlayerInfoResExtraDef playerInfo = players[j];
                 // Other players reuse their node when the server seat already holds the same user;
                 // otherwise a fresh node of the game's player type is created. Our own row always
                 // uses myPlay, so local state stays in one object.
                 if (playerInfo.iUserID != GDUtil.globalParams.m_iUserId)
                 {
-                    if (GDUtil.tableItem.m_ArrSPlayers[(int)playerInfo.cTableNumExtra] == null
-                        || GDUtil.tableItem.m_ArrSPlayers[(int)playerInfo.cTableNumExtra].m_iUserID != playerInfo.iUserID)
+                    if (GDUtil.tableItem.m_ArrSPlayers[playerInfo.cTableNumExtra] == null
+                        || GDUtil.tableItem.m_ArrSPlayers[playerInfo.cTableNumExtra].m_iUserID != playerInfo.iUserID)
                     {
                         GDUtil.tableItem.m_ArrSPlayers[playerInfo.cTableNumExtra] = (FactoryPlayerNode)Activator.CreateInstance(GDUtil.getPlayerType());
                     }
@@ -926,46 +926,46 @@ namespace PokerCommon.BaseBusiness
                 {
                     GDUtil.tableItem.m_ArrSPlayers[playerInfo.cTableNumExtra] = GDUtil.myPlay;
                 }
-                InitPlayInfo(GDUtil.tableItem.m_ArrSPlayers[(int)playerInfo.cTableNumExtra], playerInfo);
+                InitPlayInfo(GDUtil.tableItem.m_ArrSPlayers[playerInfo.cTableNumExtra], playerInfo);
             }
 
             // Remaps every server seat to its client slot via SChangeC, so m_ArrCPlayers mirrors
             // m_ArrSPlayers after each notice.
-            for (i2 = 0; i2 < GDUtil.tableItem.m_ArrSPlayers.Length; i2++)
+            for (i = 0; i < GDUtil.tableItem.m_ArrSPlayers.Length; i++)
             {
-                GDUtil.tableItem.m_ArrCPlayers[DealPlayerDataUtil.SChangeC(i2)] = GDUtil.tableItem.m_ArrSPlayers[i2];
+                GDUtil.tableItem.m_ArrCPlayers[DealPlayerDataUtil.SChangeC(i)] = GDUtil.tableItem.m_ArrSPlayers[i];
             }
            
-            for (i2 = 0; i2 < GDUtil.tableItem.m_ArrCPlayers.Length; i2++)
+            for (i = 0; i < GDUtil.tableItem.m_ArrCPlayers.Length; i++)
             {
-                if (GDUtil.tableItem.m_ArrCPlayers[i2] != null)
+                if (GDUtil.tableItem.m_ArrCPlayers[i] != null)
                 {
-                    newIds[i2] = GDUtil.tableItem.m_ArrCPlayers[i2].m_iUserID;
-                    newSerIds[i2] = GDUtil.tableItem.m_ArrCPlayers[i2].m_iTableNumExtra;
+                    newIds[i] = GDUtil.tableItem.m_ArrCPlayers[i].m_iUserID;
+                    newSerIds[i] = GDUtil.tableItem.m_ArrCPlayers[i].m_iTableNumExtra;
                 }
             }
 
             // Per client slot: empty to filled sends add; filled to empty sends remove; a
             // different user sends remove then add. Example: old {7, 0}, new {9, 4} give
             // remove+add for slot 0 and add for slot 1.
-            for (i2 = 0; i2 < oldIds.Length; i2++)
+            for (i = 0; i < oldIds.Length; i++)
             {
-                if (oldIds[i2] == 0 && newIds[i2] != 0)
+                if (oldIds[i] == 0 && newIds[i] != 0)
                 {
-                    InsideMsgUtil.SendInsideMsg(PLAYER_ADD, i2);
-                    InsideMsgUtil.SendInsideMsg(PLAYER_ADD_SERVER, newSerIds[i2]);
+                    InsideMsgUtil.SendInsideMsg(PLAYER_ADD, i);
+                    InsideMsgUtil.SendInsideMsg(PLAYER_ADD_SERVER, newSerIds[i]);
                 }
-                else if (oldIds[i2] != 0 && newIds[i2] == 0)
+                else if (oldIds[i] != 0 && newIds[i] == 0)
                 {
-                    InsideMsgUtil.SendInsideMsg(PLAYER_REMOVE, i2);
-                    InsideMsgUtil.SendInsideMsg(PLAYER_REMOVE_SERVER, oldSerIds[i2]);
+                    InsideMsgUtil.SendInsideMsg(PLAYER_REMOVE, i);
+                    InsideMsgUtil.SendInsideMsg(PLAYER_REMOVE_SERVER, oldSerIds[i]);
                 }
-                else if (oldIds[i2] != newIds[i2])
+                else if (oldIds[i] != newIds[i])
                 {
-                    InsideMsgUtil.SendInsideMsg(PLAYER_REMOVE, i2);
-                    InsideMsgUtil.SendInsideMsg(PLAYER_REMOVE_SERVER, oldSerIds[i2]);
-                    InsideMsgUtil.SendInsideMsg(PLAYER_ADD, i2);
-                    InsideMsgUtil.SendInsideMsg(PLAYER_ADD_SERVER, newSerIds[i2]);
+                    InsideMsgUtil.SendInsideMsg(PLAYER_REMOVE, i);
+                    InsideMsgUtil.SendInsideMsg(PLAYER_REMOVE_SERVER, oldSerIds[i]);
+                    InsideMsgUtil.SendInsideMsg(PLAYER_ADD, i);
+                    InsideMsgUtil.SendInsideMsg(PLAYER_ADD_SERVER, newSerIds[i]);
                 }
             }
         }

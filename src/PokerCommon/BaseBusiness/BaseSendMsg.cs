@@ -41,10 +41,10 @@ namespace PokerCommon.BaseBusiness
             if (CPrint.isPrint)
             {
                 string ip = SocketDispatcher.GetSocketDispatcherIpPortByNetKey(sKey);
-                string str2 = "BaseSendMsg 发送 0xE1 玩家登陆验证请求authenReq.raceType=" + authenReq.raceType + ",strIp=" + ip;
+                string logText = "BaseSendMsg 发送 0xE1 玩家登陆验证请求authenReq.raceType=" + authenReq.raceType + ",strIp=" + ip;
                 if (CPrint.isPrint)
                 {
-                    Debug.LogWarning(str2);
+                    Debug.LogWarning(logText);
                 }
             }
             // The log block above only reads values, so this send happens whether or not printing
@@ -68,10 +68,10 @@ namespace PokerCommon.BaseBusiness
             if (CPrint.isPrint && GameSet.isPrint_Frequent)
             {
                 string ip = SocketDispatcher.GetSocketDispatcherIpPortByNetKey(sKey);
-                string str2 = "BaseSendMsg =====================给" + ip + "发送 0xE0 保持连接";
+                string logText = "BaseSendMsg =====================给" + ip + "发送 0xE0 保持连接";
                 if (CPrint.isPrint)
                 {
-                    Debug.LogWarning(str2);
+                    Debug.LogWarning(logText);
                 }
             }
             KeepAliveDef msgContent = new KeepAliveDef();
@@ -123,11 +123,11 @@ namespace PokerCommon.BaseBusiness
             DateTime time;
             time = new DateTime();
             time = Convert.ToDateTime("1971-01-01 08:00:00");
-            uint num = (uint) ((DateTime.Now.Ticks - time.Ticks) / 0x2710L);
+            uint nowMs = (uint) ((DateTime.Now.Ticks - time.Ticks) / 0x2710L);
             msgContent.cType = 2;
             // Unsigned subtraction, so the result stays correct when the 32-bit millisecond
             // counter wraps between the two stamps.
-            msgContent.iDelayTime = num - firstNetMsg.iDelayTime;
+            msgContent.iDelayTime = nowMs - firstNetMsg.iDelayTime;
             msgContent.cTableNumExtra = (sbyte) GDUtil.myPlay.m_iTableNumExtra;
             DispatcherUtil.SendMsg(0xF1, msgContent, strKey);
         }

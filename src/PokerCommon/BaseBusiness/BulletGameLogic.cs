@@ -37,10 +37,10 @@ namespace PokerCommon.BaseBusiness
 
         public void HandleNetMsg(int bMsgType, byte[] pMsg, int iLen, string strSocketDispatcherKey)
         {
-            int num = bMsgType;
+            int msgType = bMsgType;
             // 238 is 0xEE, the only net message handled. Its notice is reposted as an inside
             // "bullMessage" on the main key.
-            if (num == 238)
+            if (msgType == 238)
             {
                 BullNotice notice = XConvert.ToObject<BullNotice>(pMsg);
                 InsideMsgUtil.SendInsideMsg("bullMessage", notice, GDUtil.globalParams.m_strKey);
@@ -49,13 +49,13 @@ namespace PokerCommon.BaseBusiness
 
         public void UpdateFiftyMs()
         {
-            // 0x989680 is 10,000,000 ticks, so num counts whole seconds, and time_SendKeepAlive is
+            // 0x989680 is 10,000,000 ticks, so nowSeconds counts whole seconds, and time_SendKeepAlive is
             // compared in seconds.
-            long num = DateTime.UtcNow.Ticks / 0x989680L;
-            if (this.m_bLinkSuccess && (num - this.m_lastKeepTime) >= GameSet.time_SendKeepAlive)
+            long nowSeconds = DateTime.UtcNow.Ticks / 0x989680L;
+            if (this.m_bLinkSuccess && (nowSeconds - this.m_lastKeepTime) >= GameSet.time_SendKeepAlive)
             {
                 BaseSendMsg.SendKeepAlive(GDUtil.globalParams.m_strBullKey);
-                this.m_lastKeepTime = num;
+                this.m_lastKeepTime = nowSeconds;
             }
         }
     }

@@ -297,10 +297,10 @@ namespace PokerCommon.Net
             }
             if (CPrint.isPrint)
             {
-                string str2 = "CHttpRequest Send() act=" + Tools.IntTo0xStr(this.m_iMsgType) + ",发送次数=" + this.m_iAlreadyTryConnect + "," + this.m_iTryConnectMaxCount + ",是否使用备用地址=" + this.m_bRetry + "\r\n,host_InitUrl=" + this.host_InitUrl + ",url_Init=" + this.url_Init + "\r\n,host_InitUrlBackup=" + this.host_InitUrlBackup + ",urlBackup_Init=" + this.urlBackup_Init + "\r\n,url_Last=" + m_strReqMsg;
+                string logText = "CHttpRequest Send() act=" + Tools.IntTo0xStr(this.m_iMsgType) + ",发送次数=" + this.m_iAlreadyTryConnect + "," + this.m_iTryConnectMaxCount + ",是否使用备用地址=" + this.m_bRetry + "\r\n,host_InitUrl=" + this.host_InitUrl + ",url_Init=" + this.url_Init + "\r\n,host_InitUrlBackup=" + this.host_InitUrlBackup + ",urlBackup_Init=" + this.urlBackup_Init + "\r\n,url_Last=" + m_strReqMsg;
                 if (CPrint.isPrint)
                 {
-                    Debug.LogWarning(str2);
+                    Debug.LogWarning(logText);
                 }
             }
             this.m_cSimpleHttp.AsyncVisit(url_Init, m_strReqMsg, host_InitUrl);

@@ -124,13 +124,13 @@ namespace PokerCommon.Net
 			{
 				return 0;
 			}
-			byte[] array = XConvert.ToByte(obj);
+			byte[] bodyBytes = XConvert.ToByte(obj);
 			if (m_logicDataPack != null)
 			{
-				m_logicDataPack.Pack(array, iType);
+				m_logicDataPack.Pack(bodyBytes, iType);
 			}
-			byte[] array2 = m_aesDec.Encrypt(array);
-			string data = m_httpDataPack.Pack(array2);
+			byte[] encryptedBytes = m_aesDec.Encrypt(bodyBytes);
+			string data = m_httpDataPack.Pack(encryptedBytes);
 			string url = m_strURL;
 			if (!string.IsNullOrEmpty(ip_TencentHttpDns) && !string.IsNullOrEmpty(host_Url))
 			{
@@ -143,7 +143,7 @@ namespace PokerCommon.Net
 			}
 			CHttpRequest item = new CHttpRequest(url, urlBackup, data, GetNextRequestId(), iType, otherData, iTime, iReplayTime, GetDplusIp(), m_strURL, host_Url, m_strBakURL, host_UrlBackup);
 			m_readyHttpReq.Add(item);
-			return array2.Length;
+			return encryptedBytes.Length;
 		}
 
 		public int SendMsg(List<object> objs, int iType)
@@ -162,30 +162,30 @@ namespace PokerCommon.Net
 			{
 				return 0;
 			}
-			int num = 0;
-			byte[] array = XConvert.ToByte(objs[0]);
-			num = array.Length;
+			int totalLength = 0;
+			byte[] firstBytes = XConvert.ToByte(objs[0]);
+			totalLength = firstBytes.Length;
 			if (m_logicDataPack != null)
 			{
-				m_logicDataPack.Pack(array, iType);
+				m_logicDataPack.Pack(firstBytes, iType);
 			}
 			List<byte[]> list = new List<byte[]>();
 			for (int i = 1; i < objs.Count; i++)
 			{
 				list.Add(XConvert.ToByte(objs[i]));
-				num += list[list.Count - 1].Length;
+				totalLength += list[list.Count - 1].Length;
 			}
 			int destinationIndex = 0;
-			byte[] array2 = new byte[num];
-			array.CopyTo(array2, 0);
-			destinationIndex += array.Length;
+			byte[] allBytes = new byte[totalLength];
+			firstBytes.CopyTo(allBytes, 0);
+			destinationIndex += firstBytes.Length;
 			for (int j = 0; j < list.Count; j++)
 			{
-				list[j].CopyTo(array2, destinationIndex);
+				list[j].CopyTo(allBytes, destinationIndex);
 				destinationIndex += list[j].Length;
 			}
-			byte[] array3 = m_aesDec.Encrypt(array2);
-			string data = m_httpDataPack.Pack(array3);
+			byte[] encryptedBytes = m_aesDec.Encrypt(allBytes);
+			string data = m_httpDataPack.Pack(encryptedBytes);
 			string url = m_strURL;
 			if (!string.IsNullOrEmpty(ip_TencentHttpDns) && !string.IsNullOrEmpty(host_Url))
 			{
@@ -198,7 +198,7 @@ namespace PokerCommon.Net
 			}
 			CHttpRequest item = new CHttpRequest(url, urlBackup, data, GetNextRequestId(), iType, otherData, iTime, iReplayTime, GetDplusIp(), m_strURL, host_Url, m_strBakURL, host_UrlBackup);
 			m_readyHttpReq.Add(item);
-			return array3.Length;
+			return encryptedBytes.Length;
 		}
 
 		public void ChangeConnect(string strUrl, string strBakURL)
@@ -245,11 +245,11 @@ namespace PokerCommon.Net
 			{
 				return;
 			}
-			long num = DateTime.UtcNow.Ticks / 10000;
-			if (num - m_lastListenerRequest > m_iInteral)
+			long nowMs = DateTime.UtcNow.Ticks / 10000;
+			if (nowMs - m_lastListenerRequest > m_iInteral)
 			{
 				ListenerRequest();
-				m_lastListenerRequest = num;
+				m_lastListenerRequest = nowMs;
 			}
 		}
 
@@ -272,12 +272,12 @@ namespace PokerCommon.Net
 			for (int i = 0; i < m_lisHttpReq.Count; i++)
 			{
 				CHttpRequest cHttpRequest = m_lisHttpReq[i];
-				bool flag = false;
+				bool isFailed = false;
 				if (cHttpRequest.m_cSimpleHttp != null)
 				{
 					if (cHttpRequest.GetError() != null || cHttpRequest.IsTimeOut())
 					{
-						flag = true;
+						isFailed = true;
 					}
 					else if (!cHttpRequest.m_cSimpleHttp.isDone)
 					{
@@ -288,9 +288,9 @@ namespace PokerCommon.Net
 				{
 					break;
 				}
-				if (flag)
+				if (isFailed)
 				{
-					bool flag2 = cHttpRequest.NeedReSend();
+					bool needReSend = cHttpRequest.NeedReSend();
 					if (cHttpRequest.m_iAlreadyTryConnect <= cHttpRequest.m_iTryConnectMaxCount)
 					{
 						if (request_ReSend == null && request_ReSend != cHttpRequest)
@@ -299,14 +299,14 @@ namespace PokerCommon.Net
 							InvokeReSend();
 						}
 					}
-					else if (flag2)
+					else if (needReSend)
 					{
 						cHttpRequest.m_iAlreadyTryConnect = 0;
 						cHttpRequest.ReSend();
 					}
 					else
 					{
-						string text = "HttpDispatcher send fail,act=" + Tools.IntTo0xStr(cHttpRequest.GetMsgType()) + ",error=" + cHttpRequest.GetError() + ",是否使用备用地址=" + cHttpRequest.m_bRetry + "," + flag2 + ",发送次数=" + cHttpRequest.m_iAlreadyTryConnect + "," + cHttpRequest.m_iTryConnectMaxCount + "\r\n,isUseHttpDns=" + com.tencent.httpdns.HttpDns.isUseHttpDns + ",ip_TencentHttpDns=" + ip_TencentHttpDns + ",host_Url=" + host_Url + ",url=" + m_strURL + "\r\n,ipBackup_TencentHttpDns=" + ipBackup_TencentHttpDns + ",host_UrlBackup=" + host_UrlBackup + ",urlBackup=" + m_strBakURL + "\r\n,info_Error=" + cHttpRequest.m_cSimpleHttp.info_Error;
+						string text = "HttpDispatcher send fail,act=" + Tools.IntTo0xStr(cHttpRequest.GetMsgType()) + ",error=" + cHttpRequest.GetError() + ",是否使用备用地址=" + cHttpRequest.m_bRetry + "," + needReSend + ",发送次数=" + cHttpRequest.m_iAlreadyTryConnect + "," + cHttpRequest.m_iTryConnectMaxCount + "\r\n,isUseHttpDns=" + com.tencent.httpdns.HttpDns.isUseHttpDns + ",ip_TencentHttpDns=" + ip_TencentHttpDns + ",host_Url=" + host_Url + ",url=" + m_strURL + "\r\n,ipBackup_TencentHttpDns=" + ipBackup_TencentHttpDns + ",host_UrlBackup=" + host_UrlBackup + ",urlBackup=" + m_strBakURL + "\r\n,info_Error=" + cHttpRequest.m_cSimpleHttp.info_Error;
 						Tools.writeLog(GameSet.resFullPath, GameLog.GetLogFileName("net_"), text, true);
 						if (CPrint.isPrint)
 						{
@@ -327,42 +327,42 @@ namespace PokerCommon.Net
 				if (string.IsNullOrEmpty(resMsg))
 				{
 					string ipStr_Error = GetIpStr_Error(cHttpRequest);
-					string text2 = "HttpDispatcher Data is empty,act=" + Tools.IntTo0xStr(cHttpRequest.GetMsgType()) + ",error=" + cHttpRequest.GetError() + ",是否使用备用地址=" + cHttpRequest.m_bRetry + "\r\n,isUseHttpDns=" + com.tencent.httpdns.HttpDns.isUseHttpDns + ",ip_TencentHttpDns=" + ip_TencentHttpDns + ",host_Url=" + host_Url + ",url=" + m_strURL + "\r\n,ipBackup_TencentHttpDns=" + ipBackup_TencentHttpDns + ",host_UrlBackup=" + host_UrlBackup + ",urlBackup=" + m_strBakURL + "\r\n,ipStr_Error=" + ipStr_Error;
-					Tools.writeLog(GameSet.resFullPath, GameLog.GetLogFileName("net_"), text2, true);
+					string text = "HttpDispatcher Data is empty,act=" + Tools.IntTo0xStr(cHttpRequest.GetMsgType()) + ",error=" + cHttpRequest.GetError() + ",是否使用备用地址=" + cHttpRequest.m_bRetry + "\r\n,isUseHttpDns=" + com.tencent.httpdns.HttpDns.isUseHttpDns + ",ip_TencentHttpDns=" + ip_TencentHttpDns + ",host_Url=" + host_Url + ",url=" + m_strURL + "\r\n,ipBackup_TencentHttpDns=" + ipBackup_TencentHttpDns + ",host_UrlBackup=" + host_UrlBackup + ",urlBackup=" + m_strBakURL + "\r\n,ipStr_Error=" + ipStr_Error;
+					Tools.writeLog(GameSet.resFullPath, GameLog.GetLogFileName("net_"), text, true);
 					if (CPrint.isPrint)
 					{
-						UnityEngine.Debug.LogError(text2);
+						UnityEngine.Debug.LogError(text);
 					}
-					SocketDetailInfo content2 = new SocketDetailInfo(text2, cHttpRequest.GetMsgType(), string.Empty, ipStr_Error, 0u, "netErrorCode=7");
-					SocketStatusInfo info2 = new SocketStatusInfo("socketError", content2);
-					m_queSocketExp.Enqueue(info2);
+					SocketDetailInfo content = new SocketDetailInfo(text, cHttpRequest.GetMsgType(), string.Empty, ipStr_Error, 0u, "netErrorCode=7");
+					SocketStatusInfo info = new SocketStatusInfo("socketError", content);
+					m_queSocketExp.Enqueue(info);
 					break;
 				}
-				byte[] array = m_httpDataPack.unPack(resMsg);
-				if (array.Length <= 0)
+				byte[] responseBytes = m_httpDataPack.unPack(resMsg);
+				if (responseBytes.Length <= 0)
 				{
-					string ipStr_Error2 = GetIpStr_Error(cHttpRequest);
-					string text3 = "HttpDispatcher invalid data,act=" + Tools.IntTo0xStr(cHttpRequest.GetMsgType()) + ",error=" + cHttpRequest.GetError() + ",是否使用备用地址=" + cHttpRequest.m_bRetry + "\r\n,isUseHttpDns=" + com.tencent.httpdns.HttpDns.isUseHttpDns + ",ip_TencentHttpDns=" + ip_TencentHttpDns + ",host_Url=" + host_Url + ",url=" + m_strURL + "\r\n,ipBackup_TencentHttpDns=" + ipBackup_TencentHttpDns + ",host_UrlBackup=" + host_UrlBackup + ",urlBackup=" + m_strBakURL + "\r\n,ipStr_Error=" + ipStr_Error2;
-					Tools.writeLog(GameSet.resFullPath, GameLog.GetLogFileName("net_"), text3, true);
+					string ipStr_Error = GetIpStr_Error(cHttpRequest);
+					string text = "HttpDispatcher invalid data,act=" + Tools.IntTo0xStr(cHttpRequest.GetMsgType()) + ",error=" + cHttpRequest.GetError() + ",是否使用备用地址=" + cHttpRequest.m_bRetry + "\r\n,isUseHttpDns=" + com.tencent.httpdns.HttpDns.isUseHttpDns + ",ip_TencentHttpDns=" + ip_TencentHttpDns + ",host_Url=" + host_Url + ",url=" + m_strURL + "\r\n,ipBackup_TencentHttpDns=" + ipBackup_TencentHttpDns + ",host_UrlBackup=" + host_UrlBackup + ",urlBackup=" + m_strBakURL + "\r\n,ipStr_Error=" + ipStr_Error;
+					Tools.writeLog(GameSet.resFullPath, GameLog.GetLogFileName("net_"), text, true);
 					if (CPrint.isPrint)
 					{
-						UnityEngine.Debug.LogError(text3);
+						UnityEngine.Debug.LogError(text);
 					}
-					SocketDetailInfo content3 = new SocketDetailInfo(text3, cHttpRequest.GetMsgType(), string.Empty, ipStr_Error2, 0u, "netErrorCode=8");
-					SocketStatusInfo info3 = new SocketStatusInfo("socketError", content3);
-					m_queSocketExp.Enqueue(info3);
+					SocketDetailInfo content = new SocketDetailInfo(text, cHttpRequest.GetMsgType(), string.Empty, ipStr_Error, 0u, "netErrorCode=8");
+					SocketStatusInfo info = new SocketStatusInfo("socketError", content);
+					m_queSocketExp.Enqueue(info);
 					break;
 				}
-				array = m_aesDec.Decrypt(array);
-				if (array[0] == byte.MaxValue)
+				responseBytes = m_aesDec.Decrypt(responseBytes);
+				if (responseBytes[0] == byte.MaxValue)
 				{
-					BaseErrorInfo content4 = new BaseErrorInfo(array, cHttpRequest.GetMsgType());
-					SocketStatusInfo info4 = new SocketStatusInfo("baseErrorInfo", content4);
-					m_queSocketExp.Enqueue(info4);
+					BaseErrorInfo content = new BaseErrorInfo(responseBytes, cHttpRequest.GetMsgType());
+					SocketStatusInfo info = new SocketStatusInfo("baseErrorInfo", content);
+					m_queSocketExp.Enqueue(info);
 				}
 				else
 				{
-					m_queMsg.Enqueue(new Decompression(cHttpRequest.GetMsgType(), array, array.Length));
+					m_queMsg.Enqueue(new Decompression(cHttpRequest.GetMsgType(), responseBytes, responseBytes.Length));
 				}
 			}
 		}
@@ -427,8 +427,8 @@ namespace PokerCommon.Net
 						cryptoStream.Write(bytes2, 0, bytes2.Length);
 						cryptoStream.FlushFinalBlock();
 						StringBuilder stringBuilder = new StringBuilder();
-						byte[] array = stream.ToArray();
-						foreach (byte b in array)
+						byte[] cipherBytes = stream.ToArray();
+						foreach (byte b in cipherBytes)
 						{
 							stringBuilder.AppendFormat("{0:x2}", b);
 						}
@@ -452,16 +452,16 @@ namespace PokerCommon.Net
 			DESCryptoServiceProvider dESCryptoServiceProvider = new DESCryptoServiceProvider();
 			dESCryptoServiceProvider.Padding = PaddingMode.PKCS7;
 			dESCryptoServiceProvider.Mode = CipherMode.ECB;
-			byte[] array = new byte[stringToDecrypt.Length / 2];
+			byte[] cipherBytes = new byte[stringToDecrypt.Length / 2];
 			for (int i = 0; i < stringToDecrypt.Length / 2; i++)
 			{
 				int value = Convert.ToInt32(stringToDecrypt.Substring(i * 2, 2), 16);
-				array[i] = (byte)value;
+				cipherBytes[i] = (byte)value;
 			}
 			dESCryptoServiceProvider.Key = Encoding.UTF8.GetBytes(sKey);
 			MemoryStream memoryStream = new MemoryStream();
 			CryptoStream cryptoStream = new CryptoStream(memoryStream, dESCryptoServiceProvider.CreateDecryptor(), CryptoStreamMode.Write);
-			cryptoStream.Write(array, 0, array.Length);
+			cryptoStream.Write(cipherBytes, 0, cipherBytes.Length);
 			cryptoStream.FlushFinalBlock();
 			return Encoding.Default.GetString(memoryStream.ToArray());
 		}
@@ -493,12 +493,12 @@ namespace PokerCommon.Net
 		{
 			if (!(request_ReSend == null))
 			{
-				int num = 5;
+				int delaySeconds = 5;
 				if (CPrint.isPrint)
 				{
-					UnityEngine.Debug.LogWarning("HttpDispatcher " + num + "s后第" + (request_ReSend.m_iAlreadyTryConnect + 1) + "次发请求 " + Tools.IntTo0xStr(request_ReSend.GetMsgType()) + "," + Tools.getCurrentDateTimeStr());
+					UnityEngine.Debug.LogWarning("HttpDispatcher " + delaySeconds + "s后第" + (request_ReSend.m_iAlreadyTryConnect + 1) + "次发请求 " + Tools.IntTo0xStr(request_ReSend.GetMsgType()) + "," + Tools.getCurrentDateTimeStr());
 				}
-				Invoke("StartReSend", num);
+				Invoke("StartReSend", delaySeconds);
 			}
 		}
 
@@ -530,25 +530,25 @@ namespace PokerCommon.Net
 		public void GetHttpDnsIp(string from)
 		{
 			string content = string.Empty;
-			string content2 = "HttpDispatcher from=" + from + ",url=" + m_strURL + ",urlBackup=" + m_strBakURL;
+			string logText = "HttpDispatcher from=" + from + ",url=" + m_strURL + ",urlBackup=" + m_strBakURL;
 			if (!com.tencent.httpdns.HttpDns.isUseHttpDns)
 			{
-				content2 = content2 + ",isUseHttpDns=" + com.tencent.httpdns.HttpDns.isUseHttpDns;
+				logText = logText + ",isUseHttpDns=" + com.tencent.httpdns.HttpDns.isUseHttpDns;
 				if (CPrint.isPrint)
 				{
-					UnityEngine.Debug.LogWarning(content2);
+					UnityEngine.Debug.LogWarning(logText);
 				}
-				Tools.writeLog(GameSet.resFullPath, GameLog.GetLogFileName("net_"), content2, true);
+				Tools.writeLog(GameSet.resFullPath, GameLog.GetLogFileName("net_"), logText, true);
 				return;
 			}
 			if (!com.tencent.httpdns.HttpDns.isInitHttpDnsSdk)
 			{
-				content2 = content2 + ",是否初始化了HttpDns=" + com.tencent.httpdns.HttpDns.isInitHttpDnsSdk;
+				logText = logText + ",是否初始化了HttpDns=" + com.tencent.httpdns.HttpDns.isInitHttpDnsSdk;
 				if (CPrint.isPrint)
 				{
-					UnityEngine.Debug.LogWarning(content2);
+					UnityEngine.Debug.LogWarning(logText);
 				}
-				Tools.writeLog(GameSet.resFullPath, GameLog.GetLogFileName("net_"), content2, true);
+				Tools.writeLog(GameSet.resFullPath, GameLog.GetLogFileName("net_"), logText, true);
 				return;
 			}
 			host_Url = Tools.GetHost(m_strURL);
@@ -556,19 +556,19 @@ namespace PokerCommon.Net
 			{
 				host_UrlBackup = Tools.GetHost(m_strBakURL);
 			}
-			content2 = content2 + ",host_Url=" + host_Url + ",host_UrlBackup=" + host_UrlBackup;
+			logText = logText + ",host_Url=" + host_Url + ",host_UrlBackup=" + host_UrlBackup;
 			ip_TencentHttpDns = com.tencent.httpdns.HttpDns.GetHostByName(host_Url, from);
 			if (!m_strBakURL.Equals(m_strURL))
 			{
 				ipBackup_TencentHttpDns = com.tencent.httpdns.HttpDns.GetHostByName(host_UrlBackup, from);
 			}
 			isGetHttpDnsIp = true;
-			content2 = content2 + ",ip_TencentHttpDns=" + ip_TencentHttpDns + ",ipBackup_TencentHttpDns=" + ipBackup_TencentHttpDns;
+			logText = logText + ",ip_TencentHttpDns=" + ip_TencentHttpDns + ",ipBackup_TencentHttpDns=" + ipBackup_TencentHttpDns;
 			if (CPrint.isPrint)
 			{
-				UnityEngine.Debug.LogWarning(content2);
+				UnityEngine.Debug.LogWarning(logText);
 			}
-			Tools.writeLog(GameSet.resFullPath, GameLog.GetLogFileName("net_"), content2, true);
+			Tools.writeLog(GameSet.resFullPath, GameLog.GetLogFileName("net_"), logText, true);
 			if ((int)Happy_BuYu.GlobalVO.BY_GlobalData.GetGameState() != 0)
 			{
 				content = m_strURL + "|" + ip_TencentHttpDns;

@@ -1048,13 +1048,13 @@ namespace PokerCommon.Net
         /// </summary>
         public static SocketDispatcher GetSocketDispatcherByNetKey(string netKey)
         {
-            IDispatcher temp = DispatcherUtil.GetDispatcher( netKey );
-            if (temp != null)
+            IDispatcher dispatcher = DispatcherUtil.GetDispatcher( netKey );
+            if (dispatcher != null)
             {
-                SocketDispatcher temp2 = (SocketDispatcher)temp;
-                if (temp2 != null)
+                SocketDispatcher socketDispatcher = (SocketDispatcher)dispatcher;
+                if (socketDispatcher != null)
                 {
-                    return temp2;
+                    return socketDispatcher;
                 }
             }
             return null;

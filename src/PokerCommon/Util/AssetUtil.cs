@@ -106,14 +106,12 @@ namespace PokerCommon.Util
             Dictionary<string, UnityEngine.Object> dicValue = m_dicAssets[iType];
             if (!dicValue.ContainsKey(strKey))
             {
-                UnityEngine.Object objNoIn = load(iType, strKey,isAddPrefix);
-                return objNoIn;
+                return load(iType, strKey,isAddPrefix);
             }
 
             if (dicValue[strKey] == null)
             {
-                UnityEngine.Object objIsNull = load(iType, strKey,isAddPrefix);
-                return objIsNull;
+                return load(iType, strKey,isAddPrefix);
             }
 
             return dicValue[strKey];
