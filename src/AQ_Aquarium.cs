@@ -217,7 +217,7 @@ public class AQ_Aquarium
         AQ_ShopData.FilterShopCof();
         SetSpaceLabel();
         if (GetTankMaxCapacity() > oldMax)
-            UIManager.OpenUI("235");
+            UIManager.OpenUI(UI_Id.UIId_AQ_TankUp);
     }
 
     /// <summary>
@@ -533,7 +533,7 @@ public class AQ_Aquarium
         UI_ShowAwardUI04.ExParam param = new UI_ShowAwardUI04.ExParam();
         param.list_Award = awards;
         param.fromType = UI_ShowAwardUI04.FromType.FromType_GameShareAward;
-        UIManager.OpenUI("190", param);
+        UIManager.OpenUI(UI_Id.UIId_Lb_ShowAwardUI04, param);
     }
 
     /// <summary>Leaving: how long the player stayed, in seconds (reply 304).</summary>

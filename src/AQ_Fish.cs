@@ -538,7 +538,7 @@ public class AQ_Fish : BY_FishBase
 		{
 			if (IsInitPause)
 			{
-				if (UIManager.UiIsShow("192") || UIManager.UiIsShow("182"))
+				if (UIManager.UiIsShow(UI_Id.UIId_AQ_Storage) || UIManager.UiIsShow(UI_Id.UIId_AQ_Shop))
 				{
 					return ;
 				}

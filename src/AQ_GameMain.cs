@@ -112,13 +112,13 @@ public class AQ_GameMain : MonoBehaviour
 	        AQ_FishManager.self.LoadFishBodys();
 
 	        AQ_ShopData.FilterShopCof();
-	        UIManager.OpenUI("209", null);
-	        UIManager.OpenUI("216", null);
-	        UIManager.OpenUI("183", null);
-	        UIManager.OpenUI("181", null);
-	        UIManager.OpenUI("197", null);
-	        UIManager.OpenUI("213", null);
-	        UIManager.OpenUI("223", null);
+	        UIManager.OpenUI(UI_Id.UIId_AQ_Top, null);
+	        UIManager.OpenUI(UI_Id.UIId_AQ_Right, null);
+	        UIManager.OpenUI(UI_Id.UIId_AQ_Bottom, null);
+	        UIManager.OpenUI(UI_Id.UIId_AQ_Friend, null);
+	        UIManager.OpenUI(UI_Id.UIId_AQ_FishTopUi, null);
+	        UIManager.OpenUI(UI_Id.UIId_AQ_FishGuideUI, null);
+	        UIManager.OpenUI(UI_Id.UIId_AQ_HelperUI, null);
 			
 	        if(UI_Lb_Right.self != null){
 	            UI_Lb_Right.self.btn_GetAlms.gameObject.SetActive(false);
@@ -157,7 +157,7 @@ public class AQ_GameMain : MonoBehaviour
 
 		AQ_FishGuideUI.self.closeNightEffet();
 
-		UIManager.HideUI("238");
+		UIManager.HideUI(UI_Id.UIId_ShowEnterAquariumUI);
 		UI_Loading.SetProgress(1f);
 		UI_Loading.HideLoading();
 	}
@@ -320,13 +320,13 @@ public class AQ_GameMain : MonoBehaviour
         {
         	AQ_FishMono.helpUIFishMono.CancelInvoke("OpenHelperUI");
         }
-        UIManager.DestroyUI("209");
-        UIManager.DestroyUI("216");
-        UIManager.DestroyUI("183");
-        UIManager.DestroyUI("181");
-        UIManager.DestroyUI("197");
-        UIManager.DestroyUI("213");
-        UIManager.DestroyUI("223");
+        UIManager.DestroyUI(UI_Id.UIId_AQ_Top);
+        UIManager.DestroyUI(UI_Id.UIId_AQ_Right);
+        UIManager.DestroyUI(UI_Id.UIId_AQ_Bottom);
+        UIManager.DestroyUI(UI_Id.UIId_AQ_Friend);
+        UIManager.DestroyUI(UI_Id.UIId_AQ_FishTopUi);
+        UIManager.DestroyUI(UI_Id.UIId_AQ_FishGuideUI);
+        UIManager.DestroyUI(UI_Id.UIId_AQ_HelperUI);
 		// Cleared last, because Clear, Restore and the exit report above all read it.
 		AQ_Aquarium.aquarium = null;
 		UI_Loading.HideLoading();

@@ -166,11 +166,11 @@ public class AQ_Right : BY_BasePanel
     {
         if (go == btn_mulLogin.gameObject)
         {
-            Happy_BuYu.GlobalVO.UIManager.OpenUI("236", null, 0f, 0f);
+            Happy_BuYu.GlobalVO.UIManager.OpenUI(Happy_BuYu.GlobalVO.UI_Id.UIId_AQ_MultLogin, null, 0f, 0f);
         }
         else if (go == today_obtain.gameObject)
         {
-            Happy_BuYu.GlobalVO.UIManager.OpenUI("243", null, 0f, 0f);
+            Happy_BuYu.GlobalVO.UIManager.OpenUI(Happy_BuYu.GlobalVO.UI_Id.UIId_AQ_ObtainInfo, null, 0f, 0f);
         }
     }
 

@@ -171,7 +171,7 @@ public class AQ_Tank
         {
             if (fish.showState == AQ_Fish.SHOW_STATE_NONE)
                 fish.showFishHappy();
-            UIManager.OpenUI("199", fish);
+            UIManager.OpenUI(UI_Id.UIId_AQ_FishInfo, fish);
         }
         else if (fish.state == AQ_Fish.STATE_PRODUCE && friend.friendType == BYGameFriend.BYGameFriendType.Type_Friend)
         {
@@ -510,7 +510,7 @@ public class AQ_Tank
         funitureOption = funiture;
         optionOldPos = funiture.funitureTrans.localPosition;
         setFocusFuniture(funiture);
-        UIManager.OpenUI("225", funiture);
+        UIManager.OpenUI(UI_Id.UIId_AQ_Funiture_Option, funiture);
     }
 
     /// <summary>Lights the furniture being edited and dims the others.</summary>

@@ -103,7 +103,7 @@ public class EnterLobby
         }
         else if(!BY_GlobalData.IsIosAuditVer())
         {
-            UIManager.OpenUI("143", null);//设置昵称
+            UIManager.OpenUI(UI_Id.UIId_Lb_RankingPanel, null);//设置昵称
         }
         
         // Reset here so a later entry without a new SetOpenType opens the default lobby.
@@ -124,8 +124,8 @@ public class EnterLobby
     private static void BackEnterLobbyDo()
     {
         UI_NewTask.SendGetAward();
-        UIManager.DestroyUI("212");
-        UIManager.HideUI("238");
+        UIManager.DestroyUI(UI_Id.UIId_RunningPackLlight_Game);
+        UIManager.HideUI(UI_Id.UIId_ShowEnterAquariumUI);
 
 
         if(doType == t_showMainLobby)
@@ -186,7 +186,7 @@ public class EnterLobby
 
     private static void OpenUI_Priority()
     {
-        UIManager.OpenUI("145");
+        UIManager.OpenUI(UI_Id.UIId_RunningPackLlight);
     }
 
     public static void Clear()

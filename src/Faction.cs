@@ -200,11 +200,11 @@ public class Faction
         isOpenUI = false;
         if (clubId > 0)
         {
-            UIManager.OpenUI("174", new int[] { clubId, contribution, position, isNeedPacket ? 1 : 0 });
+            UIManager.OpenUI(UI_Id.UIId_Faction, new int[] { clubId, contribution, position, isNeedPacket ? 1 : 0 });
         }
         else
         {
-            UIManager.OpenUI("175");
+            UIManager.OpenUI(UI_Id.UIId_FactionList);
         }
     }
 }

@@ -44,7 +44,7 @@ public class GameExit
                         // only the top panel and leaves the lobby as it is.
                         if (UI_Forge.self != null && UI_Forge.self.gameObject.activeSelf)
                         {
-                            GlobalVO.UIManager.DestroyUI("131");
+                            GlobalVO.UIManager.DestroyUI(GlobalVO.UI_Id.UIId_Lb_Forge);
                         }
                         else if (UI_Bag.self != null && UI_Bag.self.gameObject.activeSelf)
                         {
@@ -112,7 +112,7 @@ public class GameExit
                         }
                         else if (UI_Forge.self != null && UI_Forge.self.gameObject.activeSelf)
                         {
-                            GlobalVO.UIManager.DestroyUI("131");
+                            GlobalVO.UIManager.DestroyUI(GlobalVO.UI_Id.UIId_Lb_Forge);
                         }
                         else if (UI_Bag.self != null && UI_Bag.self.gameObject.activeSelf)
                         {

@@ -212,8 +212,8 @@ public class GameRestTips : MonoBehaviour
             GrandPrixData.firstGiveDiamond = false;
 
 
-            UIManager.DestroyUI("273");
-            UIManager.DestroyUI("274");
+            UIManager.DestroyUI(UI_Id.UIId_GrandPrix_Rule);
+            UIManager.DestroyUI(UI_Id.UIId_GrandPrix_ConChallenge);
 
             GameRestTips.todayGameOLSeconds = 0;
 

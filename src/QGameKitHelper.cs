@@ -124,7 +124,7 @@ public class QGameKitHelper : MonoBehaviour
         {
             // Panel "260" is the in-game lobby overlay opened by EnterLiveHall, removed once the
             // webview reports it closed.
-            UIManager.DestroyUI("260");
+            UIManager.DestroyUI(UI_Id.UIId_QGameKitWait);
 
             //屏蔽回调
             webViewStatus = webViewStatusNone;
@@ -134,7 +134,7 @@ public class QGameKitHelper : MonoBehaviour
         if (liveStatus == QGameKit.LiveStatus.LiveStarted)
         {
             //打开直播观看界面
-            UIManager.OpenUI("5010", null, 0f, 0f); 
+            UIManager.OpenUI(UI_Id.UIId_Dianjing, null, 0f, 0f); 
 
             //屏蔽回调
             liveStatus = liveStatusNone;
@@ -147,7 +147,7 @@ public class QGameKitHelper : MonoBehaviour
         {
             // Stopping or stopped closes the viewer panel and cancels the polling here, so
             // comments keep arriving after StopLiveBroadcast until the SDK reports the stop.
-            UIManager.DestroyUI("5010");
+            UIManager.DestroyUI(UI_Id.UIId_Dianjing);
 
             //屏蔽回调
             liveStatus = liveStatusNone;
@@ -261,7 +261,7 @@ public class QGameKitHelper : MonoBehaviour
         }
 
         //显示直播大厅自定义界面
-        UIManager.OpenUI("260", null, 0f, 0f);
+        UIManager.OpenUI(UI_Id.UIId_QGameKitWait, null, 0f, 0f);
 
         //打开定时器
         StartInvokeRepeating();
@@ -355,7 +355,7 @@ public class QGameKitHelper : MonoBehaviour
         //[定时器不关闭以便游戏内可显示实时评论,外部显示在终止直播SDK界面后关闭]
 
         //关闭直播观看界面
-        UIManager.DestroyUI("5010");
+        UIManager.DestroyUI(UI_Id.UIId_Dianjing);
     }
 
     /// <summary>
@@ -469,7 +469,7 @@ public class QGameKitHelper : MonoBehaviour
         isEnterLiveHall = false;
 
         //销毁直播大厅自定义界面
-        UIManager.DestroyUI("260");
+        UIManager.DestroyUI(UI_Id.UIId_QGameKitWait);
 
         return true;
     }
@@ -679,6 +679,6 @@ public class QGameKitHelper : MonoBehaviour
         liveStatus = liveStatusNone;
 
         //关闭直播观看界面
-        UIManager.DestroyUI("5010");
+        UIManager.DestroyUI(UI_Id.UIId_Dianjing);
     }
 }

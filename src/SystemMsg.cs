@@ -218,7 +218,7 @@ public class SystemMsg
         {
             GoodsNetSender.AddAward(awards.ToArray(), 0, true);
             isDailyAward = true;
-            UIManager.OpenUI("229", new object[] { awards.ToArray(), null }, 0f, 0f);
+            UIManager.OpenUI(UI_Id.UIId_Lb_ShowAwardUI_More, new object[] { awards.ToArray(), null }, 0f, 0f);
         }
         if (UI_MGMessage.self != null)
         {

@@ -326,13 +326,13 @@ public class Task
         }
         else if (goType == 3)
         {
-            UIManager.HideUI("162");
-            UIManager.OpenUI("131");
+            UIManager.HideUI(UI_Id.UIId_DayTask);
+            UIManager.OpenUI(UI_Id.UIId_Lb_Forge);
         }
         else if (goType == 5)
         {
-            UIManager.HideUI("162");
-            UIManager.OpenUI("144", 1);
+            UIManager.HideUI(UI_Id.UIId_DayTask);
+            UIManager.OpenUI(UI_Id.UIId_Lb_CopyMap, 1);
             if (Happy_BuYu.Lobby.UI_Faction.self != null && Happy_BuYu.Lobby.UI_Faction.self.gameObject.activeSelf)
             {
                 Happy_BuYu.Lobby.UI_Faction.self.ExitClubUI();
@@ -341,22 +341,22 @@ public class Task
         }
         else if (goType == 6)
         {
-            UIManager.HideUI("162");
+            UIManager.HideUI(UI_Id.UIId_DayTask);
             if (Happy_BuYu.Lobby.UI_Faction.self != null && Happy_BuYu.Lobby.UI_Faction.self.gameObject.activeSelf)
             {
                 Happy_BuYu.Lobby.UI_Faction.self.ExitClubUI();
                 Happy_BuYu.Lobby.UI_Faction.self.Close();
             }
-            UIManager.OpenUI("113");
+            UIManager.OpenUI(UI_Id.UIId_Bag);
         }
         else if (goType == 7)
         {
-            UIManager.HideUI("162");
-            UIManager.OpenUI("132");
+            UIManager.HideUI(UI_Id.UIId_DayTask);
+            UIManager.OpenUI(UI_Id.UIId_Lb_Vip);
         }
         else if (goType == 8)
         {
-            UIManager.HideUI("162");
+            UIManager.HideUI(UI_Id.UIId_DayTask);
             Happy_BuYu.Lobby.UI_ModeSelect.self.Logic_ClickModeBtn(UI_ModeSelect.ModeIndex.Index_CopyMap, 1);
             if (Happy_BuYu.Lobby.UI_Faction.self != null && Happy_BuYu.Lobby.UI_Faction.self.gameObject.activeSelf)
             {
@@ -365,7 +365,7 @@ public class Task
         }
         else if (goType == 9)
         {
-            UIManager.HideUI("162");
+            UIManager.HideUI(UI_Id.UIId_DayTask);
             Happy_BuYu.Lobby.UI_ModeSelect.self.Logic_ClickModeBtn(UI_ModeSelect.ModeIndex.Index_Aquarium, 1);
             if (Happy_BuYu.Lobby.UI_Faction.self != null && Happy_BuYu.Lobby.UI_Faction.self.gameObject.activeSelf)
             {
@@ -374,22 +374,22 @@ public class Task
         }
         else if (goType == T_FastMatch_NoOneTimes)
         {
-            UIManager.HideUI("162");
+            UIManager.HideUI(UI_Id.UIId_DayTask);
             if (Happy_BuYu.Lobby.UI_Faction.self != null && Happy_BuYu.Lobby.UI_Faction.self.gameObject.activeSelf)
             {
                 Happy_BuYu.Lobby.UI_Faction.self.ExitClubUI();
                 Happy_BuYu.Lobby.UI_Faction.self.Close();
             }
-            UIManager.OpenUI("170");
+            UIManager.OpenUI(UI_Id.UIId_Friend);
         }
         else if (goType == T_ForgeGun_times)
         {
-            UIManager.HideUI("162");
-            UIManager.OpenUI("130");
+            UIManager.HideUI(UI_Id.UIId_DayTask);
+            UIManager.OpenUI(UI_Id.UIId_Lb_MonthCard);
         }
         else if (goType == T_Share_Friends)
         {
-            UIManager.HideUI("162");
+            UIManager.HideUI(UI_Id.UIId_DayTask);
             if (BY_GlobalData.IsGuest())
             {
                 // Guests get an alert instead of the club request.
@@ -402,18 +402,18 @@ public class Task
         }
         else if (goType == T_UseBomb_times)
         {
-            UIManager.HideUI("162");
-            UIManager.OpenUI("253");
+            UIManager.HideUI(UI_Id.UIId_DayTask);
+            UIManager.OpenUI(UI_Id.UIId_AthleticsModeSelect);
         }
         else if (goType == T_JoinAOGame_times)
         {
-            UIManager.HideUI("162");
+            UIManager.HideUI(UI_Id.UIId_DayTask);
             if (Happy_BuYu.Lobby.UI_Faction.self != null && Happy_BuYu.Lobby.UI_Faction.self.gameObject.activeSelf)
             {
                 Happy_BuYu.Lobby.UI_Faction.self.ExitClubUI();
                 Happy_BuYu.Lobby.UI_Faction.self.Close();
             }
-            UIManager.OpenUI("170");
+            UIManager.OpenUI(UI_Id.UIId_Friend);
         }
     }
 

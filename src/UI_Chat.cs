@@ -74,7 +74,7 @@ public class UI_Chat : BY_BasePanel
         {
             // The panel is opened only when no instance exists. Awake sets self and DestroyUI
             // clears it.
-            Happy_BuYu.GlobalVO.UIManager.OpenUI("5007", false);
+            Happy_BuYu.GlobalVO.UIManager.OpenUI(Happy_BuYu.GlobalVO.UI_Id.UIId_FishScene_Chat, false);
         }
     }
 

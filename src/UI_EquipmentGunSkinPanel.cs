@@ -48,7 +48,7 @@ public class UI_EquipmentGunSkinPanel : BY_BasePanel
 
     public void Close()
     {
-        UIManager.DestroyUI("5006");
+        UIManager.DestroyUI(UI_Id.UIId_FishScene_EquipmentGunSkinPanel);
     }
 
     public override void DestroyUI()
@@ -246,7 +246,7 @@ public class UI_EquipmentGunSkinPanel : BY_BasePanel
                     }
                     else
                     {
-                        UIManager.OpenUI("132", UI_Vip.openByUIButtom);
+                        UIManager.OpenUI(UI_Id.UIId_Lb_Vip, UI_Vip.openByUIButtom);
                     }
                     return;
                 }

@@ -324,7 +324,7 @@ public class UI_FastMatchRanking : BY_BasePanel
         time_Surplus = BY_SpeedMatchProfile.time_FastMatch;
         CancelInvoke("InvokeCountdown");
         InvokeRepeating("InvokeCountdown", 1.5f, 1);
-        Happy_BuYu.GlobalVO.UIManager.OpenUI("160", null);
+        Happy_BuYu.GlobalVO.UIManager.OpenUI(Happy_BuYu.GlobalVO.UI_Id.UIId_FastMatchResult, null);
     }
 
     private void InvokeCountdown()
@@ -335,7 +335,7 @@ public class UI_FastMatchRanking : BY_BasePanel
         if (time_Surplus < 0)
         {
             CancelInvoke("InvokeCountdown");
-            Happy_BuYu.GlobalVO.UIManager.OpenUI("160", null);
+            Happy_BuYu.GlobalVO.UIManager.OpenUI(Happy_BuYu.GlobalVO.UI_Id.UIId_FastMatchResult, null);
             return;
         }
 

@@ -83,9 +83,9 @@ public class UI_FastMatchResult : BY_BasePanel
             // Passes the prize list plus exit and optional retry callbacks to UI "229"; the retry
             // slot is null when another quick match is not allowed.
             if (UI_FastMatchSignUp.self.CheckIsTryAgainFastGame())
-                Happy_BuYu.GlobalVO.UIManager.OpenUI("229", new object[] { awardShowArr, new System.Action<object>[] { InvokeExit, TryAgain } });
+                Happy_BuYu.GlobalVO.UIManager.OpenUI(Happy_BuYu.GlobalVO.UI_Id.UIId_Lb_ShowAwardUI_More, new object[] { awardShowArr, new System.Action<object>[] { InvokeExit, TryAgain } });
             else
-                Happy_BuYu.GlobalVO.UIManager.OpenUI("229", new object[] { awardShowArr, new System.Action<object>[] { InvokeExit, null } });
+                Happy_BuYu.GlobalVO.UIManager.OpenUI(Happy_BuYu.GlobalVO.UI_Id.UIId_Lb_ShowAwardUI_More, new object[] { awardShowArr, new System.Action<object>[] { InvokeExit, null } });
 
             // The pending prize reminder and lucky-coin count are cleared once the player
             // confirms.
@@ -102,7 +102,7 @@ public class UI_FastMatchResult : BY_BasePanel
             // Sharing is offered only for platform ids 1 and 2; other ids get a notice.
             if (BY_GlobalData.g_pid == "" + 1 || BY_GlobalData.g_pid == "" + 2)
             {
-                Happy_BuYu.GlobalVO.UIManager.OpenUI("256", new int[] { 3,this.m_iSelfRank,this.myAwardID,this.myAwardNum});
+                Happy_BuYu.GlobalVO.UIManager.OpenUI(Happy_BuYu.GlobalVO.UI_Id.UIId_GameShare, new int[] { 3,this.m_iSelfRank,this.myAwardID,this.myAwardNum});
             }
             else 
             {
@@ -173,7 +173,7 @@ public class UI_FastMatchResult : BY_BasePanel
         // the bottom bar.
         if ((PokerCommon.Util.GDUtil.globalParams as BY_GameGlobalParam).m_iRoomType == BY_GlobalData.ROOM_ID.ROOM_ID_ZHONGJI_QUICKMATCH)
         {
-            Happy_BuYu.GlobalVO.UIManager.OpenUI("137", new object[] { BY_PropManage.GetPropIconName(54), "1", null });
+            Happy_BuYu.GlobalVO.UIManager.OpenUI(Happy_BuYu.GlobalVO.UI_Id.UIId_Lb_ShowAwardUI, new object[] { BY_PropManage.GetPropIconName(54), "1", null });
             UI_Lb_Bottom.self.SetNiudanNewLuckCoinTag(true);
             if (UI_ShowAwardUI.self != null && UI_ShowAwardUI.self.gameObject != null)
             {
@@ -304,7 +304,7 @@ public class UI_FastMatchResult : BY_BasePanel
         BY_GlobalData.g_bIsNeedFastMatchAwardTip = false;
         BY_GlobalData.fastMatchLuckCoinAwardCount = 0;
         fun_ReturnLobby();
-        Happy_BuYu.GlobalVO.UIManager.DestroyUI("160");
+        Happy_BuYu.GlobalVO.UIManager.DestroyUI(Happy_BuYu.GlobalVO.UI_Id.UIId_FastMatchResult);
     }
 
     /// <summary>

@@ -260,7 +260,7 @@ public class UI_FastMatchSignUp : BY_BasePanel
         }
         else if (go == btn_help.gameObject)
         {
-            UIManager.OpenUI("164", null, 0, 0);
+            UIManager.OpenUI(UI_Id.UIId_FastMatchRule, null, 0, 0);
         }
         else if (go == tog_choose.gameObject)
         {
@@ -434,7 +434,7 @@ public class UI_FastMatchSignUp : BY_BasePanel
         // outright instead of letting them finish.
         Logic_ClickMatchBtn(btnArr_Match[0].gameObject, true);
         UI_DayTask.HideUI_obj();
-        UIManager.HideUI("113");
+        UIManager.HideUI(UI_Id.UIId_Bag);
         UI_RunningPackLlight.self.gameObject.SetActive(false);
         // Button scaling on the tier buttons is switched on only one second after opening.
         this.Invoke("InvokeActiveUIButtonScale", 1);

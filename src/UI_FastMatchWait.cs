@@ -86,7 +86,7 @@ public class UI_FastMatchWait : BY_BasePanel
 		if (go == btn_Exit.gameObject) {
 			EnterLobby.SetOpenType (5);
 			BY_GameMain.self.ReturnLobby ();
-			BY_GlobalData.Instance.UIManager.DestroyUI("159");
+			BY_GlobalData.Instance.UIManager.DestroyUI(Happy_BuYu.GlobalVO.UI_Id.UIId_FastMatchWait);
 		}
 	}
 
@@ -318,8 +318,8 @@ public class UI_FastMatchWait : BY_BasePanel
             return;
         }
         lab_PeopleCount.text = "0/8";
-        BY_GlobalData.Instance.UIManager.DestroyUI("159");
-        BY_GlobalData.Instance.UIManager.OpenUI("163");
+        BY_GlobalData.Instance.UIManager.DestroyUI(Happy_BuYu.GlobalVO.UI_Id.UIId_FastMatchWait);
+        BY_GlobalData.Instance.UIManager.OpenUI(Happy_BuYu.GlobalVO.UI_Id.UIId_FastMatchStartEff);
     }
 
 	void LabReadMoreFormLib()

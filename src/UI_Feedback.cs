@@ -40,7 +40,7 @@ public class UI_Feedback : BY_BasePanel
       CPrint.printString("UI_Feedback OnClick() go=" + go.name);
       if (go == btn_Close.gameObject)
       {
-        Happy_BuYu.GlobalVO.UIManager.HideUI("126");
+        Happy_BuYu.GlobalVO.UIManager.HideUI(Happy_BuYu.GlobalVO.UI_Id.UIId_Lb_Feedback);
       }
       else if (go == btn_Ok.gameObject)
       {

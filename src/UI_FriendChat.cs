@@ -642,7 +642,7 @@ public class UI_FriendChat : BY_BasePanel
     {
         if (go == this.close_btn.gameObject)
         {
-            Happy_BuYu.GlobalVO.UIManager.HideUI("180");
+            Happy_BuYu.GlobalVO.UIManager.HideUI(Happy_BuYu.GlobalVO.UI_Id.UIId_FriendChat);
         }
         else if (go == this.send_btn.gameObject)
         {

@@ -399,11 +399,11 @@ public class UI_GrandPrix_ConChallenge : BY_BasePanel
 
 		if (go == btn_GrandPrixRule.gameObject)
 		{
-			UIManager.OpenUI("273", null, 0f, 0f);//大奖赛规则
+			UIManager.OpenUI(UI_Id.UIId_GrandPrix_Rule, null, 0f, 0f);//大奖赛规则
 		}
 		else if (go == btn_GetAwade.gameObject)
 		{
-			UIManager.OpenUI("275", null, 0f, 0f);//领取周冠军奖励
+			UIManager.OpenUI(UI_Id.UIId_GrandPrix_ReceiveAward, null, 0f, 0f);//领取周冠军奖励
 		}
 		else if (go == btn_ConChallenge.gameObject)
 		{
@@ -430,7 +430,7 @@ public class UI_GrandPrix_ConChallenge : BY_BasePanel
 		else if (go == btn_Close.gameObject)
 		{
 			// Closing returns to panel 253 before hiding this one.
-			UIManager.OpenUI("253", null, 0f, 0f);
+			UIManager.OpenUI(UI_Id.UIId_AthleticsModeSelect, null, 0f, 0f);
 			HideUI();
 		}
 	}

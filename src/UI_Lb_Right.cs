@@ -281,7 +281,7 @@ public class UI_Lb_Right : BY_BasePanel
         else if (go == btn_Notice.gameObject)
         {
             MusicManage.PlayMusicByNum("by_lobby_btn_1");
-            UIManager.OpenUI("196", 2);
+            UIManager.OpenUI(UI_Id.UIId_CustomizeActivity, 2);
         }
         else if (go == btn_RedPacket.gameObject)
         {
@@ -294,7 +294,7 @@ public class UI_Lb_Right : BY_BasePanel
             }
             if (GameSet.isopenTuijian == 1)
             {
-                UIManager.OpenUI("170", 5);//进入分享页面
+                UIManager.OpenUI(UI_Id.UIId_Friend, 5);//进入分享页面
             }
             else
             {
@@ -312,12 +312,12 @@ public class UI_Lb_Right : BY_BasePanel
         else if (go == btn_QQMember.gameObject)
         {
             MusicManage.PlayMusicByNum("by_lobby_btn_1");
-            UIManager.OpenUI("249", 0);
+            UIManager.OpenUI(UI_Id.UIId_OpenQQVip, 0);
         }
         else if (go == btn_WXMember.gameObject)
         {
             MusicManage.PlayMusicByNum("by_lobby_btn_1");
-            UIManager.OpenUI("270");
+            UIManager.OpenUI(UI_Id.UIId_ActivityHQDTD);
         }        
         else if (go == btn_QQTribe.gameObject || go == btn_WXTribe.gameObject)
         {
@@ -363,7 +363,7 @@ public class UI_Lb_Right : BY_BasePanel
             if (!FunctionControl.GetFunctionIsOpen("133"))
                 return;
             MusicManage.PlayMusicByNum("by_lobby_btn_1");
-            UIManager.OpenUI("133");
+            UIManager.OpenUI(UI_Id.UIId_Lb_MGMessage);
         }
         else if(go == btn_FreeFlow.gameObject)//看视频弹窗
         {
@@ -375,7 +375,7 @@ public class UI_Lb_Right : BY_BasePanel
                 return;
             }
 
-            UIManager.OpenUI("257");
+            UIManager.OpenUI(UI_Id.UIId_FreeWifi);
         }
     }
 

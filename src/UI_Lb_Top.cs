@@ -182,7 +182,7 @@ public partial class UI_Lb_Top : BY_BasePanel
             }
             int[] m_data = { BY_GlobalData.m_iUserId, 0 };
             MusicManage.PlayMusicByNum("by_lobby_btn_1", -1);
-            UIManager.OpenUI("208", m_data);
+            UIManager.OpenUI(UI_Id.UIId_RoleInfo, m_data);
         }
         else if (go == btn_Back.gameObject)
         {
@@ -192,7 +192,7 @@ public partial class UI_Lb_Top : BY_BasePanel
             if (CheckIsUIShowState(UI_FastMatchSignUp.self))
             {
                 UI_FastMatchSignUp.self.HideUI();
-                UIManager.OpenUI("253");
+                UIManager.OpenUI(UI_Id.UIId_AthleticsModeSelect);
                 return;
             }
             if (UI_MinerModeSelect.isEnterMatching)
@@ -215,18 +215,18 @@ public partial class UI_Lb_Top : BY_BasePanel
             else if (BY_GlobalData.IsShowFirstPay())
             {
                 MusicManage.PlayMusicByNum("by_lobby_btn_1", -1);
-                UIManager.OpenUI("129", new MessageCallBack(this.OpenVipUIByCallBack));
+                UIManager.OpenUI(UI_Id.UIId_Lb_FirstRecharge, new MessageCallBack(this.OpenVipUIByCallBack));
             }
             else
             {
                 MusicManage.PlayMusicByNum("by_lobby_btn_1", -1);
-                UIManager.OpenUI("132");
+                UIManager.OpenUI(UI_Id.UIId_Lb_Vip);
             }
         }
         else if (go == btn_GiftBag.gameObject)
         {
             MusicManage.PlayMusicByNum("by_lobby_btn_1", -1);
-            UIManager.OpenUI("130");
+            UIManager.OpenUI(UI_Id.UIId_Lb_MonthCard);
         }
         else if (go == spr_GoldBg.gameObject
              || go == btn_PayGold.gameObject)
@@ -292,7 +292,7 @@ public partial class UI_Lb_Top : BY_BasePanel
             {//QQ
                 loginPlatform = 2;
             }
-            UIManager.OpenUI("246", loginPlatform);
+            UIManager.OpenUI(UI_Id.UIId_TeQuan, loginPlatform);
         }
         else if (go == btn_Wifi.gameObject)
         {
@@ -313,7 +313,7 @@ public partial class UI_Lb_Top : BY_BasePanel
         {
             // While first pay is offered, the first-pay screen opens first and the callback then
             // opens the matching pay tab. Otherwise the pay tab opens directly.
-            UIManager.OpenUI("129", new MessageCallBack(this.ChargeMoney));
+            UIManager.OpenUI(UI_Id.UIId_Lb_FirstRecharge, new MessageCallBack(this.ChargeMoney));
         }
         else
             UI_Pay.OpenUI("101", null);
@@ -323,7 +323,7 @@ public partial class UI_Lb_Top : BY_BasePanel
         MusicManage.PlayMusicByNum("by_lobby_btn_1", -1);
         if (BY_GlobalData.IsShowFirstPay())
         {
-            UIManager.OpenUI("129", new MessageCallBack(this.ChargeGem));
+            UIManager.OpenUI(UI_Id.UIId_Lb_FirstRecharge, new MessageCallBack(this.ChargeGem));
         }
         else
         {
@@ -355,11 +355,11 @@ public partial class UI_Lb_Top : BY_BasePanel
         // Opens the info bar when it does not exist or is inactive, and hides it otherwise.
         if (UI_Lb_Top2.self == null || !UI_Lb_Top2.self.gameObject.activeSelf)
         {
-            UIManager.OpenUI("127");
+            UIManager.OpenUI(UI_Id.UIId_Lb_Top2);
         }
         else
         {
-            UIManager.HideUI("127");
+            UIManager.HideUI(UI_Id.UIId_Lb_Top2);
         }
     }
 
@@ -805,7 +805,7 @@ public partial class UI_Lb_Top : BY_BasePanel
     }
     private void OpenVipUIByCallBack()
     {
-        UIManager.OpenUI("132");
+        UIManager.OpenUI(UI_Id.UIId_Lb_Vip);
     }
     /// <summary>
     /// 上限后，购买体力

@@ -57,7 +57,7 @@ public class UI_LvUp : BY_BasePanel, IMyTweenCallBack
 
     public static void LoadUI()
     {
-        UIManager.OpenUI("5003", null, 0f, 0f);
+        UIManager.OpenUI(UI_Id.UIId_FishScene_LvUp, null, 0f, 0f);
         // Relies on OpenUI having run Awake synchronously so self is set; otherwise this line
         // throws.
         self.gameObject.SetActive(false);

@@ -232,7 +232,7 @@ public class UI_MatchResultPanel : BY_BasePanel
         m_iCurAniIndex = -1;
         this.PlayAni();
 
-        UIManager.DestroyUI("1104");
+        UIManager.DestroyUI(UI_Id.UIId_MatchRule);
     }
     
     int m_iCurAniIndex = -1;

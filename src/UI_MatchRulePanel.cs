@@ -68,7 +68,7 @@ public class UI_MatchRulePanel : BY_BasePanel
         {
             // Closing destroys the panel with id "1104" instead of hiding it; the result panel
             // destroys the same id when it shows.
-            UIManager.DestroyUI( "1104");
+            UIManager.DestroyUI( UI_Id.UIId_MatchRule);
         }
     }
 }

@@ -298,6 +298,6 @@ public class UI_NbombAim : BY_BasePanel
 			return ;
 		}
 		
-		UIManager.OpenUI("5004", false);
+		UIManager.OpenUI(UI_Id.UIId_FishScene_NbombAim, false);
 	}
 }

@@ -77,7 +77,7 @@ public class UI_PayWait : BY_BasePanel
 		{
 			if (UI_PayWait.self == null)
 			{
-				UI_PayWait.self = (UI_PayWait)UIManager.OpenUI("301", null, 0f, 0f);
+				UI_PayWait.self = (UI_PayWait)UIManager.OpenUI(UI_Id.UIId_PayWait, null, 0f, 0f);
 				UI_PayWait.self.HideUI();
 			}
 			return UI_PayWait.self;
@@ -188,7 +188,7 @@ public class UI_PayWait : BY_BasePanel
 		this.wait_lab.text = TextLib.GetText("alert_143");
 		// The panel is opened after the payment request is sent. The count label stays empty until
 		// a countdown starts.
-		UIManager.OpenUI("301", null, 0f, 0f);
+		UIManager.OpenUI(UI_Id.UIId_PayWait, null, 0f, 0f);
 		this.count_lab.text = string.Empty;
 	}
 
@@ -490,7 +490,7 @@ public class UI_PayWait : BY_BasePanel
 		Debug.Log("UI_PayWait OnVipLevUp() m_iAfterTotalInfull:" + this.m_iAfterTotalInfull);
 		UI_Vip.m_iBeforeTotalInfull = this.m_iBeforeTotalInfull;
 		UI_Vip.m_iAfterTotalInfull = this.m_iAfterTotalInfull;
-		UIManager.OpenUI("132", UI_Vip.openByVipLevUp, 0f, 0f);
+		UIManager.OpenUI(UI_Id.UIId_Lb_Vip, UI_Vip.openByVipLevUp, 0f, 0f);
 	}
 
 	/// <summary>
@@ -597,7 +597,7 @@ public class UI_PayWait : BY_BasePanel
 		// on the hidden panel.
 		base.gameObject.SetActive(false);
 		Tools.writeLog(GameSet.resFullPath, GameLog.GetLogFileName("pay_"), "UI_PayWait 执行到OnInfullQuit方法------3", true);
-		UIManager.HideUI("301");
+		UIManager.HideUI(UI_Id.UIId_PayWait);
 		Tools.writeLog(GameSet.resFullPath, GameLog.GetLogFileName("pay_"), "UI_PayWait 执行到OnInfullQuit方法------4", true);
 		// Firing is resumed whenever the game is in a fish scene, even if the purchase started in
 		// the lobby.
@@ -648,7 +648,7 @@ public class UI_PayWait : BY_BasePanel
 		UI_PayWait.m_MoneyLeaveCallFunc = leaveCallFunc;
 		if (BY_GlobalData.IsShowFirstPay())
 		{
-			UIManager.OpenUI("129", new MessageCallBack(UI_PayWait.ShowMoneyChargeDirct), 0f, 0f);
+			UIManager.OpenUI(UI_Id.UIId_Lb_FirstRecharge, new MessageCallBack(UI_PayWait.ShowMoneyChargeDirct), 0f, 0f);
 		}
 		else
 		{
@@ -666,7 +666,7 @@ public class UI_PayWait : BY_BasePanel
 		UI_PayWait.m_RedGemLeaveCallFunc = leaveCallFunc;
 		if (BY_GlobalData.IsShowFirstPay())
 		{
-			UIManager.OpenUI("129", new MessageCallBack(UI_PayWait.ShowRedGemChargeDirct), 0f, 0f);
+			UIManager.OpenUI(UI_Id.UIId_Lb_FirstRecharge, new MessageCallBack(UI_PayWait.ShowRedGemChargeDirct), 0f, 0f);
 		}
 		else
 		{

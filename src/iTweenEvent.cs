@@ -28,7 +28,7 @@ public class iTweenEvent : MonoBehaviour
             if (arr[0] == "leaveIsland")
             {
                 // Leaving the island opens UI "201".
-                UIManager.OpenUI("201", null,0,0);
+                UIManager.OpenUI(UI_Id.UIId_Lb_Eff_EnterFishSceneByIsland, null,0,0);
                 return;
             }
             else if (arr[0] == "ShowNormalCamera")

@@ -340,7 +340,7 @@ namespace Fishery
                 {
                     spr_Tie_Title.GetComponent<TweenScale>().ResetToBeginning();
                     spr_Tie_Title.GetComponent<TweenScale>().PlayForward();
-                    Happy_BuYu.GlobalVO.UIManager.DestroyUI("251");
+                    Happy_BuYu.GlobalVO.UIManager.DestroyUI(Happy_BuYu.GlobalVO.UI_Id.UIId_Fishery_Mourre);
                 }
             }
             else if (go == btn_Tie_Cancel.gameObject)
@@ -363,7 +363,7 @@ namespace Fishery
                 Pond_State_Win.SetActive(false);
                 if (count == 0)
                 {
-                    Happy_BuYu.GlobalVO.UIManager.DestroyUI("251");
+                    Happy_BuYu.GlobalVO.UIManager.DestroyUI(Happy_BuYu.GlobalVO.UI_Id.UIId_Fishery_Mourre);
                 }
             }
             else if (go == btn_Win_Cancel.gameObject)
@@ -413,7 +413,7 @@ namespace Fishery
             m_param = new Happy_BuYu.Lobby.UI_ShowAwardUI04.ExParam();
             m_param.list_Award = new int[][] { new int[] { 0, TotalMoney } };
             m_param.fromType = Happy_BuYu.Lobby.UI_ShowAwardUI04.FromType.FromType_FisheryMourre;
-            Happy_BuYu.GlobalVO.UIManager.OpenUI("190", m_param, 0f, 0f);
+            Happy_BuYu.GlobalVO.UIManager.OpenUI(Happy_BuYu.GlobalVO.UI_Id.UIId_Lb_ShowAwardUI04, m_param, 0f, 0f);
         }
         
         public void ClearingBtn()
@@ -477,7 +477,7 @@ namespace Fishery
         public void CloseGiveUp()
         {
             UI_MourreSender.SendApplyGiveUp();
-            Happy_BuYu.GlobalVO.UIManager.DestroyUI("251");
+            Happy_BuYu.GlobalVO.UIManager.DestroyUI(Happy_BuYu.GlobalVO.UI_Id.UIId_Fishery_Mourre);
         }
 
         /// <summary>
@@ -493,8 +493,8 @@ namespace Fishery
             {
                 CancelInvoke();
                 UI_MourreSender.SendApplyGiveUp();
-                Happy_BuYu.GlobalVO.UIManager.DestroyUI("251");
-                Happy_BuYu.GlobalVO.UIManager.DestroyUI("190");
+                Happy_BuYu.GlobalVO.UIManager.DestroyUI(Happy_BuYu.GlobalVO.UI_Id.UIId_Fishery_Mourre);
+                Happy_BuYu.GlobalVO.UIManager.DestroyUI(Happy_BuYu.GlobalVO.UI_Id.UIId_Lb_ShowAwardUI04);
             }
         }
 

@@ -144,7 +144,7 @@ public class UI_MourreSender
                 if (status == Sender_STATE.STATE_WAIT_START && msg.startResult == 0)
                 {
                     status = Sender_STATE.STATE_IN_GAME;
-                    Happy_BuYu.GlobalVO.UIManager.OpenUI("251", msg);
+                    Happy_BuYu.GlobalVO.UIManager.OpenUI(Happy_BuYu.GlobalVO.UI_Id.UIId_Fishery_Mourre, msg);
                 }
             }
             else if (msg.act == 5)

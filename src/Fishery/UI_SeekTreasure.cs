@@ -342,7 +342,7 @@ namespace Fishery
                 // returning to the chests.
                 if (btn_BaoXiang_count == 0)
                 {
-                    UIManager.DestroyUI("252");
+                    UIManager.DestroyUI(UI_Id.UIId_Fishery_Treasure);
                 }
             }
             else if (go == btn_Win_Cancel.gameObject)
@@ -373,7 +373,7 @@ namespace Fishery
                 new int[] { 0, TotalMoney }
             };
             param.fromType = UI_ShowAwardUI04.FromType.FromType_FisherySeekTreasure;
-            UIManager.OpenUI("190", param);
+            UIManager.OpenUI(UI_Id.UIId_Lb_ShowAwardUI04, param);
         }
         public void ClearingBtn()
         {
@@ -458,13 +458,13 @@ namespace Fishery
                 new int[] { 0, TotalMoney }
             };
             param.fromType = UI_ShowAwardUI04.FromType.FromType_FisherySeekTreasure;
-            UIManager.OpenUI("190", param);
+            UIManager.OpenUI(UI_Id.UIId_Lb_ShowAwardUI04, param);
         }
         public void CloseAndGiveUp()
         {
             MusicManage.StopMusic(MusicManage.AudioSourceType.Type_Special_Match);
             UI_SeekTreasureSender.SendGiveUpGame();
-            UIManager.DestroyUI("252");
+            UIManager.DestroyUI(UI_Id.UIId_Fishery_Treasure);
         }
         public void OpenLosePage()
         {
@@ -500,8 +500,8 @@ namespace Fishery
                 // and bubble timers, before the panel is destroyed.
                 CancelInvoke();
                 UI_SeekTreasureSender.SendGiveUpGame();
-                UIManager.DestroyUI("252");
-                UIManager.DestroyUI("190");
+                UIManager.DestroyUI(UI_Id.UIId_Fishery_Treasure);
+                UIManager.DestroyUI(UI_Id.UIId_Lb_ShowAwardUI04);
             }
         }
         #endregion

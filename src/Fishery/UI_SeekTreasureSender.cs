@@ -175,7 +175,7 @@ namespace Fishery
                     if (_msg.startResult == 0)       //成功
                     {
                         status = IN_THE_GAME_STATE;
-                        UIManager.OpenUI("252", _msg);
+                        UIManager.OpenUI(UI_Id.UIId_Fishery_Treasure, _msg);
                     }
                     else
                     {

@@ -387,7 +387,7 @@ namespace Happy_BuYu.CustomActivity {
                                     parma = new UI_ShowAwardUI04.ExParam();
                                     parma.list_Award = datas;
                                     parma.fromType = UI_ShowAwardUI04.FromType.FromType_CustomizeActivity;
-                                    UIManager.OpenUI("190", parma, 0f, 0f);
+                                    UIManager.OpenUI(UI_Id.UIId_Lb_ShowAwardUI04, parma, 0f, 0f);
                                     if (UI_CustomizeActivity.self != null) {
                                         UI_CustomizeActivity.self.SetLotteryCountShow();
                                     }
@@ -415,7 +415,7 @@ namespace Happy_BuYu.CustomActivity {
                                     parma = new UI_ShowAwardUI04.ExParam();
                                     parma.list_Award = datas;
                                     parma.fromType = UI_ShowAwardUI04.FromType.FromType_CustomizeActivity;
-                                    UIManager.OpenUI("190", parma, 0f, 0f);
+                                    UIManager.OpenUI(UI_Id.UIId_Lb_ShowAwardUI04, parma, 0f, 0f);
                                     ActivityItem_Ordinary item = (ActivityItem_Ordinary)UI_CustomizeActivity.sendActivityItem.pfb_ActivityItem;
                                     item.btn_Get.gameObject.SetActive(false);
                                     item.spr_Tick.gameObject.SetActive(true);
@@ -700,7 +700,7 @@ namespace Happy_BuYu.CustomActivity {
                             exParam = new UI_ShowAwardUI04.ExParam();
                             exParam.list_Award = temp;
                             exParam.fromType = UI_ShowAwardUI04.FromType.FromType_CustomizeActivity;
-                            UIManager.OpenUI("190", exParam, 0f, 0f);
+                            UIManager.OpenUI(UI_Id.UIId_Lb_ShowAwardUI04, exParam, 0f, 0f);
 
                         }
                     }

@@ -57,7 +57,7 @@ namespace Happy_BuYu.CustomActivity
 		{
 			if (go == this.btn_Close.gameObject)
 			{
-				GlobalVO.UIManager.DestroyUI("234");
+				GlobalVO.UIManager.DestroyUI(GlobalVO.UI_Id.UIId_ActivityCallExchangeInfo);
 			}
 		}
 

@@ -264,14 +264,14 @@ namespace Happy_BuYu.CustomActivity
 
             }
             this.spr_NoticeRedPoint.gameObject.SetActive(UI_LoginNotice.CheckIsShowRedPoint_all());
-			UIManager.HideUI("162");
+			UIManager.HideUI(UI_Id.UIId_DayTask);
 		}
 		
 		
 		public static void Clear()
 		{
 			downIndex = 0;
-			UIManager.DestroyUI("196");
+			UIManager.DestroyUI(UI_Id.UIId_CustomizeActivity);
 		}
 		
 		public override void Awake()
@@ -382,7 +382,7 @@ namespace Happy_BuYu.CustomActivity
 			tMethod.y = 118f;
 			root_Note.localPosition = tMethod;
 			trans_TestRebate.gameObject.SetActive(false);
-			UIManager.DestroyUI("234");
+			UIManager.DestroyUI(UI_Id.UIId_ActivityCallExchangeInfo);
 
 		}
 		
@@ -449,7 +449,7 @@ namespace Happy_BuYu.CustomActivity
 				self.GetComponent<Animation>().enabled = true;
 				// The animation is enabled before hiding, which is needed for the close transition
 				// to play.
-				UIManager.HideUI("196");
+				UIManager.HideUI(UI_Id.UIId_CustomizeActivity);
 				if (LoginGameOpenUI.openSortUI == LoginGameOpenUI.SendGainJiuJiJin)
 				{
 					LoginGameOpenUI.OpenSortUI();
@@ -520,7 +520,7 @@ namespace Happy_BuYu.CustomActivity
                 UIManager.isAllowClickOpenUI =false;    
 				ActivityItem_Ordinary tItem = (ActivityItem_Ordinary)go.transform.parent.GetComponent<Link>().LinkObject;
 				CustomizeActivity_Ordinary tAct = (CustomizeActivity_Ordinary)tItem.mActivityItem.mBelongActivity;
-				UIManager.HideUI("196");
+				UIManager.HideUI(UI_Id.UIId_CustomizeActivity);
 				UI_CustomizeActivity.GoToActivity(tAct.mGoNum.ToString(), (int) tAct.mType);
 				LoginGameOpenUI.SetFinish(true);
 			}
@@ -559,7 +559,7 @@ namespace Happy_BuYu.CustomActivity
 			}
 			else if (go == btn_ChangeRecord.gameObject)
 			{
-				UIManager.OpenUI("234", null, 0f, 0f);
+				UIManager.OpenUI(UI_Id.UIId_ActivityCallExchangeInfo, null, 0f, 0f);
 			}
 			else if (go == btn_CallClose.gameObject || go == btn_CallConfirm.gameObject)
 			{
@@ -610,7 +610,7 @@ namespace Happy_BuYu.CustomActivity
 			else if (go == this.btn_ActivityPropShowRecond.gameObject)
 			{
 				
-				UIManager.OpenUI("234", null, 0f, 0f);
+				UIManager.OpenUI(UI_Id.UIId_ActivityCallExchangeInfo, null, 0f, 0f);
 			}
 			else if (go == btn_TestRebate.gameObject)
 			{
@@ -681,8 +681,8 @@ namespace Happy_BuYu.CustomActivity
 				}
 				else
 				{
-					UIManager.OpenUI("148", 1, 0f, 0f);
-					UIManager.HideUI("196");
+					UIManager.OpenUI(UI_Id.UIId_LoginNotice, 1, 0f, 0f);
+					UIManager.HideUI(UI_Id.UIId_CustomizeActivity);
 				}
 			}
 		}
@@ -1795,12 +1795,12 @@ namespace Happy_BuYu.CustomActivity
 			}
 			else if (CustomizeActivityManage.self.curActivity.mType == BY_CustomizeActivityData.ActivityType.CA_WeiXinRedPacket)
 			{
-				UIManager.OpenUI("278", CustomizeActivityManage.self.curActivity, 0f, 0f);
+				UIManager.OpenUI(UI_Id.UIId_WeiXinRedPacket, CustomizeActivityManage.self.curActivity, 0f, 0f);
 			}
 			
 			else if (CustomizeActivityManage.self.curActivity.mType == BY_CustomizeActivityData.ActivityType.CA_FreeGetCoins)
 			{
-				UIManager.OpenUI("281", CustomizeActivityManage.self.curActivity, 0f, 0f);
+				UIManager.OpenUI(UI_Id.UIId_FriendRecruit, CustomizeActivityManage.self.curActivity, 0f, 0f);
 			}
 		}
 		

@@ -102,7 +102,7 @@ namespace Happy_BuYu.CustomActivity
             {
 
                 // Closes the activity panel before jumping to the task's own screen.
-                UIManager.HideUI("196");
+                UIManager.HideUI(UI_Id.UIId_CustomizeActivity);
 
                 Task task = (Task)Link.GetLinkObj(go.transform.parent.gameObject);
                 if (task != null)

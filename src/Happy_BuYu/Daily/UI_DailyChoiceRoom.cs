@@ -113,7 +113,7 @@ namespace Happy_BuYu.Daily
             Debug.Log("UI_DailyChoiceRoom OnClick() go = " + go.name);
             if (go == btn_help.gameObject)
             {
-                GlobalVO.UIManager.OpenUI("267");
+                GlobalVO.UIManager.OpenUI(GlobalVO.UI_Id.UIId_UI_DailyMatchHelp);
             }
             else if (go == btn_Back.gameObject)
             {
@@ -122,7 +122,7 @@ namespace Happy_BuYu.Daily
                 CancelInvoke("IsPlayJLBTwePos");
                 CancelInvoke("IsPlayRewardTwePos");
                 ShowOrHideTopBar(false);
-                GlobalVO.UIManager.OpenUI("253");
+                GlobalVO.UIManager.OpenUI(GlobalVO.UI_Id.UIId_AthleticsModeSelect);
                 UI_Lb_Top.self.spr_Wifi.gameObject.SetActive(true);
                 this.gameObject.SetActive(false);
             }
@@ -158,7 +158,7 @@ namespace Happy_BuYu.Daily
                     if (serTime >= startTime && serTime <= startTime + data.lastTime)
                     {
                         // Rankings for the match are opened with its num.
-                        GlobalVO.UIManager.OpenUI("264", data.num);
+                        GlobalVO.UIManager.OpenUI(GlobalVO.UI_Id.UIId_UI_DailyMatchRank, data.num);
                     }
                     else
                     {
@@ -234,7 +234,7 @@ namespace Happy_BuYu.Daily
             }
             else if (go == btn_sc.gameObject)
             {
-                GlobalVO.UIManager.OpenUI("266");
+                GlobalVO.UIManager.OpenUI(GlobalVO.UI_Id.UIId_DailyMatchNotice);
             }
         }
         private void CallBack_Ok()

@@ -192,12 +192,12 @@ namespace Happy_BuYu.Game{
             else if(contain.gameObject == go)
             {
                 HandleExtend(!m_bCurExtend);
-                GlobalVO.UIManager.OpenUI("134");
+                GlobalVO.UIManager.OpenUI(GlobalVO.UI_Id.UIId_Lb_Lottery);
                 return;
             }
             else if(btn_chat.gameObject == go)
             {
-                GlobalVO.UIManager.OpenUI("5007",true);
+                GlobalVO.UIManager.OpenUI(GlobalVO.UI_Id.UIId_FishScene_Chat,true);
                 return;
             }
             else if (match_spr.gameObject == go)
@@ -217,7 +217,7 @@ namespace Happy_BuYu.Game{
                 }
                 else
                 {
-                    GlobalVO.UIManager.OpenUI("237");
+                    GlobalVO.UIManager.OpenUI(GlobalVO.UI_Id.UIId_ShowSpecialInfo);
                 }
                 return;
             }else if(btn_noMoney.gameObject == go)
@@ -226,7 +226,7 @@ namespace Happy_BuYu.Game{
                 // lobby, and the "do not show again" choice is not saved.
                 if(m_myPlayerNode.m_iCurGlodNum<=0)
                 {
-                    GlobalVO.UIManager.OpenUI("101");
+                    GlobalVO.UIManager.OpenUI(GlobalVO.UI_Id.UIId_PayGold);
                     return;
                 }
                 else
@@ -585,11 +585,11 @@ namespace Happy_BuYu.Game{
                 myNode.CheckNewerLeaveDirct();
                 if (BY_SpeedMatchProfile.IsSpeedMatchTime(0))
                 {
-                    GlobalVO.UIManager.OpenUI("239", 1);
+                    GlobalVO.UIManager.OpenUI(GlobalVO.UI_Id.UIId_ShowLeftDownBtnAlertUI, 1);
                 }
                 else if (BY_MinerDoubleData.GetMinerDoubleIsOpen())
                 {
-                    GlobalVO.UIManager.OpenUI("239", 2);   
+                    GlobalVO.UIManager.OpenUI(GlobalVO.UI_Id.UIId_ShowLeftDownBtnAlertUI, 2);   
                 }
                 return;
             }
@@ -628,11 +628,11 @@ namespace Happy_BuYu.Game{
                 myNode.CheckNewerLeaveDirct();
                 if (BY_SpeedMatchProfile.IsSpeedMatchTime(0))
                 {
-                    GlobalVO.UIManager.OpenUI("239", 1);
+                    GlobalVO.UIManager.OpenUI(GlobalVO.UI_Id.UIId_ShowLeftDownBtnAlertUI, 1);
                 }
                 else if (BY_MinerDoubleData.GetMinerDoubleIsOpen())
                 {
-                    GlobalVO.UIManager.OpenUI("239", 2);   
+                    GlobalVO.UIManager.OpenUI(GlobalVO.UI_Id.UIId_ShowLeftDownBtnAlertUI, 2);   
                 }
             }
         }

@@ -103,7 +103,7 @@ namespace Happy_BuYu.Game
                         player.UseProp(m_iPropId);
                         break;
                     case 365: case 368:
-                        UIManager.OpenUI("5004", null, 0f, 0f);
+                        UIManager.OpenUI(UI_Id.UIId_FishScene_NbombAim, null, 0f, 0f);
                         break;
                 }
             }

@@ -666,7 +666,7 @@ namespace Happy_BuYu.Game
         private void FastMatchInit()
         {
             tollGateMediator.FastMatchInit();
-            UIManager.OpenUI("159");
+            UIManager.OpenUI(UI_Id.UIId_FastMatchWait);
             MusicManage.PlayMusicByNum("bgm_20");//快速赛背景音乐
         }
     }

@@ -286,7 +286,7 @@ namespace Happy_BuYu.Game
 
                 if (viewmyPlay.CheckIsNewer())
                 {
-                    UIManager.OpenUI("206", 1);
+                    UIManager.OpenUI(UI_Id.UIId_Lb_Assistant, 1);
                 }
             }
             catch (Exception)
@@ -311,7 +311,7 @@ namespace Happy_BuYu.Game
 
         private void OpenEnterFishSceneAnimByInvoke()
         {
-            UIManager.OpenUI("5008", null);
+            UIManager.OpenUI(UI_Id.UIId_FishScene_EnterAnim, null);
         }
 
         /// <summary>

@@ -794,7 +794,7 @@ namespace Happy_BuYu.Game
 				break;
 			}
 			case 368:
-				UIManager.OpenUI("5004", null, 0f, 0f);
+				UIManager.OpenUI(UI_Id.UIId_FishScene_NbombAim, null, 0f, 0f);
 				break;
 			default:
 			{

@@ -733,7 +733,7 @@ namespace Happy_BuYu.Game
                                     if (iExplodeGold >= 60	// 必须当前倍数的倍数超过60倍
                                         && iGoldNum >= 60000) // 当前倍数的金额
                                     {
-                                        UIManager.OpenUI("5005", iGoldNum);
+                                        UIManager.OpenUI(UI_Id.UIId_FishScene_BaoFu, iGoldNum);
                                     }
                                 }
                             }
@@ -785,7 +785,7 @@ namespace Happy_BuYu.Game
                                         {
                                             if (GameSet.shareOpen == 1)
                                             {
-                                                UIManager.OpenUI("256", new int[] { 2, iFishType, iToatalFreezeNum, iToatalMightNum });
+                                                UIManager.OpenUI(UI_Id.UIId_GameShare, new int[] { 2, iFishType, iToatalFreezeNum, iToatalMightNum });
                                             }
                                         }
                                     }

@@ -87,7 +87,7 @@ namespace Happy_BuYu.Game
 			}
 			else if (this.btn_assistant.gameObject)
 			{
-				UIManager.OpenUI("206", null, 0f, 0f);
+				UIManager.OpenUI(UI_Id.UIId_Lb_Assistant, null, 0f, 0f);
 				MusicManage.PlayMusicByNum("by_lobby_btn_1", -1);
 			}
 		}

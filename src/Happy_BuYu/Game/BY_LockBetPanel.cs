@@ -236,7 +236,7 @@ namespace Happy_BuYu.Game
 			this.control.MakePixelPerfect();
 			this.spr_control_2_libpic.MakePixelPerfect();
 			this.control.transform.localScale = Vector3.one * 1.25f;
-			UIManager.OpenUI("5011", 1, 0f, 0f);
+			UIManager.OpenUI(UI_Id.UIId_ForgeFishSceneTeach, 1, 0f, 0f);
 		}
 
 		/// <summary>
@@ -269,7 +269,7 @@ namespace Happy_BuYu.Game
 			{
 				if (playerNode.m_iCurMaxBetValue >= 1000)
 				{
-					UIManager.OpenUI("5011", null, 0f, 0f);
+					UIManager.OpenUI(UI_Id.UIId_ForgeFishSceneTeach, null, 0f, 0f);
 					return;
 				}
 				// In the beginner room, unlocking stops once max bet reaches newRoomLimitLockBet

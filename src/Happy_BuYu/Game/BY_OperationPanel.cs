@@ -406,7 +406,7 @@ namespace Happy_BuYu.Game
             {
                 // Pause works even while fire is paused, so the player can always open the pause
                 // screen.
-                Happy_BuYu.GlobalVO.UIManager.OpenUI("125", UI_GamePause.FromType.Type_Common);
+                Happy_BuYu.GlobalVO.UIManager.OpenUI(Happy_BuYu.GlobalVO.UI_Id.UIId_GamePause, UI_GamePause.FromType.Type_Common);
                 return;
             }
 
@@ -620,7 +620,7 @@ namespace Happy_BuYu.Game
 
         public void ShowVipPanel()
         {
-            Happy_BuYu.GlobalVO.UIManager.OpenUI("132", Lobby.UI_Vip.openByUIButtom);
+            Happy_BuYu.GlobalVO.UIManager.OpenUI(Happy_BuYu.GlobalVO.UI_Id.UIId_Lb_Vip, Lobby.UI_Vip.openByUIButtom);
         }
 
         //处理道具 判断是否可用时发包
@@ -1895,7 +1895,7 @@ namespace Happy_BuYu.Game
             if (!CheckHaveAutoSendFire())
             {
                 // Without a month card or free time left, a panel is opened instead of firing.
-                Happy_BuYu.GlobalVO.UIManager.OpenUI("5009");
+                Happy_BuYu.GlobalVO.UIManager.OpenUI(Happy_BuYu.GlobalVO.UI_Id.UIId_AutoSendFireAlert);
                 return;
             }
 

@@ -904,7 +904,7 @@ namespace Happy_BuYu.Game
             }
             else if (go == chat_btn.gameObject)
             {
-                UIManager.OpenUI("5007", true, 0f, 0f);
+                UIManager.OpenUI(UI_Id.UIId_FishScene_Chat, true, 0f, 0f);
                 HideOperateButton();
             }
             else if (go == shootAuto_btn.gameObject)
@@ -944,7 +944,7 @@ namespace Happy_BuYu.Game
                 }
 
                 string[] str = new string[] { o_play.m_iUserID.ToString(), nickName };
-                UIManager.OpenUI("259", str, 0f, 0f);
+                UIManager.OpenUI(UI_Id.UIId_UI_AQ_AddFriend, str, 0f, 0f);
             }
             else if (go == head_sprBg.gameObject)
             {
@@ -953,7 +953,7 @@ namespace Happy_BuYu.Game
 
                 BY_GamePlayerNode targetPlayer = GDUtil.tableItem.m_ArrSPlayers[this.remember_showPlayerInfoIndex] as BY_GamePlayerNode;
                 int[] arrID = new int[] { targetPlayer.m_iUserID, 0 };
-                UIManager.OpenUI("208", arrID, 0f, 0f);
+                UIManager.OpenUI(UI_Id.UIId_RoleInfo, arrID, 0f, 0f);
             }
             else
             {
@@ -1318,7 +1318,7 @@ namespace Happy_BuYu.Game
                 return;
             }
             
-            UIManager.OpenUI("5006", true, 0f, 0f);
+            UIManager.OpenUI(UI_Id.UIId_FishScene_EquipmentGunSkinPanel, true, 0f, 0f);
         }
 
         private void HandleChangeBet(bool bIsAddBet)
@@ -1451,7 +1451,7 @@ namespace Happy_BuYu.Game
         private void OpenPayGoldUI()
         {
             EnterLobby.SetOpenType(2);
-            UIManager.OpenUI("101", null, 0f, 0f);
+            UIManager.OpenUI(UI_Id.UIId_PayGold, null, 0f, 0f);
         }
 
         private void ShowWeiZhi(int iPos, bool bIsShow)

@@ -415,7 +415,7 @@ namespace Happy_BuYu.Game
                 case "addBossFish":
                     {
                         int iType = (int)msgContent;
-                        GlobalVO.UIManager.OpenUI("5001", iType);
+                        GlobalVO.UIManager.OpenUI(GlobalVO.UI_Id.UIId_FishScene_BossFishCome, iType);
                     }
                     break;
 
@@ -813,7 +813,7 @@ namespace Happy_BuYu.Game
 							byte bFieldStepId = (byte)(objInfo.cShowEffect & 0x03);
 							if(bFieldStepId == (byte)PokerCommon.NMTable.Model.Define.FieldStep.InField ){
 								m_bullPanel.TollGate(true);
-								Happy_BuYu.GlobalVO.UIManager.OpenUI("5002");
+								Happy_BuYu.GlobalVO.UIManager.OpenUI(Happy_BuYu.GlobalVO.UI_Id.UIId_FishScene_FishSchool);
 							}else{
 								m_bullPanel.TollGate(false);
 							}
@@ -1010,7 +1010,7 @@ namespace Happy_BuYu.Game
                                 m_planeInfoPanel.SetLotteryStatus(lotteryReady.cPos, true);
                                 return;
                             }
-                            GlobalVO.UIManager.OpenUI("139", new object[] { lotteryReady.usAwardID, lotteryReady.uiAwardNum });
+                            GlobalVO.UIManager.OpenUI(GlobalVO.UI_Id.UIId_Lb_ChooseLotteryPanel, new object[] { lotteryReady.usAwardID, lotteryReady.uiAwardNum });
                         }
                         break;
 
@@ -1096,7 +1096,7 @@ namespace Happy_BuYu.Game
                         else
                         {
                             InsideMsgUtil.SendInsideMsg(TIPS_SHOW, TextLib.GetText("alert_192"), objPublicInstallation.m_strFishChildKey);
-                            GlobalVO.UIManager.HideUI("5007");
+                            GlobalVO.UIManager.HideUI(GlobalVO.UI_Id.UIId_FishScene_Chat);
                         }
                         break;
 
@@ -1159,7 +1159,7 @@ namespace Happy_BuYu.Game
                         MatchResult mrobj = XConvert.ToObject<MatchResult>(pMsg);
                         if (mrobj.cPos == objPublicinstance.m_iTableNumExtra)
                         {
-                            Happy_BuYu.GlobalVO.UIManager.OpenUI("1103", mrobj);
+                            Happy_BuYu.GlobalVO.UIManager.OpenUI(Happy_BuYu.GlobalVO.UI_Id.UIId_MatchResult, mrobj);
                         }
                         else
                         {
@@ -1207,7 +1207,7 @@ namespace Happy_BuYu.Game
                             }
                             else  //下一场
                             {
-                                GlobalVO.UIManager.OpenUI("161");
+                                GlobalVO.UIManager.OpenUI(GlobalVO.UI_Id.UIId_FastMatchNotQualify);
                             }
 							
 							GlobalVO.CustomizeActivityManage.UpdateActivityProgress(Happy_BuYu.CustomActivity.BY_CustomizeActivityData.ActivityType.CA_FastMatchFinish , 1);

@@ -547,7 +547,7 @@ namespace Happy_BuYu.Game
 			m_aniShuffle.enabled = false;
 			
             selectObj.SetActive(true);
-			GlobalVO.UIManager.DestroyUI("139");
+			GlobalVO.UIManager.DestroyUI(GlobalVO.UI_Id.UIId_Lb_ChooseLotteryPanel);
 		}
 		
 		/// <summary>

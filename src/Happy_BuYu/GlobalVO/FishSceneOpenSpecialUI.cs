@@ -189,7 +189,7 @@ namespace Happy_BuYu.GlobalVO
 			else if(openSortUI == newLogicGiftUI)
 			{
 				openSortUI = monthCardUI;
-				UIManager.OpenUI("136");
+				UIManager.OpenUI(UI_Id.UIId_Lb_EverydayLoginGift);
 
 			}
 			else if(openSortUI == monthCardUI)
@@ -222,7 +222,7 @@ namespace Happy_BuYu.GlobalVO
 			{
 				openSortUI = CustomizeActivityUI;
 				//广告位
-				UIManager.OpenUI("138");
+				UIManager.OpenUI(UI_Id.UIId_Lb_ActivityAdvertisement);
 			}
 			else if(openSortUI == CustomizeActivityUI)
 			{

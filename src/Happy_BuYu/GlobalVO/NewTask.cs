@@ -113,7 +113,7 @@ namespace Happy_BuYu.GlobalVO
                     int[] arr = task.awardArr;
                     // Opens the reward popup once, when the target is reached; awardArr[0] is the
                     // item id and awardArr[1] the count.
-                    UIManager.OpenUI("137", new object[] { GameTools.GetGoodsInfoStrArrByNumId(arr[0])[1],  arr[1].ToString(),null}, 0f, 0f);
+                    UIManager.OpenUI(UI_Id.UIId_Lb_ShowAwardUI, new object[] { GameTools.GetGoodsInfoStrArrByNumId(arr[0])[1],  arr[1].ToString(),null}, 0f, 0f);
                 }
                 // The current num and progress are saved after every change, so progress can be
                 // restored on the next start.

@@ -290,11 +290,11 @@ namespace Happy_BuYu.Lobby
             }
             if (go == btn_Shop.gameObject)
             {
-                UIManager.OpenUI("182");
+                UIManager.OpenUI(UI_Id.UIId_AQ_Shop);
             }
             else if (go == btn_Storage.gameObject)
             {
-                UIManager.OpenUI("192");
+                UIManager.OpenUI(UI_Id.UIId_AQ_Storage);
             }
             else if (go == btn_feed.gameObject)
             {
@@ -304,7 +304,7 @@ namespace Happy_BuYu.Lobby
                 if (feedCount <= 0)
                 {
                     AQ_ShopCof tmpShopData = AQ_ShopData.GetItemShopData(2201);
-                    UIManager.OpenUI("231", tmpShopData);
+                    UIManager.OpenUI(UI_Id.UIId_AQ_BuyItemUI, tmpShopData);
                     return;
                 }    
                 
@@ -333,7 +333,7 @@ namespace Happy_BuYu.Lobby
                 if (drugCount <= 0)
                 {
                     AQ_ShopCof tmpShopData = AQ_ShopData.GetItemShopData(2211);
-                    UIManager.OpenUI("231", tmpShopData);
+                    UIManager.OpenUI(UI_Id.UIId_AQ_BuyItemUI, tmpShopData);
                     return;
                 }
 
@@ -388,7 +388,7 @@ namespace Happy_BuYu.Lobby
                 }
                 else
                 {
-                    UIManager.OpenUI("232");
+                    UIManager.OpenUI(UI_Id.UIId_AQ_InviteFriend);
                 }
             }
             else if (go == btn_Share.gameObject)
@@ -406,7 +406,7 @@ namespace Happy_BuYu.Lobby
                 }
                 else
                 {
-                    UIManager.OpenUI("230");
+                    UIManager.OpenUI(UI_Id.UIId_AQ_Share);
                 }
             }
 
@@ -421,23 +421,23 @@ namespace Happy_BuYu.Lobby
                 else
                 {
                     string[] param = new string[] { AQ_Friend.sendFriend.userID.ToString(), AQ_Friend.sendFriend.nickName };
-                    UIManager.OpenUI("259", param);
+                    UIManager.OpenUI(UI_Id.UIId_UI_AQ_AddFriend, param);
                 }
             }
             else if (go == today_obtain.gameObject)
             {
                 // 收益记录
-                UIManager.OpenUI("243");
+                UIManager.OpenUI(UI_Id.UIId_AQ_ObtainInfo);
             }
             else if (go == btn_visite_info.gameObject)
             {
                 // Passing 1 tells the record panel that there is no unseen visitor notice.
                 if(AQ_Aquarium.IsNoticeRecord){
                     // 访问记录
-                    UIManager.OpenUI("258");
+                    UIManager.OpenUI(UI_Id.UIId_AQ_Visit_Friend);
                 }else{
                     // 访问记录
-                    UIManager.OpenUI("258",1);
+                    UIManager.OpenUI(UI_Id.UIId_AQ_Visit_Friend,1);
                 }
             }
         }

@@ -783,7 +783,7 @@ namespace Happy_BuYu.Lobby
                     PlayMusic("aqu_24");                
                     // This step hands over to another window and returns before the overlay's
                     // collision and arrow are turned on.
-                    UIManager.OpenUI("268", null, 0f, 0f);                     
+                    UIManager.OpenUI(UI_Id.UIId_AQ_OldFish_Guide, null, 0f, 0f);                     
                     return;
                 }
                 Teach_DisplayObj.SetActive(true);
@@ -849,7 +849,7 @@ namespace Happy_BuYu.Lobby
                 {
                     if (curStepIndex == 0)
                     {
-                        UIManager.OpenUI("182", null, 0f, 0f);                     
+                        UIManager.OpenUI(UI_Id.UIId_AQ_Shop, null, 0f, 0f);                     
                     }
                     else if (curStepIndex == 1)
                     {
@@ -888,7 +888,7 @@ namespace Happy_BuYu.Lobby
                 {
                     if (curStepIndex == 0)
                     {
-                        UIManager.OpenUI("192", 3, 0f, 0f);               
+                        UIManager.OpenUI(UI_Id.UIId_AQ_Storage, 3, 0f, 0f);               
                     }
                     else if (curStepIndex == 1)
                     {
@@ -910,7 +910,7 @@ namespace Happy_BuYu.Lobby
                 {
                     if (curStepIndex == 1)
                     {
-                        UIManager.OpenUI("192", 2, 0f, 0f);
+                        UIManager.OpenUI(UI_Id.UIId_AQ_Storage, 2, 0f, 0f);
                     }
                 }
                 else if (curGuideIndex == GUIDE_FRIEND)
@@ -1079,11 +1079,11 @@ namespace Happy_BuYu.Lobby
             {
                 isPopMultLoginUI = false;
                 PlayerPrefs.SetString("ENTER_AQUARIUM_TIME_RECORD" + BY_GlobalData.m_iUserId, BY_GlobalData.GetServerTime().ToString());
-                UIManager.OpenUI("236", null, 0f, 0f);
+                UIManager.OpenUI(UI_Id.UIId_AQ_MultLogin, null, 0f, 0f);
 				return;
             }
             else if (AQ_OldFish_Notice.IsHintOldFish()) {
-                UIManager.OpenUI("263", null, 0f, 0f);
+                UIManager.OpenUI(UI_Id.UIId_AQ_OldFish_Notice, null, 0f, 0f);
                 return;
             }
         }

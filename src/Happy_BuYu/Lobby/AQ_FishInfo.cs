@@ -160,7 +160,7 @@ namespace Happy_BuYu.Lobby
 				}
 				else
 				{
-					GlobalVO.UIManager.OpenUI( "242" , null );
+					GlobalVO.UIManager.OpenUI( GlobalVO.UI_Id.UIId_AQ_FishInfoList , null );
 				}
 				// The detail popup closes whether or not the list opened.
 				PlayUIOpenVClose(1);

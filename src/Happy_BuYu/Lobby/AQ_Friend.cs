@@ -651,7 +651,7 @@ namespace Happy_BuYu.Lobby
 			    }
 			    else
 			    {
-				    UIManager.OpenUI("232", null);
+				    UIManager.OpenUI(UI_Id.UIId_AQ_InviteFriend, null);
 			    }
 		    }
 		    else

@@ -838,7 +838,7 @@ namespace Happy_BuYu.Lobby
 
                 if (BY_GlobalData.IsShowFirstPay())
                 {
-                    UIManager.OpenUI("129", new MessageCallBack(ChargeGem));
+                    UIManager.OpenUI(UI_Id.UIId_Lb_FirstRecharge, new MessageCallBack(ChargeGem));
                 }
                 else
                 {
@@ -891,7 +891,7 @@ namespace Happy_BuYu.Lobby
                             //道具需要另外一个弹窗进行购买
                             if (shopCof.type == 3)
                             {
-                                UIManager.OpenUI("231", shopCof);
+                                UIManager.OpenUI(UI_Id.UIId_AQ_BuyItemUI, shopCof);
                             }
                             else
                             {
@@ -917,12 +917,12 @@ namespace Happy_BuYu.Lobby
                             if (shopCof.type == 1)
                             {
                                 AQ_FishCof fishCof = AQ_FishData.GetAQ_FishCofByNum(shopCof.itemNum);
-                                UIManager.OpenUI("228", fishCof);
+                                UIManager.OpenUI(UI_Id.UIId_AQ_Fetter, fishCof);
                             }
                             else if (shopCof.type == 2)
                             {
                                 AQ_FunitureCof fc = AQ_FunitureData.getFunitureCof(shopCof.itemNum);
-                                UIManager.OpenUI("228", fc);
+                                UIManager.OpenUI(UI_Id.UIId_AQ_Fetter, fc);
 
                             }
                         }
@@ -1345,7 +1345,7 @@ namespace Happy_BuYu.Lobby
             UI_ShowAwardUI04.ExParam ui_awardParam = new UI_ShowAwardUI04.ExParam();
             ui_awardParam.list_Award = list_Award;
             ui_awardParam.fromType = UI_ShowAwardUI04.FromType.FromType_AquariumShop;
-            UIManager.OpenUI("190", ui_awardParam);
+            UIManager.OpenUI(UI_Id.UIId_Lb_ShowAwardUI04, ui_awardParam);
             //为了保证顺序性,发送一条，就必须等待返回,注销后才能发另外一条
             isSending = false;
         }
@@ -1403,7 +1403,7 @@ namespace Happy_BuYu.Lobby
             UI_ShowAwardUI04.ExParam ui_awardParam = new UI_ShowAwardUI04.ExParam();
             ui_awardParam.list_Award = list_Award;
             ui_awardParam.fromType = UI_ShowAwardUI04.FromType.FromType_AquariumShop;
-            UIManager.OpenUI("190", ui_awardParam);
+            UIManager.OpenUI(UI_Id.UIId_Lb_ShowAwardUI04, ui_awardParam);
             //为了保证顺序性,发送一条，就必须等待返回,注销后才能发另外一条
             isSending = false;
 

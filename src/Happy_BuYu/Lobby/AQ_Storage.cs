@@ -1085,7 +1085,7 @@ namespace Happy_BuYu.Lobby
             if (go == btn_PayDiamond.gameObject) {
                 PokerCommon.Music.MusicManage.PlayMusicByNum("by_lobby_btn_1", -1);
                 if (BY_GlobalData.IsShowFirstPay()) {
-                    UIManager.OpenUI("129", new MessageCallBack(ChargeGem));
+                    UIManager.OpenUI(UI_Id.UIId_Lb_FirstRecharge, new MessageCallBack(ChargeGem));
                 } else {
                     UI_Pay.OpenUI("102", null);
                 }
@@ -1156,7 +1156,7 @@ namespace Happy_BuYu.Lobby
 
                             
                             if (!tankEnough && spaceNoEnough) {//---空间不足嘎字
-                                UIManager.OpenUI("227");
+                                UIManager.OpenUI(UI_Id.UIId_AQ_ExpandTank);
                             } else {
                                 SendChangeFishPos(fish, 1);
                             }
@@ -1229,7 +1229,7 @@ namespace Happy_BuYu.Lobby
 							int[] price = item.itemCof.sellPrices;
                             // The quantity panel receives icon, name, both sell price values and
                             // the owned count, as strings in this order.
-                            UIManager.OpenUI("233", new string[] { item.itemCof.icon, item.itemCof.name, price[0] + "", price[1] + "", item.count + "" });
+                            UIManager.OpenUI(UI_Id.UIId_AQ_NumUI, new string[] { item.itemCof.icon, item.itemCof.name, price[0] + "", price[1] + "", item.count + "" });
                             // The quantity picker calls back into confirmSellItem with the count
                             // the player chose.
                             AQ_NumUI.self.confirmMode = confirmSellItem;
@@ -1249,7 +1249,7 @@ namespace Happy_BuYu.Lobby
                     Link link = curGridObj.GetComponent<Link>();
                     if (link != null && link.LinkObject != null) {
                         AQ_Fish fish = (AQ_Fish)link.LinkObject;
-                        UIManager.OpenUI("224", fish);
+                        UIManager.OpenUI(UI_Id.UIId_AQ_FishRename, fish);
                     }
                 }
             } else if(go == modelPosTrans.gameObject) {
@@ -1280,9 +1280,9 @@ namespace Happy_BuYu.Lobby
 	                Link link = curGridObj.GetComponent<Link>();
 	                if (link != null && link.LinkObject != null) {
 	                    if (link.LinkObject is AQ_Fish) {
-	                        UIManager.OpenUI("228", ((AQ_Fish)link.LinkObject).fishCof);
+	                        UIManager.OpenUI(UI_Id.UIId_AQ_Fetter, ((AQ_Fish)link.LinkObject).fishCof);
 	                    } else if (link.LinkObject is AQ_Funiture) {
-	                        UIManager.OpenUI("228", ((AQ_Funiture)link.LinkObject).funitureCof);
+	                        UIManager.OpenUI(UI_Id.UIId_AQ_Fetter, ((AQ_Funiture)link.LinkObject).funitureCof);
 	                    }
 	                }
 	            }
@@ -1307,9 +1307,9 @@ namespace Happy_BuYu.Lobby
                 }
             } else if (go == addGridBtnObj) {
                 if (tabType == 1) {
-                    UIManager.OpenUI("182", 0);
+                    UIManager.OpenUI(UI_Id.UIId_AQ_Shop, 0);
                 } else if (tabType == 2) {
-                    UIManager.OpenUI("182", 1);
+                    UIManager.OpenUI(UI_Id.UIId_AQ_Shop, 1);
                 }
             } else {
 				// Empty grids carry no link object, so clicking them does nothing, but the loop

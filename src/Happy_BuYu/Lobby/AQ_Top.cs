@@ -330,7 +330,7 @@ namespace Happy_BuYu.Lobby
             }
             else if (go == btn_help.gameObject)
             {
-                UIManager.OpenUI("211", null); 
+                UIManager.OpenUI(UI_Id.UIId_AQ_NewHelp, null); 
             }
             else if (go == tm_btn_left.gameObject)
             {
@@ -355,7 +355,7 @@ namespace Happy_BuYu.Lobby
                 // normal pay screen through its callback.
                 if (BY_GlobalData.IsShowFirstPay() == true)
                 {
-                    UIManager.OpenUI("129", new MessageCallBack(this.ChargeMoney));
+                    UIManager.OpenUI(UI_Id.UIId_Lb_FirstRecharge, new MessageCallBack(this.ChargeMoney));
                 }
                 else
                 {
@@ -370,7 +370,7 @@ namespace Happy_BuYu.Lobby
 
                 if (BY_GlobalData.IsShowFirstPay() == true)
                 {
-                    UIManager.OpenUI("129", new MessageCallBack(this.ChargeGem));
+                    UIManager.OpenUI(UI_Id.UIId_Lb_FirstRecharge, new MessageCallBack(this.ChargeGem));
                 }
                 else
                 {
@@ -384,7 +384,7 @@ namespace Happy_BuYu.Lobby
                 // Only valid while a friend is being visited; the trailing 0 is passed through
                 // unchanged.
                 int[] temp = { AQ_Aquarium.aquarium.friend.userID, 0 };
-				UIManager.OpenUI("208" , temp);
+				UIManager.OpenUI(UI_Id.UIId_RoleInfo , temp);
 			}
         }
 

@@ -273,7 +273,7 @@ namespace Happy_BuYu.Lobby
         {
             if (BY_GlobalData.IsShowFirstPay())
             {
-                UIManager.OpenUI("129", new MessageCallBack(ChargeMoney), 0f, 0f);
+                UIManager.OpenUI(UI_Id.UIId_Lb_FirstRecharge, new MessageCallBack(ChargeMoney), 0f, 0f);
             }
             else
             {
@@ -888,7 +888,7 @@ namespace Happy_BuYu.Lobby
 
         public void StartLoadGameNew(object value)
         {
-            UIManager.HideUI("203");
+            UIManager.HideUI(UI_Id.UIId_Lb_IslandInfo);
 
             BY_GameRecord.getInstance().SendRecord(BY_GlobalData.m_iUserId, 74);
 

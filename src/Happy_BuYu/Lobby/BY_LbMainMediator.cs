@@ -172,12 +172,12 @@ namespace Happy_BuYu.Lobby
 						}
 						if (msgType == "lbCallChooseRoomPanel")
 						{
-							UIManager.OpenUI("167", null, 0f, 0f);
+							UIManager.OpenUI(UI_Id.UIId_ChooseRoomPanel, null, 0f, 0f);
 							return;
 						}
 						if (msgType == "1101")
 						{
-							UIManager.OpenUI("1101", null, 0f, 0f);
+							UIManager.OpenUI(UI_Id.UIId_MatchSelect, null, 0f, 0f);
 							return;
 						}
 					}
@@ -935,7 +935,7 @@ namespace Happy_BuYu.Lobby
 				if (hasGift)
 				{
 					BY_GameRecord.getInstance().SendRecord(BY_GlobalData.m_iUserId, 31);
-					UIManager.OpenUI("136", null, 0f, 0f);
+					UIManager.OpenUI(UI_Id.UIId_Lb_EverydayLoginGift, null, 0f, 0f);
 					LoginGameOpenUI.openSortUI = LoginGameOpenUI.finishUI;
 				}
 				else
@@ -1235,7 +1235,7 @@ namespace Happy_BuYu.Lobby
 					}
 					position += awardSize;
 				}
-				UIManager.OpenUI("150", awards, 0f, 0f);
+				UIManager.OpenUI(UI_Id.UIId_Lb_ShowAwardUI02, awards, 0f, 0f);
 			}
 		}
 
@@ -1291,7 +1291,7 @@ namespace Happy_BuYu.Lobby
 			else if (res.iResult == 3)
 			{
 				BY_AlertPanel.m_instance.Display(TextLib.GetText("alert_055"), string.Empty, null, false, null, 10, null, false, BY_AlertPanel.ShowType.type_Common);
-				UIManager.OpenUI("131", null, 0f, 0f);
+				UIManager.OpenUI(UI_Id.UIId_Lb_Forge, null, 0f, 0f);
 				UI_Forge.isSending = false;
 			}
 			else
@@ -1456,7 +1456,7 @@ namespace Happy_BuYu.Lobby
 			{
 				BY_LbChooseScenePanel.self.btn_ChooseRoom.gameObject.SetActive(true);
 			}
-			UIManager.HideUI("201");
+			UIManager.HideUI(UI_Id.UIId_Lb_Eff_EnterFishSceneByIsland);
 			if (UI_PayWait.Self != null)
 			{
 				UI_PayWait.Self.OnInfullQuit(string.Empty);

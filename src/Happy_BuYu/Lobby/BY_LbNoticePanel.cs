@@ -45,7 +45,7 @@ namespace Happy_BuYu.Lobby
 
             if (go == close_btn.gameObject)
             {
-                GlobalVO.UIManager.HideUI("202");
+                GlobalVO.UIManager.HideUI(GlobalVO.UI_Id.UIId_Lb_Notice);
             }
         }
 

@@ -153,7 +153,7 @@ namespace Happy_BuYu.Lobby
                 object[] arrParam = new object[2];
                 arrParam[0] = iRoomID;
                 arrParam[1] = iRoomType;
-                UIManager.OpenUI("203", arrParam, 0, 0);
+                UIManager.OpenUI(UI_Id.UIId_Lb_IslandInfo, arrParam, 0, 0);
             }
         }
     }

@@ -118,7 +118,7 @@ namespace Happy_BuYu.Lobby
                 UI_ShowAwardUI04.ExParam exParam = new UI_ShowAwardUI04.ExParam();
                 exParam.list_Award = award;
                 exParam.fromType = UI_ShowAwardUI04.FromType.FromType_GameShareAward;
-                UIManager.OpenUI("190", exParam);
+                UIManager.OpenUI(UI_Id.UIId_Lb_ShowAwardUI04, exParam);
                 if (type == MSG_INVITE_AWARD_GET && UI_ShareAward.self != null)
                 {
                     UI_ShareAward.self.awardList.RemoveAll(a => a.iUserId == res.iUserId);

@@ -100,7 +100,7 @@ namespace Happy_BuYu.Lobby
             }
             else
             {
-                UIManager.DestroyUI("138");
+                UIManager.DestroyUI(UI_Id.UIId_Lb_ActivityAdvertisement);
                 LoginGameOpenUI.OpenSortUI();
             }
 
@@ -156,7 +156,7 @@ namespace Happy_BuYu.Lobby
                 // Once every advert has been shown, the close button ends the whole sequence.
                 if (index == list_NoticeMsg.Count)
                 {
-                    UIManager.DestroyUI("138");
+                    UIManager.DestroyUI(UI_Id.UIId_Lb_ActivityAdvertisement);
                     LoginGameOpenUI.OpenSortUI();
                     return;
                 }
@@ -179,7 +179,7 @@ namespace Happy_BuYu.Lobby
                     {
                         if (CPrint.isPrint)
                             Debug.LogError("点击跳转的编号：" + arr_Str[1]);
-                        UIManager.DestroyUI("138");
+                        UIManager.DestroyUI(UI_Id.UIId_Lb_ActivityAdvertisement);
                         LoginGameOpenUI.SetFinish(false);
                         Happy_BuYu.CustomActivity.UI_CustomizeActivity.GoToActivity(arr_Str[1], 5);
                     }
@@ -215,7 +215,7 @@ namespace Happy_BuYu.Lobby
             }
             else
             {
-                UIManager.DestroyUI("138");
+                UIManager.DestroyUI(UI_Id.UIId_Lb_ActivityAdvertisement);
                 LoginGameOpenUI.OpenSortUI();
             }
         }

@@ -107,7 +107,7 @@ namespace Happy_BuYu.Lobby
                 else
                 {
                     HideUI();
-                    UIManager.OpenUI("130");
+                    UIManager.OpenUI(UI_Id.UIId_Lb_MonthCard);
                 }
             }
             if (go == btn_UseFree.gameObject)
@@ -121,7 +121,7 @@ namespace Happy_BuYu.Lobby
             if (go == btn_BuyMonth.gameObject)
             {
                 HideUI();
-                UIManager.OpenUI("130");
+                UIManager.OpenUI(UI_Id.UIId_Lb_MonthCard);
             }
         }
 

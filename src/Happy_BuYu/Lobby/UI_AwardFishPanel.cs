@@ -238,7 +238,7 @@ namespace Happy_BuYu.Lobby
                 }
                 // Passes the lottery's fromType back so it reopens in the same mode; null when no
                 // lottery instance exists.
-                UIManager.OpenUI("134", ex, 0f, 0f);
+                UIManager.OpenUI(UI_Id.UIId_Lb_Lottery, ex, 0f, 0f);
             }
             else if (go == btn_left.gameObject)
             {

@@ -445,7 +445,7 @@ namespace Happy_BuYu.Lobby
 				else if (pLBPlayerNode.m_iGunBetValue < 1000)
 				{
 					BY_AlertPanel.m_instance.Display (TextLib.GetText ("alert_015"));
-				}else UIManager.OpenUI("131",null,0,0);//购买界面
+				}else UIManager.OpenUI(UI_Id.UIId_Lb_Forge,null,0,0);//购买界面
 			}
 			else if (go == BtnDecompose.gameObject)
 			{
@@ -663,7 +663,7 @@ namespace Happy_BuYu.Lobby
 			bagGift.haveOpenTimes=bagGift.haveOpenTimes+1;
 			bagGift.lastOpenTime=BY_GlobalData.GetServerTime();
 			int[][] awardConArr=bagGift.GetAward(bagGift.haveOpenTimes);
-			UIManager.OpenUI("229",new object[]{awardConArr,null},0,0);
+			UIManager.OpenUI(UI_Id.UIId_Lb_ShowAwardUI_More,new object[]{awardConArr,null},0,0);
 
 			Bag_BagGiftData.RemoveBagGiftFromBag(bagGift);
 			sending_GetGift_id=0;

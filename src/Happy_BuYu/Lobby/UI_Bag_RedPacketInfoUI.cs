@@ -75,7 +75,7 @@ namespace Happy_BuYu.Lobby
 				
 				if(UI_Bag.self!=null)UI_Bag.self.CloseUI(true);
 				
-				UIManager.OpenUI("175",null,0,0);
+				UIManager.OpenUI(UI_Id.UIId_FactionList,null,0,0);
 				
 
 			}

@@ -85,8 +85,8 @@ namespace Happy_BuYu.Lobby
             // The enter button opens UI "175" and hides UI "113" before this popup hides itself.
             if (go == btn_enter.gameObject)
             {
-                GlobalVO.UIManager.OpenUI("175");
-                GlobalVO.UIManager.HideUI("113");
+                GlobalVO.UIManager.OpenUI(GlobalVO.UI_Id.UIId_FactionList);
+                GlobalVO.UIManager.HideUI(GlobalVO.UI_Id.UIId_Bag);
                 HideUI();
             }
             else if (go == close_btn.gameObject)                      // 关闭界面

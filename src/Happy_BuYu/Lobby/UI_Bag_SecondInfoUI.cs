@@ -537,7 +537,7 @@ namespace Happy_BuYu.Lobby
                         {
                             if (CheckIsHaveGive())
                             {
-                                Happy_BuYu.GlobalVO.UIManager.OpenUI("141");
+                                Happy_BuYu.GlobalVO.UIManager.OpenUI(Happy_BuYu.GlobalVO.UI_Id.UIId_Bag_SecondGiveUI);
                             }
                         }
                         // The popup hides even when CheckIsHaveGive refused.
@@ -580,7 +580,7 @@ namespace Happy_BuYu.Lobby
                 }
                 else
                 {
-                    Happy_BuYu.GlobalVO.UIManager.OpenUI("131");
+                    Happy_BuYu.GlobalVO.UIManager.OpenUI(Happy_BuYu.GlobalVO.UI_Id.UIId_Lb_Forge);
                     this.HideUI();
                 }
             }

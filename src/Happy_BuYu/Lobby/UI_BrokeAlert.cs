@@ -84,7 +84,7 @@ namespace Happy_BuYu.Lobby
             {
                 // The code below uses self at once, so this call must create the panel and run
                 // Awake before it returns.
-                UIManager.OpenUI("142", false, 0, 0);
+                UIManager.OpenUI(UI_Id.UIId_BrokeAlert, false, 0, 0);
             }
             else
             {

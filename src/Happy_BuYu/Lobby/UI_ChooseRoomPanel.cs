@@ -56,7 +56,7 @@ namespace Happy_BuYu.Lobby
 			}
 	        if(self == null || !self.gameObject.activeSelf)  
 	        {  
-	            UIManager.OpenUI("167", null, 0f, 0f);  
+	            UIManager.OpenUI(UI_Id.UIId_ChooseRoomPanel, null, 0f, 0f);  
 	        }
 			else
 			{

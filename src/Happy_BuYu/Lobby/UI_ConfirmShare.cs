@@ -93,7 +93,7 @@ namespace Happy_BuYu.Lobby
                     // skipped.
                     UI_GameShare.HandleNotShare(2);   //发送请求关闭分享净值界面
                 }
-                UIManager.DestroyUI("269");
+                UIManager.DestroyUI(UI_Id.UIId_ConfirmShare);
             }
             else
                 if (go == btn_Share.gameObject)
@@ -106,7 +106,7 @@ namespace Happy_BuYu.Lobby
                         lb_AwardTips.gameObject.SetActive(false);
                         // Leading 2 marks this share source; the catch values follow in the same
                         // order as received.
-                        UIManager.OpenUI("256", 
+                        UIManager.OpenUI(UI_Id.UIId_GameShare, 
                             new int[] { 2, iDeadFishType, goldGunNum, silverGunNum });
                     }
                     else

@@ -159,8 +159,8 @@ namespace Happy_BuYu.Lobby
 				
 				// Opens the reward display with today's gift texture and then destroys panel
 				// "151".
-				UIManager.OpenUI("119",sprArr[day-1].transform.FindChild("spr_goodsAll/spr_goodsAll").GetComponent<UITexture>().mainTexture, 0f, 0f);
-				UIManager.DestroyUI("151");
+				UIManager.OpenUI(UI_Id.UIId_SailPlayEffectPanel,sprArr[day-1].transform.FindChild("spr_goodsAll/spr_goodsAll").GetComponent<UITexture>().mainTexture, 0f, 0f);
+				UIManager.DestroyUI(UI_Id.UIId_Lb_ContinueGift);
 			}
 		}  
 	}

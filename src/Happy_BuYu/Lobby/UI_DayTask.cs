@@ -157,7 +157,7 @@ namespace Happy_BuYu.Lobby
                 UpdateDayTask();
             }
             Task.CheckIsHaveTaskAwardGain_All();
-            GlobalVO.UIManager.HideUI("196");
+            GlobalVO.UIManager.HideUI(GlobalVO.UI_Id.UIId_CustomizeActivity);
         }
 
         public void UpdateDayTask()

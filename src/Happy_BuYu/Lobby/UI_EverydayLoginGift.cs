@@ -255,7 +255,7 @@ namespace Happy_BuYu.Lobby
                 }
                 if (canCLose)
                 {
-                    Happy_BuYu.GlobalVO.UIManager.DestroyUI("136");
+                    Happy_BuYu.GlobalVO.UIManager.DestroyUI(Happy_BuYu.GlobalVO.UI_Id.UIId_Lb_EverydayLoginGift);
                     Happy_BuYu.GlobalVO.LoginGameOpenUI.OpenSortUI();
                 }
                 else
@@ -444,7 +444,7 @@ namespace Happy_BuYu.Lobby
         {
             if (go == (btn_close).gameObject)
             {
-                Happy_BuYu.GlobalVO.UIManager.DestroyUI("136");
+                Happy_BuYu.GlobalVO.UIManager.DestroyUI(Happy_BuYu.GlobalVO.UI_Id.UIId_Lb_EverydayLoginGift);
                 Happy_BuYu.GlobalVO.LoginGameOpenUI.OpenSortUI();
             }
             else if (go == (spr_upIcon).gameObject)
@@ -472,9 +472,9 @@ namespace Happy_BuYu.Lobby
                 if (Happy_BuYu.GlobalVO.BY_GlobalData.g_bIsNewer)
                 {
                     Happy_BuYus.Util.BY_GameRecord.getInstance().SendRecord(Happy_BuYu.GlobalVO.BY_GlobalData.m_iUserId, 33);
-                    Happy_BuYu.GlobalVO.UIManager.OpenUI("119", null);
+                    Happy_BuYu.GlobalVO.UIManager.OpenUI(Happy_BuYu.GlobalVO.UI_Id.UIId_SailPlayEffectPanel, null);
 
-                    Happy_BuYu.GlobalVO.UIManager.DestroyUI("136");
+                    Happy_BuYu.GlobalVO.UIManager.DestroyUI(Happy_BuYu.GlobalVO.UI_Id.UIId_Lb_EverydayLoginGift);
                     Happy_BuYu.GlobalVO.UIManager.isAllowClickOpenUI = false;
                 }
                 else
@@ -497,7 +497,7 @@ namespace Happy_BuYu.Lobby
                             GoodsNetSender.AddAward(new int[][] { new int[] { 6, 100 } }, 1, true);
                         }
 
-                        Happy_BuYu.GlobalVO.UIManager.OpenUI("229", new object[] { self.awardShowArr, null }, 0f, 0f);
+                        Happy_BuYu.GlobalVO.UIManager.OpenUI(Happy_BuYu.GlobalVO.UI_Id.UIId_Lb_ShowAwardUI_More, new object[] { self.awardShowArr, null }, 0f, 0f);
                     }
                     else
                     {
@@ -627,7 +627,7 @@ namespace Happy_BuYu.Lobby
                     GlobalVO.SpecialGunAttribute attriTemp = GlobalVO.BY_SpecialGunProfiles.GetEquipmentBaseAtt(1501);
                     if (attriTemp != null)
                     {
-                        GlobalVO.UIManager.OpenUI("137", new object[] { attriTemp.iconName, "1", null });
+                        GlobalVO.UIManager.OpenUI(GlobalVO.UI_Id.UIId_Lb_ShowAwardUI, new object[] { attriTemp.iconName, "1", null });
                     }
                 }
             }

@@ -220,23 +220,23 @@ namespace Happy_BuYu.Lobby
 				}
 				else if (go == btn_audit.gameObject)
 				{
-					UIManager.OpenUI("179", null, 0f, 0f);
+					UIManager.OpenUI(UI_Id.UIId_FactionAudit, null, 0f, 0f);
 				}
 				else if (go == btn_getwelfare.gameObject)
 				{
-					UIManager.OpenUI("186", null, 0f, 0f);
+					UIManager.OpenUI(UI_Id.UIId_FactionRedPacket, null, 0f, 0f);
 				}
 				else if (go == btn_member.gameObject)
 				{
-					UIManager.OpenUI("176", null, 0f, 0f);
+					UIManager.OpenUI(UI_Id.UIId_FactionMember, null, 0f, 0f);
 				}
 				else if ((go == btn_rank.gameObject) || (go == spr_rank.gameObject))
 				{
-					UIManager.OpenUI("177", null, 0f, 0f);
+					UIManager.OpenUI(UI_Id.UIId_FactionRank, null, 0f, 0f);
 				}
 				else if (go == btn_Task.gameObject)
 				{
-					UIManager.OpenUI("247", null, 0f, 0f);
+					UIManager.OpenUI(UI_Id.UIId_FactionDice, null, 0f, 0f);
 				}
 				else if (go == btn_Fish.gameObject)
 				{
@@ -249,7 +249,7 @@ namespace Happy_BuYu.Lobby
 				}
 				else if (go == btn_chat.gameObject)
 				{
-					UIManager.OpenUI("195", null, 0f, 0f);
+					UIManager.OpenUI(UI_Id.UIId_FactionChat, null, 0f, 0f);
 				}
 				else if (go == btn_Invite.gameObject)
 				{
@@ -294,7 +294,7 @@ namespace Happy_BuYu.Lobby
 				}
 				else if (go == btn_Running.gameObject)
 				{
-					UIManager.OpenUI("187", null, 0f, 0f);
+					UIManager.OpenUI(UI_Id.UIId_FactionRankGS, null, 0f, 0f);
 				}
 				else if (go == btn_BuYu.gameObject)
 				{
@@ -328,7 +328,7 @@ namespace Happy_BuYu.Lobby
 				}
 				else if (go == btn_huoyue.gameObject)
 				{
-					UIManager.OpenUI("162", null, 0f, 0f);
+					UIManager.OpenUI(UI_Id.UIId_DayTask, null, 0f, 0f);
 				}
 				else if (go == cancel_btn.gameObject)
 				{
@@ -379,7 +379,7 @@ namespace Happy_BuYu.Lobby
 					}
 					CPrint.printString("UI_Faction name_Admin : " + BY_GlobalData.club_Self.name_Admin);
 
-					UIManager.OpenUI("256", new int[] { 16 }, 0f, 0f);
+					UIManager.OpenUI(UI_Id.UIId_GameShare, new int[] { 16 }, 0f, 0f);
 				}
 			}
 		}
@@ -413,7 +413,7 @@ namespace Happy_BuYu.Lobby
 
 		private void CallBack_Packet()
 		{
-			UIManager.OpenUI("186", null, 0f, 0f);
+			UIManager.OpenUI(UI_Id.UIId_FactionRedPacket, null, 0f, 0f);
 		}
 
 		/// <summary>
@@ -1150,7 +1150,7 @@ namespace Happy_BuYu.Lobby
 						// active.
 						if (isNeedPacket == 1)
 						{
-							UIManager.OpenUI("186", null, 0f, 0f);
+							UIManager.OpenUI(UI_Id.UIId_FactionRedPacket, null, 0f, 0f);
 						}
 					}
 					if ((BY_GlobalData.club_Self != null) && (searchID == BY_GlobalData.club_Self.id))

@@ -485,7 +485,7 @@ namespace Happy_BuYu.Lobby
                 int k=0;
                 // The profile panel receives the user id plus a second argument of 0.
                 System.Int32[] openArgs = new int[] { p.userID, k };//请求玩家数据
-                UIManager.OpenUI("208", openArgs);
+                UIManager.OpenUI(UI_Id.UIId_RoleInfo, openArgs);
             }
            
         }

@@ -718,7 +718,7 @@ namespace Happy_BuYu.Lobby
             int[][] awardList = Sdk.Tools.splitStrToIntArr2("6," + awardCount_1, "|", ",", false);
             UI_ShowAwardUI07.ExParam exParam = new UI_ShowAwardUI07.ExParam();
             exParam.list_Award = awardList;
-            UIManager.OpenUI("221", exParam);
+            UIManager.OpenUI(UI_Id.UIId_Lb_ShowAwardUI07, exParam);
 
         }
 
@@ -811,7 +811,7 @@ namespace Happy_BuYu.Lobby
             SetUIShow();
             // Reads the coin count from the award panel opened by the claim. That panel must still
             // exist when the capture finishes.
-            UIManager.OpenUI("256", new int[] { 17, UI_ShowAwardUI07.self.curExParam.list_Award[0][1] });
+            UIManager.OpenUI(UI_Id.UIId_GameShare, new int[] { 17, UI_ShowAwardUI07.self.curExParam.list_Award[0][1] });
         }
 
         public void PlayDragonAni()
@@ -1113,7 +1113,7 @@ namespace Happy_BuYu.Lobby
                 UI_ShowAwardUI07.ExParam exParam = new UI_ShowAwardUI07.ExParam();
                 exParam.list_Award = awardList;
                 exParam.fromType = UI_ShowAwardUI07.FromType.FromType_Dice;
-                UIManager.OpenUI("221", exParam);
+                UIManager.OpenUI(UI_Id.UIId_Lb_ShowAwardUI07, exParam);
 
                 // The panel may already be closed, so only the stored dice state is cleared.
                 if (self == null)

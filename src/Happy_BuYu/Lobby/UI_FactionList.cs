@@ -190,7 +190,7 @@ namespace Happy_BuYu.Lobby {
             } else if (go == head_tex.gameObject) {
                 // checkId is the admin id that ShowClubInfo stored. The second element is 0.
                 int[] tmpP = new int[]{checkId,0};
-                UIManager.OpenUI("208" , tmpP);
+                UIManager.OpenUI(UI_Id.UIId_RoleInfo , tmpP);
 
 
             }

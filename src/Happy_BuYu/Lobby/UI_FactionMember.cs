@@ -505,7 +505,7 @@ namespace Happy_BuYu.Lobby
             else if (go == head_Membertex.gameObject)
             {
                 int[] args = { checkMemberId, 0 };
-                UIManager.OpenUI("208", args);
+                UIManager.OpenUI(UI_Id.UIId_RoleInfo, args);
             }
         }
 

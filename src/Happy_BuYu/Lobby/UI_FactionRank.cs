@@ -402,7 +402,7 @@ namespace Happy_BuYu.Lobby
                 // checkId is the leader id last set by ShowClubInfo. The second value is passed as
                 // 0.
                 Int32[] xInfo = { checkId, 0 };
-                UIManager.OpenUI("208", xInfo, 0f, 0f);
+                UIManager.OpenUI(UI_Id.UIId_RoleInfo, xInfo, 0f, 0f);
             }
         }
 

@@ -474,7 +474,7 @@ namespace Happy_BuYu.Lobby
                 {
                     // The profile UI is given the member's userID and a second value of 0.
                     int[] p = new int[2] { (int)link.LinkObject, 0 };
-                    UIManager.OpenUI("208", p, 0f, 0f);
+                    UIManager.OpenUI(UI_Id.UIId_RoleInfo, p, 0f, 0f);
                 }
             }
         }

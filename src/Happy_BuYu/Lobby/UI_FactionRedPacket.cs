@@ -212,7 +212,7 @@ namespace Happy_BuYu.Lobby
             }
             else if (go == btn_rank.gameObject)
             {
-                UIManager.OpenUI("187", null, 0f, 0f);
+                UIManager.OpenUI(UI_Id.UIId_FactionRankGS, null, 0f, 0f);
             }
             else if (go == btn_rule.gameObject)
             {
@@ -343,7 +343,7 @@ namespace Happy_BuYu.Lobby
             DataInputStream _inStream = new DataInputStream(pMsg, 4);
             int money = _inStream.ReadInt();            
             PokerCommon.Music.MusicManage.PlayMusicByNum("by_fishappear_spe",-1);
-            UIManager.OpenUI("188", money, 0f, 0f);
+            UIManager.OpenUI(UI_Id.UIId_Lb_ShowAwardUI03, money, 0f, 0f);
             BY_LbPlayerNode player = GDUtil.myPlay as BY_LbPlayerNode;
             // The coins are credited on the client as soon as the reply is handled, before any
             // later sync with the server.

@@ -94,7 +94,7 @@ namespace Happy_BuYu.Lobby
 					OnCloseFunc();
 				}
 
-				BY_GlobalData.Instance.UIManager.DestroyUI("129");
+				BY_GlobalData.Instance.UIManager.DestroyUI(Happy_BuYu.GlobalVO.UI_Id.UIId_Lb_FirstRecharge);
 
 			}
 

@@ -83,7 +83,7 @@ namespace Happy_BuYu.Lobby
         #region 静态方法
         public static void OpenUI()
         {
-            UIManager.OpenUI("131");
+            UIManager.OpenUI(UI_Id.UIId_Lb_Forge);
         }
         #endregion
 
@@ -637,7 +637,7 @@ namespace Happy_BuYu.Lobby
                 // panel.
                 if (!UI_Forge.isSending)
                 {
-                    UIManager.DestroyUI("131");
+                    UIManager.DestroyUI(UI_Id.UIId_Lb_Forge);
                 }
             }
         }

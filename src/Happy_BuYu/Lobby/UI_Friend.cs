@@ -525,7 +525,7 @@ namespace Happy_BuYu.Lobby
 
 			if (go == btn_addfriend.gameObject)
 			{
-				GlobalVO.UIManager.OpenUI("171", null, 0f, 0f);
+				GlobalVO.UIManager.OpenUI(GlobalVO.UI_Id.UIId_FriendSearch, null, 0f, 0f);
 
 			}
 			else if (go == tog_man.gameObject
@@ -727,7 +727,7 @@ namespace Happy_BuYu.Lobby
 					else
 					{
 						string[] stri_arr = new string[]{"1",nick.userID.ToString(),nick.nickName};
-						GlobalVO.UIManager.OpenUI("113", stri_arr, 0f, 0f);
+						GlobalVO.UIManager.OpenUI(GlobalVO.UI_Id.UIId_Bag, stri_arr, 0f, 0f);
 						// The panel is only hidden, not destroyed, so it can come back after the
 						// gift screen.
 						gameObject.SetActive(false);
@@ -824,7 +824,7 @@ namespace Happy_BuYu.Lobby
 				friendHandle = add;
 
 				string[] arr_str = {add.userID.ToString(),add.nickName};
-				GlobalVO.UIManager.OpenUI("259", arr_str, 0f, 0f);
+				GlobalVO.UIManager.OpenUI(GlobalVO.UI_Id.UIId_UI_AQ_AddFriend, arr_str, 0f, 0f);
 			}
 			else if (go.name == "btn_Back")
 			{
@@ -909,7 +909,7 @@ namespace Happy_BuYu.Lobby
 					isAlreadyRequest = 1;
 
 				int[] hui = {head.userID,isAlreadyRequest};
-				GlobalVO.UIManager.OpenUI("208", hui, 0f, 0f);
+				GlobalVO.UIManager.OpenUI(GlobalVO.UI_Id.UIId_RoleInfo, hui, 0f, 0f);
 			}
 			else if (go.name == "btn_Recall")
 			{
@@ -3141,7 +3141,7 @@ namespace Happy_BuYu.Lobby
 					else
 					{
 						string[] stri_arr = new string[]{"1",friendHandle.userID.ToString(),friendHandle.nickName};
-						GlobalVO.UIManager.OpenUI("113", stri_arr, 0f, 0f);//打开赠送界面
+						GlobalVO.UIManager.OpenUI(GlobalVO.UI_Id.UIId_Bag, stri_arr, 0f, 0f);//打开赠送界面
 						self.gameObject.SetActive(false);
 					}
 					isFromSend = false;
@@ -3217,7 +3217,7 @@ namespace Happy_BuYu.Lobby
 					CPrint.printString("UI_Friend callOpenId = " + callOpenId);
 					if(GameSet.isOpenAbility == 1)
 					{
-						GlobalVO.UIManager.OpenUI("280", callOpenId, 0f, 0f);//打开送祝福界面
+						GlobalVO.UIManager.OpenUI(GlobalVO.UI_Id.UIId_SendFriendMsg, callOpenId, 0f, 0f);//打开送祝福界面
 						if (UI_SendFriendMsg.self != null)
 						{
 							UI_SendFriendMsg.self.gameObject.GetComponent<UIPanel>().depth = UI_RankingPanel.self.sv_rank.GetComponent<UIPanel>().depth + 50;

@@ -111,7 +111,7 @@ namespace Happy_BuYu.Lobby
             }
             else if (go == btn_addfriend.gameObject)
             {
-                GlobalVO.UIManager.OpenUI("171", null, 0f, 0f);
+                GlobalVO.UIManager.OpenUI(GlobalVO.UI_Id.UIId_FriendSearch, null, 0f, 0f);
             }
         }
 

@@ -128,7 +128,7 @@ namespace Happy_BuYu.Lobby
                 // The add-friend panel receives the user ID as a string together with the
                 // nickname.
                 string[] obj = { friend.userID.ToString(), friend.nickName };
-                GlobalVO.UIManager.OpenUI("173", obj, 0f, 0f);
+                GlobalVO.UIManager.OpenUI(GlobalVO.UI_Id.UIId_FriendYZ, obj, 0f, 0f);
             }
             else if (go == btn_change.gameObject)
             {
@@ -160,7 +160,7 @@ namespace Happy_BuYu.Lobby
                 friend_Add = friend;
                 int iUserVisitNBR = 0;
                 int[] param = { friend.userID, iUserVisitNBR };
-                GlobalVO.UIManager.OpenUI("208", param, 0f, 0f);
+                GlobalVO.UIManager.OpenUI(GlobalVO.UI_Id.UIId_RoleInfo, param, 0f, 0f);
             }
         }
 
@@ -416,7 +416,7 @@ namespace Happy_BuYu.Lobby
                 if (self != null && self.gameObject.activeSelf)
                 {
                     string[] obj = { friend.userID.ToString(), friend.nickName };
-                    GlobalVO.UIManager.OpenUI("259", obj, 0f, 0f);
+                    GlobalVO.UIManager.OpenUI(GlobalVO.UI_Id.UIId_UI_AQ_AddFriend, obj, 0f, 0f);
 
                 }
             }

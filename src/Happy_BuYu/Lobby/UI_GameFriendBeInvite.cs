@@ -117,12 +117,12 @@ namespace Happy_BuYu.Lobby
 
 
 
-                UIManager.OpenUI("241", null, 0f, 0f);
+                UIManager.OpenUI(UI_Id.UIId_GameFriendBeInvite, null, 0f, 0f);
             }
             else
             {
                 receiveList.Clear();
-                UIManager.HideUI("241");
+                UIManager.HideUI(UI_Id.UIId_GameFriendBeInvite);
             }
         }
 

@@ -737,7 +737,7 @@ namespace Happy_BuYu.Lobby
                 }
             }
            
-            UIManager.HideUI("256");
+            UIManager.HideUI(UI_Id.UIId_GameShare);
         }
 
         public void CallBack(byte[] data)
@@ -1082,7 +1082,7 @@ namespace Happy_BuYu.Lobby
                             BY_GamePlayerNode player = GDUtil.myPlay as BY_GamePlayerNode;
                             player.AddFishSceneGoods(list_Award);
                         }
-                        UIManager.OpenUI("190", tempExParam, 0f, 0f);
+                        UIManager.OpenUI(UI_Id.UIId_Lb_ShowAwardUI04, tempExParam, 0f, 0f);
                         isGetAward = 0;
                     }
 

@@ -169,7 +169,7 @@ namespace Happy_BuYu.Lobby
                     UI_Bag.self.HideUI();
                 } else {
                     PokerCommon.Music.MusicManage.PlayMusicByNum("by_lobby_btn_1", -1);
-                    GlobalVO.UIManager.OpenUI("113", null);
+                    GlobalVO.UIManager.OpenUI(GlobalVO.UI_Id.UIId_Bag, null);
                 }                
             }
             else if (go == btn_Forge.gameObject)
@@ -184,7 +184,7 @@ namespace Happy_BuYu.Lobby
                     BY_AlertPanel.m_instance.Display(TextLib.GetText("alert_015"), string.Empty, null);
                     return;
                 }
-                GlobalVO.UIManager.OpenUI("131", null);
+                GlobalVO.UIManager.OpenUI(GlobalVO.UI_Id.UIId_Lb_Forge, null);
             }
             else if (go == btn_GoPlay.gameObject) {
                 if (!FunctionControl.GetFunctionIsOpen("203", true)) return;
@@ -199,38 +199,38 @@ namespace Happy_BuYu.Lobby
                     return;
                 }
                 PokerCommon.Music.MusicManage.PlayMusicByNum("by_lobby_btn_1", -1);
-                GlobalVO.UIManager.OpenUI("170", null);
+                GlobalVO.UIManager.OpenUI(GlobalVO.UI_Id.UIId_Friend, null);
             }
             else if (go == btn_Up.gameObject)
             {
                 PokerCommon.Music.MusicManage.PlayMusicByNum("by_lobby_btn_1", -1);
-                GlobalVO.UIManager.OpenUI("272", null);
+                GlobalVO.UIManager.OpenUI(GlobalVO.UI_Id.UIId_BottomSettings, null);
             }
             else if (go == btn_Task.gameObject)
             {
                 PokerCommon.Music.MusicManage.PlayMusicByNum("by_lobby_btn_1", -1);
-                GlobalVO.UIManager.OpenUI("162", null);
+                GlobalVO.UIManager.OpenUI(GlobalVO.UI_Id.UIId_DayTask, null);
             }
             else if (go == btn_Strengthen.gameObject)
             {
                 PokerCommon.Music.MusicManage.PlayMusicByNum("by_lobby_btn_1", -1);
-                GlobalVO.UIManager.OpenUI("165", null);
+                GlobalVO.UIManager.OpenUI(GlobalVO.UI_Id.UIId_AO_Strengthen, null);
             }
             else if (go == btn_Skill.gameObject)
             {
                 PokerCommon.Music.MusicManage.PlayMusicByNum("by_lobby_btn_1", -1);
-                GlobalVO.UIManager.OpenUI("166", null);
+                GlobalVO.UIManager.OpenUI(GlobalVO.UI_Id.UIId_AO_Skill, null);
             }
 
             else if (go == btn_Activity.gameObject)
             {
                 PokerCommon.Music.MusicManage.PlayMusicByNum("by_lobby_btn_1", -1);
-                GlobalVO.UIManager.OpenUI("196", 2);
+                GlobalVO.UIManager.OpenUI(GlobalVO.UI_Id.UIId_CustomizeActivity, 2);
             }
             else if (go == btn_Rank.gameObject) {
                 if (!FunctionControl.GetFunctionIsOpen("172", true)) return;
                 PokerCommon.Music.MusicManage.PlayMusicByNum("by_lobby_btn_1", -1);
-                GlobalVO.UIManager.OpenUI("172", null);
+                GlobalVO.UIManager.OpenUI(GlobalVO.UI_Id.UIId_Rank, null);
             }
             else if (go == btn_Niudan.gameObject) {
                 // The Niudan panel can only be opened between 01:00 and 24:00 server time on the
@@ -246,12 +246,12 @@ namespace Happy_BuYu.Lobby
                     return;
                 }
                 PokerCommon.Music.MusicManage.PlayMusicByNum("by_lobby_btn_1", -1);
-                GlobalVO.UIManager.OpenUI("218", null);
+                GlobalVO.UIManager.OpenUI(GlobalVO.UI_Id.UIId_NiudanRank, null);
             }else if (go == btn_Mail.gameObject)
             {
                 if (!FunctionControl.GetFunctionIsOpen("133", true)) return;
                 PokerCommon.Music.MusicManage.PlayMusicByNum("by_lobby_btn_1", -1);
-                GlobalVO.UIManager.OpenUI("133", null);
+                GlobalVO.UIManager.OpenUI(GlobalVO.UI_Id.UIId_Lb_MGMessage, null);
             }
         }
         /// <summary>
@@ -301,10 +301,10 @@ namespace Happy_BuYu.Lobby
             // This toggles the second bar. The arrow sprite is swapped so it matches whether the
             // bar is open or closed.
             if (UI_Lb_Bottom2.self == null || !UI_Lb_Bottom2.self.gameObject.activeSelf) {
-                GlobalVO.UIManager.OpenUI("128", null, -20);
+                GlobalVO.UIManager.OpenUI(GlobalVO.UI_Id.UIId_Lb_Bottom2, null, -20);
                 GameTools.SetPicUISprite(spr_Up, "by_lobby_baseui_btn_zk2");
             } else {
-                GlobalVO.UIManager.HideUI("128");
+                GlobalVO.UIManager.HideUI(GlobalVO.UI_Id.UIId_Lb_Bottom2);
                 GameTools.SetPicUISprite(spr_Up,"by_lobby_baseui_btn_zk1");
             }
         }
@@ -488,11 +488,11 @@ namespace Happy_BuYu.Lobby
                     if (playerNode.m_iGunBetValue == 1000) {
                         string teachIsOvered = PlayerPrefs.GetString(UI_Forge.teach_forge_taget + BY_GlobalData.m_iUserId, string.Empty);
                         if (string.IsNullOrEmpty(teachIsOvered) || teachIsOvered.Equals("1") == false) {
-                            GlobalVO.UIManager.OpenUI("279", null);
+                            GlobalVO.UIManager.OpenUI(GlobalVO.UI_Id.UIId_ForgeLobbyTeach, null);
                         }
                     }
                 } else {
-                    GlobalVO.UIManager.DestroyUI("279");
+                    GlobalVO.UIManager.DestroyUI(GlobalVO.UI_Id.UIId_ForgeLobbyTeach);
                 }
             }
         }

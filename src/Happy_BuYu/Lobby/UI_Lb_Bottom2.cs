@@ -176,7 +176,7 @@ namespace Happy_BuYu.Lobby
             {
                 if (go == this.btn_Exchange.gameObject)
                 {
-                    Happy_BuYu.GlobalVO.UIManager.OpenUI("153", null, 0f, 0f);
+                    Happy_BuYu.GlobalVO.UIManager.OpenUI(Happy_BuYu.GlobalVO.UI_Id.UIId_Lb_ExchangeShop, null, 0f, 0f);
                 }
                 else if (go == this.btn_Invite.gameObject)
                 {
@@ -199,7 +199,7 @@ namespace Happy_BuYu.Lobby
                 }
                 else if (go == this.btn_Sound.gameObject)
                 {
-                    Happy_BuYu.GlobalVO.UIManager.OpenUI("272", null, 0f, 0f);
+                    Happy_BuYu.GlobalVO.UIManager.OpenUI(Happy_BuYu.GlobalVO.UI_Id.UIId_BottomSettings, null, 0f, 0f);
                 }
                 else if (go == this.btn_BackLogin.gameObject)
                 {
@@ -222,7 +222,7 @@ namespace Happy_BuYu.Lobby
                     }
                     if (go == this.btn_TQStart.gameObject)
                     {
-                        Happy_BuYu.GlobalVO.UIManager.OpenUI("246", openParam, 0f, 0f);
+                        Happy_BuYu.GlobalVO.UIManager.OpenUI(Happy_BuYu.GlobalVO.UI_Id.UIId_TeQuan, openParam, 0f, 0f);
                     }
                     else if (go == this.spr_Box.gameObject)
                     {
@@ -230,13 +230,13 @@ namespace Happy_BuYu.Lobby
                     }
                     else if (go == this.btn_QQVIP.gameObject)
                     {
-                        Happy_BuYu.GlobalVO.UIManager.OpenUI("249", openParam, 0f, 0f);
+                        Happy_BuYu.GlobalVO.UIManager.OpenUI(Happy_BuYu.GlobalVO.UI_Id.UIId_OpenQQVip, openParam, 0f, 0f);
                     }
                     else if (go == this.btn_FreeFlow.gameObject)
                     {
                         if (GameSet.isOpenFreeFlow)
                         {
-                            Happy_BuYu.GlobalVO.UIManager.OpenUI("257", null, 0f, 0f);
+                            Happy_BuYu.GlobalVO.UIManager.OpenUI(Happy_BuYu.GlobalVO.UI_Id.UIId_FreeWifi, null, 0f, 0f);
                         }
                         else
                         {

@@ -323,7 +323,7 @@ namespace Happy_BuYu.Lobby
                 {
                     selectMsg = SystemMsg.sysList[selectIndex - SystemMsg.sysList_club.Count];
                 }
-                UIManager.OpenUI("261", selectMsg);
+                UIManager.OpenUI(UI_Id.UIId_Fishery_UI_MailAddType, selectMsg);
                 return;
             }
 
@@ -1293,7 +1293,7 @@ namespace Happy_BuYu.Lobby
         public static void Clear()
         {
             GiveMsg.giveList.Clear();
-            GlobalVO.UIManager.DestroyUI("133");
+            GlobalVO.UIManager.DestroyUI(GlobalVO.UI_Id.UIId_Lb_MGMessage);
         }
 
         //修改文本显示

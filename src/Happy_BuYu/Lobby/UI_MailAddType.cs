@@ -111,7 +111,7 @@ namespace Happy_BuYu.Lobby
                 UI_MGMessage.self.MsgResult();
             }
             BY_LbTipsPanel.self.DisplayMainTips(TextLib.GetText("alert_200"));
-            UIManager.DestroyUI("261");
+            UIManager.DestroyUI(UI_Id.UIId_Fishery_UI_MailAddType);
         }
     }
 }

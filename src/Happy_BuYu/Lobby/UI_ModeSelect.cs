@@ -489,7 +489,7 @@ namespace Happy_BuYu.Lobby
                 HideLobbyBaseUI();
                 if (from == 1)
                 {
-                    GlobalVO.UIManager.OpenUI("253", (object)null, 0f, 0f);
+                    GlobalVO.UIManager.OpenUI(GlobalVO.UI_Id.UIId_AthleticsModeSelect, (object)null, 0f, 0f);
                     UI_LbBg.self.ShowUI(null);
                     UI_FastMatchSignUp.HideEnterFastMatchSign();
                 }
@@ -508,8 +508,8 @@ namespace Happy_BuYu.Lobby
         public void HideLobbyBaseUI()
         {
             UI_ModeSelect.self.HideUI();
-            GlobalVO.UIManager.HideUI("145");
-            GlobalVO.UIManager.HideUI("143");
+            GlobalVO.UIManager.HideUI(GlobalVO.UI_Id.UIId_RunningPackLlight);
+            GlobalVO.UIManager.HideUI(GlobalVO.UI_Id.UIId_Lb_RankingPanel);
             GlobalVO.UIManager.HideUI("-205");
             UI_Lb_Top.self.btn_Back.gameObject.SetActive(true);
         }
@@ -535,11 +535,11 @@ namespace Happy_BuYu.Lobby
             UI_ModeSelect.self.ShowUI(null);
 
             if (!BY_GlobalData.IsIosAuditVer())
-                GlobalVO.UIManager.OpenUI("143", (object)null, 0f, 0f);
+                GlobalVO.UIManager.OpenUI(GlobalVO.UI_Id.UIId_Lb_RankingPanel, (object)null, 0f, 0f);
             UI_LbBg.self.ShowUI(null);
 
             UI_Lb_Top.self.btn_Back.gameObject.SetActive(false);
-            GlobalVO.UIManager.OpenUI("145", (object)null, 0f, 0f);
+            GlobalVO.UIManager.OpenUI(GlobalVO.UI_Id.UIId_RunningPackLlight, (object)null, 0f, 0f);
             if (null != UI_Lb_Right.self)
                 UI_Lb_Right.self.ShowUI(null);
 
@@ -563,7 +563,7 @@ namespace Happy_BuYu.Lobby
 
                 if (index_ModeSelected == ModeIndex.Index_Match)
                 {
-                    GlobalVO.UIManager.HideUI("158");
+                    GlobalVO.UIManager.HideUI(GlobalVO.UI_Id.UIId_Lb_FastMatchSignUp);
                     UI_FastMatchSignUp.ShowEnterFastMatchSign();
                 }
             }
@@ -576,7 +576,7 @@ namespace Happy_BuYu.Lobby
                 UI_Lb_Bottom.self.root_AO.gameObject.SetActive(false);
                 MyRoot.self.anchor_Bottom_UI_Bg.gameObject.SetActive(true);
                 MyRoot.self.anchor_Right_UI_Bg.gameObject.SetActive(true);
-                GlobalVO.UIManager.HideUI("219");
+                GlobalVO.UIManager.HideUI(GlobalVO.UI_Id.UIId_MinerModeSelect);
             }
             else if (index_ModeSelected == ModeIndex.Index_Aquarium)
             {

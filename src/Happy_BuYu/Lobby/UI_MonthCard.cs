@@ -136,7 +136,7 @@ namespace Happy_BuYu.Lobby
                 }
 
                 //关闭月卡界面，打开顺序下一个UI
-                GlobalVO.UIManager.DestroyUI("130");
+                GlobalVO.UIManager.DestroyUI(GlobalVO.UI_Id.UIId_Lb_MonthCard);
                 if (go == btn_gain.gameObject)
                 {
                     LoginGameOpenUI.OpenSortUI();
@@ -158,7 +158,7 @@ namespace Happy_BuYu.Lobby
 
         private void Close()
         {
-            GlobalVO.UIManager.DestroyUI("130");
+            GlobalVO.UIManager.DestroyUI(GlobalVO.UI_Id.UIId_Lb_MonthCard);
         }
 
         private void Init(int iMonthCardRemainDays)

@@ -134,7 +134,7 @@ namespace Happy_BuYu.Lobby
             }
             isHaveGain = false;
             getAward_limitLow = BY_GlobalData.newTaskFinishMaxNum;
-            UIManager.OpenUI("168", null, 0f, 0f);
+            UIManager.OpenUI(UI_Id.UIId_NewTask, null, 0f, 0f);
         }
 
         public static bool CheckIsXinShouRoomLimit()
@@ -285,11 +285,11 @@ namespace Happy_BuYu.Lobby
             int[] awardArr = task.awardArr;
             if (awardArr[0] == -1)
             {
-                UIManager.OpenUI("205", null, 0f, 0f);
+                UIManager.OpenUI(UI_Id.UIId_Lb_ShowAwardUI06, null, 0f, 0f);
             }
             else
             {
-                UIManager.OpenUI("137", new object[] { GameTools.GetGoodsInfoStrArrByNumId(awardArr[0])[1], awardArr[1].ToString(), null }, 0f, 0f);
+                UIManager.OpenUI(UI_Id.UIId_Lb_ShowAwardUI, new object[] { GameTools.GetGoodsInfoStrArrByNumId(awardArr[0])[1], awardArr[1].ToString(), null }, 0f, 0f);
             }
         }
         /**
@@ -403,7 +403,7 @@ namespace Happy_BuYu.Lobby
         private void ShowAwardUIByCountDown()
         {
             int[] awardArr = task.awardArr;
-            UIManager.OpenUI("137", new object[] { GameTools.GetGoodsInfoStrArrByNumId(awardArr[0])[1], awardArr[1] + "", null }, 0f, 0f);
+            UIManager.OpenUI(UI_Id.UIId_Lb_ShowAwardUI, new object[] { GameTools.GetGoodsInfoStrArrByNumId(awardArr[0])[1], awardArr[1] + "", null }, 0f, 0f);
             return;
         }
 
@@ -423,13 +423,13 @@ namespace Happy_BuYu.Lobby
 
             if (NewTask.GetTaskMaxNum() <= BY_GlobalData.newTaskFinishMaxNum)
             {
-                UIManager.DestroyUI("168");
+                UIManager.DestroyUI(UI_Id.UIId_NewTask);
                 return;
             }
 
             if (CheckIsXinShouRoomLimit())
             {
-                   UIManager.DestroyUI("168");
+                   UIManager.DestroyUI(UI_Id.UIId_NewTask);
                    return;
             }
             //炮手本局开火发射次数判断

@@ -380,7 +380,7 @@ namespace Happy_BuYu.Lobby
                     param = new UI_ShowAwardUI07.ExParam();
                     param.list_Award = goodsArr;
                     param.fromType = UI_ShowAwardUI07.FromType.FromType_NiuDan;//扭蛋
-                    UIManager.OpenUI("221", param, 0f, 0f);
+                    UIManager.OpenUI(UI_Id.UIId_Lb_ShowAwardUI07, param, 0f, 0f);
 
                     GoodsNetSender.AddAward(goodsArr, (byte)0x01, true);
 

@@ -227,7 +227,7 @@ namespace Happy_BuYu.Lobby
 				self.awardShowArr[3] = new int[2]{1502,720};
 			}
 			GoodsNetSender.AddAward(self.awardShowArr,0,true);
-			UIManager.OpenUI("229", new object[]{self.awardShowArr, null}, 0f, 0f);
+			UIManager.OpenUI(UI_Id.UIId_Lb_ShowAwardUI_More, new object[]{self.awardShowArr, null}, 0f, 0f);
 		}
 	}
 }

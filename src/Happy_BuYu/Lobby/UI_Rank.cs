@@ -625,7 +625,7 @@ namespace Happy_BuYu.Lobby
                     {
                         // The second element of the array is always 0.
                         int[] info = new int[] { (int)link.LinkObject, 0 };
-                        UIManager.OpenUI("208", info, 0f, 0f);
+                        UIManager.OpenUI(UI_Id.UIId_RoleInfo, info, 0f, 0f);
                     }
                 }
             }

@@ -786,7 +786,7 @@ public class UI_RankingPanel : BY_BasePanel
                 return;
             }
             // Guests get an alert instead, because adding friends needs an account.
-            UIManager.OpenUI("171", null, 0f, 0f);
+            UIManager.OpenUI(UI_Id.UIId_FriendSearch, null, 0f, 0f);
 
             if (UI_Friend_SceondInfoUI.self != null)
             {
@@ -842,7 +842,7 @@ public class UI_RankingPanel : BY_BasePanel
         {
             Link li = go.GetComponent<Link>();
             int id = (int)li.LinkObject;
-            UIManager.OpenUI("208", new int[2] { id, 0 }, 0f, 0f);
+            UIManager.OpenUI(UI_Id.UIId_RoleInfo, new int[2] { id, 0 }, 0f, 0f);
 
 
             if (UI_RoleInfo.self != null)

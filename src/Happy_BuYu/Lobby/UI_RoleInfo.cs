@@ -876,7 +876,7 @@ namespace Happy_BuYu.Lobby
 					string[] exten = new string[]{
 						"2",id.ToString(),userNick
 					};
-					UIManager.OpenUI("113", exten);
+					UIManager.OpenUI(UI_Id.UIId_Bag, exten);
 				}else{
 					return;
 				}
@@ -907,7 +907,7 @@ namespace Happy_BuYu.Lobby
 					return;
 				}
 				string[] exStr = new string[]{id.ToString(),userNick};
-				UIManager.OpenUI("259",exStr);
+				UIManager.OpenUI(UI_Id.UIId_UI_AQ_AddFriend,exStr);
 			}
 			else if(go == btn_Vip.gameObject) // 充值
 			{
@@ -918,7 +918,7 @@ namespace Happy_BuYu.Lobby
 				if (BY_GlobalData.GetGameState () == BY_GlobalData.State_Game.State_Game) {
 					return;
 				}
-				UIManager.OpenUI("132",null);
+				UIManager.OpenUI(UI_Id.UIId_Lb_Vip,null);
 				DestroyUI();
 			}
 			else if(go == btn_Join.gameObject) // 申请
@@ -982,21 +982,21 @@ namespace Happy_BuYu.Lobby
 			}
 			else if(go == btn_tq.gameObject)
 			{
-				UIManager.OpenUI("246", 1);
+				UIManager.OpenUI(UI_Id.UIId_TeQuan, 1);
 			}
 			else if(go==btn_OpenVip.gameObject){
 				if(BY_GlobalData.memberType==0)
 				{
-					UIManager.OpenUI("249", 0);
+					UIManager.OpenUI(UI_Id.UIId_OpenQQVip, 0);
 				}
 				else
 				{
-					UIManager.OpenUI("249", 1);
+					UIManager.OpenUI(UI_Id.UIId_OpenQQVip, 1);
 				}
 			}
 			else if(go==btn_qqtq.gameObject)
 			{
-				UIManager.OpenUI("246", 2);
+				UIManager.OpenUI(UI_Id.UIId_TeQuan, 2);
 			}
 			else if(go==this.spr_tq.gameObject)
 			{

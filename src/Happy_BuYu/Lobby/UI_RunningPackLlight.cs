@@ -258,7 +258,7 @@ namespace Happy_BuYu.Lobby
 				return;
 			}else if(go == btn_show_more.gameObject){
 				//打开全部的推广
-				UIManager.OpenUI("277", null, 0f, 0f);
+				UIManager.OpenUI(UI_Id.UIId_ClubExtend_List, null, 0f, 0f);
 				return;
 			}else{
 				return;

@@ -77,7 +77,7 @@ namespace Happy_BuYu.Lobby
 		{
 			if (self == null) {
 				//界面没有打开的时候，就打开
-				UIManager.OpenUI("212", content, 0f, 766f);
+				UIManager.OpenUI(UI_Id.UIId_RunningPackLlight_Game, content, 0f, 766f);
 			} else {
 				self.runningPackLlightInfoArr.Add(content);
 				self.AddRunningPackLlightToList();

@@ -61,7 +61,7 @@ namespace Happy_BuYu.Lobby
 		{
 			PlayOpenFirstPackageEffDelay ();
 			// Opens panel 120 together with the effect.
-			UIManager.OpenUI("120", null, 0f, 0f);
+			UIManager.OpenUI(UI_Id.UIId_SailShowAward, null, 0f, 0f);
 			BY_GameRecord.getInstance().SendRecord(BY_GlobalData.m_iUserId, 34);
 		}
 		

@@ -371,13 +371,13 @@ namespace Happy_BuYu.Lobby
                 }
                 else   
                 {
-                    UIManager.OpenUI("156");
+                    UIManager.OpenUI(UI_Id.UIId_Lb_ShareCode);
                 }
             
             }
             else if (go == btn_send.gameObject)
             {
-                UIManager.OpenUI("282");
+                UIManager.OpenUI(UI_Id.UIId_Tuijian);
             }
             else if (go == btn_look.gameObject)
             {
@@ -430,7 +430,7 @@ namespace Happy_BuYu.Lobby
 
         void OpenSendShareUI()
         {
-            UIManager.OpenUI("282");
+            UIManager.OpenUI(UI_Id.UIId_Tuijian);
         }
 
         #region 玩法规则数据处理

@@ -31,7 +31,7 @@ namespace Happy_BuYu.Lobby
         /// </summary>
         public static void LoadUI()
         {
-            GlobalVO.UIManager.OpenUI("137", null);
+            GlobalVO.UIManager.OpenUI(GlobalVO.UI_Id.UIId_Lb_ShowAwardUI, null);
             self.gameObject.SetActive(false);
         }
 

@@ -66,7 +66,7 @@ namespace Happy_BuYu.Lobby
             UI_Lb_Bottom.self.PlayBagBtnScale();
             if (this.showCount == 1)
             {
-                GlobalVO.UIManager.DestroyUI("150");
+                GlobalVO.UIManager.DestroyUI(GlobalVO.UI_Id.UIId_Lb_ShowAwardUI02);
             }
         }
 
@@ -76,14 +76,14 @@ namespace Happy_BuYu.Lobby
             UI_Lb_Bottom.self.PlayBagBtnScale();
             if (this.showCount == 2)
             {
-                GlobalVO.UIManager.DestroyUI("150");
+                GlobalVO.UIManager.DestroyUI(GlobalVO.UI_Id.UIId_Lb_ShowAwardUI02);
             }
         }
 
         private void HashCall2()
         {
             UI_Lb_Bottom.self.PlayBagBtnScale();
-            GlobalVO.UIManager.DestroyUI("150");
+            GlobalVO.UIManager.DestroyUI(GlobalVO.UI_Id.UIId_Lb_ShowAwardUI02);
         }
 
         public override void Awake()
@@ -193,7 +193,7 @@ namespace Happy_BuYu.Lobby
             // Confirms on its own after 5 seconds. A manual confirm cancels this so the flight
             // does not run twice.
             base.Invoke("ClickConfirm", 5f);
-            GlobalVO.UIManager.DestroyUI("149");
+            GlobalVO.UIManager.DestroyUI(GlobalVO.UI_Id.UIId_ExchangeCode);
         }
     }
 }

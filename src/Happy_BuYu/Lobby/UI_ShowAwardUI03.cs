@@ -158,7 +158,7 @@ namespace Happy_BuYu.Lobby
                     // claim.
                     isPressShare = true;
                     lb_AwardTips.gameObject.SetActive(false);
-                    UIManager.OpenUI("256", new int[] {10, count }); //界面分享UI
+                    UIManager.OpenUI(UI_Id.UIId_GameShare, new int[] {10, count }); //界面分享UI
                     this.gameObject.SetActive(false);
                 }
             }

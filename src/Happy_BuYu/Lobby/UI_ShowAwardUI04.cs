@@ -173,7 +173,7 @@ namespace Happy_BuYu.Lobby
                 else if (curExParam.fromType == UI_ShowAwardUI04.FromType.FromType_DoubleMiner) // 双人挖矿界面
                 {
                     BY_MinerGame.ModeExitShowUI(2);//回到开始详情界面
-                    UIManager.OpenUI("219");
+                    UIManager.OpenUI(UI_Id.UIId_MinerModeSelect);
                 }
                 else if (curExParam.fromType == UI_ShowAwardUI04.FromType.FromType_FisherySeekTreasure) //捕鱼寻宝返回奖励
                 {
@@ -219,7 +219,7 @@ namespace Happy_BuYu.Lobby
                             // Share payload with type 15: base money, money won beyond base, boxes
                             // left, and max boxes. For example, base 100 and total 250 give 150;
                             // max 5 with 2 opened gives 3.
-                            UIManager.OpenUI("256", new int[5] { 15,
+                            UIManager.OpenUI(UI_Id.UIId_GameShare, new int[5] { 15,
                                                Fishery.UI_SeekTreasure.self.baseMoney, Fishery.UI_SeekTreasure.self.TotalMoney - Fishery.UI_SeekTreasure.self.baseMoney,
                                                Fishery.UI_SeekTreasure.self.MaxOpenBoxNum - Fishery.UI_SeekTreasure.self.btn_BaoXiang_count,
                                                Fishery.UI_SeekTreasure.self.MaxOpenBoxNum }); //游戏分享界面
@@ -242,7 +242,7 @@ namespace Happy_BuYu.Lobby
                         {
                             // Share payload with type 14: total money, guesses left (max minus
                             // count), and max guesses.
-                            UIManager.OpenUI("256", new int[4] { 14,
+                            UIManager.OpenUI(UI_Id.UIId_GameShare, new int[4] { 14,
                                                Fishery.UI_Mourre.self.TotalMoney,Fishery.UI_Mourre.self.fishery_guessMaxNum-Fishery.UI_Mourre.self.count,Fishery.UI_Mourre.self.fishery_guessMaxNum}); //游戏分享界面
                             GetAwardOnMourre(); //领取奖励
                         UIManager.DestroyUI(this.Num);
@@ -256,13 +256,13 @@ namespace Happy_BuYu.Lobby
                     if (BY_MinerDoubleData.gameCount < BY_MinerDoubleData.maxMatch)//还有剩余,继续进入随机匹配
                     {
                         BY_MinerGame.ModeExitShowUI(0); 
-                        UIManager.OpenUI("220"); //要先换标识
+                        UIManager.OpenUI(UI_Id.UIId_MinerMatching); //要先换标识
                     }
                     else
                     {
                         BY_MinerGame.ModeExitShowUI(2);
-                        UIManager.OpenUI("219"); //返回双人模式
-                        UIManager.DestroyUI("220"); //销毁匹配UI
+                        UIManager.OpenUI(UI_Id.UIId_MinerModeSelect); //返回双人模式
+                        UIManager.DestroyUI(UI_Id.UIId_MinerMatching); //销毁匹配UI
                         InsideMsgUtil.SendInsideMsg("-206", TextLib.GetText("alert_712"));//也需要提示今日游戏次数已满
                     }
                     UIManager.DestroyUI(this.Num); //摧毁自己  

@@ -26,7 +26,7 @@ namespace Happy_BuYu.Lobby
         /// </summary>
         public static void LoadUI()
         {
-            GlobalVO.UIManager.OpenUI("205", 1);
+            GlobalVO.UIManager.OpenUI(GlobalVO.UI_Id.UIId_Lb_ShowAwardUI06, 1);
             self.gameObject.SetActive(false);
         }
 

@@ -264,7 +264,7 @@ namespace Happy_BuYu.Lobby
         /// </summary>
         private void CloseUI()
         {
-            UIManager.DestroyUI("229");
+            UIManager.DestroyUI(UI_Id.UIId_Lb_ShowAwardUI_More);
         }
 
         /// <summary>
@@ -292,10 +292,10 @@ namespace Happy_BuYu.Lobby
                             UnityEngine.GameObject.DestroyImmediate(awardObjList[j]);
                         }
 
-                        UIManager.HideUI("229");
+                        UIManager.HideUI(UI_Id.UIId_Lb_ShowAwardUI_More);
                         // Reopen the same panel with the leftovers and the same callbacks, so the
                         // final click still reaches them.
-                        UIManager.OpenUI("229", new object[2] { goodsInfo, this.actionBtnArr }, 0.0f, 0);
+                        UIManager.OpenUI(UI_Id.UIId_Lb_ShowAwardUI_More, new object[2] { goodsInfo, this.actionBtnArr }, 0.0f, 0);
                         return;
                     }
 
@@ -324,7 +324,7 @@ namespace Happy_BuYu.Lobby
                     return;
                 }
                 // Opens the share panel with the first prize's id and count.
-                UIManager.OpenUI("256", new int[4] { 12, 1, id_shareAward, count_shareAward });
+                UIManager.OpenUI(UI_Id.UIId_GameShare, new int[4] { 12, 1, id_shareAward, count_shareAward });
                 CloseUI();
                 return;
             }

@@ -91,7 +91,7 @@ namespace Happy_BuYu.Lobby
                 // panel.
                 UI_ModeSelect.self.Logic_ClickModeBtn(UI_ModeSelect.ModeIndex.Index_Aquarium, 1);
                 UI_ModeSelect.self.tf_finger.SetActive(false);
-                GlobalVO.UIManager.DestroyUI("238");
+                GlobalVO.UIManager.DestroyUI(GlobalVO.UI_Id.UIId_ShowEnterAquariumUI);
             }
         }
         #endregion
@@ -173,7 +173,7 @@ namespace Happy_BuYu.Lobby
 
             if(string.IsNullOrEmpty(result) || !result.Equals("1")){
                 if(MyRoot.self.isEnterAquarium == false){
-                    GlobalVO.UIManager.OpenUI("238", null);
+                    GlobalVO.UIManager.OpenUI(GlobalVO.UI_Id.UIId_ShowEnterAquariumUI, null);
                 }
             }
         }

@@ -86,7 +86,7 @@ namespace Happy_BuYu.Lobby
             {
                 // Destroy this panel first, then record open type 52 for the lobby before leaving
                 // the game scene.
-                UIManager.DestroyUI("239");
+                UIManager.DestroyUI(UI_Id.UIId_ShowLeftDownBtnAlertUI);
                 EnterLobby.SetOpenType(52);
                 Happy_BuYu.Game.BY_GameMain.self.ReturnLobby();
             }else if(go == btn_close.gameObject){

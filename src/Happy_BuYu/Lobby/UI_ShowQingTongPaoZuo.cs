@@ -54,7 +54,7 @@ namespace Happy_BuYu.Lobby
         /// </summary>
         public static void LoadUI()
         {
-            GlobalVO.UIManager.OpenUI("147",null);
+            GlobalVO.UIManager.OpenUI(GlobalVO.UI_Id.UIId_ShowQingTongPaoZuo,null);
             self.gameObject.SetActive(false);
         }
 

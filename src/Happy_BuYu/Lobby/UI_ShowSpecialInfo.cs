@@ -199,7 +199,7 @@ namespace Happy_BuYu.Lobby
 
                 BY_UIMediator.Instance.m_awardPoolPanel.Invoke("ShowSpecialByCoundDown", BY_AwardPoolPanel.showSpecialBtn_coundDown);
 
-                UIManager.HideUI("237");
+                UIManager.HideUI(UI_Id.UIId_ShowSpecialInfo);
 
                 return;
             }

@@ -624,7 +624,7 @@ namespace Happy_BuYu.Lobby
                 m_iBeforeTotalInfull = -1;
                 m_iAfterTotalInfull = -1;
 
-                UIManager.DestroyUI("132");
+                UIManager.DestroyUI(UI_Id.UIId_Lb_Vip);
             }else if(go == lab_boxCollider.gameObject)
             {
                 rememberX = Input.mousePosition.x;
@@ -643,7 +643,7 @@ namespace Happy_BuYu.Lobby
                 hide_BasePanel.gameObject.SetActive(true);
             }
 
-            UIManager.DestroyUI("132");
+            UIManager.DestroyUI(UI_Id.UIId_Lb_Vip);
         }
 
         private void UpdateVipLevel(int iTotalInfullNum)

@@ -182,7 +182,7 @@ namespace Happy_BuYu.Miner
                 {
                     UI_MinerMatching.self.RemoveDisconnectHead();
                     BY_MinerGame.ModeExitShowUI(0);
-                    GlobalVO.UIManager.OpenUI("220");
+                    GlobalVO.UIManager.OpenUI(GlobalVO.UI_Id.UIId_MinerMatching);
                     InsideMsgUtil.SendInsideMsg("-206", TextLib.GetText("alert_695"));
                 }
                 else
@@ -219,8 +219,8 @@ namespace Happy_BuYu.Miner
 
         void DelayStart()
         {
-            GlobalVO.UIManager.OpenUI("217");
-            GlobalVO.UIManager.HideUI("220");
+            GlobalVO.UIManager.OpenUI(GlobalVO.UI_Id.UIId_MinerDouble);
+            GlobalVO.UIManager.HideUI(GlobalVO.UI_Id.UIId_MinerMatching);
             BY_MinerGame.GetInstance().PlayRedayGo();
         }
 
@@ -388,8 +388,8 @@ namespace Happy_BuYu.Miner
             else
             {
                 BY_AlertPanel.m_instance.Display(TextLib.GetText("alert_004"), null, null);
-                GlobalVO.UIManager.OpenUI("219");
-                GlobalVO.UIManager.DestroyUI("220");
+                GlobalVO.UIManager.OpenUI(GlobalVO.UI_Id.UIId_MinerModeSelect);
+                GlobalVO.UIManager.DestroyUI(GlobalVO.UI_Id.UIId_MinerMatching);
                 DestroyUI();
             }
         }

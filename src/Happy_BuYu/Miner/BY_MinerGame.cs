@@ -54,15 +54,15 @@ namespace Happy_BuYu.Miner
     {
         if (model == BY_MinerGame.MinerGameModel.MODEL_Classic_TYPE)
         {
-            UIManager.OpenUI("169", null, 0f, 0f);
+            UIManager.OpenUI(UI_Id.UIId_GoldenMiner, null, 0f, 0f);
         }
         else if (model == BY_MinerGame.MinerGameModel.MODEL_Double_TYPE)
         {
-            UIManager.OpenUI("217", null, 0f, 0f);
+            UIManager.OpenUI(UI_Id.UIId_MinerDouble, null, 0f, 0f);
         }
         else if (model == BY_MinerGame.MinerGameModel.MODEL_Multiplayer_TYPE)
         {
-            UIManager.OpenUI("245", null, 0f, 0f);
+            UIManager.OpenUI(UI_Id.UIId_MinerMultiplayer, null, 0f, 0f);
         }
         // AddComponent runs Awake synchronously, so self is already assigned when the next line
         // dereferences it.
@@ -217,9 +217,9 @@ namespace Happy_BuYu.Miner
             UI_MinerMatching.self.MatchingSetPlayerHead(initData);
             ((UI_MinerDouble)UI_MinerDouble.GetInstance()).InitPlayerHead(initData);
             this.ShowUI(arrData);
-            // The matching panel is hidden once the payload is applied, ending the wait that
-            // EnterGame opened with UI "217".
-            UIManager.HideUI("217");
+            // The two-player panel that EnterGame opened (UI "217") is hidden once the payload is
+            // applied.
+            UIManager.HideUI(UI_Id.UIId_MinerDouble);
             return;
         }
         if (this.gameModel == BY_MinerGame.MinerGameModel.MODEL_Multiplayer_TYPE)
@@ -272,9 +272,9 @@ namespace Happy_BuYu.Miner
     /// </summary>
     public static void HideUI()
     {
-        UIManager.HideUI("169");
-        UIManager.HideUI("217");
-        UIManager.HideUI("210");
+        UIManager.HideUI(UI_Id.UIId_GoldenMiner);
+        UIManager.HideUI(UI_Id.UIId_MinerDouble);
+        UIManager.HideUI(UI_Id.UIId_MinerTeach);
         BY_MinerParamRecord.CreateInstance().ClearData();
         if (BY_MinerGame.self != null)
         {
@@ -764,7 +764,7 @@ namespace Happy_BuYu.Miner
     {
         BY_MinerGame.DestroyUIAndData();
         BY_MinerDoubleNet.DestroyUI();
-        UIManager.DestroyUI("220");
+        UIManager.DestroyUI(UI_Id.UIId_MinerMatching);
         BY_MinerGame.ExitShowUI();
     }
     
@@ -772,7 +772,7 @@ namespace Happy_BuYu.Miner
     {
         // Reason 2 also tears down the two-player network layer before the notice UI "219" opens.
         BY_MinerGame.ModeExitShowUI(2);
-        UIManager.OpenUI("219", null, 0f, 0f);
+        UIManager.OpenUI(UI_Id.UIId_MinerModeSelect, null, 0f, 0f);
     }
     
     /// <summary>
@@ -793,7 +793,7 @@ namespace Happy_BuYu.Miner
         if (reason == 2)
         {
             BY_MinerDoubleNet.DestroyUI();
-            UIManager.DestroyUI("220");
+            UIManager.DestroyUI(UI_Id.UIId_MinerMatching);
             UI_Lb_Top.self.ShowUI(null);
             return;
         }
@@ -825,10 +825,10 @@ namespace Happy_BuYu.Miner
     
     public static void DestroyUIAndData()
     {
-        UIManager.DestroyUI("169");
-        UIManager.DestroyUI("210");
-        UIManager.DestroyUI("217");
-        UIManager.DestroyUI("245");
+        UIManager.DestroyUI(UI_Id.UIId_GoldenMiner);
+        UIManager.DestroyUI(UI_Id.UIId_MinerTeach);
+        UIManager.DestroyUI(UI_Id.UIId_MinerDouble);
+        UIManager.DestroyUI(UI_Id.UIId_MinerMultiplayer);
         if (BY_MinerGame.self != null)
         {
             if (BY_MinerGame.self.gameModel == BY_MinerGame.MinerGameModel.MODEL_Double_TYPE)

@@ -284,32 +284,32 @@ namespace Happy_BuYu.Miner
                 if (teachStep == Teach_Step.Step_One)
                 {
                     DoTeaching = true;
-                    UIManager.HideUI("248");
+                    UIManager.HideUI(UI_Id.UIId_ClassicMinerTeach);
                     NextStep();
                 }
                 else if (teachStep == Teach_Step.Step_Two)
                 {//开始游戏   
                     DoTeaching = true;
-                    UIManager.HideUI("248");
+                    UIManager.HideUI(UI_Id.UIId_ClassicMinerTeach);
                     UI_MinerEntryAlert.self.EnterChoiceProp();
                     NextStep();
                 }
                 else if (teachStep == Teach_Step.Step_Three)
                 {//面罩：道具选择
-                    UIManager.HideUI("248");
+                    UIManager.HideUI(UI_Id.UIId_ClassicMinerTeach);
                     UI_MinerChoiceProp.self.EnterClassicMinerGame();
                 }
                 else if (teachStep == Teach_Step.Step_Four)
                 {//地图
                     DoTeaching = true;
-                    UIManager.HideUI("248");
+                    UIManager.HideUI(UI_Id.UIId_ClassicMinerTeach);
                     UI_MinerMap.self.TeachOpenMapEntryAlert();
                     NextStep();
                 }
                 else if (teachStep == Teach_Step.Step_Five)
                 {  //开始游戏
                     DoTeaching = true;
-                    UIManager.HideUI("248");
+                    UIManager.HideUI(UI_Id.UIId_ClassicMinerTeach);
 
                     UI_MinerEntryAlert.self.EnterChoiceProp();
                     NextStep();
@@ -317,26 +317,26 @@ namespace Happy_BuYu.Miner
                 else if (teachStep == Teach_Step.Step_Six)
                 {//道具选择
                     DoTeaching = true;
-                    UIManager.HideUI("248");
+                    UIManager.HideUI(UI_Id.UIId_ClassicMinerTeach);
                     UI_MinerChoiceProp.self.TeachChoiceProp();
                     NextStep();
                 }
                 else if (teachStep == Teach_Step.Step_Seven)
                 {//道具说明
 
-                    UIManager.HideUI("248");
+                    UIManager.HideUI(UI_Id.UIId_ClassicMinerTeach);
                     NextStep();
                 }
                 else if (teachStep == Teach_Step.Step_Eight)
                 {//游戏盘
                     DoTeaching = true;
-                    UIManager.HideUI("248");
+                    UIManager.HideUI(UI_Id.UIId_ClassicMinerTeach);
                     UI_MinerChoiceProp.self.EnterClassicMinerGame();
                 }
                 else if (teachStep == Teach_Step.Step_Nine)
                 {//掉落金币
                     DoTeaching = true;
-                    UIManager.HideUI("248");
+                    UIManager.HideUI(UI_Id.UIId_ClassicMinerTeach);
                     UI_RightActiveProp.self.TeachUseProp();
                     NextStep();
                 }
@@ -344,7 +344,7 @@ namespace Happy_BuYu.Miner
                 {//使用道具
                     // The last step destroys the panel instead of hiding it, so DestroyUI clears
                     // self and the static flags.
-                    UIManager.DestroyUI("248");
+                    UIManager.DestroyUI(UI_Id.UIId_ClassicMinerTeach);
                     BY_MinerGame.GetInstance().PlayerLaunch();
                 }
             }
@@ -432,7 +432,7 @@ namespace Happy_BuYu.Miner
             // Goes past Step_Ten without a check, so only step Ten's destroy path stops the
             // sequence.
             teachStep = teachStep + 1;
-            UIManager.OpenUI("248", null);
+            UIManager.OpenUI(UI_Id.UIId_ClassicMinerTeach, null);
         }
 
         public void PlayMusic(string musicNum)

@@ -361,7 +361,7 @@ namespace Happy_BuYu.Miner
             {
                 UI_MinerWin.self.Destroy();
             }
-            GlobalVO.UIManager.DestroyUI("198");
+            GlobalVO.UIManager.DestroyUI(GlobalVO.UI_Id.UIId_MinerMapAward);
             self = null;
         }
 
@@ -371,7 +371,7 @@ namespace Happy_BuYu.Miner
             trans_Normal.gameObject.SetActive(true);
             Spr_FlyIcon.gameObject.SetActive(false);
             UI_MinerMap.self.curMapState = UI_MinerMap.MapState.MAPSTATE_MAP;
-            GlobalVO.UIManager.HideUI("144");
+            GlobalVO.UIManager.HideUI(GlobalVO.UI_Id.UIId_Lb_CopyMap);
             // passLimitTypeArr holds the limit kind at index 0 and its amount at index 1.
             passLimitType = (BY_MinerLevelBase.PassLevelLimitType)UI_MinerModeSelect.self.levelManage.curLevel.passLimitTypeArr[0];
             lb_Level.text = (UI_MinerModeSelect.self.levelManage.curLevel.levelNum).ToString();
@@ -400,7 +400,7 @@ namespace Happy_BuYu.Miner
             // The first star uses the same rule, so thresholds 100/400 place it at x = 56.
             starPos.x = endPos * ((float)UI_MinerModeSelect.self.levelManage.curLevel.starRatingArr[0] / (float)UI_MinerModeSelect.self.levelManage.curLevel.starRatingArr[2] * (threeStarXPos / endPos)); //第一个星星的坐标;
             sprArr_Star[0].transform.localPosition = starPos;
-            GlobalVO.UIManager.HideUI("194");
+            GlobalVO.UIManager.HideUI(GlobalVO.UI_Id.UIId_MinerChoiceProp);
             UI_MinerChoiceProp.self.eff_tili.gameObject.SetActive(false);
 
             spr_Progressbar.fillAmount = 0;
@@ -580,11 +580,11 @@ namespace Happy_BuYu.Miner
 
             if (UI_MinerTeach.DoTeaching)
             {
-                GlobalVO.UIManager.OpenUI("210", null);
+                GlobalVO.UIManager.OpenUI(GlobalVO.UI_Id.UIId_MinerTeach, null);
             }
             if(UI_ClassicMinerTeach.DoTeaching)
             {
-                GlobalVO.UIManager.OpenUI("248", 9);
+                GlobalVO.UIManager.OpenUI(GlobalVO.UI_Id.UIId_ClassicMinerTeach, 9);
             }
 
             // The start time is recorded only once the ready-go has finished, so the intro is not
@@ -1028,7 +1028,7 @@ namespace Happy_BuYu.Miner
             }
             else if (BY_MinerGame.GetInstance().GetGameState() == BY_MinerGame.GameState.GAME_PAUSE)
             {
-                GlobalVO.UIManager.HideUI("125");
+                GlobalVO.UIManager.HideUI(GlobalVO.UI_Id.UIId_GamePause);
                 ChangeMinerGameState(BY_MinerGame.GameState.GAME_INGAME);
             }
         }
@@ -1064,7 +1064,7 @@ namespace Happy_BuYu.Miner
         private void MinerGamePause()
         {
             BY_MinerParamRecord.CreateInstance().SetGamePauseStartTime(Tools.GetTime_Local());
-            GlobalVO.UIManager.OpenUI("125", UI_GamePause.FromType.Type_GoldMiner);
+            GlobalVO.UIManager.OpenUI(GlobalVO.UI_Id.UIId_GamePause, UI_GamePause.FromType.Type_GoldMiner);
         }
 
         private void MinerGameEnd(int reason)

@@ -249,7 +249,7 @@ namespace Happy_BuYu.Miner
             // Selections are cleared before hiding so the next ShowUI starts with empty slots and
             // no ticks.
             self.ClearIntoPropList();
-            UIManager.HideUI("194");//关闭右侧选择道具UI
+            UIManager.HideUI(UI_Id.UIId_MinerChoiceProp);//关闭右侧选择道具UI
         }
 
         /// <summary>
@@ -387,7 +387,7 @@ namespace Happy_BuYu.Miner
 
         static void CallBack_AlertBuyEnergy()
         {
-            UIManager.OpenUI("191", null);
+            UIManager.OpenUI(UI_Id.UIId_EnergyExchange, null);
             self.panel_buyConfirm.gameObject.SetActive(false);
         }
 
@@ -480,7 +480,7 @@ namespace Happy_BuYu.Miner
                 && UI_MinerModeSelect.self.levelManage.curLevel.mIsPass == 0)
             {
                 BY_MinerGame.EnterGame(BY_MinerGame.MinerGameModel.MODEL_Classic_TYPE, UI_MinerModeSelect.self.levelManage.curLevel.levelNum);
-                UIManager.OpenUI("210", UI_MinerModeSelect.self.levelManage.curLevel.levelNum);
+                UIManager.OpenUI(UI_Id.UIId_MinerTeach, UI_MinerModeSelect.self.levelManage.curLevel.levelNum);
             }
             else
             {

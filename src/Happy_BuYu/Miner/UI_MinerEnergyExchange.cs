@@ -77,7 +77,7 @@ namespace Happy_BuYu.Miner
             CPrint.printString("UI_MinerEnergyExchange click" + go.name);
             if (go == btn_Close.gameObject)
             {
-                UIManager.HideUI("191");
+                UIManager.HideUI(UI_Id.UIId_EnergyExchange);
             }
             if (go.name == "btn_Price")
             {

@@ -89,7 +89,7 @@ namespace Happy_BuYu.Miner
         public override void HideUI()
         {
             base.HideUI();
-            UIManager.HideUI("207");
+            UIManager.HideUI(UI_Id.UIId_MinerFriendRank);
         }
         public override void DestroyUI()
         {
@@ -101,7 +101,7 @@ namespace Happy_BuYu.Miner
         {
             UI_MinerMap.self.isCanShowFinger = true;
             UI_MinerMap.self.ShowFinger();
-            UIManager.HideUI("193");
+            UIManager.HideUI(UI_Id.UIId_MinerEntryAlert);
             UI_MinerMap.self.curMapState = UI_MinerMap.MapState.MAPSTATE_MAP;
         }
 
@@ -129,8 +129,8 @@ namespace Happy_BuYu.Miner
         /// </summary>
         public void EnterChoiceProp()
         {
-            UIManager.OpenUI("194");
-            UIManager.HideUI("193");
+            UIManager.OpenUI(UI_Id.UIId_MinerChoiceProp);
+            UIManager.HideUI(UI_Id.UIId_MinerEntryAlert);
         }
 
         void ActiveGameObject()
@@ -203,7 +203,7 @@ namespace Happy_BuYu.Miner
             {
                 if (!UI_ClassicMinerTeach.DoTeaching)
                 {
-                    UIManager.OpenUI("248");
+                    UIManager.OpenUI(UI_Id.UIId_ClassicMinerTeach);
                 }
             }
             else
@@ -217,7 +217,7 @@ namespace Happy_BuYu.Miner
                     {
                         if (!UI_ClassicMinerTeach.DoTeaching)
                         {
-                            UIManager.OpenUI("248", 5);
+                            UIManager.OpenUI(UI_Id.UIId_ClassicMinerTeach, 5);
                         }
                     }
                 }

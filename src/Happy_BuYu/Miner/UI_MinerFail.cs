@@ -41,7 +41,7 @@ namespace Happy_BuYu.Miner
             if (go == btn_ok)
             {
                 BY_MinerGame.HideUI();
-                UIManager.HideUI("207");
+                UIManager.HideUI(UI_Id.UIId_MinerFriendRank);
                 gameObject.SetActive(false);
                 UI_MinerMap.self.SetOtherInterface();
                 UI_MinerMap.self.PlayCurPointCTAni();
@@ -56,7 +56,7 @@ namespace Happy_BuYu.Miner
                 UI_MinerMap.self.SetOtherInterface();
                 UI_MinerMap.self.PlayCurPointCTAni();
                 UI_MinerMap.self.gameObject.SetActive(true);
-                UIManager.OpenUI("193");
+                UIManager.OpenUI(UI_Id.UIId_MinerEntryAlert);
             }
         }
 

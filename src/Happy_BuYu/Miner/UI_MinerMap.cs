@@ -235,7 +235,7 @@ namespace Happy_BuYu.Miner
             }
             if(UI_ClassicMinerTeach.DoTeaching)
             {
-                global::Happy_BuYu.GlobalVO.UIManager.OpenUI("248", 4); 
+                global::Happy_BuYu.GlobalVO.UIManager.OpenUI(Happy_BuYu.GlobalVO.UI_Id.UIId_ClassicMinerTeach, 4); 
             }
         }
             
@@ -892,7 +892,7 @@ namespace Happy_BuYu.Miner
             global::Happy_BuYu.GlobalVO.UIManager.DestroyUI(global::Happy_BuYu.GlobalVO.BY_UIName.UI_MineProp);
             global::Happy_BuYu.GlobalVO.UIManager.HideUI(global::Happy_BuYu.GlobalVO.BY_UIName.UI_MinerBg);
             BY_MinerGame.ModeExitShowUI (MinerApplicationType.APPLICATION_IN_LOBBY);
-            global::Happy_BuYu.GlobalVO.UIManager.OpenUI("219", null, 0f, 0f);
+            global::Happy_BuYu.GlobalVO.UIManager.OpenUI(Happy_BuYu.GlobalVO.UI_Id.UIId_MinerModeSelect, null, 0f, 0f);
         }
 
         protected override void OnClick(GameObject go)
@@ -1191,7 +1191,7 @@ namespace Happy_BuYu.Miner
             exParam.fromType = global::Happy_BuYu.Lobby.UI_ShowAwardUI05.FromType.FromType_MinerMap;
             // Cleared before opening so the same award is not shown twice.
             global::Happy_BuYu.Lobby.UI_ShowAwardUI05.AwardData = null;
-            global::Happy_BuYu.GlobalVO.UIManager.OpenUI("198", exParam);
+            global::Happy_BuYu.GlobalVO.UIManager.OpenUI(Happy_BuYu.GlobalVO.UI_Id.UIId_MinerMapAward, exParam);
         }
         public void DelayControl()
         {

@@ -304,14 +304,14 @@ namespace Happy_BuYu.Miner {
             UI_Loading.SetProgress(1f, false);
             UI_Loading.HideLoading();
             isGetInfo = false;
-            UIManager.OpenUI("219", null, 0f, 0f);
+            UIManager.OpenUI(UI_Id.UIId_MinerModeSelect, null, 0f, 0f);
             UI_Lb_Bottom.self.gameObject.SetActive(false);
             UIManager.HideUI("-201");
         }
 
         public void EnterClassic() {
             UIManager.HideUI(this.Num);
-            UIManager.OpenUI("144", 1, 0f, 0f);
+            UIManager.OpenUI(UI_Id.UIId_Lb_CopyMap, 1, 0f, 0f);
         }
 
         /// <summary>

@@ -152,7 +152,7 @@ namespace Happy_BuYu.Miner
         public void ExitUI()
         {
             BY_MinerGame.ModeExitShowUI(1);
-            UIManager.OpenUI("219", null);
+            UIManager.OpenUI(UI_Id.UIId_MinerModeSelect, null);
         }
 
         public void InitPlayerHead(string[][] playerInfoArr)

@@ -110,12 +110,12 @@ namespace Happy_BuYu.Miner
                     exParam.list_Award = arrAward;
                     exParam.fromType = UI_ShowAwardUI04.FromType.FromType_DoubleMiner;
                     exParam.addScore = addScore;
-                    UIManager.OpenUI("190", exParam);
+                    UIManager.OpenUI(UI_Id.UIId_Lb_ShowAwardUI04, exParam);
                 }
                 else
                 {
                     BY_MinerGame.ModeExitShowUI(2);
-                    UIManager.OpenUI("219", null);
+                    UIManager.OpenUI(UI_Id.UIId_MinerModeSelect, null);
                 }
                 gameObject.SetActive(false);
             }

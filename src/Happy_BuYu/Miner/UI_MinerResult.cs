@@ -822,7 +822,7 @@ namespace Happy_BuYu.Miner
                 param.fromType = UI_ShowAwardUI04.FromType.FromType_GolderMiner;
                 // When there are any rewards, the reward screen opens in place of the win or fail
                 // screen.
-                UIManager.OpenUI("190", param);
+                UIManager.OpenUI(UI_Id.UIId_Lb_ShowAwardUI04, param);
                 isAward = true;
             }
 

@@ -150,7 +150,7 @@ namespace Happy_BuYu.Miner
         {
             DoTeaching = false;
             this.btn_Finger.SetActive(false);
-            UIManager.HideUI("210");
+            UIManager.HideUI(UI_Id.UIId_MinerTeach);
         }
 
         /// <summary>
@@ -197,7 +197,7 @@ namespace Happy_BuYu.Miner
                         DoTeaching = true;
                         this.btn_Finger.SetActive(true);
                     }
-                    UIManager.HideUI("210");
+                    UIManager.HideUI(UI_Id.UIId_MinerTeach);
                 }
             }
         }

@@ -190,7 +190,7 @@ namespace Happy_BuYu.Miner
 
 
             // Opens UI "256" with argument 4 whether capture data arrived or null was passed.
-            GlobalVO.UIManager.OpenUI("256", new int[] { 4 });
+            GlobalVO.UIManager.OpenUI(GlobalVO.UI_Id.UIId_GameShare, new int[] { 4 });
             HideOrShowOther(true);
             btn_Next.SetActive(true);
             btn_Share.SetActive(true);

@@ -164,7 +164,7 @@ namespace Happy_BuYu.NewComerTeach
             else if (contain.gameObject == go)
             {
                 HandleExtend(!m_bCurExtend);
-                UIManager.OpenUI("134", UI_ChooseLotteryPanel.FromType.FromType_NewPlayerTeach, 0f, 0f);
+                UIManager.OpenUI(UI_Id.UIId_Lb_Lottery, UI_ChooseLotteryPanel.FromType.FromType_NewPlayerTeach, 0f, 0f);
             }
             else if (match_spr.gameObject == go)
             {
@@ -181,7 +181,7 @@ namespace Happy_BuYu.NewComerTeach
                 // the game.
                 if (m_myPlayerNode.m_iCurGlodNum <= 0)
                 {
-                    UIManager.OpenUI("101", null, 0f, 0f);
+                    UIManager.OpenUI(UI_Id.UIId_PayGold, null, 0f, 0f);
                     return;
                 }
                 // The preference is saved after ReturnLobby. The static flag stays set beyond this
@@ -219,7 +219,7 @@ namespace Happy_BuYu.NewComerTeach
         public void HandleOpenLottery()
         {
             HandleExtend(!m_bCurExtend);
-            UIManager.OpenUI("134", UI_ChooseLotteryPanel.FromType.FromType_NewPlayerTeach, 0f, 0f);
+            UIManager.OpenUI(UI_Id.UIId_Lb_Lottery, UI_ChooseLotteryPanel.FromType.FromType_NewPlayerTeach, 0f, 0f);
         }
 
         /// <summary>

@@ -50,7 +50,7 @@ namespace Happy_BuYu.NewComerTeach
             // assistant button opens, whatever their bet.
             if (m_player.CheckIsNewer())
             {
-                GlobalVO.UIManager.OpenUI("206", null, 0f, 0f);
+                GlobalVO.UIManager.OpenUI(GlobalVO.UI_Id.UIId_Lb_Assistant, null, 0f, 0f);
             }
         }
         public void HidePanel()
@@ -70,7 +70,7 @@ namespace Happy_BuYu.NewComerTeach
             }
             else if (go == btn_assistant.gameObject)
             {
-                GlobalVO.UIManager.OpenUI("206", null, 0f, 0f);
+                GlobalVO.UIManager.OpenUI(GlobalVO.UI_Id.UIId_Lb_Assistant, null, 0f, 0f);
                 PokerCommon.Music.MusicManage.PlayMusicByNum("by_lobby_btn_1", -1);
             }
         }

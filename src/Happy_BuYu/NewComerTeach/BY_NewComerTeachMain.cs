@@ -24,7 +24,7 @@ namespace Happy_BuYu.NewComerTeach
                 GameObject rootNewPlayerTeach = AssetUtil.GetAsset(0, "UIPrefab/NewPlayerTeach/Root_NewPlayerTeach", true) as GameObject;
                 rootNewPlayerTeach.SetActive(true);
             }
-            UIManager.OpenUI("215", null);
+            UIManager.OpenUI(UI_Id.UIId_NewPlayerTeach, null);
         }
 
         private void Awake()

@@ -416,7 +416,7 @@ namespace Happy_BuYu.NewComerTeach
             // always pause.
             if (go == btn_Pause.gameObject)
             {
-                UIManager.OpenUI("125", UI_GamePause.FromType.Type_NewPlayerTeach);
+                UIManager.OpenUI(UI_Id.UIId_GamePause, UI_GamePause.FromType.Type_NewPlayerTeach);
                 return;
             }
             if (playerNode.m_bIsPauseFire) return;
@@ -607,7 +607,7 @@ namespace Happy_BuYu.NewComerTeach
         }
         public void ShowVipPanel()
         {
-            UIManager.OpenUI("132", UI_Vip.openByUIButtom);
+            UIManager.OpenUI(UI_Id.UIId_Lb_Vip, UI_Vip.openByUIButtom);
         }
         /// <summary>
         /// 处理使用锁定、冰冻和加农炮

@@ -967,7 +967,7 @@ namespace Happy_BuYu.NewComerTeach
             }
             else
             {
-                UIManager.OpenUI("5006", true, 0f, 0f);
+                UIManager.OpenUI(UI_Id.UIId_FishScene_EquipmentGunSkinPanel, true, 0f, 0f);
             }
         }
 

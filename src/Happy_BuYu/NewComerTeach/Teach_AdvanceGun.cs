@@ -577,7 +577,7 @@ namespace Happy_BuYu.NewComerTeach
                 if (UI_NewPlayerTeach.self.teachStep == UI_NewPlayerTeach.Teach_Step.Step_Two)
                 {
                     m_bPauseFire = true;
-                    UIManager.HideUI("215");
+                    UIManager.HideUI(UI_Id.UIId_NewPlayerTeach);
                 }
 
                 else if (UI_NewPlayerTeach.self.teachStep == UI_NewPlayerTeach.Teach_Step.Step_Three)
@@ -585,7 +585,7 @@ namespace Happy_BuYu.NewComerTeach
                     if (UI_NewPlayerTeach.self.AddBullet())
                     {
                         m_bPauseFire = true;
-                        UIManager.HideUI("215");
+                        UIManager.HideUI(UI_Id.UIId_NewPlayerTeach);
                     }
                 }
                 else if (UI_NewPlayerTeach.self.teachStep == UI_NewPlayerTeach.Teach_Step.Step_Six)
@@ -593,7 +593,7 @@ namespace Happy_BuYu.NewComerTeach
                     if (UI_NewPlayerTeach.self.AddBullet2())
                     {
                         m_bPauseFire = true;
-                        UIManager.HideUI("215");
+                        UIManager.HideUI(UI_Id.UIId_NewPlayerTeach);
                     }
                 }
             }

@@ -229,14 +229,14 @@ namespace Happy_BuYu.NewComerTeach
                 else if(teachStep == Teach_Step.Step_Four)
                 {
                     DoTeaching = true;
-                    UIManager.HideUI("215");
+                    UIManager.HideUI(UI_Id.UIId_NewPlayerTeach);
                     Teach_UIMediator.CreateInstance().m_lockBetPanel.HandleUnLockBet();
                     return;
                 }
                 else if(teachStep == Teach_Step.Step_Five)
                 {
                     DoTeaching = true;
-                    UIManager.HideUI("215");
+                    UIManager.HideUI(UI_Id.UIId_NewPlayerTeach);
                     Teach_GunMediator.m_Instance.SetPauseFire(false);
                     Teach_UIMediator.CreateInstance().m_operationPanel.HandleLock();
                     this.NextStep();
@@ -245,7 +245,7 @@ namespace Happy_BuYu.NewComerTeach
                 else if(teachStep == Teach_Step.Step_Six)
                 {
                     DoTeaching = true;
-                    UIManager.HideUI("215");
+                    UIManager.HideUI(UI_Id.UIId_NewPlayerTeach);
                     Teach_GunMediator.m_Instance.SetPauseFire(false);
                     Teach_GunMediator.m_Instance.SetAutoFire(true);
                     this.Obj_Effect.transform.FindChild("arrow_spr").gameObject.SetActive(true);
@@ -281,7 +281,7 @@ namespace Happy_BuYu.NewComerTeach
                     {
                         DoTeaching = false;
                         Area_boxCollider.enabled = true;
-                        UIManager.HideUI("215");
+                        UIManager.HideUI(UI_Id.UIId_NewPlayerTeach);
                         if (Happy_BuYu.Lobby.UI_Lottery.self!= null)
                         {
                             Happy_BuYu.Lobby.UI_Lottery.self.HandleGoToChooseLottery();
@@ -296,7 +296,7 @@ namespace Happy_BuYu.NewComerTeach
                 }
                 else
                 {
-                    UIManager.HideUI("215");
+                    UIManager.HideUI(UI_Id.UIId_NewPlayerTeach);
                 }
             }
         }
@@ -476,7 +476,7 @@ namespace Happy_BuYu.NewComerTeach
                 Teach_UIMediator.CreateInstance().m_operationPanel.PlayLoackFishAndAutoFire();
                 Teach_GunMediator.m_Instance.SetPauseFire(false);
             }
-            UIManager.HideUI("215");
+            UIManager.HideUI(UI_Id.UIId_NewPlayerTeach);
         }
 
         public void NextStep()
@@ -485,7 +485,7 @@ namespace Happy_BuYu.NewComerTeach
             // Advances by one with no upper bound. Calling this at Step_Nine would produce 10,
             // which matches no branch, so only steps one to eight should lead here.
             this.teachStep = (Teach_Step)((int)this.teachStep + 1);
-            UIManager.OpenUI("215");//新手教学说明
+            UIManager.OpenUI(UI_Id.UIId_NewPlayerTeach);//新手教学说明
         }
 
         /// <summary>
@@ -499,7 +499,7 @@ namespace Happy_BuYu.NewComerTeach
                 UI_LoginBase.self.CallBack_Cancel_NewPlayerTeach();
             }
             Teach_GunMediator.m_Instance.SetPauseFire(true);
-            UIManager.DestroyUI("215");
+            UIManager.DestroyUI(UI_Id.UIId_NewPlayerTeach);
         }
 
         /// <summary>

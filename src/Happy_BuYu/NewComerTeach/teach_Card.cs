@@ -134,7 +134,7 @@ namespace Happy_BuYu.NewComerTeach
                         break;
                     case 365:
                     case 368:
-                        GlobalVO.UIManager.OpenUI( "5004" );
+                        GlobalVO.UIManager.OpenUI( GlobalVO.UI_Id.UIId_FishScene_NbombAim );
                         break;
                 }
             }

@@ -205,7 +205,7 @@ namespace PokerCommon.BaseBusiness
                             // The array order differs from read order: timesAddRate comes before
                             // times. UI "262" reads by position, so both sides must change
                             // together.
-                            Happy_BuYu.GlobalVO.UIManager.OpenUI("262",
+                            Happy_BuYu.GlobalVO.UIManager.OpenUI(Happy_BuYu.GlobalVO.UI_Id.UIId_DailyMatch_Result,
                                 new int[] { result, userId, isInRank, currScore,timesAddRate,times,clubAddRate}, 0, 0);
                         }
                         else if (msgType == 4)
@@ -245,7 +245,7 @@ namespace PokerCommon.BaseBusiness
                             UI_GrandPrix_ConChallenge.shotNum = 0;
                             // Positional array for UI "276": isInRank, rank, currScore, times,
                             // originScore, vipRate, addRate.
-                            Happy_BuYu.GlobalVO.UIManager.OpenUI("276",
+                            Happy_BuYu.GlobalVO.UIManager.OpenUI(Happy_BuYu.GlobalVO.UI_Id.UIId_GrandPrix_WindUp,
                                 new int[] { isInRank, rank, currScore,times,originScore,vipRate,addRate}, 0, 0);
                         }
                         else if (msgType == 5)
@@ -273,7 +273,7 @@ namespace PokerCommon.BaseBusiness
                                 // One award row: item type 1 with the diamond amount.
                                 param.list_Award = new int[][] { new int[] { 1, diamond } };
                                 param.fromType = Happy_BuYu.Lobby.UI_ShowAwardUI04.FromType.FromType_GrandPrix;
-                                Happy_BuYu.GlobalVO.UIManager.OpenUI("190", param, 0, 0);
+                                Happy_BuYu.GlobalVO.UIManager.OpenUI(Happy_BuYu.GlobalVO.UI_Id.UIId_Lb_ShowAwardUI04, param, 0, 0);
                                 Happy_BuYu.GrandPrix.GrandPrixData.firstGiveDiamond = true;
                                 if (Happy_BuYu.GrandPrix.UI_GrandPrixMain.GetInstance() != null)
                                 {
