@@ -260,7 +260,7 @@ public class AO_GameMain : MonoBehaviour {
 		AO_NetSender.failCount = 0;
 
 		// 每种场次进入任务
-		Task.AddTaskTimes(14, 1);
+		Task.AddTaskTimes(Task.T_JoinAOGame_times, 1);
 	}
 
 

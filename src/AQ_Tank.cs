@@ -387,7 +387,7 @@ public class AQ_Tank
             // The help took one of the player's medicines (the reply does not carry the count).
             AQ_Aquarium.aquarium.SetAqItem(2211, AQ_Aquarium.aquarium.GetItemCount(2211) - 1);
             AQ_Bottom.self.SetDrugNum();
-            Task.AddTaskTimes(26, count, null);
+            Task.AddTaskTimes(Task.T_AQ_Treat_times, count, null);
         }
     }
 

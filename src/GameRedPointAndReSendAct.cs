@@ -95,8 +95,8 @@ public class GameRedPointAndReSendAct
             // Task progress 42 and 43 is updated with the current level and gun bet when the
             // player comes back from fishing. This needs myPlay to be a lobby player node, since
             // there is no null check.
-            Task.AddTaskTimes(42, (int)player_lb.m_iBuYuLevel);
-            Task.AddTaskTimes(43, (int)player_lb.m_iGunBetValue);
+            Task.AddTaskTimes(Task.T_NA_Lv, (int)player_lb.m_iBuYuLevel);
+            Task.AddTaskTimes(Task.T_NA_ReachGun_Bei, (int)player_lb.m_iGunBetValue);
             if (UI_Lb_Bottom.self != null)
             {
                 UI_Lb_Right.self.SetActivityRedDotTag(customActi > 0);

@@ -162,7 +162,7 @@ namespace Happy_BuYu.Daily
                 }
             }
 
-            Task.AddTaskTimes(35, 1, null);
+            Task.AddTaskTimes(Task.T_NA_DaliyMatch_Finish_times, 1, null);
             // Starts the 30-second auto-close ticking once per second; CountDown closes the panel
             // when it reaches zero.
             InvokeRepeating("CountDown", 1, 1f);

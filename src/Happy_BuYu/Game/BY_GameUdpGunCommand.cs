@@ -313,7 +313,7 @@ namespace Happy_BuYu.Game
 
                             if (!param.m_bIsDailyRoom)
                             {
-                                Task.AddTaskTimes(3, 1, null);
+                                Task.AddTaskTimes(Task.T_Shoot_times, 1, null);
                             }
                         }
                         else

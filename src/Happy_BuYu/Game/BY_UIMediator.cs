@@ -731,11 +731,11 @@ namespace Happy_BuYu.Game
                                         if (useprop.iPropID == 368) 
                                         {
                                             m_operationPanel.CheckNBomberShow();
-                                            Task.AddTaskTimes(13, 1);
+                                            Task.AddTaskTimes(Task.T_UseBomb_times, 1);
                                         }
                                         else 
                                         {
-                                            Task.AddTaskTimes(7, 1);
+                                            Task.AddTaskTimes(Task.T_UserItem_times, 1);
                                         }
                                     }
                                     break;
@@ -801,7 +801,7 @@ namespace Happy_BuYu.Game
                                 m_operationPanel.UpdatePropCdTime(364);
                                 m_operationPanel.UpdatePropNum();
                                 m_planeInfoPanel.ShowSkillLab(364, realse.cPos);
-                                Task.AddTaskTimes(7, 1);
+                                Task.AddTaskTimes(Task.T_UserItem_times, 1);
                             }
                         } break;
 
@@ -1034,7 +1034,7 @@ namespace Happy_BuYu.Game
                                     UI_ChooseLotteryPanel.self.ShowChoice(lotteryChoose.cLotteryResult);
                                 }
                                 m_awardPoolPanel.HandleExtend(false);
-                                Task.AddTaskTimes(8, 1);
+                                Task.AddTaskTimes(Task.T_Lottery_times, 1);
                             }
                             else
                             {
@@ -1211,7 +1211,7 @@ namespace Happy_BuYu.Game
                             }
 							
 							GlobalVO.CustomizeActivityManage.UpdateActivityProgress(Happy_BuYu.CustomActivity.BY_CustomizeActivityData.ActivityType.CA_FastMatchFinish , 1);
-                            Task.AddTaskTimes(44,1);
+                            Task.AddTaskTimes(Task.T_NA_FastMatch_Finish_times,1);
 					   break;
 					case (int)LbMsgType.FastMatchingFinalResultNotice://收到快速赛最终结果通知
 						if(CPrint.isPrint){
@@ -1232,7 +1232,7 @@ namespace Happy_BuYu.Game
                             GlobalVO.CustomizeActivityManage.UpdateActivityProgress(Happy_BuYu.CustomActivity.BY_CustomizeActivityData.ActivityType.CA_FastMatchChampion , 1);
                         }
 						GlobalVO.CustomizeActivityManage.UpdateActivityProgress(Happy_BuYu.CustomActivity.BY_CustomizeActivityData.ActivityType.CA_FastMatchFinish , 1);
-                        Task.AddTaskTimes(44,1);
+                        Task.AddTaskTimes(Task.T_NA_FastMatch_Finish_times,1);
                         break;
 //End - 快速赛
                         #endregion

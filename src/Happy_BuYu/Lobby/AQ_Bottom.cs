@@ -630,7 +630,7 @@ namespace Happy_BuYu.Lobby
                 tempFish.CheckFishState();
             }
             // Task progress advances by the number of fish cured in the reply.
-            Task.AddTaskTimes(26, curedCount, null);
+            Task.AddTaskTimes(Task.T_AQ_Treat_times, curedCount, null);
             
             // 创建完毕之后刷新药水数量
             self.SetDrugNum();

@@ -1094,7 +1094,7 @@ namespace Happy_BuYu.Lobby
 				{
 					UI_GiveNew.self.HandleInfoRes();
 				}
-				Task.AddTaskTimes(21, 1, null);
+				Task.AddTaskTimes(Task.T_GiveItem_times, 1, null);
 			}
 		}
 
@@ -1281,12 +1281,12 @@ namespace Happy_BuYu.Lobby
 				// Results 0 and 2 both count toward task 11 and leave isSending to the forge UI.
 				// Result 3 and every other result clear isSending here.
 				UI_Forge.self.PlaySuccessAni();
-				Task.AddTaskTimes(11, 1, null);
+				Task.AddTaskTimes(Task.T_ForgeGun_times, 1, null);
 			}
 			else if (res.iResult == 2)
 			{
 				UI_Forge.self.PlayFailAni(res.iSucNeedEssence);
-				Task.AddTaskTimes(11, 1, null);
+				Task.AddTaskTimes(Task.T_ForgeGun_times, 1, null);
 			}
 			else if (res.iResult == 3)
 			{

@@ -584,7 +584,7 @@ namespace Happy_BuYu.Lobby
                 // The new club's ID goes first in the array passed to UI "174".
                 int[] applyClubID ={msgTemp.clubID,0,2,0 };
                 GlobalVO.UIManager.OpenUI(GlobalVO.UI_Id.UIId_Faction, applyClubID, 0, 0);
-                Task.AddTaskTimes(38, 1);
+                Task.AddTaskTimes(Task.T_NA_JoinFation, 1);
             }
         }
     }

@@ -756,7 +756,7 @@ namespace Happy_BuYu.Lobby {
                 }
                 BY_AlertPanel.m_instance.Display ("加入俱乐部成功！", null, null, false);
                 //添加任务进度--加入属于自己的俱乐部
-                Task.AddTaskTimes(38, 1);
+                Task.AddTaskTimes(Task.T_NA_JoinFation, 1);
             }
            
         }

@@ -1538,7 +1538,7 @@ namespace Happy_BuYu.Lobby
                         UI_FactionChat.curCFriend = null;
 
                         //任务轨迹
-                        Task.AddTaskTimes(38, -1);
+                        Task.AddTaskTimes(Task.T_NA_JoinFation, -1);
                         break;
                     }
                 case (int)MessageDefineLB.ProtocolClient.LB_C_CIP_INVITE:

@@ -374,7 +374,7 @@ namespace Happy_BuYu.Lobby
             {
                 self.RefreshUILabel();
             }
-            Task.AddTaskTimes(32, 1, null);
+            Task.AddTaskTimes(Task.T_RobRedPacket, 1, null);
         }
     }
 }

@@ -992,7 +992,7 @@ namespace Happy_BuYu.Lobby
         /// </summary>
         public static void UpDateShareTask()
         {
-			Task.AddTaskTimes(29, 1, null);
+			Task.AddTaskTimes(Task.T_ShareGame_times, 1, null);
             #region Customize UpDateShareActivity
             CustomizeActivityManage.UpdateActivityProgress(BY_CustomizeActivityData.ActivityType.CA_Share, 1);
             #endregion

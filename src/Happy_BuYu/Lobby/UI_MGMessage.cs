@@ -1363,7 +1363,7 @@ namespace Happy_BuYu.Lobby
             if (self != null)
                 self.MsgResult();
 
-            Task.AddTaskTimes(38, 1);
+            Task.AddTaskTimes(Task.T_NA_JoinFation, 1);
         }
 
         public static void SendRefuse(int mail_id)

@@ -262,7 +262,7 @@ public class UI_MinerDouble : UI_MinerBase
 
 		GlobalVO.CustomizeActivityManage.UpdateActivityProgress(CustomActivity.BY_CustomizeActivityData.ActivityType.CA_PartakePVPMiner, 1);
         //任务
-        Task.AddTaskTimes(34, 1, null);
+        Task.AddTaskTimes(Task.T_ZhuanZhuanLe_Both_FinishTimes, 1, null);
     }
 
 	/// <summary>
