@@ -41,10 +41,10 @@ namespace BuYu.Server
         /// <summary>The tracks of the room's tables (Assets/Resources/BY/Game/speUse/track.asset) the fish swim.</summary>
         static readonly int[] Tracks = { 1, 2, 3 };
         /// <summary>The formation fish, which sit at a place of their own instead of swimming a track: fish type -> its
-        /// places (the bucket: BY_Bucket.m_position 1-4; the mussel: BY_Mejillon.m_position, read at place - 1).</summary>
+        /// places (the bucket: BY_Bucket.m_position 1-4; the mussel: BY_Mejillon.m_position 1-3).</summary>
         public static readonly Dictionary<int, int[]> FormationPlaces = new Dictionary<int, int[]>
         {
-            { 1000, new[] { 1, 2, 3, 4 } }, { 1002, new[] { 2, 3, 4 } },
+            { 1000, new[] { 1, 2, 3, 4 } }, { 1002, new[] { 1, 2, 3 } },
         };
         /// <summary>The prop a fish drops to its killer, whose pick and use set off its blast: the all-screen bomb's
         /// bomb (0x27 answered by 0x28), the numb fish's potion (0x29 answered by 0x2b).</summary>
