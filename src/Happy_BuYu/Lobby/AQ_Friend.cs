@@ -188,12 +188,12 @@ namespace Happy_BuYu.Lobby
 		    int depth = 20;
 		    base.gameObject.GetComponent<UIPanel>().depth = depth;
 		    rank_panel.depth = depth + 1;
-		    Transform transform = rankUI.transform.FindChild("rankPanel");
+		    Transform rankPanel = rankUI.transform.FindChild("rankPanel");
 		    Transform rankPanel2 = rankUI2.transform.FindChild("rankPanel2");
-		    rankTable = transform.FindChild("rankTable");
+		    rankTable = rankPanel.FindChild("rankTable");
 		    visitTable = rankPanel2.FindChild("visitTable");
-		    sv_rank = transform.GetComponent<UIScrollView>();
-		    scrollRect = transform.GetComponent<UI_MyScrollRect>();
+		    sv_rank = rankPanel.GetComponent<UIScrollView>();
+		    scrollRect = rankPanel.GetComponent<UI_MyScrollRect>();
 		    sv_rank.onRestrictWithinBounds = new UIScrollView.OnRestrictWithinBounds(OnRestrictWithinBounds);
 		    sv_rank.GetComponent<UIPanel>().depth = depth + 2;
 		    tm_sv_rank = sv_rank.transform;
