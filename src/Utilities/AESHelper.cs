@@ -151,7 +151,12 @@ namespace Utilities
 			try   
 			{  
 				byte[] ddd = new byte[toEncryptArray.Length+32];
-				int iDecryLen = DecryptStrm.Read(ddd, 0, toEncryptArray.Length+32);
+				int iDecryLen = 0;
+				Int32 readBytes = 0;
+				while((readBytes = DecryptStrm.Read(ddd, iDecryLen, ddd.Length - iDecryLen)) > 0)
+				{
+					iDecryLen += readBytes;
+				}
 				
 				byte[] xxx = new byte[iDecryLen];
 				System.Array.Copy( ddd, 0, xxx, 0, iDecryLen);

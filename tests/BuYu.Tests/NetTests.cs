@@ -264,6 +264,17 @@ namespace BuYu.Tests
         }
 
         [Fact]
+        public void KeylessAesTextLongerThanABlockComesBackWhole()
+        {
+            // AESHelper's pair without an IV (an internal class): decrypting reads every block, not one read's worth.
+            Type aes = typeof(Utilities.AESCrypt).Assembly.GetType("Utilities.AESHelper");
+            Type[] args = { typeof(string), typeof(string) };
+            string text = "{\"userId\":100001,\"token\":\"0123456789\"}";
+            object cipherText = aes.GetMethod("aesEncrypt", args).Invoke(null, new object[] { text, "key" });
+            Assert.Equal(text, aes.GetMethod("aesDecrypt", args).Invoke(null, new object[] { cipherText, "key" }));
+        }
+
+        [Fact]
         public void PackerKeepsFieldsInOrderAndFixedLengths()
         {
             AuthenReqDef req = new AuthenReqDef { cMsgType = 0xE1, iUserID = IPAddress.HostToNetworkOrder(123), szUserToken = "0123456789abcdefXYZ", cRoomNum = 2, raceType = -7 };
