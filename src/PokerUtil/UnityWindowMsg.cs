@@ -119,10 +119,10 @@ namespace PokerUtil
         public static extern Int64 SetWindowLong(IntPtr hWnd, int index, IntPtr dwNewLong);
 
         [DllImport("user32.dll")]
-        public static extern Int32 CallWindowProc(IntPtr oldWndProc, IntPtr hwnd, UInt32 msg, UInt32 wParam, Int32 lParam);
+        public static extern IntPtr CallWindowProc(IntPtr oldWndProc, IntPtr hwnd, UInt32 msg, UIntPtr wParam, IntPtr lParam);
 
         [DllImport("user32.dll")]
-        public static extern Int32 DefWindowProc(IntPtr hwnd, UInt32 msg, UInt32 wParam, Int32 lParam);
+        public static extern IntPtr DefWindowProc(IntPtr hwnd, UInt32 msg, UIntPtr wParam, IntPtr lParam);
 
         [DllImport("user32.dll")]
         public static extern Boolean PostMessage(IntPtr hWnd, UInt32 iMsgType, Int32 wParam, Int32 lParam);
@@ -147,7 +147,7 @@ namespace PokerUtil
         //**
         //* modify window procedure 
         //**
-        public delegate Int32 WindowProc(IntPtr hwnd, UInt32 msg, UInt32 wParam, Int32 lParam);
+        public delegate IntPtr WindowProc(IntPtr hwnd, UInt32 msg, UIntPtr wParam, IntPtr lParam);
 
         /// <summary>
         /// Caches the window handle by process id. A stale entry is dropped once IsWindow fails.
@@ -284,7 +284,7 @@ namespace PokerUtil
             }
         }
 
-        public static Int32 WindowProc2(IntPtr hWnd, UInt32 msg, UInt32 wParam, Int32 lParam)
+        public static IntPtr WindowProc2(IntPtr hWnd, UInt32 msg, UIntPtr wParam, IntPtr lParam)
         {
             switch (msg)
             {
@@ -294,15 +294,15 @@ namespace PokerUtil
                     CallWindowProc(oldWndProc, hWnd, msg, wParam, lParam);
                     break;
                 case WM_NCLBUTTONDOWN:
-                    if (wParam == HTMINBUTTON)
+                    if ((UInt32)wParam == HTMINBUTTON)
                     {
                         mouse_down = MOUSE_STATUS.MIN;
                     }
-                    else if (wParam == HTCLOSE)
+                    else if ((UInt32)wParam == HTCLOSE)
                     {
                         mouse_down = MOUSE_STATUS.CLOSE;
                     }
-                    else if (wParam == HTCAPTION)
+                    else if ((UInt32)wParam == HTCAPTION)
                     {
                         // One buffer is used for both the cursor point and the window rect, so it
                         // is sized for the larger RECT.
@@ -374,11 +374,11 @@ namespace PokerUtil
                     if (mouse_down != MOUSE_STATUS.NULL)
                     {
                         ReleaseCapture();
-                        if (mouse_down == MOUSE_STATUS.CLOSE && wParam == HTCLOSE)
+                        if (mouse_down == MOUSE_STATUS.CLOSE && (UInt32)wParam == HTCLOSE)
                         {
                             PostMessage(hWnd, WM_SYSCOMMAND, SC_CLOSE, 0);
                         }
-                        else if (mouse_down == MOUSE_STATUS.MIN && wParam == HTMINBUTTON)
+                        else if (mouse_down == MOUSE_STATUS.MIN && (UInt32)wParam == HTMINBUTTON)
                         {
                             PostMessage(hWnd, WM_SYSCOMMAND, SC_MINIMIZE, 0);
                         }
@@ -409,7 +409,7 @@ namespace PokerUtil
                     // original return value.
                     return CallWindowProc(oldWndProc, hWnd, msg, wParam, lParam);
             }
-            return 0;
+            return IntPtr.Zero;
         }
 
         //**
@@ -417,7 +417,7 @@ namespace PokerUtil
         //*
         //*
         //**
-        public static Int32 CallNextWndProc(IntPtr hwnd, UInt32 msg, UInt32 wParam, Int32 lParam)
+        public static IntPtr CallNextWndProc(IntPtr hwnd, UInt32 msg, UIntPtr wParam, IntPtr lParam)
         {
             return CallWindowProc(oldWndProc, hwnd, msg, wParam, lParam);
         }
