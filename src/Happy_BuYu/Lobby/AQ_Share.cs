@@ -86,7 +86,10 @@ namespace Happy_BuYu.Lobby
                 AQ_Bottom.self.gameObject.SetActive (true);
                 AQ_Top.self.gameObject.SetActive (true);
                 AQ_Friend.self.gameObject.SetActive (true);
-                AQ_HelperUI.self.gameObject.SetActive (true);
+                if (AQ_HelperUI.self != null)
+                {
+                    AQ_HelperUI.self.gameObject.SetActive (true);
+                }
                 AQ_Right.self.gameObject.SetActive (true);
                 PlayUIOpenVClose (1, "HideUI");
             }
@@ -120,7 +123,10 @@ namespace Happy_BuYu.Lobby
                     AQ_Top.self.gameObject.SetActive (true);
                     AQ_Friend.self.gameObject.SetActive (true);
                     temp_Spr.gameObject.SetActive (false);
-                    AQ_HelperUI.self.gameObject.SetActive (true);
+                    if (AQ_HelperUI.self != null)
+                    {
+                        AQ_HelperUI.self.gameObject.SetActive (true);
+                    }
                     AQ_Right.self.gameObject.SetActive (true);
                     PlayUIOpenVClose (1, "HideUI");
                 }
