@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using BuYu.Server;
 using Xunit;
 using ServerPlayer = BuYu.Server.Player;
@@ -267,6 +268,44 @@ namespace BuYu.Tests
                 Assert.Equal("捕鱼会", club.Name);
                 Assert.Equal(2, club.Member(me.UserId).Position);
                 Assert.True(me.Diamond < diamonds);
+            }
+        }
+
+        /// <summary>A create that the server turns down (the name is taken) answered with the refusal's result code in
+        /// the create's own reply, as the club list's replies carry theirs: the diamonds stay and no club opens.</summary>
+        [Fact]
+        public void ARefusedClubCreationKeepsTheDiamondsAndOpensNoClub()
+        {
+            string name = "同名会" + Guid.NewGuid().ToString("N").Substring(0, 4);
+            NewClub(Other("阿同"), name);
+            int mine = 0;
+            bool refused = false;
+            server.Handlers.Http(129, req =>
+            {
+                if (req.Player != null && req.Player.UserId == Volatile.Read(ref mine))
+                {
+                    req.Reply(7, 0);
+                    refused = true;
+                }
+            });
+            using (PlayerRun p = new PlayerRun(home))
+            {
+                Assert.True(p.QQLogIn(), p.Log);
+                Volatile.Write(ref mine, p.UserId());
+                string diamonds = p.Label(PlayerRun.TopBar + "/tm_Diamond/lab_Diamond");
+                p.Click(PlayerRun.BottomBar + "/btn_Faction");
+                string list = Center + "/UI_FactionList";
+                Assert.True(p.Until(() => p.Tree(list) != null), p.Log);
+                p.Click(list + "/btn_creat");
+                string create = Center + "/UI_CreatFaction";
+                Assert.True(p.Until(() => p.Tree(create) != null), p.Log);
+                p.Type(create + "/nameinput", name);
+                p.Click(create + "/btn_creat");
+                Assert.True(p.Until(() => Volatile.Read(ref refused)), p.Log);
+                p.Wait(2);
+                Assert.Null(p.Tree(ClubPanel));
+                Assert.NotNull(p.Tree(create + "/btn_creat"));
+                Assert.Equal(diamonds, p.Label(PlayerRun.TopBar + "/tm_Diamond/lab_Diamond"));
             }
         }
 

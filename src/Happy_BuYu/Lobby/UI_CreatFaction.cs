@@ -567,6 +567,10 @@ namespace Happy_BuYu.Lobby
                 Msg_result msgTemp =PokerUtil.XConvert.ToObject<Msg_result>(pMsg, ref index);
                 CPrint.printString("iResult=" + msgTemp.iResult);
                 CPrint.printString("clubID=" + msgTemp.clubID);
+                if (msgTemp.iResult != 0)
+                {
+                    return;
+                }
                 // The creation fee is taken from the local balance as a negative amount of goods
                 // type 1.
                 GoodsNetSender.AddAward(new int[][]{ new int[] { 1, -GlobalVO.FactionData.creatCost } }, 1, true);
