@@ -1158,11 +1158,11 @@ namespace Happy_BuYu.Lobby
                     // / 3, so item 4 sits at column 1, row 1.
                     float tableY = 286f;
                     Tools.Instantiate(lab_content_right.gameObject, table.transform, new Vector3(-230f, tableY, 0), Vector3.one);
+                    float startY = tableY - Tools.GetUILabelH(lab_content_right) - 80;
                     // Cleared because the copy inside the table now shows the text.
                     lab_content_right.text = string.Empty;
 
                     float startX = objAwardArr[0].transform.localPosition.x;
-                    float startY = tableY - Tools.GetUILabelH(lab_content_right) - 80;
                     float addX = objAwardArr[1].transform.localPosition.x - objAwardArr[0].transform.localPosition.x;
 
                     float addY = 150;
