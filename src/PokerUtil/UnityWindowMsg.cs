@@ -113,7 +113,7 @@ namespace PokerUtil
         public static extern Int64 GetWindowRect(IntPtr hWnd, IntPtr point);
 
         [DllImport("user32.dll")]
-        public static extern Int64 GetWindowLong(IntPtr hWnd, int index);
+        public static extern Int32 GetWindowLong(IntPtr hWnd, int index);
 
         [DllImport("user32.dll")]
         public static extern Int64 SetWindowLong(IntPtr hWnd, int index, IntPtr dwNewLong);
