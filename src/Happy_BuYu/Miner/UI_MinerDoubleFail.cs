@@ -18,7 +18,7 @@ namespace Happy_BuYu.Miner{
 		GameObject btn_TryAgain;
 
 		
-		UISprite spr_font_exit;
+		public UISprite spr_font_exit;
 		UISprite spr_font_tryagain;
 		/// <summary> 奖励个数 </summary>
 		public int awardCount;
@@ -112,6 +112,7 @@ namespace Happy_BuYu.Miner{
 		}
 		
 		void ActiveGameObject () {
+			Sdk.Tools.SetUIFieldValue(gameObject, this);
 			{ // 设置按钮显示位置
 				Vector3 lp = btn_Exit.transform.localPosition;
 				// With a reward, the exit button is centred and replay is hidden, so the reward
