@@ -95,6 +95,7 @@ namespace AssetUpdate
 				Utilities.Logger.Log("DownloadFile1:" + e.Message);
 				info.errorType = DownloadErrorType.SOCKET_ERROR;
 				info.downloadOver = true;
+				m_pFileDownloading.Add(info);
 			}
 		}
 
@@ -342,7 +343,10 @@ namespace AssetUpdate
 
 			foreach (DownloadInfo info in m_pFileDownloading)
 			{
-				info.httpRequest.Abort();
+				if (info.httpRequest != null)
+				{
+					info.httpRequest.Abort();
+				}
 			}
 
 			m_pFileDownloading.Clear();

@@ -114,6 +114,8 @@ namespace BuYu.Tests
         public void fireDifferFinished(AssetUpdater updater, DownloadErrorType errorType)
         {
             differ = errorType;
+            if (errorType != DownloadErrorType.OK)
+                return;
             changed = new List<string>(updater.AssetDiffer.GetDifResult());
             updater.StartDownload();
         }
@@ -246,6 +248,22 @@ namespace BuYu.Tests
             Assert.Equal(new[] { "config/b.txt" }, listener.changed);
             Assert.Equal(b2, File.ReadAllBytes(Path.Combine(local, "config/b.txt")));
             Assert.Equal(a, File.ReadAllBytes(Path.Combine(local, "a.txt")));
+        }
+
+        /// <summary>A remote root that is no address (no scheme): the list download cannot start, and the
+        /// compare reports it.</summary>
+        [Fact]
+        public void RemoteRootWithNoSchemeReportsTheListDownloadFailure()
+        {
+            AssetUpdater updater = new GameObject("updater").AddComponent<AssetUpdater>();
+            updater.RemoteRoot = "127.0.0.1/res";
+            updater.LocalRoot = Path.Combine(dir, "res");
+            UpdateListener listener = new UpdateListener();
+            updater.AddListener(listener);
+            updater.StartDiffer();
+
+            Assert.True(RunUntil(() => listener.differ != null));
+            Assert.Equal(DownloadErrorType.SOCKET_ERROR, listener.differ);
         }
 
         /// <summary>The compare's rules: a file new in the list is listed, a checksum differing only in
