@@ -55,6 +55,9 @@ namespace AssetUpdate
 		// 监听事件
 		protected HashSet<AssetUpdateListener> m_pListeners = new HashSet<AssetUpdateListener>();
 
+		// 本轮是否有下载失败(有则保留本地的旧md5列表)
+		protected bool m_bDownloadFailed;
+
 		void Awake()
 		{
 			InvokeRepeating("LoopCheck", 0.1f, 0.1f);
@@ -63,6 +66,7 @@ namespace AssetUpdate
 		// 开始文件对比
 		public void StartDiffer()
 		{
+			m_bDownloadFailed = false;
 			string remote = PathTool.CorrectSeparator(PathTool.ConcatDir(m_strRemoteRoot, m_strMD5Name));
 			string local = PathTool.CorrectSeparator(PathTool.ConcatDir(m_strLocalRoot, m_strMD5Name + ".new"));
 
@@ -188,6 +192,11 @@ namespace AssetUpdate
 			{
 				onMD5Downloaded(download);
 			}
+
+			if (download.errorType != DownloadErrorType.OK)
+			{
+				m_bDownloadFailed = true;
+			}
 		}
 
 		private void FileMove(string src, string dest)
@@ -279,11 +288,14 @@ namespace AssetUpdate
 				}
 				else if (m_pFileToDownload.Count == 0 && m_pFileDownloading.Count == 0)
 				{
-					//全部下载完成.
+					//全部下载完成. 有失败时保留旧列表, 下次对比再下载.
 					string src = PathTool.CorrectSeparator(PathTool.ConcatDir(m_strLocalRoot, m_strMD5Name));
 					string dest = src + ".new";
 
-					FileMove(dest, src);
+					if (!m_bDownloadFailed)
+					{
+						FileMove(dest, src);
+					}
 
 					fireAllFinished();
 					break;

@@ -250,6 +250,55 @@ namespace BuYu.Tests
             Assert.Equal(a, File.ReadAllBytes(Path.Combine(local, "a.txt")));
         }
 
+        /// <summary>A file the server lacks (404): the local list stays the old one, so the next update
+        /// lists that file again and gets it.</summary>
+        [Fact]
+        public void FailedFileDownloadKeepsTheOldListForTheNextUpdate()
+        {
+            byte[] b = Encoding.UTF8.GetBytes("room table"), b2 = Encoding.UTF8.GetBytes("room table 2");
+            string local = Path.Combine(dir, "res");
+            Directory.CreateDirectory(Path.Combine(local, "config"));
+            File.WriteAllBytes(Path.Combine(local, "config/b.txt"), b);
+            File.WriteAllText(Path.Combine(local, "files.dat"), List(("config/b.txt", b)));
+            web.Put("/res/files.dat", Encoding.UTF8.GetBytes(List(("config/b.txt", b2))));
+
+            AssetUpdater updater = new GameObject("updater").AddComponent<AssetUpdater>();
+            updater.RemoteRoot = web.Url + "res";
+            updater.LocalRoot = local;
+            UpdateListener listener = new UpdateListener();
+            updater.AddListener(listener);
+            updater.StartDiffer();
+            Assert.True(RunUntil(() => listener.all));
+
+            web.Put("/res/config/b.txt", b2);
+            listener.all = false;
+            updater.StartDiffer();
+            Assert.True(RunUntil(() => listener.all));
+            Assert.Equal(new[] { "config/b.txt" }, listener.changed);
+            Assert.Equal(b2, File.ReadAllBytes(Path.Combine(local, "config/b.txt")));
+        }
+
+        /// <summary>The server lacks the resource list (404): the compare reports the failure and the
+        /// local list is kept.</summary>
+        [Fact]
+        public void FailedListDownloadKeepsTheLocalList()
+        {
+            string local = Path.Combine(dir, "res");
+            Directory.CreateDirectory(local);
+            File.WriteAllText(Path.Combine(local, "files.dat"), "a.txt 0a1b");
+
+            AssetUpdater updater = new GameObject("updater").AddComponent<AssetUpdater>();
+            updater.RemoteRoot = web.Url + "res";
+            updater.LocalRoot = local;
+            UpdateListener listener = new UpdateListener();
+            updater.AddListener(listener);
+            updater.StartDiffer();
+
+            Assert.True(RunUntil(() => listener.differ != null));
+            Assert.Equal(DownloadErrorType.SOCKET_ERROR, listener.differ);
+            Assert.Equal("a.txt 0a1b", File.ReadAllText(Path.Combine(local, "files.dat")));
+        }
+
         /// <summary>A remote root that is no address (no scheme): the list download cannot start, and the
         /// compare reports it.</summary>
         [Fact]
