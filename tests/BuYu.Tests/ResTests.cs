@@ -123,6 +123,26 @@ namespace BuYu.Tests
         public void fireAllFinished(AssetUpdater updater) { all = true; }
     }
 
+    /// <summary>A fixed list of asset paths.</summary>
+    class PathsScan : PokerCommon.Resource.IAssetScanMode
+    {
+        readonly List<string> paths;
+        public PathsScan(params string[] paths) { this.paths = new List<string>(paths); }
+        public void ScanningAssert() { }
+        public bool IsDone() { return true; }
+        public List<string> GetAssertPath() { return paths; }
+    }
+
+    /// <summary>A scene's part in a resource load: counts the progress calls and the end.</summary>
+    class LoadEvent : PokerCommon.Resource.IAssetLoadEvent
+    {
+        public int total;
+        public bool final;
+        public void SetCurrentProcess(int iTotalNum, int iCurrentNum) { total = iTotalNum; }
+        public void LoadAssetFinal() { final = true; }
+        public Happy_BuYu.BaseLogic.ResourceDataInfo GetCurResourceDataInfo() { return null; }
+    }
+
     /// <summary>
     /// Resource loading, updates and the platform SDKs: the start's version check through the
     /// update stand-in, the MSDK log-in answer, the resource list compare, the bundle and picture
@@ -313,6 +333,27 @@ namespace BuYu.Tests
 
             Assert.True(RunUntil(() => listener.differ != null));
             Assert.Equal(DownloadErrorType.SOCKET_ERROR, listener.differ);
+        }
+
+        /// <summary>The scene loader that loads one asset a frame takes the other scan modes' paths after the
+        /// main one's, as the scenes pass them (BY_GameMain: the room's list, then its dynamic assets).</summary>
+        [Fact]
+        public void CoroutineLoaderLoadsTheOtherScanModesPaths()
+        {
+            GameObject warehouse = new GameObject("wearhouses");
+            LoadEvent ev = new LoadEvent();
+            warehouse.AddComponent<PokerCommon.Resource.AssetCoroutineResourceLoad>().StartLoad(new PathsScan("Game/fish_1"),
+                new List<PokerCommon.Resource.IAssetScanMode> { new PathsScan("Game/bg/prefab/bg_1") }, ev, 91, warehouse);
+            try
+            {
+                Assert.True(RunUntil(() => ev.final));
+                Assert.Equal(2, ev.total);
+                Assert.True(PokerCommon.Util.AssetUtil.HaveAsset(91, "Game/bg/prefab/bg_1"));
+            }
+            finally
+            {
+                PokerCommon.Util.AssetUtil.m_dicAssets.Remove(91);
+            }
         }
 
         /// <summary>The compare's rules: a file new in the list is listed, a checksum differing only in

@@ -16,6 +16,7 @@ namespace PokerCommon.Resource
         private const string TAG = "AssetCoroutineResourceLoad ";
         private IAssetLoadEvent m_assetLoadEvent;
         private IAssetScanMode m_assetScanMode;
+        private List<IAssetScanMode> m_lisOtherAssetScanMode = new List<IAssetScanMode>();
         private List<string> m_lisLoadAssetPath = new List<string>();
         private GameObject m_wearehous;
         private int m_iType;
@@ -31,8 +32,10 @@ namespace PokerCommon.Resource
             m_wearehous = warehouse;
             m_assetLoadEvent = assetLoadEvent;
             m_assetScanMode = assetScanMode;
+            m_lisOtherAssetScanMode = lisAssetScanMode;
             m_iType = iType;
             m_assetScanMode.ScanningAssert();
+            m_lisOtherAssetScanMode.ForEach(mode => mode.ScanningAssert());
 
             InvokeRepeating("ListenLoadAssetPathFinal", 0.01f, 0.01f);
         }
@@ -42,11 +45,13 @@ namespace PokerCommon.Resource
         /// </summary>
         private void ListenLoadAssetPathFinal()
         {
-            if (m_assetScanMode.IsDone() == false)
+            if (m_assetScanMode.IsDone() == false || m_lisOtherAssetScanMode.Exists(mode => mode.IsDone() == false))
             {
                 return;
             }
-            m_lisLoadAssetPath = m_assetScanMode.GetAssertPath();
+            // The main mode's paths first, then the other modes' in list order.
+            m_lisLoadAssetPath.AddRange(m_assetScanMode.GetAssertPath());
+            m_lisOtherAssetScanMode.ForEach(mode => m_lisLoadAssetPath.AddRange(mode.GetAssertPath()));
             CancelInvoke("ListenLoadAssetPathFinal");
             // After paths are known the work moves to a coroutine, one asset per frame.
             StartCoroutine(StarLoadAsset());
