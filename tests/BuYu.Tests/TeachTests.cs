@@ -2,6 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using Happy_BuYu.Game;
+using Happy_BuYu.NewComerTeach;
+using UnityEngine;
 using Xunit;
 
 namespace BuYu.Tests
@@ -126,6 +129,74 @@ namespace BuYu.Tests
                 Assert.Equal(steps[1], p.Label(Content));
                 p.Click(Finger);
                 Next(p, steps);
+            }
+        }
+
+        /// <summary>
+        /// A locked shot that reaches the aim marker after its fish has gone (not among the fish it
+        /// is tested against) bursts into an empty net: no other fish is hit or put in the net
+        /// (Teach_ShotBase.CollisionObject).
+        /// </summary>
+        [Fact]
+        public void ALockedShotWhoseFishHasGoneHitsNoOtherFish()
+        {
+            Teach_PlayerNode player = new Teach_PlayerNode();
+            player.m_iLockFishMainId[0] = 5;
+            player.m_iLockFishSubId[0] = 1;
+            Teach_UIMediator.CreateInstance().m_dropPanel = new GameObject("BY_DropPanel").AddComponent<Happy_BuYu.NewComerTeach.BY_DropPanel>();
+            Teach_UIMediator.Instance.m_dropPanel.aimFish0 = new GameObject("aimFish0").AddComponent<UISprite>();
+            Teach_GameContain contain = new GameObject("GameContain").AddComponent<Teach_GameContain>();
+            contain.m_gunCamera = new GameObject("FishGunCamera").AddComponent<Camera>();
+            contain.m_uiCamera = new GameObject("UICamera").AddComponent<Camera>();
+            Teach_GameContain.SetInstance(contain);
+            try
+            {
+                LockedShot shot = new LockedShot();
+                StillFish other = new StillFish { m_iMainID = 7, m_iSubID = 1 };
+                Assert.True(shot.CollisionObject(new List<BY_IBumped> { other }));
+                Assert.True(shot.exploded);
+                Assert.Null(shot.netFish);
+                Assert.False(other.hit);
+            }
+            finally
+            {
+                Teach_GameContain.SetInstance(null);
+                Teach_UIMediator.ReleaseInstance();
+                Teach_PlayerNode.m_instance = null;
+            }
+        }
+
+        /// <summary>The player's own bullet, locked on fish 5/1 (seat 0) and already at the aim marker.</summary>
+        class LockedShot : Teach_ShotBase
+        {
+            public bool exploded;
+            public Teach_FishBase netFish;
+
+            public LockedShot()
+            {
+                m_bSelf = true;
+                m_bLockShot = true;
+                m_iInitFishMainId = 5;
+                m_iInitFishSubId = 1;
+                m_iVirtualPos = 0;
+                m_shotObj = new GameObject("shot");
+                m_lisCollisionPoint.Add(new CollisionPoint());
+            }
+
+            public override void Explosion(Teach_FishBase fishBase)
+            {
+                exploded = true;
+                netFish = fishBase;
+            }
+        }
+
+        class StillFish : Teach_FishBase
+        {
+            public bool hit;
+
+            public override void Hit()
+            {
+                hit = true;
             }
         }
 

@@ -438,10 +438,11 @@ namespace Happy_BuYu.NewComerTeach
                     Teach_FishBase bumped = null;
                     for (int i = 0; i < bumpedObjs.Count; ++i)
                     {
-                        bumped = bumpedObjs[i] as Teach_FishBase;
-                        if (bumped.m_iMainID == playerNode.m_iLockFishMainId[m_iVirtualPos]
-                            && bumped.m_iSubID == playerNode.m_iLockFishSubId[m_iVirtualPos])
+                        Teach_FishBase candidate = bumpedObjs[i] as Teach_FishBase;
+                        if (candidate.m_iMainID == playerNode.m_iLockFishMainId[m_iVirtualPos]
+                            && candidate.m_iSubID == playerNode.m_iLockFishSubId[m_iVirtualPos])
                         {
+                            bumped = candidate;
                             break;
                         }
                     }
