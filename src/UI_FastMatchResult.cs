@@ -220,14 +220,18 @@ public class UI_FastMatchResult : BY_BasePanel
         m_iSelfRank =selfRank ;
         lab_self_ranknum.text = m_iSelfRank.ToString();
         speedMatchAttri speedMatchAttri = BY_SpeedMatchProfile.GetSpeedMatchAttrByRoomType((int)(PokerCommon.Util.GDUtil.globalParams as BY_GameGlobalParam).m_iRoomType);
-        // Rank 1 maps to award slot 0; a rank of 0 or less gives -1.
+        // Rank 1 maps to award slot 0; a rank of 0 or less, or past the configured list, has no
+        // prize: id 0, count 0, as the table's unpaid ranks.
         int awardIndex = m_iSelfRank - 1;
+        bool isListedRank = awardIndex >= 0 && awardIndex < speedMatchAttri.lisAwardNums.Count;
+        int awardID = isListedRank ? speedMatchAttri.lisAwardIDs[awardIndex] : 0;
+        int awardNum = isListedRank ? speedMatchAttri.lisAwardNums[awardIndex] : 0;
 
         // Shows both the lucky coins (prop 54) and the rank prize when the rank has a prize in the
         // config; otherwise only the coins, or, with no coins, the rank prize alone.
-        if (luckCoin > 0 && awardIndex >= 0 && awardIndex < speedMatchAttri.lisAwardNums.Count && speedMatchAttri.lisAwardNums[awardIndex] > 0)
+        if (luckCoin > 0 && awardNum > 0)
         {
-            awardShowArr =new int[][] { new int[] { 54, luckCoin },new int[]{ speedMatchAttri.lisAwardIDs[awardIndex], speedMatchAttri.lisAwardNums[awardIndex] } };
+            awardShowArr =new int[][] { new int[] { 54, luckCoin },new int[]{ awardID, awardNum } };
         }
         else if (luckCoin > 0)
         {
@@ -235,9 +239,7 @@ public class UI_FastMatchResult : BY_BasePanel
         }
         else
         {
-            // This branch and the later reads of the award lists index them without the range
-            // check above, so a rank outside the configured list would throw here.
-            awardShowArr = new int[][] { new int[] { speedMatchAttri.lisAwardIDs[awardIndex], speedMatchAttri.lisAwardNums[awardIndex] } };
+            awardShowArr = new int[][] { new int[] { awardID, awardNum } };
         }
 
         GameTools.SetPicUISprite(spr_award_1, BY_PropManage.GetPropIconName(awardShowArr[0][0]), false);
@@ -264,7 +266,7 @@ public class UI_FastMatchResult : BY_BasePanel
 
         if (BY_GlobalData.g_pid != ""+4 
             && !BY_GlobalData.IsGuest()
-            && speedMatchAttri.lisAwardNums[awardIndex] > 0)
+            && awardNum > 0)
         {
             share_btn.gameObject.SetActive(true);
             share_btn.transform.localPosition = vecArr[0];
@@ -291,8 +293,8 @@ public class UI_FastMatchResult : BY_BasePanel
 
         BY_GlobalData.g_bIsNeedFastMatchAwardTip = true;
         BY_GlobalData.fastMatchLuckCoinAwardCount = luckCoin;
-        myAwardID = speedMatchAttri.lisAwardIDs[awardIndex];
-        myAwardNum = speedMatchAttri.lisAwardNums[awardIndex];
+        myAwardID = awardID;
+        myAwardNum = awardNum;
         base.ShowUI(null);
     }
 

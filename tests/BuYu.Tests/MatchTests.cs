@@ -440,5 +440,43 @@ namespace BuYu.Tests
             Assert.Equal(608, GrandPrixData.grandPrix_AwardData[0][2][0]);
             Assert.Equal(new[] { 4, 10 }, GrandPrixData.grandPrix_AwardData[3][0]);
         }
+
+        /// <summary>
+        /// The quick match's result screen, with no lucky coins and a rank that has no row in the
+        /// prize list (rank 0, which its confirm button takes back to the lobby), shows the rank and
+        /// no prize, and offers no share (UI_FastMatchResult.ShowResult).
+        /// </summary>
+        [Fact]
+        public void QuickMatchResultForARankOutsideThePrizeListShowsNoPrize()
+        {
+            BY_ConfGameData data = ScriptableObject.CreateInstance<BY_ConfGameData>();
+            Happy_BuYu.GlobalVO.BY_SpeedMatchProfile.LoadConfig(new ConfFileReader(), data);
+            Happy_BuYu.GlobalVO.BY_SpeedMatchProfile.ParseConfig(data);
+            PokerCommon.Util.GDUtil.init(typeof(Happy_BuYu.Game.BY_GamePlayerNode), typeof(Happy_BuYu.Game.BY_GameTableItem), typeof(Happy_BuYu.Game.BY_GameGlobalParam));
+            ((Happy_BuYu.Game.BY_GameGlobalParam)PokerCommon.Util.GDUtil.globalParams).m_iRoomType = Happy_BuYu.GlobalVO.BY_GlobalData.ROOM_ID.ROOM_ID_CHUJI_QUICKMATCH;
+            Transform panel = new GameObject("UI_FastMatchResult").transform;
+            Transform award1 = Child<Transform>(panel, "award_1");
+            Transform award2 = Child<Transform>(panel, "award_2");
+            Child<UISprite>(award1, "spr_award_1");
+            Child<UILabel>(award1, "lab_award_1");
+            Child<UISprite>(award2, "spr_award_2");
+            Child<UILabel>(award2, "lab_award_2");
+            foreach (string label in new[] { "lab_di_alert_top", "lab_self_ranknum", "lb_AwardTips" })
+                Child<UILabel>(panel, label);
+            Child<UIButton>(panel, "ok_btn");
+            Child<UIButton>(panel, "share_btn");
+            UI_FastMatchResult result = panel.gameObject.AddComponent<UI_FastMatchResult>();
+            result.ShowResult(0, 0);
+            Assert.Equal("0", result.lab_self_ranknum.text);
+            Assert.Equal("0", result.lab_award_1.text);
+            Assert.False(result.share_btn.gameObject.activeSelf);
+        }
+
+        static T Child<T>(Transform parent, string name) where T : Component
+        {
+            GameObject go = new GameObject(name);
+            go.transform.parent = parent;
+            return go.GetComponent<T>() ?? go.AddComponent<T>();
+        }
     }
 }
