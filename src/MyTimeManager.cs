@@ -374,14 +374,13 @@ public class MyTimeManager : MonoBehaviour
 
             dt = GetServerDateTime();
 
-            // Minutes 0–30 end at this hour's :30, and 31–59 end at the next hour. For example,
-            // 7:12 ends at 7:30 and 7:45 ends at 8:00. At 7:30:20 the end, 7:30:00, is already
-            // past, so the timer fires on its first update.
-            if (dt.Minute >= 0 && dt.Minute <= 30)
+            // Minutes 0–29 end at this hour's :30, and 30–59 end at the next hour. For example,
+            // 7:12 ends at 7:30, and 7:30:20 and 7:45 end at 8:00.
+            if (dt.Minute >= 0 && dt.Minute < 30)
             {
                 dt_End = new DateTime(dt.Year, dt.Month, dt.Day, dt.Hour, 30, 0);
             }
-            else if (dt.Minute > 30 && dt.Minute <= 60)
+            else if (dt.Minute >= 30 && dt.Minute <= 60)
             {
                 // AddHours rolls 23:xx over to 00:00 of the next day.
                 dt_End = new DateTime(dt.Year, dt.Month, dt.Day, dt.Hour, 0, 0).AddHours(1);
