@@ -3,9 +3,13 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net;
+using System.Reflection;
+using System.Runtime.CompilerServices;
 using BuYu.Server;
 using Happy_BuYu.Data;
 using Happy_BuYu.Game;
+using Happy_BuYu.GlobalVO;
+using PokerCommon.Net.Interface;
 using PokerCommon.Model.Msg;
 using PokerCommon.Net;
 using PokerCommon.Util;
@@ -752,5 +756,20 @@ namespace BuYu.Tests
             fishData.Update();
             Assert.False(fishData.GetPause(7, 0));
         }
+
+        [Fact]
+        public void AShotInAFishsNotchMissesIt()
+        {
+            // A fish outline shaped as a C open to the right: the notch has sides left, above, below, and the arms' ends right.
+            List<CollisionPoint> fish = new List<CollisionPoint>
+            {
+                new CollisionPoint(0, 0), new CollisionPoint(300, 0), new CollisionPoint(300, 100), new CollisionPoint(100, 100),
+                new CollisionPoint(100, 200), new CollisionPoint(300, 200), new CollisionPoint(300, 300), new CollisionPoint(0, 300),
+            };
+            Assert.False(BY_FishCollision.OccurCollision(fish, Box(200, 150, 10)));
+            Assert.True(BY_FishCollision.OccurCollision(fish, Box(50, 150, 10)));
+            Assert.True(BY_FishCollision.OccurCollision(fish, Box(200, 50, 10)));
+        }
+
     }
 }
