@@ -771,5 +771,22 @@ namespace BuYu.Tests
             Assert.True(BY_FishCollision.OccurCollision(fish, Box(200, 50, 10)));
         }
 
+        [Fact]
+        public void AnotherSeatsChestLeavesNoEffectOnceItsItemIsGone()
+        {
+            GDUtil.init(typeof(BY_GamePlayerNode), typeof(BY_GameTableItem), typeof(BY_GameGlobalParam), true);
+            if (BY_GameContain.m_instance == null)
+                BY_GameContain.m_instance = new GameObject("gameContain").AddComponent<BY_GameContain>();
+            AssetUtil.SetAsset(0, string.Empty, null);
+            GameObject layer = new GameObject("propContain");
+            PropGeneralInfo chest = new PropGeneralInfo { iPos = GDUtil.myPlay.m_iTableNumExtra + 1, iPropId = 606, iPropNum = 1 };
+            BY_Item item = new BY_Item();
+            item.SetDropPropInfo(chest, Vector3.zero, layer);
+            Assert.Contains(layer.transform.Cast<Transform>(), t => t.gameObject.activeSelf);
+            // The item reaches its seat (or times out) and goes: its chest effect goes with it.
+            item.Destroy();
+            Assert.DoesNotContain(layer.transform.Cast<Transform>(), t => t.gameObject.activeSelf);
+        }
+
     }
 }

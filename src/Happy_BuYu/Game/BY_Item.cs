@@ -448,12 +448,12 @@ namespace Happy_BuYu.Game
                 m_goLight.transform.parent = m_dropPropObj.transform.parent;
                 BY_GameContain.Instance().ReturnGameObject(GetEffectKey(), m_goLight, true);
                 m_goLight = null;
-                //掉宝箱特效
-                if (eff_daoju_baochu_1 != null)
-                {
-                    UnityEngine.Object.DestroyImmediate(eff_daoju_baochu_1);
-                    eff_daoju_baochu_1 = null;
-                }
+            }
+            //掉宝箱特效
+            if (eff_daoju_baochu_1 != null)
+            {
+                UnityEngine.Object.DestroyImmediate(eff_daoju_baochu_1);
+                eff_daoju_baochu_1 = null;
             }
             RestItem(m_dropPropObj);
             base.Destroy();
