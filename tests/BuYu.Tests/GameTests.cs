@@ -788,5 +788,29 @@ namespace BuYu.Tests
             Assert.DoesNotContain(layer.transform.Cast<Transform>(), t => t.gameObject.activeSelf);
         }
 
+        [Fact]
+        public void AReusedAdvanceOnFishPlaysOnTheRecordItHolds()
+        {
+            AO_FishAnimManage manage = new GameObject("fishContain").AddComponent<AO_FishAnimManage>();
+            BY_FishAnimData data = ScriptableObject.CreateInstance<BY_FishAnimData>();
+            data.animNames.Add("swim0");
+            AO_FishAnimManage.m_dicFishAnimData[1] = data;
+            try
+            {
+                // A pooled fish is registered each time it is used again (AO_Fish.Init).
+                AO_Fish fish = (AO_Fish)RuntimeHelpers.GetUninitializedObject(typeof(AO_Fish));
+                fish.fishNum = 1;
+                manage.Register(fish);
+                manage.Play(fish, "swim0");
+                manage.Register(fish);
+                manage.Play(fish, "swim0");
+                Assert.Equal("swim0", fish.m_pAnimationInfo.m_curAnimName);
+            }
+            finally
+            {
+                AO_FishAnimManage.Clear();
+            }
+        }
+
     }
 }

@@ -171,6 +171,10 @@ namespace Happy_BuYu.Game
 		}
 	
 		public void Register(AO_Fish fish){
+			// A pooled fish comes here each time it is used again; it keeps the record it has.
+			if(GetFishAnimInfo(fish)!=null||GetFishAnimation(fish)!=null){
+				return;
+			}
 			if(fish.anim==null){
 				// A fish whose type has no mesh animation data gets no record, so the later
 				// GetFishAnimInfo calls return null for it.
@@ -230,9 +234,8 @@ namespace Happy_BuYu.Game
 			fish_anim.fish=fish;
 			fish_anim.m_bStop=false;
 			fish_anim.m_curAnimName=string.Empty;
-			// Nothing removes a record on death here, and the clear helpers are private, so every
-			// reuse of a fish adds another record. Lookups return the first record with a matching
-			// id.
+			// Nothing removes a record on death here, and the clear helpers are private; Register
+			// adds no second record for a reused fish, so lookups by id find this one.
 			m_lisFishAnimation.Add(fish_anim);
 		}
 	
