@@ -812,5 +812,52 @@ namespace BuYu.Tests
             }
         }
 
+        /// <summary>Keeps what is sent through it.</summary>
+        public class SentMsgs : DispatchProxy
+        {
+            public readonly List<List<object>> Sent = new List<List<object>>();
+
+            protected override object Invoke(MethodInfo method, object[] args)
+            {
+                if (method.Name == "SendMsg" && args[0] is List<object> objs)
+                    Sent.Add(objs);
+                return method.ReturnType.IsValueType && method.ReturnType != typeof(void) ? Activator.CreateInstance(method.ReturnType) : null;
+            }
+        }
+
+        [Fact]
+        public void TheNumbFishsBlastLeavesOutTheFishRightBesideIt()
+        {
+            GDUtil.init(typeof(BY_GamePlayerNode), typeof(BY_GameTableItem), typeof(BY_GameGlobalParam), true);
+            if (BY_GameContain.m_instance == null)
+                BY_GameContain.m_instance = new GameObject("gameContain").AddComponent<BY_GameContain>();
+            Camera camera = BY_GameContain.m_instance.m_gunCamera = new GameObject("FishGunCamera").AddComponent<Camera>();
+            BY_ShotContain.m_instance = new BY_ShotContain();
+            IDispatcher child = DispatchProxy.Create<IDispatcher, SentMsgs>();
+            DispatcherUtil.RegisterDispatcher((GDUtil.globalParams as BY_GameGlobalParam).m_strFishChildKey, child);
+            int width = BY_GlobalData.w_Screen;
+            BY_GlobalData.w_Screen = 1200;
+            try
+            {
+                // The numb fish (radius 1000, none within 50) with a fish touching it and one 300 away.
+                BY_NumbFish numb = new BY_NumbFish { m_iMainID = 1, m_pFishBodyInfo = new GameObject("numb"), m_bExpolorId = true };
+                Vector3 at = camera.WorldToScreenPoint(numb.m_pFishBodyInfo.transform.position);
+                BY_FishContain fishes = new BY_FishContain();
+                foreach (int id in new[] { 2, 3 })
+                {
+                    BY_FishBase fish = new BY_FishBase { m_iMainID = id, m_iFishType = 1 };
+                    fish.GetCollision().AddRange(Box((int)at.x + (id - 2) * 300 + 20, (int)at.y, 10));
+                    fishes.m_lisFishs.Add(fish);
+                }
+                typeof(BY_NumbFish).GetMethod("Electric", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(numb, null);
+                List<object> sent = Assert.Single(((SentMsgs)(object)child).Sent);
+                Assert.Equal(1, ((BombFishReq)sent[0]).cPosAndcNum & 0x1F);
+                Assert.Equal(3u, Assert.IsType<UdpShotDeadFishInfoDef>(Assert.Single(sent.Skip(1))).iFishMainID);
+            }
+            finally
+            {
+                BY_GlobalData.w_Screen = width;
+            }
+        }
     }
 }

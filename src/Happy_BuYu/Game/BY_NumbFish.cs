@@ -121,7 +121,10 @@ public class BY_NumbFish : BY_FishBase {
 			if (BY_GameGlobalParam.IsOutAOE(fish.m_iFishType))
 				continue;
 			
-			if (BY_FishCollision.PtInCircle(fish.GetCollision(), pointCenter, diffPixel)) { // 进入麻痹范围的话
+			// A fish within the small no-electric radius is left out here, so the count sent is
+			// the number of fish listed.
+			if (BY_FishCollision.PtInCircle(fish.GetCollision(), pointCenter, diffPixel)
+			    && !BY_FishCollision.PtInCircle(fish.GetCollision(), pointCenter, diffPixelNoElectric)) { // 进入麻痹范围的话
 				listSkillFishs.Add(fish);
 			}
 			
@@ -157,8 +160,7 @@ public class BY_NumbFish : BY_FishBase {
 		}
 		
 		for (int i = 0; i < length; i++) {
-			// This continue only affects the inner loop, so fish within the small radius are still
-			// sent.
+			// Fish within the small radius were left out when gathered, so none matches here.
 			for (int j = 0; j < listNoElectric.Count; j++) { // 遍历
 				if ((listSkillFishs[i].m_iMainID == listNoElectric[j].m_iMainID)
 				    && (listSkillFishs[i].m_iSubID == listNoElectric[j].m_iSubID)) {
