@@ -114,7 +114,10 @@ namespace Happy_BuYu.NewComerTeach
                 {
                     continue;
                 }
-                if (BY_FishCollision.PtInCircle(fish.GetCollision(), center, radius))
+                // A fish within the small no-electric radius is left out here, so the count sent
+                // is the number of fish listed.
+                if (BY_FishCollision.PtInCircle(fish.GetCollision(), center, radius)
+                    && !BY_FishCollision.PtInCircle(fish.GetCollision(), center, radiusNoElectric))
                 {
                     electricFishes.Add(fish);
                 }
@@ -145,6 +148,7 @@ namespace Happy_BuYu.NewComerTeach
             }
             for (int i = 0; i < count; i++)
             {
+                // Fish within the small radius were left out when gathered, so none matches here.
                 for (int j = 0; j < nearFishes.Count; j++)
                 {
                     if (electricFishes[i].m_iMainID == nearFishes[j].m_iMainID && electricFishes[i].m_iSubID == nearFishes[j].m_iSubID)
