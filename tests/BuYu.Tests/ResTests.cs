@@ -189,6 +189,18 @@ namespace BuYu.Tests
         }
 
         /// <summary>Runs frames (the downloads run on other threads) until done, for at most 10 s.</summary>
+        /// <summary>An updater from the remote root to the local one, its lists being compared.</summary>
+        static UpdateListener StartUpdate(string remoteRoot, string localRoot, out AssetUpdater updater)
+        {
+            updater = new GameObject("updater").AddComponent<AssetUpdater>();
+            updater.RemoteRoot = remoteRoot;
+            updater.LocalRoot = localRoot;
+            UpdateListener listener = new UpdateListener();
+            updater.AddListener(listener);
+            updater.StartDiffer();
+            return listener;
+        }
+
         static bool RunUntil(Func<bool> done)
         {
             for (int i = 0; i < 1000 && !done(); i++)
@@ -256,12 +268,7 @@ namespace BuYu.Tests
             web.Put("/res/files.dat", Encoding.UTF8.GetBytes(List(("a.txt", a), ("config/b.txt", b2))));
             web.Put("/res/config/b.txt", b2);
 
-            AssetUpdater updater = new GameObject("updater").AddComponent<AssetUpdater>();
-            updater.RemoteRoot = web.Url + "res";
-            updater.LocalRoot = local;
-            UpdateListener listener = new UpdateListener();
-            updater.AddListener(listener);
-            updater.StartDiffer();
+            UpdateListener listener = StartUpdate(web.Url + "res", local, out _);
 
             Assert.True(RunUntil(() => listener.all));
             Assert.Equal(DownloadErrorType.OK, listener.differ);
@@ -282,12 +289,7 @@ namespace BuYu.Tests
             File.WriteAllText(Path.Combine(local, "files.dat"), List(("config/b.txt", b)));
             web.Put("/res/files.dat", Encoding.UTF8.GetBytes(List(("config/b.txt", b2))));
 
-            AssetUpdater updater = new GameObject("updater").AddComponent<AssetUpdater>();
-            updater.RemoteRoot = web.Url + "res";
-            updater.LocalRoot = local;
-            UpdateListener listener = new UpdateListener();
-            updater.AddListener(listener);
-            updater.StartDiffer();
+            UpdateListener listener = StartUpdate(web.Url + "res", local, out AssetUpdater updater);
             Assert.True(RunUntil(() => listener.all));
 
             web.Put("/res/config/b.txt", b2);
@@ -307,12 +309,7 @@ namespace BuYu.Tests
             Directory.CreateDirectory(local);
             File.WriteAllText(Path.Combine(local, "files.dat"), "a.txt 0a1b");
 
-            AssetUpdater updater = new GameObject("updater").AddComponent<AssetUpdater>();
-            updater.RemoteRoot = web.Url + "res";
-            updater.LocalRoot = local;
-            UpdateListener listener = new UpdateListener();
-            updater.AddListener(listener);
-            updater.StartDiffer();
+            UpdateListener listener = StartUpdate(web.Url + "res", local, out _);
 
             Assert.True(RunUntil(() => listener.differ != null));
             Assert.Equal(DownloadErrorType.SOCKET_ERROR, listener.differ);
@@ -324,12 +321,7 @@ namespace BuYu.Tests
         [Fact]
         public void RemoteRootWithNoSchemeReportsTheListDownloadFailure()
         {
-            AssetUpdater updater = new GameObject("updater").AddComponent<AssetUpdater>();
-            updater.RemoteRoot = "127.0.0.1/res";
-            updater.LocalRoot = Path.Combine(dir, "res");
-            UpdateListener listener = new UpdateListener();
-            updater.AddListener(listener);
-            updater.StartDiffer();
+            UpdateListener listener = StartUpdate("127.0.0.1/res", Path.Combine(dir, "res"), out _);
 
             Assert.True(RunUntil(() => listener.differ != null));
             Assert.Equal(DownloadErrorType.SOCKET_ERROR, listener.differ);
