@@ -243,6 +243,18 @@ namespace BuYu.Tests
             }
         }
 
+        /// <summary>From the lobby's bottom bar through the club list to its create panel, whose path it returns.</summary>
+        static string OpenClubCreation(PlayerRun p)
+        {
+            p.Click(PlayerRun.BottomBar + "/btn_Faction");
+            string list = Center + "/UI_FactionList";
+            Assert.True(p.Until(() => p.Tree(list) != null), p.Log);
+            p.Click(list + "/btn_creat");
+            string create = Center + "/UI_CreatFaction";
+            Assert.True(p.Until(() => p.Tree(create) != null), p.Log);
+            return create;
+        }
+
         [Fact]
         public void CreatingAClubRefusesAnEmptyNameAndMakesANamedOne()
         {
@@ -251,12 +263,7 @@ namespace BuYu.Tests
                 Assert.True(p.QQLogIn(), p.Log);
                 ServerPlayer me = Me(p);
                 int diamonds = me.Diamond;
-                p.Click(PlayerRun.BottomBar + "/btn_Faction");
-                string list = Center + "/UI_FactionList";
-                Assert.True(p.Until(() => p.Tree(list) != null), p.Log);
-                p.Click(list + "/btn_creat");
-                string create = Center + "/UI_CreatFaction";
-                Assert.True(p.Until(() => p.Tree(create) != null), p.Log);
+                string create = OpenClubCreation(p);
                 p.Click(create + "/btn_creat");
                 Assert.True(p.Until(() => p.Label(PlayerRun.Alert + "/messageContent") == "请输入俱乐部名字"), p.Log);
                 Assert.Null(Look(() => world.ClubOf(me)));
@@ -293,12 +300,7 @@ namespace BuYu.Tests
                 Assert.True(p.QQLogIn(), p.Log);
                 Volatile.Write(ref mine, p.UserId());
                 string diamonds = p.Label(PlayerRun.TopBar + "/tm_Diamond/lab_Diamond");
-                p.Click(PlayerRun.BottomBar + "/btn_Faction");
-                string list = Center + "/UI_FactionList";
-                Assert.True(p.Until(() => p.Tree(list) != null), p.Log);
-                p.Click(list + "/btn_creat");
-                string create = Center + "/UI_CreatFaction";
-                Assert.True(p.Until(() => p.Tree(create) != null), p.Log);
+                string create = OpenClubCreation(p);
                 p.Type(create + "/nameinput", name);
                 p.Click(create + "/btn_creat");
                 Assert.True(p.Until(() => Volatile.Read(ref refused)), p.Log);
