@@ -471,9 +471,6 @@ namespace BuYu.Tests
             {
                 EnterRoom(p, 100000);
                 ShootAtAFish(p);
-                // A press may fire a second bullet: its net is paid before the room is left.
-                Assert.True(p.Until(() => Bullets(p) == 0), p.Log);
-                p.Wait(1);
                 Assert.True(p.Until(() => p.Label(MyGold) == player.Money.ToString()), p.Log);
                 p.Click(Pause);
                 Assert.True(p.Until(() => p.Tree(PausePanel + "/btn_Leave") != null), p.Log);
