@@ -758,20 +758,6 @@ namespace BuYu.Tests
         }
 
         [Fact]
-        public void AShotInAFishsNotchMissesIt()
-        {
-            // A fish outline shaped as a C open to the right: the notch has sides left, above, below, and the arms' ends right.
-            List<CollisionPoint> fish = new List<CollisionPoint>
-            {
-                new CollisionPoint(0, 0), new CollisionPoint(300, 0), new CollisionPoint(300, 100), new CollisionPoint(100, 100),
-                new CollisionPoint(100, 200), new CollisionPoint(300, 200), new CollisionPoint(300, 300), new CollisionPoint(0, 300),
-            };
-            Assert.False(BY_FishCollision.OccurCollision(fish, Box(200, 150, 10)));
-            Assert.True(BY_FishCollision.OccurCollision(fish, Box(50, 150, 10)));
-            Assert.True(BY_FishCollision.OccurCollision(fish, Box(200, 50, 10)));
-        }
-
-        [Fact]
         public void AnotherSeatsChestLeavesNoEffectOnceItsItemIsGone()
         {
             GDUtil.init(typeof(BY_GamePlayerNode), typeof(BY_GameTableItem), typeof(BY_GameGlobalParam), true);

@@ -307,10 +307,7 @@ namespace Happy_BuYu.Game
 
 				if (iX > System.Math.Max(vPtObject[j].x, vPtObject[k].x))
                     bNoXGret = true;//水平射线在顶点的左边
-				// An edge wholly to the right that spans iY falls through below, where the ray's
-				// crossing with it is counted.
-				else if (iX < System.Math.Min(vPtObject[j].x, vPtObject[k].x)
-					&& (iY > System.Math.Max(vPtObject[j].y, vPtObject[k].y) || iY < System.Math.Min(vPtObject[j].y, vPtObject[k].y)))
+				else if (iX < System.Math.Min(vPtObject[j].x, vPtObject[k].x))
                     bNoXLess = true;//水平射线在顶点的右边
 				else if (iY > vPtObject[j].y && iY > vPtObject[k].y)
                     bNoYGret = true;//水平射线在顶点的下边
@@ -404,7 +401,7 @@ namespace Happy_BuYu.Game
 			//内部判断
 			if (iCrossNum % 2 == 0 && bNoXLess && bNoXGret && bNoYGret && bNoYLess) //点不在多边形内
 			{
-				return 0;
+				return 2;
 			}
 			else
 			{
